@@ -1,0 +1,145 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace Zalroren.Controls
+{
+    public class ScrollableDataGridView : DataGridView, IMessageFilter
+    {
+        private const int WM_MOUSEHWHEEL = 0x020E;
+
+        public event Action? EnterOnLastTaskTitle;
+        public event Action? ShiftDeletePressed;
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr WindowFromPoint(Point p);
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            // Shift+Delete → aktif edit modunu kapat, event fırlat
+            if (keyData == (Keys.Shift | Keys.Delete))
+            {
+                if (IsCurrentCellInEditMode)
+                    EndEdit();
+                ShiftDeletePressed?.Invoke();
+                return true;
+            }
+
+            // Enter → Son satırın Ek Açıklama hücresindeyse event fırlat
+            if ((keyData & Keys.KeyCode) == Keys.Enter && (keyData & (Keys.Control | Keys.Alt)) == Keys.None && CurrentCell != null)
+            {
+                if (CurrentCell.OwningColumn?.Name == "ColAdditionalDesc" &&
+                    CurrentRow != null && CurrentRow.Index == RowCount - 1)
+                {
+                    // Event öncesi aktif edit modunu kapat
+                    if (IsCurrentCellInEditMode)
+                        EndEdit();
+                    EnterOnLastTaskTitle?.Invoke();
+                    return true;
+                }
+            }
+
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        public ScrollableDataGridView()
+        {
+            DoubleBuffered = true;
+            Application.AddMessageFilter(this);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Application.RemoveMessageFilter(this);
+            base.Dispose(disposing);
+        }
+
+        public bool PreFilterMessage(ref Message m)
+        {
+            if (m.Msg == WM_MOUSEHWHEEL && IsHandleCreated && Visible)
+            {
+                IntPtr hWnd = WindowFromPoint(Cursor.Position);
+                if (hWnd != IntPtr.Zero)
+                {
+                    Control? ctrl = Control.FromChildHandle(hWnd) ?? Control.FromHandle(hWnd);
+                    while (ctrl != null && ctrl != this)
+                        ctrl = ctrl.Parent;
+
+                    if (ctrl == this)
+                    {
+                        short delta = (short)((m.WParam.ToInt64() >> 16) & 0xFFFF);
+                        ScrollHorizontal(delta > 0 ? 1 : -1);
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == WM_MOUSEHWHEEL)
+            {
+                short delta = (short)((m.WParam.ToInt64() >> 16) & 0xFFFF);
+                ScrollHorizontal(delta > 0 ? 1 : -1);
+                m.Result = IntPtr.Zero;
+                return;
+            }
+            base.WndProc(ref m);
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            if ((ModifierKeys & Keys.Shift) == Keys.Shift)
+            {
+                ScrollHorizontal(e.Delta < 0 ? 1 : -1);
+                if (e is HandledMouseEventArgs hArgs)
+                    hArgs.Handled = true;
+                return;
+            }
+            base.OnMouseWheel(e);
+        }
+
+        public void ScrollHorizontal(int direction)
+        {
+            try
+            {
+                int currentIndex = FirstDisplayedScrollingColumnIndex;
+                if (currentIndex < 0) return;
+
+                int nextIndex = currentIndex;
+
+                if (direction > 0)
+                {
+                    for (int i = currentIndex + 1; i < ColumnCount; i++)
+                    {
+                        if (Columns[i].Visible && !Columns[i].Frozen)
+                        {
+                            nextIndex = i;
+                            break;
+                        }
+                    }
+                }
+                else
+                {
+                    for (int i = currentIndex - 1; i >= 0; i--)
+                    {
+                        if (Columns[i].Visible && !Columns[i].Frozen)
+                        {
+                            nextIndex = i;
+                            break;
+                        }
+                    }
+                }
+
+                if (nextIndex != currentIndex && Columns[nextIndex].Visible && !Columns[nextIndex].Frozen)
+                {
+                    FirstDisplayedScrollingColumnIndex = nextIndex;
+                }
+            }
+            catch { }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zalroren.Forms;
+
+public enum KanbanGroupBy
+{
+	Status,
+	WorkType,
+	Assignee,
+	Sheet
+}

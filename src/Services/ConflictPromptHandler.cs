@@ -1,0 +1,3 @@
+namespace Zalroren.Services;
+
+public delegate ConflictResolutionChoice ConflictPromptHandler(ConflictItemInfo conflict, out bool applyToAllRemaining);

@@ -1,0 +1,8 @@
+namespace Zalroren.Services;
+
+public enum ConflictResolutionChoice
+{
+	KeepExisting,
+	Overwrite,
+	KeepBoth
+}

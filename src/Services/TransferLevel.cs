@@ -1,0 +1,8 @@
+namespace Zalroren.Services;
+
+public enum TransferLevel
+{
+	Plan,
+	Zone,
+	Task
+}

@@ -1,0 +1,8 @@
+namespace Zalroren.Models;
+
+public enum MeetingGroupMode
+{
+	ByZone,
+	ByAssignee,
+	ByWorkType
+}

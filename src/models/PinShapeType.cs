@@ -1,0 +1,13 @@
+namespace Zalroren.Models;
+
+public enum PinShapeType
+{
+	Point,
+	Rectangle,
+	Polygon,
+	Cloud,
+	Arrow,
+	Circle,
+	Line,
+	Note
+}

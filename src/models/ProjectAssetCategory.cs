@@ -1,0 +1,9 @@
+namespace Zalroren.Models;
+
+public enum ProjectAssetCategory
+{
+	FloorPlan,
+	ZonePhoto,
+	TaskBefore,
+	TaskAfter
+}
