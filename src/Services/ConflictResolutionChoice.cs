@@ -4,5 +4,6 @@ public enum ConflictResolutionChoice
 {
 	KeepExisting,
 	Overwrite,
-	KeepBoth
+	KeepBoth,
+	Skip = KeepExisting
 }

@@ -224,10 +224,10 @@ public class ProjectService : IDisposable
                                     continue;
                             }
 
-                            string entryPath = entry.FullName.Replace('/', '\\').TrimStart('\\');
-                            if (entryPath.StartsWith("Data\\", StringComparison.OrdinalIgnoreCase)) 
+                            string entryPath = entry.FullName.Replace('\\', '/').TrimStart('/');
+                            if (entryPath.StartsWith("Data/", StringComparison.OrdinalIgnoreCase)) 
                                 entryPath = entryPath.Substring(5);
-                            else if (entryPath.StartsWith("Raw\\", StringComparison.OrdinalIgnoreCase)) 
+                            else if (entryPath.StartsWith("Raw/", StringComparison.OrdinalIgnoreCase)) 
                                 entryPath = entryPath.Substring(4);
                                 
                             string targetPath = System.IO.Path.Combine(DataFolder, entryPath);
@@ -623,7 +623,7 @@ public class ProjectService : IDisposable
                                 // Cache it back to local temp folder for fast subsequent operations
                                 try
                                 {
-                                    string cachePath = System.IO.Path.Combine(DataFolder, normPath.Replace('/', '\\'));
+                                    string cachePath = System.IO.Path.Combine(DataFolder, normPath);
                                     string? cacheDir = System.IO.Path.GetDirectoryName(cachePath);
                                     if (!string.IsNullOrEmpty(cacheDir)) Directory.CreateDirectory(cacheDir);
                                     entry.ExtractToFile(cachePath, true);
@@ -1007,12 +1007,12 @@ public class ProjectService : IDisposable
             return stored;
         }
 
-        string cleaned = stored;
-        if (cleaned.StartsWith("Data\\", StringComparison.OrdinalIgnoreCase))
+        string cleaned = stored.Replace('\\', '/');
+        if (cleaned.StartsWith("Data/", StringComparison.OrdinalIgnoreCase))
         {
             cleaned = cleaned.Substring(5).TrimStart('\\', '/');
         }
-        else if (cleaned.StartsWith("Raw\\", StringComparison.OrdinalIgnoreCase))
+        else if (cleaned.StartsWith("Raw/", StringComparison.OrdinalIgnoreCase))
         {
             cleaned = cleaned.Substring(4).TrimStart('\\', '/');
         }
@@ -1025,7 +1025,7 @@ public class ProjectService : IDisposable
         }
 
         // 3. Fallback: search TaskImages inside DataFolder
-        string fileName = Path.GetFileName(stored);
+        string fileName = Path.GetFileName(cleaned);
         if (!string.IsNullOrEmpty(fileName))
         {
             var taskImagesDataPath = Path.Combine(DataFolder, "TaskImages", fileName);

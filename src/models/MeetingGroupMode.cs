@@ -4,5 +4,6 @@ public enum MeetingGroupMode
 {
 	ByZone,
 	ByAssignee,
-	ByWorkType
+	ByWorkType,
+	ByLocation = ByZone
 }

@@ -9,5 +9,6 @@ public enum PinShapeType
 	Arrow,
 	Circle,
 	Line,
-	Note
+	Note,
+	None = Point
 }

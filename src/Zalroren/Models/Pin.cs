@@ -56,6 +56,7 @@ namespace Zalroren.Models
         public List<TaskItem> Tasks { get; set; } = new List<TaskItem>();
         public Guid? LinkedPinId { get; set; } = null;
         public bool IsLinked => LinkedPinId.HasValue;
+        public bool IsZone => !IsLinked;
         public Guid? KeyplanPlanId { get; set; } = null;
         public bool KeyplanHasPin { get; set; } = false;
         public bool IsNote { get; set; } = false;

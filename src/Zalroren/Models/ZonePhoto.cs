@@ -51,6 +51,12 @@ public class ZonePhoto
         set { isAvatar = value; }
     }
 
+    [JsonIgnore]
+    public int SortOrder => OrderIndex;
+
+    [JsonIgnore]
+    public bool IsFirstPhoto => IsAvatar;
+
     public float Zoom
     {
         get { return zoom; }

@@ -215,5 +215,8 @@ namespace Zalroren.Services
         }
 
         public static bool IsEnglish => AppSettings.Language.Equals(aua.ben.Bv(), System.StringComparison.OrdinalIgnoreCase);
+
+        public static string LowText => "Thấp";
+        public static string DefaultPinColor => "#0078D4";
     }
 }

@@ -1,3 +1,4 @@
+using V = aua.ben;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,5 @@
+namespace Zalroren.Localization;
+
+public static class AppLanguage
+{
+}
