@@ -337,7 +337,7 @@ public class ProjectService : IDisposable
     {
         string fileNameWithoutExt = System.IO.Path.GetFileNameWithoutExtension(filePath);
         string projectName = fileNameWithoutExt.Replace('_', ' ').Trim();
-        var customMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        var customMap = new Dictionary<string, string>(StringComparer.Ordinal)
         {
             { "Sample Client Site", "Sample Client" },
             { "SAMPLE_CLIENT_SITE", "Sample Client" },

@@ -122,6 +122,17 @@ public static class ThemeManager {
     public static Color GridRow => IsDark ? Color.FromArgb(37, 37, 38) : Color.White;
     public static Color GridRowAlt => IsDark ? Color.FromArgb(45, 45, 48) : Color.FromArgb(248, 249, 250);
     public static Color CanvasBg => IsDark ? Color.FromArgb(25, 25, 25) : Color.FromArgb(230, 230, 230);
+    public static Color MenuBg => Surface;
+    public static Color TextPrimary => Text;
+    public static Color Secondary => TextMuted;
+    public static Color AccentDark => PrimaryDark;
+    public static Color DangerText => IsDark ? Color.FromArgb(255, 110, 100) : Color.FromArgb(192, 57, 43);
+
+    // -- Theme names stored in the settings --
+
+    public static string ThemeDark => global::aua.ben.Rv();
+    public static string ThemeLight => global::aua.ben.RW();
+    public static string ThemeBlue => ThemeLight;
 
     // Returns the plan canvas background color override; falls back to CanvasBg.
     public static Color PlanCanvasBg {
