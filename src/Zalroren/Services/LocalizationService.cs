@@ -218,5 +218,128 @@ namespace Zalroren.Services
 
         public static string LowText => "Thấp";
         public static string DefaultPinColor => "#0078D4";
+
+        public static string AppName => aua.ben.g();
+        public static string PrimaryFontName => aua.ben.PV();
+        public static string DefaultPinHexColor => DefaultPinColor;
+
+        // Language codes stored in AppSettings.Language; "LangJa" is the non-English (Vietnamese) code.
+        public static string LangEn => aua.ben.Bv();
+        public static string LangJa => "vi";
+
+        // Grid column names (must match the Names created in ZoneTabControl.InitializeControls)
+        public static string ColumnTitle => aua.ben.O();
+        public static string ColumnWBS => aua.ben.v();
+        public static string ColumnWorkType => aua.ben.o();
+        public static string ColumnAssignee => aua.ben.bt();
+        public static string ColumnStatus => aua.ben.bu();
+        public static string ColumnStartDate => aua.ben.bv();
+        public static string ColumnDuration => aua.ben.bw();
+        public static string ColumnEndDate => aua.ben.bx();
+        public static string ColumnPredecessor => aua.ben.by();
+        public static string ColumnPlannedQty => aua.ben.m();
+        public static string ColumnActualQty => aua.ben.CA();
+        public static string ColumnWorkforce => aua.ben.CB();
+        public static string ColumnMethod => aua.ben.CC();
+        public static string ColumnMaterial => aua.ben.CD();
+        public static string ColumnDesignSpec => aua.ben.CE();
+        public static string ColumnSupervisor => aua.ben.N();
+        public static string ColumnPhotos => aua.ben.VA();
+        public static string ColumnDocs => aua.ben.Cf();
+        public static string ColumnCheckin => aua.ben.aRj();
+        public static string ColumnQC => aua.ben.Cg();
+        // Columns the task grid does not create
+        public static string ColumnCode => "Code";
+        public static string ColumnDocType => "DocType";
+
+        // Grid cell symbols ("#" must match the predecessor combo items "#n  Title")
+        public const string EmptyValue = "—";
+        public const string NumberSign = "#";
+        public const string PhotoSymbol = "📷";
+        public const string ArrowRight = "→";
+        public const string PlanSlash = "/";
+
+        public static string RootWBS => IsEnglish ? "(Root)" : "(Gốc)";
+        public static string NotSignedIn => IsEnglish ? "Not signed" : "Chưa ký";
+        // Compared against task titles to skip default names in the PDF
+        public static string UntitledTask => IsEnglish ? "New Task" : "Công việc mới";
+
+        public static string TitleWarning => IsEnglish ? "Warning" : "Cảnh báo";
+        public static string TitleInfo => IsEnglish ? "Information" : "Thông báo";
+        public static string Hint => IsEnglish ? "Hint" : "Gợi ý";
+
+        public static string New => IsEnglish ? "New" : "Mới";
+        public static string NewSheetName => IsEnglish ? "New Sheet" : "Bản vẽ mới";
+        public static string ProjectFilter => IsEnglish ? "Zalroren Project (*.pnp)|*.pnp" : "Dự án Zalroren (*.pnp)|*.pnp";
+        public static string ImageFilter => IsEnglish ? "Image Files|*.jpg;*.jpeg;*.png;*.bmp" : "Tệp ảnh|*.jpg;*.jpeg;*.png;*.bmp";
+        public static string LoadProjectFailed => IsEnglish ? "Could not open the project." : "Không thể mở dự án.";
+        public static string FileNotFoundOrDeleted => IsEnglish ? "The file was not found or has been deleted." : "Không tìm thấy tệp hoặc tệp đã bị xóa.";
+        public static string NoRecentFiles => IsEnglish ? "(No recent files)" : "(Không có tệp gần đây)";
+        public static string SaveFileSavedTitle => IsEnglish ? "Saved" : "Đã lưu";
+        public static string SaveFileSuccessDescription => IsEnglish ? "The project was saved successfully." : "Dự án đã được lưu thành công.";
+        public static string LockZoom => IsEnglish ? "Lock Zoom" : "Khóa thu phóng";
+        public static string UnlockZoom => IsEnglish ? "Unlock Zoom" : "Mở khóa thu phóng";
+        public static string Avatar => IsEnglish ? "Cover" : "Ảnh đại diện";
+        public static string PlanLabel => IsEnglish ? "Plan " : "Bản vẽ ";
+        public static string AddIndependentDrawingImage => IsEnglish ? "Add Independent Drawing Image" : "Thêm ảnh bản vẽ độc lập";
+        public static string PasteSuccess => IsEnglish ? "Image pasted successfully." : "Đã dán ảnh thành công.";
+
+        // Drawing-grid buttons in FloorPlanControl
+        public static string L(string key)
+        {
+            switch (key)
+            {
+                case "grid_ok": return IsEnglish ? "OK" : "Đồng ý";
+                case "grid_discard": return IsEnglish ? "Discard" : "Hủy bỏ";
+                case "grid_close_shape": return IsEnglish ? "Close Shape" : "Khép kín hình";
+                default: return key;
+            }
+        }
+
+        // "TextPlaceholder" is the suffix after the callout font scale (e.g. "1.0×")
+        public static string Get(string key)
+        {
+            if (key == "TextPlaceholder") return "×";
+            return T(key);
+        }
+
+        public static class Fonts
+        {
+            public static string TitleFamily => aua.ben.PV();
+        }
+
+        public static class K
+        {
+            public static string UiFontFamily => aua.ben.PV();
+            public static string MsgNoProjectOpen => IsEnglish ? "No project is open." : "Chưa mở dự án nào.";
+            // Caller picks the language; the "Zh" one is the Vietnamese text
+            public const string MsgKeyplanEmptyDoubleClickEn = "No key plan yet. Double-click to choose a plan image.";
+            public const string MsgKeyplanEmptyDoubleClickZh = "Chưa có sơ đồ vị trí. Nhấp đúp để chọn ảnh bản vẽ.";
+        }
+
+        // Pin context menu, used as T(S.English, S.German): the English-named member is the
+        // dictionary key, the German-named member is the fallback used when the key is missing.
+        public static class S
+        {
+            public const string ShowLabel = "ShowLabel";
+            public const string HideLabel = "HideLabel";
+            public const string UpLabel = "MoveUp";
+            public const string DownLabel = "MoveDown";
+            public const string Bold = "Bold";
+            public const string Italic = "Italic";
+            public const string Underline = "Underline";
+            public const string ChangeColor = "ChangeColor";
+            public const string Delete = "DeleteItem";
+
+            public static string EinblendenLabel => IsEnglish ? "Show Label" : "Hiện nhãn";
+            public static string AusblendenLabel => IsEnglish ? "Hide Label" : "Ẩn nhãn";
+            public static string HochLabel => IsEnglish ? "Move Up" : "Lên trên";
+            public static string RunterLabel => IsEnglish ? "Move Down" : "Xuống dưới";
+            public static string Fett => IsEnglish ? "Bold" : "In đậm";
+            public static string Kursiv => IsEnglish ? "Italic" : "In nghiêng";
+            public static string Unterstrichen => IsEnglish ? "Underline" : "Gạch chân";
+            public static string FarbeAendern => IsEnglish ? "Change Color..." : "Đổi màu...";
+            public static string Loeschen => IsEnglish ? "Delete" : "Xóa";
+        }
     }
 }

@@ -597,6 +597,8 @@ internal partial class ben
 	public static string to() => emd[2057] ?? eme(2057, 16287, 3);
 	public static string tQ() => emd[2060] ?? eme(2060, 16290, 13);
 	public static string tq() => emd[2061] ?? eme(2061, 16303, 9);
+	public static string VA() => emd[2184] ?? eme(2184, 16312, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 16318, 11);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -634,6 +636,7 @@ internal partial class ben
 		(5982, "DesignSpec"), // CE
 		(5992, "Thiết kế"), // Ce
 		(6004, "Giám sát kỹ thuật"), // CF
+		(6027, "Notes"), // Cf
 		(6032, "Ghi chú"), // CG
 		(6040, "Review"), // Cg
 		(8452, "Kiến trúc"), // Fu
@@ -1217,5 +1220,7 @@ internal partial class ben
 		(16287, "—"), // to
 		(16290, "Thiếu tệp"), // tQ
 		(16303, "Sẵn có"), // tq
+		(16312, "Photos"), // VA
+		(16318, "LocationPin"), // aRj
 	};
 }
