@@ -58,8 +58,9 @@ public static class AppSettings
     {
         try
         {
-            if (File.Exists(SettingsPath))
-                _values = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(SettingsPath)) ?? new();
+            _values = File.Exists(SettingsPath)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(SettingsPath)) ?? new()
+                : new Dictionary<string, string>();
         }
         catch (Exception) { _values = new Dictionary<string, string>(); }
     }

@@ -1,0 +1,26 @@
+namespace Zalroren.Tests;
+
+/// <summary>Drives a modal dialog: once it is shown, <paramref name="act"/> runs on it (e.g. clicks a button).</summary>
+internal static class UiTestHelper
+{
+    public static T WhileModal<T>(Func<T> showDialog, Action<Form> act)
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+        int openBefore = Application.OpenForms.Count;
+        timer.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.Count <= openBefore) return;
+            timer.Stop();
+            act(Application.OpenForms[Application.OpenForms.Count - 1]);
+        };
+        timer.Start();
+        try { return showDialog(); }
+        finally { timer.Dispose(); }
+    }
+
+    public static IEnumerable<Control> All(Control root) =>
+        root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+    public static void Click(Form form, string buttonText) =>
+        All(form).OfType<Button>().First(b => b.Text == buttonText).PerformClick();
+}
