@@ -152,28 +152,28 @@ namespace Zalroren.Forms
 
             var grpDetails = CreateColumnGroupBox(LocalizationService.IsEnglish ? "📋 PLANNING COLUMNS" : "📋 CỘT THÔNG TIN KẾ HOẠCH", new[]
             {
-                (Pin.SttHeader, Pin.SttHeaderEn),
-                (Pin.BlockHeader, Pin.BlockHeaderEn),
-                (Pin.AreaHeader, Pin.AreaHeaderEn),
-                (Pin.VenueHeader, Pin.VenueHeaderEn),
-                (Pin.TimeHeader, Pin.TimeHeaderEn),
-                (Pin.TypeHeader, Pin.TypeHeaderEn),
-                (Pin.LegendHeader, Pin.LegendHeaderEn),
-                (Pin.ColorHeader, Pin.ColorHeaderEn),
-                (Pin.ResponsibleHeader, Pin.ResponsibleHeaderEn),
-                (Pin.StatusHeader, Pin.StatusHeaderEn),
-                (Pin.NotesHeader, Pin.NotesHeaderEn)
+                (LocalizationService.ColumnTitle, LocalizationService.T(aua.ben.mp())),
+                (LocalizationService.ColumnWBS, aua.ben.uy()),
+                (LocalizationService.ColumnWorkType, LocalizationService.T(aua.ben.mq())),
+                (LocalizationService.ColumnAssignee, LocalizationService.T(aua.ben.mr())),
+                (LocalizationService.ColumnStatus, LocalizationService.T(aua.ben.mS())),
+                (LocalizationService.ColumnStartDate, LocalizationService.T(aua.ben.ms())),
+                (LocalizationService.ColumnDuration, LocalizationService.T(aua.ben.mU())),
+                (LocalizationService.ColumnEndDate, LocalizationService.T(aua.ben.mv())),
+                (LocalizationService.ColumnPredecessor, LocalizationService.T(aua.ben.mX())),
+                (LocalizationService.ColumnDocs, LocalizationService.T(aua.ben.NE())),
+                (LocalizationService.ColumnQC, LocalizationService.T(aua.ben.Nf()))
             }, true);
 
-            var grpMedia = CreateColumnGroupBox(LocalizationService.IsEnglish ? "🎵 AUDIO & VOICE NARRATIONS" : "🎵 THÔNG TIN ÂM THANH & GIỌNG NÓI", new[]
+            var grpMedia = CreateColumnGroupBox(LocalizationService.IsEnglish ? "📐 QUANTITIES & TECHNICAL" : "📐 KHỐI LƯỢNG & KỸ THUẬT", new[]
             {
-                (Pin.ScriptHeader, Pin.ScriptHeaderEn),
-                (Pin.MusicHeader, Pin.MusicHeaderEn),
-                (Pin.MusicDurationHeader, Pin.MusicDurationHeaderEn),
-                (Pin.VoicesHeader, Pin.VoicesHeaderEn),
-                (Pin.VoiceDurationHeader, Pin.VoiceDurationHeaderEn),
-                (Pin.NgotHeader, Pin.NgotHeaderEn),
-                (Pin.LinkHeader, Pin.LinkHeaderEn)
+                (LocalizationService.ColumnPlannedQty, LocalizationService.T(aua.ben.mx())),
+                (LocalizationService.ColumnActualQty, LocalizationService.T(aua.ben.my())),
+                (LocalizationService.ColumnWorkforce, LocalizationService.T(aua.ben.mz())),
+                (LocalizationService.ColumnMethod, LocalizationService.T(aua.ben.NA())),
+                (LocalizationService.ColumnMaterial, LocalizationService.T(aua.ben.Na())),
+                (LocalizationService.ColumnDesignSpec, LocalizationService.T(aua.ben.NB())),
+                (LocalizationService.ColumnSupervisor, LocalizationService.T(aua.ben.NC()))
             }, false);
 
             scrollPanel.Controls.Add(grpMedia);

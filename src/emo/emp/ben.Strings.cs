@@ -597,8 +597,9 @@ internal partial class ben
 	public static string to() => emd[2057] ?? eme(2057, 16287, 3);
 	public static string tQ() => emd[2060] ?? eme(2060, 16290, 13);
 	public static string tq() => emd[2061] ?? eme(2061, 16303, 9);
-	public static string VA() => emd[2184] ?? eme(2184, 16312, 6);
-	public static string aRj() => emd[4491] ?? eme(4491, 16318, 11);
+	public static string uy() => emd[2181] ?? eme(2181, 16312, 16);
+	public static string VA() => emd[2184] ?? eme(2184, 16328, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 16334, 11);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -1220,7 +1221,8 @@ internal partial class ben
 		(16287, "—"), // to
 		(16290, "Thiếu tệp"), // tQ
 		(16303, "Sẵn có"), // tq
-		(16312, "Photos"), // VA
-		(16318, "LocationPin"), // aRj
+		(16312, "Công việc cha"), // uy
+		(16328, "Photos"), // VA
+		(16334, "LocationPin"), // aRj
 	};
 }
