@@ -23,4 +23,7 @@ internal static class UiTestHelper
 
     public static void Click(Form form, string buttonText) =>
         All(form).OfType<Button>().First(b => b.Text == buttonText).PerformClick();
+
+    public static void ClickTool(Form form, string itemText) =>
+        All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(i => i.Text == itemText).PerformClick();
 }
