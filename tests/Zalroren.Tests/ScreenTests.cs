@@ -52,4 +52,35 @@ public class ScreenTests
         Assert.DoesNotContain(saved, d => d.WorkType == Strings.W_Hub_Shield_Title);
         Assert.True(service.IsDirty);
     }
+
+    [Fact]
+    public void DataFilterFindsOverdueAndUpcomingTasksAndNavigatesToOne()
+    {
+        using var service = new ProjectService();
+        service.NewProject();
+        var sheet = service.AddSheet("Tầng 5");
+        var pin = service.AddPin(sheet, 0.3f, 0.3f, "Khu E");
+        var late = new TaskItem { Title = "Chống thấm", EndDate = DateTime.Today.AddDays(-2), Progress = 50 };
+        var soon = new TaskItem { Title = "Lát gạch", StartDate = DateTime.Today.AddDays(3) };
+        var done = new TaskItem { Title = "Đổ sàn", EndDate = DateTime.Today.AddDays(-9), Progress = 100 };
+        pin.Tasks.AddRange(new[] { late, soon, done });
+
+        (FloorPlanSheet, Pin, TaskItem)? navigated = null;
+        using var filter = new DataFilterForm(service);
+        filter.TaskNavigateRequested += (s, p, t) => navigated = (s, p, t);
+        UiTestHelper.WhileModal(filter.ShowDialog, form =>
+        {
+            var combo = UiTestHelper.All(form).OfType<ComboBox>().Single();
+            var grid = UiTestHelper.All(form).OfType<DataGridView>().First(g => g.Columns.Contains("Title"));
+            combo.SelectedIndex = 1;
+            Assert.Equal(new[] { "Chống thấm" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Title"].Value));
+            combo.SelectedIndex = 2;
+            Assert.Equal(new[] { "Lát gạch" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Title"].Value));
+            typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
+        });
+
+        Assert.Equal((sheet, pin, soon), navigated);
+        Assert.False(filter.DataModified);
+    }
 }
