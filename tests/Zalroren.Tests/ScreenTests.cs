@@ -83,4 +83,71 @@ public class ScreenTests
         Assert.Equal((sheet, pin, soon), navigated);
         Assert.False(filter.DataModified);
     }
+
+    [Fact]
+    public void CommandPaletteFiltersItsItemsAndRunsTheChosenOne()
+    {
+        string? ran = null;
+        var commands = new List<CommandItem>
+        {
+            new() { TitleVi = "Lưu dự án", TitleEn = "Save project", Shortcut = "Ctrl+S", Action = () => ran = "save" },
+            new() { TitleVi = "Xuất PDF", TitleEn = "Export PDF", CategoryVi = "📄 Báo cáo", Action = () => ran = "pdf" },
+            new() { TitleVi = "Hoàn tác", TitleEn = "Undo", Shortcut = "Ctrl+Z", Action = () => ran = "undo" }
+        };
+        using var palette = new CommandPaletteForm(commands);
+        UiTestHelper.WhileModal(palette.ShowDialog, form =>
+        {
+            var list = UiTestHelper.All(form).OfType<ListBox>().Single();
+            Assert.Equal(3, list.Items.Count);
+            UiTestHelper.All(form).OfType<TextBox>().Single().Text = "báo cáo";
+            Assert.Equal(new[] { commands[1] }, list.Items.Cast<CommandItem>());
+            UiTestHelper.All(form).OfType<TextBox>().Single().Text = "ctrl+z";
+            Assert.Equal(new[] { commands[2] }, list.Items.Cast<CommandItem>());
+            form.GetType().GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+                .Invoke(form, new object[] { new KeyEventArgs(Keys.Enter) });
+        });
+        Assert.Equal("undo", ran);
+    }
+
+    [Fact]
+    public void TaskSearchFindsATaskByTextAndHandsBackWhereItIs()
+    {
+        var project = new ZalrorenProject();
+        var sheet = new FloorPlanSheet { Name = "Mái" };
+        var pin = new Pin { Name = "Khu F" };
+        var task = new TaskItem { Title = "Lợp ngói", Assignee = "Cường" };
+        pin.Tasks.AddRange(new[] { new TaskItem { Title = "Đổ bê tông mái" }, task });
+        sheet.Pins.Add(pin);
+        project.Sheets.Add(sheet);
+
+        (FloorPlanSheet, Pin, TaskItem)? found = null;
+        using var palette = new TaskSearchPaletteForm(project, (s, p, t) => found = (s, p, t));
+        UiTestHelper.WhileModal(palette.ShowDialog, form =>
+        {
+            UiTestHelper.All(form).OfType<TextBox>().Single().Text = "cường";
+            var list = UiTestHelper.All(form).OfType<ListBox>().Single();
+            Assert.Single(list.Items);
+            form.GetType().GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+                .Invoke(form, new object[] { new KeyEventArgs(Keys.Enter) });
+        });
+        Assert.Equal((sheet, pin, task), found);
+    }
+
+    [Fact]
+    public void ProjectInfoDialogSavesTheProjectFields()
+    {
+        using var service = new ProjectService();
+        service.NewProject("Cũ");
+        using var owner = new Form();
+        bool changed = UiTestHelper.WhileModal(() => ProjectInfoDialog.Show(owner, service), form =>
+        {
+            var boxes = UiTestHelper.All(form).OfType<TextBox>().ToList();
+            boxes[0].Text = "Trường tiểu học Hòa An";
+            boxes[2].Text = "Công ty Xây dựng Số 5";
+            UiTestHelper.Click(form, "Lưu");
+        });
+        Assert.True(changed);
+        Assert.Equal(("Trường tiểu học Hòa An", "Công ty Xây dựng Số 5"), (service.Project.Name, service.Project.Contractor));
+        Assert.True(service.UndoRedo.CanUndo);
+    }
 }
