@@ -249,6 +249,13 @@ public static class LicenseService
 
     public static LicenseInfo CurrentLicense => GetCurrentLicenseInfo();
 
+    // Aktivasi dari dialog lisensi: kode persetujuan, lalu status terkini
+    public static LicenseInfo ActivateLicenseCode(string code)
+    {
+        Activate(code);
+        return CurrentLicense;
+    }
+
     private static LicenseInfo? _cachedLicense;
     private static DateTime _cacheDate = DateTime.MinValue;
 

@@ -49,7 +49,7 @@ public static class IntegrityService
     /// <summary>
     /// INVALID_HANDLE_VALUE, used as the hwnd in the WinVerifyTrust call
     /// </summary>
-    private static readonly nint INVALID_HANDLE_VALUE = new nint(-1);
+    private static readonly nint INVALID_HANDLE_VALUE = -1;
 
     /// <summary>
     /// the policy provider guid WINTRUST_ACTION_GENERIC_VERIFY_V2

@@ -61,4 +61,16 @@ public class LicenseInfo
     /// to compare strings everywhere.
     /// </summary>
     public bool IsTrial => string.Equals(TierCode, AppText.LicenseTrialTier, StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// status line of the licence dialog.
+    /// </summary>
+    public string StatusText => Message;
+
+    /// <summary>
+    /// expiry line of the licence dialog: the date, "no expiry" for an active licence without one, else empty.
+    /// </summary>
+    public string ExpiryDateText => ExpiryDate.HasValue
+        ? AppText.LicenseExpiryPrefix + ExpiryDate.Value.ToString(ZalrorenRes.fmtID)
+        : IsActive ? AppText.LicenseNoExpiry : "";
 }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Net.Http;
 using System.Text.Json;
 using System.Windows.Forms;
+using V = aua.ben;
 
 namespace Zalroren.Services
 {

@@ -1,4 +1,5 @@
 using System;
+using V = aua.ben;
 
 namespace Zalroren.Services
 {

@@ -587,18 +587,19 @@ internal partial class ben
 	public static string Rx() => emd[1815] ?? eme(1815, 16190, 7);
 	public static string RY() => emd[1816] ?? eme(1816, 16197, 7);
 	public static string Ry() => emd[1817] ?? eme(1817, 16204, 7);
-	public static string rH() => emd[1834] ?? eme(1834, 16211, 7);
-	public static string tl() => emd[2051] ?? eme(2051, 16218, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 16221, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 16244, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 16259, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 16273, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 16282, 5);
-	public static string to() => emd[2057] ?? eme(2057, 16287, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 16290, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 16303, 9);
-	public static string VA() => emd[2184] ?? eme(2184, 16312, 6);
-	public static string aRj() => emd[4491] ?? eme(4491, 16318, 11);
+	public static string rd() => emd[1827] ?? eme(1827, 16211, 3);
+	public static string rH() => emd[1834] ?? eme(1834, 16214, 7);
+	public static string tl() => emd[2051] ?? eme(2051, 16221, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 16224, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 16247, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 16262, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 16276, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 16285, 5);
+	public static string to() => emd[2057] ?? eme(2057, 16290, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 16293, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 16306, 9);
+	public static string VA() => emd[2184] ?? eme(2184, 16315, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 16321, 11);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -1210,17 +1211,20 @@ internal partial class ben
 		(16190, "#F39C12"), // Rx
 		(16197, "#FFD54F"), // RY
 		(16204, "#FF8F00"), // Ry
-		(16211, "#E74C3C"), // rH
-		(16218, "PDF"), // tl
-		(16221, "Bản vẽ mặt bằng"), // tM
-		(16244, "Ảnh khu vực"), // tm
-		(16259, "Ảnh trước"), // tN
-		(16273, "Ảnh sau"), // tn
-		(16282, "Khác"), // tO
-		(16287, "—"), // to
-		(16290, "Thiếu tệp"), // tQ
-		(16303, "Sẵn có"), // tq
-		(16312, "Photos"), // VA
-		(16318, "LocationPin"), // aRj
+		(16211, "↓"), // rd
+		(16214, "#E74C3C"), // rH
+		(16221, "PDF"), // tl
+		(16224, "Bản vẽ mặt bằng"), // tM
+		(16247, "Ảnh khu vực"), // tm
+		(16262, "Ảnh trước"), // tN
+		(16276, "Ảnh sau"), // tn
+		(16285, "Khác"), // tO
+		(16290, "—"), // to
+		(16293, "Thiếu tệp"), // tQ
+		(16306, "Sẵn có"), // tq
+		(16315, "Photos"), // VA
+		(16321, "LocationPin"), // aRj
+		(116425, "UpdateServiceUrl"), // asL
+		(117187, " ÂL"), // asP
 	};
 }
