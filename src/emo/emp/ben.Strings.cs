@@ -623,7 +623,10 @@ internal partial class ben
 		(5718, "Người phụ trách"), // bU
 		(5739, "Status"), // bu
 		(5745, "Trạng thái"), // bV
+		(5758, "StartDate"), // bv
+		(5785, "DurationDays"), // bw
 		(5797, "Số ngày"), // bX
+		(5807, "EndDate"), // bx
 		(5831, "Predecessor"), // by
 		(5842, "Công tác trước"), // bZ
 		(5861, "Tổng khối lượng"), // bz
