@@ -16,589 +16,1030 @@ internal partial class ben
 
 	private static string eme(int index, int offset, int count) => DecodeString(index, offset, count);
 
-	public static string Fu() => emd[561] ?? eme(561, 8452, 12);
-	public static string it() => emd[923] ?? eme(923, 8464, 8);
-	public static string iU() => emd[924] ?? eme(924, 8472, 5);
-	public static string iu() => emd[925] ?? eme(925, 8477, 4);
-	public static string iV() => emd[926] ?? eme(926, 8481, 7);
-	public static string iv() => emd[927] ?? eme(927, 8488, 5);
-	public static string iW() => emd[928] ?? eme(928, 8493, 3);
-	public static string iw() => emd[929] ?? eme(929, 8496, 8);
-	public static string iX() => emd[930] ?? eme(930, 8504, 7);
-	public static string ix() => emd[931] ?? eme(931, 8511, 7);
-	public static string iY() => emd[932] ?? eme(932, 8518, 8);
-	public static string iy() => emd[933] ?? eme(933, 8526, 4);
-	public static string iZ() => emd[934] ?? eme(934, 8530, 4);
-	public static string iz() => emd[935] ?? eme(935, 8534, 10);
-	public static string JA() => emd[936] ?? eme(936, 8544, 14);
-	public static string Ja() => emd[937] ?? eme(937, 8558, 10);
-	public static string JB() => emd[938] ?? eme(938, 8568, 15);
-	public static string Jb() => emd[939] ?? eme(939, 8583, 17);
-	public static string JC() => emd[940] ?? eme(940, 8600, 12);
-	public static string Jc() => emd[941] ?? eme(941, 8612, 13);
-	public static string JD() => emd[942] ?? eme(942, 8625, 23);
-	public static string Jd() => emd[943] ?? eme(943, 8648, 20);
-	public static string JE() => emd[944] ?? eme(944, 8668, 15);
-	public static string Je() => emd[945] ?? eme(945, 8683, 15);
-	public static string JF() => emd[946] ?? eme(946, 8698, 18);
-	public static string Jf() => emd[947] ?? eme(947, 8716, 9);
-	public static string JG() => emd[948] ?? eme(948, 8725, 5);
-	public static string Jg() => emd[949] ?? eme(949, 8730, 8);
-	public static string JH() => emd[950] ?? eme(950, 8738, 8);
-	public static string Jh() => emd[951] ?? eme(951, 8746, 6);
-	public static string JI() => emd[952] ?? eme(952, 8752, 4);
-	public static string Ji() => emd[953] ?? eme(953, 8756, 8);
-	public static string JJ() => emd[954] ?? eme(954, 8764, 13);
-	public static string Jj() => emd[955] ?? eme(955, 8777, 4);
-	public static string JK() => emd[956] ?? eme(956, 8781, 8);
-	public static string Jk() => emd[957] ?? eme(957, 8789, 10);
-	public static string JL() => emd[958] ?? eme(958, 8799, 4);
-	public static string Jl() => emd[959] ?? eme(959, 8803, 8);
-	public static string JM() => emd[960] ?? eme(960, 8811, 10);
-	public static string Jm() => emd[961] ?? eme(961, 8821, 4);
-	public static string JN() => emd[962] ?? eme(962, 8825, 8);
-	public static string Jn() => emd[963] ?? eme(963, 8833, 3);
-	public static string JO() => emd[964] ?? eme(964, 8836, 4);
-	public static string Jo() => emd[965] ?? eme(965, 8840, 11);
-	public static string JP() => emd[966] ?? eme(966, 8851, 32);
-	public static string Jp() => emd[967] ?? eme(967, 8883, 16);
-	public static string JQ() => emd[968] ?? eme(968, 8899, 20);
-	public static string Jq() => emd[969] ?? eme(969, 8919, 29);
-	public static string JR() => emd[970] ?? eme(970, 8948, 18);
-	public static string Jr() => emd[971] ?? eme(971, 8966, 11);
-	public static string JS() => emd[972] ?? eme(972, 8977, 17);
-	public static string Js() => emd[973] ?? eme(973, 8994, 11);
-	public static string JT() => emd[974] ?? eme(974, 9005, 14);
-	public static string Jt() => emd[975] ?? eme(975, 9019, 16);
-	public static string JU() => emd[976] ?? eme(976, 9035, 11);
-	public static string Ju() => emd[977] ?? eme(977, 9046, 12);
-	public static string JV() => emd[978] ?? eme(978, 9058, 11);
-	public static string Jv() => emd[979] ?? eme(979, 9069, 8);
-	public static string JW() => emd[980] ?? eme(980, 9077, 18);
-	public static string Jw() => emd[981] ?? eme(981, 9095, 14);
-	public static string JX() => emd[982] ?? eme(982, 9109, 10);
-	public static string Jx() => emd[983] ?? eme(983, 9119, 15);
-	public static string JY() => emd[984] ?? eme(984, 9134, 11);
-	public static string Jy() => emd[985] ?? eme(985, 9145, 7);
-	public static string JZ() => emd[986] ?? eme(986, 9152, 9);
-	public static string Jz() => emd[987] ?? eme(987, 9161, 11);
-	public static string jA() => emd[988] ?? eme(988, 9172, 5);
-	public static string ja() => emd[989] ?? eme(989, 9177, 10);
-	public static string jB() => emd[990] ?? eme(990, 9187, 5);
-	public static string jb() => emd[991] ?? eme(991, 9192, 5);
-	public static string jC() => emd[992] ?? eme(992, 9197, 9);
-	public static string jc() => emd[993] ?? eme(993, 9206, 5);
-	public static string jD() => emd[994] ?? eme(994, 9211, 4);
-	public static string jd() => emd[995] ?? eme(995, 9215, 11);
-	public static string jE() => emd[996] ?? eme(996, 9226, 17);
-	public static string je() => emd[997] ?? eme(997, 9243, 13);
-	public static string jF() => emd[998] ?? eme(998, 9256, 14);
-	public static string jf() => emd[999] ?? eme(999, 9270, 24);
-	public static string jG() => emd[1000] ?? eme(1000, 9294, 19);
-	public static string jg() => emd[1001] ?? eme(1001, 9313, 18);
-	public static string jH() => emd[1002] ?? eme(1002, 9331, 16);
-	public static string jh() => emd[1003] ?? eme(1003, 9347, 9);
-	public static string jI() => emd[1004] ?? eme(1004, 9356, 21);
-	public static string ji() => emd[1005] ?? eme(1005, 9377, 18);
-	public static string jJ() => emd[1006] ?? eme(1006, 9395, 12);
-	public static string jj() => emd[1007] ?? eme(1007, 9407, 15);
-	public static string jK() => emd[1008] ?? eme(1008, 9422, 18);
-	public static string jk() => emd[1009] ?? eme(1009, 9440, 16);
-	public static string jL() => emd[1010] ?? eme(1010, 9456, 7);
-	public static string jl() => emd[1011] ?? eme(1011, 9463, 4);
-	public static string jM() => emd[1012] ?? eme(1012, 9467, 15);
-	public static string jm() => emd[1013] ?? eme(1013, 9482, 16);
-	public static string jN() => emd[1014] ?? eme(1014, 9498, 12);
-	public static string jn() => emd[1015] ?? eme(1015, 9510, 9);
-	public static string jO() => emd[1016] ?? eme(1016, 9519, 10);
-	public static string jo() => emd[1017] ?? eme(1017, 9529, 5);
-	public static string jP() => emd[1018] ?? eme(1018, 9534, 12);
-	public static string jp() => emd[1019] ?? eme(1019, 9546, 23);
-	public static string jQ() => emd[1020] ?? eme(1020, 9569, 16);
-	public static string jq() => emd[1021] ?? eme(1021, 9585, 19);
-	public static string jR() => emd[1022] ?? eme(1022, 9604, 29);
-	public static string jr() => emd[1023] ?? eme(1023, 9633, 24);
-	public static string jS() => emd[1024] ?? eme(1024, 9657, 8);
-	public static string js() => emd[1025] ?? eme(1025, 9665, 20);
-	public static string jT() => emd[1026] ?? eme(1026, 9685, 12);
-	public static string jt() => emd[1027] ?? eme(1027, 9697, 14);
-	public static string jU() => emd[1028] ?? eme(1028, 9711, 16);
-	public static string ju() => emd[1029] ?? eme(1029, 9727, 18);
-	public static string jV() => emd[1030] ?? eme(1030, 9745, 19);
-	public static string jv() => emd[1031] ?? eme(1031, 9764, 32);
-	public static string jW() => emd[1032] ?? eme(1032, 9796, 25);
-	public static string jw() => emd[1033] ?? eme(1033, 9821, 10);
-	public static string jX() => emd[1034] ?? eme(1034, 9831, 13);
-	public static string jx() => emd[1035] ?? eme(1035, 9844, 12);
-	public static string jY() => emd[1036] ?? eme(1036, 9856, 16);
-	public static string jy() => emd[1037] ?? eme(1037, 9872, 30);
-	public static string jZ() => emd[1038] ?? eme(1038, 9902, 21);
-	public static string jz() => emd[1039] ?? eme(1039, 9923, 15);
-	public static string KA() => emd[1040] ?? eme(1040, 9938, 31);
-	public static string Ka() => emd[1041] ?? eme(1041, 9969, 19);
-	public static string KB() => emd[1042] ?? eme(1042, 9988, 12);
-	public static string Kb() => emd[1043] ?? eme(1043, 10000, 14);
-	public static string KC() => emd[1044] ?? eme(1044, 10014, 11);
-	public static string Kc() => emd[1045] ?? eme(1045, 10025, 9);
-	public static string KD() => emd[1046] ?? eme(1046, 10034, 13);
-	public static string Kd() => emd[1047] ?? eme(1047, 10047, 13);
-	public static string KE() => emd[1048] ?? eme(1048, 10060, 11);
-	public static string Ke() => emd[1049] ?? eme(1049, 10071, 20);
-	public static string KF() => emd[1050] ?? eme(1050, 10091, 20);
-	public static string Kf() => emd[1051] ?? eme(1051, 10111, 17);
-	public static string KG() => emd[1052] ?? eme(1052, 10128, 29);
-	public static string Kg() => emd[1053] ?? eme(1053, 10157, 19);
-	public static string KH() => emd[1054] ?? eme(1054, 10176, 9);
-	public static string Kh() => emd[1055] ?? eme(1055, 10185, 10);
-	public static string KI() => emd[1056] ?? eme(1056, 10195, 5);
-	public static string Ki() => emd[1057] ?? eme(1057, 10200, 8);
-	public static string KJ() => emd[1058] ?? eme(1058, 10208, 19);
-	public static string Kj() => emd[1059] ?? eme(1059, 10227, 12);
-	public static string KK() => emd[1060] ?? eme(1060, 10239, 11);
-	public static string Kk() => emd[1061] ?? eme(1061, 10250, 25);
-	public static string KL() => emd[1062] ?? eme(1062, 10275, 15);
-	public static string Kl() => emd[1063] ?? eme(1063, 10290, 17);
-	public static string KM() => emd[1064] ?? eme(1064, 10307, 13);
-	public static string Km() => emd[1065] ?? eme(1065, 10320, 16);
-	public static string KN() => emd[1066] ?? eme(1066, 10336, 13);
-	public static string Kn() => emd[1067] ?? eme(1067, 10349, 19);
-	public static string KO() => emd[1068] ?? eme(1068, 10368, 14);
-	public static string Ko() => emd[1069] ?? eme(1069, 10382, 9);
-	public static string KP() => emd[1070] ?? eme(1070, 10391, 22);
-	public static string Kp() => emd[1071] ?? eme(1071, 10413, 10);
-	public static string KQ() => emd[1072] ?? eme(1072, 10423, 14);
-	public static string Kq() => emd[1073] ?? eme(1073, 10437, 9);
-	public static string KR() => emd[1074] ?? eme(1074, 10446, 9);
-	public static string Kr() => emd[1075] ?? eme(1075, 10455, 13);
-	public static string KS() => emd[1076] ?? eme(1076, 10468, 17);
-	public static string Ks() => emd[1077] ?? eme(1077, 10485, 17);
-	public static string KT() => emd[1078] ?? eme(1078, 10502, 8);
-	public static string Kt() => emd[1079] ?? eme(1079, 10510, 11);
-	public static string KU() => emd[1080] ?? eme(1080, 10521, 4);
-	public static string Ku() => emd[1081] ?? eme(1081, 10525, 9);
-	public static string KV() => emd[1082] ?? eme(1082, 10534, 26);
-	public static string Kv() => emd[1083] ?? eme(1083, 10560, 10);
-	public static string KW() => emd[1084] ?? eme(1084, 10570, 17);
-	public static string Kw() => emd[1085] ?? eme(1085, 10587, 11);
-	public static string KX() => emd[1086] ?? eme(1086, 10598, 18);
-	public static string Kx() => emd[1087] ?? eme(1087, 10616, 15);
-	public static string KY() => emd[1088] ?? eme(1088, 10631, 26);
-	public static string Ky() => emd[1089] ?? eme(1089, 10657, 20);
-	public static string KZ() => emd[1090] ?? eme(1090, 10677, 5);
-	public static string Kz() => emd[1091] ?? eme(1091, 10682, 23);
-	public static string kA() => emd[1092] ?? eme(1092, 10705, 14);
-	public static string ka() => emd[1093] ?? eme(1093, 10719, 19);
-	public static string kB() => emd[1094] ?? eme(1094, 10738, 9);
-	public static string kb() => emd[1095] ?? eme(1095, 10747, 7);
-	public static string kC() => emd[1096] ?? eme(1096, 10754, 5);
-	public static string kc() => emd[1097] ?? eme(1097, 10759, 11);
-	public static string kD() => emd[1098] ?? eme(1098, 10770, 11);
-	public static string kd() => emd[1099] ?? eme(1099, 10781, 5);
-	public static string kE() => emd[1100] ?? eme(1100, 10786, 10);
-	public static string ke() => emd[1101] ?? eme(1101, 10796, 12);
-	public static string kF() => emd[1102] ?? eme(1102, 10808, 9);
-	public static string kf() => emd[1103] ?? eme(1103, 10817, 14);
-	public static string kG() => emd[1104] ?? eme(1104, 10831, 18);
-	public static string kg() => emd[1105] ?? eme(1105, 10849, 9);
-	public static string kH() => emd[1106] ?? eme(1106, 10858, 11);
-	public static string kh() => emd[1107] ?? eme(1107, 10869, 11);
-	public static string kI() => emd[1108] ?? eme(1108, 10880, 6);
-	public static string ki() => emd[1109] ?? eme(1109, 10886, 10);
-	public static string kJ() => emd[1110] ?? eme(1110, 10896, 9);
-	public static string kj() => emd[1111] ?? eme(1111, 10905, 5);
-	public static string kK() => emd[1112] ?? eme(1112, 10910, 9);
-	public static string kk() => emd[1113] ?? eme(1113, 10919, 17);
-	public static string kL() => emd[1114] ?? eme(1114, 10936, 4);
-	public static string kl() => emd[1115] ?? eme(1115, 10940, 12);
-	public static string kM() => emd[1116] ?? eme(1116, 10952, 9);
-	public static string km() => emd[1117] ?? eme(1117, 10961, 7);
-	public static string kN() => emd[1118] ?? eme(1118, 10968, 10);
-	public static string kn() => emd[1119] ?? eme(1119, 10978, 10);
-	public static string kO() => emd[1120] ?? eme(1120, 10988, 5);
-	public static string ko() => emd[1121] ?? eme(1121, 10993, 16);
-	public static string kP() => emd[1122] ?? eme(1122, 11009, 5);
-	public static string kp() => emd[1123] ?? eme(1123, 11014, 4);
-	public static string kQ() => emd[1124] ?? eme(1124, 11018, 13);
-	public static string kq() => emd[1125] ?? eme(1125, 11031, 11);
-	public static string kR() => emd[1126] ?? eme(1126, 11042, 10);
-	public static string kr() => emd[1127] ?? eme(1127, 11052, 12);
-	public static string kS() => emd[1128] ?? eme(1128, 11064, 11);
-	public static string ks() => emd[1129] ?? eme(1129, 11075, 7);
-	public static string kT() => emd[1130] ?? eme(1130, 11082, 11);
-	public static string kt() => emd[1131] ?? eme(1131, 11093, 7);
-	public static string kU() => emd[1132] ?? eme(1132, 11100, 7);
-	public static string ku() => emd[1133] ?? eme(1133, 11107, 14);
-	public static string kV() => emd[1134] ?? eme(1134, 11121, 15);
-	public static string kv() => emd[1135] ?? eme(1135, 11136, 12);
-	public static string kW() => emd[1136] ?? eme(1136, 11148, 12);
-	public static string kw() => emd[1137] ?? eme(1137, 11160, 4);
-	public static string kX() => emd[1138] ?? eme(1138, 11164, 15);
-	public static string kx() => emd[1139] ?? eme(1139, 11179, 4);
-	public static string kY() => emd[1140] ?? eme(1140, 11183, 6);
-	public static string ky() => emd[1141] ?? eme(1141, 11189, 9);
-	public static string kZ() => emd[1142] ?? eme(1142, 11198, 7);
-	public static string kz() => emd[1143] ?? eme(1143, 11205, 7);
-	public static string LA() => emd[1144] ?? eme(1144, 11212, 9);
-	public static string La() => emd[1145] ?? eme(1145, 11221, 8);
-	public static string LB() => emd[1146] ?? eme(1146, 11229, 14);
-	public static string Lb() => emd[1147] ?? eme(1147, 11243, 21);
-	public static string LC() => emd[1148] ?? eme(1148, 11264, 11);
-	public static string Lc() => emd[1149] ?? eme(1149, 11275, 8);
-	public static string LD() => emd[1150] ?? eme(1150, 11283, 16);
-	public static string Ld() => emd[1151] ?? eme(1151, 11299, 9);
-	public static string LE() => emd[1152] ?? eme(1152, 11308, 7);
-	public static string Le() => emd[1153] ?? eme(1153, 11315, 11);
-	public static string LF() => emd[1154] ?? eme(1154, 11326, 8);
-	public static string Lf() => emd[1155] ?? eme(1155, 11334, 8);
-	public static string LG() => emd[1156] ?? eme(1156, 11342, 20);
-	public static string Lg() => emd[1157] ?? eme(1157, 11362, 9);
-	public static string LH() => emd[1158] ?? eme(1158, 11371, 10);
-	public static string Lh() => emd[1159] ?? eme(1159, 11381, 21);
-	public static string LI() => emd[1160] ?? eme(1160, 11402, 11);
-	public static string Li() => emd[1161] ?? eme(1161, 11413, 9);
-	public static string LJ() => emd[1162] ?? eme(1162, 11422, 23);
-	public static string Lj() => emd[1163] ?? eme(1163, 11445, 10);
-	public static string LK() => emd[1164] ?? eme(1164, 11455, 16);
-	public static string Lk() => emd[1165] ?? eme(1165, 11471, 31);
-	public static string LL() => emd[1166] ?? eme(1166, 11502, 18);
-	public static string Ll() => emd[1167] ?? eme(1167, 11520, 13);
-	public static string LM() => emd[1168] ?? eme(1168, 11533, 19);
-	public static string Lm() => emd[1169] ?? eme(1169, 11552, 7);
-	public static string LN() => emd[1170] ?? eme(1170, 11559, 13);
-	public static string Ln() => emd[1171] ?? eme(1171, 11572, 32);
-	public static string LO() => emd[1172] ?? eme(1172, 11604, 19);
-	public static string Lo() => emd[1173] ?? eme(1173, 11623, 14);
-	public static string LP() => emd[1174] ?? eme(1174, 11637, 17);
-	public static string Lp() => emd[1175] ?? eme(1175, 11654, 15);
-	public static string LQ() => emd[1176] ?? eme(1176, 11669, 14);
-	public static string Lq() => emd[1177] ?? eme(1177, 11683, 18);
-	public static string LR() => emd[1178] ?? eme(1178, 11701, 15);
-	public static string Lr() => emd[1179] ?? eme(1179, 11716, 15);
-	public static string LS() => emd[1180] ?? eme(1180, 11731, 11);
-	public static string Ls() => emd[1181] ?? eme(1181, 11742, 5);
-	public static string LT() => emd[1182] ?? eme(1182, 11747, 10);
-	public static string Lt() => emd[1183] ?? eme(1183, 11757, 11);
-	public static string LU() => emd[1184] ?? eme(1184, 11768, 6);
-	public static string Lu() => emd[1185] ?? eme(1185, 11774, 13);
-	public static string LV() => emd[1186] ?? eme(1186, 11787, 16);
-	public static string Lv() => emd[1187] ?? eme(1187, 11803, 13);
-	public static string LW() => emd[1188] ?? eme(1188, 11816, 11);
-	public static string Lw() => emd[1189] ?? eme(1189, 11827, 14);
-	public static string LX() => emd[1190] ?? eme(1190, 11841, 15);
-	public static string Lx() => emd[1191] ?? eme(1191, 11856, 7);
-	public static string LY() => emd[1192] ?? eme(1192, 11863, 5);
-	public static string Ly() => emd[1193] ?? eme(1193, 11868, 4);
-	public static string LZ() => emd[1194] ?? eme(1194, 11872, 9);
-	public static string Lz() => emd[1195] ?? eme(1195, 11881, 10);
-	public static string lA() => emd[1196] ?? eme(1196, 11891, 6);
-	public static string la() => emd[1197] ?? eme(1197, 11897, 12);
-	public static string lB() => emd[1198] ?? eme(1198, 11909, 16);
-	public static string lb() => emd[1199] ?? eme(1199, 11925, 14);
-	public static string lC() => emd[1200] ?? eme(1200, 11939, 10);
-	public static string lc() => emd[1201] ?? eme(1201, 11949, 21);
-	public static string lD() => emd[1202] ?? eme(1202, 11970, 12);
-	public static string ld() => emd[1203] ?? eme(1203, 11982, 9);
-	public static string lE() => emd[1204] ?? eme(1204, 11991, 12);
-	public static string le() => emd[1205] ?? eme(1205, 12003, 10);
-	public static string lF() => emd[1206] ?? eme(1206, 12013, 9);
-	public static string lf() => emd[1207] ?? eme(1207, 12022, 10);
-	public static string lG() => emd[1208] ?? eme(1208, 12032, 10);
-	public static string lg() => emd[1209] ?? eme(1209, 12042, 10);
-	public static string lH() => emd[1210] ?? eme(1210, 12052, 14);
-	public static string lh() => emd[1211] ?? eme(1211, 12066, 11);
-	public static string lI() => emd[1212] ?? eme(1212, 12077, 17);
-	public static string li() => emd[1213] ?? eme(1213, 12094, 44);
-	public static string lJ() => emd[1214] ?? eme(1214, 12138, 42);
-	public static string lj() => emd[1215] ?? eme(1215, 12180, 11);
-	public static string lK() => emd[1216] ?? eme(1216, 12191, 23);
-	public static string lk() => emd[1217] ?? eme(1217, 12214, 11);
-	public static string lL() => emd[1218] ?? eme(1218, 12225, 13);
-	public static string ll() => emd[1219] ?? eme(1219, 12238, 20);
-	public static string lM() => emd[1220] ?? eme(1220, 12258, 9);
-	public static string lm() => emd[1221] ?? eme(1221, 12267, 14);
-	public static string lN() => emd[1222] ?? eme(1222, 12281, 22);
-	public static string ln() => emd[1223] ?? eme(1223, 12303, 16);
-	public static string lO() => emd[1224] ?? eme(1224, 12319, 12);
-	public static string lo() => emd[1225] ?? eme(1225, 12331, 14);
-	public static string lP() => emd[1226] ?? eme(1226, 12345, 14);
-	public static string lp() => emd[1227] ?? eme(1227, 12359, 9);
-	public static string lQ() => emd[1228] ?? eme(1228, 12368, 14);
-	public static string lq() => emd[1229] ?? eme(1229, 12382, 11);
-	public static string lR() => emd[1230] ?? eme(1230, 12393, 16);
-	public static string lr() => emd[1231] ?? eme(1231, 12409, 12);
-	public static string lS() => emd[1232] ?? eme(1232, 12421, 15);
-	public static string ls() => emd[1233] ?? eme(1233, 12436, 11);
-	public static string lT() => emd[1234] ?? eme(1234, 12447, 5);
-	public static string lt() => emd[1235] ?? eme(1235, 12452, 15);
-	public static string lU() => emd[1236] ?? eme(1236, 12467, 13);
-	public static string lu() => emd[1237] ?? eme(1237, 12480, 9);
-	public static string lV() => emd[1238] ?? eme(1238, 12489, 14);
-	public static string lv() => emd[1239] ?? eme(1239, 12503, 13);
-	public static string lW() => emd[1240] ?? eme(1240, 12516, 8);
-	public static string lw() => emd[1241] ?? eme(1241, 12524, 15);
-	public static string lX() => emd[1242] ?? eme(1242, 12539, 24);
-	public static string lx() => emd[1243] ?? eme(1243, 12563, 16);
-	public static string lY() => emd[1244] ?? eme(1244, 12579, 15);
-	public static string ly() => emd[1245] ?? eme(1245, 12594, 5);
-	public static string lZ() => emd[1246] ?? eme(1246, 12599, 6);
-	public static string lz() => emd[1247] ?? eme(1247, 12605, 21);
-	public static string MA() => emd[1248] ?? eme(1248, 12626, 58);
-	public static string Ma() => emd[1249] ?? eme(1249, 12684, 35);
-	public static string MB() => emd[1250] ?? eme(1250, 12719, 12);
-	public static string Mb() => emd[1251] ?? eme(1251, 12731, 14);
-	public static string MC() => emd[1252] ?? eme(1252, 12745, 12);
-	public static string Mc() => emd[1253] ?? eme(1253, 12757, 13);
-	public static string MD() => emd[1254] ?? eme(1254, 12770, 22);
-	public static string Md() => emd[1255] ?? eme(1255, 12792, 15);
-	public static string ME() => emd[1256] ?? eme(1256, 12807, 10);
-	public static string Me() => emd[1257] ?? eme(1257, 12817, 15);
-	public static string MF() => emd[1258] ?? eme(1258, 12832, 11);
-	public static string Mf() => emd[1259] ?? eme(1259, 12843, 10);
-	public static string MG() => emd[1260] ?? eme(1260, 12853, 31);
-	public static string Mg() => emd[1261] ?? eme(1261, 12884, 12);
-	public static string MH() => emd[1262] ?? eme(1262, 12896, 10);
-	public static string Mh() => emd[1263] ?? eme(1263, 12906, 10);
-	public static string MI() => emd[1264] ?? eme(1264, 12916, 11);
-	public static string Mi() => emd[1265] ?? eme(1265, 12927, 13);
-	public static string MJ() => emd[1266] ?? eme(1266, 12940, 17);
-	public static string Mj() => emd[1267] ?? eme(1267, 12957, 14);
-	public static string MK() => emd[1268] ?? eme(1268, 12971, 9);
-	public static string Mk() => emd[1269] ?? eme(1269, 12980, 10);
-	public static string ML() => emd[1270] ?? eme(1270, 12990, 10);
-	public static string Ml() => emd[1271] ?? eme(1271, 13000, 10);
-	public static string MM() => emd[1272] ?? eme(1272, 13010, 4);
-	public static string Mm() => emd[1273] ?? eme(1273, 13014, 6);
-	public static string MN() => emd[1274] ?? eme(1274, 13020, 11);
-	public static string Mn() => emd[1275] ?? eme(1275, 13031, 10);
-	public static string MO() => emd[1276] ?? eme(1276, 13041, 12);
-	public static string Mo() => emd[1277] ?? eme(1277, 13053, 12);
-	public static string MP() => emd[1278] ?? eme(1278, 13065, 7);
-	public static string Mp() => emd[1279] ?? eme(1279, 13072, 15);
-	public static string MQ() => emd[1280] ?? eme(1280, 13087, 8);
-	public static string Mq() => emd[1281] ?? eme(1281, 13095, 18);
-	public static string MR() => emd[1282] ?? eme(1282, 13113, 40);
-	public static string Mr() => emd[1283] ?? eme(1283, 13153, 43);
-	public static string MS() => emd[1284] ?? eme(1284, 13196, 16);
-	public static string Ms() => emd[1285] ?? eme(1285, 13212, 12);
-	public static string MT() => emd[1286] ?? eme(1286, 13224, 12);
-	public static string Mt() => emd[1287] ?? eme(1287, 13236, 9);
-	public static string MU() => emd[1288] ?? eme(1288, 13245, 9);
-	public static string Mu() => emd[1289] ?? eme(1289, 13254, 5);
-	public static string MV() => emd[1290] ?? eme(1290, 13259, 9);
-	public static string Mv() => emd[1291] ?? eme(1291, 13268, 18);
-	public static string MW() => emd[1292] ?? eme(1292, 13286, 10);
-	public static string Mw() => emd[1293] ?? eme(1293, 13296, 12);
-	public static string MX() => emd[1294] ?? eme(1294, 13308, 6);
-	public static string Mx() => emd[1295] ?? eme(1295, 13314, 12);
-	public static string MY() => emd[1296] ?? eme(1296, 13326, 16);
-	public static string My() => emd[1297] ?? eme(1297, 13342, 13);
-	public static string MZ() => emd[1298] ?? eme(1298, 13355, 10);
-	public static string Mz() => emd[1299] ?? eme(1299, 13365, 15);
-	public static string mA() => emd[1300] ?? eme(1300, 13380, 11);
-	public static string ma() => emd[1301] ?? eme(1301, 13391, 13);
-	public static string mB() => emd[1302] ?? eme(1302, 13404, 23);
-	public static string mb() => emd[1303] ?? eme(1303, 13427, 14);
-	public static string mC() => emd[1304] ?? eme(1304, 13441, 10);
-	public static string mc() => emd[1305] ?? eme(1305, 13451, 11);
-	public static string mD() => emd[1306] ?? eme(1306, 13462, 11);
-	public static string md() => emd[1307] ?? eme(1307, 13473, 7);
-	public static string mE() => emd[1308] ?? eme(1308, 13480, 18);
-	public static string me() => emd[1309] ?? eme(1309, 13498, 8);
-	public static string mF() => emd[1310] ?? eme(1310, 13506, 10);
-	public static string mf() => emd[1311] ?? eme(1311, 13516, 17);
-	public static string mG() => emd[1312] ?? eme(1312, 13533, 11);
-	public static string mg() => emd[1313] ?? eme(1313, 13544, 8);
-	public static string mH() => emd[1314] ?? eme(1314, 13552, 22);
-	public static string mh() => emd[1315] ?? eme(1315, 13574, 9);
-	public static string mI() => emd[1316] ?? eme(1316, 13583, 13);
-	public static string mi() => emd[1317] ?? eme(1317, 13596, 11);
-	public static string mJ() => emd[1318] ?? eme(1318, 13607, 6);
-	public static string mj() => emd[1319] ?? eme(1319, 13613, 10);
-	public static string mK() => emd[1320] ?? eme(1320, 13623, 7);
-	public static string mk() => emd[1321] ?? eme(1321, 13630, 8);
-	public static string mL() => emd[1322] ?? eme(1322, 13638, 15);
-	public static string ml() => emd[1323] ?? eme(1323, 13653, 9);
-	public static string mM() => emd[1324] ?? eme(1324, 13662, 16);
-	public static string mm() => emd[1325] ?? eme(1325, 13678, 20);
-	public static string mN() => emd[1326] ?? eme(1326, 13698, 20);
-	public static string mn() => emd[1327] ?? eme(1327, 13718, 10);
-	public static string mO() => emd[1328] ?? eme(1328, 13728, 10);
-	public static string mo() => emd[1329] ?? eme(1329, 13738, 6);
-	public static string mP() => emd[1330] ?? eme(1330, 13744, 11);
-	public static string mp() => emd[1331] ?? eme(1331, 13755, 11);
-	public static string mQ() => emd[1332] ?? eme(1332, 13766, 9);
-	public static string mq() => emd[1333] ?? eme(1333, 13775, 14);
-	public static string mR() => emd[1334] ?? eme(1334, 13789, 9);
-	public static string mr() => emd[1335] ?? eme(1335, 13798, 14);
-	public static string mS() => emd[1336] ?? eme(1336, 13812, 12);
-	public static string ms() => emd[1337] ?? eme(1337, 13824, 15);
-	public static string mT() => emd[1338] ?? eme(1338, 13839, 18);
-	public static string mt() => emd[1339] ?? eme(1339, 13857, 10);
-	public static string mU() => emd[1340] ?? eme(1340, 13867, 14);
-	public static string mu() => emd[1341] ?? eme(1341, 13881, 4);
-	public static string mV() => emd[1342] ?? eme(1342, 13885, 18);
-	public static string mv() => emd[1343] ?? eme(1343, 13903, 13);
-	public static string mW() => emd[1344] ?? eme(1344, 13916, 17);
-	public static string mw() => emd[1345] ?? eme(1345, 13933, 8);
-	public static string mX() => emd[1346] ?? eme(1346, 13941, 17);
-	public static string mx() => emd[1347] ?? eme(1347, 13958, 16);
-	public static string mY() => emd[1348] ?? eme(1348, 13974, 9);
-	public static string my() => emd[1349] ?? eme(1349, 13983, 15);
-	public static string mZ() => emd[1350] ?? eme(1350, 13998, 10);
-	public static string mz() => emd[1351] ?? eme(1351, 14008, 15);
-	public static string NA() => emd[1352] ?? eme(1352, 14023, 12);
-	public static string Na() => emd[1353] ?? eme(1353, 14035, 14);
-	public static string NB() => emd[1354] ?? eme(1354, 14049, 16);
-	public static string Nb() => emd[1355] ?? eme(1355, 14065, 11);
-	public static string NC() => emd[1356] ?? eme(1356, 14076, 16);
-	public static string Nc() => emd[1357] ?? eme(1357, 14092, 12);
-	public static string ND() => emd[1358] ?? eme(1358, 14104, 5);
-	public static string Nd() => emd[1359] ?? eme(1359, 14109, 6);
-	public static string NE() => emd[1360] ?? eme(1360, 14115, 11);
-	public static string Ne() => emd[1361] ?? eme(1361, 14126, 21);
-	public static string NF() => emd[1362] ?? eme(1362, 14147, 10);
-	public static string Nf() => emd[1363] ?? eme(1363, 14157, 13);
-	public static string NG() => emd[1364] ?? eme(1364, 14170, 15);
-	public static string Ng() => emd[1365] ?? eme(1365, 14185, 8);
-	public static string NH() => emd[1366] ?? eme(1366, 14193, 8);
-	public static string Nh() => emd[1367] ?? eme(1367, 14201, 12);
-	public static string NI() => emd[1368] ?? eme(1368, 14213, 10);
-	public static string Ni() => emd[1369] ?? eme(1369, 14223, 13);
-	public static string NJ() => emd[1370] ?? eme(1370, 14236, 15);
-	public static string Nj() => emd[1371] ?? eme(1371, 14251, 13);
-	public static string NK() => emd[1372] ?? eme(1372, 14264, 9);
-	public static string Nk() => emd[1373] ?? eme(1373, 14273, 16);
-	public static string NL() => emd[1374] ?? eme(1374, 14289, 3);
-	public static string Nl() => emd[1375] ?? eme(1375, 14292, 10);
-	public static string NM() => emd[1376] ?? eme(1376, 14302, 3);
-	public static string Nm() => emd[1377] ?? eme(1377, 14305, 4);
-	public static string NN() => emd[1378] ?? eme(1378, 14309, 16);
-	public static string Nn() => emd[1379] ?? eme(1379, 14325, 18);
-	public static string NO() => emd[1380] ?? eme(1380, 14343, 11);
-	public static string No() => emd[1381] ?? eme(1381, 14354, 16);
-	public static string NP() => emd[1382] ?? eme(1382, 14370, 19);
-	public static string Np() => emd[1383] ?? eme(1383, 14389, 11);
-	public static string NQ() => emd[1384] ?? eme(1384, 14400, 15);
-	public static string Nq() => emd[1385] ?? eme(1385, 14415, 12);
-	public static string NR() => emd[1386] ?? eme(1386, 14427, 9);
-	public static string Nr() => emd[1387] ?? eme(1387, 14436, 13);
-	public static string NS() => emd[1388] ?? eme(1388, 14449, 10);
-	public static string Ns() => emd[1389] ?? eme(1389, 14459, 7);
-	public static string NT() => emd[1390] ?? eme(1390, 14466, 12);
-	public static string Nt() => emd[1391] ?? eme(1391, 14478, 12);
-	public static string NU() => emd[1392] ?? eme(1392, 14490, 7);
-	public static string Nu() => emd[1393] ?? eme(1393, 14497, 15);
-	public static string NV() => emd[1394] ?? eme(1394, 14512, 19);
-	public static string Nv() => emd[1395] ?? eme(1395, 14531, 14);
-	public static string NW() => emd[1396] ?? eme(1396, 14545, 13);
-	public static string Nw() => emd[1397] ?? eme(1397, 14558, 31);
-	public static string NX() => emd[1398] ?? eme(1398, 14589, 31);
-	public static string Nx() => emd[1399] ?? eme(1399, 14620, 20);
-	public static string NY() => emd[1400] ?? eme(1400, 14640, 31);
-	public static string Ny() => emd[1401] ?? eme(1401, 14671, 31);
-	public static string NZ() => emd[1402] ?? eme(1402, 14702, 24);
-	public static string Nz() => emd[1403] ?? eme(1403, 14726, 53);
-	public static string nA() => emd[1404] ?? eme(1404, 14779, 43);
-	public static string na() => emd[1405] ?? eme(1405, 14822, 17);
-	public static string nB() => emd[1406] ?? eme(1406, 14839, 66);
-	public static string nb() => emd[1407] ?? eme(1407, 14905, 58);
-	public static string nC() => emd[1408] ?? eme(1408, 14963, 19);
-	public static string nc() => emd[1409] ?? eme(1409, 14982, 22);
-	public static string nD() => emd[1410] ?? eme(1410, 15004, 15);
-	public static string nd() => emd[1411] ?? eme(1411, 15019, 16);
-	public static string nE() => emd[1412] ?? eme(1412, 15035, 25);
-	public static string ne() => emd[1413] ?? eme(1413, 15060, 19);
-	public static string nF() => emd[1414] ?? eme(1414, 15079, 18);
-	public static string nf() => emd[1415] ?? eme(1415, 15097, 42);
-	public static string nG() => emd[1416] ?? eme(1416, 15139, 27);
-	public static string ng() => emd[1417] ?? eme(1417, 15166, 18);
-	public static string nH() => emd[1418] ?? eme(1418, 15184, 45);
-	public static string nh() => emd[1419] ?? eme(1419, 15229, 27);
-	public static string nI() => emd[1420] ?? eme(1420, 15256, 16);
-	public static string ni() => emd[1421] ?? eme(1421, 15272, 26);
-	public static string nJ() => emd[1422] ?? eme(1422, 15298, 30);
-	public static string nj() => emd[1423] ?? eme(1423, 15328, 15);
-	public static string nK() => emd[1424] ?? eme(1424, 15343, 30);
-	public static string nk() => emd[1425] ?? eme(1425, 15373, 18);
-	public static string nL() => emd[1426] ?? eme(1426, 15391, 13);
-	public static string nl() => emd[1427] ?? eme(1427, 15404, 30);
-	public static string nM() => emd[1428] ?? eme(1428, 15434, 17);
-	public static string nm() => emd[1429] ?? eme(1429, 15451, 11);
-	public static string nN() => emd[1430] ?? eme(1430, 15462, 6);
-	public static string nn() => emd[1431] ?? eme(1431, 15468, 5);
-	public static string nO() => emd[1432] ?? eme(1432, 15473, 8);
-	public static string no() => emd[1433] ?? eme(1433, 15481, 10);
-	public static string nP() => emd[1434] ?? eme(1434, 15491, 2);
-	public static string np() => emd[1435] ?? eme(1435, 15493, 11);
-	public static string nQ() => emd[1436] ?? eme(1436, 15504, 10);
-	public static string nq() => emd[1437] ?? eme(1437, 15514, 5);
-	public static string nR() => emd[1438] ?? eme(1438, 15519, 9);
-	public static string nr() => emd[1439] ?? eme(1439, 15528, 3);
-	public static string nS() => emd[1440] ?? eme(1440, 15531, 3);
-	public static string ns() => emd[1441] ?? eme(1441, 15534, 8);
-	public static string nT() => emd[1442] ?? eme(1442, 15542, 6);
-	public static string nt() => emd[1443] ?? eme(1443, 15548, 2);
-	public static string nU() => emd[1444] ?? eme(1444, 15550, 12);
-	public static string nu() => emd[1445] ?? eme(1445, 15562, 11);
-	public static string nV() => emd[1446] ?? eme(1446, 15573, 7);
-	public static string nv() => emd[1447] ?? eme(1447, 15580, 9);
-	public static string nW() => emd[1448] ?? eme(1448, 15589, 11);
-	public static string nw() => emd[1449] ?? eme(1449, 15600, 11);
-	public static string nX() => emd[1450] ?? eme(1450, 15611, 10);
-	public static string nx() => emd[1451] ?? eme(1451, 15621, 5);
-	public static string nY() => emd[1452] ?? eme(1452, 15626, 5);
-	public static string ny() => emd[1453] ?? eme(1453, 15631, 12);
-	public static string nZ() => emd[1454] ?? eme(1454, 15643, 11);
-	public static string nz() => emd[1455] ?? eme(1455, 15654, 7);
-	public static string OA() => emd[1456] ?? eme(1456, 15661, 12);
-	public static string Oa() => emd[1457] ?? eme(1457, 15673, 16);
-	public static string OB() => emd[1458] ?? eme(1458, 15689, 9);
-	public static string Ob() => emd[1459] ?? eme(1459, 15698, 10);
-	public static string OC() => emd[1460] ?? eme(1460, 15708, 14);
-	public static string Oc() => emd[1461] ?? eme(1461, 15722, 11);
-	public static string OD() => emd[1462] ?? eme(1462, 15733, 11);
-	public static string Od() => emd[1463] ?? eme(1463, 15744, 13);
-	public static string OE() => emd[1464] ?? eme(1464, 15757, 12);
-	public static string Oe() => emd[1465] ?? eme(1465, 15769, 11);
-	public static string OF() => emd[1466] ?? eme(1466, 15780, 13);
-	public static string Of() => emd[1467] ?? eme(1467, 15793, 12);
-	public static string OG() => emd[1468] ?? eme(1468, 15805, 18);
-	public static string Og() => emd[1469] ?? eme(1469, 15823, 16);
-	public static string OH() => emd[1470] ?? eme(1470, 15839, 14);
-	public static string Oh() => emd[1471] ?? eme(1471, 15853, 11);
-	public static string OI() => emd[1472] ?? eme(1472, 15864, 36);
-	public static string Oi() => emd[1473] ?? eme(1473, 15900, 36);
-	public static string OJ() => emd[1474] ?? eme(1474, 15936, 12);
-	public static string Oj() => emd[1475] ?? eme(1475, 15948, 29);
-	public static string OK() => emd[1476] ?? eme(1476, 15977, 26);
-	public static string PV() => emd[1602] ?? eme(1602, 16003, 8);
-	public static string PW() => emd[1604] ?? eme(1604, 16011, 8);
-	public static string Pw() => emd[1605] ?? eme(1605, 16019, 26);
-	public static string Qz() => emd[1715] ?? eme(1715, 16045, 5);
-	public static string RT() => emd[1806] ?? eme(1806, 16050, 8);
-	public static string Rt() => emd[1807] ?? eme(1807, 16058, 17);
-	public static string RU() => emd[1808] ?? eme(1808, 16075, 60);
-	public static string Ru() => emd[1809] ?? eme(1809, 16135, 17);
-	public static string RV() => emd[1810] ?? eme(1810, 16152, 20);
-	public static string Rv() => emd[1811] ?? eme(1811, 16172, 4);
-	public static string RW() => emd[1812] ?? eme(1812, 16176, 5);
-	public static string Rw() => emd[1813] ?? eme(1813, 16181, 2);
-	public static string RX() => emd[1814] ?? eme(1814, 16183, 7);
-	public static string Rx() => emd[1815] ?? eme(1815, 16190, 7);
-	public static string RY() => emd[1816] ?? eme(1816, 16197, 7);
-	public static string Ry() => emd[1817] ?? eme(1817, 16204, 7);
-	public static string rH() => emd[1834] ?? eme(1834, 16211, 7);
-	public static string tl() => emd[2051] ?? eme(2051, 16218, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 16221, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 16244, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 16259, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 16273, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 16282, 5);
-	public static string to() => emd[2057] ?? eme(2057, 16287, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 16290, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 16303, 9);
-	public static string VA() => emd[2184] ?? eme(2184, 16312, 6);
-	public static string aRj() => emd[4491] ?? eme(4491, 16318, 11);
+	public static string dF() => emd[374] ?? eme(374, 8452, 3);
+	public static string df() => emd[375] ?? eme(375, 8455, 34);
+	public static string dG() => emd[376] ?? eme(376, 8489, 7);
+	public static string dg() => emd[377] ?? eme(377, 8496, 3);
+	public static string dH() => emd[378] ?? eme(378, 8499, 31);
+	public static string dh() => emd[379] ?? eme(379, 8530, 30);
+	public static string dI() => emd[380] ?? eme(380, 8560, 1);
+	public static string di() => emd[381] ?? eme(381, 8561, 27);
+	public static string dJ() => emd[382] ?? eme(382, 8588, 3);
+	public static string dj() => emd[383] ?? eme(383, 8591, 26);
+	public static string dK() => emd[384] ?? eme(384, 8617, 7);
+	public static string dk() => emd[385] ?? eme(385, 8624, 3);
+	public static string dL() => emd[386] ?? eme(386, 8627, 56);
+	public static string dl() => emd[387] ?? eme(387, 8683, 3);
+	public static string dM() => emd[388] ?? eme(388, 8686, 37);
+	public static string dm() => emd[389] ?? eme(389, 8723, 9);
+	public static string dN() => emd[390] ?? eme(390, 8732, 3);
+	public static string dn() => emd[391] ?? eme(391, 8735, 22);
+	public static string dO() => emd[392] ?? eme(392, 8757, 30);
+	public static string @do() => emd[393] ?? eme(393, 8787, 1);
+	public static string dP() => emd[394] ?? eme(394, 8788, 24);
+	public static string dp() => emd[395] ?? eme(395, 8812, 3);
+	public static string dQ() => emd[396] ?? eme(396, 8815, 63);
+	public static string dq() => emd[397] ?? eme(397, 8878, 3);
+	public static string dR() => emd[398] ?? eme(398, 8881, 54);
+	public static string dr() => emd[399] ?? eme(399, 8935, 3);
+	public static string dS() => emd[400] ?? eme(400, 8938, 56);
+	public static string ds() => emd[401] ?? eme(401, 8994, 10);
+	public static string dT() => emd[402] ?? eme(402, 9004, 21);
+	public static string dt() => emd[403] ?? eme(403, 9025, 14);
+	public static string dU() => emd[404] ?? eme(404, 9039, 62);
+	public static string du() => emd[405] ?? eme(405, 9101, 37);
+	public static string dV() => emd[406] ?? eme(406, 9138, 17);
+	public static string dv() => emd[407] ?? eme(407, 9155, 39);
+	public static string dW() => emd[408] ?? eme(408, 9194, 1);
+	public static string dw() => emd[409] ?? eme(409, 9195, 63);
+	public static string dX() => emd[410] ?? eme(410, 9258, 1);
+	public static string dx() => emd[411] ?? eme(411, 9259, 34);
+	public static string dY() => emd[412] ?? eme(412, 9293, 7);
+	public static string dy() => emd[413] ?? eme(413, 9300, 1);
+	public static string dZ() => emd[414] ?? eme(414, 9301, 23);
+	public static string dz() => emd[415] ?? eme(415, 9324, 1);
+	public static string EA() => emd[416] ?? eme(416, 9325, 38);
+	public static string Ea() => emd[417] ?? eme(417, 9363, 31);
+	public static string EB() => emd[418] ?? eme(418, 9394, 1);
+	public static string Eb() => emd[419] ?? eme(419, 9395, 34);
+	public static string EC() => emd[420] ?? eme(420, 9429, 2);
+	public static string Ec() => emd[421] ?? eme(421, 9431, 50);
+	public static string ED() => emd[422] ?? eme(422, 9481, 2);
+	public static string Ed() => emd[423] ?? eme(423, 9483, 54);
+	public static string EE() => emd[424] ?? eme(424, 9537, 2);
+	public static string Ee() => emd[425] ?? eme(425, 9539, 43);
+	public static string EF() => emd[426] ?? eme(426, 9582, 10);
+	public static string Ef() => emd[427] ?? eme(427, 9592, 24);
+	public static string EG() => emd[428] ?? eme(428, 9616, 34);
+	public static string Eg() => emd[429] ?? eme(429, 9650, 49);
+	public static string EH() => emd[430] ?? eme(430, 9699, 32);
+	public static string Eh() => emd[431] ?? eme(431, 9731, 45);
+	public static string EI() => emd[432] ?? eme(432, 9776, 7);
+	public static string Ei() => emd[433] ?? eme(433, 9783, 44);
+	public static string EJ() => emd[434] ?? eme(434, 9827, 31);
+	public static string Ej() => emd[435] ?? eme(435, 9858, 7);
+	public static string EK() => emd[436] ?? eme(436, 9865, 39);
+	public static string Ek() => emd[437] ?? eme(437, 9904, 6);
+	public static string EL() => emd[438] ?? eme(438, 9910, 3);
+	public static string El() => emd[439] ?? eme(439, 9913, 59);
+	public static string EM() => emd[440] ?? eme(440, 9972, 22);
+	public static string Em() => emd[441] ?? eme(441, 9994, 46);
+	public static string EN() => emd[442] ?? eme(442, 10040, 60);
+	public static string En() => emd[443] ?? eme(443, 10100, 46);
+	public static string EO() => emd[444] ?? eme(444, 10146, 28);
+	public static string Eo() => emd[445] ?? eme(445, 10174, 3);
+	public static string EP() => emd[446] ?? eme(446, 10177, 49);
+	public static string Ep() => emd[447] ?? eme(447, 10226, 9);
+	public static string EQ() => emd[448] ?? eme(448, 10235, 14);
+	public static string Eq() => emd[449] ?? eme(449, 10249, 32);
+	public static string ER() => emd[450] ?? eme(450, 10281, 7);
+	public static string Er() => emd[451] ?? eme(451, 10288, 33);
+	public static string ES() => emd[452] ?? eme(452, 10321, 30);
+	public static string Es() => emd[453] ?? eme(453, 10351, 10);
+	public static string ET() => emd[454] ?? eme(454, 10361, 21);
+	public static string Et() => emd[455] ?? eme(455, 10382, 32);
+	public static string EU() => emd[456] ?? eme(456, 10414, 41);
+	public static string Eu() => emd[457] ?? eme(457, 10455, 6);
+	public static string EV() => emd[458] ?? eme(458, 10461, 34);
+	public static string Ev() => emd[459] ?? eme(459, 10495, 17);
+	public static string EW() => emd[460] ?? eme(460, 10512, 44);
+	public static string Ew() => emd[461] ?? eme(461, 10556, 17);
+	public static string EX() => emd[462] ?? eme(462, 10573, 53);
+	public static string Ex() => emd[463] ?? eme(463, 10626, 3);
+	public static string EY() => emd[464] ?? eme(464, 10629, 44);
+	public static string Ey() => emd[465] ?? eme(465, 10673, 3);
+	public static string EZ() => emd[466] ?? eme(466, 10676, 51);
+	public static string Ez() => emd[467] ?? eme(467, 10727, 3);
+	public static string eA() => emd[468] ?? eme(468, 10730, 37);
+	public static string ea() => emd[469] ?? eme(469, 10767, 3);
+	public static string eB() => emd[470] ?? eme(470, 10770, 47);
+	public static string eb() => emd[471] ?? eme(471, 10817, 4);
+	public static string eC() => emd[472] ?? eme(472, 10821, 40);
+	public static string ec() => emd[473] ?? eme(473, 10861, 4);
+	public static string eD() => emd[474] ?? eme(474, 10865, 31);
+	public static string ed() => emd[475] ?? eme(475, 10896, 4);
+	public static string eE() => emd[476] ?? eme(476, 10900, 44);
+	public static string ee() => emd[477] ?? eme(477, 10944, 20);
+	public static string eF() => emd[478] ?? eme(478, 10964, 47);
+	public static string ef() => emd[479] ?? eme(479, 11011, 50);
+	public static string eG() => emd[480] ?? eme(480, 11061, 10);
+	public static string eg() => emd[481] ?? eme(481, 11071, 9);
+	public static string eH() => emd[482] ?? eme(482, 11080, 23);
+	public static string eh() => emd[483] ?? eme(483, 11103, 40);
+	public static string eI() => emd[484] ?? eme(484, 11143, 3);
+	public static string ei() => emd[485] ?? eme(485, 11146, 45);
+	public static string eJ() => emd[486] ?? eme(486, 11191, 3);
+	public static string ej() => emd[487] ?? eme(487, 11194, 49);
+	public static string eK() => emd[488] ?? eme(488, 11243, 3);
+	public static string ek() => emd[489] ?? eme(489, 11246, 51);
+	public static string eL() => emd[490] ?? eme(490, 11297, 3);
+	public static string el() => emd[491] ?? eme(491, 11300, 48);
+	public static string eM() => emd[492] ?? eme(492, 11348, 3);
+	public static string em() => emd[493] ?? eme(493, 11351, 38);
+	public static string eN() => emd[494] ?? eme(494, 11389, 3);
+	public static string en() => emd[495] ?? eme(495, 11392, 53);
+	public static string eO() => emd[496] ?? eme(496, 11445, 3);
+	public static string eo() => emd[497] ?? eme(497, 11448, 40);
+	public static string eP() => emd[498] ?? eme(498, 11488, 4);
+	public static string ep() => emd[499] ?? eme(499, 11492, 36);
+	public static string eQ() => emd[500] ?? eme(500, 11528, 15);
+	public static string eq() => emd[501] ?? eme(501, 11543, 46);
+	public static string eR() => emd[502] ?? eme(502, 11589, 21);
+	public static string er() => emd[503] ?? eme(503, 11610, 7);
+	public static string eS() => emd[504] ?? eme(504, 11617, 30);
+	public static string es() => emd[505] ?? eme(505, 11647, 42);
+	public static string eT() => emd[506] ?? eme(506, 11689, 45);
+	public static string et() => emd[507] ?? eme(507, 11734, 43);
+	public static string eU() => emd[508] ?? eme(508, 11777, 26);
+	public static string eu() => emd[509] ?? eme(509, 11803, 53);
+	public static string eV() => emd[510] ?? eme(510, 11856, 71);
+	public static string ev() => emd[511] ?? eme(511, 11927, 47);
+	public static string eW() => emd[512] ?? eme(512, 11974, 3);
+	public static string ew() => emd[513] ?? eme(513, 11977, 49);
+	public static string eX() => emd[514] ?? eme(514, 12026, 9);
+	public static string ex() => emd[515] ?? eme(515, 12035, 27);
+	public static string eY() => emd[516] ?? eme(516, 12062, 13);
+	public static string ey() => emd[517] ?? eme(517, 12075, 22);
+	public static string eZ() => emd[518] ?? eme(518, 12097, 54);
+	public static string ez() => emd[519] ?? eme(519, 12151, 40);
+	public static string FA() => emd[520] ?? eme(520, 12191, 8);
+	public static string Fa() => emd[521] ?? eme(521, 12199, 35);
+	public static string FB() => emd[522] ?? eme(522, 12234, 30);
+	public static string Fb() => emd[523] ?? eme(523, 12264, 29);
+	public static string FC() => emd[524] ?? eme(524, 12293, 21);
+	public static string Fc() => emd[525] ?? eme(525, 12314, 36);
+	public static string FD() => emd[526] ?? eme(526, 12350, 33);
+	public static string Fd() => emd[527] ?? eme(527, 12383, 50);
+	public static string FE() => emd[528] ?? eme(528, 12433, 37);
+	public static string Fe() => emd[529] ?? eme(529, 12470, 10);
+	public static string FF() => emd[530] ?? eme(530, 12480, 31);
+	public static string Ff() => emd[531] ?? eme(531, 12511, 57);
+	public static string FG() => emd[532] ?? eme(532, 12568, 16);
+	public static string Fg() => emd[533] ?? eme(533, 12584, 45);
+	public static string FH() => emd[534] ?? eme(534, 12629, 47);
+	public static string Fh() => emd[535] ?? eme(535, 12676, 39);
+	public static string FI() => emd[536] ?? eme(536, 12715, 41);
+	public static string Fi() => emd[537] ?? eme(537, 12756, 38);
+	public static string FJ() => emd[538] ?? eme(538, 12794, 9);
+	public static string Fj() => emd[539] ?? eme(539, 12803, 30);
+	public static string FK() => emd[540] ?? eme(540, 12833, 32);
+	public static string Fk() => emd[541] ?? eme(541, 12865, 49);
+	public static string FL() => emd[542] ?? eme(542, 12914, 53);
+	public static string Fl() => emd[543] ?? eme(543, 12967, 26);
+	public static string FM() => emd[544] ?? eme(544, 12993, 6);
+	public static string Fm() => emd[545] ?? eme(545, 12999, 12);
+	public static string FN() => emd[546] ?? eme(546, 13011, 59);
+	public static string Fn() => emd[547] ?? eme(547, 13070, 33);
+	public static string FO() => emd[548] ?? eme(548, 13103, 48);
+	public static string Fo() => emd[549] ?? eme(549, 13151, 27);
+	public static string FP() => emd[550] ?? eme(550, 13178, 36);
+	public static string Fp() => emd[551] ?? eme(551, 13214, 44);
+	public static string FQ() => emd[552] ?? eme(552, 13258, 20);
+	public static string Fq() => emd[553] ?? eme(553, 13278, 46);
+	public static string FR() => emd[554] ?? eme(554, 13324, 48);
+	public static string Fr() => emd[555] ?? eme(555, 13372, 33);
+	public static string FS() => emd[556] ?? eme(556, 13405, 43);
+	public static string Fs() => emd[557] ?? eme(557, 13448, 3);
+	public static string FT() => emd[558] ?? eme(558, 13451, 50);
+	public static string Ft() => emd[559] ?? eme(559, 13501, 3);
+	public static string FU() => emd[560] ?? eme(560, 13504, 44);
+	public static string Fu() => emd[561] ?? eme(561, 13548, 12);
+	public static string FV() => emd[562] ?? eme(562, 13560, 6);
+	public static string Fv() => emd[563] ?? eme(563, 13566, 20);
+	public static string FW() => emd[564] ?? eme(564, 13586, 14);
+	public static string Fw() => emd[565] ?? eme(565, 13600, 30);
+	public static string FX() => emd[566] ?? eme(566, 13630, 42);
+	public static string Fx() => emd[567] ?? eme(567, 13672, 21);
+	public static string FY() => emd[568] ?? eme(568, 13693, 12);
+	public static string Fy() => emd[569] ?? eme(569, 13705, 21);
+	public static string FZ() => emd[570] ?? eme(570, 13726, 35);
+	public static string Fz() => emd[571] ?? eme(571, 13761, 15);
+	public static string fA() => emd[572] ?? eme(572, 13776, 21);
+	public static string fa() => emd[573] ?? eme(573, 13797, 46);
+	public static string fB() => emd[574] ?? eme(574, 13843, 11);
+	public static string fb() => emd[575] ?? eme(575, 13854, 40);
+	public static string fC() => emd[576] ?? eme(576, 13894, 29);
+	public static string fc() => emd[577] ?? eme(577, 13923, 25);
+	public static string fD() => emd[578] ?? eme(578, 13948, 17);
+	public static string fd() => emd[579] ?? eme(579, 13965, 27);
+	public static string fE() => emd[580] ?? eme(580, 13992, 17);
+	public static string fe() => emd[581] ?? eme(581, 14009, 36);
+	public static string fF() => emd[582] ?? eme(582, 14045, 10);
+	public static string ff() => emd[583] ?? eme(583, 14055, 43);
+	public static string fG() => emd[584] ?? eme(584, 14098, 8);
+	public static string fg() => emd[585] ?? eme(585, 14106, 3);
+	public static string fH() => emd[586] ?? eme(586, 14109, 42);
+	public static string fh() => emd[587] ?? eme(587, 14151, 9);
+	public static string fI() => emd[588] ?? eme(588, 14160, 3);
+	public static string fi() => emd[589] ?? eme(589, 14163, 23);
+	public static string fJ() => emd[590] ?? eme(590, 14186, 12);
+	public static string fj() => emd[591] ?? eme(591, 14198, 3);
+	public static string fK() => emd[592] ?? eme(592, 14201, 56);
+	public static string fk() => emd[593] ?? eme(593, 14257, 10);
+	public static string fL() => emd[594] ?? eme(594, 14267, 4);
+	public static string fl() => emd[595] ?? eme(595, 14271, 43);
+	public static string fM() => emd[596] ?? eme(596, 14314, 4);
+	public static string fm() => emd[597] ?? eme(597, 14318, 40);
+	public static string fN() => emd[598] ?? eme(598, 14358, 4);
+	public static string fn() => emd[599] ?? eme(599, 14362, 47);
+	public static string fO() => emd[600] ?? eme(600, 14409, 21);
+	public static string fo() => emd[601] ?? eme(601, 14430, 31);
+	public static string fP() => emd[602] ?? eme(602, 14461, 3);
+	public static string fp() => emd[603] ?? eme(603, 14464, 39);
+	public static string fQ() => emd[604] ?? eme(604, 14503, 7);
+	public static string fq() => emd[605] ?? eme(605, 14510, 14);
+	public static string fR() => emd[606] ?? eme(606, 14524, 16);
+	public static string fr() => emd[607] ?? eme(607, 14540, 49);
+	public static string fS() => emd[608] ?? eme(608, 14589, 64);
+	public static string fs() => emd[609] ?? eme(609, 14653, 24);
+	public static string fT() => emd[610] ?? eme(610, 14677, 30);
+	public static string ft() => emd[611] ?? eme(611, 14707, 16);
+	public static string fU() => emd[612] ?? eme(612, 14723, 21);
+	public static string fu() => emd[613] ?? eme(613, 14744, 15);
+	public static string fV() => emd[614] ?? eme(614, 14759, 30);
+	public static string fv() => emd[615] ?? eme(615, 14789, 9);
+	public static string fW() => emd[616] ?? eme(616, 14798, 68);
+	public static string fw() => emd[617] ?? eme(617, 14866, 37);
+	public static string fX() => emd[618] ?? eme(618, 14903, 42);
+	public static string fx() => emd[619] ?? eme(619, 14945, 47);
+	public static string fY() => emd[620] ?? eme(620, 14992, 27);
+	public static string fy() => emd[621] ?? eme(621, 15019, 40);
+	public static string fZ() => emd[622] ?? eme(622, 15059, 8);
+	public static string fz() => emd[623] ?? eme(623, 15067, 53);
+	public static string GA() => emd[624] ?? eme(624, 15120, 8);
+	public static string Ga() => emd[625] ?? eme(625, 15128, 3);
+	public static string GB() => emd[626] ?? eme(626, 15131, 45);
+	public static string Gb() => emd[627] ?? eme(627, 15176, 3);
+	public static string GC() => emd[628] ?? eme(628, 15179, 34);
+	public static string Gc() => emd[629] ?? eme(629, 15213, 3);
+	public static string GD() => emd[630] ?? eme(630, 15216, 36);
+	public static string Gd() => emd[631] ?? eme(631, 15252, 3);
+	public static string GE() => emd[632] ?? eme(632, 15255, 36);
+	public static string Ge() => emd[633] ?? eme(633, 15291, 3);
+	public static string GF() => emd[634] ?? eme(634, 15294, 33);
+	public static string Gf() => emd[635] ?? eme(635, 15327, 3);
+	public static string GG() => emd[636] ?? eme(636, 15330, 38);
+	public static string Gg() => emd[637] ?? eme(637, 15368, 3);
+	public static string GH() => emd[638] ?? eme(638, 15371, 41);
+	public static string Gh() => emd[639] ?? eme(639, 15412, 12);
+	public static string GI() => emd[640] ?? eme(640, 15424, 13);
+	public static string Gi() => emd[641] ?? eme(641, 15437, 14);
+	public static string GJ() => emd[642] ?? eme(642, 15451, 14);
+	public static string Gj() => emd[643] ?? eme(643, 15465, 38);
+	public static string GK() => emd[644] ?? eme(644, 15503, 34);
+	public static string Gk() => emd[645] ?? eme(645, 15537, 38);
+	public static string GL() => emd[646] ?? eme(646, 15575, 55);
+	public static string Gl() => emd[647] ?? eme(647, 15630, 33);
+	public static string GM() => emd[648] ?? eme(648, 15663, 27);
+	public static string Gm() => emd[649] ?? eme(649, 15690, 34);
+	public static string GN() => emd[650] ?? eme(650, 15724, 30);
+	public static string Gn() => emd[651] ?? eme(651, 15754, 48);
+	public static string GO() => emd[652] ?? eme(652, 15802, 24);
+	public static string Go() => emd[653] ?? eme(653, 15826, 20);
+	public static string GP() => emd[654] ?? eme(654, 15846, 11);
+	public static string Gp() => emd[655] ?? eme(655, 15857, 42);
+	public static string GQ() => emd[656] ?? eme(656, 15899, 52);
+	public static string Gq() => emd[657] ?? eme(657, 15951, 43);
+	public static string GR() => emd[658] ?? eme(658, 15994, 31);
+	public static string Gr() => emd[659] ?? eme(659, 16025, 33);
+	public static string GS() => emd[660] ?? eme(660, 16058, 10);
+	public static string Gs() => emd[661] ?? eme(661, 16068, 19);
+	public static string GT() => emd[662] ?? eme(662, 16087, 27);
+	public static string Gt() => emd[663] ?? eme(663, 16114, 33);
+	public static string GU() => emd[664] ?? eme(664, 16147, 16);
+	public static string Gu() => emd[665] ?? eme(665, 16163, 44);
+	public static string GV() => emd[666] ?? eme(666, 16207, 63);
+	public static string Gv() => emd[667] ?? eme(667, 16270, 3);
+	public static string GW() => emd[668] ?? eme(668, 16273, 35);
+	public static string Gw() => emd[669] ?? eme(669, 16308, 9);
+	public static string GX() => emd[670] ?? eme(670, 16317, 6);
+	public static string Gx() => emd[671] ?? eme(671, 16323, 17);
+	public static string GY() => emd[672] ?? eme(672, 16340, 16);
+	public static string Gy() => emd[673] ?? eme(673, 16356, 32);
+	public static string GZ() => emd[674] ?? eme(674, 16388, 35);
+	public static string Gz() => emd[675] ?? eme(675, 16423, 29);
+	public static string gA() => emd[676] ?? eme(676, 16452, 28);
+	public static string ga() => emd[677] ?? eme(677, 16480, 45);
+	public static string gB() => emd[678] ?? eme(678, 16525, 32);
+	public static string gb() => emd[679] ?? eme(679, 16557, 11);
+	public static string gC() => emd[680] ?? eme(680, 16568, 35);
+	public static string gc() => emd[681] ?? eme(681, 16603, 29);
+	public static string gD() => emd[682] ?? eme(682, 16632, 6);
+	public static string gd() => emd[683] ?? eme(683, 16638, 60);
+	public static string gE() => emd[684] ?? eme(684, 16698, 51);
+	public static string ge() => emd[685] ?? eme(685, 16749, 11);
+	public static string gF() => emd[686] ?? eme(686, 16760, 37);
+	public static string gf() => emd[687] ?? eme(687, 16797, 29);
+	public static string gG() => emd[688] ?? eme(688, 16826, 43);
+	public static string gg() => emd[689] ?? eme(689, 16869, 44);
+	public static string gH() => emd[690] ?? eme(690, 16913, 29);
+	public static string gh() => emd[691] ?? eme(691, 16942, 39);
+	public static string gI() => emd[692] ?? eme(692, 16981, 8);
+	public static string gi() => emd[693] ?? eme(693, 16989, 32);
+	public static string gJ() => emd[694] ?? eme(694, 17021, 13);
+	public static string gj() => emd[695] ?? eme(695, 17034, 26);
+	public static string gK() => emd[696] ?? eme(696, 17060, 22);
+	public static string gk() => emd[697] ?? eme(697, 17082, 47);
+	public static string gL() => emd[698] ?? eme(698, 17129, 7);
+	public static string gl() => emd[699] ?? eme(699, 17136, 11);
+	public static string gM() => emd[700] ?? eme(700, 17147, 45);
+	public static string gm() => emd[701] ?? eme(701, 17192, 65);
+	public static string gN() => emd[702] ?? eme(702, 17257, 50);
+	public static string gn() => emd[703] ?? eme(703, 17307, 39);
+	public static string gO() => emd[704] ?? eme(704, 17346, 50);
+	public static string go() => emd[705] ?? eme(705, 17396, 36);
+	public static string gP() => emd[706] ?? eme(706, 17432, 24);
+	public static string gp() => emd[707] ?? eme(707, 17456, 16);
+	public static string gQ() => emd[708] ?? eme(708, 17472, 40);
+	public static string gq() => emd[709] ?? eme(709, 17512, 21);
+	public static string gR() => emd[710] ?? eme(710, 17533, 6);
+	public static string gr() => emd[711] ?? eme(711, 17539, 31);
+	public static string gS() => emd[712] ?? eme(712, 17570, 33);
+	public static string gs() => emd[713] ?? eme(713, 17603, 46);
+	public static string gT() => emd[714] ?? eme(714, 17649, 29);
+	public static string gt() => emd[715] ?? eme(715, 17678, 27);
+	public static string gU() => emd[716] ?? eme(716, 17705, 7);
+	public static string gu() => emd[717] ?? eme(717, 17712, 3);
+	public static string gV() => emd[718] ?? eme(718, 17715, 39);
+	public static string gv() => emd[719] ?? eme(719, 17754, 14);
+	public static string gW() => emd[720] ?? eme(720, 17768, 41);
+	public static string gw() => emd[721] ?? eme(721, 17809, 27);
+	public static string gX() => emd[722] ?? eme(722, 17836, 56);
+	public static string gx() => emd[723] ?? eme(723, 17892, 3);
+	public static string gY() => emd[724] ?? eme(724, 17895, 22);
+	public static string gy() => emd[725] ?? eme(725, 17917, 3);
+	public static string gZ() => emd[726] ?? eme(726, 17920, 36);
+	public static string gz() => emd[727] ?? eme(727, 17956, 5);
+	public static string HA() => emd[728] ?? eme(728, 17961, 20);
+	public static string Ha() => emd[729] ?? eme(729, 17981, 16);
+	public static string HB() => emd[730] ?? eme(730, 17997, 39);
+	public static string Hb() => emd[731] ?? eme(731, 18036, 45);
+	public static string HC() => emd[732] ?? eme(732, 18081, 54);
+	public static string Hc() => emd[733] ?? eme(733, 18135, 41);
+	public static string HD() => emd[734] ?? eme(734, 18176, 21);
+	public static string Hd() => emd[735] ?? eme(735, 18197, 38);
+	public static string HE() => emd[736] ?? eme(736, 18235, 11);
+	public static string He() => emd[737] ?? eme(737, 18246, 39);
+	public static string HF() => emd[738] ?? eme(738, 18285, 52);
+	public static string Hf() => emd[739] ?? eme(739, 18337, 37);
+	public static string HG() => emd[740] ?? eme(740, 18374, 54);
+	public static string Hg() => emd[741] ?? eme(741, 18428, 23);
+	public static string HH() => emd[742] ?? eme(742, 18451, 44);
+	public static string Hh() => emd[743] ?? eme(743, 18495, 49);
+	public static string HI() => emd[744] ?? eme(744, 18544, 28);
+	public static string Hi() => emd[745] ?? eme(745, 18572, 3);
+	public static string HJ() => emd[746] ?? eme(746, 18575, 3);
+	public static string Hj() => emd[747] ?? eme(747, 18578, 20);
+	public static string HK() => emd[748] ?? eme(748, 18598, 12);
+	public static string Hk() => emd[749] ?? eme(749, 18610, 17);
+	public static string HL() => emd[750] ?? eme(750, 18627, 14);
+	public static string Hl() => emd[751] ?? eme(751, 18641, 34);
+	public static string HM() => emd[752] ?? eme(752, 18675, 35);
+	public static string Hm() => emd[753] ?? eme(753, 18710, 49);
+	public static string HN() => emd[754] ?? eme(754, 18759, 41);
+	public static string Hn() => emd[755] ?? eme(755, 18800, 36);
+	public static string HO() => emd[756] ?? eme(756, 18836, 17);
+	public static string Ho() => emd[757] ?? eme(757, 18853, 36);
+	public static string HP() => emd[758] ?? eme(758, 18889, 27);
+	public static string Hp() => emd[759] ?? eme(759, 18916, 20);
+	public static string HQ() => emd[760] ?? eme(760, 18936, 22);
+	public static string Hq() => emd[761] ?? eme(761, 18958, 32);
+	public static string HR() => emd[762] ?? eme(762, 18990, 47);
+	public static string Hr() => emd[763] ?? eme(763, 19037, 14);
+	public static string HS() => emd[764] ?? eme(764, 19051, 28);
+	public static string Hs() => emd[765] ?? eme(765, 19079, 15);
+	public static string HT() => emd[766] ?? eme(766, 19094, 7);
+	public static string Ht() => emd[767] ?? eme(767, 19101, 20);
+	public static string HU() => emd[768] ?? eme(768, 19121, 7);
+	public static string Hu() => emd[769] ?? eme(769, 19128, 40);
+	public static string HV() => emd[770] ?? eme(770, 19168, 40);
+	public static string Hv() => emd[771] ?? eme(771, 19208, 35);
+	public static string HW() => emd[772] ?? eme(772, 19243, 34);
+	public static string Hw() => emd[773] ?? eme(773, 19277, 49);
+	public static string HX() => emd[774] ?? eme(774, 19326, 22);
+	public static string Hx() => emd[775] ?? eme(775, 19348, 23);
+	public static string HY() => emd[776] ?? eme(776, 19371, 39);
+	public static string Hy() => emd[777] ?? eme(777, 19410, 32);
+	public static string HZ() => emd[778] ?? eme(778, 19442, 23);
+	public static string Hz() => emd[779] ?? eme(779, 19465, 28);
+	public static string hA() => emd[780] ?? eme(780, 19493, 34);
+	public static string ha() => emd[781] ?? eme(781, 19527, 32);
+	public static string hB() => emd[782] ?? eme(782, 19559, 32);
+	public static string hb() => emd[783] ?? eme(783, 19591, 12);
+	public static string hC() => emd[784] ?? eme(784, 19603, 19);
+	public static string hc() => emd[785] ?? eme(785, 19622, 37);
+	public static string hD() => emd[786] ?? eme(786, 19659, 41);
+	public static string hd() => emd[787] ?? eme(787, 19700, 31);
+	public static string hE() => emd[788] ?? eme(788, 19731, 39);
+	public static string he() => emd[789] ?? eme(789, 19770, 45);
+	public static string hF() => emd[790] ?? eme(790, 19815, 32);
+	public static string hf() => emd[791] ?? eme(791, 19847, 29);
+	public static string hG() => emd[792] ?? eme(792, 19876, 6);
+	public static string hg() => emd[793] ?? eme(793, 19882, 18);
+	public static string hH() => emd[794] ?? eme(794, 19900, 52);
+	public static string hh() => emd[795] ?? eme(795, 19952, 29);
+	public static string hI() => emd[796] ?? eme(796, 19981, 6);
+	public static string hi() => emd[797] ?? eme(797, 19987, 40);
+	public static string hJ() => emd[798] ?? eme(798, 20027, 46);
+	public static string hj() => emd[799] ?? eme(799, 20073, 24);
+	public static string hK() => emd[800] ?? eme(800, 20097, 32);
+	public static string hk() => emd[801] ?? eme(801, 20129, 46);
+	public static string hL() => emd[802] ?? eme(802, 20175, 40);
+	public static string hl() => emd[803] ?? eme(803, 20215, 8);
+	public static string hM() => emd[804] ?? eme(804, 20223, 38);
+	public static string hm() => emd[805] ?? eme(805, 20261, 33);
+	public static string hN() => emd[806] ?? eme(806, 20294, 11);
+	public static string hn() => emd[807] ?? eme(807, 20305, 44);
+	public static string hO() => emd[808] ?? eme(808, 20349, 27);
+	public static string ho() => emd[809] ?? eme(809, 20376, 52);
+	public static string hP() => emd[810] ?? eme(810, 20428, 18);
+	public static string hp() => emd[811] ?? eme(811, 20446, 31);
+	public static string hQ() => emd[812] ?? eme(812, 20477, 46);
+	public static string hq() => emd[813] ?? eme(813, 20523, 31);
+	public static string hR() => emd[814] ?? eme(814, 20554, 32);
+	public static string hr() => emd[815] ?? eme(815, 20586, 46);
+	public static string it() => emd[923] ?? eme(923, 20632, 8);
+	public static string iU() => emd[924] ?? eme(924, 20640, 5);
+	public static string iu() => emd[925] ?? eme(925, 20645, 4);
+	public static string iV() => emd[926] ?? eme(926, 20649, 7);
+	public static string iv() => emd[927] ?? eme(927, 20656, 5);
+	public static string iW() => emd[928] ?? eme(928, 20661, 3);
+	public static string iw() => emd[929] ?? eme(929, 20664, 8);
+	public static string iX() => emd[930] ?? eme(930, 20672, 7);
+	public static string ix() => emd[931] ?? eme(931, 20679, 7);
+	public static string iY() => emd[932] ?? eme(932, 20686, 8);
+	public static string iy() => emd[933] ?? eme(933, 20694, 4);
+	public static string iZ() => emd[934] ?? eme(934, 20698, 4);
+	public static string iz() => emd[935] ?? eme(935, 20702, 10);
+	public static string JA() => emd[936] ?? eme(936, 20712, 14);
+	public static string Ja() => emd[937] ?? eme(937, 20726, 10);
+	public static string JB() => emd[938] ?? eme(938, 20736, 15);
+	public static string Jb() => emd[939] ?? eme(939, 20751, 17);
+	public static string JC() => emd[940] ?? eme(940, 20768, 12);
+	public static string Jc() => emd[941] ?? eme(941, 20780, 13);
+	public static string JD() => emd[942] ?? eme(942, 20793, 23);
+	public static string Jd() => emd[943] ?? eme(943, 20816, 20);
+	public static string JE() => emd[944] ?? eme(944, 20836, 15);
+	public static string Je() => emd[945] ?? eme(945, 20851, 15);
+	public static string JF() => emd[946] ?? eme(946, 20866, 18);
+	public static string Jf() => emd[947] ?? eme(947, 20884, 9);
+	public static string JG() => emd[948] ?? eme(948, 20893, 5);
+	public static string Jg() => emd[949] ?? eme(949, 20898, 8);
+	public static string JH() => emd[950] ?? eme(950, 20906, 8);
+	public static string Jh() => emd[951] ?? eme(951, 20914, 6);
+	public static string JI() => emd[952] ?? eme(952, 20920, 4);
+	public static string Ji() => emd[953] ?? eme(953, 20924, 8);
+	public static string JJ() => emd[954] ?? eme(954, 20932, 13);
+	public static string Jj() => emd[955] ?? eme(955, 20945, 4);
+	public static string JK() => emd[956] ?? eme(956, 20949, 8);
+	public static string Jk() => emd[957] ?? eme(957, 20957, 10);
+	public static string JL() => emd[958] ?? eme(958, 20967, 4);
+	public static string Jl() => emd[959] ?? eme(959, 20971, 8);
+	public static string JM() => emd[960] ?? eme(960, 20979, 10);
+	public static string Jm() => emd[961] ?? eme(961, 20989, 4);
+	public static string JN() => emd[962] ?? eme(962, 20993, 8);
+	public static string Jn() => emd[963] ?? eme(963, 21001, 3);
+	public static string JO() => emd[964] ?? eme(964, 21004, 4);
+	public static string Jo() => emd[965] ?? eme(965, 21008, 11);
+	public static string JP() => emd[966] ?? eme(966, 21019, 32);
+	public static string Jp() => emd[967] ?? eme(967, 21051, 16);
+	public static string JQ() => emd[968] ?? eme(968, 21067, 20);
+	public static string Jq() => emd[969] ?? eme(969, 21087, 29);
+	public static string JR() => emd[970] ?? eme(970, 21116, 18);
+	public static string Jr() => emd[971] ?? eme(971, 21134, 11);
+	public static string JS() => emd[972] ?? eme(972, 21145, 17);
+	public static string Js() => emd[973] ?? eme(973, 21162, 11);
+	public static string JT() => emd[974] ?? eme(974, 21173, 14);
+	public static string Jt() => emd[975] ?? eme(975, 21187, 16);
+	public static string JU() => emd[976] ?? eme(976, 21203, 11);
+	public static string Ju() => emd[977] ?? eme(977, 21214, 12);
+	public static string JV() => emd[978] ?? eme(978, 21226, 11);
+	public static string Jv() => emd[979] ?? eme(979, 21237, 8);
+	public static string JW() => emd[980] ?? eme(980, 21245, 18);
+	public static string Jw() => emd[981] ?? eme(981, 21263, 14);
+	public static string JX() => emd[982] ?? eme(982, 21277, 10);
+	public static string Jx() => emd[983] ?? eme(983, 21287, 15);
+	public static string JY() => emd[984] ?? eme(984, 21302, 11);
+	public static string Jy() => emd[985] ?? eme(985, 21313, 7);
+	public static string JZ() => emd[986] ?? eme(986, 21320, 9);
+	public static string Jz() => emd[987] ?? eme(987, 21329, 11);
+	public static string jA() => emd[988] ?? eme(988, 21340, 5);
+	public static string ja() => emd[989] ?? eme(989, 21345, 10);
+	public static string jB() => emd[990] ?? eme(990, 21355, 5);
+	public static string jb() => emd[991] ?? eme(991, 21360, 5);
+	public static string jC() => emd[992] ?? eme(992, 21365, 9);
+	public static string jc() => emd[993] ?? eme(993, 21374, 5);
+	public static string jD() => emd[994] ?? eme(994, 21379, 4);
+	public static string jd() => emd[995] ?? eme(995, 21383, 11);
+	public static string jE() => emd[996] ?? eme(996, 21394, 17);
+	public static string je() => emd[997] ?? eme(997, 21411, 13);
+	public static string jF() => emd[998] ?? eme(998, 21424, 14);
+	public static string jf() => emd[999] ?? eme(999, 21438, 24);
+	public static string jG() => emd[1000] ?? eme(1000, 21462, 19);
+	public static string jg() => emd[1001] ?? eme(1001, 21481, 18);
+	public static string jH() => emd[1002] ?? eme(1002, 21499, 16);
+	public static string jh() => emd[1003] ?? eme(1003, 21515, 9);
+	public static string jI() => emd[1004] ?? eme(1004, 21524, 21);
+	public static string ji() => emd[1005] ?? eme(1005, 21545, 18);
+	public static string jJ() => emd[1006] ?? eme(1006, 21563, 12);
+	public static string jj() => emd[1007] ?? eme(1007, 21575, 15);
+	public static string jK() => emd[1008] ?? eme(1008, 21590, 18);
+	public static string jk() => emd[1009] ?? eme(1009, 21608, 16);
+	public static string jL() => emd[1010] ?? eme(1010, 21624, 7);
+	public static string jl() => emd[1011] ?? eme(1011, 21631, 4);
+	public static string jM() => emd[1012] ?? eme(1012, 21635, 15);
+	public static string jm() => emd[1013] ?? eme(1013, 21650, 16);
+	public static string jN() => emd[1014] ?? eme(1014, 21666, 12);
+	public static string jn() => emd[1015] ?? eme(1015, 21678, 9);
+	public static string jO() => emd[1016] ?? eme(1016, 21687, 10);
+	public static string jo() => emd[1017] ?? eme(1017, 21697, 5);
+	public static string jP() => emd[1018] ?? eme(1018, 21702, 12);
+	public static string jp() => emd[1019] ?? eme(1019, 21714, 23);
+	public static string jQ() => emd[1020] ?? eme(1020, 21737, 16);
+	public static string jq() => emd[1021] ?? eme(1021, 21753, 19);
+	public static string jR() => emd[1022] ?? eme(1022, 21772, 29);
+	public static string jr() => emd[1023] ?? eme(1023, 21801, 24);
+	public static string jS() => emd[1024] ?? eme(1024, 21825, 8);
+	public static string js() => emd[1025] ?? eme(1025, 21833, 20);
+	public static string jT() => emd[1026] ?? eme(1026, 21853, 12);
+	public static string jt() => emd[1027] ?? eme(1027, 21865, 14);
+	public static string jU() => emd[1028] ?? eme(1028, 21879, 16);
+	public static string ju() => emd[1029] ?? eme(1029, 21895, 18);
+	public static string jV() => emd[1030] ?? eme(1030, 21913, 19);
+	public static string jv() => emd[1031] ?? eme(1031, 21932, 32);
+	public static string jW() => emd[1032] ?? eme(1032, 21964, 25);
+	public static string jw() => emd[1033] ?? eme(1033, 21989, 10);
+	public static string jX() => emd[1034] ?? eme(1034, 21999, 13);
+	public static string jx() => emd[1035] ?? eme(1035, 22012, 12);
+	public static string jY() => emd[1036] ?? eme(1036, 22024, 16);
+	public static string jy() => emd[1037] ?? eme(1037, 22040, 30);
+	public static string jZ() => emd[1038] ?? eme(1038, 22070, 21);
+	public static string jz() => emd[1039] ?? eme(1039, 22091, 15);
+	public static string KA() => emd[1040] ?? eme(1040, 22106, 31);
+	public static string Ka() => emd[1041] ?? eme(1041, 22137, 19);
+	public static string KB() => emd[1042] ?? eme(1042, 22156, 12);
+	public static string Kb() => emd[1043] ?? eme(1043, 22168, 14);
+	public static string KC() => emd[1044] ?? eme(1044, 22182, 11);
+	public static string Kc() => emd[1045] ?? eme(1045, 22193, 9);
+	public static string KD() => emd[1046] ?? eme(1046, 22202, 13);
+	public static string Kd() => emd[1047] ?? eme(1047, 22215, 13);
+	public static string KE() => emd[1048] ?? eme(1048, 22228, 11);
+	public static string Ke() => emd[1049] ?? eme(1049, 22239, 20);
+	public static string KF() => emd[1050] ?? eme(1050, 22259, 20);
+	public static string Kf() => emd[1051] ?? eme(1051, 22279, 17);
+	public static string KG() => emd[1052] ?? eme(1052, 22296, 29);
+	public static string Kg() => emd[1053] ?? eme(1053, 22325, 19);
+	public static string KH() => emd[1054] ?? eme(1054, 22344, 9);
+	public static string Kh() => emd[1055] ?? eme(1055, 22353, 10);
+	public static string KI() => emd[1056] ?? eme(1056, 22363, 5);
+	public static string Ki() => emd[1057] ?? eme(1057, 22368, 8);
+	public static string KJ() => emd[1058] ?? eme(1058, 22376, 19);
+	public static string Kj() => emd[1059] ?? eme(1059, 22395, 12);
+	public static string KK() => emd[1060] ?? eme(1060, 22407, 11);
+	public static string Kk() => emd[1061] ?? eme(1061, 22418, 25);
+	public static string KL() => emd[1062] ?? eme(1062, 22443, 15);
+	public static string Kl() => emd[1063] ?? eme(1063, 22458, 17);
+	public static string KM() => emd[1064] ?? eme(1064, 22475, 13);
+	public static string Km() => emd[1065] ?? eme(1065, 22488, 16);
+	public static string KN() => emd[1066] ?? eme(1066, 22504, 13);
+	public static string Kn() => emd[1067] ?? eme(1067, 22517, 19);
+	public static string KO() => emd[1068] ?? eme(1068, 22536, 14);
+	public static string Ko() => emd[1069] ?? eme(1069, 22550, 9);
+	public static string KP() => emd[1070] ?? eme(1070, 22559, 22);
+	public static string Kp() => emd[1071] ?? eme(1071, 22581, 10);
+	public static string KQ() => emd[1072] ?? eme(1072, 22591, 14);
+	public static string Kq() => emd[1073] ?? eme(1073, 22605, 9);
+	public static string KR() => emd[1074] ?? eme(1074, 22614, 9);
+	public static string Kr() => emd[1075] ?? eme(1075, 22623, 13);
+	public static string KS() => emd[1076] ?? eme(1076, 22636, 17);
+	public static string Ks() => emd[1077] ?? eme(1077, 22653, 17);
+	public static string KT() => emd[1078] ?? eme(1078, 22670, 8);
+	public static string Kt() => emd[1079] ?? eme(1079, 22678, 11);
+	public static string KU() => emd[1080] ?? eme(1080, 22689, 4);
+	public static string Ku() => emd[1081] ?? eme(1081, 22693, 9);
+	public static string KV() => emd[1082] ?? eme(1082, 22702, 26);
+	public static string Kv() => emd[1083] ?? eme(1083, 22728, 10);
+	public static string KW() => emd[1084] ?? eme(1084, 22738, 17);
+	public static string Kw() => emd[1085] ?? eme(1085, 22755, 11);
+	public static string KX() => emd[1086] ?? eme(1086, 22766, 18);
+	public static string Kx() => emd[1087] ?? eme(1087, 22784, 15);
+	public static string KY() => emd[1088] ?? eme(1088, 22799, 26);
+	public static string Ky() => emd[1089] ?? eme(1089, 22825, 20);
+	public static string KZ() => emd[1090] ?? eme(1090, 22845, 5);
+	public static string Kz() => emd[1091] ?? eme(1091, 22850, 23);
+	public static string kA() => emd[1092] ?? eme(1092, 22873, 14);
+	public static string ka() => emd[1093] ?? eme(1093, 22887, 19);
+	public static string kB() => emd[1094] ?? eme(1094, 22906, 9);
+	public static string kb() => emd[1095] ?? eme(1095, 22915, 7);
+	public static string kC() => emd[1096] ?? eme(1096, 22922, 5);
+	public static string kc() => emd[1097] ?? eme(1097, 22927, 11);
+	public static string kD() => emd[1098] ?? eme(1098, 22938, 11);
+	public static string kd() => emd[1099] ?? eme(1099, 22949, 5);
+	public static string kE() => emd[1100] ?? eme(1100, 22954, 10);
+	public static string ke() => emd[1101] ?? eme(1101, 22964, 12);
+	public static string kF() => emd[1102] ?? eme(1102, 22976, 9);
+	public static string kf() => emd[1103] ?? eme(1103, 22985, 14);
+	public static string kG() => emd[1104] ?? eme(1104, 22999, 18);
+	public static string kg() => emd[1105] ?? eme(1105, 23017, 9);
+	public static string kH() => emd[1106] ?? eme(1106, 23026, 11);
+	public static string kh() => emd[1107] ?? eme(1107, 23037, 11);
+	public static string kI() => emd[1108] ?? eme(1108, 23048, 6);
+	public static string ki() => emd[1109] ?? eme(1109, 23054, 10);
+	public static string kJ() => emd[1110] ?? eme(1110, 23064, 9);
+	public static string kj() => emd[1111] ?? eme(1111, 23073, 5);
+	public static string kK() => emd[1112] ?? eme(1112, 23078, 9);
+	public static string kk() => emd[1113] ?? eme(1113, 23087, 17);
+	public static string kL() => emd[1114] ?? eme(1114, 23104, 4);
+	public static string kl() => emd[1115] ?? eme(1115, 23108, 12);
+	public static string kM() => emd[1116] ?? eme(1116, 23120, 9);
+	public static string km() => emd[1117] ?? eme(1117, 23129, 7);
+	public static string kN() => emd[1118] ?? eme(1118, 23136, 10);
+	public static string kn() => emd[1119] ?? eme(1119, 23146, 10);
+	public static string kO() => emd[1120] ?? eme(1120, 23156, 5);
+	public static string ko() => emd[1121] ?? eme(1121, 23161, 16);
+	public static string kP() => emd[1122] ?? eme(1122, 23177, 5);
+	public static string kp() => emd[1123] ?? eme(1123, 23182, 4);
+	public static string kQ() => emd[1124] ?? eme(1124, 23186, 13);
+	public static string kq() => emd[1125] ?? eme(1125, 23199, 11);
+	public static string kR() => emd[1126] ?? eme(1126, 23210, 10);
+	public static string kr() => emd[1127] ?? eme(1127, 23220, 12);
+	public static string kS() => emd[1128] ?? eme(1128, 23232, 11);
+	public static string ks() => emd[1129] ?? eme(1129, 23243, 7);
+	public static string kT() => emd[1130] ?? eme(1130, 23250, 11);
+	public static string kt() => emd[1131] ?? eme(1131, 23261, 7);
+	public static string kU() => emd[1132] ?? eme(1132, 23268, 7);
+	public static string ku() => emd[1133] ?? eme(1133, 23275, 14);
+	public static string kV() => emd[1134] ?? eme(1134, 23289, 15);
+	public static string kv() => emd[1135] ?? eme(1135, 23304, 12);
+	public static string kW() => emd[1136] ?? eme(1136, 23316, 12);
+	public static string kw() => emd[1137] ?? eme(1137, 23328, 4);
+	public static string kX() => emd[1138] ?? eme(1138, 23332, 15);
+	public static string kx() => emd[1139] ?? eme(1139, 23347, 4);
+	public static string kY() => emd[1140] ?? eme(1140, 23351, 6);
+	public static string ky() => emd[1141] ?? eme(1141, 23357, 9);
+	public static string kZ() => emd[1142] ?? eme(1142, 23366, 7);
+	public static string kz() => emd[1143] ?? eme(1143, 23373, 7);
+	public static string LA() => emd[1144] ?? eme(1144, 23380, 9);
+	public static string La() => emd[1145] ?? eme(1145, 23389, 8);
+	public static string LB() => emd[1146] ?? eme(1146, 23397, 14);
+	public static string Lb() => emd[1147] ?? eme(1147, 23411, 21);
+	public static string LC() => emd[1148] ?? eme(1148, 23432, 11);
+	public static string Lc() => emd[1149] ?? eme(1149, 23443, 8);
+	public static string LD() => emd[1150] ?? eme(1150, 23451, 16);
+	public static string Ld() => emd[1151] ?? eme(1151, 23467, 9);
+	public static string LE() => emd[1152] ?? eme(1152, 23476, 7);
+	public static string Le() => emd[1153] ?? eme(1153, 23483, 11);
+	public static string LF() => emd[1154] ?? eme(1154, 23494, 8);
+	public static string Lf() => emd[1155] ?? eme(1155, 23502, 8);
+	public static string LG() => emd[1156] ?? eme(1156, 23510, 20);
+	public static string Lg() => emd[1157] ?? eme(1157, 23530, 9);
+	public static string LH() => emd[1158] ?? eme(1158, 23539, 10);
+	public static string Lh() => emd[1159] ?? eme(1159, 23549, 21);
+	public static string LI() => emd[1160] ?? eme(1160, 23570, 11);
+	public static string Li() => emd[1161] ?? eme(1161, 23581, 9);
+	public static string LJ() => emd[1162] ?? eme(1162, 23590, 23);
+	public static string Lj() => emd[1163] ?? eme(1163, 23613, 10);
+	public static string LK() => emd[1164] ?? eme(1164, 23623, 16);
+	public static string Lk() => emd[1165] ?? eme(1165, 23639, 31);
+	public static string LL() => emd[1166] ?? eme(1166, 23670, 18);
+	public static string Ll() => emd[1167] ?? eme(1167, 23688, 13);
+	public static string LM() => emd[1168] ?? eme(1168, 23701, 19);
+	public static string Lm() => emd[1169] ?? eme(1169, 23720, 7);
+	public static string LN() => emd[1170] ?? eme(1170, 23727, 13);
+	public static string Ln() => emd[1171] ?? eme(1171, 23740, 32);
+	public static string LO() => emd[1172] ?? eme(1172, 23772, 19);
+	public static string Lo() => emd[1173] ?? eme(1173, 23791, 14);
+	public static string LP() => emd[1174] ?? eme(1174, 23805, 17);
+	public static string Lp() => emd[1175] ?? eme(1175, 23822, 15);
+	public static string LQ() => emd[1176] ?? eme(1176, 23837, 14);
+	public static string Lq() => emd[1177] ?? eme(1177, 23851, 18);
+	public static string LR() => emd[1178] ?? eme(1178, 23869, 15);
+	public static string Lr() => emd[1179] ?? eme(1179, 23884, 15);
+	public static string LS() => emd[1180] ?? eme(1180, 23899, 11);
+	public static string Ls() => emd[1181] ?? eme(1181, 23910, 5);
+	public static string LT() => emd[1182] ?? eme(1182, 23915, 10);
+	public static string Lt() => emd[1183] ?? eme(1183, 23925, 11);
+	public static string LU() => emd[1184] ?? eme(1184, 23936, 6);
+	public static string Lu() => emd[1185] ?? eme(1185, 23942, 13);
+	public static string LV() => emd[1186] ?? eme(1186, 23955, 16);
+	public static string Lv() => emd[1187] ?? eme(1187, 23971, 13);
+	public static string LW() => emd[1188] ?? eme(1188, 23984, 11);
+	public static string Lw() => emd[1189] ?? eme(1189, 23995, 14);
+	public static string LX() => emd[1190] ?? eme(1190, 24009, 15);
+	public static string Lx() => emd[1191] ?? eme(1191, 24024, 7);
+	public static string LY() => emd[1192] ?? eme(1192, 24031, 5);
+	public static string Ly() => emd[1193] ?? eme(1193, 24036, 4);
+	public static string LZ() => emd[1194] ?? eme(1194, 24040, 9);
+	public static string Lz() => emd[1195] ?? eme(1195, 24049, 10);
+	public static string lA() => emd[1196] ?? eme(1196, 24059, 6);
+	public static string la() => emd[1197] ?? eme(1197, 24065, 12);
+	public static string lB() => emd[1198] ?? eme(1198, 24077, 16);
+	public static string lb() => emd[1199] ?? eme(1199, 24093, 14);
+	public static string lC() => emd[1200] ?? eme(1200, 24107, 10);
+	public static string lc() => emd[1201] ?? eme(1201, 24117, 21);
+	public static string lD() => emd[1202] ?? eme(1202, 24138, 12);
+	public static string ld() => emd[1203] ?? eme(1203, 24150, 9);
+	public static string lE() => emd[1204] ?? eme(1204, 24159, 12);
+	public static string le() => emd[1205] ?? eme(1205, 24171, 10);
+	public static string lF() => emd[1206] ?? eme(1206, 24181, 9);
+	public static string lf() => emd[1207] ?? eme(1207, 24190, 10);
+	public static string lG() => emd[1208] ?? eme(1208, 24200, 10);
+	public static string lg() => emd[1209] ?? eme(1209, 24210, 10);
+	public static string lH() => emd[1210] ?? eme(1210, 24220, 14);
+	public static string lh() => emd[1211] ?? eme(1211, 24234, 11);
+	public static string lI() => emd[1212] ?? eme(1212, 24245, 17);
+	public static string li() => emd[1213] ?? eme(1213, 24262, 44);
+	public static string lJ() => emd[1214] ?? eme(1214, 24306, 42);
+	public static string lj() => emd[1215] ?? eme(1215, 24348, 11);
+	public static string lK() => emd[1216] ?? eme(1216, 24359, 23);
+	public static string lk() => emd[1217] ?? eme(1217, 24382, 11);
+	public static string lL() => emd[1218] ?? eme(1218, 24393, 13);
+	public static string ll() => emd[1219] ?? eme(1219, 24406, 20);
+	public static string lM() => emd[1220] ?? eme(1220, 24426, 9);
+	public static string lm() => emd[1221] ?? eme(1221, 24435, 14);
+	public static string lN() => emd[1222] ?? eme(1222, 24449, 22);
+	public static string ln() => emd[1223] ?? eme(1223, 24471, 16);
+	public static string lO() => emd[1224] ?? eme(1224, 24487, 12);
+	public static string lo() => emd[1225] ?? eme(1225, 24499, 14);
+	public static string lP() => emd[1226] ?? eme(1226, 24513, 14);
+	public static string lp() => emd[1227] ?? eme(1227, 24527, 9);
+	public static string lQ() => emd[1228] ?? eme(1228, 24536, 14);
+	public static string lq() => emd[1229] ?? eme(1229, 24550, 11);
+	public static string lR() => emd[1230] ?? eme(1230, 24561, 16);
+	public static string lr() => emd[1231] ?? eme(1231, 24577, 12);
+	public static string lS() => emd[1232] ?? eme(1232, 24589, 15);
+	public static string ls() => emd[1233] ?? eme(1233, 24604, 11);
+	public static string lT() => emd[1234] ?? eme(1234, 24615, 5);
+	public static string lt() => emd[1235] ?? eme(1235, 24620, 15);
+	public static string lU() => emd[1236] ?? eme(1236, 24635, 13);
+	public static string lu() => emd[1237] ?? eme(1237, 24648, 9);
+	public static string lV() => emd[1238] ?? eme(1238, 24657, 14);
+	public static string lv() => emd[1239] ?? eme(1239, 24671, 13);
+	public static string lW() => emd[1240] ?? eme(1240, 24684, 8);
+	public static string lw() => emd[1241] ?? eme(1241, 24692, 15);
+	public static string lX() => emd[1242] ?? eme(1242, 24707, 24);
+	public static string lx() => emd[1243] ?? eme(1243, 24731, 16);
+	public static string lY() => emd[1244] ?? eme(1244, 24747, 15);
+	public static string ly() => emd[1245] ?? eme(1245, 24762, 5);
+	public static string lZ() => emd[1246] ?? eme(1246, 24767, 6);
+	public static string lz() => emd[1247] ?? eme(1247, 24773, 21);
+	public static string MA() => emd[1248] ?? eme(1248, 24794, 58);
+	public static string Ma() => emd[1249] ?? eme(1249, 24852, 35);
+	public static string MB() => emd[1250] ?? eme(1250, 24887, 12);
+	public static string Mb() => emd[1251] ?? eme(1251, 24899, 14);
+	public static string MC() => emd[1252] ?? eme(1252, 24913, 12);
+	public static string Mc() => emd[1253] ?? eme(1253, 24925, 13);
+	public static string MD() => emd[1254] ?? eme(1254, 24938, 22);
+	public static string Md() => emd[1255] ?? eme(1255, 24960, 15);
+	public static string ME() => emd[1256] ?? eme(1256, 24975, 10);
+	public static string Me() => emd[1257] ?? eme(1257, 24985, 15);
+	public static string MF() => emd[1258] ?? eme(1258, 25000, 11);
+	public static string Mf() => emd[1259] ?? eme(1259, 25011, 10);
+	public static string MG() => emd[1260] ?? eme(1260, 25021, 31);
+	public static string Mg() => emd[1261] ?? eme(1261, 25052, 12);
+	public static string MH() => emd[1262] ?? eme(1262, 25064, 10);
+	public static string Mh() => emd[1263] ?? eme(1263, 25074, 10);
+	public static string MI() => emd[1264] ?? eme(1264, 25084, 11);
+	public static string Mi() => emd[1265] ?? eme(1265, 25095, 13);
+	public static string MJ() => emd[1266] ?? eme(1266, 25108, 17);
+	public static string Mj() => emd[1267] ?? eme(1267, 25125, 14);
+	public static string MK() => emd[1268] ?? eme(1268, 25139, 9);
+	public static string Mk() => emd[1269] ?? eme(1269, 25148, 10);
+	public static string ML() => emd[1270] ?? eme(1270, 25158, 10);
+	public static string Ml() => emd[1271] ?? eme(1271, 25168, 10);
+	public static string MM() => emd[1272] ?? eme(1272, 25178, 4);
+	public static string Mm() => emd[1273] ?? eme(1273, 25182, 6);
+	public static string MN() => emd[1274] ?? eme(1274, 25188, 11);
+	public static string Mn() => emd[1275] ?? eme(1275, 25199, 10);
+	public static string MO() => emd[1276] ?? eme(1276, 25209, 12);
+	public static string Mo() => emd[1277] ?? eme(1277, 25221, 12);
+	public static string MP() => emd[1278] ?? eme(1278, 25233, 7);
+	public static string Mp() => emd[1279] ?? eme(1279, 25240, 15);
+	public static string MQ() => emd[1280] ?? eme(1280, 25255, 8);
+	public static string Mq() => emd[1281] ?? eme(1281, 25263, 18);
+	public static string MR() => emd[1282] ?? eme(1282, 25281, 40);
+	public static string Mr() => emd[1283] ?? eme(1283, 25321, 43);
+	public static string MS() => emd[1284] ?? eme(1284, 25364, 16);
+	public static string Ms() => emd[1285] ?? eme(1285, 25380, 12);
+	public static string MT() => emd[1286] ?? eme(1286, 25392, 12);
+	public static string Mt() => emd[1287] ?? eme(1287, 25404, 9);
+	public static string MU() => emd[1288] ?? eme(1288, 25413, 9);
+	public static string Mu() => emd[1289] ?? eme(1289, 25422, 5);
+	public static string MV() => emd[1290] ?? eme(1290, 25427, 9);
+	public static string Mv() => emd[1291] ?? eme(1291, 25436, 18);
+	public static string MW() => emd[1292] ?? eme(1292, 25454, 10);
+	public static string Mw() => emd[1293] ?? eme(1293, 25464, 12);
+	public static string MX() => emd[1294] ?? eme(1294, 25476, 6);
+	public static string Mx() => emd[1295] ?? eme(1295, 25482, 12);
+	public static string MY() => emd[1296] ?? eme(1296, 25494, 16);
+	public static string My() => emd[1297] ?? eme(1297, 25510, 13);
+	public static string MZ() => emd[1298] ?? eme(1298, 25523, 10);
+	public static string Mz() => emd[1299] ?? eme(1299, 25533, 15);
+	public static string mA() => emd[1300] ?? eme(1300, 25548, 11);
+	public static string ma() => emd[1301] ?? eme(1301, 25559, 13);
+	public static string mB() => emd[1302] ?? eme(1302, 25572, 23);
+	public static string mb() => emd[1303] ?? eme(1303, 25595, 14);
+	public static string mC() => emd[1304] ?? eme(1304, 25609, 10);
+	public static string mc() => emd[1305] ?? eme(1305, 25619, 11);
+	public static string mD() => emd[1306] ?? eme(1306, 25630, 11);
+	public static string md() => emd[1307] ?? eme(1307, 25641, 7);
+	public static string mE() => emd[1308] ?? eme(1308, 25648, 18);
+	public static string me() => emd[1309] ?? eme(1309, 25666, 8);
+	public static string mF() => emd[1310] ?? eme(1310, 25674, 10);
+	public static string mf() => emd[1311] ?? eme(1311, 25684, 17);
+	public static string mG() => emd[1312] ?? eme(1312, 25701, 11);
+	public static string mg() => emd[1313] ?? eme(1313, 25712, 8);
+	public static string mH() => emd[1314] ?? eme(1314, 25720, 22);
+	public static string mh() => emd[1315] ?? eme(1315, 25742, 9);
+	public static string mI() => emd[1316] ?? eme(1316, 25751, 13);
+	public static string mi() => emd[1317] ?? eme(1317, 25764, 11);
+	public static string mJ() => emd[1318] ?? eme(1318, 25775, 6);
+	public static string mj() => emd[1319] ?? eme(1319, 25781, 10);
+	public static string mK() => emd[1320] ?? eme(1320, 25791, 7);
+	public static string mk() => emd[1321] ?? eme(1321, 25798, 8);
+	public static string mL() => emd[1322] ?? eme(1322, 25806, 15);
+	public static string ml() => emd[1323] ?? eme(1323, 25821, 9);
+	public static string mM() => emd[1324] ?? eme(1324, 25830, 16);
+	public static string mm() => emd[1325] ?? eme(1325, 25846, 20);
+	public static string mN() => emd[1326] ?? eme(1326, 25866, 20);
+	public static string mn() => emd[1327] ?? eme(1327, 25886, 10);
+	public static string mO() => emd[1328] ?? eme(1328, 25896, 10);
+	public static string mo() => emd[1329] ?? eme(1329, 25906, 6);
+	public static string mP() => emd[1330] ?? eme(1330, 25912, 11);
+	public static string mp() => emd[1331] ?? eme(1331, 25923, 11);
+	public static string mQ() => emd[1332] ?? eme(1332, 25934, 9);
+	public static string mq() => emd[1333] ?? eme(1333, 25943, 14);
+	public static string mR() => emd[1334] ?? eme(1334, 25957, 9);
+	public static string mr() => emd[1335] ?? eme(1335, 25966, 14);
+	public static string mS() => emd[1336] ?? eme(1336, 25980, 12);
+	public static string ms() => emd[1337] ?? eme(1337, 25992, 15);
+	public static string mT() => emd[1338] ?? eme(1338, 26007, 18);
+	public static string mt() => emd[1339] ?? eme(1339, 26025, 10);
+	public static string mU() => emd[1340] ?? eme(1340, 26035, 14);
+	public static string mu() => emd[1341] ?? eme(1341, 26049, 4);
+	public static string mV() => emd[1342] ?? eme(1342, 26053, 18);
+	public static string mv() => emd[1343] ?? eme(1343, 26071, 13);
+	public static string mW() => emd[1344] ?? eme(1344, 26084, 17);
+	public static string mw() => emd[1345] ?? eme(1345, 26101, 8);
+	public static string mX() => emd[1346] ?? eme(1346, 26109, 17);
+	public static string mx() => emd[1347] ?? eme(1347, 26126, 16);
+	public static string mY() => emd[1348] ?? eme(1348, 26142, 9);
+	public static string my() => emd[1349] ?? eme(1349, 26151, 15);
+	public static string mZ() => emd[1350] ?? eme(1350, 26166, 10);
+	public static string mz() => emd[1351] ?? eme(1351, 26176, 15);
+	public static string NA() => emd[1352] ?? eme(1352, 26191, 12);
+	public static string Na() => emd[1353] ?? eme(1353, 26203, 14);
+	public static string NB() => emd[1354] ?? eme(1354, 26217, 16);
+	public static string Nb() => emd[1355] ?? eme(1355, 26233, 11);
+	public static string NC() => emd[1356] ?? eme(1356, 26244, 16);
+	public static string Nc() => emd[1357] ?? eme(1357, 26260, 12);
+	public static string ND() => emd[1358] ?? eme(1358, 26272, 5);
+	public static string Nd() => emd[1359] ?? eme(1359, 26277, 6);
+	public static string NE() => emd[1360] ?? eme(1360, 26283, 11);
+	public static string Ne() => emd[1361] ?? eme(1361, 26294, 21);
+	public static string NF() => emd[1362] ?? eme(1362, 26315, 10);
+	public static string Nf() => emd[1363] ?? eme(1363, 26325, 13);
+	public static string NG() => emd[1364] ?? eme(1364, 26338, 15);
+	public static string Ng() => emd[1365] ?? eme(1365, 26353, 8);
+	public static string NH() => emd[1366] ?? eme(1366, 26361, 8);
+	public static string Nh() => emd[1367] ?? eme(1367, 26369, 12);
+	public static string NI() => emd[1368] ?? eme(1368, 26381, 10);
+	public static string Ni() => emd[1369] ?? eme(1369, 26391, 13);
+	public static string NJ() => emd[1370] ?? eme(1370, 26404, 15);
+	public static string Nj() => emd[1371] ?? eme(1371, 26419, 13);
+	public static string NK() => emd[1372] ?? eme(1372, 26432, 9);
+	public static string Nk() => emd[1373] ?? eme(1373, 26441, 16);
+	public static string NL() => emd[1374] ?? eme(1374, 26457, 3);
+	public static string Nl() => emd[1375] ?? eme(1375, 26460, 10);
+	public static string NM() => emd[1376] ?? eme(1376, 26470, 3);
+	public static string Nm() => emd[1377] ?? eme(1377, 26473, 4);
+	public static string NN() => emd[1378] ?? eme(1378, 26477, 16);
+	public static string Nn() => emd[1379] ?? eme(1379, 26493, 18);
+	public static string NO() => emd[1380] ?? eme(1380, 26511, 11);
+	public static string No() => emd[1381] ?? eme(1381, 26522, 16);
+	public static string NP() => emd[1382] ?? eme(1382, 26538, 19);
+	public static string Np() => emd[1383] ?? eme(1383, 26557, 11);
+	public static string NQ() => emd[1384] ?? eme(1384, 26568, 15);
+	public static string Nq() => emd[1385] ?? eme(1385, 26583, 12);
+	public static string NR() => emd[1386] ?? eme(1386, 26595, 9);
+	public static string Nr() => emd[1387] ?? eme(1387, 26604, 13);
+	public static string NS() => emd[1388] ?? eme(1388, 26617, 10);
+	public static string Ns() => emd[1389] ?? eme(1389, 26627, 7);
+	public static string NT() => emd[1390] ?? eme(1390, 26634, 12);
+	public static string Nt() => emd[1391] ?? eme(1391, 26646, 12);
+	public static string NU() => emd[1392] ?? eme(1392, 26658, 7);
+	public static string Nu() => emd[1393] ?? eme(1393, 26665, 15);
+	public static string NV() => emd[1394] ?? eme(1394, 26680, 19);
+	public static string Nv() => emd[1395] ?? eme(1395, 26699, 14);
+	public static string NW() => emd[1396] ?? eme(1396, 26713, 13);
+	public static string Nw() => emd[1397] ?? eme(1397, 26726, 31);
+	public static string NX() => emd[1398] ?? eme(1398, 26757, 31);
+	public static string Nx() => emd[1399] ?? eme(1399, 26788, 20);
+	public static string NY() => emd[1400] ?? eme(1400, 26808, 31);
+	public static string Ny() => emd[1401] ?? eme(1401, 26839, 31);
+	public static string NZ() => emd[1402] ?? eme(1402, 26870, 24);
+	public static string Nz() => emd[1403] ?? eme(1403, 26894, 53);
+	public static string nA() => emd[1404] ?? eme(1404, 26947, 43);
+	public static string na() => emd[1405] ?? eme(1405, 26990, 17);
+	public static string nB() => emd[1406] ?? eme(1406, 27007, 66);
+	public static string nb() => emd[1407] ?? eme(1407, 27073, 58);
+	public static string nC() => emd[1408] ?? eme(1408, 27131, 19);
+	public static string nc() => emd[1409] ?? eme(1409, 27150, 22);
+	public static string nD() => emd[1410] ?? eme(1410, 27172, 15);
+	public static string nd() => emd[1411] ?? eme(1411, 27187, 16);
+	public static string nE() => emd[1412] ?? eme(1412, 27203, 25);
+	public static string ne() => emd[1413] ?? eme(1413, 27228, 19);
+	public static string nF() => emd[1414] ?? eme(1414, 27247, 18);
+	public static string nf() => emd[1415] ?? eme(1415, 27265, 42);
+	public static string nG() => emd[1416] ?? eme(1416, 27307, 27);
+	public static string ng() => emd[1417] ?? eme(1417, 27334, 18);
+	public static string nH() => emd[1418] ?? eme(1418, 27352, 45);
+	public static string nh() => emd[1419] ?? eme(1419, 27397, 27);
+	public static string nI() => emd[1420] ?? eme(1420, 27424, 16);
+	public static string ni() => emd[1421] ?? eme(1421, 27440, 26);
+	public static string nJ() => emd[1422] ?? eme(1422, 27466, 30);
+	public static string nj() => emd[1423] ?? eme(1423, 27496, 15);
+	public static string nK() => emd[1424] ?? eme(1424, 27511, 30);
+	public static string nk() => emd[1425] ?? eme(1425, 27541, 18);
+	public static string nL() => emd[1426] ?? eme(1426, 27559, 13);
+	public static string nl() => emd[1427] ?? eme(1427, 27572, 30);
+	public static string nM() => emd[1428] ?? eme(1428, 27602, 17);
+	public static string nm() => emd[1429] ?? eme(1429, 27619, 11);
+	public static string nN() => emd[1430] ?? eme(1430, 27630, 6);
+	public static string nn() => emd[1431] ?? eme(1431, 27636, 5);
+	public static string nO() => emd[1432] ?? eme(1432, 27641, 8);
+	public static string no() => emd[1433] ?? eme(1433, 27649, 10);
+	public static string nP() => emd[1434] ?? eme(1434, 27659, 2);
+	public static string np() => emd[1435] ?? eme(1435, 27661, 11);
+	public static string nQ() => emd[1436] ?? eme(1436, 27672, 10);
+	public static string nq() => emd[1437] ?? eme(1437, 27682, 5);
+	public static string nR() => emd[1438] ?? eme(1438, 27687, 9);
+	public static string nr() => emd[1439] ?? eme(1439, 27696, 3);
+	public static string nS() => emd[1440] ?? eme(1440, 27699, 3);
+	public static string ns() => emd[1441] ?? eme(1441, 27702, 8);
+	public static string nT() => emd[1442] ?? eme(1442, 27710, 6);
+	public static string nt() => emd[1443] ?? eme(1443, 27716, 2);
+	public static string nU() => emd[1444] ?? eme(1444, 27718, 12);
+	public static string nu() => emd[1445] ?? eme(1445, 27730, 11);
+	public static string nV() => emd[1446] ?? eme(1446, 27741, 7);
+	public static string nv() => emd[1447] ?? eme(1447, 27748, 9);
+	public static string nW() => emd[1448] ?? eme(1448, 27757, 11);
+	public static string nw() => emd[1449] ?? eme(1449, 27768, 11);
+	public static string nX() => emd[1450] ?? eme(1450, 27779, 10);
+	public static string nx() => emd[1451] ?? eme(1451, 27789, 5);
+	public static string nY() => emd[1452] ?? eme(1452, 27794, 5);
+	public static string ny() => emd[1453] ?? eme(1453, 27799, 12);
+	public static string nZ() => emd[1454] ?? eme(1454, 27811, 11);
+	public static string nz() => emd[1455] ?? eme(1455, 27822, 7);
+	public static string OA() => emd[1456] ?? eme(1456, 27829, 12);
+	public static string Oa() => emd[1457] ?? eme(1457, 27841, 16);
+	public static string OB() => emd[1458] ?? eme(1458, 27857, 9);
+	public static string Ob() => emd[1459] ?? eme(1459, 27866, 10);
+	public static string OC() => emd[1460] ?? eme(1460, 27876, 14);
+	public static string Oc() => emd[1461] ?? eme(1461, 27890, 11);
+	public static string OD() => emd[1462] ?? eme(1462, 27901, 11);
+	public static string Od() => emd[1463] ?? eme(1463, 27912, 13);
+	public static string OE() => emd[1464] ?? eme(1464, 27925, 12);
+	public static string Oe() => emd[1465] ?? eme(1465, 27937, 11);
+	public static string OF() => emd[1466] ?? eme(1466, 27948, 13);
+	public static string Of() => emd[1467] ?? eme(1467, 27961, 12);
+	public static string OG() => emd[1468] ?? eme(1468, 27973, 18);
+	public static string Og() => emd[1469] ?? eme(1469, 27991, 16);
+	public static string OH() => emd[1470] ?? eme(1470, 28007, 14);
+	public static string Oh() => emd[1471] ?? eme(1471, 28021, 11);
+	public static string OI() => emd[1472] ?? eme(1472, 28032, 36);
+	public static string Oi() => emd[1473] ?? eme(1473, 28068, 36);
+	public static string OJ() => emd[1474] ?? eme(1474, 28104, 12);
+	public static string Oj() => emd[1475] ?? eme(1475, 28116, 29);
+	public static string OK() => emd[1476] ?? eme(1476, 28145, 26);
+	public static string PV() => emd[1602] ?? eme(1602, 28171, 8);
+	public static string PW() => emd[1604] ?? eme(1604, 28179, 8);
+	public static string Pw() => emd[1605] ?? eme(1605, 28187, 26);
+	public static string Qz() => emd[1715] ?? eme(1715, 28213, 5);
+	public static string RT() => emd[1806] ?? eme(1806, 28218, 8);
+	public static string Rt() => emd[1807] ?? eme(1807, 28226, 17);
+	public static string RU() => emd[1808] ?? eme(1808, 28243, 60);
+	public static string Ru() => emd[1809] ?? eme(1809, 28303, 17);
+	public static string RV() => emd[1810] ?? eme(1810, 28320, 20);
+	public static string Rv() => emd[1811] ?? eme(1811, 28340, 4);
+	public static string RW() => emd[1812] ?? eme(1812, 28344, 5);
+	public static string Rw() => emd[1813] ?? eme(1813, 28349, 2);
+	public static string RX() => emd[1814] ?? eme(1814, 28351, 7);
+	public static string Rx() => emd[1815] ?? eme(1815, 28358, 7);
+	public static string RY() => emd[1816] ?? eme(1816, 28365, 7);
+	public static string Ry() => emd[1817] ?? eme(1817, 28372, 7);
+	public static string rH() => emd[1834] ?? eme(1834, 28379, 7);
+	public static string tl() => emd[2051] ?? eme(2051, 28386, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 28389, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 28412, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 28427, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 28441, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 28450, 5);
+	public static string to() => emd[2057] ?? eme(2057, 28455, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 28458, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 28471, 9);
+	public static string VA() => emd[2184] ?? eme(2184, 28480, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 28486, 11);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -612,6 +1053,7 @@ internal partial class ben
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
 		(5098, "en"), // Bv
 		(5105, "system"), // Bw
+		(5198, "8"), // bB
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
 		(5609, "%"), // bp
@@ -639,588 +1081,1036 @@ internal partial class ben
 		(6027, "Notes"), // Cf
 		(6032, "Ghi chú"), // CG
 		(6040, "Review"), // Cg
-		(8452, "Kiến trúc"), // Fu
-		(8464, "MenuFile"), // it
-		(8472, "Tệp"), // iU
-		(8477, "File"), // iu
-		(8481, "MenuNew"), // iV
-		(8488, "Mới"), // iv
-		(8493, "New"), // iW
-		(8496, "MenuOpen"), // iw
-		(8504, "Mở..."), // iX
-		(8511, "Open..."), // ix
-		(8518, "MenuSave"), // iY
-		(8526, "Lưu"), // iy
-		(8530, "Save"), // iZ
-		(8534, "MenuSaveAs"), // iz
-		(8544, "Lưu thành..."), // JA
-		(8558, "Save As..."), // Ja
-		(8568, "MenuRecentFiles"), // JB
-		(8583, "Tệp gần đây"), // Jb
-		(8600, "Recent Files"), // JC
-		(8612, "MenuExportPdf"), // Jc
-		(8625, "Xuất báo cáo PDF..."), // JD
-		(8648, "Export PDF Report..."), // Jd
-		(8668, "MenuExportExcel"), // JE
-		(8683, "Xuất Excel..."), // Je
-		(8698, "Export to Excel..."), // JF
-		(8716, "MenuPrint"), // Jf
-		(8725, "In..."), // JG
-		(8730, "Print..."), // Jg
-		(8738, "MenuExit"), // JH
-		(8746, "Thoát"), // Jh
-		(8752, "Exit"), // JI
-		(8756, "MenuEdit"), // Ji
-		(8764, "Chỉnh sửa"), // JJ
-		(8777, "Edit"), // Jj
-		(8781, "MenuUndo"), // JK
-		(8789, "Hoàn tác"), // Jk
-		(8799, "Undo"), // JL
-		(8803, "MenuRedo"), // Jl
-		(8811, "Làm lại"), // JM
-		(8821, "Redo"), // Jm
-		(8825, "MenuView"), // JN
-		(8833, "Xem"), // Jn
-		(8836, "View"), // JO
-		(8840, "MenuHeatmap"), // Jo
-		(8851, "Bản đồ nhiệt tiến độ"), // JP
-		(8883, "Progress Heatmap"), // Jp
-		(8899, "MenuHideTaskCallouts"), // JQ
-		(8919, "Ẩn chú thích công việc"), // Jq
-		(8948, "Hide Task Callouts"), // JR
-		(8966, "MenuFitView"), // Jr
-		(8977, "Vừa khung nhìn"), // JS
-		(8994, "Fit to View"), // Js
-		(9005, "MenuFullScreen"), // JT
-		(9019, "Toàn màn hình"), // Jt
-		(9035, "Full Screen"), // JU
-		(9046, "MenuLanguage"), // Ju
-		(9058, "Ngôn ngữ"), // JV
-		(9069, "Language"), // Jv
-		(9077, "LanguageVietnamese"), // JW
-		(9095, "Tiếng Việt"), // Jw
-		(9109, "Vietnamese"), // JX
-		(9119, "LanguageEnglish"), // Jx
-		(9134, "Tiếng Anh"), // JY
-		(9145, "English"), // Jy
-		(9152, "MenuTheme"), // JZ
-		(9161, "Giao diện"), // Jz
-		(9172, "Theme"), // jA
-		(9177, "ThemeLight"), // ja
-		(9187, "Sáng"), // jB
-		(9192, "Light"), // jb
-		(9197, "ThemeDark"), // jC
-		(9206, "Tối"), // jc
-		(9211, "Dark"), // jD
-		(9215, "ThemeSystem"), // jd
-		(9226, "Theo hệ thống"), // jE
-		(9243, "Follow System"), // je
-		(9256, "MenuSimulation"), // jF
-		(9270, "Mô phỏng tiến độ"), // jf
-		(9294, "Schedule Simulation"), // jG
-		(9313, "SimulationStepBack"), // jg
-		(9331, "Lùi một ngày"), // jH
-		(9347, "Step Back"), // jh
-		(9356, "SimulationStepForward"), // jI
-		(9377, "Tiến một ngày"), // ji
-		(9395, "Step Forward"), // jJ
-		(9407, "SimulationClose"), // jj
-		(9422, "Đóng mô phỏng"), // jK
-		(9440, "Close Simulation"), // jk
-		(9456, "Zoom100"), // jL
-		(9463, "100%"), // jl
-		(9467, "MenuZoomPresets"), // jM
-		(9482, "Mức thu phóng"), // jm
-		(9498, "Zoom Presets"), // jN
-		(9510, "MenuTools"), // jn
-		(9519, "Công cụ"), // jO
-		(9529, "Tools"), // jo
-		(9534, "DataTransfer"), // jP
-		(9546, "Chuyển dữ liệu..."), // jp
-		(9569, "Data Transfer..."), // jQ
-		(9585, "ManageZoneTemplates"), // jq
-		(9604, "Quản lý mẫu khu vực..."), // jR
-		(9633, "Manage Zone Templates..."), // jr
-		(9657, "FindTask"), // jS
-		(9665, "Tìm công việc..."), // js
-		(9685, "Find Task..."), // jT
-		(9697, "CommandPalette"), // jt
-		(9711, "Bảng lệnh..."), // jU
-		(9727, "Command Palette..."), // ju
-		(9745, "QuickAccessSettings"), // jV
-		(9764, "Tùy chỉnh truy cập nhanh..."), // jv
-		(9796, "Customize Quick Access..."), // jW
-		(9821, "KanbanView"), // jw
-		(9831, "Bảng Kanban"), // jX
-		(9844, "Kanban Board"), // jx
-		(9856, "ProjectDataSheet"), // jY
-		(9872, "Bảng dữ liệu dự án..."), // jy
-		(9902, "Project Data Sheet..."), // jZ
-		(9923, "BatchConversion"), // jz
-		(9938, "Chuyển đổi hàng loạt..."), // KA
-		(9969, "Batch Conversion..."), // Ka
-		(9988, "MenuSettings"), // KB
-		(10000, "Cài đặt..."), // Kb
-		(10014, "Settings..."), // KC
-		(10025, "ExportCsv"), // Kc
-		(10034, "Xuất CSV..."), // KD
-		(10047, "Export CSV..."), // Kd
-		(10060, "ImportExcel"), // KE
-		(10071, "Nhập từ Excel..."), // Ke
-		(10091, "Import from Excel..."), // KF
-		(10111, "LicenseActivation"), // Kf
-		(10128, "Kích hoạt bản quyền..."), // KG
-		(10157, "Activate License..."), // Kg
-		(10176, "MenuSheet"), // KH
-		(10185, "Bản vẽ"), // Kh
-		(10195, "Sheet"), // KI
-		(10200, "AddSheet"), // Ki
-		(10208, "Thêm bản vẽ..."), // KJ
-		(10227, "Add Sheet..."), // Kj
-		(10239, "RenameSheet"), // KK
-		(10250, "Đổi tên bản vẽ..."), // Kk
-		(10275, "Rename Sheet..."), // KL
-		(10290, "ReplaceSheetImage"), // Kl
-		(10307, "Thay ảnh..."), // KM
-		(10320, "Replace Image..."), // Km
-		(10336, "PreviousSheet"), // KN
-		(10349, "Bản vẽ trước"), // Kn
-		(10368, "Previous Sheet"), // KO
-		(10382, "NextSheet"), // Ko
-		(10391, "Bản vẽ tiếp theo"), // KP
-		(10413, "Next Sheet"), // Kp
-		(10423, "DuplicateSheet"), // KQ
-		(10437, "Sao chép"), // Kq
-		(10446, "Duplicate"), // KR
-		(10455, "ComparePhotos"), // Kr
-		(10468, "So sánh ảnh..."), // KS
-		(10485, "Compare Photos..."), // Ks
-		(10502, "MenuHelp"), // KT
-		(10510, "Trợ giúp"), // Kt
-		(10521, "Help"), // KU
-		(10525, "UserGuide"), // Ku
-		(10534, "Hướng dẫn sử dụng"), // KV
-		(10560, "User Guide"), // Kv
-		(10570, "KeyboardShortcuts"), // KW
-		(10587, "Phím tắt"), // Kw
-		(10598, "Keyboard Shortcuts"), // KX
-		(10616, "CheckForUpdates"), // Kx
-		(10631, "Kiểm tra cập nhật..."), // KY
-		(10657, "Check for Updates..."), // Ky
-		(10677, "About"), // KZ
-		(10682, "Giới thiệu Zalroren"), // Kz
-		(10705, "About Zalroren"), // kA
-		(10719, "LanguageNameEnglish"), // ka
-		(10738, "ToolPoint"), // kB
-		(10747, "Điểm"), // kb
-		(10754, "Point"), // kC
-		(10759, "StatusReady"), // kc
-		(10770, "Sẵn sàng"), // kD
-		(10781, "Ready"), // kd
-		(10786, "ShapePoint"), // kE
-		(10796, "Điểm ghim"), // ke
-		(10808, "Pin Point"), // kF
-		(10817, "ShapeRectangle"), // kf
-		(10831, "Hình chữ nhật"), // kG
-		(10849, "Rectangle"), // kg
-		(10858, "ShapeCircle"), // kH
-		(10869, "Hình tròn"), // kh
-		(10880, "Circle"), // kI
-		(10886, "ShapeArrow"), // ki
-		(10896, "Mũi tên"), // kJ
-		(10905, "Arrow"), // kj
-		(10910, "ShapeLine"), // kK
-		(10919, "Đường thẳng"), // kk
-		(10936, "Line"), // kL
-		(10940, "ShapePolygon"), // kl
-		(10952, "Đa giác"), // kM
-		(10961, "Polygon"), // km
-		(10968, "ShapeCloud"), // kN
-		(10978, "Đám mây"), // kn
-		(10988, "Cloud"), // kO
-		(10993, "PinNameRectangle"), // ko
-		(11009, "Vùng"), // kP
-		(11014, "Area"), // kp
-		(11018, "PinNameCircle"), // kQ
-		(11031, "Vòng tròn"), // kq
-		(11042, "Round Area"), // kR
-		(11052, "PinNameArrow"), // kr
-		(11064, "Chỉ dẫn"), // kS
-		(11075, "Pointer"), // ks
-		(11082, "PinNameLine"), // kT
-		(11093, "Đoạn"), // kt
-		(11100, "Segment"), // kU
-		(11107, "PinNamePolygon"), // ku
-		(11121, "Vùng đa giác"), // kV
-		(11136, "Polygon Area"), // kv
-		(11148, "PinNameCloud"), // kW
-		(11160, "Note"), // kw
-		(11164, "ZoneDefaultName"), // kX
-		(11179, "Zone"), // kx
-		(11183, "ZoomIn"), // kY
-		(11189, "Phóng to"), // ky
-		(11198, "Zoom In"), // kZ
-		(11205, "ZoomOut"), // kz
-		(11212, "Thu nhỏ"), // LA
-		(11221, "Zoom Out"), // La
-		(11229, "ZoomActualSize"), // LB
-		(11243, "Kích thước thực"), // Lb
-		(11264, "Actual Size"), // LC
-		(11275, "LockZoom"), // Lc
-		(11283, "Khóa thu phóng"), // LD
-		(11299, "Lock Zoom"), // Ld
-		(11308, "FitPage"), // LE
-		(11315, "Vừa trang"), // Le
-		(11326, "Fit Page"), // LF
-		(11334, "FitWidth"), // Lf
-		(11342, "Vừa chiều rộng"), // LG
-		(11362, "Fit Width"), // Lg
-		(11371, "UnlockZoom"), // LH
-		(11381, "Mở khóa thu phóng"), // Lh
-		(11402, "Unlock Zoom"), // LI
-		(11413, "OrthoMode"), // Li
-		(11422, "Chế độ vuông góc"), // LJ
-		(11445, "Ortho Mode"), // Lj
-		(11455, "ShowTaskCallouts"), // LK
-		(11471, "Hiện chú thích công việc"), // Lk
-		(11502, "Show Task Callouts"), // LL
-		(11520, "ToggleHeatmap"), // Ll
-		(11533, "Bản đồ nhiệt"), // LM
-		(11552, "Heatmap"), // Lm
-		(11559, "TogglePinList"), // LN
-		(11572, "Ẩn/hiện danh sách khu vực"), // Ln
-		(11604, "Show/Hide Zone List"), // LO
-		(11623, "SimulationPlay"), // Lo
-		(11637, "Phát mô phỏng"), // LP
-		(11654, "Play Simulation"), // Lp
-		(11669, "SimulationStop"), // LQ
-		(11683, "Dừng mô phỏng"), // Lq
-		(11701, "Stop Simulation"), // LR
-		(11716, "SimulationSpeed"), // Lr
-		(11731, "Tốc độ"), // LS
-		(11742, "Speed"), // Ls
-		(11747, "RenameItem"), // LT
-		(11757, "Đổi tên"), // Lt
-		(11768, "Rename"), // LU
-		(11774, "PinProperties"), // Lu
-		(11787, "Thuộc tính..."), // LV
-		(11803, "Properties..."), // Lv
-		(11816, "ChangeColor"), // LW
-		(11827, "Đổi màu..."), // Lw
-		(11841, "Change Color..."), // LX
-		(11856, "LockPin"), // Lx
-		(11863, "Khóa"), // LY
-		(11868, "Lock"), // Ly
-		(11872, "UnlockPin"), // LZ
-		(11881, "Mở khóa"), // Lz
-		(11891, "Unlock"), // lA
-		(11897, "BringToFront"), // la
-		(11909, "Đưa lên trên"), // lB
-		(11925, "Bring to Front"), // lb
-		(11939, "SendToBack"), // lC
-		(11949, "Đưa xuống dưới"), // lc
-		(11970, "Send to Back"), // lD
-		(11982, "ShowLabel"), // ld
-		(11991, "Hiện nhãn"), // lE
-		(12003, "Show Label"), // le
-		(12013, "HideLabel"), // lF
-		(12022, "Ẩn nhãn"), // lf
-		(12032, "Hide Label"), // lG
-		(12042, "DeleteZone"), // lg
-		(12052, "Xóa khu vực"), // lH
-		(12066, "Delete Zone"), // lh
-		(12077, "DeleteZoneConfirm"), // lI
-		(12094, "Bạn có chắc muốn xóa khu vực này?"), // li
-		(12138, "Are you sure you want to delete this zone?"), // lJ
-		(12180, "SheetsTitle"), // lj
-		(12191, "Bản vẽ mặt bằng"), // lK
-		(12214, "Floor Plans"), // lk
-		(12225, "ZoneListTitle"), // lL
-		(12238, "Danh sách khu vực"), // ll
-		(12258, "Zone List"), // lM
-		(12267, "NoZoneSelected"), // lm
-		(12281, "Chưa chọn khu vực"), // lN
-		(12303, "No zone selected"), // ln
-		(12319, "ColumnNumber"), // lO
-		(12331, "ColumnZoneName"), // lo
-		(12345, "Tên khu vực"), // lP
-		(12359, "Zone Name"), // lp
-		(12368, "ColumnProgress"), // lQ
-		(12382, "HideCallout"), // lq
-		(12393, "Ẩn chú thích"), // lR
-		(12409, "Hide Callout"), // lr
-		(12421, "ColumnTaskCount"), // lS
-		(12436, "Số việc"), // ls
-		(12447, "Tasks"), // lT
-		(12452, "ZoneCountFormat"), // lt
-		(12467, "{0} khu vực"), // lU
-		(12480, "{0} zones"), // lu
-		(12489, "DateRangeLabel"), // lV
-		(12503, "Thời gian: "), // lv
-		(12516, "Period: "), // lW
-		(12524, "AverageProgress"), // lw
-		(12539, "Tiến độ trung bình"), // lX
-		(12563, "Average Progress"), // lx
-		(12579, "CancelPlacement"), // lY
-		(12594, "Hủy"), // ly
-		(12599, "Cancel"), // lZ
-		(12605, "PlacementInstructions"), // lz
-		(12626, "Nhấp vào bản vẽ để đặt vị trí công việc"), // MA
-		(12684, "Click on the plan to place the task"), // Ma
-		(12719, "AddZonePhoto"), // MB
-		(12731, "Thêm ảnh..."), // Mb
-		(12745, "Add Photo..."), // MC
-		(12757, "DropImageHere"), // Mc
-		(12770, "Thả ảnh vào đây"), // MD
-		(12792, "Drop image here"), // Md
-		(12807, "ZonePhotos"), // ME
-		(12817, "Ảnh khu vực"), // Me
-		(12832, "Zone Photos"), // MF
-		(12843, "SetAsCover"), // Mf
-		(12853, "Đặt làm ảnh đại diện"), // MG
-		(12884, "Set as Cover"), // Mg
-		(12896, "PasteImage"), // MH
-		(12906, "Dán ảnh"), // Mh
-		(12916, "Paste Image"), // MI
-		(12927, "ScreenCapture"), // Mi
-		(12940, "Chụp màn hình"), // MJ
-		(12957, "Screen Capture"), // Mj
-		(12971, "OpenImage"), // MK
-		(12980, "Mở ảnh"), // Mk
-		(12990, "Open Image"), // ML
-		(13000, "DeleteItem"), // Ml
-		(13010, "Xóa"), // MM
-		(13014, "Delete"), // Mm
-		(13020, "DeletePhoto"), // MN
-		(13031, "Xóa ảnh"), // Mn
-		(13041, "Delete Photo"), // MO
-		(13053, "ReplaceImage"), // Mo
-		(13065, "NoPhoto"), // MP
-		(13072, "Chưa có ảnh"), // Mp
-		(13087, "No photo"), // MQ
-		(13095, "DeletePhotoConfirm"), // Mq
-		(13113, "Bạn có chắc muốn xóa ảnh này?"), // MR
-		(13153, "Are you sure you want to delete this photo?"), // Mr
-		(13196, "SelectImageTitle"), // MS
-		(13212, "Chọn ảnh"), // Ms
-		(13224, "Select Image"), // MT
-		(13236, "NoteLabel"), // Mt
-		(13245, "Ghi chú:"), // MU
-		(13254, "Note:"), // Mu
-		(13259, "ZoneNotes"), // MV
-		(13268, "Ghi chú khu vực"), // Mv
-		(13286, "Zone Notes"), // MW
-		(13296, "StatusLocked"), // Mw
-		(13308, "Locked"), // MX
-		(13314, "ExportReport"), // Mx
-		(13326, "Xuất báo cáo"), // MY
-		(13342, "Export Report"), // My
-		(13355, "OpenFolder"), // MZ
-		(13365, "Mở thư mục"), // Mz
-		(13380, "Open Folder"), // mA
-		(13391, "ShowCompleted"), // ma
-		(13404, "Hiện việc đã xong"), // mB
-		(13427, "Show Completed"), // mb
-		(13441, "AssignWork"), // mC
-		(13451, "Giao việc"), // mc
-		(13462, "Assign Work"), // mD
-		(13473, "AddTask"), // md
-		(13480, "Thêm công việc"), // mE
-		(13498, "Add Task"), // me
-		(13506, "DeleteTask"), // mF
-		(13516, "Xóa công việc"), // mf
-		(13533, "Delete Task"), // mG
-		(13544, "CopyTask"), // mg
-		(13552, "Sao chép công việc"), // mH
-		(13574, "Copy Task"), // mh
-		(13583, "DuplicateItem"), // mI
-		(13596, "Nhân bản"), // mi
-		(13607, "MoveUp"), // mJ
-		(13613, "Lên trên"), // mj
-		(13623, "Move Up"), // mK
-		(13630, "MoveDown"), // mk
-		(13638, "Xuống dưới"), // mL
-		(13653, "Move Down"), // ml
-		(13662, "ColumnVisibility"), // mM
-		(13678, "Ẩn/hiện cột..."), // mm
-		(13698, "Show/Hide Columns..."), // mN
-		(13718, "ManageMenu"), // mn
-		(13728, "Quản lý"), // mO
-		(13738, "Manage"), // mo
-		(13744, "ColumnIndex"), // mP
-		(13755, "ColumnTitle"), // mp
-		(13766, "Task Name"), // mQ
-		(13775, "ColumnWorkType"), // mq
-		(13789, "Work Type"), // mR
-		(13798, "ColumnAssignee"), // mr
-		(13812, "ColumnStatus"), // mS
-		(13824, "ColumnStartDate"), // ms
-		(13839, "Ngày bắt đầu"), // mT
-		(13857, "Start Date"), // mt
-		(13867, "ColumnDuration"), // mU
-		(13881, "Days"), // mu
-		(13885, "ColumnDurationDays"), // mV
-		(13903, "ColumnEndDate"), // mv
-		(13916, "Ngày kết thúc"), // mW
-		(13933, "End Date"), // mw
-		(13941, "ColumnPredecessor"), // mX
-		(13958, "ColumnPlannedQty"), // mx
-		(13974, "Total Qty"), // mY
-		(13983, "ColumnActualQty"), // my
-		(13998, "Actual Qty"), // mZ
-		(14008, "ColumnWorkforce"), // mz
-		(14023, "ColumnMethod"), // NA
-		(14035, "ColumnMaterial"), // Na
-		(14049, "ColumnDesignSpec"), // NB
-		(14065, "Design Spec"), // Nb
-		(14076, "ColumnSupervisor"), // NC
-		(14092, "ColumnPhotos"), // Nc
-		(14104, "Ảnh"), // ND
-		(14109, "Photos"), // Nd
-		(14115, "ColumnNotes"), // NE
-		(14126, "Ghi chú công việc"), // Ne
-		(14147, "Task Notes"), // NF
-		(14157, "ColumnSignOff"), // Nf
-		(14170, "Ký xác nhận"), // NG
-		(14185, "Sign-off"), // Ng
-		(14193, "ColumnQC"), // NH
-		(14201, "Nghiệm thu"), // Nh
-		(14213, "Inspection"), // NI
-		(14223, "ColumnDocType"), // Ni
-		(14236, "Loại hồ sơ"), // NJ
-		(14251, "Document Type"), // Nj
-		(14264, "ColumnWBS"), // NK
-		(14273, "Hạng mục cha"), // Nk
-		(14289, "WBS"), // NL
-		(14292, "ColumnCode"), // Nl
-		(14302, "Mã"), // NM
-		(14305, "Code"), // Nm
-		(14309, "StatusNotStarted"), // NN
-		(14325, "Chưa bắt đầu"), // Nn
-		(14343, "Not Started"), // NO
-		(14354, "StatusInProgress"), // No
-		(14370, "Đang thực hiện"), // NP
-		(14389, "In Progress"), // Np
-		(14400, "StatusCompleted"), // NQ
-		(14415, "Hoàn thành"), // Nq
-		(14427, "Completed"), // NR
-		(14436, "StatusOverdue"), // Nr
-		(14449, "Quá hạn"), // NS
-		(14459, "Overdue"), // Ns
-		(14466, "StatusOnHold"), // NT
-		(14478, "Tạm dừng"), // Nt
-		(14490, "On Hold"), // NU
-		(14497, "MsgProjectSaved"), // Nu
-		(14512, "Đã lưu dự án."), // NV
-		(14531, "Project saved."), // Nv
-		(14545, "MsgSaveFailed"), // NW
-		(14558, "Không thể lưu dự án: {0}"), // Nw
-		(14589, "Could not save the project: {0}"), // NX
-		(14620, "MsgLoadProjectFailed"), // Nx
-		(14640, "Không thể mở dự án: {0}"), // NY
-		(14671, "Could not open the project: {0}"), // Ny
-		(14702, "MsgFileNotFoundOrDeleted"), // NZ
-		(14726, "Không tìm thấy tệp hoặc tệp đã bị xóa."), // Nz
-		(14779, "The file was not found or has been deleted."), // nA
-		(14822, "MsgUnsavedChanges"), // na
-		(14839, "Dự án có thay đổi chưa lưu. Bạn có muốn lưu không?"), // nB
-		(14905, "The project has unsaved changes. Do you want to save them?"), // nb
-		(14963, "TitleUnsavedChanges"), // nC
-		(14982, "Thay đổi chưa lưu"), // nc
-		(15004, "Unsaved Changes"), // nD
-		(15019, "MsgNoProjectOpen"), // nd
-		(15035, "Chưa mở dự án nào."), // nE
-		(15060, "No project is open."), // ne
-		(15079, "MsgSelectZoneFirst"), // nF
-		(15097, "Vui lòng chọn một khu vực trước."), // nf
-		(15139, "Please select a zone first."), // nG
-		(15166, "MsgSelectTaskFirst"), // ng
-		(15184, "Vui lòng chọn một công việc trước."), // nH
-		(15229, "Please select a task first."), // nh
-		(15256, "MsgExportSuccess"), // nI
-		(15272, "Xuất tệp thành công."), // ni
-		(15298, "Export completed successfully."), // nJ
-		(15328, "MsgExportFailed"), // nj
-		(15343, "Xuất tệp thất bại: {0}"), // nK
-		(15373, "Export failed: {0}"), // nk
-		(15391, "NoRecentFiles"), // nL
-		(15404, "(Không có tệp gần đây)"), // nl
-		(15434, "(No recent files)"), // nM
-		(15451, "ButtonClose"), // nm
-		(15462, "Đóng"), // nN
-		(15468, "Close"), // nn
-		(15473, "ButtonOK"), // nO
-		(15481, "Đồng ý"), // no
-		(15491, "OK"), // nP
-		(15493, "ButtonApply"), // np
-		(15504, "Áp dụng"), // nQ
-		(15514, "Apply"), // nq
-		(15519, "ButtonYes"), // nR
-		(15528, "Có"), // nr
-		(15531, "Yes"), // nS
-		(15534, "ButtonNo"), // ns
-		(15542, "Không"), // nT
-		(15548, "No"), // nt
-		(15550, "TitleWarning"), // nU
-		(15562, "Cảnh báo"), // nu
-		(15573, "Warning"), // nV
-		(15580, "TitleInfo"), // nv
-		(15589, "Thông báo"), // nW
-		(15600, "Information"), // nw
-		(15611, "TitleError"), // nX
-		(15621, "Lỗi"), // nx
-		(15626, "Error"), // nY
-		(15631, "TitleConfirm"), // ny
-		(15643, "Xác nhận"), // nZ
-		(15654, "Confirm"), // nz
-		(15661, "NewSheetName"), // OA
-		(15673, "Bản vẽ mới"), // Oa
-		(15689, "New Sheet"), // OB
-		(15698, "NewProject"), // Ob
-		(15708, "Dự án mới"), // OC
-		(15722, "New Project"), // Oc
-		(15733, "OpenProject"), // OD
-		(15744, "Mở dự án"), // Od
-		(15757, "Open Project"), // OE
-		(15769, "SaveProject"), // Oe
-		(15780, "Lưu dự án"), // OF
-		(15793, "Save Project"), // Of
-		(15805, "ConfirmDeleteTitle"), // OG
-		(15823, "Xác nhận xóa"), // Og
-		(15839, "Confirm Delete"), // OH
-		(15853, "ImageFilter"), // Oh
-		(15864, "Tệp ảnh|*.jpg;*.jpeg;*.png;*.bmp"), // OI
-		(15900, "Image Files|*.jpg;*.jpeg;*.png;*.bmp"), // Oi
-		(15936, "PasteSuccess"), // OJ
-		(15948, "Đã dán ảnh thành công."), // Oj
-		(15977, "Image pasted successfully."), // OK
-		(16003, "Segoe UI"), // PV
-		(16011, "ZALROREN"), // PW
-		(16019, "Quản lý công trường"), // Pw
-		(16045, "Ảnh"), // Qz
-		(16050, "Explorer"), // RT
-		(16058, "DarkMode_Explorer"), // Rt
-		(16075, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
-		(16135, "AppsUseLightTheme"), // Ru
-		(16152, "SystemUsesLightTheme"), // RV
-		(16172, "dark"), // Rv
-		(16176, "light"), // RW
-		(16181, "Ag"), // Rw
-		(16183, "#E74C3C"), // RX
-		(16190, "#F39C12"), // Rx
-		(16197, "#FFD54F"), // RY
-		(16204, "#FF8F00"), // Ry
-		(16211, "#E74C3C"), // rH
-		(16218, "PDF"), // tl
-		(16221, "Bản vẽ mặt bằng"), // tM
-		(16244, "Ảnh khu vực"), // tm
-		(16259, "Ảnh trước"), // tN
-		(16273, "Ảnh sau"), // tn
-		(16282, "Khác"), // tO
-		(16287, "—"), // to
-		(16290, "Thiếu tệp"), // tQ
-		(16303, "Sẵn có"), // tq
-		(16312, "Photos"), // VA
-		(16318, "LocationPin"), // aRj
+		(8368, "Quan sát"), // dB
+		(8379, "Kết cấu"), // dC
+		(8390, "KC-DAO-DAT"), // dc
+		(8400, "Đào đất"), // dD
+		(8412, "TCVN 4447:2012"), // dd
+		(8426, "1"), // dE
+		(8427, "Vị trí, kích thước"), // de
+		(8452, "1.1"), // dF
+		(8455, "Định vị tim trục hố móng"), // df
+		(8489, "±10 mm"), // dG
+		(8496, "1.2"), // dg
+		(8499, "Kích thước đáy hố đào"), // dH
+		(8530, "Không nhỏ hơn thiết kế"), // dh
+		(8560, "2"), // dI
+		(8561, "Cao độ, mặt hố đào"), // di
+		(8588, "2.1"), // dJ
+		(8591, "Cao độ đáy hố đào"), // dj
+		(8617, "±50 mm"), // dK
+		(8624, "2.2"), // dk
+		(8627, "Đáy hố không có đất tơi, bùn, nước đọng"), // dL
+		(8683, "2.3"), // dl
+		(8686, "Độ bằng phẳng đáy hố đào"), // dM
+		(8723, "≤ 30 mm"), // dm
+		(8732, "2.4"), // dN
+		(8735, "Độ dốc mái taluy"), // dn
+		(8757, "Không dốc hơn thiết kế"), // dO
+		(8787, "3"), // do
+		(8788, "Thoát nước, an toàn"), // dP
+		(8812, "3.1"), // dp
+		(8815, "Đất nền đáy hố đúng lớp địa chất thiết kế"), // dQ
+		(8878, "3.2"), // dq
+		(8881, "Rãnh, hố thu và bơm thoát nước hoạt động"), // dR
+		(8935, "3.3"), // dr
+		(8938, "Chống sạt lở, rào chắn và biển báo an toàn"), // dS
+		(8994, "KC-GC-THEP"), // ds
+		(9004, "Gia công cốt thép"), // dT
+		(9025, "TCVN 4453:1995"), // dt
+		(9039, "Chứng chỉ xuất xưởng, kết quả thí nghiệm thép"), // dU
+		(9101, "Chủng loại, đường kính thép"), // du
+		(9138, "Theo thiết kế"), // dV
+		(9155, "Số lượng, hình dạng thanh thép"), // dv
+		(9194, "4"), // dW
+		(9195, "Thép sạch, không gỉ, không dính dầu mỡ, bùn đất"), // dw
+		(9258, "5"), // dX
+		(9259, "Chiều dài thanh thép sau cắt"), // dx
+		(9293, "±10 mm"), // dY
+		(9300, "6"), // dy
+		(9301, "Vị trí điểm uốn"), // dZ
+		(9324, "7"), // dz
+		(9325, "Kích thước móc uốn, đoạn neo"), // EA
+		(9363, "Kích thước cốt thép đai"), // Ea
+		(9394, "9"), // EB
+		(9395, "Chiều dài đoạn nối chồng"), // Eb
+		(9429, "10"), // EC
+		(9431, "Mối hàn, mối nối cơ khí đạt yêu cầu"), // Ec
+		(9481, "11"), // ED
+		(9483, "Thép thành phẩm xếp theo chủng loại, kê cao"), // Ed
+		(9537, "12"), // EE
+		(9539, "Gắn thẻ, đánh dấu theo cấu kiện"), // Ee
+		(9582, "KC-LD-THEP"), // EF
+		(9592, "Lắp đặt cốt thép"), // Ef
+		(9616, "Tim trục, vị trí cấu kiện"), // EG
+		(9650, "Số lượng, đường kính thép chịu lực"), // Eg
+		(9699, "Khoảng cách, lớp bảo vệ"), // EH
+		(9731, "Khoảng cách giữa các thanh chịu lực"), // Eh
+		(9776, "±10 mm"), // EI
+		(9783, "Khoảng cách giữa các hàng cốt thép"), // Ei
+		(9827, "Khoảng cách cốt thép đai"), // EJ
+		(9858, "±10 mm"), // Ej
+		(9865, "Chiều dày lớp bê tông bảo vệ"), // EK
+		(9904, "±5 mm"), // Ek
+		(9910, "2.5"), // EL
+		(9913, "Con kê, thép chống, thép chờ đủ và chắc chắn"), // El
+		(9972, "Nối, neo cốt thép"), // EM
+		(9994, "Chiều dài nối chồng đúng thiết kế"), // Em
+		(10040, "Mối nối bố trí so le, tránh vùng chịu lực lớn"), // EN
+		(10100, "Chiều dài neo vào cấu kiện liên kết"), // En
+		(10146, "Trước khi đổ bê tông"), // EO
+		(10174, "4.1"), // Eo
+		(10177, "Vệ sinh, thép không xô lệch, biến dạng"), // EP
+		(10226, "KC-BT-LOT"), // Ep
+		(10235, "Bê tông lót"), // EQ
+		(10249, "Cao độ so với mốc chuẩn"), // Eq
+		(10281, "±10 mm"), // ER
+		(10288, "Chiều dày lớp bê tông lót"), // Er
+		(10321, "Không nhỏ hơn thiết kế"), // ES
+		(10351, "KC-COP-PHA"), // Es
+		(10361, "Cốp pha, đà giáo"), // ET
+		(10382, "Hình dạng, độ ổn định"), // Et
+		(10414, "Kích thước tiết diện cột, vách"), // EU
+		(10455, "±5 mm"), // Eu
+		(10461, "Kích thước tiết diện dầm"), // EV
+		(10495, "Chiều dày sàn"), // Ev
+		(10512, "Độ thẳng đứng cốp pha cột, vách"), // EW
+		(10556, "5 mm/m, ≤ 10 mm"), // Ew
+		(10573, "Mối ghép kín khít, không mất nước xi măng"), // EX
+		(10626, "2.6"), // Ex
+		(10629, "Độ phẳng mặt cốp pha (thước 2 m)"), // EY
+		(10673, "2.7"), // Ey
+		(10676, "Lỗ chờ, chi tiết chôn sẵn đúng vị trí"), // EZ
+		(10727, "2.8"), // Ez
+		(10730, "Cao độ đáy cốp pha dầm, sàn"), // eA
+		(10767, "2.9"), // ea
+		(10770, "Khoảng cách giữa hai mặt cốp pha vách"), // eB
+		(10817, "2.10"), // eb
+		(10821, "Độ vồng cốp pha đáy dầm, sàn"), // eC
+		(10861, "2.11"), // ec
+		(10865, "Đã quét chất chống dính"), // eD
+		(10896, "2.12"), // ed
+		(10900, "Vệ sinh lòng cốp pha trước khi đổ"), // eE
+		(10944, "Tháo dỡ cốp pha"), // ee
+		(10964, "Bê tông đạt cường độ cho phép tháo"), // eF
+		(11011, "Trình tự tháo, chống lại theo biện pháp"), // ef
+		(11061, "KC-BE-TONG"), // eG
+		(11071, "Bê tông"), // eg
+		(11080, "Công tác chuẩn bị"), // eH
+		(11103, "Đã nghiệm thu cốt thép, cốp pha"), // eh
+		(11143, "1.3"), // eI
+		(11146, "Tưới ẩm cốp pha, vệ sinh mặt nền"), // ei
+		(11191, "1.4"), // eJ
+		(11194, "Biện pháp đổ, tuyến bơm được duyệt"), // ej
+		(11243, "1.5"), // eK
+		(11246, "Máy bơm, máy đầm và thiết bị dự phòng"), // ek
+		(11297, "1.6"), // eL
+		(11300, "Cấp phối, mác bê tông đúng thiết kế"), // el
+		(11348, "1.7"), // eM
+		(11351, "Mạch ngừng thi công đã xử lý"), // em
+		(11389, "1.8"), // eN
+		(11392, "Ống, hộp kỹ thuật chôn sẵn đã kiểm tra"), // en
+		(11445, "1.9"), // eO
+		(11448, "Che chắn mưa, theo dõi thời tiết"), // eo
+		(11488, "1.10"), // eP
+		(11492, "Nhân lực, chiếu sáng, an toàn"), // ep
+		(11528, "Đổ bê tông"), // eQ
+		(11543, "Phiếu giao hàng, thời gian vận chuyển"), // eq
+		(11589, "Độ sụt bê tông"), // eR
+		(11610, "±20 mm"), // er
+		(11617, "Lấy mẫu thí nghiệm nén"), // eS
+		(11647, "Chiều cao rơi tự do không quá 1,5 m"), // es
+		(11689, "Đầm kỹ, không rỗ, không phân tầng"), // eT
+		(11734, "Cao độ và độ phẳng mặt bê tông"), // et
+		(11777, "Bảo dưỡng, kiểm tra"), // eU
+		(11803, "Bảo dưỡng ẩm liên tục tối thiểu 7 ngày"), // eu
+		(11856, "Không va chạm, chất tải khi bê tông chưa đủ cường độ"), // eV
+		(11927, "Bề mặt không nứt, rỗ, lộ cốt thép"), // ev
+		(11974, "3.4"), // eW
+		(11977, "Kết quả thí nghiệm cường độ 28 ngày"), // ew
+		(12026, "KC-GC-KCT"), // eX
+		(12035, "Gia công kết cấu thép"), // ex
+		(12062, "TCVN 170:2007"), // eY
+		(12075, "Gia công cấu kiện"), // ey
+		(12097, "Chiều dài, kích thước tổng thể cấu kiện"), // eZ
+		(12151, "Vị trí, đường kính lỗ bu lông"), // ez
+		(12191, "≤ 2 mm"), // FA
+		(12199, "Chiều dày bản mã, bản cánh"), // Fa
+		(12234, "Không nhỏ hơn thiết kế"), // FB
+		(12264, "Độ cong vênh cấu kiện"), // Fb
+		(12293, "≤ L/1000, ≤ 10 mm"), // FC
+		(12314, "Thép đúng mác, có chứng chỉ"), // Fc
+		(12350, "Mép cắt phẳng, không ba via"), // FD
+		(12383, "Mặt bích, sườn gia cường đúng vị trí"), // Fd
+		(12433, "Kiểm tra lắp thử tại xưởng"), // FE
+		(12470, "Hàn, sơn"), // Fe
+		(12480, "Chiều cao đường hàn góc"), // FF
+		(12511, "Khuyết tật đường hàn (nứt, rỗ, cháy cạnh)"), // Ff
+		(12568, "Không cho phép"), // FG
+		(12584, "Bề mặt làm sạch gỉ trước khi sơn"), // Fg
+		(12629, "Sơn chống gỉ đủ số lớp, đều màu"), // FH
+		(12676, "Kiểm tra không phá hủy mối hàn"), // Fh
+		(12715, "Cấu kiện không cong vênh, móp méo"), // FI
+		(12756, "Ký hiệu, mã cấu kiện rõ ràng"), // Fi
+		(12794, "KC-LD-KCT"), // FJ
+		(12803, "Lắp dựng kết cấu thép"), // Fj
+		(12833, "Kiểm tra trước lắp dựng"), // FK
+		(12865, "Biên bản nghiệm thu gia công tại xưởng"), // Fk
+		(12914, "Bu lông neo đúng chủng loại, ren không hỏng"), // FL
+		(12967, "Vị trí tim bu lông neo"), // Fl
+		(12993, "±5 mm"), // FM
+		(12999, "Lắp dựng"), // Fm
+		(13011, "Trình tự lắp dựng theo biện pháp được duyệt"), // FN
+		(13070, "Độ thẳng đứng của cột"), // Fn
+		(13103, "Giằng tạm, cáp neo giữ ổn định khung"), // FO
+		(13151, "Cao độ, tim trục dầm"), // Fo
+		(13178, "Vữa rót chân cột đặc chắc"), // FP
+		(13214, "Thiết bị nâng, an toàn khi cẩu lắp"), // Fp
+		(13258, "Liên kết bu lông"), // FQ
+		(13278, "Bu lông cường độ cao đúng cấp bền"), // Fq
+		(13324, "Siết bu lông đúng lực, đúng trình tự"), // FR
+		(13372, "Đánh dấu bu lông đã siết"), // Fr
+		(13405, "Mặt tiếp xúc bản nối sạch, khít"), // FS
+		(13448, "3.5"), // Fs
+		(13451, "Mối hàn tại công trường đạt yêu cầu"), // FT
+		(13501, "3.6"), // Ft
+		(13504, "Sơn dặm vết trầy xước, mối nối"), // FU
+		(13548, "Kiến trúc"), // Fu
+		(13560, "KT-XAY"), // FV
+		(13566, "Xây tường gạch"), // Fv
+		(13586, "TCVN 4085:2011"), // FW
+		(13600, "Tim trục, vị trí tường"), // Fw
+		(13630, "Cao độ chân tường, đỉnh tường"), // FX
+		(13672, "Chiều dày tường"), // Fx
+		(13693, "Vật liệu"), // FY
+		(13705, "Cường độ gạch"), // Fy
+		(13726, "Không nhỏ hơn mác thiết kế"), // FZ
+		(13761, "Mác vữa xây"), // Fz
+		(13776, "Không nhỏ hơn M75"), // fA
+		(13797, "Gạch được tưới ẩm trước khi xây"), // fa
+		(13843, "Khối xây"), // fB
+		(13854, "Xây đúng kiểu, mạch đứng so le"), // fb
+		(13894, "Mạch vữa đầy, no vữa"), // fC
+		(13923, "Chiều dày mạch ngang"), // fc
+		(13948, "12 mm (8–15 mm)"), // fD
+		(13965, "Chiều dày mạch đứng"), // fd
+		(13992, "10 mm (8–15 mm)"), // fE
+		(14009, "Độ thẳng đứng mặt tường"), // fe
+		(14045, "≤ 3 mm/m"), // fF
+		(14055, "Độ phẳng mặt tường (thước 2 m)"), // ff
+		(14098, "≤ 5 mm"), // fG
+		(14106, "3.7"), // fg
+		(14109, "Độ ngang bằng hàng gạch trên 10 m"), // fH
+		(14151, "≤ 15 mm"), // fh
+		(14160, "3.8"), // fI
+		(14163, "Kích thước ô cửa"), // fi
+		(14186, "+15 / -10 mm"), // fJ
+		(14198, "3.9"), // fj
+		(14201, "Khoảng cách thép râu liên kết tường – cột"), // fK
+		(14257, "≤ 500 mm"), // fk
+		(14267, "3.10"), // fL
+		(14271, "Lanh tô, giằng tường đúng vị trí"), // fl
+		(14314, "3.11"), // fM
+		(14318, "Chèn đỉnh tường với dầm, sàn"), // fm
+		(14358, "3.12"), // fN
+		(14362, "Chừa lỗ, hộp kỹ thuật theo bản vẽ"), // fn
+		(14409, "Vệ sinh, bảo vệ"), // fO
+		(14430, "Bảo dưỡng ẩm khối xây"), // fo
+		(14461, "4.2"), // fP
+		(14464, "Vệ sinh vữa rơi vãi, mặt bằng"), // fp
+		(14503, "KT-TRAT"), // fQ
+		(14510, "Trát tường"), // fq
+		(14524, "TCVN 9377-2:2012"), // fR
+		(14540, "Mặt tường được làm sạch, tưới ẩm"), // fr
+		(14589, "Đường ống, hộp kỹ thuật âm tường đã lắp xong"), // fS
+		(14653, "Vật liệu vữa trát"), // fs
+		(14677, "Cát sạch, đúng cỡ hạt"), // fT
+		(14707, "Mác vữa trát"), // ft
+		(14723, "Không nhỏ hơn M50"), // fU
+		(14744, "Thi công trát"), // fu
+		(14759, "Chiều dày mỗi lớp trát"), // fV
+		(14789, "≤ 20 mm"), // fv
+		(14798, "Lưới thép tại vị trí tiếp giáp tường – cột, dầm"), // fW
+		(14866, "Làm mốc, ốc trát theo cao độ"), // fw
+		(14903, "Trát nhiều lớp khi chiều dày lớn"), // fX
+		(14945, "Cạnh, góc, gờ chỉ thẳng và sắc nét"), // fx
+		(14992, "Chất lượng mặt trát"), // fY
+		(15019, "Độ phẳng mặt trát (thước 2 m)"), // fy
+		(15059, "≤ 3 mm"), // fZ
+		(15067, "Độ thẳng cạnh cột, góc tường (trên 1 m)"), // fz
+		(15120, "≤ 2 mm"), // GA
+		(15128, "4.3"), // Ga
+		(15131, "Độ thẳng đứng mặt trát (trên 1 m)"), // GB
+		(15176, "4.4"), // Gb
+		(15179, "Không bong bộp (gõ kiểm tra)"), // GC
+		(15213, "4.5"), // Gc
+		(15216, "Không nứt chân chim, không rỗ"), // GD
+		(15252, "4.6"), // Gd
+		(15255, "Mặt trát nhẵn, không vết bay"), // GE
+		(15291, "4.7"), // Ge
+		(15294, "Bảo dưỡng ẩm sau khi trát"), // GF
+		(15327, "5.1"), // Gf
+		(15330, "Vệ sinh vữa bám sàn, khung cửa"), // GG
+		(15368, "5.2"), // Gg
+		(15371, "Thời gian chờ trước khi bả, sơn"), // GH
+		(15412, "≥ 14 ngày"), // Gh
+		(15424, "KT-CHONG-THAM"), // GI
+		(15437, "Chống thấm"), // Gi
+		(15451, "TCVN 5718:1993"), // GJ
+		(15465, "Bề mặt nền khô, sạch, phẳng"), // Gj
+		(15503, "Vát góc, bo tròn chân tường"), // GK
+		(15537, "Cổ ống xuyên sàn đã chèn kín"), // Gk
+		(15575, "Độ ẩm bề mặt theo yêu cầu nhà sản xuất"), // GL
+		(15630, "Độ dốc nền về phễu thu"), // Gl
+		(15663, "Vật liệu chống thấm"), // GM
+		(15690, "Vật liệu đúng chủng loại"), // Gm
+		(15724, "Theo hồ sơ được duyệt"), // GN
+		(15754, "Chứng chỉ xuất xưởng, hạn sử dụng"), // Gn
+		(15802, "Thi công chống thấm"), // GO
+		(15826, "Số lớp thi công"), // Go
+		(15846, "≥ 2 lớp"), // GP
+		(15857, "Lớp sau quét vuông góc lớp trước"), // Gp
+		(15899, "Chống thấm lên chân tường theo thiết kế"), // GQ
+		(15951, "Lưới gia cường tại góc, cổ ống"), // Gq
+		(15994, "Kiểm tra, ngâm nước thử"), // GR
+		(16025, "Chiều dày lớp chống thấm"), // Gr
+		(16058, "≥ 1,5 mm"), // GS
+		(16068, "Ngâm nước thử"), // Gs
+		(16087, "≥ 24 giờ, không thấm"), // GT
+		(16114, "Không bong rộp, nứt, thủng"), // Gt
+		(16147, "Lớp bảo vệ"), // GU
+		(16163, "Láng vữa bảo vệ ngay sau nghiệm thu"), // Gu
+		(16207, "Không đi lại, đặt vật nặng lên lớp chống thấm"), // GV
+		(16270, "5.3"), // Gv
+		(16273, "Chiều dày lớp vữa bảo vệ"), // GW
+		(16308, "≥ 20 mm"), // Gw
+		(16317, "KT-LAT"), // GX
+		(16323, "Lát gạch nền"), // Gx
+		(16340, "TCVN 9377-1:2012"), // GY
+		(16356, "Mặt nền sạch, tưới ẩm"), // Gy
+		(16388, "Bật mực cao độ hoàn thiện"), // GZ
+		(16423, "Gạch mẫu được duyệt"), // Gz
+		(16452, "Gạch cùng lô, cùng màu"), // gA
+		(16480, "Đường ống âm sàn đã thử áp lực"), // ga
+		(16525, "Chia gạch theo bản vẽ lát"), // gB
+		(16557, "Lớp vữa"), // gb
+		(16568, "Mác vữa lót đúng thiết kế"), // gC
+		(16603, "Chiều dày lớp vữa lót"), // gc
+		(16632, "±5 mm"), // gD
+		(16638, "Vữa trộn đều, dùng hết trong thời gian cho phép"), // gd
+		(16698, "Hồ xi măng, keo dán phủ kín mặt sau gạch"), // gE
+		(16749, "Lát gạch"), // ge
+		(16760, "Lát theo mốc, từ trong ra ngoài"), // gF
+		(16797, "Mạch gạch thẳng, đều"), // gf
+		(16826, "Gạch cắt tại góc, cạnh gọn gàng"), // gG
+		(16869, "Độ dốc về phễu thu khu vực ướt"), // gg
+		(16913, "Không bộp (gõ kiểm tra)"), // gH
+		(16942, "Độ phẳng mặt lát (thước 2 m)"), // gh
+		(16981, "≤ 3 mm"), // gI
+		(16989, "Độ thẳng mạch (trên 2 m)"), // gi
+		(17021, "Hoàn thiện"), // gJ
+		(17034, "Chà ron kín, đều màu"), // gj
+		(17060, "Vệ sinh mặt gạch"), // gK
+		(17082, "Bảo vệ mặt lát, cấm đi lại 24 giờ"), // gk
+		(17129, "KT-LANG"), // gL
+		(17136, "Láng nền"), // gl
+		(17147, "Bề mặt được làm sạch, tưới ẩm"), // gM
+		(17192, "Đã nghiệm thu công tác trước (chống thấm, ống âm)"), // gm
+		(17257, "Bật mực cao độ hoàn thiện trên tường"), // gN
+		(17307, "Đặt mốc khống chế chiều dày"), // gn
+		(17346, "Phạm vi, cao độ hoàn thiện theo bản vẽ"), // gO
+		(17396, "Mác vữa láng đúng thiết kế"), // go
+		(17432, "Chiều dày lớp vữa"), // gP
+		(17456, "Bề mặt láng"), // gp
+		(17472, "Độ phẳng mặt láng (thước 2 m)"), // gQ
+		(17512, "Cao độ mặt láng"), // gq
+		(17533, "±5 mm"), // gR
+		(17539, "Không nứt, không bong bộp"), // gr
+		(17570, "Mặt láng nhẵn, đặc chắc"), // gS
+		(17603, "Độ dốc thoát nước đúng thiết kế"), // gs
+		(17649, "Khe co giãn đúng vị trí"), // gT
+		(17678, "Khoảng cách khe co giãn"), // gt
+		(17705, "≤ 6 m"), // gU
+		(17712, "4.8"), // gu
+		(17715, "Xoa nhẵn, đánh màu theo yêu cầu"), // gV
+		(17754, "Bảo dưỡng"), // gv
+		(17768, "Bảo dưỡng ẩm tối thiểu 7 ngày"), // gW
+		(17809, "Che chắn, cấm đi lại"), // gw
+		(17836, "Không chất tải khi vữa chưa đủ cường độ"), // gX
+		(17892, "5.4"), // gx
+		(17895, "Vệ sinh mặt bằng"), // gY
+		(17917, "5.5"), // gy
+		(17920, "Bàn giao cho công tác tiếp theo"), // gZ
+		(17956, "KT-OP"), // gz
+		(17961, "Ốp gạch tường"), // HA
+		(17981, "TCVN 9377-3:2012"), // Ha
+		(17997, "Gạch mẫu, keo dán được duyệt"), // HB
+		(18036, "Bật mực, chia gạch theo bản vẽ ốp"), // Hb
+		(18081, "Ống, hộp kỹ thuật âm tường đã lắp xong"), // HC
+		(18135, "Phạm vi, cao độ ốp theo bản vẽ"), // Hc
+		(18176, "Lớp vữa, keo dán"), // HD
+		(18197, "Keo dán phủ đều mặt sau gạch"), // Hd
+		(18235, "Ốp gạch"), // HE
+		(18246, "Độ phẳng mặt ốp (thước 2 m)"), // He
+		(18285, "Ốp từ dưới lên, hàng đầu có thanh đỡ"), // HF
+		(18337, "Độ thẳng mạch ốp (trên 2 m)"), // Hf
+		(18374, "Gạch cắt quanh ổ cắm, đầu ống gọn gàng"), // HG
+		(18428, "Nghiệm thu mặt ốp"), // Hg
+		(18451, "Độ thẳng đứng mặt ốp (trên 2 m)"), // HH
+		(18495, "Cao độ hàng gạch chân tường, mép trên"), // Hh
+		(18544, "Mạch ron kín, đều màu"), // HI
+		(18572, "5.6"), // Hi
+		(18575, "5.7"), // HJ
+		(18578, "Vệ sinh mặt ốp"), // Hj
+		(18598, "KT-SON-TRONG"), // HK
+		(18610, "Sơn nội thất"), // Hk
+		(18627, "TCVN 5674:1992"), // HL
+		(18641, "Mặt trát đủ thời gian khô"), // Hl
+		(18675, "Bề mặt sạch bụi, dầu mỡ"), // HM
+		(18710, "Vết nứt, lỗ trên mặt trát đã xử lý"), // Hm
+		(18759, "Che chắn bảo vệ cửa, thiết bị"), // HN
+		(18800, "Phạm vi, màu sơn theo bản vẽ"), // Hn
+		(18836, "Vật liệu sơn"), // HO
+		(18853, "Sơn đúng chủng loại, mã màu"), // Ho
+		(18889, "Theo mẫu được duyệt"), // HP
+		(18916, "Tỷ lệ pha loãng"), // Hp
+		(18936, "Theo nhà sản xuất"), // HQ
+		(18958, "Chứng chỉ, hạn sử dụng"), // Hq
+		(18990, "Sơn được khuấy đều trước khi dùng"), // HR
+		(19037, "Thi công sơn"), // Hr
+		(19051, "Màu sơn phủ đúng mẫu"), // HS
+		(19079, "Số lớp bả"), // Hs
+		(19094, "2 lớp"), // HT
+		(19101, "Số lớp sơn lót"), // Ht
+		(19121, "1 lớp"), // HU
+		(19128, "Độ thẳng đường ranh giới màu"), // Hu
+		(19168, "Thời gian chờ giữa các lớp sơn"), // HV
+		(19208, "Sơn đều tay, không chảy sệ"), // Hv
+		(19243, "Góc, cạnh sơn kỹ bằng cọ"), // HW
+		(19277, "Nhiệt độ, độ ẩm môi trường khi sơn"), // Hw
+		(19326, "Theo nhà sản xuất"), // HX
+		(19348, "Nghiệm thu màng sơn"), // Hx
+		(19371, "Màu sắc đồng đều, không loang"), // HY
+		(19410, "Không bong tróc, phồng rộp"), // Hy
+		(19442, "Độ bóng, màu sắc"), // HZ
+		(19465, "Chiều dày màng sơn khô"), // Hz
+		(19493, "Không còn vết cọ, vết lăn"), // hA
+		(19527, "Vệ sinh sơn dính cửa, sàn"), // ha
+		(19559, "Bàn giao, bảo vệ bề mặt"), // hB
+		(19591, "KT-SON-NGOAI"), // hb
+		(19603, "Sơn ngoại thất"), // hC
+		(19622, "Sơn lót kháng kiềm ngoài trời"), // hc
+		(19659, "Không sơn khi trời mưa, nắng gắt"), // hD
+		(19700, "Giàn giáo, dây treo an toàn"), // hd
+		(19731, "Độ dày màng sơn (đo bằng máy)"), // hE
+		(19770, "Màu đồng đều trên toàn mặt đứng"), // he
+		(19815, "Không thấm, không bong tróc"), // hF
+		(19847, "Gờ, chỉ, phào sắc nét"), // hf
+		(19876, "KT-CUA"), // hG
+		(19882, "Lắp dựng cửa"), // hg
+		(19900, "Bản vẽ chế tạo, mẫu cửa được duyệt"), // hH
+		(19952, "Kích thước ô chờ cửa"), // hh
+		(19981, "±5 mm"), // hI
+		(19987, "Chứng chỉ vật liệu, phụ kiện"), // hi
+		(20027, "Cửa được bảo quản, không cong vênh"), // hJ
+		(20073, "Lắp dựng khung cửa"), // hj
+		(20097, "Vị trí, cao độ khung cửa"), // hK
+		(20129, "Liên kết khung với tường chắc chắn"), // hk
+		(20175, "Độ thẳng đứng, vuông góc khung"), // hL
+		(20215, "≤ 2 mm"), // hl
+		(20223, "Chèn kín khe hở khung – tường"), // hM
+		(20261, "Bơm keo kín nước quanh khung"), // hm
+		(20294, "Cánh cửa"), // hN
+		(20305, "Cánh đóng mở nhẹ nhàng, không kẹt"), // hn
+		(20349, "Phụ kiện, hoàn thiện"), // hO
+		(20376, "Bản lề, khóa, tay nắm đủ và chắc chắn"), // ho
+		(20428, "Gioăng kín khít"), // hP
+		(20446, "Khe hở cánh – khung đều"), // hp
+		(20477, "Kính đúng chủng loại, không nứt vỡ"), // hQ
+		(20523, "Thử kín nước cửa ngoài"), // hq
+		(20554, "Bề mặt không trầy xước"), // hR
+		(20586, "Bóc màng bảo vệ, vệ sinh khi bàn giao"), // hr
+		(20632, "MenuFile"), // it
+		(20640, "Tệp"), // iU
+		(20645, "File"), // iu
+		(20649, "MenuNew"), // iV
+		(20656, "Mới"), // iv
+		(20661, "New"), // iW
+		(20664, "MenuOpen"), // iw
+		(20672, "Mở..."), // iX
+		(20679, "Open..."), // ix
+		(20686, "MenuSave"), // iY
+		(20694, "Lưu"), // iy
+		(20698, "Save"), // iZ
+		(20702, "MenuSaveAs"), // iz
+		(20712, "Lưu thành..."), // JA
+		(20726, "Save As..."), // Ja
+		(20736, "MenuRecentFiles"), // JB
+		(20751, "Tệp gần đây"), // Jb
+		(20768, "Recent Files"), // JC
+		(20780, "MenuExportPdf"), // Jc
+		(20793, "Xuất báo cáo PDF..."), // JD
+		(20816, "Export PDF Report..."), // Jd
+		(20836, "MenuExportExcel"), // JE
+		(20851, "Xuất Excel..."), // Je
+		(20866, "Export to Excel..."), // JF
+		(20884, "MenuPrint"), // Jf
+		(20893, "In..."), // JG
+		(20898, "Print..."), // Jg
+		(20906, "MenuExit"), // JH
+		(20914, "Thoát"), // Jh
+		(20920, "Exit"), // JI
+		(20924, "MenuEdit"), // Ji
+		(20932, "Chỉnh sửa"), // JJ
+		(20945, "Edit"), // Jj
+		(20949, "MenuUndo"), // JK
+		(20957, "Hoàn tác"), // Jk
+		(20967, "Undo"), // JL
+		(20971, "MenuRedo"), // Jl
+		(20979, "Làm lại"), // JM
+		(20989, "Redo"), // Jm
+		(20993, "MenuView"), // JN
+		(21001, "Xem"), // Jn
+		(21004, "View"), // JO
+		(21008, "MenuHeatmap"), // Jo
+		(21019, "Bản đồ nhiệt tiến độ"), // JP
+		(21051, "Progress Heatmap"), // Jp
+		(21067, "MenuHideTaskCallouts"), // JQ
+		(21087, "Ẩn chú thích công việc"), // Jq
+		(21116, "Hide Task Callouts"), // JR
+		(21134, "MenuFitView"), // Jr
+		(21145, "Vừa khung nhìn"), // JS
+		(21162, "Fit to View"), // Js
+		(21173, "MenuFullScreen"), // JT
+		(21187, "Toàn màn hình"), // Jt
+		(21203, "Full Screen"), // JU
+		(21214, "MenuLanguage"), // Ju
+		(21226, "Ngôn ngữ"), // JV
+		(21237, "Language"), // Jv
+		(21245, "LanguageVietnamese"), // JW
+		(21263, "Tiếng Việt"), // Jw
+		(21277, "Vietnamese"), // JX
+		(21287, "LanguageEnglish"), // Jx
+		(21302, "Tiếng Anh"), // JY
+		(21313, "English"), // Jy
+		(21320, "MenuTheme"), // JZ
+		(21329, "Giao diện"), // Jz
+		(21340, "Theme"), // jA
+		(21345, "ThemeLight"), // ja
+		(21355, "Sáng"), // jB
+		(21360, "Light"), // jb
+		(21365, "ThemeDark"), // jC
+		(21374, "Tối"), // jc
+		(21379, "Dark"), // jD
+		(21383, "ThemeSystem"), // jd
+		(21394, "Theo hệ thống"), // jE
+		(21411, "Follow System"), // je
+		(21424, "MenuSimulation"), // jF
+		(21438, "Mô phỏng tiến độ"), // jf
+		(21462, "Schedule Simulation"), // jG
+		(21481, "SimulationStepBack"), // jg
+		(21499, "Lùi một ngày"), // jH
+		(21515, "Step Back"), // jh
+		(21524, "SimulationStepForward"), // jI
+		(21545, "Tiến một ngày"), // ji
+		(21563, "Step Forward"), // jJ
+		(21575, "SimulationClose"), // jj
+		(21590, "Đóng mô phỏng"), // jK
+		(21608, "Close Simulation"), // jk
+		(21624, "Zoom100"), // jL
+		(21631, "100%"), // jl
+		(21635, "MenuZoomPresets"), // jM
+		(21650, "Mức thu phóng"), // jm
+		(21666, "Zoom Presets"), // jN
+		(21678, "MenuTools"), // jn
+		(21687, "Công cụ"), // jO
+		(21697, "Tools"), // jo
+		(21702, "DataTransfer"), // jP
+		(21714, "Chuyển dữ liệu..."), // jp
+		(21737, "Data Transfer..."), // jQ
+		(21753, "ManageZoneTemplates"), // jq
+		(21772, "Quản lý mẫu khu vực..."), // jR
+		(21801, "Manage Zone Templates..."), // jr
+		(21825, "FindTask"), // jS
+		(21833, "Tìm công việc..."), // js
+		(21853, "Find Task..."), // jT
+		(21865, "CommandPalette"), // jt
+		(21879, "Bảng lệnh..."), // jU
+		(21895, "Command Palette..."), // ju
+		(21913, "QuickAccessSettings"), // jV
+		(21932, "Tùy chỉnh truy cập nhanh..."), // jv
+		(21964, "Customize Quick Access..."), // jW
+		(21989, "KanbanView"), // jw
+		(21999, "Bảng Kanban"), // jX
+		(22012, "Kanban Board"), // jx
+		(22024, "ProjectDataSheet"), // jY
+		(22040, "Bảng dữ liệu dự án..."), // jy
+		(22070, "Project Data Sheet..."), // jZ
+		(22091, "BatchConversion"), // jz
+		(22106, "Chuyển đổi hàng loạt..."), // KA
+		(22137, "Batch Conversion..."), // Ka
+		(22156, "MenuSettings"), // KB
+		(22168, "Cài đặt..."), // Kb
+		(22182, "Settings..."), // KC
+		(22193, "ExportCsv"), // Kc
+		(22202, "Xuất CSV..."), // KD
+		(22215, "Export CSV..."), // Kd
+		(22228, "ImportExcel"), // KE
+		(22239, "Nhập từ Excel..."), // Ke
+		(22259, "Import from Excel..."), // KF
+		(22279, "LicenseActivation"), // Kf
+		(22296, "Kích hoạt bản quyền..."), // KG
+		(22325, "Activate License..."), // Kg
+		(22344, "MenuSheet"), // KH
+		(22353, "Bản vẽ"), // Kh
+		(22363, "Sheet"), // KI
+		(22368, "AddSheet"), // Ki
+		(22376, "Thêm bản vẽ..."), // KJ
+		(22395, "Add Sheet..."), // Kj
+		(22407, "RenameSheet"), // KK
+		(22418, "Đổi tên bản vẽ..."), // Kk
+		(22443, "Rename Sheet..."), // KL
+		(22458, "ReplaceSheetImage"), // Kl
+		(22475, "Thay ảnh..."), // KM
+		(22488, "Replace Image..."), // Km
+		(22504, "PreviousSheet"), // KN
+		(22517, "Bản vẽ trước"), // Kn
+		(22536, "Previous Sheet"), // KO
+		(22550, "NextSheet"), // Ko
+		(22559, "Bản vẽ tiếp theo"), // KP
+		(22581, "Next Sheet"), // Kp
+		(22591, "DuplicateSheet"), // KQ
+		(22605, "Sao chép"), // Kq
+		(22614, "Duplicate"), // KR
+		(22623, "ComparePhotos"), // Kr
+		(22636, "So sánh ảnh..."), // KS
+		(22653, "Compare Photos..."), // Ks
+		(22670, "MenuHelp"), // KT
+		(22678, "Trợ giúp"), // Kt
+		(22689, "Help"), // KU
+		(22693, "UserGuide"), // Ku
+		(22702, "Hướng dẫn sử dụng"), // KV
+		(22728, "User Guide"), // Kv
+		(22738, "KeyboardShortcuts"), // KW
+		(22755, "Phím tắt"), // Kw
+		(22766, "Keyboard Shortcuts"), // KX
+		(22784, "CheckForUpdates"), // Kx
+		(22799, "Kiểm tra cập nhật..."), // KY
+		(22825, "Check for Updates..."), // Ky
+		(22845, "About"), // KZ
+		(22850, "Giới thiệu Zalroren"), // Kz
+		(22873, "About Zalroren"), // kA
+		(22887, "LanguageNameEnglish"), // ka
+		(22906, "ToolPoint"), // kB
+		(22915, "Điểm"), // kb
+		(22922, "Point"), // kC
+		(22927, "StatusReady"), // kc
+		(22938, "Sẵn sàng"), // kD
+		(22949, "Ready"), // kd
+		(22954, "ShapePoint"), // kE
+		(22964, "Điểm ghim"), // ke
+		(22976, "Pin Point"), // kF
+		(22985, "ShapeRectangle"), // kf
+		(22999, "Hình chữ nhật"), // kG
+		(23017, "Rectangle"), // kg
+		(23026, "ShapeCircle"), // kH
+		(23037, "Hình tròn"), // kh
+		(23048, "Circle"), // kI
+		(23054, "ShapeArrow"), // ki
+		(23064, "Mũi tên"), // kJ
+		(23073, "Arrow"), // kj
+		(23078, "ShapeLine"), // kK
+		(23087, "Đường thẳng"), // kk
+		(23104, "Line"), // kL
+		(23108, "ShapePolygon"), // kl
+		(23120, "Đa giác"), // kM
+		(23129, "Polygon"), // km
+		(23136, "ShapeCloud"), // kN
+		(23146, "Đám mây"), // kn
+		(23156, "Cloud"), // kO
+		(23161, "PinNameRectangle"), // ko
+		(23177, "Vùng"), // kP
+		(23182, "Area"), // kp
+		(23186, "PinNameCircle"), // kQ
+		(23199, "Vòng tròn"), // kq
+		(23210, "Round Area"), // kR
+		(23220, "PinNameArrow"), // kr
+		(23232, "Chỉ dẫn"), // kS
+		(23243, "Pointer"), // ks
+		(23250, "PinNameLine"), // kT
+		(23261, "Đoạn"), // kt
+		(23268, "Segment"), // kU
+		(23275, "PinNamePolygon"), // ku
+		(23289, "Vùng đa giác"), // kV
+		(23304, "Polygon Area"), // kv
+		(23316, "PinNameCloud"), // kW
+		(23328, "Note"), // kw
+		(23332, "ZoneDefaultName"), // kX
+		(23347, "Zone"), // kx
+		(23351, "ZoomIn"), // kY
+		(23357, "Phóng to"), // ky
+		(23366, "Zoom In"), // kZ
+		(23373, "ZoomOut"), // kz
+		(23380, "Thu nhỏ"), // LA
+		(23389, "Zoom Out"), // La
+		(23397, "ZoomActualSize"), // LB
+		(23411, "Kích thước thực"), // Lb
+		(23432, "Actual Size"), // LC
+		(23443, "LockZoom"), // Lc
+		(23451, "Khóa thu phóng"), // LD
+		(23467, "Lock Zoom"), // Ld
+		(23476, "FitPage"), // LE
+		(23483, "Vừa trang"), // Le
+		(23494, "Fit Page"), // LF
+		(23502, "FitWidth"), // Lf
+		(23510, "Vừa chiều rộng"), // LG
+		(23530, "Fit Width"), // Lg
+		(23539, "UnlockZoom"), // LH
+		(23549, "Mở khóa thu phóng"), // Lh
+		(23570, "Unlock Zoom"), // LI
+		(23581, "OrthoMode"), // Li
+		(23590, "Chế độ vuông góc"), // LJ
+		(23613, "Ortho Mode"), // Lj
+		(23623, "ShowTaskCallouts"), // LK
+		(23639, "Hiện chú thích công việc"), // Lk
+		(23670, "Show Task Callouts"), // LL
+		(23688, "ToggleHeatmap"), // Ll
+		(23701, "Bản đồ nhiệt"), // LM
+		(23720, "Heatmap"), // Lm
+		(23727, "TogglePinList"), // LN
+		(23740, "Ẩn/hiện danh sách khu vực"), // Ln
+		(23772, "Show/Hide Zone List"), // LO
+		(23791, "SimulationPlay"), // Lo
+		(23805, "Phát mô phỏng"), // LP
+		(23822, "Play Simulation"), // Lp
+		(23837, "SimulationStop"), // LQ
+		(23851, "Dừng mô phỏng"), // Lq
+		(23869, "Stop Simulation"), // LR
+		(23884, "SimulationSpeed"), // Lr
+		(23899, "Tốc độ"), // LS
+		(23910, "Speed"), // Ls
+		(23915, "RenameItem"), // LT
+		(23925, "Đổi tên"), // Lt
+		(23936, "Rename"), // LU
+		(23942, "PinProperties"), // Lu
+		(23955, "Thuộc tính..."), // LV
+		(23971, "Properties..."), // Lv
+		(23984, "ChangeColor"), // LW
+		(23995, "Đổi màu..."), // Lw
+		(24009, "Change Color..."), // LX
+		(24024, "LockPin"), // Lx
+		(24031, "Khóa"), // LY
+		(24036, "Lock"), // Ly
+		(24040, "UnlockPin"), // LZ
+		(24049, "Mở khóa"), // Lz
+		(24059, "Unlock"), // lA
+		(24065, "BringToFront"), // la
+		(24077, "Đưa lên trên"), // lB
+		(24093, "Bring to Front"), // lb
+		(24107, "SendToBack"), // lC
+		(24117, "Đưa xuống dưới"), // lc
+		(24138, "Send to Back"), // lD
+		(24150, "ShowLabel"), // ld
+		(24159, "Hiện nhãn"), // lE
+		(24171, "Show Label"), // le
+		(24181, "HideLabel"), // lF
+		(24190, "Ẩn nhãn"), // lf
+		(24200, "Hide Label"), // lG
+		(24210, "DeleteZone"), // lg
+		(24220, "Xóa khu vực"), // lH
+		(24234, "Delete Zone"), // lh
+		(24245, "DeleteZoneConfirm"), // lI
+		(24262, "Bạn có chắc muốn xóa khu vực này?"), // li
+		(24306, "Are you sure you want to delete this zone?"), // lJ
+		(24348, "SheetsTitle"), // lj
+		(24359, "Bản vẽ mặt bằng"), // lK
+		(24382, "Floor Plans"), // lk
+		(24393, "ZoneListTitle"), // lL
+		(24406, "Danh sách khu vực"), // ll
+		(24426, "Zone List"), // lM
+		(24435, "NoZoneSelected"), // lm
+		(24449, "Chưa chọn khu vực"), // lN
+		(24471, "No zone selected"), // ln
+		(24487, "ColumnNumber"), // lO
+		(24499, "ColumnZoneName"), // lo
+		(24513, "Tên khu vực"), // lP
+		(24527, "Zone Name"), // lp
+		(24536, "ColumnProgress"), // lQ
+		(24550, "HideCallout"), // lq
+		(24561, "Ẩn chú thích"), // lR
+		(24577, "Hide Callout"), // lr
+		(24589, "ColumnTaskCount"), // lS
+		(24604, "Số việc"), // ls
+		(24615, "Tasks"), // lT
+		(24620, "ZoneCountFormat"), // lt
+		(24635, "{0} khu vực"), // lU
+		(24648, "{0} zones"), // lu
+		(24657, "DateRangeLabel"), // lV
+		(24671, "Thời gian: "), // lv
+		(24684, "Period: "), // lW
+		(24692, "AverageProgress"), // lw
+		(24707, "Tiến độ trung bình"), // lX
+		(24731, "Average Progress"), // lx
+		(24747, "CancelPlacement"), // lY
+		(24762, "Hủy"), // ly
+		(24767, "Cancel"), // lZ
+		(24773, "PlacementInstructions"), // lz
+		(24794, "Nhấp vào bản vẽ để đặt vị trí công việc"), // MA
+		(24852, "Click on the plan to place the task"), // Ma
+		(24887, "AddZonePhoto"), // MB
+		(24899, "Thêm ảnh..."), // Mb
+		(24913, "Add Photo..."), // MC
+		(24925, "DropImageHere"), // Mc
+		(24938, "Thả ảnh vào đây"), // MD
+		(24960, "Drop image here"), // Md
+		(24975, "ZonePhotos"), // ME
+		(24985, "Ảnh khu vực"), // Me
+		(25000, "Zone Photos"), // MF
+		(25011, "SetAsCover"), // Mf
+		(25021, "Đặt làm ảnh đại diện"), // MG
+		(25052, "Set as Cover"), // Mg
+		(25064, "PasteImage"), // MH
+		(25074, "Dán ảnh"), // Mh
+		(25084, "Paste Image"), // MI
+		(25095, "ScreenCapture"), // Mi
+		(25108, "Chụp màn hình"), // MJ
+		(25125, "Screen Capture"), // Mj
+		(25139, "OpenImage"), // MK
+		(25148, "Mở ảnh"), // Mk
+		(25158, "Open Image"), // ML
+		(25168, "DeleteItem"), // Ml
+		(25178, "Xóa"), // MM
+		(25182, "Delete"), // Mm
+		(25188, "DeletePhoto"), // MN
+		(25199, "Xóa ảnh"), // Mn
+		(25209, "Delete Photo"), // MO
+		(25221, "ReplaceImage"), // Mo
+		(25233, "NoPhoto"), // MP
+		(25240, "Chưa có ảnh"), // Mp
+		(25255, "No photo"), // MQ
+		(25263, "DeletePhotoConfirm"), // Mq
+		(25281, "Bạn có chắc muốn xóa ảnh này?"), // MR
+		(25321, "Are you sure you want to delete this photo?"), // Mr
+		(25364, "SelectImageTitle"), // MS
+		(25380, "Chọn ảnh"), // Ms
+		(25392, "Select Image"), // MT
+		(25404, "NoteLabel"), // Mt
+		(25413, "Ghi chú:"), // MU
+		(25422, "Note:"), // Mu
+		(25427, "ZoneNotes"), // MV
+		(25436, "Ghi chú khu vực"), // Mv
+		(25454, "Zone Notes"), // MW
+		(25464, "StatusLocked"), // Mw
+		(25476, "Locked"), // MX
+		(25482, "ExportReport"), // Mx
+		(25494, "Xuất báo cáo"), // MY
+		(25510, "Export Report"), // My
+		(25523, "OpenFolder"), // MZ
+		(25533, "Mở thư mục"), // Mz
+		(25548, "Open Folder"), // mA
+		(25559, "ShowCompleted"), // ma
+		(25572, "Hiện việc đã xong"), // mB
+		(25595, "Show Completed"), // mb
+		(25609, "AssignWork"), // mC
+		(25619, "Giao việc"), // mc
+		(25630, "Assign Work"), // mD
+		(25641, "AddTask"), // md
+		(25648, "Thêm công việc"), // mE
+		(25666, "Add Task"), // me
+		(25674, "DeleteTask"), // mF
+		(25684, "Xóa công việc"), // mf
+		(25701, "Delete Task"), // mG
+		(25712, "CopyTask"), // mg
+		(25720, "Sao chép công việc"), // mH
+		(25742, "Copy Task"), // mh
+		(25751, "DuplicateItem"), // mI
+		(25764, "Nhân bản"), // mi
+		(25775, "MoveUp"), // mJ
+		(25781, "Lên trên"), // mj
+		(25791, "Move Up"), // mK
+		(25798, "MoveDown"), // mk
+		(25806, "Xuống dưới"), // mL
+		(25821, "Move Down"), // ml
+		(25830, "ColumnVisibility"), // mM
+		(25846, "Ẩn/hiện cột..."), // mm
+		(25866, "Show/Hide Columns..."), // mN
+		(25886, "ManageMenu"), // mn
+		(25896, "Quản lý"), // mO
+		(25906, "Manage"), // mo
+		(25912, "ColumnIndex"), // mP
+		(25923, "ColumnTitle"), // mp
+		(25934, "Task Name"), // mQ
+		(25943, "ColumnWorkType"), // mq
+		(25957, "Work Type"), // mR
+		(25966, "ColumnAssignee"), // mr
+		(25980, "ColumnStatus"), // mS
+		(25992, "ColumnStartDate"), // ms
+		(26007, "Ngày bắt đầu"), // mT
+		(26025, "Start Date"), // mt
+		(26035, "ColumnDuration"), // mU
+		(26049, "Days"), // mu
+		(26053, "ColumnDurationDays"), // mV
+		(26071, "ColumnEndDate"), // mv
+		(26084, "Ngày kết thúc"), // mW
+		(26101, "End Date"), // mw
+		(26109, "ColumnPredecessor"), // mX
+		(26126, "ColumnPlannedQty"), // mx
+		(26142, "Total Qty"), // mY
+		(26151, "ColumnActualQty"), // my
+		(26166, "Actual Qty"), // mZ
+		(26176, "ColumnWorkforce"), // mz
+		(26191, "ColumnMethod"), // NA
+		(26203, "ColumnMaterial"), // Na
+		(26217, "ColumnDesignSpec"), // NB
+		(26233, "Design Spec"), // Nb
+		(26244, "ColumnSupervisor"), // NC
+		(26260, "ColumnPhotos"), // Nc
+		(26272, "Ảnh"), // ND
+		(26277, "Photos"), // Nd
+		(26283, "ColumnNotes"), // NE
+		(26294, "Ghi chú công việc"), // Ne
+		(26315, "Task Notes"), // NF
+		(26325, "ColumnSignOff"), // Nf
+		(26338, "Ký xác nhận"), // NG
+		(26353, "Sign-off"), // Ng
+		(26361, "ColumnQC"), // NH
+		(26369, "Nghiệm thu"), // Nh
+		(26381, "Inspection"), // NI
+		(26391, "ColumnDocType"), // Ni
+		(26404, "Loại hồ sơ"), // NJ
+		(26419, "Document Type"), // Nj
+		(26432, "ColumnWBS"), // NK
+		(26441, "Hạng mục cha"), // Nk
+		(26457, "WBS"), // NL
+		(26460, "ColumnCode"), // Nl
+		(26470, "Mã"), // NM
+		(26473, "Code"), // Nm
+		(26477, "StatusNotStarted"), // NN
+		(26493, "Chưa bắt đầu"), // Nn
+		(26511, "Not Started"), // NO
+		(26522, "StatusInProgress"), // No
+		(26538, "Đang thực hiện"), // NP
+		(26557, "In Progress"), // Np
+		(26568, "StatusCompleted"), // NQ
+		(26583, "Hoàn thành"), // Nq
+		(26595, "Completed"), // NR
+		(26604, "StatusOverdue"), // Nr
+		(26617, "Quá hạn"), // NS
+		(26627, "Overdue"), // Ns
+		(26634, "StatusOnHold"), // NT
+		(26646, "Tạm dừng"), // Nt
+		(26658, "On Hold"), // NU
+		(26665, "MsgProjectSaved"), // Nu
+		(26680, "Đã lưu dự án."), // NV
+		(26699, "Project saved."), // Nv
+		(26713, "MsgSaveFailed"), // NW
+		(26726, "Không thể lưu dự án: {0}"), // Nw
+		(26757, "Could not save the project: {0}"), // NX
+		(26788, "MsgLoadProjectFailed"), // Nx
+		(26808, "Không thể mở dự án: {0}"), // NY
+		(26839, "Could not open the project: {0}"), // Ny
+		(26870, "MsgFileNotFoundOrDeleted"), // NZ
+		(26894, "Không tìm thấy tệp hoặc tệp đã bị xóa."), // Nz
+		(26947, "The file was not found or has been deleted."), // nA
+		(26990, "MsgUnsavedChanges"), // na
+		(27007, "Dự án có thay đổi chưa lưu. Bạn có muốn lưu không?"), // nB
+		(27073, "The project has unsaved changes. Do you want to save them?"), // nb
+		(27131, "TitleUnsavedChanges"), // nC
+		(27150, "Thay đổi chưa lưu"), // nc
+		(27172, "Unsaved Changes"), // nD
+		(27187, "MsgNoProjectOpen"), // nd
+		(27203, "Chưa mở dự án nào."), // nE
+		(27228, "No project is open."), // ne
+		(27247, "MsgSelectZoneFirst"), // nF
+		(27265, "Vui lòng chọn một khu vực trước."), // nf
+		(27307, "Please select a zone first."), // nG
+		(27334, "MsgSelectTaskFirst"), // ng
+		(27352, "Vui lòng chọn một công việc trước."), // nH
+		(27397, "Please select a task first."), // nh
+		(27424, "MsgExportSuccess"), // nI
+		(27440, "Xuất tệp thành công."), // ni
+		(27466, "Export completed successfully."), // nJ
+		(27496, "MsgExportFailed"), // nj
+		(27511, "Xuất tệp thất bại: {0}"), // nK
+		(27541, "Export failed: {0}"), // nk
+		(27559, "NoRecentFiles"), // nL
+		(27572, "(Không có tệp gần đây)"), // nl
+		(27602, "(No recent files)"), // nM
+		(27619, "ButtonClose"), // nm
+		(27630, "Đóng"), // nN
+		(27636, "Close"), // nn
+		(27641, "ButtonOK"), // nO
+		(27649, "Đồng ý"), // no
+		(27659, "OK"), // nP
+		(27661, "ButtonApply"), // np
+		(27672, "Áp dụng"), // nQ
+		(27682, "Apply"), // nq
+		(27687, "ButtonYes"), // nR
+		(27696, "Có"), // nr
+		(27699, "Yes"), // nS
+		(27702, "ButtonNo"), // ns
+		(27710, "Không"), // nT
+		(27716, "No"), // nt
+		(27718, "TitleWarning"), // nU
+		(27730, "Cảnh báo"), // nu
+		(27741, "Warning"), // nV
+		(27748, "TitleInfo"), // nv
+		(27757, "Thông báo"), // nW
+		(27768, "Information"), // nw
+		(27779, "TitleError"), // nX
+		(27789, "Lỗi"), // nx
+		(27794, "Error"), // nY
+		(27799, "TitleConfirm"), // ny
+		(27811, "Xác nhận"), // nZ
+		(27822, "Confirm"), // nz
+		(27829, "NewSheetName"), // OA
+		(27841, "Bản vẽ mới"), // Oa
+		(27857, "New Sheet"), // OB
+		(27866, "NewProject"), // Ob
+		(27876, "Dự án mới"), // OC
+		(27890, "New Project"), // Oc
+		(27901, "OpenProject"), // OD
+		(27912, "Mở dự án"), // Od
+		(27925, "Open Project"), // OE
+		(27937, "SaveProject"), // Oe
+		(27948, "Lưu dự án"), // OF
+		(27961, "Save Project"), // Of
+		(27973, "ConfirmDeleteTitle"), // OG
+		(27991, "Xác nhận xóa"), // Og
+		(28007, "Confirm Delete"), // OH
+		(28021, "ImageFilter"), // Oh
+		(28032, "Tệp ảnh|*.jpg;*.jpeg;*.png;*.bmp"), // OI
+		(28068, "Image Files|*.jpg;*.jpeg;*.png;*.bmp"), // Oi
+		(28104, "PasteSuccess"), // OJ
+		(28116, "Đã dán ảnh thành công."), // Oj
+		(28145, "Image pasted successfully."), // OK
+		(28171, "Segoe UI"), // PV
+		(28179, "ZALROREN"), // PW
+		(28187, "Quản lý công trường"), // Pw
+		(28213, "Ảnh"), // Qz
+		(28218, "Explorer"), // RT
+		(28226, "DarkMode_Explorer"), // Rt
+		(28243, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
+		(28303, "AppsUseLightTheme"), // Ru
+		(28320, "SystemUsesLightTheme"), // RV
+		(28340, "dark"), // Rv
+		(28344, "light"), // RW
+		(28349, "Ag"), // Rw
+		(28351, "#E74C3C"), // RX
+		(28358, "#F39C12"), // Rx
+		(28365, "#FFD54F"), // RY
+		(28372, "#FF8F00"), // Ry
+		(28379, "#E74C3C"), // rH
+		(28386, "PDF"), // tl
+		(28389, "Bản vẽ mặt bằng"), // tM
+		(28412, "Ảnh khu vực"), // tm
+		(28427, "Ảnh trước"), // tN
+		(28441, "Ảnh sau"), // tn
+		(28450, "Khác"), // tO
+		(28455, "—"), // to
+		(28458, "Thiếu tệp"), // tQ
+		(28471, "Sẵn có"), // tq
+		(28480, "Photos"), // VA
+		(28486, "LocationPin"), // aRj
 	};
 }
