@@ -96,7 +96,7 @@ namespace Zalroren.Services
                                     continue;
                             }
 
-                            string relPath = entry.FullName.Replace('/', '\\').TrimStart('\\');
+                            string relPath = entry.FullName.Replace('\\', '/').TrimStart('/');
                             
                             // Strip the data folder prefix if present in ZIP archive paths
                             if (relPath.StartsWith("data\\", StringComparison.OrdinalIgnoreCase))
@@ -120,7 +120,7 @@ namespace Zalroren.Services
                         }
                     }
 
-                    string dataPath = Path.Combine(_stagingDataFolder, "projectdata.json");
+                    string dataPath = Path.Combine(_stagingDataFolder, "project.json");
                     if (File.Exists(dataPath))
                     {
                         string json = File.ReadAllText(dataPath);
@@ -170,7 +170,7 @@ namespace Zalroren.Services
                 return stored;
 
             // Normalize slashes
-            var rel = stored.Replace('/', '\\').TrimStart('\\');
+            var rel = stored.Replace('\\', '/').TrimStart('/');
             if (rel.StartsWith(@"data\", StringComparison.OrdinalIgnoreCase))
                 rel = rel.Substring(6);
             else if (rel.StartsWith(@"data/", StringComparison.OrdinalIgnoreCase))
@@ -189,7 +189,7 @@ namespace Zalroren.Services
                     return nestedDataCandidate;
 
                 // Fallback: look only by file name in the asset folders
-                string fileName = Path.GetFileName(stored);
+                string fileName = Path.GetFileName(rel);
                 if (!string.IsNullOrEmpty(fileName))
                 {
                     string taskAssetCandidate = Path.Combine(_stagingDataFolder, AssetFolderService.TaskAssetFolder, fileName);
@@ -245,7 +245,7 @@ namespace Zalroren.Services
             }
 
             // Infer subfolder based on path
-            string normalizedPath = relativeSourcePath.Replace('/', '\\').TrimStart('\\');
+            string normalizedPath = relativeSourcePath.Replace('\\', '/').TrimStart('/');
             if (normalizedPath.StartsWith(@"data\", StringComparison.OrdinalIgnoreCase)) normalizedPath = normalizedPath.Substring(6);
             else if (normalizedPath.StartsWith(@"data/", StringComparison.OrdinalIgnoreCase)) normalizedPath = normalizedPath.Substring(5);
             if (normalizedPath.StartsWith(AssetFolderService.PlanAssetFolder, StringComparison.OrdinalIgnoreCase)) subFolder = AssetFolderService.GeneralAssetFolder;
