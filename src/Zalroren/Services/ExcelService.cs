@@ -766,7 +766,7 @@ public class ExcelService
 
         while (tuple.used.Contains(resultName) || tuple.workbook.Worksheets.Contains(resultName))
         {
-            string suffix = $" ({counter++}";
+            string suffix = $" ({counter++})";
             if (baseName.Length + suffix.Length > 31)
             {
                 resultName = baseName[..(31 - suffix.Length)] + suffix;
