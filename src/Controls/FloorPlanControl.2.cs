@@ -25,7 +25,7 @@ public partial class FloorPlanControl : UserControl
                     ? "Zoom locked"
                     : "Zoom gesperrt",
                 "",
-                shortLabel: "S"
+                icon: "S"
             );
             return;
         }

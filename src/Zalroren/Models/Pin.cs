@@ -98,6 +98,10 @@ namespace Zalroren.Models
         public float CalloutWidth { get; set; } = 0f;
         public float CalloutHeight { get; set; }
         public bool HideCallout { get; set; } = false;
+        // Text style of the callout's lines (pin context menu)
+        public bool Bold { get; set; }
+        public bool Italic { get; set; }
+        public bool Underline { get; set; }
         public List<PinPlanMarkup> PlanMarkups { get; set; } = new List<PinPlanMarkup>();
 
         public PinPlanMarkup? GetPlanMarkup(Guid planId, bool isAvatar = false)
