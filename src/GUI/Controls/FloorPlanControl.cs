@@ -387,7 +387,7 @@ public partial class FloorPlanControl : UserControl
                     h = (ModifierKeys & Keys.Shift) == Keys.Shift;
                     bool ortho = OrthoMode || h;
                     
-                    if (CurrentTool == PinShapeType.Arrow && dvt.HasValue)
+                    if (CurrentTool == PinShapeType.Arrow && dvt.HasValue && ortho)
                     {
                         dvu = ConstrainOrtho(dvt.Value, e.Location);
                     }
