@@ -140,16 +140,16 @@ public partial class FloorPlanControl : UserControl
             // Toggle on the ACTIVE plan-photo's markup (never the global default).
             var mk = GetActiveMarkup(pin);
             if (mk != null) mk.HideCallout = !mk.HideCallout; else pin.HideCallout = !pin.HideCallout;
-            D?.Invoke(pin);
+            duc?.Invoke(pin);
             Invalidate();
         });
         menu.Items.Add(new ToolStripSeparator());
         menu.Items.Add(LocalizationService.T(LocalizationService.S.UpLabel, LocalizationService.S.HochLabel), null, (_, _) => { ReorderPin(pin, +1); });
         menu.Items.Add(LocalizationService.T(LocalizationService.S.DownLabel, LocalizationService.S.RunterLabel), null, (_, _) => { ReorderPin(pin, -1); });
         menu.Items.Add(new ToolStripSeparator());
-        menu.Items.Add(LocalizationService.T(LocalizationService.S.Bold, LocalizationService.S.Fett), null, (_, _) => { pin.Bold = !pin.Bold; D?.Invoke(pin); });
-        menu.Items.Add(LocalizationService.T(LocalizationService.S.Italic, LocalizationService.S.Kursiv), null, (_, _) => { pin.Italic = !pin.Italic; D?.Invoke(pin); });
-        menu.Items.Add(LocalizationService.T(LocalizationService.S.Underline, LocalizationService.S.Unterstrichen), null, (_, _) => { pin.Underline = !pin.Underline; D?.Invoke(pin); });
+        menu.Items.Add(LocalizationService.T(LocalizationService.S.Bold, LocalizationService.S.Fett), null, (_, _) => { pin.Bold = !pin.Bold; duc?.Invoke(pin); });
+        menu.Items.Add(LocalizationService.T(LocalizationService.S.Italic, LocalizationService.S.Kursiv), null, (_, _) => { pin.Italic = !pin.Italic; duc?.Invoke(pin); });
+        menu.Items.Add(LocalizationService.T(LocalizationService.S.Underline, LocalizationService.S.Unterstrichen), null, (_, _) => { pin.Underline = !pin.Underline; duc?.Invoke(pin); });
         menu.Items.Add(new ToolStripSeparator());
         menu.Items.Add(LocalizationService.T(LocalizationService.S.ChangeColor, LocalizationService.S.FarbeAendern), null, (_, _) => PickColor(pin));
         menu.Items.Add(new ToolStripSeparator());

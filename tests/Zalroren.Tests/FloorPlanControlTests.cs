@@ -365,6 +365,27 @@ public class FloorPlanControlTests
     }
 
     [Fact]
+    public void GridEditCornersResizeTheCalloutBoxNotTheShape()
+    {
+        var pin = new Pin { Name = "Phòng", HexColor = "#0000FF", RelX = 0.4f, RelY = 0.4f, RelWidth = 0.2f, RelHeight = 0.2f, ShapeType = PinShapeType.Rectangle };
+        var canvas = WithPlan(pin);
+        canvas.StartGridEdit(pin);
+
+        // Vertex 0 is the callout box's top-left corner: the pin's point plus the callout offset (45, -45).
+        var corner = Screen(0.4f, 0.4f);
+        corner.Offset(45, -45);
+        canvas.Drag(corner.X, corner.Y, corner.X - 20, corner.Y - 30);
+        canvas.CommitGridEdit();
+
+        var markup = canvas.GetActiveMarkup(pin);
+        Assert.Equal(25f, markup.CalloutOffsetX);
+        Assert.Equal(-75f, markup.CalloutOffsetY);
+        Assert.True(markup.CalloutWidth > 60f);
+        Assert.Equal(0.2f, markup.RelWidth, 3);
+        Assert.Equal(0.2f, markup.RelHeight, 3);
+    }
+
+    [Fact]
     public void DroppedImagesRaiseTheirEvents()
     {
         using var files = new TestFiles();

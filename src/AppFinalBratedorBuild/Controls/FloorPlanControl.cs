@@ -117,13 +117,6 @@ namespace Zalroren.Controls
                     planMarkup.CalloutOffsetY = newOffsetY;
                     planMarkup.CalloutWidth = newCalloutWidth;
                     planMarkup.CalloutHeight = newCalloutHeight;
-
-                    var shapeType = planMarkup.ShapeType;
-                    if (shapeType == PinShapeType.Rectangle)
-                    {
-                        planMarkup.RelWidth = newCalloutWidth;
-                        planMarkup.RelHeight = newCalloutHeight;
-                    }
                 }
 
                 if (IsAvatarPlan || planMarkup == null)
@@ -132,13 +125,6 @@ namespace Zalroren.Controls
                     pin.CalloutOffsetY = newOffsetY;
                     pin.CalloutWidth = newCalloutWidth;
                     pin.CalloutHeight = newCalloutHeight;
-
-                    var shapeType = pin.ShapeType;
-                    if (shapeType == PinShapeType.Rectangle)
-                    {
-                        pin.RelWidth = newCalloutWidth;
-                        pin.RelHeight = newCalloutHeight;
-                    }
                 }
                 Invalidate();
                 return;
