@@ -352,10 +352,10 @@ namespace Zalroren.Controls
             if (iw > cw)
             {
                 int mx = iw - cw;
-                _hScrollBar.Minimum = 0; _hScrollBar.Maximum = mx + 20;
+                _hScrollBar.Minimum = 0; _hScrollBar.Maximum = mx + Math.Max(1, cw / 4) - 1;
                 _hScrollBar.LargeChange = Math.Max(1, cw / 4);
                 _hScrollBar.SmallChange = 20;
-                _hScrollBar.Value = Math.Clamp((int)(_offset.X + mx / 2f), 0, mx);
+                _hScrollBar.Value = Math.Clamp((int)(mx / 2f - _offset.X), 0, mx);
                 _hScrollBar.Visible = true;
             }
             else
@@ -368,10 +368,10 @@ namespace Zalroren.Controls
             if (ih > ch)
             {
                 int my = ih - ch;
-                _vScrollBar.Minimum = 0; _vScrollBar.Maximum = my + 20;
+                _vScrollBar.Minimum = 0; _vScrollBar.Maximum = my + Math.Max(1, ch / 4) - 1;
                 _vScrollBar.LargeChange = Math.Max(1, ch / 4);
                 _vScrollBar.SmallChange = 20;
-                _vScrollBar.Value = Math.Clamp((int)(_offset.Y + my / 2f), 0, my);
+                _vScrollBar.Value = Math.Clamp((int)(my / 2f - _offset.Y), 0, my);
                 _vScrollBar.Visible = true;
             }
             else
@@ -383,6 +383,6 @@ namespace Zalroren.Controls
             _isUpdatingScrollbars = false;
         }
 
-        private float GetOffsetFromValue(ScrollBar sb, int cs) { return sb.Value - cs / 2f; }
+        private float GetOffsetFromValue(ScrollBar sb, int cs) { return cs / 2f - sb.Value; }
     }
 }

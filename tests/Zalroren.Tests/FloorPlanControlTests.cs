@@ -116,6 +116,30 @@ public class FloorPlanControlTests
     }
 
     [Fact]
+    public void ScrollBarsScrollThePlanFromItsLeftToItsRightEdge()
+    {
+        var canvas = WithPlan();
+        canvas.Zoom = 4f; // the plan is 1600 x 1200 now
+        var scrollBar = canvas.Controls.OfType<HScrollBar>().Single();
+        Assert.True(scrollBar.Visible);
+        var onScroll = typeof(FloorPlanControl).GetMethod("OnHScroll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
+        void ScrollTo(int value)
+        {
+            scrollBar.Value = value;
+            onScroll.Invoke(canvas, new object[] { scrollBar, new ScrollEventArgs(ScrollEventType.ThumbPosition, value) });
+        }
+
+        // The plan's left edge at the left of the view, its right edge at the right (the view is narrower by the
+        // vertical scroll bar; the plan is centred when the pan is zero).
+        int visibleWidth = canvas.Width - canvas.Controls.OfType<VScrollBar>().Single().Width;
+        float edgePan = (1600 - canvas.Width) / 2f;
+        ScrollTo(scrollBar.Minimum);
+        Assert.InRange(canvas.Pan.X, edgePan - 1f - (canvas.Width - visibleWidth), edgePan + 1f);
+        ScrollTo(scrollBar.Maximum - scrollBar.LargeChange + 1);
+        Assert.InRange(canvas.Pan.X, -edgePan - (canvas.Width - visibleWidth) - 1f, -edgePan + 1f);
+    }
+
+    [Fact]
     public void ZoomLockKeepsTheWheelFromZooming()
     {
         var canvas = WithPlan();
