@@ -126,8 +126,8 @@ namespace Zalroren.Controls
                 if (dvw.Count > 0)
                 {
                     DrawPolylineHint(graphics, dvw.Count >= 2,
-                        LocalizationService.IsEnglish ? "Click to add points" : "Clique para adicionar pontos",
-                        LocalizationService.IsEnglish ? "Enter to finish, Esc to cancel" : "Enter para concluir, Esc para cancelar");
+                        LocalizationService.IsEnglish ? "Click to add points" : "Nhấp để thêm điểm",
+                        LocalizationService.IsEnglish ? "Enter to finish, Esc to cancel" : "Enter để hoàn tất, Esc để hủy");
                 }
 
                 if (IsGridEditMode && dve != null)
@@ -254,7 +254,7 @@ namespace Zalroren.Controls
             {
                 using Pen snapPen = new Pen(Color.FromArgb(46, 204, 113), 2.5f);
                 graphics.DrawRectangle(snapPen, target.X - 7, target.Y - 7, 14, 14);
-                string closeLabel = LocalizationService.IsEnglish ? "Close shape" : "Fechar forma";
+                string closeLabel = LocalizationService.IsEnglish ? "Close shape" : "Khép kín hình";
                 DrawMeasurementLabel(graphics, target, closeLabel, true);
                 return;
             }
@@ -423,7 +423,7 @@ namespace Zalroren.Controls
                 g.DrawRectangle(dashed, inner);
             }
 
-            string caption = LocalizationService.T("Solte a imagem para colar na planta", "Drop the image to paste onto the floor plan");
+            string caption = LocalizationService.IsEnglish ? "Drop the image to paste onto the floor plan" : "Thả ảnh để dán vào mặt bằng";
             using (Font titleFont = new Font(LocalizationService.Fonts.TitleFamily, 13f, FontStyle.Bold))
             using (SolidBrush titleBrush = new SolidBrush(Color.FromArgb(241, 245, 249)))
             using (StringFormat fmt = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })

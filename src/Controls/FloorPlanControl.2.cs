@@ -23,7 +23,7 @@ public partial class FloorPlanControl : UserControl
             ShowHotkeyHud(
                 LocalizationService.IsEnglish
                     ? "Zoom locked"
-                    : "Zoom gesperrt",
+                    : "Đã khóa thu phóng",
                 "",
                 icon: "S"
             );
@@ -163,7 +163,7 @@ public partial class FloorPlanControl : UserControl
     {
         using var dlg = new Forms.ThemedColorDialog(
             ColorTranslator.FromHtml(pin.HexColor),
-            LocalizationService.IsEnglish ? "Change pin color" : "Pin-Farbe ändern");
+            LocalizationService.IsEnglish ? "Change pin color" : "Đổi màu khu vực");
         if (dlg.ShowDialog(this) != DialogResult.OK) return;
         pin.HexColor = ColorTranslator.ToHtml(dlg.SelectedColor);
         Invalidate();
