@@ -395,9 +395,6 @@ public partial class MainForm : Form
         ThemedMessageBox.Show(message, AppStrings.COLOR_30838, MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
 
-    public static Rectangle GetTabCloseRect(Rectangle r) =>
-        new(r.Right - 24, r.Top + (r.Height - 18) / 2, 18, 18);
-
     private void OnTabPageMouseDownToClose(object? sender, MouseEventArgs e)
     {
         for (int i = 1; i < _tabControl!.TabPages.Count; i++)

@@ -923,7 +923,7 @@ namespace Zalroren.Controls
         private void DeleteItem(PhotoItemModel item)
         {
             if (ThemedMessageBox.Show(LocalizationService.IsEnglish ? Localization.aeX + item.DisplayName + Localization.tC : Localization.aeY + item.DisplayName + Localization.tC,
-                    LocalizationService.IsEnglish ? Localization.OV : "确认删除", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                    LocalizationService.IsEnglish ? Localization.OV : "Xác nhận xóa", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 return;
 
             _items.Remove(item);

@@ -640,6 +640,8 @@ internal partial class ben
 		(6027, "Notes"), // Cf
 		(6032, "Ghi chú"), // CG
 		(6040, "Review"), // Cg
+		(7987, "yyyyMMdd_HHmmss"), // Dh
+		(8014, "photos"), // DJ
 		(8452, "Kiến trúc"), // Fu
 		(8464, "MenuFile"), // it
 		(8472, "Tệp"), // iU
