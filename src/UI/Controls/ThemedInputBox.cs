@@ -50,7 +50,7 @@ public class ThemedInputBox : Form
 
     private ThemedInputBox(string prompt, string defaultValue, string? title)
     {
-        Text = !string.IsNullOrEmpty(title) ? title! : (LocalizationService.IsEnglish ? "Enter" : "입력");
+        Text = !string.IsNullOrEmpty(title) ? title! : (LocalizationService.IsEnglish ? "Enter" : "Nhập");
         FormBorderStyle = FormBorderStyle.FixedDialog;
         MaximizeBox = false;
         MinimizeBox = false;
@@ -61,8 +61,7 @@ public class ThemedInputBox : Form
         float scale = 1f;
         try
         {
-            if (DeviceDpi > 0) scale = DeviceDpi / 96f;
-            else using (var gg = CreateGraphics()) scale = gg.DpiX / 96f;
+            using (var gg = CreateGraphics()) scale = gg.DpiX / 96f;
         }
         catch { scale = 1f; }
         scale = Math.Max(1f, scale);
@@ -100,7 +99,7 @@ public class ThemedInputBox : Form
 
         var ok = new Button
         {
-            Text = "확인",
+            Text = "OK",
             DialogResult = DialogResult.OK,
             Width = btnW,
             Height = btnH,
@@ -118,7 +117,7 @@ public class ThemedInputBox : Form
 
         var cancel = new Button
         {
-            Text = LocalizationService.IsEnglish ? "Cancel" : "취소",
+            Text = LocalizationService.IsEnglish ? "Cancel" : "Hủy",
             DialogResult = DialogResult.Cancel,
             Width = btnW,
             Height = btnH,

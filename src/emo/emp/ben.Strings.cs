@@ -571,35 +571,149 @@ internal partial class ben
 	public static string OJ() => emd[1474] ?? eme(1474, 15936, 12);
 	public static string Oj() => emd[1475] ?? eme(1475, 15948, 29);
 	public static string OK() => emd[1476] ?? eme(1476, 15977, 26);
-	public static string PV() => emd[1602] ?? eme(1602, 16003, 8);
-	public static string PW() => emd[1604] ?? eme(1604, 16011, 8);
-	public static string Pw() => emd[1605] ?? eme(1605, 16019, 26);
-	public static string Qz() => emd[1715] ?? eme(1715, 16045, 5);
-	public static string RT() => emd[1806] ?? eme(1806, 16050, 8);
-	public static string Rt() => emd[1807] ?? eme(1807, 16058, 17);
-	public static string RU() => emd[1808] ?? eme(1808, 16075, 60);
-	public static string Ru() => emd[1809] ?? eme(1809, 16135, 17);
-	public static string RV() => emd[1810] ?? eme(1810, 16152, 20);
-	public static string Rv() => emd[1811] ?? eme(1811, 16172, 4);
-	public static string RW() => emd[1812] ?? eme(1812, 16176, 5);
-	public static string Rw() => emd[1813] ?? eme(1813, 16181, 2);
-	public static string RX() => emd[1814] ?? eme(1814, 16183, 7);
-	public static string Rx() => emd[1815] ?? eme(1815, 16190, 7);
-	public static string RY() => emd[1816] ?? eme(1816, 16197, 7);
-	public static string Ry() => emd[1817] ?? eme(1817, 16204, 7);
-	public static string rH() => emd[1834] ?? eme(1834, 16211, 7);
-	public static string tl() => emd[2051] ?? eme(2051, 16218, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 16221, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 16244, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 16259, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 16273, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 16282, 5);
-	public static string to() => emd[2057] ?? eme(2057, 16287, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 16290, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 16303, 9);
-	public static string uy() => emd[2181] ?? eme(2181, 16312, 16);
-	public static string VA() => emd[2184] ?? eme(2184, 16328, 6);
-	public static string aRj() => emd[4491] ?? eme(4491, 16334, 11);
+	public static string oP() => emd[1538] ?? eme(1538, 16003, 1);
+	public static string PV() => emd[1602] ?? eme(1602, 16004, 8);
+	public static string PW() => emd[1604] ?? eme(1604, 16012, 8);
+	public static string Pw() => emd[1605] ?? eme(1605, 16020, 26);
+	public static string pg() => emd[1625] ?? eme(1625, 16046, 7);
+	public static string ps() => emd[1649] ?? eme(1649, 16053, 1);
+	public static string Qz() => emd[1715] ?? eme(1715, 16054, 5);
+	public static string qA() => emd[1716] ?? eme(1716, 16059, 12);
+	public static string RT() => emd[1806] ?? eme(1806, 16071, 8);
+	public static string Rt() => emd[1807] ?? eme(1807, 16079, 17);
+	public static string RU() => emd[1808] ?? eme(1808, 16096, 60);
+	public static string Ru() => emd[1809] ?? eme(1809, 16156, 17);
+	public static string RV() => emd[1810] ?? eme(1810, 16173, 20);
+	public static string Rv() => emd[1811] ?? eme(1811, 16193, 4);
+	public static string RW() => emd[1812] ?? eme(1812, 16197, 5);
+	public static string Rw() => emd[1813] ?? eme(1813, 16202, 2);
+	public static string RX() => emd[1814] ?? eme(1814, 16204, 7);
+	public static string Rx() => emd[1815] ?? eme(1815, 16211, 7);
+	public static string RY() => emd[1816] ?? eme(1816, 16218, 7);
+	public static string Ry() => emd[1817] ?? eme(1817, 16225, 7);
+	public static string rH() => emd[1834] ?? eme(1834, 16232, 7);
+	public static string sx() => emd[1971] ?? eme(1971, 16239, 11);
+	public static string TK() => emd[1996] ?? eme(1996, 16250, 13);
+	public static string tl() => emd[2051] ?? eme(2051, 16263, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 16266, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 16289, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 16304, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 16318, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 16327, 5);
+	public static string to() => emd[2057] ?? eme(2057, 16332, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 16335, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 16348, 9);
+	public static string uy() => emd[2181] ?? eme(2181, 16357, 16);
+	public static string VA() => emd[2184] ?? eme(2184, 16373, 6);
+	public static string VK() => emd[2204] ?? eme(2204, 16379, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 16394, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 16398, 5);
+	public static string wt() => emd[2379] ?? eme(2379, 16403, 4);
+	public static string aaO() => emd[2784] ?? eme(2784, 16407, 4);
+	public static string abZ() => emd[2910] ?? eme(2910, 16411, 9);
+	public static string aCF() => emd[2922] ?? eme(2922, 16420, 9);
+	public static string aCy() => emd[2961] ?? eme(2961, 16429, 4);
+	public static string aDd() => emd[3023] ?? eme(3023, 16433, 5);
+	public static string adL() => emd[3090] ?? eme(3090, 16438, 4);
+	public static string adN() => emd[3094] ?? eme(3094, 16442, 3);
+	public static string aef() => emd[3183] ?? eme(3183, 16445, 3);
+	public static string akU() => emd[3836] ?? eme(3836, 16448, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 16456, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 16460, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 16463, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 16479, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 16488, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 16491, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 16513, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 16525, 3);
+	public static string anw() => emd[4153] ?? eme(4153, 16528, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 16543, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 16557, 5);
+	public static string aOL() => emd[4182] ?? eme(4182, 16562, 5);
+	public static string aOl() => emd[4183] ?? eme(4183, 16567, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 16571, 5);
+	public static string aOm() => emd[4185] ?? eme(4185, 16576, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 16588, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 16593, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 16608, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 16622, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 16633, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 16637, 4);
+	public static string apD() => emd[4322] ?? eme(4322, 16641, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 16643, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 16670, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 16689, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 16713, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 16730, 4);
+	public static string apG() => emd[4328] ?? eme(4328, 16734, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 16738, 5);
+	public static string apH() => emd[4330] ?? eme(4330, 16743, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 16764, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 16787, 5);
+	public static string api() => emd[4333] ?? eme(4333, 16792, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 16817, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 16840, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 16853, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 16860, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 16876, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 16885, 5);
+	public static string apM() => emd[4340] ?? eme(4340, 16890, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 16905, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 16917, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 16924, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 16934, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 16945, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 16955, 31);
+	public static string app() => emd[4347] ?? eme(4347, 16986, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 17014, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 17025, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 17035, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 17051, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 17060, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 17074, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 17083, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 17102, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 17114, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 17125, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 17134, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 17140, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 17143, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 17148, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 17158, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 17163, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 17190, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 17209, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 17220, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 17229, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 17241, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 17253, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 17272, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 17291, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 17298, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 17315, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 17337, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 17353, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 17367, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 17389, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 17401, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 17412, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 17421, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 17431, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 17440, 10);
+	public static string aQh() => emd[4383] ?? eme(4383, 17450, 10);
+	public static string aQI() => emd[4384] ?? eme(4384, 17460, 12);
+	public static string aQi() => emd[4385] ?? eme(4385, 17472, 11);
+	public static string aQJ() => emd[4386] ?? eme(4386, 17483, 20);
+	public static string aQj() => emd[4387] ?? eme(4387, 17503, 13);
+	public static string aQK() => emd[4388] ?? eme(4388, 17516, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 17538, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 17554, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 17570, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 17625, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 17636, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 17653, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 17661, 22);
+	public static string aRj() => emd[4491] ?? eme(4491, 17683, 11);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -609,6 +723,7 @@ internal partial class ben
 		(1209, "Title"), // O
 		(1214, "WorkType"), // o
 		(1756, "ParentTask"), // v
+		(3203, ")"), // aU
 		(4009, ""), // BG
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
 		(5098, "en"), // Bv
@@ -616,6 +731,7 @@ internal partial class ben
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
 		(5609, "%"), // bp
+		(5610, "dd/MM/yyyy"), // bQ
 		(5683, "Tên công việc"), // bs
 		(5700, "Công tác"), // bT
 		(5710, "Assignee"), // bt
@@ -640,8 +756,12 @@ internal partial class ben
 		(6027, "Notes"), // Cf
 		(6032, "Ghi chú"), // CG
 		(6040, "Review"), // Cg
+		(6093, " – "), // CI
+		(6265, " - "), // Cn
 		(7987, "yyyyMMdd_HHmmss"), // Dh
 		(8014, "photos"), // DJ
+		(8377, " ("), // db
+		(8379, "Kết cấu"), // dC
 		(8452, "Kiến trúc"), // Fu
 		(8464, "MenuFile"), // it
 		(8472, "Tệp"), // iU
@@ -1197,34 +1317,148 @@ internal partial class ben
 		(15936, "PasteSuccess"), // OJ
 		(15948, "Đã dán ảnh thành công."), // Oj
 		(15977, "Image pasted successfully."), // OK
-		(16003, "Segoe UI"), // PV
-		(16011, "ZALROREN"), // PW
-		(16019, "Quản lý công trường"), // Pw
-		(16045, "Ảnh"), // Qz
-		(16050, "Explorer"), // RT
-		(16058, "DarkMode_Explorer"), // Rt
-		(16075, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
-		(16135, "AppsUseLightTheme"), // Ru
-		(16152, "SystemUsesLightTheme"), // RV
-		(16172, "dark"), // Rv
-		(16176, "light"), // RW
-		(16181, "Ag"), // Rw
-		(16183, "#E74C3C"), // RX
-		(16190, "#F39C12"), // Rx
-		(16197, "#FFD54F"), // RY
-		(16204, "#FF8F00"), // Ry
-		(16211, "#E74C3C"), // rH
-		(16218, "PDF"), // tl
-		(16221, "Bản vẽ mặt bằng"), // tM
-		(16244, "Ảnh khu vực"), // tm
-		(16259, "Ảnh trước"), // tN
-		(16273, "Ảnh sau"), // tn
-		(16282, "Khác"), // tO
-		(16287, "—"), // to
-		(16290, "Thiếu tệp"), // tQ
-		(16303, "Sẵn có"), // tq
-		(16312, "Công việc cha"), // uy
-		(16328, "Photos"), // VA
-		(16334, "LocationPin"), // aRj
+		(16003, " "), // oP
+		(16004, "Segoe UI"), // PV
+		(16012, "ZALROREN"), // PW
+		(16020, "Quản lý công trường"), // Pw
+		(16046, "#0078D4"), // pg
+		(16053, "%"), // ps
+		(16054, "Ảnh"), // Qz
+		(16059, "Hoàn thành"), // qA
+		(16071, "Explorer"), // RT
+		(16079, "DarkMode_Explorer"), // Rt
+		(16096, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
+		(16156, "AppsUseLightTheme"), // Ru
+		(16173, "SystemUsesLightTheme"), // RV
+		(16193, "dark"), // Rv
+		(16197, "light"), // RW
+		(16202, "Ag"), // Rw
+		(16204, "#E74C3C"), // RX
+		(16211, "#F39C12"), // Rx
+		(16218, "#FFD54F"), // RY
+		(16225, "#FF8F00"), // Ry
+		(16232, "#E74C3C"), // rH
+		(16239, "Cơ điện"), // sx
+		(16250, "Hoàn thiện"), // TK
+		(16263, "PDF"), // tl
+		(16266, "Bản vẽ mặt bằng"), // tM
+		(16289, "Ảnh khu vực"), // tm
+		(16304, "Ảnh trước"), // tN
+		(16318, "Ảnh sau"), // tn
+		(16327, "Khác"), // tO
+		(16332, "—"), // to
+		(16335, "Thiếu tệp"), // tQ
+		(16348, "Sẵn có"), // tq
+		(16357, "Công việc cha"), // uy
+		(16373, "Photos"), // VA
+		(16379, "Segoe UI Symbol"), // VK
+		(16394, "Done"), // Vk
+		(16398, "📅 "), // Vm
+		(16403, "◆ "), // wt
+		(16407, "📍"), // aaO
+		(16411, "Completed"), // abZ
+		(16420, "Mũi tên"), // aCF
+		(16429, "Edit"), // aCy
+		(16433, "📁 "), // aDd
+		(16438, "🔗"), // adL
+		(16442, "⧉"), // adN
+		(16445, "▾"), // aef
+		(16448, "Progress"), // akU
+		(16456, "Name"), // akX
+		(16460, "▲"), // alP
+		(16463, "Thêm bản vẽ"), // alp
+		(16479, "Add sheet"), // alQ
+		(16488, "▼"), // alq
+		(16491, "Đổi tên bản vẽ"), // alR
+		(16513, "Rename sheet"), // alr
+		(16525, "✎"), // amN
+		(16528, "Mẫu khu vực"), // anw
+		(16543, "Zone templates"), // anX
+		(16557, "🏛 "), // aOk
+		(16562, "🏗 "), // aOL
+		(16567, "⚡ "), // aOl
+		(16571, "🎨 "), // aOM
+		(16576, "công việc"), // aOm
+		(16588, "tasks"), // aON
+		(16593, "✎ Sửa khung"), // aol
+		(16608, "Màu khu vực"), // aoN
+		(16622, "Zone colour"), // aon
+		(16633, "▲ "), // aPB
+		(16637, "▼ "), // aPG
+		(16641, "No"), // apD
+		(16643, "Chuyển bản vẽ xuống"), // apd
+		(16670, "Move the sheet down"), // apE
+		(16689, "Chuyển bản vẽ lên"), // ape
+		(16713, "Move the sheet up"), // apF
+		(16730, "➕ "), // apf
+		(16734, "✏ "), // apG
+		(16738, "🖼 "), // apg
+		(16743, "Thay ảnh bản vẽ"), // apH
+		(16764, "Replace the sheet image"), // aph
+		(16787, "📂 "), // apI
+		(16792, "Nạp ảnh bản vẽ..."), // api
+		(16817, "Load the sheet image..."), // apJ
+		(16840, "Chuyển lên"), // apj
+		(16853, "Move up"), // apK
+		(16860, "Chuyển xuống"), // apk
+		(16876, "Move down"), // apL
+		(16885, "🗑 "), // apl
+		(16890, "Xóa bản vẽ"), // apM
+		(16905, "Delete sheet"), // apm
+		(16917, "+ Thêm"), // apN
+		(16924, "Thay ảnh"), // apn
+		(16934, "+ Khu vực"), // apO
+		(16945, "+ Add Zone"), // apo
+		(16955, "Nhấp để mở tab khu vực"), // apP
+		(16986, "Click to open the zone's tab"), // app
+		(17014, "Sửa khung"), // apQ
+		(17025, "Edit Frame"), // apq
+		(17035, "◇ Hình dạng"), // apR
+		(17051, "◇ Shape"), // apr
+		(17060, "Sao chép tên"), // apS
+		(17074, "Copy name"), // aps
+		(17083, "Phóng to khu vực"), // apT
+		(17102, "Zoom to zone"), // apt
+		(17114, "Đổi tên"), // apU
+		(17125, "Duplicate"), // apu
+		(17134, "Delete"), // apV
+		(17140, "✕"), // apv
+		(17143, "+ Add"), // apW
+		(17148, "Thay ảnh"), // apw
+		(17158, "Image"), // apX
+		(17163, "Mẫu danh mục kiểm tra"), // apx
+		(17190, "Checklist templates"), // apY
+		(17209, "Kết cấu"), // apy
+		(17220, "Structure"), // apZ
+		(17229, "Kiến trúc"), // apz
+		(17241, "Architecture"), // aQA
+		(17253, "Quản lý mẫu..."), // aQa
+		(17272, "Manage templates..."), // aQB
+		(17291, "Điểm"), // aQb
+		(17298, "Đường thẳng"), // aQC
+		(17315, "Chưa chọn khu vực"), // aQc
+		(17337, "No zone selected"), // aQD
+		(17353, "✎ Edit Frame"), // aQd
+		(17367, "Chưa có công việc"), // aQE
+		(17389, "No tasks yet"), // aQe
+		(17401, " việc · "), // aQF
+		(17412, " xong · "), // aQf
+		(17421, " tasks · "), // aQG
+		(17431, " done · "), // aQg
+		(17440, "📅 Từ "), // aQH
+		(17450, "📅 From "), // aQh
+		(17460, "📅 Đến "), // aQI
+		(17472, "📅 Until "), // aQi
+		(17483, "📅 Chưa có ngày"), // aQJ
+		(17503, "📅 No dates"), // aQj
+		(17516, "Tên bản vẽ mới:"), // aQK
+		(17538, "Bản vẽ mới"), // aQk
+		(17554, "Tên bản vẽ:"), // aQL
+		(17570, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(17625, "Thông báo"), // aQM
+		(17636, "Xóa bản vẽ \""), // aQm
+		(17653, "\" cùng "), // aQN
+		(17661, " khu vực trên đó?"), // aQn
+		(17683, "LocationPin"), // aRj
 	};
 }
