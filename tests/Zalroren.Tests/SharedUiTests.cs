@@ -159,4 +159,32 @@ public class SharedUiTests
         Assert.Equal("san", Assert.Single(deleted).DisplayName);
         Assert.True(service.IsDirty);
     }
+
+    [Fact]
+    public void PhotoViewerSavesTheDrawnMarkupIntoThePhoto()
+    {
+        using var files = new TestFiles();
+        using var service = new ProjectService();
+        service.NewProject();
+        string photo = files.PlanImage("tuong.png", 400, 300);
+        var saved = new List<string>();
+        using var viewer = new ImageMarkupPreviewForm(new List<string> { photo }, 0, service, null, p => "Tường trục A");
+        viewer.ImageSaved += saved.Add;
+        UiTestHelper.WhileModal(viewer.ShowDialog, form =>
+        {
+            var canvas = UiTestHelper.All(form).OfType<Panel>().Single(p => p.Dock == DockStyle.Fill);
+            var mid = new Point(canvas.ClientSize.Width / 2, canvas.ClientSize.Height / 2);
+            Raise(canvas, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, mid.X - 40, mid.Y, 0));
+            Raise(canvas, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, mid.X + 40, mid.Y, 0));
+            Raise(canvas, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, mid.X + 40, mid.Y, 0));
+            Assert.Contains("Tường trục A", UiTestHelper.All(form).OfType<Label>().Single().Text);
+            UiTestHelper.Click(form, "Lưu ghi chú");
+            form.Close();
+        });
+
+        Assert.Equal(new[] { photo }, saved);
+        using var marked = new Bitmap(photo);
+        var pixel = marked.GetPixel(200, 150);
+        Assert.True(pixel.A == 255 && pixel.R > 200 && pixel.G is > 40 and < 110, pixel.ToString());
+    }
 }
