@@ -13,14 +13,14 @@ public static class AppIcon
     public const string ExpandHorizontal = "◀";
     public const string Collapse = "▶";
     public const string Fit = "⤢ Vừa khung";
-    public const string Add = "＋";
+    public const string Add = "+";
     public const string Delete = "✕";
     public const string AddPrefix = "+ ";
     public const string OpenParen = " (";
     public const string CloseParen = ")";
     public const string Slash = "/";
     public const string Separator = "  ·  ";
-    public const string TaskCountPrefix = "📋 ";
+    public const string TaskCountPrefix = "☰ ";
 
     public const string ArrowLeft = "Previous photo";
     public const string PreviousPin = "Ảnh trước";
@@ -35,8 +35,8 @@ public static class AppIcon
     public const string RestoreOriginalImageSize = "Quay lại ảnh khu vực";
     public const string CompleteImage = "Show the plan";
     public const string FitWholeImage = "Xem mặt bằng";
-    public const string LinkBreak = "🔗 Link";
-    public const string Link = "🔗 Liên kết";
+    public const string LinkBreak = "↪ Link";
+    public const string Link = "↪ Liên kết";
     public const string TaskShort = "Task";
     public const string Subtask = "Công việc";
     public const string Show = "Theo ảnh";

@@ -14,7 +14,7 @@ public static class Localization
     public static string Dh => aua.ben.Dh();
 
     // header, count and tab bar
-    public static string PL => "📷 ";
+    public static string PL => "";
     public static string PY => "(0)";
     public static string YS => "(";
     public static string aU => ")";
@@ -22,7 +22,7 @@ public static class Localization
     public static string Oz => "Thay ảnh đang chọn";
     public static string le => "When checked, a new photo replaces the selected one";
     public static string OA => "Khi chọn, ảnh mới sẽ thay cho ảnh đang chọn";
-    public static string zR => "💾";
+    public static string zR => "⇩";
     public static string lf => "Export the selected photo (or all photos) to files";
     public static string OB => "Xuất ảnh đang chọn (hoặc tất cả ảnh) ra tệp";
     public static string zv => "▾";
@@ -36,35 +36,35 @@ public static class Localization
     public static string aoX => "Chưa có ảnh. Dán (Ctrl+V), thêm tệp hoặc kéo thả ảnh vào đây.";
 
     // cards and their menu
-    public static string aeZ => "⭐ ";
+    public static string aeZ => "★ ";
     public static string Zz => "✕";
     public static string aoy => "\n(Nhấp lần nữa để đổi tên)";
     public static string aoZ => "Nhấp đúp để xem và ghi chú ảnh";
-    public static string aoz => "🔍 ";
+    public static string aoz => "◎ ";
     public static string aPa => "Preview";
     public static string aPA => "Xem ảnh";
     public static string aPB => "✏ ";
     public static string aPC => "Rename";
     public static string aPb => "Đổi tên";
-    public static string aLV => "📋 ";
+    public static string aLV => "❐ ";
     public static string aPD => "Copy";
     public static string aPc => "Sao chép";
-    public static string aPd => "💾 ";
+    public static string aPd => "⇩ ";
     public static string aPe => "Export...";
     public static string aPE => "Xuất tệp...";
     public static string aPf => "Set as avatar";
     public static string aPF => "Đặt làm ảnh đại diện";
-    public static string aPG => "🗑 ";
+    public static string aPG => "✕ ";
     public static string aPH => "Delete";
     public static string aPg => "Xóa";
 
     // drop hints while reordering
     public static string ats => "Same place";
     public static string atS => "Giữ nguyên vị trí";
-    public static string atT => "⏮ ";
+    public static string atT => "⇤ ";
     public static string atU => "Move to the front (before ";
     public static string att => "Đưa lên đầu (trước ";
-    public static string apb => "⏭ ";
+    public static string apb => "⇥ ";
     public static string atV => "Move to the end (after ";
     public static string atu => "Đưa xuống cuối (sau ";
     public static string atv => "↔ ";

@@ -1049,113 +1049,113 @@ internal partial class ben
 	public static string VA() => emd[2184] ?? eme(2184, 28544, 6);
 	public static string VK() => emd[2204] ?? eme(2204, 28550, 15);
 	public static string Vk() => emd[2205] ?? eme(2205, 28565, 4);
-	public static string Vm() => emd[2209] ?? eme(2209, 28569, 5);
-	public static string wt() => emd[2379] ?? eme(2379, 28574, 4);
-	public static string aaO() => emd[2784] ?? eme(2784, 28578, 4);
-	public static string abZ() => emd[2910] ?? eme(2910, 28582, 9);
-	public static string aCF() => emd[2922] ?? eme(2922, 28591, 9);
-	public static string aCy() => emd[2961] ?? eme(2961, 28600, 4);
-	public static string aDd() => emd[3023] ?? eme(3023, 28604, 5);
-	public static string adL() => emd[3090] ?? eme(3090, 28609, 4);
-	public static string adN() => emd[3094] ?? eme(3094, 28613, 3);
-	public static string aef() => emd[3183] ?? eme(3183, 28616, 3);
-	public static string akU() => emd[3836] ?? eme(3836, 28619, 8);
-	public static string akX() => emd[3842] ?? eme(3842, 28627, 4);
-	public static string alP() => emd[3930] ?? eme(3930, 28631, 3);
-	public static string alp() => emd[3931] ?? eme(3931, 28634, 16);
-	public static string alQ() => emd[3932] ?? eme(3932, 28650, 9);
-	public static string alq() => emd[3933] ?? eme(3933, 28659, 3);
-	public static string alR() => emd[3934] ?? eme(3934, 28662, 22);
-	public static string alr() => emd[3935] ?? eme(3935, 28684, 12);
-	public static string amN() => emd[4030] ?? eme(4030, 28696, 3);
-	public static string anw() => emd[4153] ?? eme(4153, 28699, 15);
-	public static string anX() => emd[4154] ?? eme(4154, 28714, 14);
-	public static string aOk() => emd[4181] ?? eme(4181, 28728, 5);
-	public static string aOL() => emd[4182] ?? eme(4182, 28733, 5);
-	public static string aOl() => emd[4183] ?? eme(4183, 28738, 4);
-	public static string aOM() => emd[4184] ?? eme(4184, 28742, 5);
-	public static string aOm() => emd[4185] ?? eme(4185, 28747, 12);
-	public static string aON() => emd[4186] ?? eme(4186, 28759, 5);
-	public static string aol() => emd[4235] ?? eme(4235, 28764, 15);
-	public static string aoN() => emd[4238] ?? eme(4238, 28779, 14);
-	public static string aon() => emd[4239] ?? eme(4239, 28793, 11);
-	public static string aPB() => emd[4266] ?? eme(4266, 28804, 4);
-	public static string aPG() => emd[4276] ?? eme(4276, 28808, 4);
-	public static string apD() => emd[4322] ?? eme(4322, 28812, 2);
-	public static string apd() => emd[4323] ?? eme(4323, 28814, 27);
-	public static string apE() => emd[4324] ?? eme(4324, 28841, 19);
-	public static string ape() => emd[4325] ?? eme(4325, 28860, 24);
-	public static string apF() => emd[4326] ?? eme(4326, 28884, 17);
-	public static string apf() => emd[4327] ?? eme(4327, 28901, 4);
-	public static string apG() => emd[4328] ?? eme(4328, 28905, 4);
-	public static string apg() => emd[4329] ?? eme(4329, 28909, 5);
-	public static string apH() => emd[4330] ?? eme(4330, 28914, 21);
-	public static string aph() => emd[4331] ?? eme(4331, 28935, 23);
-	public static string apI() => emd[4332] ?? eme(4332, 28958, 5);
-	public static string api() => emd[4333] ?? eme(4333, 28963, 25);
-	public static string apJ() => emd[4334] ?? eme(4334, 28988, 23);
-	public static string apj() => emd[4335] ?? eme(4335, 29011, 13);
-	public static string apK() => emd[4336] ?? eme(4336, 29024, 7);
-	public static string apk() => emd[4337] ?? eme(4337, 29031, 16);
-	public static string apL() => emd[4338] ?? eme(4338, 29047, 9);
-	public static string apl() => emd[4339] ?? eme(4339, 29056, 5);
-	public static string apM() => emd[4340] ?? eme(4340, 29061, 15);
-	public static string apm() => emd[4341] ?? eme(4341, 29076, 12);
-	public static string apN() => emd[4342] ?? eme(4342, 29088, 7);
-	public static string apn() => emd[4343] ?? eme(4343, 29095, 10);
-	public static string apO() => emd[4344] ?? eme(4344, 29105, 11);
-	public static string apo() => emd[4345] ?? eme(4345, 29116, 10);
-	public static string apP() => emd[4346] ?? eme(4346, 29126, 31);
-	public static string app() => emd[4347] ?? eme(4347, 29157, 28);
-	public static string apQ() => emd[4348] ?? eme(4348, 29185, 11);
-	public static string apq() => emd[4349] ?? eme(4349, 29196, 10);
-	public static string apR() => emd[4350] ?? eme(4350, 29206, 16);
-	public static string apr() => emd[4351] ?? eme(4351, 29222, 9);
-	public static string apS() => emd[4352] ?? eme(4352, 29231, 14);
-	public static string aps() => emd[4353] ?? eme(4353, 29245, 9);
-	public static string apT() => emd[4354] ?? eme(4354, 29254, 19);
-	public static string apt() => emd[4355] ?? eme(4355, 29273, 12);
-	public static string apU() => emd[4356] ?? eme(4356, 29285, 11);
-	public static string apu() => emd[4357] ?? eme(4357, 29296, 9);
-	public static string apV() => emd[4358] ?? eme(4358, 29305, 6);
-	public static string apv() => emd[4359] ?? eme(4359, 29311, 3);
-	public static string apW() => emd[4360] ?? eme(4360, 29314, 5);
-	public static string apw() => emd[4361] ?? eme(4361, 29319, 10);
-	public static string apX() => emd[4362] ?? eme(4362, 29329, 5);
-	public static string apx() => emd[4363] ?? eme(4363, 29334, 27);
-	public static string apY() => emd[4364] ?? eme(4364, 29361, 19);
-	public static string apy() => emd[4365] ?? eme(4365, 29380, 11);
-	public static string apZ() => emd[4366] ?? eme(4366, 29391, 9);
-	public static string apz() => emd[4367] ?? eme(4367, 29400, 12);
-	public static string aQA() => emd[4368] ?? eme(4368, 29412, 12);
-	public static string aQa() => emd[4369] ?? eme(4369, 29424, 19);
-	public static string aQB() => emd[4370] ?? eme(4370, 29443, 19);
-	public static string aQb() => emd[4371] ?? eme(4371, 29462, 7);
-	public static string aQC() => emd[4372] ?? eme(4372, 29469, 17);
-	public static string aQc() => emd[4373] ?? eme(4373, 29486, 22);
-	public static string aQD() => emd[4374] ?? eme(4374, 29508, 16);
-	public static string aQd() => emd[4375] ?? eme(4375, 29524, 14);
-	public static string aQE() => emd[4376] ?? eme(4376, 29538, 22);
-	public static string aQe() => emd[4377] ?? eme(4377, 29560, 12);
-	public static string aQF() => emd[4378] ?? eme(4378, 29572, 11);
-	public static string aQf() => emd[4379] ?? eme(4379, 29583, 9);
-	public static string aQG() => emd[4380] ?? eme(4380, 29592, 10);
-	public static string aQg() => emd[4381] ?? eme(4381, 29602, 9);
-	public static string aQH() => emd[4382] ?? eme(4382, 29611, 10);
-	public static string aQh() => emd[4383] ?? eme(4383, 29621, 10);
-	public static string aQI() => emd[4384] ?? eme(4384, 29631, 12);
-	public static string aQi() => emd[4385] ?? eme(4385, 29643, 11);
-	public static string aQJ() => emd[4386] ?? eme(4386, 29654, 20);
-	public static string aQj() => emd[4387] ?? eme(4387, 29674, 13);
-	public static string aQK() => emd[4388] ?? eme(4388, 29687, 22);
-	public static string aQk() => emd[4389] ?? eme(4389, 29709, 16);
-	public static string aQL() => emd[4390] ?? eme(4390, 29725, 16);
-	public static string aQl() => emd[4391] ?? eme(4391, 29741, 55);
-	public static string aQM() => emd[4392] ?? eme(4392, 29796, 11);
-	public static string aQm() => emd[4393] ?? eme(4393, 29807, 17);
-	public static string aQN() => emd[4394] ?? eme(4394, 29824, 8);
-	public static string aQn() => emd[4395] ?? eme(4395, 29832, 22);
-	public static string aRj() => emd[4491] ?? eme(4491, 29854, 11);
+	public static string Vm() => emd[2209] ?? eme(2209, 28569, 4);
+	public static string wt() => emd[2379] ?? eme(2379, 28573, 4);
+	public static string aaO() => emd[2784] ?? eme(2784, 28577, 3);
+	public static string abZ() => emd[2910] ?? eme(2910, 28580, 9);
+	public static string aCF() => emd[2922] ?? eme(2922, 28589, 9);
+	public static string aCy() => emd[2961] ?? eme(2961, 28598, 4);
+	public static string aDd() => emd[3023] ?? eme(3023, 28602, 4);
+	public static string adL() => emd[3090] ?? eme(3090, 28606, 3);
+	public static string adN() => emd[3094] ?? eme(3094, 28609, 3);
+	public static string aef() => emd[3183] ?? eme(3183, 28612, 3);
+	public static string akU() => emd[3836] ?? eme(3836, 28615, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 28623, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 28627, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 28630, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 28646, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 28655, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 28658, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 28680, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 28692, 3);
+	public static string anw() => emd[4153] ?? eme(4153, 28695, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 28710, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 28724, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 28728, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 28732, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 28736, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 28740, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 28752, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 28757, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 28772, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 28786, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 28797, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 28801, 4);
+	public static string apD() => emd[4322] ?? eme(4322, 28805, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 28807, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 28834, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 28853, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 28877, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 28894, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 28896, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 28900, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 28904, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 28925, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 28948, 4);
+	public static string api() => emd[4333] ?? eme(4333, 28952, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 28977, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 29000, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 29013, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 29020, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 29036, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 29045, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 29049, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 29064, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 29076, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 29083, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 29093, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 29104, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 29114, 31);
+	public static string app() => emd[4347] ?? eme(4347, 29145, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 29173, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 29184, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 29194, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 29210, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 29219, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 29233, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 29242, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 29261, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 29273, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 29284, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 29293, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 29299, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 29302, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 29307, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 29317, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 29322, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 29349, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 29368, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 29379, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 29388, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 29400, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 29412, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 29431, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 29450, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 29457, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 29474, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 29496, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 29512, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 29526, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 29548, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 29560, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 29571, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 29580, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 29590, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 29599, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 29608, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 29617, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 29628, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 29638, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 29657, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 29669, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 29691, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 29707, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 29723, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 29778, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 29789, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 29806, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 29814, 22);
+	public static string aRj() => emd[4491] ?? eme(4491, 29836, 11);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -2247,113 +2247,113 @@ internal partial class ben
 		(28544, "Photos"), // VA
 		(28550, "Segoe UI Symbol"), // VK
 		(28565, "Done"), // Vk
-		(28569, "📅 "), // Vm
-		(28574, "◆ "), // wt
-		(28578, "📍"), // aaO
-		(28582, "Completed"), // abZ
-		(28591, "Mũi tên"), // aCF
-		(28600, "Edit"), // aCy
-		(28604, "📁 "), // aDd
-		(28609, "🔗"), // adL
-		(28613, "⧉"), // adN
-		(28616, "▾"), // aef
-		(28619, "Progress"), // akU
-		(28627, "Name"), // akX
-		(28631, "▲"), // alP
-		(28634, "Thêm bản vẽ"), // alp
-		(28650, "Add sheet"), // alQ
-		(28659, "▼"), // alq
-		(28662, "Đổi tên bản vẽ"), // alR
-		(28684, "Rename sheet"), // alr
-		(28696, "✎"), // amN
-		(28699, "Mẫu khu vực"), // anw
-		(28714, "Zone templates"), // anX
-		(28728, "🏛 "), // aOk
-		(28733, "🏗 "), // aOL
-		(28738, "⚡ "), // aOl
-		(28742, "🎨 "), // aOM
-		(28747, "công việc"), // aOm
-		(28759, "tasks"), // aON
-		(28764, "✎ Sửa khung"), // aol
-		(28779, "Màu khu vực"), // aoN
-		(28793, "Zone colour"), // aon
-		(28804, "▲ "), // aPB
-		(28808, "▼ "), // aPG
-		(28812, "No"), // apD
-		(28814, "Chuyển bản vẽ xuống"), // apd
-		(28841, "Move the sheet down"), // apE
-		(28860, "Chuyển bản vẽ lên"), // ape
-		(28884, "Move the sheet up"), // apF
-		(28901, "➕ "), // apf
-		(28905, "✏ "), // apG
-		(28909, "🖼 "), // apg
-		(28914, "Thay ảnh bản vẽ"), // apH
-		(28935, "Replace the sheet image"), // aph
-		(28958, "📂 "), // apI
-		(28963, "Nạp ảnh bản vẽ..."), // api
-		(28988, "Load the sheet image..."), // apJ
-		(29011, "Chuyển lên"), // apj
-		(29024, "Move up"), // apK
-		(29031, "Chuyển xuống"), // apk
-		(29047, "Move down"), // apL
-		(29056, "🗑 "), // apl
-		(29061, "Xóa bản vẽ"), // apM
-		(29076, "Delete sheet"), // apm
-		(29088, "+ Thêm"), // apN
-		(29095, "Thay ảnh"), // apn
-		(29105, "+ Khu vực"), // apO
-		(29116, "+ Add Zone"), // apo
-		(29126, "Nhấp để mở tab khu vực"), // apP
-		(29157, "Click to open the zone's tab"), // app
-		(29185, "Sửa khung"), // apQ
-		(29196, "Edit Frame"), // apq
-		(29206, "◇ Hình dạng"), // apR
-		(29222, "◇ Shape"), // apr
-		(29231, "Sao chép tên"), // apS
-		(29245, "Copy name"), // aps
-		(29254, "Phóng to khu vực"), // apT
-		(29273, "Zoom to zone"), // apt
-		(29285, "Đổi tên"), // apU
-		(29296, "Duplicate"), // apu
-		(29305, "Delete"), // apV
-		(29311, "✕"), // apv
-		(29314, "+ Add"), // apW
-		(29319, "Thay ảnh"), // apw
-		(29329, "Image"), // apX
-		(29334, "Mẫu danh mục kiểm tra"), // apx
-		(29361, "Checklist templates"), // apY
-		(29380, "Kết cấu"), // apy
-		(29391, "Structure"), // apZ
-		(29400, "Kiến trúc"), // apz
-		(29412, "Architecture"), // aQA
-		(29424, "Quản lý mẫu..."), // aQa
-		(29443, "Manage templates..."), // aQB
-		(29462, "Điểm"), // aQb
-		(29469, "Đường thẳng"), // aQC
-		(29486, "Chưa chọn khu vực"), // aQc
-		(29508, "No zone selected"), // aQD
-		(29524, "✎ Edit Frame"), // aQd
-		(29538, "Chưa có công việc"), // aQE
-		(29560, "No tasks yet"), // aQe
-		(29572, " việc · "), // aQF
-		(29583, " xong · "), // aQf
-		(29592, " tasks · "), // aQG
-		(29602, " done · "), // aQg
-		(29611, "📅 Từ "), // aQH
-		(29621, "📅 From "), // aQh
-		(29631, "📅 Đến "), // aQI
-		(29643, "📅 Until "), // aQi
-		(29654, "📅 Chưa có ngày"), // aQJ
-		(29674, "📅 No dates"), // aQj
-		(29687, "Tên bản vẽ mới:"), // aQK
-		(29709, "Bản vẽ mới"), // aQk
-		(29725, "Tên bản vẽ:"), // aQL
-		(29741, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
-		(29796, "Thông báo"), // aQM
-		(29807, "Xóa bản vẽ \""), // aQm
-		(29824, "\" cùng "), // aQN
-		(29832, " khu vực trên đó?"), // aQn
-		(29854, "LocationPin"), // aRj
+		(28569, "◷ "), // Vm
+		(28573, "◆ "), // wt
+		(28577, "◉"), // aaO
+		(28580, "Completed"), // abZ
+		(28589, "Mũi tên"), // aCF
+		(28598, "Edit"), // aCy
+		(28602, "▤ "), // aDd
+		(28606, "↪"), // adL
+		(28609, "❐"), // adN
+		(28612, "▾"), // aef
+		(28615, "Progress"), // akU
+		(28623, "Name"), // akX
+		(28627, "▲"), // alP
+		(28630, "Thêm bản vẽ"), // alp
+		(28646, "Add sheet"), // alQ
+		(28655, "▼"), // alq
+		(28658, "Đổi tên bản vẽ"), // alR
+		(28680, "Rename sheet"), // alr
+		(28692, "✎"), // amN
+		(28695, "Mẫu khu vực"), // anw
+		(28710, "Zone templates"), // anX
+		(28724, "⌂ "), // aOk
+		(28728, "▦ "), // aOL
+		(28732, "⚡ "), // aOl
+		(28736, "✧ "), // aOM
+		(28740, "công việc"), // aOm
+		(28752, "tasks"), // aON
+		(28757, "✎ Sửa khung"), // aol
+		(28772, "Màu khu vực"), // aoN
+		(28786, "Zone colour"), // aon
+		(28797, "▲ "), // aPB
+		(28801, "▼ "), // aPG
+		(28805, "No"), // apD
+		(28807, "Chuyển bản vẽ xuống"), // apd
+		(28834, "Move the sheet down"), // apE
+		(28853, "Chuyển bản vẽ lên"), // ape
+		(28877, "Move the sheet up"), // apF
+		(28894, "+ "), // apf
+		(28896, "✏ "), // apG
+		(28900, "▣ "), // apg
+		(28904, "Thay ảnh bản vẽ"), // apH
+		(28925, "Replace the sheet image"), // aph
+		(28948, "▤ "), // apI
+		(28952, "Nạp ảnh bản vẽ..."), // api
+		(28977, "Load the sheet image..."), // apJ
+		(29000, "Chuyển lên"), // apj
+		(29013, "Move up"), // apK
+		(29020, "Chuyển xuống"), // apk
+		(29036, "Move down"), // apL
+		(29045, "✕ "), // apl
+		(29049, "Xóa bản vẽ"), // apM
+		(29064, "Delete sheet"), // apm
+		(29076, "+ Thêm"), // apN
+		(29083, "Thay ảnh"), // apn
+		(29093, "+ Khu vực"), // apO
+		(29104, "+ Add Zone"), // apo
+		(29114, "Nhấp để mở tab khu vực"), // apP
+		(29145, "Click to open the zone's tab"), // app
+		(29173, "Sửa khung"), // apQ
+		(29184, "Edit Frame"), // apq
+		(29194, "◇ Hình dạng"), // apR
+		(29210, "◇ Shape"), // apr
+		(29219, "Sao chép tên"), // apS
+		(29233, "Copy name"), // aps
+		(29242, "Phóng to khu vực"), // apT
+		(29261, "Zoom to zone"), // apt
+		(29273, "Đổi tên"), // apU
+		(29284, "Duplicate"), // apu
+		(29293, "Delete"), // apV
+		(29299, "✕"), // apv
+		(29302, "+ Add"), // apW
+		(29307, "Thay ảnh"), // apw
+		(29317, "Image"), // apX
+		(29322, "Mẫu danh mục kiểm tra"), // apx
+		(29349, "Checklist templates"), // apY
+		(29368, "Kết cấu"), // apy
+		(29379, "Structure"), // apZ
+		(29388, "Kiến trúc"), // apz
+		(29400, "Architecture"), // aQA
+		(29412, "Quản lý mẫu..."), // aQa
+		(29431, "Manage templates..."), // aQB
+		(29450, "Điểm"), // aQb
+		(29457, "Đường thẳng"), // aQC
+		(29474, "Chưa chọn khu vực"), // aQc
+		(29496, "No zone selected"), // aQD
+		(29512, "✎ Edit Frame"), // aQd
+		(29526, "Chưa có công việc"), // aQE
+		(29548, "No tasks yet"), // aQe
+		(29560, " việc · "), // aQF
+		(29571, " xong · "), // aQf
+		(29580, " tasks · "), // aQG
+		(29590, " done · "), // aQg
+		(29599, "◷ Từ "), // aQH
+		(29608, "◷ From "), // aQh
+		(29617, "◷ Đến "), // aQI
+		(29628, "◷ Until "), // aQi
+		(29638, "◷ Chưa có ngày"), // aQJ
+		(29657, "◷ No dates"), // aQj
+		(29669, "Tên bản vẽ mới:"), // aQK
+		(29691, "Bản vẽ mới"), // aQk
+		(29707, "Tên bản vẽ:"), // aQL
+		(29723, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(29778, "Thông báo"), // aQM
+		(29789, "Xóa bản vẽ \""), // aQm
+		(29806, "\" cùng "), // aQN
+		(29814, " khu vực trên đó?"), // aQn
+		(29836, "LocationPin"), // aRj
 		(116425, "UpdateServiceUrl"), // asL
 		(117187, " ÂL"), // asP
 	};
