@@ -333,7 +333,7 @@ public partial class MainForm : Form
             if (sheet != null)
             {
                 if (!string.IsNullOrEmpty(sheet.ImagePath)) return true;
-                if (sheet.Photos != null && sheet.Photos.Any(p => p.Pins.Count > 0)) return true;
+                if (sheet.Photos != null && sheet.Photos.Any(p => sheet.Pins.Any(pin => pin.GetExistingPlanMarkup(p.Id) != null))) return true;
                 if (sheet.Pins != null && sheet.Pins.Count > 0) return true;
             }
         }

@@ -427,7 +427,7 @@ public partial class MainForm : Form
             _floorPlanControl.SelectedPin = pin;
             _floorPlanControl.IsLocked    = false;
             _floorPlanControl.ActivePinId = pin.Id;
-            if (!string.IsNullOrWhiteSpace(task.Id))
+            if (task.Id != Guid.Empty)
                 _floorPlanControl.PendingCalloutTaskId = task.Id;
             _sidePanel.RefreshPinGrid();
             RefreshLockToggleState();
@@ -481,7 +481,7 @@ public partial class MainForm : Form
             _floorPlanControl.SelectedPin = pin!;
             _floorPlanControl.IsLocked    = false;
             _floorPlanControl.ActivePinId = pin!.Id;
-            if (!string.IsNullOrWhiteSpace(task.Id))
+            if (task.Id != Guid.Empty)
                 _floorPlanControl.PendingCalloutTaskId = task.Id;
             _sidePanel.RefreshPinGrid();
             RefreshLockToggleState();
@@ -513,7 +513,7 @@ public partial class MainForm : Form
         if (!RequireLicense()) return;
         if (_projectService.ActiveSheet == null) return;
 
-        int currentZoneCount = _projectService.ActiveSheet.Pins.Count(p => p.Category == PinCategory.Mevzi) + 1;
+        int currentZoneCount = _projectService.ActiveSheet.Pins.Count(p => !p.IsLinked) + 1;
         string suggestedName = $"{template.DefaultPinName} - {currentZoneCount}";
 
         string? zoneName = ShowThemedInput(
@@ -533,7 +533,7 @@ public partial class MainForm : Form
 
         if (_activePhoto != null)
         {
-            var m = newPin.EnsurePlanMarkup(_activePhoto.Id, migrateRootCoordinates: false);
+            var m = newPin.EnsurePlanMarkup(_activePhoto.Id, isAvatar: false);
             m.RelX = -1f;
             m.RelY = -1f;
             m.ShapeType = PinShapeType.Point;

@@ -76,7 +76,7 @@ public partial class MainForm : Form
     private void OnQuickNewPin(object? sender, EventArgs e) => AddNewPinAndTask();
     private void OnQuickExportPdf(object? sender, EventArgs e) => ExportPdf();
     private void OnQuickExportExcel(object? sender, EventArgs e) => ExportExcel();
-    private void OnQuickOpen(object? sender, EventArgs e) => OpenProject();
+    private void OnQuickOpen(object? sender, EventArgs e) => OpenFileDialogAndLoad();
     private void OnQuickImportImage(object? sender, EventArgs e) => ImportImage();
     private void OnQuickAddSheet(object? sender, EventArgs e) => AddSheet();
 

@@ -365,7 +365,7 @@ public partial class MainForm : Form
                 }
 
                 // Remove this plan's markup
-                pin.PlanMarkups?.RemoveAll(m => m.PlanPhotoId == _currentPhoto.Id);
+                pin.PlanMarkups?.RemoveAll(m => m.PlanId == _currentPhoto.Id);
             }
             else
             {
@@ -538,7 +538,7 @@ public partial class MainForm : Form
             }
         };
         zonePage.NoteContentChanged += (p) => SyncNoteTabToOtherPages(p);
-        zonePage.CurrentPhotoChanged += (photo) => _currentPhoto = photo;
+        zonePage.CurrentPhotoChanged += new PinEditScope { Owner = this, MasterPin = sourcePin }.OnZonePhotoChanged;
         zonePage.StatusPromptRequested += (msg) =>
         {
             ThemedMessageBox.Show(msg, Strings.ZoneImportTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);

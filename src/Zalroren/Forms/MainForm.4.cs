@@ -1,14 +1,7 @@
 using aua;
-using Zalroren.Clipboard;
-using Zalroren.Commands;
 using Zalroren.Controls;
-using Zalroren.Export;
-using Zalroren.Forms.UMLDialogs;
-using Zalroren.Forms.UPDialogs;
-using Zalroren.Generation;
 using Zalroren.Models;
 using Zalroren.Services;
-using Zalroren.Theme;
 
 namespace Zalroren.Forms;
 

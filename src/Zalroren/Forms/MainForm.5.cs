@@ -18,7 +18,7 @@ public partial class MainForm : Form
             BackColor = ThemeManager.Surface, ForeColor = ThemeManager.Text,
             Font = new Font(aua.ben.PV(), 9.5f),
         };
-        dialog.HandleCreated += (_, _) => Zalroren.Services.DwmHelper.ApplyDarkTitleBar(dialog.Handle);
+        dialog.HandleCreated += (_, _) => ThemeManager.ApplyTitleBarTheme(dialog.Handle, ThemeManager.IsDark);
         var panel = new Panel { Dock = DockStyle.Fill, Padding = new Padding(22, 16, 22, 10) };
 
         var titleLabel = new Label { Text = aua.ben.afy(), Font = new Font(aua.ben.PV(), 12, FontStyle.Bold), ForeColor = ThemeManager.Primary, AutoSize = true, Location = new Point(20, 12) };

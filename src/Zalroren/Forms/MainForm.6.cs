@@ -416,7 +416,7 @@ namespace Zalroren.Forms
                 {
                     if (HasUnsavedChanges())
                     {
-                        var result = Services.ThemedMessageBox.Show(
+                        var result = Zalroren.Controls.ThemedMessageBox.Show(
                             Services.LocalizationService.T("توجد تغييرات غير محفوظة. هل تريد إغلاق النافذة وفقدانها؟", "There are unsaved changes. Close and discard them?"),
                             Services.LocalizationService.T("تغييرات غير محفوظة", "Unsaved Changes"),
                             MessageBoxButtons.YesNo,

@@ -270,7 +270,7 @@ public partial class MainForm : Form
 
         internal void AddZoomPreset(string text, float zoom)
         {
-            axz preset = new axz();
+            ZoomPresetHandler preset = new ZoomPresetHandler();
             preset.dbd = this;
             preset.dbc = zoom;
             ToolStripMenuItem value = new ToolStripMenuItem(text, null, preset.A);
@@ -501,7 +501,7 @@ public partial class MainForm : Form
 
         internal void OnShapeDrawn(PinShapeType shapeType, float relX, float relY, float relWidth, float relHeight, List<PointF> relPoints)
         {
-            aya selection = new aya();
+            LinkedPinSelection selection = new LinkedPinSelection();
             if (!Host.aC())
             {
                 return;
@@ -565,7 +565,7 @@ public partial class MainForm : Form
             }
 
             Host.cwi.RecordSnapshot();
-            int existingCount = Host.cwi.ActiveSheet?.Pins.Count((Pin p) => !p.IsAvatar) ?? 0;
+            int existingCount = Host.cwi.ActiveSheet?.Pins.Count((Pin p) => !p.IsLinked) ?? 0;
             int pinNumber = existingCount + 1;
             string name = shapeType switch
             {
@@ -759,7 +759,7 @@ public partial class MainForm : Form
 
         internal void OnPinListSelected(Pin pin)
         {
-            ayb closure = new ayb();
+            LinkedChildFilter closure = new LinkedChildFilter();
             closure.dbf = pin;
             List<Pin> list = new List<Pin>();
             if (Host.cyx != null)

@@ -98,4 +98,20 @@ public static class Strings
     public static string M_Backfill_Method => "Đầm từng lớp dày 30 cm";
     public static string M_Backfill_Spec => "Độ chặt K ≥ 0,95";
     public static string M_Backfill_Note => "Thí nghiệm độ chặt mỗi lớp";
+
+    // Main window: zones, zone data files, undo notices
+    private static string Pick(string vi, string en) => LocalizationService.IsEnglish ? en : vi;
+    public static string AppName => aua.ben.g();
+    public static string SelectZoneFirst => Pick("Hãy mở thẻ của một khu vực trước.", "Open the tab of a zone first.");
+    public static string ZoneImportTitle => Pick("Nhập dữ liệu khu vực", "Zone import");
+    public static string DeleteZoneConfirm => Pick("Xóa khu vực \"{0}\" cùng các bản liên kết và công việc của nó?", "Delete the zone \"{0}\" with its linked copies and its tasks?");
+    public static string ZalrorenFilter => Pick("Dữ liệu khu vực (*.csv)|*.csv", "Zone data (*.csv)|*.csv");
+    public static string DataExtension => ".csv";
+    public static string DataExportDone => Pick("Đã xuất dữ liệu khu vực.", "The zone data was exported.");
+    public static string ExportDataTitle => Pick("Dữ liệu khu vực", "Zone data");
+    public static string DataImportFailed => Pick("Không nhập được dữ liệu: ", "The data could not be imported: ");
+    public static string ImportCsvToRootTitle => Pick("Nhập CSV vào dự án", "Import CSV into the project");
+    public static string ExportCsvFromRootTitle => Pick("Xuất CSV của dự án", "Export the project as CSV");
+    public static string UndoLabel => "Ctrl+Z";
+    public static string RedoLabel => "Ctrl+Y";
 }

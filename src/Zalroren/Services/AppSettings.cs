@@ -70,4 +70,7 @@ public static class AppSettings
         Directory.CreateDirectory(AppDataFolder);
         File.WriteAllText(SettingsPath, JsonSerializer.Serialize(_values, new JsonSerializerOptions { WriteIndented = true }));
     }
+
+    /// <summary>E-mail address of the branch that the settings dialog sends the project to.</summary>
+    public static string BranchEmail { get => Get(nameof(BranchEmail), ""); set => Set(nameof(BranchEmail), value); }
 }

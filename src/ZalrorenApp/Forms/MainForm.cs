@@ -33,7 +33,7 @@ public partial class MainForm : Form
         }
     }
 
-    private sealed partial class FormActions
+    private sealed partial class UiHandlers
     {
         internal void RenameLinkedPins(Pin editedPin)
         {
@@ -151,7 +151,7 @@ public partial class MainForm : Form
             { return; }
             dba._projectManager.RecordSnapshot();
             Pin firstPin = null;
-            var colorIndex = dba._projectManager.ActiveSheet.Pins.Count(p => p.Shape != "●");
+            var colorIndex = dba._projectManager.ActiveSheet.Pins.Count(p => p.ShapeType != PinShapeType.Point);
             foreach (var item in template.Items)
             {
                 var color = item.IsHeader ? aua.ben.rH() : ThemedColorDialog.GetRow1Color(colorIndex++);
@@ -234,10 +234,10 @@ public partial class MainForm : Form
         }
     }
 
-    private sealed class ZoomPresetHandler
+    private sealed partial class ZoomPresetHandler
     {
         public float ZoomLevel;
-        public FormActions Actions;
+        public UiHandlers Actions;
 
         internal void OnClick(object sender, EventArgs e)
         {
@@ -245,7 +245,7 @@ public partial class MainForm : Form
         }
     }
 
-    private sealed class LinkedPinSelection
+    private sealed partial class LinkedPinSelection
     {
         public Pin? SourcePin;
 
@@ -264,7 +264,7 @@ public partial class MainForm : Form
         }
     }
 
-    private sealed class LinkedChildFilter
+    private sealed partial class LinkedChildFilter
     {
         public Pin? MasterPin;
 

@@ -85,7 +85,7 @@ namespace Zalroren.Forms
             UpdateRecentProjectsMenu();
 
             // 加载第一个平面图
-            LoadPlanPhoto(_projectService.ActiveSheet!);
+            OnSheetSelected(_projectService.ActiveSheet!);
 
             _pinListPanel.Initialize(project, _projectService);
             RefreshExplorer();
@@ -127,7 +127,7 @@ namespace Zalroren.Forms
             UpdateRecentProjectsMenu();
 
             // 加载第一个平面图
-            LoadPlanPhoto(_projectService.ActiveSheet!);
+            OnSheetSelected(_projectService.ActiveSheet!);
 
             _pinListPanel.Initialize(project, _projectService);
             RefreshExplorer();
