@@ -147,13 +147,13 @@ namespace Zalroren.Services
         {
             List<PdfPrintService.auw> rows = new List<PdfPrintService.auw>();
             List<(Zalroren.Models.Pin Pin, Zalroren.Models.TaskItem Task)> pairs = new List<(Zalroren.Models.Pin, Zalroren.Models.TaskItem)>();
-            foreach (Zalroren.Models.Pin mPin in sheet.Pins.Where(p => p.HasReport))
+            foreach (Zalroren.Models.Pin mPin in sheet.Pins.Where(p => !p.IsLinked))
             {
                 foreach (Zalroren.Models.TaskItem task in mPin.Tasks)
                     pairs.Add((mPin, task));
             }
 
-            foreach (var locationGroup in pairs.GroupBy(t => t.Task.Location?.Trim() ?? "").OrderBy(g => g.Key == "" ? 1 : 0).ThenBy(g => g.Key))
+            foreach (var locationGroup in pairs.GroupBy(t => t.Task.WorkType?.Trim() ?? "").OrderBy(g => g.Key == "" ? 1 : 0).ThenBy(g => g.Key))
             {
                 var key = locationGroup.Key;
                 var groupItems = locationGroup.ToList();
@@ -168,7 +168,7 @@ namespace Zalroren.Services
                 foreach (var pinGroup in pinGroups)
                 {
                     var mPin = pinGroup.Key;
-                    var tasks = pinGroup.Select(t => t.Task).OrderBy(t => t.StartDate).ThenBy(t => t.EndDate).ThenBy(t => t.CreatedId).ToList();
+                    var tasks = pinGroup.Select(t => t.Task).OrderBy(t => t.StartDate).ThenBy(t => t.EndDate).ThenBy(t => t.OrderIndex).ToList();
                     rows.Add(new PdfPrintService.auw()
                     {
                         bnx = PdfPrintService.auw.A.a,
@@ -203,13 +203,13 @@ namespace Zalroren.Services
         {
             List<PdfPrintService.auw> rows = new List<PdfPrintService.auw>();
             List<(Zalroren.Models.Pin Pin, Zalroren.Models.TaskItem Task)> pairs = new List<(Zalroren.Models.Pin, Zalroren.Models.TaskItem)>();
-            foreach (Zalroren.Models.Pin mPin in sheet.Pins.Where(p => p.IsFixedType))
+            foreach (Zalroren.Models.Pin mPin in sheet.Pins.Where(p => !p.IsLinked))
             {
                 foreach (Zalroren.Models.TaskItem task in mPin.Tasks)
                     pairs.Add((mPin, task));
             }
 
-            foreach (var nameGroup in pairs.GroupBy(t => t.Pin.Name?.Trim() ?? "").OrderBy(g => g.Key == "" ? 1 : 0).ThenBy(g => g.Key))
+            foreach (var nameGroup in pairs.GroupBy(t => t.Task.Assignee?.Trim() ?? "").OrderBy(g => g.Key == "" ? 1 : 0).ThenBy(g => g.Key))
             {
                 var key = nameGroup.Key;
                 var groupItems = nameGroup.ToList();
@@ -224,7 +224,7 @@ namespace Zalroren.Services
                 foreach (var pinGroup in pinGroups)
                 {
                     var mPin = pinGroup.Key;
-                    var tasks = pinGroup.Select(t => t.Task).OrderBy(t => t.StartDate).ThenBy(t => t.EndDate).ThenBy(t => t.CreatedId).ToList();
+                    var tasks = pinGroup.Select(t => t.Task).OrderBy(t => t.StartDate).ThenBy(t => t.EndDate).ThenBy(t => t.OrderIndex).ToList();
                     rows.Add(new PdfPrintService.auw()
                     {
                         bnx = PdfPrintService.auw.A.a,

@@ -8,6 +8,8 @@ using Zalroren.Models;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
+using PdfPrintLineData = Zalroren.Services.PdfPrintService.c;
+using ZonePhotoPrintData = Zalroren.Services.PdfPrintService.C;
 
 namespace Zalroren.Services
 {

@@ -5,8 +5,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using Zalroren.Models;
-using static Zalroren.Constants.AppConstants;
-using static Zalroren.Services.AppLogger;
 
 namespace Zalroren.Services
 {
@@ -199,7 +197,7 @@ namespace Zalroren.Services
             {
                 try
                 {
-                    using Bitmap brandLogo = ThemeManager.RenderVELRAVELAppBrandLogo(160, 60, false);
+                    using Bitmap brandLogo = ThemeManager.RenderTCVAppBrandLogo(160, 60, false);
                     var logoBox = new Rectangle(frame.Left + 8, frame.Top + 6, logoWidth - 16, logoHeight - 12);
                     float scale = Math.Min((float)logoBox.Width / brandLogo.Width, (float)logoBox.Height / brandLogo.Height);
                     int w = (int)(brandLogo.Width * scale);

@@ -9,4 +9,6 @@ public static class TextResources
     public static string InspectionDateFormat() => "dd/MM/yyyy";
     public static string DefaultStandard() => "TCVN";
     public static string DefaultAttendeeStatus() => "Có mặt";
+    public static string AbsentAttendeeStatus() => "Vắng mặt";
+    public static string LateAttendeeStatus() => "Đến sau";
 }

@@ -433,7 +433,7 @@ namespace Zalroren.Services
                 {
                     if (PdfSharp.Fonts.GlobalFontSettings.FontResolver == null)
                     {
-                        PdfSharp.Fonts.GlobalFontSettings.FontResolver = new WindowsFontFallbackResolver();
+                        PdfSharp.Fonts.GlobalFontSettings.FontResolver = new JapaneseFontResolver();
                     }
                 }
                 catch { }

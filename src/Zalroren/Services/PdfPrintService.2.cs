@@ -25,6 +25,7 @@ using Zalroren.Models;
 namespace Zalroren.Services
 
 {
+    using G = PdfPrintService.PrintFilterContext;
 
     public partial class PdfPrintService
 
@@ -70,13 +71,13 @@ namespace Zalroren.Services
 
                     string nameHeader = (columnState.A.ColumnHeaders.TryGetValue(aua.ben.O(), out string customHeader) && !string.IsNullOrWhiteSpace(customHeader)) ? customHeader : aua.ben.Os();
 
-                    columns.Add((aua.ben.O(), nameHeader, 2.5f, StringAlignment.Near, (item, items) => item.Name));
+                    columns.Add((aua.ben.O(), nameHeader, 2.5f, StringAlignment.Near, (item, items) => item.Title));
 
                     if (A(aua.ben.o(), ref columnState))
 
                     {
 
-                        columns.Add((aua.ben.o(), A(aua.ben.o(), aua.ben.bT(), ref columnState), 1.2f, StringAlignment.Near, (item, items) => item.CurrentWorker));
+                        columns.Add((aua.ben.o(), A(aua.ben.o(), aua.ben.bT(), ref columnState), 1.2f, StringAlignment.Near, (item, items) => item.WorkType));
 
                     }
 
@@ -84,7 +85,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.bt(), A(aua.ben.bt(), aua.ben.pc(), ref columnState), 1.2f, StringAlignment.Near, (item, items) => item.GroupConstraint));
+                        columns.Add((aua.ben.bt(), A(aua.ben.bt(), aua.ben.pc(), ref columnState), 1.2f, StringAlignment.Near, (item, items) => item.Assignee));
 
                     }
 
@@ -92,7 +93,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.bu(), A(aua.ben.bu(), aua.ben.bV(), ref columnState), 1.1f, StringAlignment.Center, (item, items) => item.GetEffectiveStartDateString(items)));
+                        columns.Add((aua.ben.bu(), A(aua.ben.bu(), aua.ben.bV(), ref columnState), 1.1f, StringAlignment.Center, (item, items) => item.Status));
 
                     }
 
@@ -100,7 +101,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.bv(), A(aua.ben.bv(), aua.ben.pD(), ref columnState), 0.95f, StringAlignment.Center, (item, items) => item.Duration.ToString()));
+                        columns.Add((aua.ben.bv(), A(aua.ben.bv(), aua.ben.pD(), ref columnState), 0.95f, StringAlignment.Center, (item, items) => item.GetEffectiveStartDate(items)?.ToString(aua.ben.bQ()) ?? aua.ben.BG()));
 
                     }
 
@@ -108,7 +109,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.bw(), A(aua.ben.bw(), aua.ben.bX(), ref columnState), 0.7f, StringAlignment.Center, (item, items) => item.StageDurationDays.ToString()));
+                        columns.Add((aua.ben.bw(), A(aua.ben.bw(), aua.ben.bX(), ref columnState), 0.7f, StringAlignment.Center, (item, items) => item.DurationDays?.ToString() ?? aua.ben.BG()));
 
                     }
 
@@ -116,7 +117,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.bx(), A(aua.ben.bx(), aua.ben.pd(), ref columnState), 0.95f, StringAlignment.Center, (item, items) => item.InterlockDurationDays.ToString()));
+                        columns.Add((aua.ben.bx(), A(aua.ben.bx(), aua.ben.pd(), ref columnState), 0.95f, StringAlignment.Center, (item, items) => item.GetEffectiveEndDate(items)?.ToString(aua.ben.bQ()) ?? aua.ben.BG()));
 
                     }
 
@@ -124,7 +125,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.by(), A(aua.ben.by(), aua.ben.pE(), ref columnState), 0.8f, StringAlignment.Center, (item, items) => item.Headway));
+                        columns.Add((aua.ben.by(), A(aua.ben.by(), aua.ben.pE(), ref columnState), 0.8f, StringAlignment.Center, (item, items) => items.FirstOrDefault(new PredecessorTaskMatch { Task = item }.IsPredecessor)?.Title ?? aua.ben.BG()));
 
                     }
 
@@ -132,7 +133,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.v(), A(aua.ben.v(), aua.ben.pe(), ref columnState), 0.9f, StringAlignment.Near, (item, items) => item.Dependencies));
+                        columns.Add((aua.ben.v(), A(aua.ben.v(), aua.ben.pe(), ref columnState), 0.9f, StringAlignment.Near, (item, items) => items.FirstOrDefault(new ParentTaskMatch { Task = item }.IsParent)?.Title ?? aua.ben.BG()));
 
                     }
 
@@ -140,7 +141,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.m(), A(aua.ben.m(), aua.ben.pF(), ref columnState), 0.85f, StringAlignment.Center, (item, items) => item.Person));
+                        columns.Add((aua.ben.m(), A(aua.ben.m(), aua.ben.pF(), ref columnState), 0.85f, StringAlignment.Center, (item, items) => item.TotalQuantity));
 
                     }
 
@@ -148,7 +149,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.CA(), A(aua.ben.CA(), aua.ben.pf(), ref columnState), 0.85f, StringAlignment.Center, (item, items) => item.Supervisor));
+                        columns.Add((aua.ben.CA(), A(aua.ben.CA(), aua.ben.pf(), ref columnState), 0.85f, StringAlignment.Center, (item, items) => item.ActualQuantity));
 
                     }
 
@@ -156,7 +157,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.CB(), A(aua.ben.CB(), aua.ben.Cb(), ref columnState), 0.85f, StringAlignment.Near, (item, items) => item.Warrant));
+                        columns.Add((aua.ben.CB(), A(aua.ben.CB(), aua.ben.Cb(), ref columnState), 0.85f, StringAlignment.Near, (item, items) => item.Workforce));
 
                     }
 
@@ -164,7 +165,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.CC(), A(aua.ben.CC(), aua.ben.Cc(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.Name));
+                        columns.Add((aua.ben.CC(), A(aua.ben.CC(), aua.ben.Cc(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.Method));
 
                     }
 
@@ -172,7 +173,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.CD(), A(aua.ben.CD(), aua.ben.Cd(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.Code));
+                        columns.Add((aua.ben.CD(), A(aua.ben.CD(), aua.ben.Cd(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.Material));
 
                     }
 
@@ -180,7 +181,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.CE(), A(aua.ben.CE(), aua.ben.Ce(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.OnSiteWorkNotes));
+                        columns.Add((aua.ben.CE(), A(aua.ben.CE(), aua.ben.Ce(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.DesignSpec));
 
                     }
 
@@ -188,7 +189,7 @@ namespace Zalroren.Services
 
                     {
 
-                        columns.Add((aua.ben.N(), A(aua.ben.N(), aua.ben.pG(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.Notes));
+                        columns.Add((aua.ben.N(), A(aua.ben.N(), aua.ben.pG(), ref columnState), 1f, StringAlignment.Near, (item, items) => item.Supervisor));
 
                     }
 
@@ -286,7 +287,7 @@ namespace Zalroren.Services
 
                         {
 
-                            h card = new h();
+                            LinkedPinNoteMatch card = new LinkedPinNoteMatch();
 
                             int cardHeight = 56;
 

@@ -6,6 +6,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using Zalroren.Models;
+using MasterScheduleRow = Zalroren.Services.PdfPrintService.auv;
 
 namespace Zalroren.Services
 {

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Zalroren.Models;
+using MinutesRow = Zalroren.Services.PdfPrintService.c;
 
 namespace Zalroren.Services
 {
@@ -652,11 +653,10 @@ namespace Zalroren.Services
                 // Filter sheets if selection filter was passed
                 var targetSheets = (selectedSheets != null && selectedSheets.Count > 0) ? selectedSheets : project.Sheets;
 
-                List<MinutesRow> rows = BuildMinutesRows(targetSheets, options);
+                List<MinutesRow> rows = BuildMeetingMinutesRows(targetSheets, options);
                 List<List<MinutesRow>> tableBatches = SplitRowsIntoPages(rows, 970);
 
                 int totalPages = 1 + tableBatches.Count;
-                int currentPageIndex = 0;
 
                 using (PrintDocument pd = new PrintDocument())
                 {
@@ -667,21 +667,15 @@ namespace Zalroren.Services
                     pd.DefaultPageSettings.PaperSize = new PaperSize(LocalizationService.T("Pdf_PaperSizeName"), 827, 1169);
                     pd.DefaultPageSettings.Margins = new Margins(40, 40, 40, 40);
 
-                    pd.PrintPage += (s, e) =>
+                    var job = new MeetingMinutesPrintJob
                     {
-                        if (e.Graphics == null) return;
-                        currentPageIndex++;
-
-                        if (currentPageIndex == 1)
-                        {
-                            PaintCoverPage(e.Graphics, e.MarginBounds, project.Sheets[0], project, options.SelectedFloorPlanView, options.CoverImagePath, options.TotalTasks, totalPages);
-                            e.HasMorePages = true;
-                            return;
-                        }
-
-                        PaintMinutesTablePage(e.Graphics, e.MarginBounds, project, tableBatches[currentPageIndex - 2], currentPageIndex, totalPages);
-                        e.HasMorePages = currentPageIndex < totalPages;
+                        Service = this,
+                        Project = project,
+                        Options = options,
+                        TotalPages = totalPages,
+                        PageChunks = tableBatches
                     };
+                    pd.PrintPage += job.OnPrintPage;
 
                     pd.Print();
                     return true;

@@ -350,7 +350,7 @@ public partial class PdfPrintService
 
     public bool ExportInternalInspectionToPdf(ZalrorenProject project, string targetPdfPath, InternalInspectionOptions options, List<FloorPlanSheet>? selectedSheets = null, IWin32Window? owner = null, Func<FloorPlanSheet, Bitmap>? getFloorPlanInspectionView = null)
     {
-        PdfPrintService.l state = new PdfPrintService.l();
+        InternalInspectionPrintJob state = new InternalInspectionPrintJob();
         state.btu = this;
         state.btv = getFloorPlanInspectionView;
         state.btw = project;

@@ -356,6 +356,10 @@ public partial class PdfPrintService
 	{
 		public Pin SourcePin = null!;
 		public Pin NotePin = null!;
+		internal Pin btc { get => SourcePin; set => SourcePin = value; }
+		internal Pin btd { get => NotePin; set => NotePin = value; }
+		internal bool A(Pin candidate) => IsLinkedPin(candidate);
+		internal bool a(Pin candidate) => HasNote(candidate);
 
 		internal bool IsLinkedPin(Pin candidate)
 		{
@@ -521,6 +525,20 @@ public partial class PdfPrintService
 		public int RowPageIndex;
 		public int TotalPages;
 		public List<FloorPlanSheet> Sheets = null!;
+		internal PdfPrintService btu { get => Service; set => Service = value; }
+		internal Func<FloorPlanSheet, Bitmap>? btv { get => GetSheetImage; set => GetSheetImage = value; }
+		internal ZalrorenProject btw { get => Project; set => Project = value; }
+		internal InternalInspectionOptions btx { get => Options; set => Options = value; }
+		internal Dictionary<FloorPlanSheet, List<InspectionItemRow>> bty { get => RowsBySheet; set => RowsBySheet = value; }
+		internal int btz { get => RowsPerPage; set => RowsPerPage = value; }
+		internal List<FloorPlanSheet> bua { get => Sheets; set => Sheets = value; }
+		internal int C { get => TotalPages; set => TotalPages = value; }
+		internal int a { get => PageNumber; set => PageNumber = value; }
+		internal int B { get => SheetIndex; set => SheetIndex = value; }
+		internal int b { get => RowPageIndex; set => RowPageIndex = value; }
+		internal int A(FloorPlanSheet sheet) => GetPageCount(sheet);
+		internal void A(object sender, PrintEventArgs args) => OnBeginPrint(sender, args);
+		internal void A(object sender, PrintPageEventArgs args) => OnPrintPage(sender, args);
 
 		internal int GetPageCount(FloorPlanSheet sheet)
 		{

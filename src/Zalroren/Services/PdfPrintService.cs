@@ -32,7 +32,7 @@ namespace Zalroren.Services
                 GroupByAssignee = false
             };
 
-            this.ExportToPdf(fakeProject, null, opt, null, (s, p) => floorPlanView ?? s.GetFloorPlanView());
+            this.ExportToPdf(fakeProject, null, opt, null, (s, p) => floorPlanView);
         }
 
         public void PrintSheetToPdf(FloorPlanSheet sheet, ZalrorenProject project, Bitmap? floorPlanView = null, string? floorPlanImagePath = null)
@@ -46,7 +46,7 @@ namespace Zalroren.Services
                 GroupByAssignee = false
             };
 
-            this.ExportToPdf(project, null, opt, null, (s, p) => floorPlanView ?? s.GetFloorPlanView());
+            this.ExportToPdf(project, null, opt, null, (s, p) => floorPlanView);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Zalroren.Services
         /// <param name="options">整理与导出相关的配置项</param>
         public bool ExportToPdf(ZalrorenProject project, string? targetPdfPath, PdfExportOptions options, IWin32Window? owner = null, Func<FloorPlanSheet, Bitmap?>? getFloorPlanView = null)
         {
-            return ExportToPdf(project, targetPdfPath, options, owner, (s, p) => getFloorPlanView != null ? getFloorPlanView(s) : s.GetFloorPlanView(), null, (s, p) => getFloorPlanView != null ? getFloorPlanView(s) : s.GetFloorPlanView());
+            return ExportToPdf(project, targetPdfPath, options, owner, (s, p) => getFloorPlanView != null ? getFloorPlanView(s) : null, null, (s, p) => getFloorPlanView != null ? getFloorPlanView(s) : null);
         }
 
         /// <summary>
@@ -93,54 +93,14 @@ namespace Zalroren.Services
                     // 3. 子表：设计计划附件
                     if (options.IncludeGeneralReport && options.IncludeTasks)
                     {
-                        var taskList = GetSortedGeneralReportTasks(sheet);
-                        int taskPage = 1;
-                        int currentHeight = 132;
-                        const int taskMaxHeight = 750; // 750 线
-
-                        for (int i = 0; i < taskList.Count; i++)
-                        {
-                            var task = taskList[i];
-                            int rowHeight;
-                            switch (task.RowType)
-                            {
-                                case GeneralReportRowType.PageHeader:
-                                    rowHeight = 36;
-                                    break;
-                                case GeneralReportRowType.GroupHeader:
-                                    rowHeight = 24;
-                                    break;
-                                case GeneralReportRowType.HazardGroupHeader:
-                                    rowHeight = 22;
-                                    break;
-                                case GeneralReportRowType.HazardRow:
-                                    rowHeight = 84;
-                                    break;
-                                case GeneralReportRowType.ItemGroup:
-                                    rowHeight = 12;
-                                    break;
-                                default:
-                                    rowHeight = 20;
-                                    break;
-                            }
-
-                            if (currentHeight + rowHeight > taskMaxHeight)
-                            {
-                                taskPage++;
-                                currentHeight = 132 + rowHeight;
-                            }
-                            else
-                            {
-                                currentHeight += rowHeight;
-                            }
-                        }
-                        if (taskList.Count > 0) totalPages += taskPage;
+                        var taskList = A(sheet);
+                        if (taskList.Count > 0) totalPages += Math.Max(1, (int)Math.Ceiling(taskList.Count / 25.0));
                     }
 
                     if (options.InternalInspectionOptions != null && options.InternalInspectionOptions.Enabled)
                     {
                         int inspectionPhotoPages = options.InternalInspectionOptions.ExportAvatarOnly ? 1 : Math.Max(1, sheet.Photos.Count);
-                        int rowsPerPage = 26;
+                        int rowsPerPage = 24;
                         int rowCount = 0;
                         if (options.InternalInspectionOptions.ChecklistItems != null && options.InternalInspectionOptions.ChecklistItems.Count > 0)
                         {
@@ -148,7 +108,7 @@ namespace Zalroren.Services
                         }
                         else
                         {
-                            rowCount = sheet.Pins.Count(p => p.Type == PinType.PhotoPin);
+                            rowCount = sheet.Pins.Count(p => p.IsInspectionItem);
                         }
                         int checklistPages = Math.Max(1, (int)Math.Ceiling((double)rowCount / rowsPerPage));
                         totalPages += inspectionPhotoPages * checklistPages;
@@ -157,7 +117,7 @@ namespace Zalroren.Services
                     // 2. 甘特图
                     if (options.IncludeGeneralReport && options.IncludeGantt)
                     {
-                        var ganttTasks = GetSortedGanttTasks(sheet);
+                        var ganttTasks = a(sheet);
                         if (ganttTasks.Count > 0)
                         {
                             // 每页最多容纳约 25 项
@@ -169,7 +129,7 @@ namespace Zalroren.Services
                     // 4. 按专业工种分类
                     if (options.IncludeGeneralReport && options.GroupByWorkType)
                     {
-                        var groupTasks = GetSortedGroupedTasks(sheet);
+                        var groupTasks = B(sheet);
                         if (groupTasks.Count > 0)
                         {
                             var groupPages = (int)Math.Ceiling(groupTasks.Count / 25.0);
@@ -180,7 +140,7 @@ namespace Zalroren.Services
                     // 5. 按责任方分类
                     if (options.IncludeGeneralReport && options.GroupByAssignee)
                     {
-                        var groupTasks = GetSortedGroupedByAssigneeTasks(sheet);
+                        var groupTasks = b(sheet);
                         if (groupTasks.Count > 0)
                         {
                             var groupPages = (int)Math.Ceiling(groupTasks.Count / 25.0);
@@ -191,7 +151,7 @@ namespace Zalroren.Services
                     // 6. 工作表项目状态
                     if (options.IncludePunchList)
                     {
-                        var unknownCount = sheet.Pins.Where(p => p.Type == PinType.PhotoPin).Sum(p => p.Photos.Count(ph => ph.Status == PhotoStatus.Unknown));
+                        var unknownCount = PunchListItems(sheet).Count;
                         totalPages += 1 + Math.Max(1, (int)Math.Ceiling(unknownCount / 4.0));
                     }
                 }
@@ -200,12 +160,113 @@ namespace Zalroren.Services
             return Math.Max(1, totalPages);
         }
 
-
-
-        public bool ExportToPdf(ZalrorenProject project, string? targetPdfPath, PdfExportOptions options, IWin32Window? owner = null, Func<FloorPlanSheet, PlanPhoto?, Bitmap?>? getFloorPlanPhotoView = null, ProjectService? svc = null, Func<FloorPlanSheet, PlanPhoto?, Bitmap?>? getFloorPlanInspectionView = null, Action<System.Drawing.Graphics, System.Drawing.Rectangle, System.Drawing.Rectangle, FloorPlanSheet, PlanPhoto?, int>? onFloorPlanPageRendered = null)
+        // 不具合一览：有照片或审查意见的任务，按图钉顺序编号
+        private static List<(Pin, TaskItem, int)> PunchListItems(FloorPlanSheet sheet)
         {
-            _options = options;
-            _project = project;
+            var items = new List<(Pin, TaskItem, int)>();
+            int seq = 1;
+            foreach (var pin in sheet.Pins.Where(p => !p.IsLinked))
+            {
+                foreach (var task in pin.Tasks)
+                {
+                    if (task.ImagePaths.Count > 0 || task.AfterImagePaths.Count > 0 || !string.IsNullOrWhiteSpace(task.Review))
+                        items.Add((pin, task, seq++));
+                }
+            }
+            return items;
+        }
+
+        /// <summary>
+        /// 组装一份报告的分页状态机，返回打印文档要挂接的两个页面事件（ExportToPdf 使用）。
+        /// </summary>
+        internal (QueryPageSettingsEventHandler QueryPageSettings, PrintPageEventHandler PrintPage) CreatePageHandlers(ZalrorenProject project, List<FloorPlanSheet> sheets, PdfExportOptions options, PaperSize? paperA4 = null, Func<FloorPlanSheet, PlanPhoto?, Bitmap?>? sheetToImage = null, Func<FloorPlanSheet, PlanPhoto?, Bitmap?>? sheetToReportImage = null, Action<System.Drawing.Graphics, System.Drawing.Rectangle, System.Drawing.Rectangle, FloorPlanSheet, PlanPhoto?, int>? updateTaskPositions = null)
+        {
+            var state = new f
+            {
+                brz = this,
+                bry = options,
+                bsa = project,
+                bsb = sheetToImage,
+                bsd = sheetToReportImage,
+                bsc = updateTaskPositions,
+                bsm = sheets,
+                bsx = paperA4
+            };
+
+            if (options.MeetingMinutesOptions != null && options.MeetingMinutesOptions.Enabled)
+            {
+                var allMinuteRows = BuildMeetingMinutesRows(sheets, options.MeetingMinutesOptions);
+                state.bsy = SplitRowsByCapacity(allMinuteRows, 970);
+                state.bsw = true;
+                state.H = 1 + state.bsy.Count;
+            }
+
+            if (options.InternalInspectionOptions != null && options.InternalInspectionOptions.Enabled)
+            {
+                state.bsz = new Dictionary<FloorPlanSheet, List<InspectionItemRow>>();
+                foreach (var sheet in sheets)
+                {
+                    List<InspectionItemRow> checklistItems;
+                    if (options.InternalInspectionOptions.ChecklistItems != null && options.InternalInspectionOptions.ChecklistItems.Count > 0)
+                    {
+                        checklistItems = options.InternalInspectionOptions.ChecklistItems;
+                    }
+                    else
+                    {
+                        checklistItems = new List<InspectionItemRow>();
+                        var pins = sheet.Pins.Where(p => p.IsInspectionItem).ToList();
+                        for (int i = 0; i < pins.Count; i++)
+                        {
+                            var pin = pins[i];
+                            string rowCode = (i + 1).ToString();
+                            
+                            string cleanContent = pin.Name;
+                            var numMatch = System.Text.RegularExpressions.Regex.Match(cleanContent, @"^((①|②|③|④|⑤|⑥|⑦|⑧|⑨|⑩|⑪|⑫|⑬|⑭|⑮|⑯|⑰|⑱|⑲|⑳|\d+)[.、\s])?(.*)");
+                            if (numMatch.Success)
+                            {
+                                cleanContent = numMatch.Groups[3].Value.Trim();
+                            }
+
+                            string pinTolerance = "";
+                            if (pin.Tasks.Count > 0)
+                            {
+                                var task = pin.Tasks[0];
+                                if (!string.IsNullOrWhiteSpace(task.Notes))
+                                {
+                                    pinTolerance = task.Notes.Trim();
+                                }
+                                else if (!string.IsNullOrWhiteSpace(task.Review))
+                                {
+                                    pinTolerance = task.Review.Trim();
+                                }
+                            }
+                            if (string.IsNullOrWhiteSpace(pinTolerance) && !string.IsNullOrWhiteSpace(pin.NoteContent))
+                            {
+                                pinTolerance = pin.NoteContent.Trim();
+                            }
+
+                            bool isHeader = pin.Name.Trim().EndsWith(":") || pin.Name.IndexOf("项目", StringComparison.OrdinalIgnoreCase) >= 0 || pin.Name.IndexOf("section", StringComparison.OrdinalIgnoreCase) >= 0;
+
+                            checklistItems.Add(new InspectionItemRow
+                            {
+                                Code = rowCode,
+                                Content = cleanContent,
+                                Tolerance = pinTolerance,
+                                IsHeader = isHeader
+                            });
+                        }
+                    }
+                    state.bsz[sheet] = checklistItems;
+                }
+            }
+
+            state.h = EstimateTotalPages(project, sheets, options);
+            state.a();
+            return (state.OnQueryPageSettings, state.OnPrintPage);
+        }
+
+        public bool ExportToPdf(ZalrorenProject project, string? targetPdfPath, PdfExportOptions options, IWin32Window? owner = null, Func<FloorPlanSheet, PlanPhoto?, Bitmap?>? sheetToImage = null, ProjectService? projectService = null, Func<FloorPlanSheet, PlanPhoto?, Bitmap?>? sheetToReportImage = null, Action<System.Drawing.Graphics, System.Drawing.Rectangle, System.Drawing.Rectangle, FloorPlanSheet, PlanPhoto?, int>? updateTaskPositions = null)
+        {
             string? path = targetPdfPath?.Trim() ?? string.Empty;
             if (string.IsNullOrEmpty(path))
             {
@@ -250,12 +311,12 @@ namespace Zalroren.Services
                 {
                     sheets = options.SelectedSheets;
                 }
-                _sheets = sheets.Where(s => s != null).ToList();
+                var _sheets = sheets.Where(s => s != null).ToList();
                 if (_sheets.Count == 0)
                     return false;
 
                 // 检查是否至少启用了一个类型的报告
-                _hasMeetingMinutes = options.MeetingMinutesOptions != null && options.MeetingMinutesOptions.Enabled;
+                bool _hasMeetingMinutes = options.MeetingMinutesOptions != null && options.MeetingMinutesOptions.Enabled;
                 bool hasNormalReport = options.IncludeGeneralReport || options.IncludeTasks || options.IncludeGantt || options.GroupByWorkType || options.GroupByAssignee || options.IncludePunchList;
                 // 检查是否启用了内部检查表格成果的预览
                 bool hasInspection = options.InternalInspectionOptions != null && options.InternalInspectionOptions.Enabled;
@@ -266,99 +327,8 @@ namespace Zalroren.Services
                 PrintDocument? printDoc = null;
                 try 
                 {
-                    _meetingMinutesChunks = null;
-                    _totalMeetingMinutesPages = 0;
-                    if (_hasMeetingMinutes)
-                    {
-                        var allMinuteRows = BuildMeetingMinutesRows(_sheets, options.MeetingMinutesOptions);
-                        _meetingMinutesChunks = SplitRowsByCapacity(allMinuteRows, 970);
-                        _totalMeetingMinutesPages = 1 + _meetingMinutesChunks.Count;
-                    }
-
-                    _inspectionChecklistBySheet = null;
-                    if (hasInspection)
-                    {
-                        _inspectionChecklistBySheet = new Dictionary<FloorPlanSheet, List<InspectionItemRow>>();
-                        foreach (var sheet in _sheets)
-                        {
-                            List<InspectionItemRow> checklistItems;
-                            if (options.InternalInspectionOptions.ChecklistItems != null && options.InternalInspectionOptions.ChecklistItems.Count > 0)
-                            {
-                                checklistItems = options.InternalInspectionOptions.ChecklistItems;
-                            }
-                            else
-                            {
-                                checklistItems = new List<InspectionItemRow>();
-                                var pins = sheet.Pins.Where(p => p.Type == PinType.PhotoPin).ToList();
-                                for (int i = 0; i < pins.Count; i++)
-                                {
-                                    var pin = pins[i];
-                                    string rowCode = (i + 1).ToString();
-                                    
-                                    string cleanContent = pin.Name;
-                                    var numMatch = System.Text.RegularExpressions.Regex.Match(cleanContent, @"^((①|②|③|④|⑤|⑥|⑦|⑧|⑨|⑩|⑪|⑫|⑬|⑭|⑮|⑯|⑰|⑱|⑲|⑳|\d+)[.、\s])?(.*)");
-                                    if (numMatch.Success)
-                                    {
-                                        cleanContent = numMatch.Groups[3].Value.Trim();
-                                    }
-
-                                    string pinTolerance = "";
-                                    if (pin.Tasks.Count > 0)
-                                    {
-                                        var task = pin.Tasks[0];
-                                        if (!string.IsNullOrWhiteSpace(task.Notes))
-                                        {
-                                            pinTolerance = task.Notes.Trim();
-                                        }
-                                        else if (!string.IsNullOrWhiteSpace(task.Review))
-                                        {
-                                            pinTolerance = task.Review.Trim();
-                                        }
-                                    }
-                                    if (string.IsNullOrWhiteSpace(pinTolerance) && !string.IsNullOrWhiteSpace(pin.NoteContent))
-                                    {
-                                        pinTolerance = pin.NoteContent.Trim();
-                                    }
-
-                                    bool isHeader = pin.Name.Trim().EndsWith(":") || pin.Name.IndexOf("项目", StringComparison.OrdinalIgnoreCase) >= 0 || pin.Name.IndexOf("section", StringComparison.OrdinalIgnoreCase) >= 0;
-
-                                    checklistItems.Add(new InspectionItemRow
-                                    {
-                                        Code = rowCode,
-                                        Content = cleanContent,
-                                        Tolerance = pinTolerance,
-                                        IsHeader = isHeader
-                                    });
-                                }
-                            }
-                            _inspectionChecklistBySheet[sheet] = checklistItems;
-                        }
-                    }
-
-                    _totalPages = EstimateTotalPages(_project, _sheets, _options);
-                    if (_hasMeetingMinutes && _meetingMinutesChunks != null)
-                    {
-                        int mmPageCount = 1 + _meetingMinutesChunks.Count;
-                        bool hasNormalSubsequentPages = _totalPages > mmPageCount + 1;
-
-                        if (!hasNormalSubsequentPages)
-                        {
-                            _startWithPortrait = true;
-                            _portraitPageCount = mmPageCount;
-                        }
-                        else
-                        {
-                            _startWithPortrait = false;
-                            _portraitPageCount = mmPageCount;
-                        }
-                    }
-                    else
-                    {
-                        _portraitPageCount = 0;
-                        _startWithPortrait = false;
-                    }
                     printDoc = new PrintDocument();
-                    printDoc.DocumentName = _project.Name + "专业平面报告";
+                    printDoc.DocumentName = project.Name + "专业平面报告";
                     bool foundPdf = false;
                     try
                     {
@@ -394,7 +364,6 @@ namespace Zalroren.Services
 
                     // 查找 A4 纸幅
                     PaperSize? targetPaperA4 = null;
-                    _paperSizeA3 = null;
                     foreach (PaperSize ps in printDoc.PrinterSettings.PaperSizes)
                     {
                         if (targetPaperA4 == null)
@@ -405,393 +374,17 @@ namespace Zalroren.Services
                                 targetPaperA4 = ps;
                             }
                         }
-                        if (_paperSizeA3 == null)
-                        {
-                            if (ps.Kind == PaperKind.A3 || ps.PaperName.IndexOf("A3", StringComparison.OrdinalIgnoreCase) >= 0)
-                            {
-                                _paperSizeA3 = ps;
-                            }
-                        }
                     }
 
-                    // 工作环境中pdf虚拟打印机，系统默认 A3 / A4 自动无缝适配
-                    if (_paperSizeA3 != null)
-                    {
-                        printDoc.DefaultPageSettings.PaperSize = _paperSizeA3;
-                    }
-                    else
-                    {
-                        // 最终接口 强制定义 A3 方块
-                        printDoc.DefaultPageSettings.PaperSize = new PaperSize("A3", 827, 1169);
-                    }
+                    printDoc.DefaultPageSettings.PaperSize = targetPaperA4 ?? new PaperSize("A4", 827, 1169);
 
                     // 启用横向打印
                     printDoc.DefaultPageSettings.Landscape = !_hasMeetingMinutes;
                     printDoc.DefaultPageSettings.Margins = new Margins(20, 20, 20, 20);
 
-                    _currentSheetIndex = 0;
-                    _currentExportPhase = PdfExportPhase.MeetingMinutes;
-                    _currentPhasePageIndex = 0;
-                    _projectTasks = new List<PlanTask>();
-                    _currentProjectTaskIndex = 0;
-                    // 初始化内部派遣单号为1
-                    _currentDispatchSeq = 1;
-                    // 初始化跨图纸渲染缓存
-                    _photoQueue = null;
-                    _photoQueueIndex = 0;
-                    _handoverPinCount = 0;
-                    _renderSateliteViewCache = null;
-                    _renderPdfExportDate = DateTime.Today;
-                    _currentPageNumber = 1;
-                    _globalHotspotList = null;
-                    _globalHotspotIndex = 0;
-                    _globalHotspotSheetNum = 0;
-                    _customAppendixItems = null;
-                    _customAppendixIndex = 0;
-                    _customAppendixSheetNum = 0;
-                    _appendixUnknownQueue = null;
-                    _unknownPinQueueIndex = 0;
-                    _hasWrittenAppendixMinutes = false;
-                    _appendixMinuteChunks = null;
-                    printDoc.BeginPrint += (s, e) => { ++_currentSheetIndex; };
-                    printDoc.QueryPageSettings += delegate(object? s, QueryPageSettingsEventArgs e) {
-                        if (_customAppendixItems != null)
-                        {
-                            e.PageSettings.PaperSize = _paperSizeA3 ?? new PaperSize("A3", 827, 1169);
-                            e.PageSettings.Landscape = false;
-                            return;
-                        }
-                        if (_forceLandscapePages.Contains(_currentPageNumber))
-                        {
-                            e.PageSettings.PaperSize = _paperSizeA3 ?? new PaperSize("A3", 827, 1169);
-                            e.PageSettings.Landscape = true;
-                        }
-                        else if (_currentPageNumber <= _portraitPageCount)
-                        {
-                            e.PageSettings.PaperSize = _paperSizeA3 ?? new PaperSize("A3", 827, 1169);
-                            e.PageSettings.Landscape = false;
-                        }
-                        else
-                        {
-                            e.PageSettings.PaperSize = _paperSizeA3 ?? new PaperSize("A3", 827, 1169);
-                            e.PageSettings.Landscape = true;
-                        }
-                    };
-                    printDoc.PrintPage += new PrintPageEventHandler((s, e) => {
-                        var g = e.Graphics!;
-
-                        Rectangle marginBounds;
-                        // 更强解决方案：直接通过坐标原点偏置模拟 A3 横纵各 1 英寸的物理非打印区域 (100 hundredths/inch)
-                        // 打印机默认 Origin=(0,0) 即 Margin Origin，此处偏置让裁剪区起点下移 100，避免打印机临界抛出 'Need more cache'
-                        g.TranslateTransform(-100, -100);
-                        if (_customAppendixItems != null)
-                        {
-                            int pgW = (int)(e.PageBounds.Width / e.Graphics!.DpiX * 100);
-                            int pgH = (int)(e.PageBounds.Height / e.Graphics!.DpiY * 100);
-                            _templateScale = pgW / 1645.66f;
-                            marginBounds = new Rectangle(100, 100, _printAreaWidth, _printAreaHeight);
-                        } 
-                        else if (_portraitPageCount > 0)
-                        {
-                            if (e.PageSettings.Landscape)
-                            {
-                                int pgW = (int)(e.PageBounds.Width / e.Graphics!.DpiX * 100);
-                                int pgH = (int)(e.PageBounds.Height / e.Graphics!.DpiY * 100);
-
-                                _templateScale = pgW / 1645.66f;
-                                marginBounds = new Rectangle(100, 100, _printAreaWidth, _printAreaHeight);
-                            }
-                            else
-                            {
-                                marginBounds = new Rectangle(100, 100, _printAreaHeight, _printAreaWidth);
-                                _templateScale = 1.0f;
-                            }
-                        }
-                        else
-                        {
-                            if (!e.PageSettings.Landscape)
-                            {
-                                // 本页已横排装（如内部检查表格），映射到横向成图
-                                _templateScale = _printAreaWidth / 1645.66f;
-                                marginBounds = new Rectangle(100, 100, _printAreaWidth, _printAreaHeight);
-                            }
-                            else
-                            {
-                                // 平面及报告实际为堂皇横版
-                                _templateScale = _printAreaWidth / 1645.66f;
-                                marginBounds = new Rectangle(100, 100, _printAreaWidth, _printAreaHeight);
-                            }
-                        }
-                        
-                        e.HasMorePages = false;
-
-                        // 根据顺序分配每一阶段列出页面
-                        // 优先生成自定义页面
-                        if (_customAppendixItems != null)
-                        {
-                            if (_customAppendixIndex < _customAppendixItems.Count)
-                            {
-                                RenderAppendixTask(g, new Rectangle(0, 0, e.PageBounds.Width, e.PageBounds.Height), _customAppendixItems[_customAppendixIndex], ref _customAppendixSheetNum);
-                                _customAppendixIndex++;
-                                
-                                // 页头设定
-                                if (_photoQueue != null)
-                                {
-                                    // Snapshot current queue index before advancing
-                                    int prevTempIndex = _photoQueueIndex;
-                                    while (_photoQueueIndex < _photoQueue.Count && _photoQueue[_photoQueueIndex].Pin == null) _photoQueueIndex++;
-                                    while (_photoQueueIndex < _photoQueue.Count && _photoQueue[_photoQueueIndex].Photo == null && _photoQueue[_photoQueueIndex].Pin != null) _photoQueueIndex++;
-                                    bool shifted = _photoQueueIndex > prevTempIndex;
-
-                                    if (_customAppendixIndex < _customAppendixItems.Count)
-                                    {
-                                        var currentSheet = _customAppendixItems[_customAppendixIndex].Sheet;
-                                        var nextItem = _customAppendixItems[_customAppendixIndex];
-                                        int nextSheetNum = _photoQueue.FindIndex(q => q.Sheet == currentSheet) + 1;
-
-                                        if (shifted && _photoQueueIndex >= _photoQueue.Count && _cachedSheetNames.TryGetValue(currentSheet.Id, out var lastShiftedWork))
-                                        {
-                                            _printedSheetWorkTypeDescriptions.Add(lastShiftedWork.type);
-                                        }
-
-                                        bool isSheetEnding = _photoQueueIndex >= _photoQueue.Count || (nextItem.Type == AppendixItemType.Task || nextItem.Type == AppendixItemType.Photo) && (!_cachedSheetNames.TryGetValue(currentSheet.Id, out var w) || w.type != nextItem.WorkTypeDesc);
-                                        if (isSheetEnding)
-                                        {
-                                            _currentDispatchSeq = 1;
-                                            if (_cachedSheetNames.TryGetValue(currentSheet.Id, out var workInfo))
-                                            {
-                                                _printedSheetWorkTypeDescriptions.Add(workInfo.type);
-                                            }
-                                        }
-                                    }
-                                }
-
-                                e.HasMorePages = (_customAppendixIndex < _customAppendixItems.Count);
-                            }
-                            else
-                            {
-                                _customAppendixItems = null;
-                                _customAppendixIndex = 0;
-                                _customAppendixSheetNum = 0;
-                                e.HasMorePages = false;
-                            }
-                        }
-                        else if (_currentPageNumber <= _portraitPageCount)
-                        {
-                            if (marginBounds.Width <= 0 || marginBounds.Height <= 0)
-                            {
-                                marginBounds = new Rectangle(100, 100, 1000, 700); 
-                            }
-
-                            if (_currentPageNumber == 1)
-                            {
-                                RenderGeneralReport(g, marginBounds, _project, _sheets[0]);
-                            }
-                            else
-                            {
-                                int chunkIndex = _currentPageNumber - 2;
-                                if (_meetingMinutesChunks != null && chunkIndex >= 0 && chunkIndex < _meetingMinutesChunks.Count)
-                                {
-                                    RenderMeetingMinutesChunkPage(g, marginBounds, _project, _meetingMinutesChunks[chunkIndex], _currentPageNumber, _portraitPageCount);
-                                }
-                            }
-
-                            e.HasMorePages = (_currentPageNumber < _portraitPageCount);
-                        }
-                        else
-                        {
-                            if (_hasMeetingMinutes && _startWithPortrait && _currentPageNumber == 1)
-                            {
-                                _hasMeetingMinutes = false;
-                            }
-
-                            bool rendered = false;
-                            int rotationDegrees = _templateUseRotation ? _floorPlanRotationDegrees : 0;
-
-                            switch (_currentExportPhase)
-                            {
-                                case PdfExportPhase.MeetingMinutes:
-                                    // 阶段1：会议纪要
-                                    _cachedSheetNames[_currentSheetIndex] = GetSheetSeriesNo(_sheets[_currentSheetIndex - 1], _options.SheetType);
-                                    if (_hasMeetingMinutes)
-                                    {
-                                        RenderMeetingMinutesPage(g, marginBounds, _project);
-                                        rendered = true;
-                                    }
-                                    break;
-
-                                case PdfExportPhase.GeneralReport:
-                                    // 阶段2：总报告或平面电脑版
-                                    if (_options.IncludeGeneralReport)
-                                    {
-                                        if (_options.ExportAvatarOnly)
-                                        {
-                                            RenderAvatarViewPage(g, marginBounds, _project, _sheets[_currentSheetIndex - 1]);
-                                        }
-                                        else
-                                        {
-                                            RenderGeneralReport(g, marginBounds, _project, _sheets[_currentSheetIndex - 1]);
-                                        }
-                                        rendered = true;
-                                    }
-                                    break;
-
-                                case PdfExportPhase.Tasks:
-                                    // 阶段3：设计计划附件
-                                    if (_options.IncludeTasks && _currentProjectTaskIndex < _projectTasks.Count)
-                                    {
-                                        RenderTasksPage(g, marginBounds, null, _project, _sheets[_currentSheetIndex - 1], _projectTasks[_currentProjectTaskIndex].Task, _projectTasks[_currentProjectTaskIndex].Pin);
-                                        _currentProjectTaskIndex++;
-                                        rendered = true;
-
-                                        // 所有任务已完成，设计计划附件排完，递归下一项
-                                        if (_currentProjectTaskIndex >= _projectTasks.Count)
-                                        {
-                                            _currentPhasePageIndex = 0;
-                                            // 公司 / 负责人派遣排号从1开始
-                                            _currentDispatchSeq = 1;
-                                            _currentExportPhase = PdfExportPhase.Gantt;
-                                        }
-                                    }
-                                    break;
-
-                                case PdfExportPhase.Gantt:
-                                    // 阶段4：甘特图
-                                    if (_options.IncludeGeneralReport && _options.IncludeGantt && _currentPhasePageIndex < _totalGanttPages)
-                                    {
-                                        RenderGanttPage(g, marginBounds, _project, _sheets[_currentSheetIndex - 1], _currentPhasePageIndex);
-                                        _currentPhasePageIndex++;
-                                        rendered = true;
-
-                                        // 最后一页
-                                        if (_currentPhasePageIndex >= _totalGanttPages)
-                                        {
-                                            _currentPhasePageIndex = 0;
-                                            _currentExportPhase = PdfExportPhase.SiteHandoverRecord;
-                                        }
-                                    }
-                                    else if (_options.IncludeGeneralReport && _options.IncludeGantt)
-                                    {
-                                        _currentExportPhase = PdfExportPhase.SiteHandoverRecord;
-                                    }
-                                    break;
-
-                                case PdfExportPhase.SiteHandoverRecord:
-                                    // 阶段5：现场交接巡检
-                                    if (_options.IncludeGeneralReport && _options.InternalInspectionOptions != null && _options.InternalInspectionOptions.Enabled && _options.InternalInspectionOptions.ExportAppendix && _currentPhasePageIndex == 0)
-                                    {
-                                        RenderInternalInspectionPage(g, marginBounds, _project, _sheets[_currentSheetIndex - 1]);
-                                        _currentPhasePageIndex = 1;
-                                        rendered = true;
-                                    }
-                                    else if (_currentPhasePageIndex == 0)
-                                    {
-                                        _currentExportPhase = PdfExportPhase.ProjectStatusSummary;
-                                    }
-                                    else
-                                    {
-                                        _currentExportPhase = PdfExportPhase.ProjectStatusSummary;
-                                    }
-                                    break;
-
-                                case PdfExportPhase.ProjectStatusSummary:
-                                    // 阶段6：分类施工框图，现场派遣
-                                    if (_options.IncludePunchList)
-                                    {
-                                        if (_appendixUnknownQueue == null)
-                                        {
-                                            _appendixUnknownQueue = _sheets[_currentSheetIndex - 1].Pins.Where(p => p.Type == PinType.PhotoPin).SelectMany(pin => pin.Photos.Where(ph => ph.Status == PhotoStatus.Unknown).Select(ph => new PdfPhotoSlot { Pin = pin, Photo = ph, Status = PhotoStatus.Unknown })).ToList();
-                                            if (_appendixUnknownQueue.Count == 0) _appendixUnknownQueue.Add(new PdfPhotoSlot { Pin = _sheets[_currentSheetIndex - 1].Pins.FirstOrDefault(p => p.Type == PinType.PhotoPin) ?? new Pin(), Photo = null, Status = PhotoStatus.Unknown });
-                                        }
-
-                                        if (_currentPhasePageIndex == 0)
-                                        {
-                                            RenderPunchListHeader(g, marginBounds, new PdfPhotoSlot { Pin = _appendixUnknownQueue.FirstOrDefault()?.Pin, Photo = null, Status = PhotoStatus.Unknown });
-                                            _currentPhasePageIndex = 1;
-                                            rendered = true;
-                                        }
-                                        else
-                                        {
-                                            int unknownIndex = _currentPhasePageIndex - 1;
-                                            if (unknownIndex < Math.Max(1, (int)Math.Ceiling(_appendixUnknownQueue!.Count / 4.0)))
-                                            {
-                                                var chunk = _appendixUnknownQueue.Skip(unknownIndex * 4).Take(4).ToList();
-                                                while (chunk.Count < 4) chunk.Add(new PdfPhotoSlot { Pin = _appendixUnknownQueue.FirstOrDefault(p => p.Pin != null)?.Pin ?? new Pin(), Photo = null, Status = PhotoStatus.Unknown });
-
-                                                RenderPunchListRow(g, marginBounds, chunk[0], 1);
-                                                rendered = true;
-
-                                                for (int j = 0; j < 4; j++)
-                                                {
-                                                    int drawY = 180 + j * 380;
-                                                    bool hasValidData = chunk[j].Photo != null ? 
-                                                        !string.IsNullOrWhiteSpace(chunk[j].Photo!.Notes) || !string.IsNullOrWhiteSpace(chunk[j].Photo!.Description)
-                                                        : (chunk[j].Pin != null && (!string.IsNullOrWhiteSpace(chunk[j].Pin!.NoteContent) || chunk[j].Pin!.Tasks.Count > 0));
-
-                                                    if (hasValidData) RenderPhotoInfo(g, chunk[j], GetPunchId(_sheets[_currentSheetIndex - 1], chunk[j].Photo ?? new PlanPhoto(), chunk[j].Pin ?? new Pin()), 42, drawY);
-
-                                                    string? imgPath = Path.Combine(_project.ProjectDirectory, chunk[j].Photo?.RelativePath ?? "");
-                                                    if (string.IsNullOrEmpty(chunk[j].Photo?.RelativePath) || !File.Exists(imgPath)) imgPath = null;
-
-                                                    RenderSinglePinPunchList(g, new Rectangle(marginBounds.Left + 42, marginBounds.Top + drawY + 175, 470, 185), imgPath, chunk[j].Status, chunk[j].Photo, chunk[j].Pin);
-                                                }
-
-                                                int punchPage = unknownIndex + 2;
-                                                RenderFooter(g, marginBounds, _project, _sheets[_currentSheetIndex - 1], punchPage);
-
-                                                _currentPhasePageIndex++;
-
-                                                if (unknownIndex == Math.Max(1, (int)Math.Ceiling(_appendixUnknownQueue.Count / 4.0)) - 1)
-                                                {
-                                                    _handoverPinCount = _sheets[_currentSheetIndex - 1].Pins.Sum(p => p.Photos.Count(ph => ph.Status == PhotoStatus.Unknown));
-                                                    _currentExportPhase = PdfExportPhase.OppositePartyPunchlist;
-                                                    _currentPhasePageIndex = 0;
-                                                }
-                                            }
-                                            else
-                                            {
-                                                // 不要空目录页或实勘现场数据
-                                                _currentExportPhase = PdfExportPhase.OppositePartyPunchlist;
-                                            }
-                                        }
-                                    }
-                                    else
-                                    {
-                                        _currentExportPhase = PdfExportPhase.OppositePartyPunchlist;
-                                    }
-                                    break;
-
-                                case PdfExportPhase.OppositePartyPunchlist:
-                                    rendered = false;
-                                    break;
-                            }
-
-                            if (!rendered)
-                            {
-                                if (_currentSheetIndex < _sheets.Count)
-                                {
-                                    // 下一页
-                                    _currentSheetIndex++;
-                                    _currentExportPhase = PdfExportPhase.MeetingMinutes;
-                                    _currentPhasePageIndex = 0;
-                                    _projectTasks = new List<PlanTask>();
-                                    _currentProjectTaskIndex = 0;
-                                    _currentDispatchSeq = 1; // 切换图纸，符合复位要求(每个文件夹都从1开始)
-                                    e.HasMorePages = true;
-                                }
-                                else
-                                {
-                                    e.HasMorePages = false;
-                                }
-                            }
-                            else
-                            {
-                                e.HasMorePages = true;
-                            }
-                        }
-
-                        _currentPageNumber++;
-                    });
+                    var pageHandlers = CreatePageHandlers(project, _sheets, options, targetPaperA4, sheetToImage, sheetToReportImage, updateTaskPositions);
+                    printDoc.QueryPageSettings += pageHandlers.QueryPageSettings;
+                    printDoc.PrintPage += pageHandlers.PrintPage;
 
                     printDoc.Print();
                     return true;
@@ -799,6 +392,7 @@ namespace Zalroren.Services
                 finally
                 {
                     if (printDoc != null) printDoc.Dispose();
+                    ClearReportPlanImageCache();
                 }
             }
             catch (Exception ex)
@@ -883,7 +477,7 @@ namespace Zalroren.Services
                 int logoY = startY + 2;
                 try
                 {
-                    using (Bitmap logoBmp = ThemeManager.RenderVELRAVELAppLogo(boxSize, boxSize))
+                    using (Bitmap logoBmp = ThemeManager.RenderTCVAppLogo(boxSize, boxSize))
                     {
                         g.DrawImage(logoBmp, logoX, logoY, boxSize, boxSize);
                     }
@@ -950,7 +544,7 @@ namespace Zalroren.Services
 
                 g.DrawString(companyInfo, fontFooter, footerBrush, bounds.Left, footerY + 3);
 
-                var pinC = sheet.Pins.Count(p => p.Type == PinType.PhotoPin);
+                var pinC = sheet.Pins.Count(d.boq.c);
                 string centerStr = string.IsNullOrEmpty(customCenterText) 
                     ? $"【{sheet.Name}】 总指挥 {pinC}"
                     : customCenterText;

@@ -50,7 +50,7 @@ namespace Zalroren.Services
             {
                 try
                 {
-                    using Bitmap brandLogo = ThemeManager.RenderTCVAppBrandLogo(160, 60, quick: false);
+                    using Bitmap brandLogo = ThemeManager.RenderTCVAppBrandLogo(160, 60, transparentBg: false);
                     Rectangle inner = new Rectangle(logoRect.X + 4, logoRect.Y + 4, logoRect.Width - 8, logoRect.Height - 8);
                     float scale = Math.Min((float)inner.Width / brandLogo.Width, (float)inner.Height / brandLogo.Height);
                     int drawW = Math.Max(1, (int)(brandLogo.Width * scale));
@@ -268,17 +268,17 @@ namespace Zalroren.Services
                                         g.DrawString(att.FullName, cellFont, Brushes.Black,
                                             new RectangleF(cellRect.X + 4, cellRect.Y, cellRect.Width - 8, cellRect.Height), nameSf);
                                 }
-                                else if (c == 4 && att.Status == "Prisutan")
+                                else if (c == 4 && att.Status == TextResources.DefaultAttendeeStatus())
                                 {
                                     using (StringFormat psSf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                                         g.DrawString("X", cellFont, Brushes.Black, cellRect, psSf);
                                 }
-                                else if (c == 5 && att.Status == "Odsutan")
+                                else if (c == 5 && att.Status == TextResources.AbsentAttendeeStatus())
                                 {
                                     using (StringFormat oSf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                                         g.DrawString("X", cellFont, Brushes.Black, cellRect, oSf);
                                 }
-                                else if (c == 6 && (att.Status == "Naknadno" || string.IsNullOrWhiteSpace(att.Status)))
+                                else if (c == 6 && (att.Status == TextResources.LateAttendeeStatus() || string.IsNullOrWhiteSpace(att.Status)))
                                 {
                                     using (StringFormat pSf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                                         g.DrawString("X", cellFont, Brushes.Black, cellRect, pSf);

@@ -129,6 +129,8 @@ namespace Zalroren.Forms
             Application.DoEvents();
         }
 
+        public void SetProgress(int currentPage, int totalPages, string statusText) => UpdateProgress(currentPage, totalPages, statusText);
+
         /// <summary>
         /// تنظیم متن وضعیت فرم.
         /// </summary>
