@@ -26,8 +26,8 @@ public partial class PdfPrintService
 	}
 
 	private static string GroupedTaskTitle(bool byWorkType) => byWorkType
-		? (LocalizationService.IsEnglish ? "TASKS BY WORK TYPE" : "PHÂN LOẠI CÔNG VIỆC THEO LOẠI CÔNG VIỆC")
-		: (LocalizationService.IsEnglish ? "TASKS BY ASSIGNEE" : "PHÂN LOẠI CÔNG VIỆC THEO NGƯỜI PHỤ TRÁCH");
+		? (LocalizationService.IsEnglish ? "TASKS BY WORK TYPE –" : "PHÂN LOẠI CÔNG VIỆC THEO LOẠI –")
+		: (LocalizationService.IsEnglish ? "TASKS BY ASSIGNEE –" : "PHÂN LOẠI CÔNG VIỆC THEO NGƯỜI PHỤ TRÁCH –");
 
 	private static string GroupedTaskKey(string key, bool byWorkType) => !string.IsNullOrWhiteSpace(key)
 		? key
