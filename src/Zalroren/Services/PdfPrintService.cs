@@ -384,7 +384,7 @@ namespace Zalroren.Services
 
                     var pageHandlers = CreatePageHandlers(project, _sheets, options, targetPaperA4, sheetToImage, sheetToReportImage, updateTaskPositions);
                     printDoc.QueryPageSettings += pageHandlers.QueryPageSettings;
-                    printDoc.PrintPage += pageHandlers.PrintPage;
+                    printDoc.PrintPage += PrintsThroughLibgdiplus ? PrintedThroughBitmap(pageHandlers.PrintPage, printDoc.DefaultPageSettings.Landscape) : pageHandlers.PrintPage;
 
                     printDoc.Print();
                     return true;
