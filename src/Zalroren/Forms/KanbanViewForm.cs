@@ -861,6 +861,8 @@ namespace Zalroren.Forms
                 }
             };
 
+            _activePopover.DatesChanged += (p, t) => { LoadAllCards(); ApplyFilters(); };
+
             _activePopover.DeleteTaskRequested += (p, t) =>
             {
                 if (ThemedMessageBox.Show(LocalizationService.IsEnglish ? $"Delete task '{t.Title}' permanently?" : $"¿Eliminar la tarea '{t.Title}' permanentemente?", "Zalroren", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
@@ -1152,7 +1154,7 @@ namespace Zalroren.Forms
 
         private KanbanColumnPanel? GetPanelUnderCursor(Point screenPos)
         {
-            IntPtr hWnd = WindowFromPoint(screenPos);
+            IntPtr hWnd; try { hWnd = WindowFromPoint(screenPos); } catch (TypeLoadException) { hWnd = IntPtr.Zero; } // no user32 on Mono: the rectangle search below finds the column
             if (hWnd != IntPtr.Zero)
             {
                 Control? c = Control.FromChildHandle(hWnd) ?? Control.FromHandle(hWnd);

@@ -14,7 +14,9 @@ namespace Zalroren.Forms
 {
     public class SheetGanttForm : Form, IMessageFilter
     {
-        [DllImport("user32.dll")] private static extern IntPtr WindowFromPoint(Point p);
+        [DllImport("user32.dll", EntryPoint = "WindowFromPoint")] private static extern IntPtr WindowFromPointNative(Point p);
+        // Mono has no user32 WindowFromPoint: there the form itself stands for any window under a point on it.
+        private IntPtr WindowFromPoint(Point p) { try { return WindowFromPointNative(p); } catch (TypeLoadException) { return RectangleToScreen(ClientRectangle).Contains(p) ? Handle : IntPtr.Zero; } }
         private const int WM_MOUSEHWHEEL = 0x020E;
         private const int WM_MOUSEWHEEL = 0x020A;
         private readonly FloorPlanSheet _sheet;
@@ -457,7 +459,7 @@ namespace Zalroren.Forms
                 (Settings: "WorkType", DisplayZh: TaskFieldCatalog.WorkType, DisplayEn: "Work Type", Width: 100),
                 (Settings: "Status", DisplayZh: "狀態", DisplayEn: "Status", Width: 80),
                 (Settings: "DurationDays", DisplayZh: JobSheetExportLabels.ColDuration, DisplayEn: "Duration", Width: 55),
-                (Settings: "PredecessorTaskId", DisplayZh: JobSheetExportLabels.ColPredecessor, DisplayEn: "PredecessorTaskId", Width: 85),
+                (Settings: LocalizationService.ColumnPredecessor, DisplayZh: JobSheetExportLabels.ColPredecessor, DisplayEn: "PredecessorTaskId", Width: 85),
                 (Settings: "TotalQuantity", DisplayZh: TaskFieldCatalog.TotalQuantity, DisplayEn: "Total Qty", Width: 75),
                 (Settings: "ActualQuantity", DisplayZh: TaskFieldCatalog.ActualCompleted, DisplayEn: "Actual Qty", Width: 75),
                 (Settings: "Workforce", DisplayZh: JobSheetExportLabels.ColWorkforce, DisplayEn: "Workforce", Width: 70),
@@ -467,7 +469,7 @@ namespace Zalroren.Forms
                 (Settings: "Supervisor", DisplayZh: TaskFieldCatalog.Supervisor, DisplayEn: "Supervisor", Width: 85),
                 (Settings: "Notes", DisplayZh: TaskFieldCatalog.Notes, DisplayEn: "Notes", Width: 120),
                 (Settings: "Review", DisplayZh: JobSheetExportLabels.ColReview, DisplayEn: "Review", Width: 100),
-                (Settings: "ParentTaskId", DisplayZh: "子任務", DisplayEn: "Subtask", Width: 90)
+                (Settings: LocalizationService.ColumnWBS, DisplayZh: "子任務", DisplayEn: "Subtask", Width: 90)
             };
 
             foreach (var cf in customFields)
@@ -512,7 +514,7 @@ namespace Zalroren.Forms
                 {
                     string dStr = row.Task!.StartDate.HasValue ? row.Task.StartDate.Value.ToString("MM/dd") : "";
                     string eStr = row.Task.EndDate.HasValue ? row.Task.EndDate.Value.ToString("MM/dd") : "";
-                    var list = new List<object> { row.Pin.Name, "  　 └ " + row.Task.Title, row.Task.Assignee, row.Task.Progress + "%", dStr, eStr };
+                    var list = new List<object> { row.Pin.Name, "  　 └ " + row.Task.Title, dStr + (eStr != "" ? "～" + eStr : ""), row.Task.Progress + "%", row.Task.Assignee, row.Task.Status };
                     foreach (var c in _activeColumns)
                         list.Add(GetTaskColumnValue(row.Task, row.Pin, c.Name));
                     var rIdx = _dgTasks.Rows.Add(list.ToArray());
@@ -532,7 +534,7 @@ namespace Zalroren.Forms
                 "WorkType" => t.WorkType ?? "",
                 "Status" => t.Status ?? "",
                 "DurationDays" => t.DurationDays?.ToString() ?? "",
-                "PredecessorTaskId" => t.PredecessorTaskId.HasValue ? p.Tasks.Find(x => x.Id == t.PredecessorTaskId.Value)?.Title ?? "" : "",
+                _ when colKey == LocalizationService.ColumnPredecessor => t.PredecessorTaskId.HasValue ? p.Tasks.Find(x => x.Id == t.PredecessorTaskId.Value)?.Title ?? "" : "",
                 "TotalQuantity" => t.TotalQuantity ?? "",
                 "ActualQuantity" => t.ActualQuantity ?? "",
                 "Workforce" => t.Workforce ?? "",
@@ -542,7 +544,7 @@ namespace Zalroren.Forms
                 "Supervisor" => t.Supervisor ?? "",
                 "Notes" => t.Notes ?? "",
                 "Review" => t.Review ?? "",
-                "ParentTaskId" => t.ParentTaskId.HasValue ? "✔" : "",
+                _ when colKey == LocalizationService.ColumnWBS => t.ParentTaskId.HasValue ? "✔" : "",
                 _ => ""
             };
         }
@@ -1335,6 +1337,7 @@ namespace Zalroren.Forms
             _currentActivePopover.NavigateToPlanRequested += (p, t) => Pin_NavigateToPlanRequested(p, t);
             _currentActivePopover.EditTaskRequested += (p, t) => Pin_EditTaskRequested(p, t);
             _currentActivePopover.DeleteTaskRequested += (p, t) => Pin_DeleteTaskRequested(p, t);
+            _currentActivePopover.DatesChanged += (p, t) => { CollectData(); RefreshGanttGrid(); RefreshChart(); };
             int popX = screenPos.X + 10;
             int popY = screenPos.Y - 50;
             Rectangle screen = Screen.FromControl(this).WorkingArea;
