@@ -514,7 +514,7 @@ namespace Zalroren.Forms
                 {
                     string dStr = row.Task!.StartDate.HasValue ? row.Task.StartDate.Value.ToString("MM/dd") : "";
                     string eStr = row.Task.EndDate.HasValue ? row.Task.EndDate.Value.ToString("MM/dd") : "";
-                    var list = new List<object> { row.Pin.Name, "  　 └ " + row.Task.Title, dStr + (eStr != "" ? "～" + eStr : ""), row.Task.Progress + "%", row.Task.Assignee, row.Task.Status };
+                    var list = new List<object> { row.Pin.Name, "  　 └ " + row.Task.Title, dStr + (eStr != "" ? "~" + eStr : ""), row.Task.Progress + "%", row.Task.Assignee, row.Task.Status };
                     foreach (var c in _activeColumns)
                         list.Add(GetTaskColumnValue(row.Task, row.Pin, c.Name));
                     var rIdx = _dgTasks.Rows.Add(list.ToArray());
