@@ -1012,36 +1012,150 @@ internal partial class ben
 	public static string OJ() => emd[1474] ?? eme(1474, 28104, 12);
 	public static string Oj() => emd[1475] ?? eme(1475, 28116, 29);
 	public static string OK() => emd[1476] ?? eme(1476, 28145, 26);
-	public static string PV() => emd[1602] ?? eme(1602, 28171, 8);
-	public static string PW() => emd[1604] ?? eme(1604, 28179, 8);
-	public static string Pw() => emd[1605] ?? eme(1605, 28187, 26);
-	public static string Qz() => emd[1715] ?? eme(1715, 28213, 5);
-	public static string RT() => emd[1806] ?? eme(1806, 28218, 8);
-	public static string Rt() => emd[1807] ?? eme(1807, 28226, 17);
-	public static string RU() => emd[1808] ?? eme(1808, 28243, 60);
-	public static string Ru() => emd[1809] ?? eme(1809, 28303, 17);
-	public static string RV() => emd[1810] ?? eme(1810, 28320, 20);
-	public static string Rv() => emd[1811] ?? eme(1811, 28340, 4);
-	public static string RW() => emd[1812] ?? eme(1812, 28344, 5);
-	public static string Rw() => emd[1813] ?? eme(1813, 28349, 2);
-	public static string RX() => emd[1814] ?? eme(1814, 28351, 7);
-	public static string Rx() => emd[1815] ?? eme(1815, 28358, 7);
-	public static string RY() => emd[1816] ?? eme(1816, 28365, 7);
-	public static string Ry() => emd[1817] ?? eme(1817, 28372, 7);
-	public static string rd() => emd[1827] ?? eme(1827, 28379, 3);
-	public static string rH() => emd[1834] ?? eme(1834, 28382, 7);
-	public static string tl() => emd[2051] ?? eme(2051, 28389, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 28392, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 28415, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 28430, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 28444, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 28453, 5);
-	public static string to() => emd[2057] ?? eme(2057, 28458, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 28461, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 28474, 9);
-	public static string uy() => emd[2181] ?? eme(2181, 28483, 16);
-	public static string VA() => emd[2184] ?? eme(2184, 28499, 6);
-	public static string aRj() => emd[4491] ?? eme(4491, 28505, 11);
+	public static string oP() => emd[1538] ?? eme(1538, 28171, 1);
+	public static string PV() => emd[1602] ?? eme(1602, 28172, 8);
+	public static string PW() => emd[1604] ?? eme(1604, 28180, 8);
+	public static string Pw() => emd[1605] ?? eme(1605, 28188, 26);
+	public static string pg() => emd[1625] ?? eme(1625, 28214, 7);
+	public static string ps() => emd[1649] ?? eme(1649, 28221, 1);
+	public static string Qz() => emd[1715] ?? eme(1715, 28222, 5);
+	public static string qA() => emd[1716] ?? eme(1716, 28227, 12);
+	public static string RT() => emd[1806] ?? eme(1806, 28239, 8);
+	public static string Rt() => emd[1807] ?? eme(1807, 28247, 17);
+	public static string RU() => emd[1808] ?? eme(1808, 28264, 60);
+	public static string Ru() => emd[1809] ?? eme(1809, 28324, 17);
+	public static string RV() => emd[1810] ?? eme(1810, 28341, 20);
+	public static string Rv() => emd[1811] ?? eme(1811, 28361, 4);
+	public static string RW() => emd[1812] ?? eme(1812, 28365, 5);
+	public static string Rw() => emd[1813] ?? eme(1813, 28370, 2);
+	public static string RX() => emd[1814] ?? eme(1814, 28372, 7);
+	public static string Rx() => emd[1815] ?? eme(1815, 28379, 7);
+	public static string RY() => emd[1816] ?? eme(1816, 28386, 7);
+	public static string Ry() => emd[1817] ?? eme(1817, 28393, 7);
+	public static string rd() => emd[1827] ?? eme(1827, 28400, 3);
+	public static string rH() => emd[1834] ?? eme(1834, 28403, 7);
+	public static string sx() => emd[1971] ?? eme(1971, 28410, 11);
+	public static string TK() => emd[1996] ?? eme(1996, 28421, 13);
+	public static string tl() => emd[2051] ?? eme(2051, 28434, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 28437, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 28460, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 28475, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 28489, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 28498, 5);
+	public static string to() => emd[2057] ?? eme(2057, 28503, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 28506, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 28519, 9);
+	public static string uy() => emd[2181] ?? eme(2181, 28528, 16);
+	public static string VA() => emd[2184] ?? eme(2184, 28544, 6);
+	public static string VK() => emd[2204] ?? eme(2204, 28550, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 28565, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 28569, 4);
+	public static string wt() => emd[2379] ?? eme(2379, 28573, 4);
+	public static string aaO() => emd[2784] ?? eme(2784, 28577, 3);
+	public static string abZ() => emd[2910] ?? eme(2910, 28580, 9);
+	public static string aCF() => emd[2922] ?? eme(2922, 28589, 9);
+	public static string aCy() => emd[2961] ?? eme(2961, 28598, 4);
+	public static string aDd() => emd[3023] ?? eme(3023, 28602, 4);
+	public static string adL() => emd[3090] ?? eme(3090, 28606, 3);
+	public static string adN() => emd[3094] ?? eme(3094, 28609, 3);
+	public static string aef() => emd[3183] ?? eme(3183, 28612, 3);
+	public static string akU() => emd[3836] ?? eme(3836, 28615, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 28623, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 28627, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 28630, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 28646, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 28655, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 28658, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 28680, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 28692, 3);
+	public static string anw() => emd[4153] ?? eme(4153, 28695, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 28710, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 28724, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 28728, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 28732, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 28736, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 28740, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 28752, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 28757, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 28772, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 28786, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 28797, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 28801, 4);
+	public static string apD() => emd[4322] ?? eme(4322, 28805, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 28807, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 28834, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 28853, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 28877, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 28894, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 28896, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 28900, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 28904, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 28925, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 28948, 4);
+	public static string api() => emd[4333] ?? eme(4333, 28952, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 28977, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 29000, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 29013, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 29020, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 29036, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 29045, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 29049, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 29064, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 29076, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 29083, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 29093, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 29104, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 29114, 31);
+	public static string app() => emd[4347] ?? eme(4347, 29145, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 29173, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 29184, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 29194, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 29210, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 29219, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 29233, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 29242, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 29261, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 29273, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 29284, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 29293, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 29299, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 29302, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 29307, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 29317, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 29322, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 29349, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 29368, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 29379, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 29388, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 29400, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 29412, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 29431, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 29450, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 29457, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 29474, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 29496, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 29512, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 29526, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 29548, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 29560, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 29571, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 29580, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 29590, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 29599, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 29608, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 29617, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 29628, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 29638, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 29657, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 29669, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 29691, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 29707, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 29723, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 29778, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 29789, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 29806, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 29814, 22);
+	public static string aRj() => emd[4491] ?? eme(4491, 29836, 11);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -1051,6 +1165,7 @@ internal partial class ben
 		(1209, "Title"), // O
 		(1214, "WorkType"), // o
 		(1756, "ParentTask"), // v
+		(3203, ")"), // aU
 		(4009, ""), // BG
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
 		(5098, "en"), // Bv
@@ -1059,6 +1174,7 @@ internal partial class ben
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
 		(5609, "%"), // bp
+		(5610, "dd/MM/yyyy"), // bQ
 		(5683, "Tên công việc"), // bs
 		(5700, "Công tác"), // bT
 		(5710, "Assignee"), // bt
@@ -1086,7 +1202,12 @@ internal partial class ben
 		(6027, "Notes"), // Cf
 		(6032, "Ghi chú"), // CG
 		(6040, "Review"), // Cg
+		(6093, " – "), // CI
+		(6265, " - "), // Cn
+		(7987, "yyyyMMdd_HHmmss"), // Dh
+		(8014, "photos"), // DJ
 		(8368, "Quan sát"), // dB
+		(8377, " ("), // db
 		(8379, "Kết cấu"), // dC
 		(8390, "KC-DAO-DAT"), // dc
 		(8400, "Đào đất"), // dD
@@ -2089,36 +2210,150 @@ internal partial class ben
 		(28104, "PasteSuccess"), // OJ
 		(28116, "Đã dán ảnh thành công."), // Oj
 		(28145, "Image pasted successfully."), // OK
-		(28171, "Segoe UI"), // PV
-		(28179, "ZALROREN"), // PW
-		(28187, "Quản lý công trường"), // Pw
-		(28213, "Ảnh"), // Qz
-		(28218, "Explorer"), // RT
-		(28226, "DarkMode_Explorer"), // Rt
-		(28243, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
-		(28303, "AppsUseLightTheme"), // Ru
-		(28320, "SystemUsesLightTheme"), // RV
-		(28340, "dark"), // Rv
-		(28344, "light"), // RW
-		(28349, "Ag"), // Rw
-		(28351, "#E74C3C"), // RX
-		(28358, "#F39C12"), // Rx
-		(28365, "#FFD54F"), // RY
-		(28372, "#FF8F00"), // Ry
-		(28379, "↓"), // rd
-		(28382, "#E74C3C"), // rH
-		(28389, "PDF"), // tl
-		(28392, "Bản vẽ mặt bằng"), // tM
-		(28415, "Ảnh khu vực"), // tm
-		(28430, "Ảnh trước"), // tN
-		(28444, "Ảnh sau"), // tn
-		(28453, "Khác"), // tO
-		(28458, "—"), // to
-		(28461, "Thiếu tệp"), // tQ
-		(28474, "Sẵn có"), // tq
-		(28483, "Công việc cha"), // uy
-		(28499, "Photos"), // VA
-		(28505, "LocationPin"), // aRj
+		(28171, " "), // oP
+		(28172, "Segoe UI"), // PV
+		(28180, "ZALROREN"), // PW
+		(28188, "Quản lý công trường"), // Pw
+		(28214, "#0078D4"), // pg
+		(28221, "%"), // ps
+		(28222, "Ảnh"), // Qz
+		(28227, "Hoàn thành"), // qA
+		(28239, "Explorer"), // RT
+		(28247, "DarkMode_Explorer"), // Rt
+		(28264, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
+		(28324, "AppsUseLightTheme"), // Ru
+		(28341, "SystemUsesLightTheme"), // RV
+		(28361, "dark"), // Rv
+		(28365, "light"), // RW
+		(28370, "Ag"), // Rw
+		(28372, "#E74C3C"), // RX
+		(28379, "#F39C12"), // Rx
+		(28386, "#FFD54F"), // RY
+		(28393, "#FF8F00"), // Ry
+		(28400, "↓"), // rd
+		(28403, "#E74C3C"), // rH
+		(28410, "Cơ điện"), // sx
+		(28421, "Hoàn thiện"), // TK
+		(28434, "PDF"), // tl
+		(28437, "Bản vẽ mặt bằng"), // tM
+		(28460, "Ảnh khu vực"), // tm
+		(28475, "Ảnh trước"), // tN
+		(28489, "Ảnh sau"), // tn
+		(28498, "Khác"), // tO
+		(28503, "—"), // to
+		(28506, "Thiếu tệp"), // tQ
+		(28519, "Sẵn có"), // tq
+		(28528, "Công việc cha"), // uy
+		(28544, "Photos"), // VA
+		(28550, "Segoe UI Symbol"), // VK
+		(28565, "Done"), // Vk
+		(28569, "◷ "), // Vm
+		(28573, "◆ "), // wt
+		(28577, "◉"), // aaO
+		(28580, "Completed"), // abZ
+		(28589, "Mũi tên"), // aCF
+		(28598, "Edit"), // aCy
+		(28602, "▤ "), // aDd
+		(28606, "↪"), // adL
+		(28609, "❐"), // adN
+		(28612, "▾"), // aef
+		(28615, "Progress"), // akU
+		(28623, "Name"), // akX
+		(28627, "▲"), // alP
+		(28630, "Thêm bản vẽ"), // alp
+		(28646, "Add sheet"), // alQ
+		(28655, "▼"), // alq
+		(28658, "Đổi tên bản vẽ"), // alR
+		(28680, "Rename sheet"), // alr
+		(28692, "✎"), // amN
+		(28695, "Mẫu khu vực"), // anw
+		(28710, "Zone templates"), // anX
+		(28724, "⌂ "), // aOk
+		(28728, "▦ "), // aOL
+		(28732, "⚡ "), // aOl
+		(28736, "✧ "), // aOM
+		(28740, "công việc"), // aOm
+		(28752, "tasks"), // aON
+		(28757, "✎ Sửa khung"), // aol
+		(28772, "Màu khu vực"), // aoN
+		(28786, "Zone colour"), // aon
+		(28797, "▲ "), // aPB
+		(28801, "▼ "), // aPG
+		(28805, "No"), // apD
+		(28807, "Chuyển bản vẽ xuống"), // apd
+		(28834, "Move the sheet down"), // apE
+		(28853, "Chuyển bản vẽ lên"), // ape
+		(28877, "Move the sheet up"), // apF
+		(28894, "+ "), // apf
+		(28896, "✏ "), // apG
+		(28900, "▣ "), // apg
+		(28904, "Thay ảnh bản vẽ"), // apH
+		(28925, "Replace the sheet image"), // aph
+		(28948, "▤ "), // apI
+		(28952, "Nạp ảnh bản vẽ..."), // api
+		(28977, "Load the sheet image..."), // apJ
+		(29000, "Chuyển lên"), // apj
+		(29013, "Move up"), // apK
+		(29020, "Chuyển xuống"), // apk
+		(29036, "Move down"), // apL
+		(29045, "✕ "), // apl
+		(29049, "Xóa bản vẽ"), // apM
+		(29064, "Delete sheet"), // apm
+		(29076, "+ Thêm"), // apN
+		(29083, "Thay ảnh"), // apn
+		(29093, "+ Khu vực"), // apO
+		(29104, "+ Add Zone"), // apo
+		(29114, "Nhấp để mở tab khu vực"), // apP
+		(29145, "Click to open the zone's tab"), // app
+		(29173, "Sửa khung"), // apQ
+		(29184, "Edit Frame"), // apq
+		(29194, "◇ Hình dạng"), // apR
+		(29210, "◇ Shape"), // apr
+		(29219, "Sao chép tên"), // apS
+		(29233, "Copy name"), // aps
+		(29242, "Phóng to khu vực"), // apT
+		(29261, "Zoom to zone"), // apt
+		(29273, "Đổi tên"), // apU
+		(29284, "Duplicate"), // apu
+		(29293, "Delete"), // apV
+		(29299, "✕"), // apv
+		(29302, "+ Add"), // apW
+		(29307, "Thay ảnh"), // apw
+		(29317, "Image"), // apX
+		(29322, "Mẫu danh mục kiểm tra"), // apx
+		(29349, "Checklist templates"), // apY
+		(29368, "Kết cấu"), // apy
+		(29379, "Structure"), // apZ
+		(29388, "Kiến trúc"), // apz
+		(29400, "Architecture"), // aQA
+		(29412, "Quản lý mẫu..."), // aQa
+		(29431, "Manage templates..."), // aQB
+		(29450, "Điểm"), // aQb
+		(29457, "Đường thẳng"), // aQC
+		(29474, "Chưa chọn khu vực"), // aQc
+		(29496, "No zone selected"), // aQD
+		(29512, "✎ Edit Frame"), // aQd
+		(29526, "Chưa có công việc"), // aQE
+		(29548, "No tasks yet"), // aQe
+		(29560, " việc · "), // aQF
+		(29571, " xong · "), // aQf
+		(29580, " tasks · "), // aQG
+		(29590, " done · "), // aQg
+		(29599, "◷ Từ "), // aQH
+		(29608, "◷ From "), // aQh
+		(29617, "◷ Đến "), // aQI
+		(29628, "◷ Until "), // aQi
+		(29638, "◷ Chưa có ngày"), // aQJ
+		(29657, "◷ No dates"), // aQj
+		(29669, "Tên bản vẽ mới:"), // aQK
+		(29691, "Bản vẽ mới"), // aQk
+		(29707, "Tên bản vẽ:"), // aQL
+		(29723, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(29778, "Thông báo"), // aQM
+		(29789, "Xóa bản vẽ \""), // aQm
+		(29806, "\" cùng "), // aQN
+		(29814, " khu vực trên đó?"), // aQn
+		(29836, "LocationPin"), // aRj
 		(116425, "UpdateServiceUrl"), // asL
 		(117187, " ÂL"), // asP
 	};
