@@ -28,6 +28,98 @@ public class KanbanGanttTests
         return (service, tang1, tang2);
     }
 
+    private static Dictionary<string, string[]> Columns(Form board) =>
+        UiTestHelper.All(board).OfType<KanbanColumnPanel>().ToDictionary(
+            c => c.ColumnKey,
+            c => UiTestHelper.All(c).OfType<KanbanCardControl>().Select(k => k.Data.Task.Title).ToArray());
+
+    [Fact]
+    public void KanbanGroupsTasksByStatusWorkTypeAssigneeAndSheetAndFilters()
+    {
+        var (service, tang1, tang2) = TwoSheetProject(
+            (1, new TaskItem { Title = "Đào móng", WorkType = "Nền", Assignee = "Bình", Progress = 100 }),
+            (1, new TaskItem { Title = "Đổ bê tông", WorkType = "Kết cấu", Assignee = "Bình", Progress = 40, EndDate = Today.AddDays(-1) }),
+            (2, new TaskItem { Title = "Xây tường", WorkType = "Kết cấu", Assignee = "An" }),
+            (2, new TaskItem { Title = "Chống thấm", IsDefect = true, Progress = 80 }));
+        using (service)
+        using (var board = new KanbanViewForm(service.Project, service))
+        {
+            board.Show();
+            var combos = UiTestHelper.All(board).OfType<ComboBox>().ToList();
+            var groupBy = combos[0];
+            var sheetBox = combos[1];
+            Assert.Equal("Tầng 2", sheetBox.SelectedItem); // opens on the active sheet
+            Assert.Equal(new[] { "Xây tường" }, Columns(board)["__status_todo__"]);
+            sheetBox.SelectedIndex = 0;
+
+            var byStatus = Columns(board);
+            Assert.Equal(new[] { "Xây tường" }, byStatus["__status_todo__"]);
+            Assert.Equal(new[] { "Đổ bê tông" }, byStatus["__status_inprog__"]);
+            Assert.Equal(new[] { "Đào móng" }, byStatus["__status_done__"]);
+            Assert.Equal(new[] { "Chống thấm" }, byStatus["__status_defect__"]);
+
+            groupBy.SelectedIndex = 1;
+            var byWork = Columns(board);
+            Assert.Equal(new[] { "Kết cấu", "Nền", "__tipo_general__" }, byWork.Keys);
+            Assert.Equal(new[] { "Đổ bê tông", "Xây tường" }, byWork["Kết cấu"]);
+
+            groupBy.SelectedIndex = 2;
+            Assert.Equal(new[] { "An", "Bình", "__responsable_sin_asignar__" }, Columns(board).Keys);
+
+            groupBy.SelectedIndex = 3;
+            var bySheet = Columns(board);
+            Assert.Equal(new[] { "Đào móng", "Đổ bê tông" }, bySheet[tang1.Id.ToString()]);
+            Assert.Equal(new[] { "Xây tường", "Chống thấm" }, bySheet[tang2.Id.ToString()]);
+
+            var tools = UiTestHelper.All(board).OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().ToList();
+            tools.OfType<ToolStripTextBox>().Single().Text = "tường";
+            Assert.Equal(new[] { "Xây tường" }, Columns(board).Values.SelectMany(v => v));
+            tools.OfType<ToolStripTextBox>().Single().Text = "";
+            tools.OfType<ToolStripButton>().Single(b => b.Text.Contains("Atrasadas")).PerformClick();
+            Assert.Equal(new[] { "Đổ bê tông" }, Columns(board).Values.SelectMany(v => v));
+            board.Close();
+        }
+    }
+
+    [Fact]
+    public void KanbanCardDroppedOnAnotherColumnChangesThatFieldOfTheTask()
+    {
+        var task = new TaskItem { Title = "Lát gạch", WorkType = "Hoàn thiện", Assignee = "Dũng" };
+        var (service, _, _) = TwoSheetProject(
+            (2, task),
+            (2, new TaskItem { Title = "Sơn tường", WorkType = "Sơn", Assignee = "Hà" }));
+        using (service)
+        using (var board = new KanbanViewForm(service.Project, service))
+        {
+            board.Show();
+            var groupBy = UiTestHelper.All(board).OfType<ComboBox>().First();
+
+            void Drop(string columnKey)
+            {
+                var column = UiTestHelper.All(board).OfType<KanbanColumnPanel>().Single(c => c.ColumnKey == columnKey);
+                var card = UiTestHelper.All(board).OfType<KanbanCardControl>().Single(c => c.Data.Task == task).Data;
+                var at = column.PointToScreen(new Point(20, 80));
+                Invoke(column, "OnDragDrop", new DragEventArgs(new DataObject(card), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+                Assert.Contains("Lát gạch", Columns(board)[columnKey]);
+            }
+
+            Drop("__status_done__");
+            Assert.Equal(100, task.Progress);
+            Drop("__status_inprog__");
+            Assert.Equal(50, task.Progress);
+
+            groupBy.SelectedIndex = 1;
+            Drop("Sơn");
+            Assert.Equal("Sơn", task.WorkType);
+
+            groupBy.SelectedIndex = 2;
+            Drop("Hà");
+            Assert.Equal("Hà", task.Assignee);
+            Assert.True(service.IsDirty);
+            board.Close();
+        }
+    }
+
     [Fact]
     public void SheetGanttShowsTasksOnTheirDatesAndChangesATasksDates()
     {
@@ -106,9 +198,12 @@ public class KanbanGanttTests
 
         using (service)
         using (var gantt = new SheetGanttForm(tang1, service.Project, service))
+        using (var board = new KanbanViewForm(service.Project, service))
         {
             Assert.True(Wheel(gantt, gantt));
             gantt.Close();
+            Assert.True(Wheel(board, UiTestHelper.All(board).OfType<KanbanColumnPanel>().First()));
+            board.Close();
         }
     }
 }
