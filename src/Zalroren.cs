@@ -244,10 +244,10 @@ public partial class MainForm : Form
                         try
                         {
                             success = exporter.ExportToPdf(_projectService.Project!, dialog.OutputFilePath, pdfOptions, this,
-                                sheetToImage: (sheet, photo) => CaptureViewSurface(_floorPlanControl, sheet, photo),
+                                sheetToImage: (sheet, photo) => CaptureViewSurface(_floorPlanControl, sheet, photo, dialog),
                                 projectService: _projectService,
-                                sheetToReportImage: (sheet, photo) => CaptureReportView(photo != null ? _floorPlanControl : null, sheet, photo),
-                                updateTaskPositions: (g, fpA, photoA, sheet, photo, pgNum) => UpdateDashViewportForPdf(g, fpA, photoA, sheet, photo, pgNum, annotationPages));
+                                sheetToReportImage: (sheet, photo) => CaptureReportView(photo != null ? _floorPlanControl : null, sheet, photo, dialog),
+                                updateTaskPositions: (g, fpA, photoA, sheet, photo, pgNum) => UpdateDashViewportForPdf(g, fpA, photoA, sheet, photo, pgNum, annotationPages, dialog));
 
                             if (success && !progress.IsCancelled)
                             {

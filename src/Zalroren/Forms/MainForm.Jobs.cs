@@ -287,3 +287,24 @@ public partial class MainForm
         if (dialog != null && dialog != this) dialog.DialogResult = DialogResult.OK;
     }
 }
+
+// The PDF export's page renderers (PrintToPdf), joined to the export closures of ZalrorenApp/Forms/MainForm.cs.
+public partial class MainForm
+{
+    private Bitmap? CaptureViewSurface(FloorPlanControl canvas, FloorPlanSheet sheet, PlanPhoto? photo, PrintReportDialog dialog) =>
+        PdfScope(dialog, null).RenderPage(sheet, photo);
+
+    private Bitmap? CaptureReportView(FloorPlanControl? canvas, FloorPlanSheet sheet, PlanPhoto? photo, PrintReportDialog dialog) =>
+        canvas == null ? null : new InspectionRenderScope { Dialog = dialog, Owner = this }.RenderSheet(sheet, photo);
+
+    private void UpdateDashViewportForPdf(Graphics g, Rectangle pageBounds, Rectangle imageBounds, FloorPlanSheet sheet, PlanPhoto? photo,
+        int pageNumber, List<FloorPlanPageAnnotationData> annotations, PrintReportDialog dialog) =>
+        PdfScope(dialog, annotations).DrawPageOverlay(g, pageBounds, imageBounds, sheet, photo, pageNumber);
+
+    private PdfExportScope PdfScope(PrintReportDialog dialog, List<FloorPlanPageAnnotationData>? annotations) => new()
+    {
+        Options = new PdfExportOptions { EditablePdfCallouts = dialog.EditablePdfCallouts },
+        Annotations = annotations ?? new List<FloorPlanPageAnnotationData>(),
+        RenderScope = new InspectionRenderScope { Dialog = dialog, Owner = this },
+    };
+}

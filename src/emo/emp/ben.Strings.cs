@@ -1110,139 +1110,630 @@ internal partial class ben
 	public static string tq() => emd[2061] ?? eme(2061, 29676, 9);
 	public static string uy() => emd[2181] ?? eme(2181, 29685, 16);
 	public static string VA() => emd[2184] ?? eme(2184, 29701, 6);
-	public static string VK() => emd[2204] ?? eme(2204, 29707, 15);
-	public static string Vk() => emd[2205] ?? eme(2205, 29722, 4);
-	public static string Vm() => emd[2209] ?? eme(2209, 29726, 4);
-	public static string wt() => emd[2379] ?? eme(2379, 29730, 4);
-	public static string aaO() => emd[2784] ?? eme(2784, 29734, 3);
-	public static string abD() => emd[2866] ?? eme(2866, 29737, 6);
-	public static string abZ() => emd[2910] ?? eme(2910, 29743, 9);
-	public static string aCF() => emd[2922] ?? eme(2922, 29752, 9);
-	public static string aCy() => emd[2961] ?? eme(2961, 29761, 4);
-	public static string aDd() => emd[3023] ?? eme(3023, 29765, 4);
-	public static string adL() => emd[3090] ?? eme(3090, 29769, 3);
-	public static string adN() => emd[3094] ?? eme(3094, 29772, 3);
-	public static string aef() => emd[3183] ?? eme(3183, 29775, 3);
-	public static string akU() => emd[3836] ?? eme(3836, 29778, 8);
-	public static string akX() => emd[3842] ?? eme(3842, 29786, 4);
-	public static string alP() => emd[3930] ?? eme(3930, 29790, 3);
-	public static string alp() => emd[3931] ?? eme(3931, 29793, 16);
-	public static string alQ() => emd[3932] ?? eme(3932, 29809, 9);
-	public static string alq() => emd[3933] ?? eme(3933, 29818, 3);
-	public static string alR() => emd[3934] ?? eme(3934, 29821, 22);
-	public static string alr() => emd[3935] ?? eme(3935, 29843, 12);
-	public static string amN() => emd[4030] ?? eme(4030, 29855, 3);
-	public static string anw() => emd[4153] ?? eme(4153, 29858, 15);
-	public static string anX() => emd[4154] ?? eme(4154, 29873, 14);
-	public static string aOk() => emd[4181] ?? eme(4181, 29887, 4);
-	public static string aOL() => emd[4182] ?? eme(4182, 29891, 4);
-	public static string aOl() => emd[4183] ?? eme(4183, 29895, 4);
-	public static string aOM() => emd[4184] ?? eme(4184, 29899, 4);
-	public static string aOm() => emd[4185] ?? eme(4185, 29903, 12);
-	public static string aON() => emd[4186] ?? eme(4186, 29915, 5);
-	public static string aol() => emd[4235] ?? eme(4235, 29920, 15);
-	public static string aoN() => emd[4238] ?? eme(4238, 29935, 14);
-	public static string aon() => emd[4239] ?? eme(4239, 29949, 11);
-	public static string aPB() => emd[4266] ?? eme(4266, 29960, 4);
-	public static string aPG() => emd[4276] ?? eme(4276, 29964, 4);
-	public static string apD() => emd[4322] ?? eme(4322, 29968, 2);
-	public static string apd() => emd[4323] ?? eme(4323, 29970, 27);
-	public static string apE() => emd[4324] ?? eme(4324, 29997, 19);
-	public static string ape() => emd[4325] ?? eme(4325, 30016, 24);
-	public static string apF() => emd[4326] ?? eme(4326, 30040, 17);
-	public static string apf() => emd[4327] ?? eme(4327, 30057, 2);
-	public static string apG() => emd[4328] ?? eme(4328, 30059, 4);
-	public static string apg() => emd[4329] ?? eme(4329, 30063, 4);
-	public static string apH() => emd[4330] ?? eme(4330, 30067, 21);
-	public static string aph() => emd[4331] ?? eme(4331, 30088, 23);
-	public static string apI() => emd[4332] ?? eme(4332, 30111, 4);
-	public static string api() => emd[4333] ?? eme(4333, 30115, 25);
-	public static string apJ() => emd[4334] ?? eme(4334, 30140, 23);
-	public static string apj() => emd[4335] ?? eme(4335, 30163, 13);
-	public static string apK() => emd[4336] ?? eme(4336, 30176, 7);
-	public static string apk() => emd[4337] ?? eme(4337, 30183, 16);
-	public static string apL() => emd[4338] ?? eme(4338, 30199, 9);
-	public static string apl() => emd[4339] ?? eme(4339, 30208, 4);
-	public static string apM() => emd[4340] ?? eme(4340, 30212, 15);
-	public static string apm() => emd[4341] ?? eme(4341, 30227, 12);
-	public static string apN() => emd[4342] ?? eme(4342, 30239, 7);
-	public static string apn() => emd[4343] ?? eme(4343, 30246, 10);
-	public static string apO() => emd[4344] ?? eme(4344, 30256, 11);
-	public static string apo() => emd[4345] ?? eme(4345, 30267, 10);
-	public static string apP() => emd[4346] ?? eme(4346, 30277, 31);
-	public static string app() => emd[4347] ?? eme(4347, 30308, 28);
-	public static string apQ() => emd[4348] ?? eme(4348, 30336, 11);
-	public static string apq() => emd[4349] ?? eme(4349, 30347, 10);
-	public static string apR() => emd[4350] ?? eme(4350, 30357, 16);
-	public static string apr() => emd[4351] ?? eme(4351, 30373, 9);
-	public static string apS() => emd[4352] ?? eme(4352, 30382, 14);
-	public static string aps() => emd[4353] ?? eme(4353, 30396, 9);
-	public static string apT() => emd[4354] ?? eme(4354, 30405, 19);
-	public static string apt() => emd[4355] ?? eme(4355, 30424, 12);
-	public static string apU() => emd[4356] ?? eme(4356, 30436, 11);
-	public static string apu() => emd[4357] ?? eme(4357, 30447, 9);
-	public static string apV() => emd[4358] ?? eme(4358, 30456, 6);
-	public static string apv() => emd[4359] ?? eme(4359, 30462, 3);
-	public static string apW() => emd[4360] ?? eme(4360, 30465, 5);
-	public static string apw() => emd[4361] ?? eme(4361, 30470, 10);
-	public static string apX() => emd[4362] ?? eme(4362, 30480, 5);
-	public static string apx() => emd[4363] ?? eme(4363, 30485, 27);
-	public static string apY() => emd[4364] ?? eme(4364, 30512, 19);
-	public static string apy() => emd[4365] ?? eme(4365, 30531, 11);
-	public static string apZ() => emd[4366] ?? eme(4366, 30542, 9);
-	public static string apz() => emd[4367] ?? eme(4367, 30551, 12);
-	public static string aQA() => emd[4368] ?? eme(4368, 30563, 12);
-	public static string aQa() => emd[4369] ?? eme(4369, 30575, 19);
-	public static string aQB() => emd[4370] ?? eme(4370, 30594, 19);
-	public static string aQb() => emd[4371] ?? eme(4371, 30613, 7);
-	public static string aQC() => emd[4372] ?? eme(4372, 30620, 17);
-	public static string aQc() => emd[4373] ?? eme(4373, 30637, 22);
-	public static string aQD() => emd[4374] ?? eme(4374, 30659, 16);
-	public static string aQd() => emd[4375] ?? eme(4375, 30675, 14);
-	public static string aQE() => emd[4376] ?? eme(4376, 30689, 22);
-	public static string aQe() => emd[4377] ?? eme(4377, 30711, 12);
-	public static string aQF() => emd[4378] ?? eme(4378, 30723, 11);
-	public static string aQf() => emd[4379] ?? eme(4379, 30734, 9);
-	public static string aQG() => emd[4380] ?? eme(4380, 30743, 10);
-	public static string aQg() => emd[4381] ?? eme(4381, 30753, 9);
-	public static string aQH() => emd[4382] ?? eme(4382, 30762, 9);
-	public static string aQh() => emd[4383] ?? eme(4383, 30771, 9);
-	public static string aQI() => emd[4384] ?? eme(4384, 30780, 11);
-	public static string aQi() => emd[4385] ?? eme(4385, 30791, 10);
-	public static string aQJ() => emd[4386] ?? eme(4386, 30801, 19);
-	public static string aQj() => emd[4387] ?? eme(4387, 30820, 12);
-	public static string aQK() => emd[4388] ?? eme(4388, 30832, 22);
-	public static string aQk() => emd[4389] ?? eme(4389, 30854, 16);
-	public static string aQL() => emd[4390] ?? eme(4390, 30870, 16);
-	public static string aQl() => emd[4391] ?? eme(4391, 30886, 55);
-	public static string aQM() => emd[4392] ?? eme(4392, 30941, 11);
-	public static string aQm() => emd[4393] ?? eme(4393, 30952, 17);
-	public static string aQN() => emd[4394] ?? eme(4394, 30969, 8);
-	public static string aQn() => emd[4395] ?? eme(4395, 30977, 22);
-	public static string aRj() => emd[4491] ?? eme(4491, 30999, 11);
-	public static string asA() => emd[4628] ?? eme(4628, 31010, 34);
-	public static string asa() => emd[4629] ?? eme(4629, 31044, 3);
-	public static string asB() => emd[4630] ?? eme(4630, 31047, 34);
+	public static string VF() => emd[2194] ?? eme(2194, 29707, 12);
+	public static string Vf() => emd[2195] ?? eme(2195, 29719, 6);
+	public static string VG() => emd[2196] ?? eme(2196, 29725, 3);
+	public static string VK() => emd[2204] ?? eme(2204, 29728, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 29743, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 29747, 4);
+	public static string Vq() => emd[2217] ?? eme(2217, 29751, 3);
+	public static string vK() => emd[2256] ?? eme(2256, 29754, 26);
+	public static string wt() => emd[2379] ?? eme(2379, 29780, 4);
+	public static string xh() => emd[2459] ?? eme(2459, 29784, 3);
+	public static string xI() => emd[2460] ?? eme(2460, 29787, 3);
+	public static string ze() => emd[2661] ?? eme(2661, 29790, 3);
+	public static string zi() => emd[2669] ?? eme(2669, 29793, 3);
+	public static string aaO() => emd[2784] ?? eme(2784, 29796, 3);
+	public static string aax() => emd[2803] ?? eme(2803, 29799, 5);
+	public static string aBd() => emd[2815] ?? eme(2815, 29804, 3);
+	public static string aBt() => emd[2847] ?? eme(2847, 29807, 4);
+	public static string aBU() => emd[2848] ?? eme(2848, 29811, 4);
+	public static string aBu() => emd[2849] ?? eme(2849, 29815, 6);
+	public static string aBV() => emd[2850] ?? eme(2850, 29821, 3);
+	public static string aBW() => emd[2852] ?? eme(2852, 29824, 11);
+	public static string aBX() => emd[2854] ?? eme(2854, 29835, 12);
+	public static string aBx() => emd[2855] ?? eme(2855, 29847, 3);
+	public static string abD() => emd[2866] ?? eme(2866, 29850, 6);
+	public static string abN() => emd[2886] ?? eme(2886, 29856, 5);
+	public static string abn() => emd[2887] ?? eme(2887, 29861, 21);
+	public static string abQ() => emd[2892] ?? eme(2892, 29882, 10);
+	public static string abq() => emd[2893] ?? eme(2893, 29892, 4);
+	public static string abR() => emd[2894] ?? eme(2894, 29896, 6);
+	public static string abr() => emd[2895] ?? eme(2895, 29902, 3);
+	public static string abS() => emd[2896] ?? eme(2896, 29905, 10);
+	public static string abs() => emd[2897] ?? eme(2897, 29915, 4);
+	public static string abT() => emd[2898] ?? eme(2898, 29919, 6);
+	public static string abt() => emd[2899] ?? eme(2899, 29925, 3);
+	public static string abx() => emd[2907] ?? eme(2907, 29928, 26);
+	public static string abY() => emd[2908] ?? eme(2908, 29954, 25);
+	public static string aby() => emd[2909] ?? eme(2909, 29979, 11);
+	public static string abZ() => emd[2910] ?? eme(2910, 29990, 9);
+	public static string abz() => emd[2911] ?? eme(2911, 29999, 35);
+	public static string aCA() => emd[2912] ?? eme(2912, 30034, 52);
+	public static string aCa() => emd[2913] ?? eme(2913, 30086, 38);
+	public static string aCB() => emd[2914] ?? eme(2914, 30124, 45);
+	public static string aCb() => emd[2915] ?? eme(2915, 30169, 35);
+	public static string aCC() => emd[2916] ?? eme(2916, 30204, 50);
+	public static string aCc() => emd[2917] ?? eme(2917, 30254, 37);
+	public static string aCF() => emd[2922] ?? eme(2922, 30291, 9);
+	public static string aCf() => emd[2923] ?? eme(2923, 30300, 10);
+	public static string aCG() => emd[2924] ?? eme(2924, 30310, 69);
+	public static string aCg() => emd[2925] ?? eme(2925, 30379, 49);
+	public static string aCH() => emd[2926] ?? eme(2926, 30428, 8);
+	public static string aCh() => emd[2927] ?? eme(2927, 30436, 3);
+	public static string aCI() => emd[2928] ?? eme(2928, 30439, 14);
+	public static string aCi() => emd[2929] ?? eme(2929, 30453, 5);
+	public static string aCJ() => emd[2930] ?? eme(2930, 30458, 4);
+	public static string aCj() => emd[2931] ?? eme(2931, 30462, 6);
+	public static string aCK() => emd[2932] ?? eme(2932, 30468, 9);
+	public static string aCk() => emd[2933] ?? eme(2933, 30477, 3);
+	public static string aCL() => emd[2934] ?? eme(2934, 30480, 16);
+	public static string aCl() => emd[2935] ?? eme(2935, 30496, 15);
+	public static string aCM() => emd[2936] ?? eme(2936, 30511, 6);
+	public static string aCm() => emd[2937] ?? eme(2937, 30517, 9);
+	public static string aCN() => emd[2938] ?? eme(2938, 30526, 11);
+	public static string aCn() => emd[2939] ?? eme(2939, 30537, 10);
+	public static string aCO() => emd[2940] ?? eme(2940, 30547, 8);
+	public static string aCo() => emd[2941] ?? eme(2941, 30555, 3);
+	public static string aCP() => emd[2942] ?? eme(2942, 30558, 20);
+	public static string aCp() => emd[2943] ?? eme(2943, 30578, 17);
+	public static string aCQ() => emd[2944] ?? eme(2944, 30595, 6);
+	public static string aCq() => emd[2945] ?? eme(2945, 30601, 10);
+	public static string aCR() => emd[2946] ?? eme(2946, 30611, 3);
+	public static string aCr() => emd[2947] ?? eme(2947, 30614, 12);
+	public static string aCS() => emd[2948] ?? eme(2948, 30626, 12);
+	public static string aCs() => emd[2949] ?? eme(2949, 30638, 0);
+	public static string aCT() => emd[2950] ?? eme(2950, 30638, 9);
+	public static string aCt() => emd[2951] ?? eme(2951, 30647, 3);
+	public static string aCU() => emd[2952] ?? eme(2952, 30650, 19);
+	public static string aCu() => emd[2953] ?? eme(2953, 30669, 19);
+	public static string aCV() => emd[2954] ?? eme(2954, 30688, 9);
+	public static string aCv() => emd[2955] ?? eme(2955, 30697, 3);
+	public static string aCW() => emd[2956] ?? eme(2956, 30700, 6);
+	public static string aCw() => emd[2957] ?? eme(2957, 30706, 4);
+	public static string aCX() => emd[2958] ?? eme(2958, 30710, 9);
+	public static string aCx() => emd[2959] ?? eme(2959, 30719, 10);
+	public static string aCY() => emd[2960] ?? eme(2960, 30729, 13);
+	public static string aCy() => emd[2961] ?? eme(2961, 30742, 4);
+	public static string aCZ() => emd[2962] ?? eme(2962, 30746, 9);
+	public static string aCz() => emd[2963] ?? eme(2963, 30755, 10);
+	public static string acA() => emd[2964] ?? eme(2964, 30765, 10);
+	public static string aca() => emd[2965] ?? eme(2965, 30775, 35);
+	public static string acB() => emd[2966] ?? eme(2966, 30810, 17);
+	public static string acb() => emd[2967] ?? eme(2967, 30827, 12);
+	public static string acC() => emd[2968] ?? eme(2968, 30839, 4);
+	public static string acc() => emd[2969] ?? eme(2969, 30843, 6);
+	public static string acD() => emd[2970] ?? eme(2970, 30849, 12);
+	public static string acd() => emd[2971] ?? eme(2971, 30861, 3);
+	public static string acE() => emd[2972] ?? eme(2972, 30864, 32);
+	public static string ace() => emd[2973] ?? eme(2973, 30896, 16);
+	public static string acF() => emd[2974] ?? eme(2974, 30912, 0);
+	public static string acf() => emd[2975] ?? eme(2975, 30912, 13);
+	public static string acG() => emd[2976] ?? eme(2976, 30925, 3);
+	public static string acg() => emd[2977] ?? eme(2977, 30928, 36);
+	public static string acH() => emd[2978] ?? eme(2978, 30964, 23);
+	public static string ach() => emd[2979] ?? eme(2979, 30987, 6);
+	public static string acI() => emd[2980] ?? eme(2980, 30993, 13);
+	public static string aci() => emd[2981] ?? eme(2981, 31006, 3);
+	public static string acJ() => emd[2982] ?? eme(2982, 31009, 20);
+	public static string acj() => emd[2983] ?? eme(2983, 31029, 9);
+	public static string acK() => emd[2984] ?? eme(2984, 31038, 12);
+	public static string ack() => emd[2985] ?? eme(2985, 31050, 15);
+	public static string acL() => emd[2986] ?? eme(2986, 31065, 3);
+	public static string acl() => emd[2987] ?? eme(2987, 31068, 14);
+	public static string acM() => emd[2988] ?? eme(2988, 31082, 14);
+	public static string acm() => emd[2989] ?? eme(2989, 31096, 6);
+	public static string acN() => emd[2990] ?? eme(2990, 31102, 10);
+	public static string acn() => emd[2991] ?? eme(2991, 31112, 23);
+	public static string acO() => emd[2992] ?? eme(2992, 31135, 10);
+	public static string aco() => emd[2993] ?? eme(2993, 31145, 6);
+	public static string acP() => emd[2994] ?? eme(2994, 31151, 10);
+	public static string acp() => emd[2995] ?? eme(2995, 31161, 3);
+	public static string acQ() => emd[2996] ?? eme(2996, 31164, 23);
+	public static string acq() => emd[2997] ?? eme(2997, 31187, 16);
+	public static string acR() => emd[2998] ?? eme(2998, 31203, 11);
+	public static string acr() => emd[2999] ?? eme(2999, 31214, 15);
+	public static string acS() => emd[3000] ?? eme(3000, 31229, 16);
+	public static string acs() => emd[3001] ?? eme(3001, 31245, 11);
+	public static string acT() => emd[3002] ?? eme(3002, 31256, 10);
+	public static string act() => emd[3003] ?? eme(3003, 31266, 24);
+	public static string acU() => emd[3004] ?? eme(3004, 31290, 10);
+	public static string acu() => emd[3005] ?? eme(3005, 31300, 6);
+	public static string acV() => emd[3006] ?? eme(3006, 31306, 15);
+	public static string acv() => emd[3007] ?? eme(3007, 31321, 3);
+	public static string acW() => emd[3008] ?? eme(3008, 31324, 28);
+	public static string acw() => emd[3009] ?? eme(3009, 31352, 18);
+	public static string acX() => emd[3010] ?? eme(3010, 31370, 12);
+	public static string acx() => emd[3011] ?? eme(3011, 31382, 8);
+	public static string acY() => emd[3012] ?? eme(3012, 31390, 13);
+	public static string acy() => emd[3013] ?? eme(3013, 31403, 3);
+	public static string acZ() => emd[3014] ?? eme(3014, 31406, 9);
+	public static string acz() => emd[3015] ?? eme(3015, 31415, 13);
+	public static string aDA() => emd[3016] ?? eme(3016, 31428, 27);
+	public static string aDa() => emd[3017] ?? eme(3017, 31455, 16);
+	public static string aDB() => emd[3018] ?? eme(3018, 31471, 13);
+	public static string aDb() => emd[3019] ?? eme(3019, 31484, 17);
+	public static string aDC() => emd[3020] ?? eme(3020, 31501, 11);
+	public static string aDc() => emd[3021] ?? eme(3021, 31512, 6);
+	public static string aDD() => emd[3022] ?? eme(3022, 31518, 10);
+	public static string aDd() => emd[3023] ?? eme(3023, 31528, 4);
+	public static string aDE() => emd[3024] ?? eme(3024, 31532, 18);
+	public static string aDe() => emd[3025] ?? eme(3025, 31550, 10);
+	public static string aDF() => emd[3026] ?? eme(3026, 31560, 7);
+	public static string aDf() => emd[3027] ?? eme(3027, 31567, 14);
+	public static string aDG() => emd[3028] ?? eme(3028, 31581, 29);
+	public static string aDg() => emd[3029] ?? eme(3029, 31610, 14);
+	public static string aDH() => emd[3030] ?? eme(3030, 31624, 11);
+	public static string aDh() => emd[3031] ?? eme(3031, 31635, 3);
+	public static string aDI() => emd[3032] ?? eme(3032, 31638, 22);
+	public static string aDi() => emd[3033] ?? eme(3033, 31660, 11);
+	public static string aDJ() => emd[3034] ?? eme(3034, 31671, 10);
+	public static string aDj() => emd[3035] ?? eme(3035, 31681, 3);
+	public static string aDK() => emd[3036] ?? eme(3036, 31684, 20);
+	public static string aDk() => emd[3037] ?? eme(3037, 31704, 10);
+	public static string aDL() => emd[3038] ?? eme(3038, 31714, 9);
+	public static string aDl() => emd[3039] ?? eme(3039, 31723, 3);
+	public static string aDM() => emd[3040] ?? eme(3040, 31726, 28);
+	public static string aDm() => emd[3041] ?? eme(3041, 31754, 9);
+	public static string aDN() => emd[3042] ?? eme(3042, 31763, 13);
+	public static string aDn() => emd[3043] ?? eme(3043, 31776, 25);
+	public static string aDO() => emd[3044] ?? eme(3044, 31801, 19);
+	public static string aDo() => emd[3045] ?? eme(3045, 31820, 9);
+	public static string aDP() => emd[3046] ?? eme(3046, 31829, 20);
+	public static string aDp() => emd[3047] ?? eme(3047, 31849, 15);
+	public static string aDQ() => emd[3048] ?? eme(3048, 31864, 13);
+	public static string aDR() => emd[3050] ?? eme(3050, 31877, 22);
+	public static string aDr() => emd[3051] ?? eme(3051, 31899, 14);
+	public static string aDS() => emd[3052] ?? eme(3052, 31913, 10);
+	public static string aDs() => emd[3053] ?? eme(3053, 31923, 3);
+	public static string aDT() => emd[3054] ?? eme(3054, 31926, 21);
+	public static string aDt() => emd[3055] ?? eme(3055, 31947, 16);
+	public static string aDU() => emd[3056] ?? eme(3056, 31963, 12);
+	public static string aDu() => emd[3057] ?? eme(3057, 31975, 13);
+	public static string aDV() => emd[3058] ?? eme(3058, 31988, 41);
+	public static string aDv() => emd[3059] ?? eme(3059, 32029, 30);
+	public static string aDW() => emd[3060] ?? eme(3060, 32059, 11);
+	public static string aDw() => emd[3061] ?? eme(3061, 32070, 4);
+	public static string aDX() => emd[3062] ?? eme(3062, 32074, 16);
+	public static string aDx() => emd[3063] ?? eme(3063, 32090, 33);
+	public static string aDY() => emd[3064] ?? eme(3064, 32123, 24);
+	public static string aDy() => emd[3065] ?? eme(3065, 32147, 6);
+	public static string aDZ() => emd[3066] ?? eme(3066, 32153, 11);
+	public static string aDz() => emd[3067] ?? eme(3067, 32164, 17);
+	public static string adA() => emd[3068] ?? eme(3068, 32181, 11);
+	public static string ada() => emd[3069] ?? eme(3069, 32192, 12);
+	public static string adB() => emd[3070] ?? eme(3070, 32204, 14);
+	public static string adC() => emd[3072] ?? eme(3072, 32218, 24);
+	public static string adc() => emd[3073] ?? eme(3073, 32242, 27);
+	public static string adD() => emd[3074] ?? eme(3074, 32269, 0);
+	public static string add() => emd[3075] ?? eme(3075, 32269, 14);
+	public static string ade() => emd[3077] ?? eme(3077, 32283, 25);
+	public static string adF() => emd[3078] ?? eme(3078, 32308, 25);
+	public static string adf() => emd[3079] ?? eme(3079, 32333, 0);
+	public static string adG() => emd[3080] ?? eme(3080, 32333, 13);
+	public static string adg() => emd[3081] ?? eme(3081, 32346, 29);
+	public static string adH() => emd[3082] ?? eme(3082, 32375, 15);
+	public static string adh() => emd[3083] ?? eme(3083, 32390, 0);
+	public static string adI() => emd[3084] ?? eme(3084, 32390, 14);
+	public static string adJ() => emd[3086] ?? eme(3086, 32404, 24);
+	public static string adj() => emd[3087] ?? eme(3087, 32428, 18);
+	public static string adK() => emd[3088] ?? eme(3088, 32446, 0);
+	public static string adk() => emd[3089] ?? eme(3089, 32446, 14);
+	public static string adL() => emd[3090] ?? eme(3090, 32460, 3);
+	public static string adl() => emd[3091] ?? eme(3091, 32463, 26);
+	public static string adM() => emd[3092] ?? eme(3092, 32489, 14);
+	public static string adm() => emd[3093] ?? eme(3093, 32503, 16);
+	public static string adN() => emd[3094] ?? eme(3094, 32519, 3);
+	public static string adn() => emd[3095] ?? eme(3095, 32522, 28);
+	public static string adO() => emd[3096] ?? eme(3096, 32550, 16);
+	public static string ado() => emd[3097] ?? eme(3097, 32566, 10);
+	public static string adP() => emd[3098] ?? eme(3098, 32576, 13);
+	public static string adp() => emd[3099] ?? eme(3099, 32589, 10);
+	public static string adQ() => emd[3100] ?? eme(3100, 32599, 9);
+	public static string adq() => emd[3101] ?? eme(3101, 32608, 7);
+	public static string adR() => emd[3102] ?? eme(3102, 32615, 6);
+	public static string adr() => emd[3103] ?? eme(3103, 32621, 17);
+	public static string adS() => emd[3104] ?? eme(3104, 32638, 34);
+	public static string ads() => emd[3105] ?? eme(3105, 32672, 26);
+	public static string adT() => emd[3106] ?? eme(3106, 32698, 13);
+	public static string adt() => emd[3107] ?? eme(3107, 32711, 3);
+	public static string adU() => emd[3108] ?? eme(3108, 32714, 13);
+	public static string adu() => emd[3109] ?? eme(3109, 32727, 12);
+	public static string adV() => emd[3110] ?? eme(3110, 32739, 12);
+	public static string adv() => emd[3111] ?? eme(3111, 32751, 3);
+	public static string adW() => emd[3112] ?? eme(3112, 32754, 18);
+	public static string adw() => emd[3113] ?? eme(3113, 32772, 11);
+	public static string adX() => emd[3114] ?? eme(3114, 32783, 14);
+	public static string adx() => emd[3115] ?? eme(3115, 32797, 37);
+	public static string adY() => emd[3116] ?? eme(3116, 32834, 27);
+	public static string ady() => emd[3117] ?? eme(3117, 32861, 17);
+	public static string adZ() => emd[3118] ?? eme(3118, 32878, 31);
+	public static string adz() => emd[3119] ?? eme(3119, 32909, 23);
+	public static string aEA() => emd[3120] ?? eme(3120, 32932, 12);
+	public static string aEa() => emd[3121] ?? eme(3121, 32944, 15);
+	public static string aEB() => emd[3122] ?? eme(3122, 32959, 12);
+	public static string aEb() => emd[3123] ?? eme(3123, 32971, 18);
+	public static string aEC() => emd[3124] ?? eme(3124, 32989, 3);
+	public static string aEc() => emd[3125] ?? eme(3125, 32992, 24);
+	public static string aED() => emd[3126] ?? eme(3126, 33016, 16);
+	public static string aEd() => emd[3127] ?? eme(3127, 33032, 15);
+	public static string aEE() => emd[3128] ?? eme(3128, 33047, 3);
+	public static string aEe() => emd[3129] ?? eme(3129, 33050, 11);
+	public static string aEF() => emd[3130] ?? eme(3130, 33061, 8);
+	public static string aEf() => emd[3131] ?? eme(3131, 33069, 12);
+	public static string aEG() => emd[3132] ?? eme(3132, 33081, 30);
+	public static string aEg() => emd[3133] ?? eme(3133, 33111, 11);
+	public static string aEH() => emd[3134] ?? eme(3134, 33122, 14);
+	public static string aEh() => emd[3135] ?? eme(3135, 33136, 3);
+	public static string aEI() => emd[3136] ?? eme(3136, 33139, 13);
+	public static string aEi() => emd[3137] ?? eme(3137, 33152, 7);
+	public static string aEJ() => emd[3138] ?? eme(3138, 33159, 12);
+	public static string aEj() => emd[3139] ?? eme(3139, 33171, 3);
+	public static string aEK() => emd[3140] ?? eme(3140, 33174, 36);
+	public static string aEk() => emd[3141] ?? eme(3141, 33210, 31);
+	public static string aEL() => emd[3142] ?? eme(3142, 33241, 0);
+	public static string aEl() => emd[3143] ?? eme(3143, 33241, 14);
+	public static string aEM() => emd[3144] ?? eme(3144, 33255, 3);
+	public static string aEm() => emd[3145] ?? eme(3145, 33258, 23);
+	public static string aEN() => emd[3146] ?? eme(3146, 33281, 17);
+	public static string aEn() => emd[3147] ?? eme(3147, 33298, 16);
+	public static string aEO() => emd[3148] ?? eme(3148, 33314, 3);
+	public static string aEo() => emd[3149] ?? eme(3149, 33317, 11);
+	public static string aEP() => emd[3150] ?? eme(3150, 33328, 18);
+	public static string aEp() => emd[3151] ?? eme(3151, 33346, 12);
+	public static string aEQ() => emd[3152] ?? eme(3152, 33358, 14);
+	public static string aEq() => emd[3153] ?? eme(3153, 33372, 5);
+	public static string aER() => emd[3154] ?? eme(3154, 33377, 17);
+	public static string aEr() => emd[3155] ?? eme(3155, 33394, 17);
+	public static string aES() => emd[3156] ?? eme(3156, 33411, 11);
+	public static string aEs() => emd[3157] ?? eme(3157, 33422, 10);
+	public static string aET() => emd[3158] ?? eme(3158, 33432, 3);
+	public static string aEt() => emd[3159] ?? eme(3159, 33435, 3);
+	public static string aEU() => emd[3160] ?? eme(3160, 33438, 11);
+	public static string aeD() => emd[3178] ?? eme(3178, 33449, 4);
+	public static string aed() => emd[3179] ?? eme(3179, 33453, 4);
+	public static string aeE() => emd[3180] ?? eme(3180, 33457, 4);
+	public static string aee() => emd[3181] ?? eme(3181, 33461, 8);
+	public static string aeF() => emd[3182] ?? eme(3182, 33469, 5);
+	public static string aef() => emd[3183] ?? eme(3183, 33474, 3);
+	public static string aeJ() => emd[3190] ?? eme(3190, 33477, 7);
+	public static string aeK() => emd[3192] ?? eme(3192, 33484, 8);
+	public static string aeL() => emd[3194] ?? eme(3194, 33492, 10);
+	public static string aem() => emd[3197] ?? eme(3197, 33502, 10);
+	public static string aeO() => emd[3200] ?? eme(3200, 33512, 6);
+	public static string aeo() => emd[3201] ?? eme(3201, 33518, 4);
+	public static string aeP() => emd[3202] ?? eme(3202, 33522, 4);
+	public static string aep() => emd[3203] ?? eme(3203, 33526, 3);
+	public static string aeQ() => emd[3204] ?? eme(3204, 33529, 6);
+	public static string aeq() => emd[3205] ?? eme(3205, 33535, 5);
+	public static string aeR() => emd[3206] ?? eme(3206, 33540, 3);
+	public static string aer() => emd[3207] ?? eme(3207, 33543, 9);
+	public static string aeS() => emd[3208] ?? eme(3208, 33552, 8);
+	public static string aes() => emd[3209] ?? eme(3209, 33560, 7);
+	public static string aeT() => emd[3210] ?? eme(3210, 33567, 9);
+	public static string aet() => emd[3211] ?? eme(3211, 33576, 7);
+	public static string aeU() => emd[3212] ?? eme(3212, 33583, 10);
+	public static string aeu() => emd[3213] ?? eme(3213, 33593, 7);
+	public static string aeV() => emd[3214] ?? eme(3214, 33600, 8);
+	public static string aev() => emd[3215] ?? eme(3215, 33608, 11);
+	public static string aeW() => emd[3216] ?? eme(3216, 33619, 6);
+	public static string aew() => emd[3217] ?? eme(3217, 33625, 3);
+	public static string aeX() => emd[3218] ?? eme(3218, 33628, 3);
+	public static string aex() => emd[3219] ?? eme(3219, 33631, 13);
+	public static string aeY() => emd[3220] ?? eme(3220, 33644, 12);
+	public static string aey() => emd[3221] ?? eme(3221, 33656, 3);
+	public static string aeZ() => emd[3222] ?? eme(3222, 33659, 7);
+	public static string aez() => emd[3223] ?? eme(3223, 33666, 20);
+	public static string aFA() => emd[3224] ?? eme(3224, 33686, 9);
+	public static string aFa() => emd[3225] ?? eme(3225, 33695, 32);
+	public static string aFB() => emd[3226] ?? eme(3226, 33727, 16);
+	public static string aFb() => emd[3227] ?? eme(3227, 33743, 36);
+	public static string aFC() => emd[3228] ?? eme(3228, 33779, 23);
+	public static string aFc() => emd[3229] ?? eme(3229, 33802, 16);
+	public static string aFD() => emd[3230] ?? eme(3230, 33818, 11);
+	public static string aFd() => emd[3231] ?? eme(3231, 33829, 24);
+	public static string aFE() => emd[3232] ?? eme(3232, 33853, 41);
+	public static string aFe() => emd[3233] ?? eme(3233, 33894, 32);
+	public static string aFF() => emd[3234] ?? eme(3234, 33926, 34);
+	public static string aFf() => emd[3235] ?? eme(3235, 33960, 23);
+	public static string aFG() => emd[3236] ?? eme(3236, 33983, 10);
+	public static string aFg() => emd[3237] ?? eme(3237, 33993, 3);
+	public static string aFH() => emd[3238] ?? eme(3238, 33996, 41);
+	public static string aFh() => emd[3239] ?? eme(3239, 34037, 30);
+	public static string aFI() => emd[3240] ?? eme(3240, 34067, 13);
+	public static string aFi() => emd[3241] ?? eme(3241, 34080, 12);
+	public static string aFJ() => emd[3242] ?? eme(3242, 34092, 31);
+	public static string aFj() => emd[3243] ?? eme(3243, 34123, 23);
+	public static string aFK() => emd[3244] ?? eme(3244, 34146, 37);
+	public static string aFk() => emd[3245] ?? eme(3245, 34183, 27);
+	public static string aFL() => emd[3246] ?? eme(3246, 34210, 33);
+	public static string aFl() => emd[3247] ?? eme(3247, 34243, 24);
+	public static string aFM() => emd[3248] ?? eme(3248, 34267, 19);
+	public static string aFm() => emd[3249] ?? eme(3249, 34286, 19);
+	public static string aFN() => emd[3250] ?? eme(3250, 34305, 11);
+	public static string aFn() => emd[3251] ?? eme(3251, 34316, 8);
+	public static string aFO() => emd[3252] ?? eme(3252, 34324, 23);
+	public static string aFo() => emd[3253] ?? eme(3253, 34347, 17);
+	public static string aFP() => emd[3254] ?? eme(3254, 34364, 11);
+	public static string aFp() => emd[3255] ?? eme(3255, 34375, 18);
+	public static string afx() => emd[3323] ?? eme(3323, 34393, 26);
+	public static string afY() => emd[3324] ?? eme(3324, 34419, 54);
+	public static string afy() => emd[3325] ?? eme(3325, 34473, 35);
+	public static string afZ() => emd[3326] ?? eme(3326, 34508, 48);
+	public static string afz() => emd[3327] ?? eme(3327, 34556, 8);
+	public static string aGA() => emd[3328] ?? eme(3328, 34564, 18);
+	public static string aGa() => emd[3329] ?? eme(3329, 34582, 47);
+	public static string aGB() => emd[3330] ?? eme(3330, 34629, 32);
+	public static string aGb() => emd[3331] ?? eme(3331, 34661, 12);
+	public static string aGC() => emd[3332] ?? eme(3332, 34673, 18);
+	public static string aGc() => emd[3333] ?? eme(3333, 34691, 19);
+	public static string aGD() => emd[3334] ?? eme(3334, 34710, 18);
+	public static string aGd() => emd[3335] ?? eme(3335, 34728, 108);
+	public static string aGE() => emd[3336] ?? eme(3336, 34836, 89);
+	public static string aGe() => emd[3337] ?? eme(3337, 34925, 16);
+	public static string aGF() => emd[3338] ?? eme(3338, 34941, 18);
+	public static string aGf() => emd[3339] ?? eme(3339, 34959, 22);
+	public static string aGG() => emd[3340] ?? eme(3340, 34981, 16);
+	public static string aGg() => emd[3341] ?? eme(3341, 34997, 13);
+	public static string aGH() => emd[3342] ?? eme(3342, 35010, 15);
+	public static string aGh() => emd[3343] ?? eme(3343, 35025, 33);
+	public static string ahU() => emd[3524] ?? eme(3524, 35058, 24);
+	public static string akU() => emd[3836] ?? eme(3836, 35082, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 35090, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 35094, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 35097, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 35113, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 35122, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 35125, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 35147, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 35159, 3);
+	public static string aNx() => emd[4103] ?? eme(4103, 35162, 7);
+	public static string aNy() => emd[4105] ?? eme(4105, 35169, 7);
+	public static string aNz() => emd[4107] ?? eme(4107, 35176, 7);
+	public static string anw() => emd[4153] ?? eme(4153, 35183, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 35198, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 35212, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 35216, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 35220, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 35224, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 35228, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 35240, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 35245, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 35260, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 35274, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 35285, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 35289, 4);
+	public static string apD() => emd[4322] ?? eme(4322, 35293, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 35295, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 35322, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 35341, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 35365, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 35382, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 35384, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 35388, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 35392, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 35413, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 35436, 4);
+	public static string api() => emd[4333] ?? eme(4333, 35440, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 35465, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 35488, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 35501, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 35508, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 35524, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 35533, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 35537, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 35552, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 35564, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 35571, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 35581, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 35592, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 35602, 31);
+	public static string app() => emd[4347] ?? eme(4347, 35633, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 35661, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 35672, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 35682, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 35698, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 35707, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 35721, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 35730, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 35749, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 35761, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 35772, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 35781, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 35787, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 35790, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 35795, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 35805, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 35810, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 35837, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 35856, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 35867, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 35876, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 35888, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 35900, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 35919, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 35938, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 35945, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 35962, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 35984, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 36000, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 36014, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 36036, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 36048, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 36059, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 36068, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 36078, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 36087, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 36096, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 36105, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 36116, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 36126, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 36145, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 36157, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 36179, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 36195, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 36211, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 36266, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 36277, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 36294, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 36302, 22);
+	public static string aRj() => emd[4491] ?? eme(4491, 36324, 11);
+	public static string aSF() => emd[4586] ?? eme(4586, 36335, 18);
+	public static string aSf() => emd[4587] ?? eme(4587, 36353, 29);
+	public static string aSG() => emd[4588] ?? eme(4588, 36382, 18);
+	public static string aSg() => emd[4589] ?? eme(4589, 36400, 17);
+	public static string aSH() => emd[4590] ?? eme(4590, 36417, 23);
+	public static string aSh() => emd[4591] ?? eme(4591, 36440, 15);
+	public static string asA() => emd[4628] ?? eme(4628, 36455, 34);
+	public static string asa() => emd[4629] ?? eme(4629, 36489, 3);
+	public static string asB() => emd[4630] ?? eme(4630, 36492, 34);
 
 	private static readonly (int, string)[] emt =
 	{
+		(640, "--run-selftest"), // C
+		(654, "--run-report-selftest"), // c
+		(675, "--run-io-selftest"), // D
+		(692, "--bake-thumbs"), // d
+		(705, "Không thể xác minh chữ ký số của Zalroren. Tệp chương trình có thể đã bị sửa đổi hoặc bị hỏng. Hãy cài lại từ bản gốc."), // E
+		(867, "Chương trình không toàn vẹn"), // e
+		(901, "--"), // F
+		(903, "crash_log.txt"), // f
+		(916, "Lỗi nặng"), // G
 		(928, "Zalroren"), // g
+		(936, "*Session*"), // H
+		(945, "=== Zalroren self-test: models, images ==="), // h
+		(987, "Đổ bê tông sàn T2"), // I
+		(1010, "120 m3"), // i
+		(1016, "118 m3"), // J
+		(1022, "12 người"), // j
+		(1033, "Bơm cần 36m"), // K
+		(1047, "Bê tông mác 30"), // k
+		(1064, "Mác 300 R28"), // L
+		(1076, "Nguyễn Văn Anh"), // l
+		(1093, "Khu vực thử 1"), // M
 		(1110, "TotalQuantity"), // m
 		(1123, "Supervisor"), // N
+		(1133, "Default hidden columns: quantity and supervisor must be hidden on a new pin."), // n
 		(1209, "Title"), // O
 		(1214, "WorkType"), // o
+		(1222, "Default visible columns: title and work type must be shown on a new zone pin!!"), // P
+		(1300, "Hidden columns: a work type hidden by hand stays hidde"), // p
+		(1354, "Hidden columns: the quantity column must be shown once the hidden list is set by hand."), // Q
+		(1440, "JSON round trip lost a field of the test task!."), // q
+		(1487, "JSON round trip lost the hidden column list."), // R
+		(1531, "Phần thô tầng"), // r
+		(1549, "Cột C1-A"), // S
+		(1559, "Vách lõi"), // s
+		(1569, "Sub-task flags are not right."), // T
+		(1598, "Parent progress from its sub-tasks must be 60, got "), // t
+		(1649, "."), // U
+		(1650, "JSON round trip lost the rectangle sub-task (!)"), // u
+		(1697, "JSON round trip lost the cloud sub-task shape or its points"), // V
 		(1756, "ParentTask"), // v
+		(1766, "The actual-start column must be hidden."), // W
+		(1805, "Ảnh trước/sau, ghi chú A1"), // w
+		(1836, "after_1.jpg"), // X
+		(1847, "after_2.jpg"), // x
+		(1858, "JSON round trip lost a sheet's zoom or pan(!)"), // Y
+		(1903, "JSON round trip lost the zone zoom or pan."), // y
+		(1945, "JSON round trip lost the after images or extra markups (!)"), // Z
+		(2003, "ZalrorenTest__"), // z
+		(2017, "N"), // aA
+		(2018, "test_plan1.png"), // aa
+		(2032, "compressed_full_"), // aB
+		(2048, ".jpg"), // ab
+		(2052, "Compression at full size wrote no JPEG file (!!)"), // aC
+		(2100, "Compression at full size changed the image size to width  "), // ac
+		(2158, "x"), // aD
+		(2159, "compressed_600_"), // ad
+		(2174, "Compression to 600 px wrote no JPEG file at all."), // aE
+		(2222, "Compression to 600 px gave a wrong image size; expected 600x400:"), // ae
+		(2286, "[OK] Image compression: the full size keeps 1200x800, 600 px scales to 600x400."), // aF
+		(2365, "[OK] Self-test passed: hidden columns, JSON round trips, sub-tasks, sheet and zone zoom, after images and image compression!!!"), // af
+		(2491, "=== Zalroren report self-test (A4) ===="), // aG
+		(2530, "Dự án thử báo cáo A-1"), // ag
+		(2558, "Mặt bằng tầng 1"), // aH
+		(2579, "Khu vực A1 - sảnh B"), // ah
+		(2602, "Lắp cốp pha dầm D3-4"), // aI
+		(2628, "Ý kiến giám sát: cốp pha dầm D3 cần gia cố thêm chống xiên trước khi đổ bê tông.\n2026-10-01 — Chỉ huy trưởng: đã bổ sung, đề nghị nghiệm thu lại.\n2026-10-02 — Tư vấn giám sát: đạt, đổ."), // ai
+		(2870, "01/10/2026"), // aJ
+		(2880, "BB-001"), // aj
 		(2886, "BuildMeetingMinutesRows"), // aK
+		(2909, "Report method BuildMeetingMinutesRows: ??"), // ak
+		(2950, "Meeting entries: "), // aL
+		(2967, " items"), // al
+		(2973, "Caption"), // aM
+		(2980, "HasImg"), // am
+		(2986, "PlanCrop"), // aN
+		(2994, "ZoneCovered"), // an
+		(3005, "HasZoneImg"), // aO
+		(3015, "A zone entry lacks a picture: photo =  "), // ao
+		(3054, ", plan = "), // aP
+		(3063, ", zone view ="), // ap
+		(3076, " (label: \"\""), // aQ
+		(3087, ")"), // aq
 		(3088, "•  "), // aR
+		(3093, "A zone entry starts with the note bullet (label: \"\""), // ar
+		(3144, "  [OK] zone entry, views on \""), // aS
+		(3173, "\" photo="), // as
+		(3181, ", plan = "), // aT
+		(3190, ", zone view ="), // at
 		(3203, ")"), // aU
 		(3204, "     "), // au
+		(3209, "A note entry has a photo (label: "), // aV
+		(3242, "  [OK] note entry, no photo \"\""), // av
+		(3272, "Too few zone entries (expected 5 or more): "), // aW
+		(3315, "Too few note entries (expected 2 or more):  "), // aw
 		(3359, "DrawMeetingMinutesPage"), // aX
+		(3381, "Report method DrawMeetingMinutesPage: ??"), // ax
+		(3421, "[OK] The minutes page was drawn on an A4 bitmap without any exception!."), // aY
 		(3492, "PrintMeetingPageAatLayout"), // ay
+		(3517, "Report method PrintMeetingPageAatLayout: ??"), // aZ
+		(3560, "[OK] The minutes header page was drawn on an A4 bitmap with no exception!."), // az
+		(3634, "[OK] Report self-test passed: entries, minutes page, header page."), // BA
+		(3699, "The folder does not exist or is empty: "), // Ba
+		(3738, "=================================================================="), // BB
+		(3804, "Zalroren: bakes a summary thumbnail into each .pnp file of a folder tree"), // Bb
+		(3876, "Folder and subfolders:  "), // BC
+		(3900, "*.pnp"), // Bc
+		(3905, ".pnp files: "), // BD
+		(3917, " to convert."), // Bd
+		(3929, "  skipped (v3 file): "), // BE
+		(3950, " - already holds its thumbnail, left alone."), // Be
+		(3993, ".bak"), // BF
+		(3997, "project.json"), // Bf
 		(4009, ""), // BG
+		(4009, "thumbnail of "), // Bg
+		(4022, " KB."), // BH
+		(4026, "  converted to v3 container: "), // Bh
+		(4055, " - new container,  "), // BI
+		(4074, "  FAILED: "), // Bi
+		(4084, ": "), // BJ
+		(4086, "-------------------------------------------------------------------"), // Bj
+		(4153, "Conversion of the folder is done."), // BK
+		(4186, "  files converted to the v3 container:     "), // Bk
+		(4229, " file"), // BL
+		(4234, "  files skipped (already in v3 format):      "), // Bl
+		(4279, "  files that could not be converted:   "), // BM
+		(4318, "Each converted file keeps a copy of its old content beside it (.bak); delete the copies once all is well."), // Bm
+		(4423, "=== Zalroren file format self-test: the .pnp container ====="), // BN
+		(4483, "PK.. test payload standing in for the zipped project.."), // Bn
+		(4537, "The v3 container is too short!!"), // BO
+		(4568, "No PLNT mark at the start"), // Bo
+		(4593, "The container is not v3 (!)"), // BP
+		(4620, "The thumbnail did not come back (!!)"), // Bp
+		(4656, "[OK] PLNT v3 container written with a 1 KB thumbnail in it"), // BQ
+		(4714, "The v3 container did not decrypt back (!!)"), // Bq
+		(4756, "[OK] PLNT v3 container decrypts to the same zip bytes"), // BR
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
+		(4855, "The v2 container did not decrypt back."), // BS
+		(4893, "[OK] PLNT v2 container (AES-GCM, no thumbnail) still decrypts OK."), // Bs
+		(4958, "File association of .pnp registered (no error raised):  "), // BT
+		(5014, "[OK] File format self-test passed: v3 and v2 containers: OK."), // Bt
 		(5098, "en"), // Bv
 		(5105, "system"), // Bw
 		(5198, "8"), // bB
+		(5317, ","), // be
 		(5433, "+"), // bJ
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
@@ -1277,6 +1768,7 @@ internal partial class ben
 		(6040, "Review"), // Cg
 		(6093, " – "), // CI
 		(6103, "."), // CJ
+		(6104, "#16A085"), // Cj
 		(6265, " - "), // Cn
 		(6507, "A4"), // CU
 		(6540, "STT"), // Cv
@@ -1296,6 +1788,9 @@ internal partial class ben
 		(6752, " ↳ ["), // cj
 		(7987, "yyyyMMdd_HHmmss"), // Dh
 		(8014, "photos"), // DJ
+		(8100, "F1"), // DO
+		(8102, " MB"), // Do
+		(8105, ".png"), // DP
 		(8368, "Quan sát"), // dB
 		(8377, " ("), // db
 		(8379, "Kết cấu"), // dC
@@ -2398,119 +2893,483 @@ internal partial class ben
 		(29676, "Sẵn có"), // tq
 		(29685, "Công việc cha"), // uy
 		(29701, "Photos"), // VA
-		(29707, "Segoe UI Symbol"), // VK
-		(29722, "Done"), // Vk
-		(29726, "◷ "), // Vm
-		(29730, "◆ "), // wt
-		(29734, "◉"), // aaO
-		(29737, "Ảnh "), // abD
-		(29743, "Completed"), // abZ
-		(29752, "Mũi tên"), // aCF
-		(29761, "Edit"), // aCy
-		(29765, "▤ "), // aDd
-		(29769, "↪"), // adL
-		(29772, "❐"), // adN
-		(29775, "▾"), // aef
-		(29778, "Progress"), // akU
-		(29786, "Name"), // akX
-		(29790, "▲"), // alP
-		(29793, "Thêm bản vẽ"), // alp
-		(29809, "Add sheet"), // alQ
-		(29818, "▼"), // alq
-		(29821, "Đổi tên bản vẽ"), // alR
-		(29843, "Rename sheet"), // alr
-		(29855, "✎"), // amN
-		(29858, "Mẫu khu vực"), // anw
-		(29873, "Zone templates"), // anX
-		(29887, "⌂ "), // aOk
-		(29891, "▦ "), // aOL
-		(29895, "⚡ "), // aOl
-		(29899, "✧ "), // aOM
-		(29903, "công việc"), // aOm
-		(29915, "tasks"), // aON
-		(29920, "✎ Sửa khung"), // aol
-		(29935, "Màu khu vực"), // aoN
-		(29949, "Zone colour"), // aon
-		(29960, "▲ "), // aPB
-		(29964, "▼ "), // aPG
-		(29968, "No"), // apD
-		(29970, "Chuyển bản vẽ xuống"), // apd
-		(29997, "Move the sheet down"), // apE
-		(30016, "Chuyển bản vẽ lên"), // ape
-		(30040, "Move the sheet up"), // apF
-		(30057, "+ "), // apf
-		(30059, "✏ "), // apG
-		(30063, "▣ "), // apg
-		(30067, "Thay ảnh bản vẽ"), // apH
-		(30088, "Replace the sheet image"), // aph
-		(30111, "▤ "), // apI
-		(30115, "Nạp ảnh bản vẽ..."), // api
-		(30140, "Load the sheet image..."), // apJ
-		(30163, "Chuyển lên"), // apj
-		(30176, "Move up"), // apK
-		(30183, "Chuyển xuống"), // apk
-		(30199, "Move down"), // apL
-		(30208, "✕ "), // apl
-		(30212, "Xóa bản vẽ"), // apM
-		(30227, "Delete sheet"), // apm
-		(30239, "+ Thêm"), // apN
-		(30246, "Thay ảnh"), // apn
-		(30256, "+ Khu vực"), // apO
-		(30267, "+ Add Zone"), // apo
-		(30277, "Nhấp để mở tab khu vực"), // apP
-		(30308, "Click to open the zone's tab"), // app
-		(30336, "Sửa khung"), // apQ
-		(30347, "Edit Frame"), // apq
-		(30357, "◇ Hình dạng"), // apR
-		(30373, "◇ Shape"), // apr
-		(30382, "Sao chép tên"), // apS
-		(30396, "Copy name"), // aps
-		(30405, "Phóng to khu vực"), // apT
-		(30424, "Zoom to zone"), // apt
-		(30436, "Đổi tên"), // apU
-		(30447, "Duplicate"), // apu
-		(30456, "Delete"), // apV
-		(30462, "✕"), // apv
-		(30465, "+ Add"), // apW
-		(30470, "Thay ảnh"), // apw
-		(30480, "Image"), // apX
-		(30485, "Mẫu danh mục kiểm tra"), // apx
-		(30512, "Checklist templates"), // apY
-		(30531, "Kết cấu"), // apy
-		(30542, "Structure"), // apZ
-		(30551, "Kiến trúc"), // apz
-		(30563, "Architecture"), // aQA
-		(30575, "Quản lý mẫu..."), // aQa
-		(30594, "Manage templates..."), // aQB
-		(30613, "Điểm"), // aQb
-		(30620, "Đường thẳng"), // aQC
-		(30637, "Chưa chọn khu vực"), // aQc
-		(30659, "No zone selected"), // aQD
-		(30675, "✎ Edit Frame"), // aQd
-		(30689, "Chưa có công việc"), // aQE
-		(30711, "No tasks yet"), // aQe
-		(30723, " việc · "), // aQF
-		(30734, " xong · "), // aQf
-		(30743, " tasks · "), // aQG
-		(30753, " done · "), // aQg
-		(30762, "◷ Từ "), // aQH
-		(30771, "◷ From "), // aQh
-		(30780, "◷ Đến "), // aQI
-		(30791, "◷ Until "), // aQi
-		(30801, "◷ Chưa có ngày"), // aQJ
-		(30820, "◷ No dates"), // aQj
-		(30832, "Tên bản vẽ mới:"), // aQK
-		(30854, "Bản vẽ mới"), // aQk
-		(30870, "Tên bản vẽ:"), // aQL
-		(30886, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
-		(30941, "Thông báo"), // aQM
-		(30952, "Xóa bản vẽ \""), // aQm
-		(30969, "\" cùng "), // aQN
-		(30977, " khu vực trên đó?"), // aQn
-		(30999, "LocationPin"), // aRj
-		(31010, "Đang in biên bản họp: trang "), // asA
-		(31044, "..."), // asa
-		(31047, "Đang in trang ảnh mặt bằng "), // asB
+		(29707, "Hệ thống"), // VF
+		(29719, "System"), // Vf
+		(29725, "⟲"), // VG
+		(29728, "Segoe UI Symbol"), // VK
+		(29743, "Done"), // Vk
+		(29747, "◷ "), // Vm
+		(29751, "∟"), // Vq
+		(29754, "Task statistics and filter"), // vK
+		(29780, "◆ "), // wt
+		(29784, "◀"), // xh
+		(29787, "▶"), // xI
+		(29790, "⇱"), // ze
+		(29793, "⇲"), // zi
+		(29796, "◉"), // aaO
+		(29799, "Ready"), // aax
+		(29804, "⊡"), // aBd
+		(29807, "Lưu"), // aBt
+		(29811, "Save"), // aBU
+		(29815, "Ctrl+S"), // aBu
+		(29821, "⇩"), // aBV
+		(29824, "Lưu thành"), // aBW
+		(29835, "Ctrl+Shift+S"), // aBX
+		(29847, "⊠"), // aBx
+		(29850, "Ảnh "), // abD
+		(29856, "Ready"), // abN
+		(29861, "Tên khu vực mới:"), // abn
+		(29882, "Hoàn tác"), // abQ
+		(29892, "Undo"), // abq
+		(29896, "Ctrl+Z"), // abR
+		(29902, "↶"), // abr
+		(29905, "Làm lại"), // abS
+		(29915, "Redo"), // abs
+		(29919, "Ctrl+Y"), // abT
+		(29925, "↷"), // abt
+		(29928, "Đã chuyển dữ liệu."), // abx
+		(29954, "The data was transferred."), // abY
+		(29979, "Hoàn tất"), // aby
+		(29990, "Completed"), // abZ
+		(29999, "Chuyển dữ liệu thất bại: "), // abz
+		(30034, "Hình chữ nhật: kéo trên bản vẽ để vẽ"), // aCA
+		(30086, "Rectangle: drag on the plan to draw it"), // aCa
+		(30124, "Hình tròn: kéo trên bản vẽ để vẽ"), // aCB
+		(30169, "Circle: drag on the plan to draw it"), // aCb
+		(30204, "Mũi tên: kéo từ đuôi tới đầu mũi tên"), // aCC
+		(30254, "Arrow: drag from the tail to the head"), // aCc
+		(30291, "Mũi tên"), // aCF
+		(30300, "Đám mây"), // aCf
+		(30310, "Chế độ vuông góc: nét vẽ bám theo phương ngang và dọc"), // aCG
+		(30379, "Ortho mode: lines snap to horizontal and vertical"), // aCg
+		(30428, "file.new"), // aCH
+		(30436, "✚"), // aCh
+		(30439, "Dự án mới"), // aCI
+		(30453, "Tệp"), // aCi
+		(30458, "File"), // aCJ
+		(30462, "Ctrl+N"), // aCj
+		(30468, "file.open"), // aCK
+		(30477, "⇪"), // aCk
+		(30480, "Mở dự án..."), // aCL
+		(30496, "Open project..."), // aCl
+		(30511, "Ctrl+O"), // aCM
+		(30517, "file.save"), // aCm
+		(30526, "file.saveas"), // aCN
+		(30537, "Save as..."), // aCn
+		(30547, "file.pdf"), // aCO
+		(30555, "PDF"), // aCo
+		(30558, "Xuất báo cáo PDF"), // aCP
+		(30578, "Export PDF report"), // aCp
+		(30595, "Ctrl+P"), // aCQ
+		(30601, "file.excel"), // aCq
+		(30611, "▦"), // aCR
+		(30614, "Xuất Excel"), // aCr
+		(30626, "Export Excel"), // aCS
+		(30638, ""), // aCs
+		(30638, "file.info"), // aCT
+		(30647, "ℹ"), // aCt
+		(30650, "Thông tin dự án"), // aCU
+		(30669, "Project information"), // aCu
+		(30688, "file.exit"), // aCV
+		(30697, "✕"), // aCv
+		(30700, "Thoát"), // aCW
+		(30706, "Exit"), // aCw
+		(30710, "edit.undo"), // aCX
+		(30719, "Hoàn tác"), // aCx
+		(30729, "Chỉnh sửa"), // aCY
+		(30742, "Edit"), // aCy
+		(30746, "edit.redo"), // aCZ
+		(30755, "Làm lại"), // aCz
+		(30765, "view.gantt"), // acA
+		(30775, "Biểu đồ Gantt của bản vẽ"), // aca
+		(30810, "Sheet Gantt chart"), // acB
+		(30827, "Hiển thị"), // acb
+		(30839, "View"), // acC
+		(30843, "Ctrl+G"), // acc
+		(30849, "view.heatmap"), // acD
+		(30861, "◐"), // acd
+		(30864, "Bản đồ nhiệt tiến độ"), // acE
+		(30896, "Progress heatmap"), // ace
+		(30912, ""), // acF
+		(30912, "view.callouts"), // acf
+		(30925, "✎"), // acG
+		(30928, "Hiện/ẩn chú thích công việc"), // acg
+		(30964, "Show/hide task callouts"), // acH
+		(30987, "Ctrl+B"), // ach
+		(30993, "view.zonelist"), // acI
+		(31006, "☰"), // aci
+		(31009, "Danh sách khu vực"), // acJ
+		(31029, "Zone list"), // acj
+		(31038, "Ctrl+Shift+B"), // acK
+		(31050, "view.simulation"), // ack
+		(31065, "◷"), // acL
+		(31068, "Mô phỏng 4D"), // acl
+		(31082, "4-D simulation"), // acM
+		(31096, "Ctrl+Q"), // acm
+		(31102, "view.ortho"), // acN
+		(31112, "Chế độ vuông góc"), // acn
+		(31135, "Ortho mode"), // acO
+		(31145, "Ctrl+E"), // aco
+		(31151, "view.theme"), // acP
+		(31161, "☾"), // acp
+		(31164, "Giao diện sáng/tối"), // acQ
+		(31187, "Light/dark theme"), // acq
+		(31203, "Alt+Shift+D"), // acR
+		(31214, "view.fullscreen"), // acr
+		(31229, "Toàn màn hình"), // acS
+		(31245, "Full screen"), // acs
+		(31256, "view.reset"), // acT
+		(31266, "Đặt lại khung nhìn"), // act
+		(31290, "Reset view"), // acU
+		(31300, "Ctrl+0"), // acu
+		(31306, "view.actualsize"), // acV
+		(31321, "1:1"), // acv
+		(31324, "Kích thước thật (100%)"), // acW
+		(31352, "Actual size (100%)"), // acw
+		(31370, "view.fitpage"), // acX
+		(31382, "Fit page"), // acx
+		(31390, "view.fitwidth"), // acY
+		(31403, "↔"), // acy
+		(31406, "Fit width"), // acZ
+		(31415, "view.zoomlock"), // acz
+		(31428, "Khóa/mở khóa thu phóng"), // aDA
+		(31455, "Lock/unlock zoom"), // aDa
+		(31471, "view.findtask"), // aDB
+		(31484, "Tìm công việc"), // aDb
+		(31501, "Find a task"), // aDC
+		(31512, "Ctrl+F"), // aDc
+		(31518, "draw.point"), // aDD
+		(31528, "▤ "), // aDd
+		(31532, "Công cụ điểm"), // aDE
+		(31550, "Point tool"), // aDe
+		(31560, "Drawing"), // aDF
+		(31567, "draw.rectangle"), // aDf
+		(31581, "Công cụ hình chữ nhật"), // aDG
+		(31610, "Rectangle tool"), // aDg
+		(31624, "draw.circle"), // aDH
+		(31635, "◯"), // aDh
+		(31638, "Công cụ hình tròn"), // aDI
+		(31660, "Circle tool"), // aDi
+		(31671, "draw.arrow"), // aDJ
+		(31681, "↗"), // aDj
+		(31684, "Công cụ mũi tên"), // aDK
+		(31704, "Arrow tool"), // aDk
+		(31714, "draw.line"), // aDL
+		(31723, "╱"), // aDl
+		(31726, "Công cụ đường thẳng"), // aDM
+		(31754, "Line tool"), // aDm
+		(31763, "plan.previous"), // aDN
+		(31776, "Ảnh bản vẽ trước"), // aDn
+		(31801, "Previous plan photo"), // aDO
+		(31820, "plan.next"), // aDo
+		(31829, "Ảnh bản vẽ sau"), // aDP
+		(31849, "Next plan photo"), // aDp
+		(31864, "plan.addimage"), // aDQ
+		(31877, "Thêm ảnh bản vẽ"), // aDR
+		(31899, "Add plan image"), // aDr
+		(31913, "plan.paste"), // aDS
+		(31923, "❐"), // aDs
+		(31926, "Dán ảnh bản vẽ"), // aDT
+		(31947, "Paste plan image"), // aDt
+		(31963, "Ctrl+Shift+V"), // aDU
+		(31975, "data.transfer"), // aDu
+		(31988, "Chuyển dữ liệu giữa các dự án"), // aDV
+		(32029, "Transfer data between projects"), // aDv
+		(32059, "Dữ liệu"), // aDW
+		(32070, "Data"), // aDw
+		(32074, "data.spreadsheet"), // aDX
+		(32090, "Bảng tính dữ liệu dự án"), // aDx
+		(32123, "Project data spreadsheet"), // aDY
+		(32147, "Ctrl+R"), // aDy
+		(32153, "data.filter"), // aDZ
+		(32164, "Lọc dữ liệu"), // aDz
+		(32181, "Data filter"), // adA
+		(32192, "Ctrl+Shift+F"), // ada
+		(32204, "data.importcsv"), // adB
+		(32218, "Nhập CSV vào dự án"), // adC
+		(32242, "Import CSV into the project"), // adc
+		(32269, ""), // adD
+		(32269, "data.exportcsv"), // add
+		(32283, "Xuất CSV của dự án"), // ade
+		(32308, "Export the project as CSV"), // adF
+		(32333, ""), // adf
+		(32333, "data.optimize"), // adG
+		(32346, "Tối ưu dung lượng ảnh"), // adg
+		(32375, "Optimize images"), // adH
+		(32390, ""), // adh
+		(32390, "data.documents"), // adI
+		(32404, "Sổ đăng ký hồ sơ"), // adJ
+		(32428, "Documents register"), // adj
+		(32446, ""), // adK
+		(32446, "data.templates"), // adk
+		(32460, "↪"), // adL
+		(32463, "Quản lý mẫu khu vực"), // adl
+		(32489, "Zone templates"), // adM
+		(32503, "data.exportzones"), // adm
+		(32519, "❐"), // adN
+		(32522, "Xuất dữ liệu khu vực"), // adn
+		(32550, "Export zone data"), // adO
+		(32566, "report.pdf"), // ado
+		(32576, "Báo cáo PDF"), // adP
+		(32589, "PDF report"), // adp
+		(32599, "Báo cáo"), // adQ
+		(32608, "Reports"), // adq
+		(32615, "Ctrl+P"), // adR
+		(32621, "report.statistics"), // adr
+		(32638, "Thống kê và lọc công việc"), // adS
+		(32672, "Task statistics and filter"), // ads
+		(32698, "report.kanban"), // adT
+		(32711, "▥"), // adt
+		(32714, "Bảng Kanban"), // adU
+		(32727, "Kanban board"), // adu
+		(32739, "report.gantt"), // adV
+		(32751, "◷"), // adv
+		(32754, "Biểu đồ Gantt"), // adW
+		(32772, "Gantt chart"), // adw
+		(32783, "report.zonecsv"), // adX
+		(32797, "Xuất CSV của khu vực đang mở"), // adx
+		(32834, "Export the open zone as CSV"), // adY
+		(32861, "report.simulation"), // ady
+		(32878, "Mô phỏng 4D theo thời gian"), // adZ
+		(32909, "4-D timeline simulation"), // adz
+		(32932, "report.excel"), // aEA
+		(32944, "Báo cáo Excel"), // aEa
+		(32959, "Excel report"), // aEB
+		(32971, "report.spreadsheet"), // aEb
+		(32989, "▤"), // aEC
+		(32992, "Bảng tính dữ liệu"), // aEc
+		(33016, "Data spreadsheet"), // aED
+		(33032, "system.settings"), // aEd
+		(33047, "⚙"), // aEE
+		(33050, "Cài đặt"), // aEe
+		(33061, "Settings"), // aEF
+		(33069, "system.theme"), // aEf
+		(33081, "Đổi giao diện sáng/tối"), // aEG
+		(33111, "Alt+Shift+D"), // aEg
+		(33122, "system.licence"), // aEH
+		(33136, "★"), // aEh
+		(33139, "Bản quyền"), // aEI
+		(33152, "Licence"), // aEi
+		(33159, "view.holdpin"), // aEJ
+		(33171, "↪"), // aEj
+		(33174, "Ghim khu vực vào ảnh bản vẽ"), // aEK
+		(33210, "Hold the zone on the plan photo"), // aEk
+		(33241, ""), // aEL
+		(33241, "system.updates"), // aEl
+		(33255, "↻"), // aEM
+		(33258, "Kiểm tra cập nhật"), // aEm
+		(33281, "Check for updates"), // aEN
+		(33298, "system.shortcuts"), // aEn
+		(33314, "⌨"), // aEO
+		(33317, "Phím tắt"), // aEo
+		(33328, "Keyboard shortcuts"), // aEP
+		(33346, "system.about"), // aEp
+		(33358, "Giới thiệu"), // aEQ
+		(33372, "About"), // aEq
+		(33377, "Giao diện sáng"), // aER
+		(33394, "Giao diện tối"), // aEr
+		(33411, "Light theme"), // aES
+		(33422, "Dark theme"), // aEs
+		(33432, "☼"), // aET
+		(33435, "☾"), // aEt
+		(33438, "_toastLabel"), // aEU
+		(33449, "save"), // aeD
+		(33453, "undo"), // aed
+		(33457, "redo"), // aeE
+		(33461, "zonelist"), // aee
+		(33469, "excel"), // aeF
+		(33474, "▾"), // aef
+		(33477, "heatmap"), // aeJ
+		(33484, "callouts"), // aeK
+		(33492, "fullscreen"), // aeL
+		(33502, "statistics"), // aem
+		(33512, " (Alt+"), // aeO
+		(33518, "open"), // aeo
+		(33522, "info"), // aeP
+		(33526, "new"), // aep
+		(33529, "saveas"), // aeQ
+		(33535, "ortho"), // aeq
+		(33540, "pdf"), // aeR
+		(33543, "shortcuts"), // aer
+		(33552, "settings"), // aeS
+		(33560, "updates"), // aes
+		(33567, "resetzoom"), // aeT
+		(33576, "holdpin"), // aet
+		(33583, "simulation"), // aeU
+		(33593, "zonecsv"), // aeu
+		(33600, "transfer"), // aeV
+		(33608, "spreadsheet"), // aev
+		(33619, "kanban"), // aeW
+		(33625, "↶"), // aew
+		(33628, "↷"), // aeX
+		(33631, "Mở dự án"), // aex
+		(33644, "Open project"), // aeY
+		(33656, "⇊"), // aey
+		(33659, "Save as"), // aeZ
+		(33666, "Danh sách khu vực"), // aez
+		(33686, "Zone list"), // aFA
+		(33695, "Bản đồ nhiệt tiến độ"), // aFa
+		(33727, "Progress heatmap"), // aFB
+		(33743, "Hiện/ẩn chú thích công việc"), // aFb
+		(33779, "Show/hide task callouts"), // aFC
+		(33802, "Toàn màn hình"), // aFc
+		(33818, "Full screen"), // aFD
+		(33829, "Đặt lại khung nhìn"), // aFd
+		(33853, "Ghim khu vực vào ảnh bản vẽ này"), // aFE
+		(33894, "Hold the zone on this plan photo"), // aFe
+		(33926, "Thống kê và lọc công việc"), // aFF
+		(33960, "Chế độ vuông góc"), // aFf
+		(33983, "Ortho mode"), // aFG
+		(33993, "⇄"), // aFg
+		(33996, "Chuyển dữ liệu giữa các dự án"), // aFH
+		(34037, "Transfer data between projects"), // aFh
+		(34067, "Bảng Kanban"), // aFI
+		(34080, "Kanban board"), // aFi
+		(34092, "Mô phỏng 4D theo thời gian"), // aFJ
+		(34123, "4-D timeline simulation"), // aFj
+		(34146, "Xuất CSV của khu vực đang mở"), // aFK
+		(34183, "Export the open zone as CSV"), // aFk
+		(34210, "Bảng tính dữ liệu dự án"), // aFL
+		(34243, "Project data spreadsheet"), // aFl
+		(34267, "Thông tin dự án"), // aFM
+		(34286, "Project information"), // aFm
+		(34305, "Cài đặt"), // aFN
+		(34316, "Settings"), // aFn
+		(34324, "Kiểm tra cập nhật"), // aFO
+		(34347, "Check for updates"), // aFo
+		(34364, "Phím tắt"), // aFP
+		(34375, "Keyboard shortcuts"), // aFp
+		(34393, "Bản quyền phần mềm"), // afx
+		(34419, "Bản quyền phần mềm (chế độ phát triển)"), // afY
+		(34473, "Kích hoạt bản quyền Zalroren"), // afy
+		(34508, "1. Mã máy (gửi mã này cho nhà cung cấp)"), // afZ
+		(34556, "Consolas"), // afz
+		(34564, "Sao chép mã máy"), // aGA
+		(34582, "2. Mã kích hoạt nhận từ nhà cung cấp"), // aGa
+		(34629, "Dán mã kích hoạt vào đây"), // aGB
+		(34661, "Kích hoạt"), // aGb
+		(34673, "Kích hoạt lại"), // aGC
+		(34691, "Dùng thử 5 ngày"), // aGc
+		(34710, "Xóa bản quyền"), // aGD
+		(34728, "Tối ưu dung lượng ảnh của dự án? Ảnh lớn sẽ được nén lại và thay cho bản gốc."), // aGd
+		(34836, "Optimize the project's images? Large images are recompressed; the originals are replaced."), // aGE
+		(34925, "Đã kiểm tra "), // aGe
+		(34941, " ảnh, tối ưu "), // aGF
+		(34959, " ảnh, tiết kiệm "), // aGf
+		(34981, "Images checked: "), // aGG
+		(34997, ", optimized: "), // aGg
+		(35010, ", space saved: "), // aGH
+		(35025, "Không tối ưu được ảnh: "), // aGh
+		(35058, "https://product.example/"), // ahU
+		(35082, "Progress"), // akU
+		(35090, "Name"), // akX
+		(35094, "▲"), // alP
+		(35097, "Thêm bản vẽ"), // alp
+		(35113, "Add sheet"), // alQ
+		(35122, "▼"), // alq
+		(35125, "Đổi tên bản vẽ"), // alR
+		(35147, "Rename sheet"), // alr
+		(35159, "✎"), // amN
+		(35162, "#D35400"), // aNx
+		(35169, "#8E44AD"), // aNy
+		(35176, "#2980B9"), // aNz
+		(35183, "Mẫu khu vực"), // anw
+		(35198, "Zone templates"), // anX
+		(35212, "⌂ "), // aOk
+		(35216, "▦ "), // aOL
+		(35220, "⚡ "), // aOl
+		(35224, "✧ "), // aOM
+		(35228, "công việc"), // aOm
+		(35240, "tasks"), // aON
+		(35245, "✎ Sửa khung"), // aol
+		(35260, "Màu khu vực"), // aoN
+		(35274, "Zone colour"), // aon
+		(35285, "▲ "), // aPB
+		(35289, "▼ "), // aPG
+		(35293, "No"), // apD
+		(35295, "Chuyển bản vẽ xuống"), // apd
+		(35322, "Move the sheet down"), // apE
+		(35341, "Chuyển bản vẽ lên"), // ape
+		(35365, "Move the sheet up"), // apF
+		(35382, "+ "), // apf
+		(35384, "✏ "), // apG
+		(35388, "▣ "), // apg
+		(35392, "Thay ảnh bản vẽ"), // apH
+		(35413, "Replace the sheet image"), // aph
+		(35436, "▤ "), // apI
+		(35440, "Nạp ảnh bản vẽ..."), // api
+		(35465, "Load the sheet image..."), // apJ
+		(35488, "Chuyển lên"), // apj
+		(35501, "Move up"), // apK
+		(35508, "Chuyển xuống"), // apk
+		(35524, "Move down"), // apL
+		(35533, "✕ "), // apl
+		(35537, "Xóa bản vẽ"), // apM
+		(35552, "Delete sheet"), // apm
+		(35564, "+ Thêm"), // apN
+		(35571, "Thay ảnh"), // apn
+		(35581, "+ Khu vực"), // apO
+		(35592, "+ Add Zone"), // apo
+		(35602, "Nhấp để mở tab khu vực"), // apP
+		(35633, "Click to open the zone's tab"), // app
+		(35661, "Sửa khung"), // apQ
+		(35672, "Edit Frame"), // apq
+		(35682, "◇ Hình dạng"), // apR
+		(35698, "◇ Shape"), // apr
+		(35707, "Sao chép tên"), // apS
+		(35721, "Copy name"), // aps
+		(35730, "Phóng to khu vực"), // apT
+		(35749, "Zoom to zone"), // apt
+		(35761, "Đổi tên"), // apU
+		(35772, "Duplicate"), // apu
+		(35781, "Delete"), // apV
+		(35787, "✕"), // apv
+		(35790, "+ Add"), // apW
+		(35795, "Thay ảnh"), // apw
+		(35805, "Image"), // apX
+		(35810, "Mẫu danh mục kiểm tra"), // apx
+		(35837, "Checklist templates"), // apY
+		(35856, "Kết cấu"), // apy
+		(35867, "Structure"), // apZ
+		(35876, "Kiến trúc"), // apz
+		(35888, "Architecture"), // aQA
+		(35900, "Quản lý mẫu..."), // aQa
+		(35919, "Manage templates..."), // aQB
+		(35938, "Điểm"), // aQb
+		(35945, "Đường thẳng"), // aQC
+		(35962, "Chưa chọn khu vực"), // aQc
+		(35984, "No zone selected"), // aQD
+		(36000, "✎ Edit Frame"), // aQd
+		(36014, "Chưa có công việc"), // aQE
+		(36036, "No tasks yet"), // aQe
+		(36048, " việc · "), // aQF
+		(36059, " xong · "), // aQf
+		(36068, " tasks · "), // aQG
+		(36078, " done · "), // aQg
+		(36087, "◷ Từ "), // aQH
+		(36096, "◷ From "), // aQh
+		(36105, "◷ Đến "), // aQI
+		(36116, "◷ Until "), // aQi
+		(36126, "◷ Chưa có ngày"), // aQJ
+		(36145, "◷ No dates"), // aQj
+		(36157, "Tên bản vẽ mới:"), // aQK
+		(36179, "Bản vẽ mới"), // aQk
+		(36195, "Tên bản vẽ:"), // aQL
+		(36211, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(36266, "Thông báo"), // aQM
+		(36277, "Xóa bản vẽ \""), // aQm
+		(36294, "\" cùng "), // aQN
+		(36302, " khu vực trên đó?"), // aQn
+		(36324, "LocationPin"), // aRj
+		(36335, "(không rõ lỗi)"), // aSF
+		(36353, "Lỗi chưa được xử lý"), // aSf
+		(36382, "(không rõ lỗi)"), // aSG
+		(36400, "Lỗi giao diện"), // aSg
+		(36417, "ZalrorenImages/plan.jpg"), // aSH
+		(36440, "ZalrorenImages/"), // aSh
+		(36455, "Đang in biên bản họp: trang "), // asA
+		(36489, "..."), // asa
+		(36492, "Đang in trang ảnh mặt bằng "), // asB
 		(115893, ")..."), // asb
 		(115897, "Printing plan page "), // asC
 		(115916, ")  |  Số vị trí: "), // asc
@@ -2531,5 +3390,15 @@ internal partial class ben
 		(116372, "Đang in phiếu kiểm tra nội bộ: tr. "), // asK
 		(116425, "UpdateServiceUrl"), // asL
 		(117187, " ÂL"), // asP
+		(117755, "Công cụ đường thẳng"), // aTB
+		(117783, "Đường kẻ "), // aTb
+		(117798, "Dung sai cho phép: "), // aTC
+		(117818, "Tiêu đề nhóm kiểm tra"), // aTc
+		(117846, "Đã thêm "), // aTD
+		(117857, " điểm kiểm tra thuộc công tác "), // aTd
+		(117896, ").\nCác khu vực chưa có trên bản vẽ: hãy chọn khu vực rồi nhấp lên bản vẽ."), // aTE
+		(117993, "Created "), // aTe
+		(118001, " checklist zones from "), // aTF
+		(118023, ").\nThey are not on the plan yet: pick one, then click the plan to place it."), // aTf
 	};
 }
