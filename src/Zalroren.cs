@@ -131,7 +131,7 @@ public partial class MainForm : Form
         {
             _simPlaying = false;
             _simTimer.Stop();
-            _simPlayButton.Text = "▶ 開始";
+            _simPlayButton.Text = L("▶ Phát", "▶ Play");
             _floorPlanControl.SimulationDate = null;
             _simPanel.Visible = false;
             _floorPlanControl.Refresh();
@@ -144,13 +144,13 @@ public partial class MainForm : Form
         {
             _simPlaying = false;
             _simTimer.Stop();
-            _simPlayButton.Text = "▶ 開始";
+            _simPlayButton.Text = L("▶ Phát", "▶ Play");
         }
         else
         {
             if (_simTrackBar.Value >= _simTrackBar.Maximum) _simTrackBar.Value = 0;
             _simPlaying = true;
-            _simPlayButton.Text = "⏸ 停止";
+            _simPlayButton.Text = L("‖ Dừng", "‖ Pause");
             _simTimer.Start();
         }
     }
@@ -186,7 +186,7 @@ public partial class MainForm : Form
                         var answer = ThemedMessageBox.Show(
                             Services.LocalizationService.IsEnglish
                                 ? "Excel exported.\n" + dialog.OutputFilePath + "\n\nOpen now?"
-                                : "Excel を出力しました。\n" + dialog.OutputFilePath + "\n\n今すぐ開きますか？",
+                                : "Đã xuất Excel.\n" + dialog.OutputFilePath + "\n\nMở ngay?",
                             "Zalroren", MessageBoxButtons.YesNo, MessageBoxIcon.Information);
                         if (answer == DialogResult.Yes)
                         {
@@ -255,7 +255,7 @@ public partial class MainForm : Form
                                 if (pdfOptions.EditablePdfCallouts && annotationPages.Count > 0
                                     && File.Exists(dialog.OutputFilePath))
                                 {
-                                    progress.SetStatus(Services.LocalizationService.IsEnglish ? "Enabling editable callouts…" : "編集可能コールアウトに変換中…");
+                                    progress.SetStatus(Services.LocalizationService.IsEnglish ? "Enabling editable callouts…" : "Đang chuyển chú thích sang dạng sửa được…");
                                     PdfAnnotationService.InjectAnnotations(dialog.OutputFilePath, annotationPages, true, true);
                                 }
                                 progress.SetCompleted();
@@ -290,7 +290,7 @@ public partial class MainForm : Form
                             if (ThemedMessageBox.Show(this,
                                 Services.LocalizationService.IsEnglish
                                     ? "PDF exported.\n" + dialog.OutputFilePath + "\n\nOpen now?"
-                                    : "PDF を出力しました。\n" + dialog.OutputFilePath + "\n\n今すぐ開きますか？",
+                                    : "Đã xuất PDF.\n" + dialog.OutputFilePath + "\n\nMở ngay?",
                                 "Zalroren", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                             {
                                 try { Process.Start(new ProcessStartInfo(dialog.OutputFilePath) { UseShellExecute = true }); }
@@ -305,7 +305,7 @@ public partial class MainForm : Form
                 }
                 catch (Exception ex)
                 {
-                    ShowInfo("PDF 出力に失敗しました: " + ex.Message);
+                    ShowInfo(L("Xuất báo cáo thất bại: ", "The export failed: ") + ex.Message);
                 }
         }
     }
@@ -315,8 +315,8 @@ public partial class MainForm : Form
         string fileName = string.IsNullOrEmpty(_projectService.CurrentFilePath)
             ? Services.LocalizationService.T("新規プロジェクト", "New Project")
             : Path.GetFileName(_projectService.CurrentFilePath);
-        string dirty = _projectService.IsDirty ? " ● 変更あり" : "";
-        string projName = _projectService.Project.Name == "プロジェクト1" && Services.LocalizationService.IsEnglish ? "Project 1" : _projectService.Project.Name;
+        string dirty = _projectService.IsDirty ? L(" ● chưa lưu", " ● unsaved") : "";
+        string projName = _projectService.Project.Name == aua.ben.OC() && Services.LocalizationService.IsEnglish ? aua.ben.Oc() : _projectService.Project.Name;
         string ecoTag = Services.LicenseService.IsDevMode ? " [🌿 Eco-Edition / Dev Mode]" : "";
         Text = $"Zalroren — {projName} (Win) — {fileName}{dirty}{ecoTag}";
         UpdateMenuStates();
@@ -392,11 +392,11 @@ public partial class MainForm : Form
             g.DrawString(text, largeFont, blackBrush, bounds, sf);
         }
 
-        DrawMenu(_fileMenu, "フ(&Y)");
-        DrawMenu(_saveMenu, "保");
-        DrawMenu(_reportMenu, "開");
-        DrawMenu(_pinListMenu, "報");
-        DrawMenu(_userSettingsMenu, "設");
+        DrawMenu(_fileMenu, "F");
+        DrawMenu(_saveMenu, "S");
+        DrawMenu(_reportMenu, "P");
+        DrawMenu(_pinListMenu, "B");
+        DrawMenu(_userSettingsMenu, "⚙");
 
         for (int i = 0; i < _quickAccessButtons.Count && i < 9; i++)
         {
@@ -449,30 +449,30 @@ public partial class MainForm : Form
 
         if (commands.Length == 0)
         {
-            commands = new[] { "1", "2", "3", "4", "5" };
+            commands = new[] { aua.ben.aeD(), aua.ben.aed(), aua.ben.aeE(), aua.ben.aeo(), aua.ben.aeR() };
         }
 
-        _quickAccessMenu = new ToolStripDropDownButton("快適度 (9キー以内):")
+        _quickAccessMenu = new ToolStripDropDownButton(L("Truy cập nhanh ▾", "Quick access ▾"))
         {
             Alignment = ToolStripItemAlignment.Right,
             DisplayStyle = ToolStripItemDisplayStyle.Text,
             Font = new Font(AppTheme.UiFontFamily, 8.5f),
             ForeColor = Services.ThemeManager.TextMuted,
             ShowDropDownArrow = false,
-            ToolTipText = Services.LocalizationService.IsEnglish ? "Customize menu bar shortcuts" : "メニューバー直下のショートカット（最大9つ）をカスタマイズできます"
+            ToolTipText = Services.LocalizationService.IsEnglish ? "Customize menu bar shortcuts" : "Chọn các nút truy cập nhanh trên thanh menu (tối đa 9)"
         };
 
         var availableItems = new[]
         {
-            ("1", "プロジェクトを開く", "Open Project"),
-            ("2", "CSVインポート", "Import CSV"),
-            ("3", "リストエクスポート", "Export List"),
-            ("4", "ピンを追加", "Add Pin"),
-            ("5", "ピンを削除", "Delete Pin"),
-            ("6", "新規ゾーン作成", "New Zone"),
-            ("7", "ゾーンを削除", "Delete Zone"),
-            ("8", "写真を登録", "Register Photo"),
-            ("9", "写真を削除", "写真を削除")
+            (aua.ben.aeD(), "Lưu", "Save"),
+            (aua.ben.aed(), "Hoàn tác", "Undo"),
+            (aua.ben.aeE(), "Làm lại", "Redo"),
+            (aua.ben.aep(), "Dự án mới", "New project"),
+            (aua.ben.aeo(), "Mở dự án", "Open project"),
+            (aua.ben.aeR(), "Báo cáo PDF", "PDF report"),
+            (aua.ben.aeF(), "Xuất Excel", "Export Excel"),
+            (aua.ben.aee(), "Danh sách khu vực", "Zone list"),
+            (aua.ben.aeS(), "Cài đặt", "Settings")
         };
 
         var commandSet = new HashSet<string>(commands, StringComparer.OrdinalIgnoreCase);
@@ -515,7 +515,7 @@ public partial class MainForm : Form
 
         _quickAccessMenu.DropDownItems.Add(new ToolStripSeparator());
         var resetItem = new ToolStripMenuItem(
-            Services.LocalizationService.IsEnglish ? "Reset to default (1-5)" : "デフォルト (1-5) に戻す",
+            Services.LocalizationService.IsEnglish ? "Reset to the default buttons" : "Về các nút mặc định",
             null, ResetQuickAddButtons);
         _quickAccessMenu.DropDownItems.Add(resetItem);
 

@@ -666,7 +666,7 @@ public partial class MainForm : Form
         {
             RestoreFromProjectSnapshot();
             ShowFloatingHotkeyNotification(
-                Services.LocalizationService.IsEnglish ? "Undo: Restored previous state." : "실행 취소: 이전 상태로 복구됨.",
+                Services.LocalizationService.IsEnglish ? "Undo: Restored previous state." : "Hoàn tác: đã trở lại trạng thái trước.",
                 Strings.UndoLabel,
                 Assets.Icons.Undo);
         }
@@ -680,7 +680,7 @@ public partial class MainForm : Form
         {
             RestoreFromProjectSnapshot();
             ShowFloatingHotkeyNotification(
-                Services.LocalizationService.IsEnglish ? "Redo: Restored next state." : "다시 실행: 다음 상태로 복구됨.",
+                Services.LocalizationService.IsEnglish ? "Redo: Restored next state." : "Làm lại: đã chuyển tới trạng thái sau.",
                 Strings.RedoLabel,
                 Assets.Icons.Redo);
         }

@@ -62,10 +62,10 @@ namespace Zalroren.Forms
                     Location = new Point(16, 24)
                 };
                 cmbTheme.Items.Add(Services.LocalizationService.T("مشرق", "Light"));
-                cmbTheme.Items.Add(Services.LocalizationService.T("داكن", "Dark"));
                 cmbTheme.Items.Add(Services.LocalizationService.T("دافئ", "Warm"));
+                cmbTheme.Items.Add(Services.LocalizationService.T("داكن", "Dark"));
                 var cur = Services.AppSettings.Theme.ToLowerInvariant();
-                cmbTheme.SelectedIndex = cur == "dark" ? 1 : cur == "warm" ? 2 : 0;
+                cmbTheme.SelectedIndex = cur == "dark" ? 2 : cur == "warm" ? 1 : 0;
                 themeGroup.Controls.Add(cmbTheme);
                 body.Controls.Add(themeGroup);
 
@@ -89,10 +89,10 @@ namespace Zalroren.Forms
                 _bgSwatchButtons = new System.Collections.Generic.List<(Button Button, string Color)>();
                 _calloutPreview = null;
 
-                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_TERRACOTTA + (Services.LocalizationService.IsEnglish ? " Terrapocta" : " تيراكوتا"), CODE_PICO_TERRACOTTA));
-                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_CREAM + (Services.LocalizationService.IsEnglish ? " Cream" : " كريمة"), CODE_PICO_CREAM));
-                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_GRAPHITE + (Services.LocalizationService.IsEnglish ? " Graphite" : " أسود"), CODE_PICO_GRAPHITE));
-                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_LIGHT_GRAY + (Services.LocalizationService.IsEnglish ? " Gray" : " فاتح"), CODE_PICO_LIGHT_GRAY));
+                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_TERRACOTTA + (Services.LocalizationService.IsEnglish ? " Terracotta" : " Đất nung"), CODE_PICO_TERRACOTTA));
+                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_CREAM + (Services.LocalizationService.IsEnglish ? " Cream" : " Kem"), CODE_PICO_CREAM));
+                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_GRAPHITE + (Services.LocalizationService.IsEnglish ? " Graphite" : " Than chì"), CODE_PICO_GRAPHITE));
+                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_LIGHT_GRAY + (Services.LocalizationService.IsEnglish ? " Gray" : " Xám nhạt"), CODE_PICO_LIGHT_GRAY));
                 UpdateBgSwatchSelection(_pendingPlanCanvasBg);
 
                 bgGroup.Controls.Add(bgFlow);
@@ -116,7 +116,7 @@ namespace Zalroren.Forms
                     Width = 260,
                     Location = new Point(16, 24)
                 };
-                cmbLanguage.Items.Add("العربية");
+                cmbLanguage.Items.Add("Tiếng Việt");
                 cmbLanguage.Items.Add("English");
                 cmbLanguage.SelectedIndex = Services.AppSettings.Language == Services.AppSettings.LanguageEnglish ? 1 : 0;
                 langGroup.Controls.Add(cmbLanguage);
@@ -133,7 +133,7 @@ namespace Zalroren.Forms
 
                 var lblFont = new Label
                 {
-                    Text = Services.LocalizationService.IsEnglish ? "Text size:" : "حجم النص:",
+                    Text = Services.LocalizationService.IsEnglish ? "Text size:" : "Cỡ chữ:",
                     Location = new Point(14, 26),
                     AutoSize = true,
                     Font = new Font("Segoe UI", 9f),
@@ -168,7 +168,7 @@ namespace Zalroren.Forms
 
                 var lblOpacity = new Label
                 {
-                    Text = Services.LocalizationService.IsEnglish ? "Background opacity:" : "شفافية الخلفية:",
+                    Text = Services.LocalizationService.IsEnglish ? "Background opacity:" : "Độ đục nền:",
                     Location = new Point(14, 62),
                     AutoSize = true,
                     Font = new Font("Segoe UI", 9f),
@@ -260,12 +260,12 @@ namespace Zalroren.Forms
                     var header = new RectangleF(12f, 8f, 140f, rowH);
                     using var headerBrush = new SolidBrush(pal.Shadow);
                     using var headerFont = new Font("Segoe UI Semibold", fontSize, FontStyle.Bold);
-                    pe.Graphics.DrawString("الجزر:", headerFont, headerBrush, header);
+                    pe.Graphics.DrawString("Khu vực A1:", headerFont, headerBrush, header);
 
                     float y = 12f + rowH;
                     using var itemBrush = new SolidBrush(pal.Primary);
                     using var itemFont = new Font("Segoe UI", fontSize, FontStyle.Regular);
-                    pe.Graphics.DrawString("جزيرة 1", itemFont, itemBrush, new PointF(26f, y));
+                    pe.Graphics.DrawString("Công việc 1", itemFont, itemBrush, new PointF(26f, y));
                 };
 
                 trkFontScale.Scroll += (_, _) =>
@@ -439,8 +439,8 @@ namespace Zalroren.Forms
                     langGroup.Text = Services.LocalizationService.T("لغة الواجهة", "Interface Language");
                     bgGroup.Text = Services.LocalizationService.T("خلفية لوحة المشروع", "Plan Panel Background");
                     _UpdateBgSwatchLabels();
-                    lblFont.Text = Services.LocalizationService.IsEnglish ? "Text size:" : "حجم النص:";
-                    lblOpacity.Text = Services.LocalizationService.IsEnglish ? "Background opacity:" : "شفافية الخلفية:";
+                    lblFont.Text = Services.LocalizationService.IsEnglish ? "Text size:" : "Cỡ chữ:";
+                    lblOpacity.Text = Services.LocalizationService.IsEnglish ? "Background opacity:" : "Độ đục nền:";
                     lblMaxTasks.Text = Services.LocalizationService.T("عدد النشاطات في الـ Callout:", "Tasks per Callout:");
                     calloutGroup.Text = Services.LocalizationService.T("نصوص الـ Callout", "Callout Text");
                     emailGroup.Text = Services.LocalizationService.T("البريد الإلكتروني للفرع", "Branch Email");

@@ -368,7 +368,7 @@ namespace Zalroren.Forms
             }
 
             _planPhotoDropdown.DropDownItems.Add(new ToolStripSeparator());
-            var manageItem = new ToolStripMenuItem(LocalizationService.T("管理图纸", "Manage Plans"), null, MenuPlanManage_Click);
+            var manageItem = new ToolStripMenuItem(LocalizationService.IsEnglish ? "Manage plan photos" : "Quản lý ảnh bản vẽ", null, MenuPlanManage_Click);
             _planPhotoDropdown.DropDownItems.Add(manageItem);
         }
 
@@ -488,7 +488,7 @@ namespace Zalroren.Forms
                 _isManualLocked = false;
                 if (_btnFixedZoom != null) _btnFixedZoom.Text = LocalizationService.LockZoom;
                 _floorPlanControl.ZoomLocked = false;
-                _statusBarFloorPlanName.Text = LocalizationService.IsEnglish ? "Viewport Edit Mode - Resize crop box to save" : "视口编辑模式 - 调整红框框选相框并点击右侧保存";
+                _statusBarFloorPlanName.Text = LocalizationService.IsEnglish ? "Viewport Edit Mode - Resize crop box to save" : "Chỉnh khung báo cáo - kéo khung đỏ rồi bấm lại nút để lưu";
             }
             else
             {
@@ -542,7 +542,7 @@ namespace Zalroren.Forms
                 _projectService.MarkDirty();
                 _projectService.RecordSnapshot();
 
-                _statusBarFloorPlanName.Text = LocalizationService.IsEnglish ? "Viewport Locked & Saved" : "视口已保存锁定";
+                _statusBarFloorPlanName.Text = LocalizationService.IsEnglish ? "Viewport Locked & Saved" : "Đã lưu và khóa khung báo cáo";
             }
 
             _floorPlanControl.Invalidate();
@@ -732,7 +732,7 @@ namespace Zalroren.Forms
 
             if (filePaths.Count == 0 && images.Count == 0)
             {
-                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Clipboard contains no valid image data." : "剪贴板中没有有效的图片数据。", LocalizationService.Hint, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Clipboard contains no valid image data." : "Bộ nhớ tạm không có dữ liệu ảnh hợp lệ.", LocalizationService.Hint, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -785,8 +785,8 @@ namespace Zalroren.Forms
 
             if (successCount > 0)
             {
-                var noteTitle = LocalizationService.IsEnglish ? "📋 Clipboard image pasted as drawing" : "📋 已从剪贴板成功粘贴平面图";
-                var noteDesc = LocalizationService.IsEnglish ? "Image has been added and is now active." : "图片已添加并设为当前显示";
+                var noteTitle = LocalizationService.IsEnglish ? "Clipboard image pasted as drawing" : "Đã dán ảnh bản vẽ từ bộ nhớ tạm";
+                var noteDesc = LocalizationService.IsEnglish ? "Image has been added and is now active." : "Ảnh đã được thêm và đang hiển thị";
                 var noteIcon = "✅";
                 ShowFloatingHotkeyNotification(noteTitle, noteDesc, noteIcon);
 

@@ -27,7 +27,7 @@ public partial class MainForm : Form
                     string fileName = Path.GetFileNameWithoutExtension(path);
                     var destPath = Zalroren.Services.ImageHelper.CompressAndSaveImageFile(path, dir, $"photos_{_projectService.ActiveSheet.Id}_{fileName}");
                     string photoName = Path.GetFileNameWithoutExtension(path);
-                    if (string.IsNullOrEmpty(photoName)) photoName = $"도면 사진 {_projectService.ActiveSheet.Photos.Count + 1}";
+                    if (string.IsNullOrEmpty(photoName)) photoName = $"{LocalizationService.PlanLabel}{_projectService.ActiveSheet.Photos.Count + 1}";
 
                     AddPhotoFromPath(destPath, photoName);
                 }
@@ -53,7 +53,7 @@ public partial class MainForm : Form
             string savedPath = Zalroren.Services.ImageHelper.SaveCompressedImage(image,
                 tempFolder, $"photos_{_projectService.ActiveSheet.Id}_pasted_{System.DateTime.Now:yyyyMMddHHmmss}");
 
-            AddPhotoFromPath(savedPath, $"도면 사진 {_projectService.ActiveSheet.Photos.Count + 1}");
+            AddPhotoFromPath(savedPath, $"{LocalizationService.PlanLabel}{_projectService.ActiveSheet.Photos.Count + 1}");
             UpdateUI();
         }
         catch { }
@@ -67,7 +67,7 @@ public partial class MainForm : Form
         {
             ofd.Title = Zalroren.Services.LocalizationService.IsEnglish
                 ? "Select images to add as plan photos"
-                : "도면 사진으로 추가할 이미지 선택";
+                : "Chọn tệp có ảnh JPEG để thêm làm ảnh bản vẽ";
             ofd.Filter = "Image Files|*.jpg;*.jpeg;*.png;*.bmp;*.heic;*.heif|All Files|*.*";
             var result = ofd.ShowDialog(this);
             Application.DoEvents();
@@ -107,8 +107,8 @@ public partial class MainForm : Form
                 {
                     ThemedMessageBox.Show(Zalroren.Services.LocalizationService.IsEnglish
                         ? "Failed to extract JPEG image."
-                        : "유효한 JPEG 이미지를 찾지 못했습니다.",
-                        "사진 불러오기",
+                        : "Không tìm thấy ảnh JPEG hợp lệ trong tệp.",
+                        LocalizationService.IsEnglish ? "Import photo" : "Nhập ảnh",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
@@ -122,15 +122,15 @@ public partial class MainForm : Form
                 string bTitle = Path.GetFileNameWithoutExtension(ofd.FileName);
                 if (string.IsNullOrEmpty(bTitle))
                 {
-                    bTitle = $"도면 사진 {_projectService.ActiveSheet!.Photos.Count + 1}";
+                    bTitle = $"{LocalizationService.PlanLabel}{_projectService.ActiveSheet!.Photos.Count + 1}";
                 }
 
                 AddPhotoFromPath(bPath, bTitle);
                 UpdateUI();
                 ThemedMessageBox.Show(Zalroren.Services.LocalizationService.IsEnglish
                     ? "Images added as plan photos."
-                    : "이미지가 도면 사진으로 추가되었습니다.",
-                    "사진 불러오기",
+                    : "Đã thêm ảnh làm ảnh bản vẽ.",
+                    LocalizationService.IsEnglish ? "Import photo" : "Nhập ảnh",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)
@@ -151,9 +151,9 @@ public partial class MainForm : Form
             Directory.CreateDirectory(bDir);
             var bPath = ImageHelper.SaveCompressedImage(bmp, bDir, $"photos_{_projectService.ActiveSheet!.Id}_screenshot_{DateTime.Now:yyyyMMddHHmmss}");
             bmp.Dispose();
-            AddPhotoFromPath(bPath, $"도면 사진 {_projectService.ActiveSheet!.Photos.Count + 1}");
+            AddPhotoFromPath(bPath, $"{LocalizationService.PlanLabel}{_projectService.ActiveSheet!.Photos.Count + 1}");
             UpdateUI();
-            ThemedMessageBox.Show(Zalroren.Services.LocalizationService.IsEnglish ? "Screenshot captured and added as a plan photo." : "화면 캡처 이미지가 도면 사진으로 추가되었습니다.", "사진 불러오기", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            ThemedMessageBox.Show(Zalroren.Services.LocalizationService.IsEnglish ? "Screenshot captured and added as a plan photo." : "Đã chụp màn hình và thêm làm ảnh bản vẽ.", LocalizationService.IsEnglish ? "Import photo" : "Nhập ảnh", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
     }
 
