@@ -167,6 +167,6 @@ public partial class MainForm
         UpdateUndoRedoState();
     }
 
-    private void OnFormShown(object? sender, EventArgs e) => UpdateZoomTextBox();
+    private void OnFormShown(object? sender, EventArgs e) { _actions.AdjustSplitter(sender!, e); UpdateZoomTextBox(); }
     private void OnMainFormClosing(object? sender, FormClosingEventArgs e) => OnFormClosing(sender, e);
 }

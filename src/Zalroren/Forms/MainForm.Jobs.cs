@@ -231,13 +231,38 @@ public partial class MainForm
         ThemedMessageBox.Show(this, text, L("Phím tắt", "Keyboard shortcuts"), MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
+    // About: name, version and licence state, with a link that checks for updates (the dialog closure
+    // AboutDialogHandler of BelroRio-Designer/Forms/MainForm.cs).
     private void ShowAbout()
     {
-        string text = $"{aua.ben.g()} {UpdateService.CurrentVersion} ({UpdateService.BuildDate})\n\n" +
-            L("Theo dõi công trường trên mặt bằng: khu vực, công việc, ảnh, báo cáo PDF và Excel.",
-              "Site tracking on floor plans: zones, tasks, photos, PDF and Excel reports.") +
-            "\n\n" + LicenseService.CurrentLicense.StatusText;
-        ThemedMessageBox.Show(this, text, L("Giới thiệu", "About"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        using var dialog = new Form
+        {
+            Text = L("Giới thiệu", "About"),
+            Size = new Size(460, 250),
+            StartPosition = FormStartPosition.CenterParent,
+            FormBorderStyle = FormBorderStyle.FixedDialog,
+            MaximizeBox = false, MinimizeBox = false, ShowInTaskbar = false,
+            BackColor = ThemeManager.Surface, ForeColor = ThemeManager.Text,
+            Font = new Font(AppFonts.Primary, 9.5f),
+        };
+        var title = new Label { Text = aua.ben.g(), Font = new Font(AppFonts.Primary, 16f, FontStyle.Bold), ForeColor = ThemeManager.Primary, AutoSize = true, Location = new Point(20, 16) };
+        var version = new Label { Text = $"{UpdateService.CurrentVersion} ({UpdateService.BuildDate})", AutoSize = true, Location = new Point(22, 56) };
+        var updateLink = new LinkLabel { Text = L("Kiểm tra cập nhật", "Check for updates"), AutoSize = true, LinkColor = ThemeManager.Primary };
+        var about = new Label
+        {
+            Text = L("Theo dõi công trường trên mặt bằng: khu vực, công việc, ảnh, báo cáo PDF và Excel.",
+                     "Site tracking on floor plans: zones, tasks, photos, PDF and Excel reports.") + "\n\n" + LicenseService.CurrentLicense.StatusText,
+            Location = new Point(22, 86), Size = new Size(400, 70),
+        };
+        var close = new Button { Text = L("Đóng", "Close"), DialogResult = DialogResult.OK, Location = new Point(340, 166), Size = new Size(90, 30), FlatStyle = FlatStyle.Flat };
+        var handler = new AboutDialogHandler { Dialog = dialog, UpdateLink = updateLink, VersionLabel = version };
+        dialog.HandleCreated += handler.OnHandleCreated;
+        version.Layout += handler.OnVersionLabelLayout;
+        updateLink.LinkClicked += handler.OnUpdateLinkClicked;
+        dialog.Controls.AddRange(new Control[] { title, version, updateLink, about, close });
+        dialog.AcceptButton = close;
+        handler.OnVersionLabelLayout(version, EventArgs.Empty);
+        dialog.ShowDialog(this);
     }
 
     private void CheckForUpdates(bool silent)

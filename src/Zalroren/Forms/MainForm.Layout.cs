@@ -21,8 +21,6 @@ public partial class MainForm
         _canvasHost = floorPlanControl.Parent;
         _actions.ToggleButtonPanel = (Panel)label1.Parent;
         viewportEditButton = _fillPlanFromToolsBtn;
-        tabControl.SelectedIndexChanged += (_, _) => UpdatePlanPhotoToolbar();
-        Shown += _actions.AdjustSplitter;
     }
 
     private void BuildMenu()
@@ -44,10 +42,6 @@ public partial class MainForm
         int afterPdf = _fileMenu.DropDownItems.IndexOf(_exportPdfMenuItem) + 1;
         _fileMenu.DropDownItems.Insert(afterPdf, new ToolStripMenuItem("", null, _actions.MenuAction5_Click) { Name = "FileExcel" });
         _fileMenu.DropDownItems.Insert(afterPdf + 1, new ToolStripMenuItem("", null, _actions.MenuAction6_Click) { Name = "FileProjectInfo" });
-        _fileMenu.DropDownItems.Add(new ToolStripSeparator());
-        _closeMenuItem.ShortcutKeys = Keys.Alt | Keys.F4;
-        _fileMenu.DropDownItems.Remove(_closeMenuItem);
-        _fileMenu.DropDownItems.Add(_closeMenuItem);
 
         // Edit: task search, delete the selected pin
         _mEditSearch = new ToolStripMenuItem("", null, _actions.MenuAction11_Click) { ShortcutKeyDisplayString = "Ctrl+F" };
@@ -147,7 +141,6 @@ public partial class MainForm
             new ToolStripMenuItem(LocalizationService.T(aua.ben.kK(), aua.ben.aTB()), null, _actions.AddLine_Click) { ShortcutKeyDisplayString = "Alt+Shift+L" },
             new ToolStripMenuItem(LocalizationService.T(aua.ben.kN(), aua.ben.aCf()), null, _actions.AddCloud_Click) { ShortcutKeyDisplayString = "Alt+Shift+W" },
         });
-        floorPlanControl.CurrentToolChanged += _actions.OnShapeToolChanged;
 
         toolButton6 = new ToolStripButton("", null, _actions.MenuAction28_Click) { DisplayStyle = ToolStripItemDisplayStyle.Text };
         toolButton7 = new ToolStripButton("", null, _actions.MenuAction29_Click) { DisplayStyle = ToolStripItemDisplayStyle.Text };
@@ -170,7 +163,6 @@ public partial class MainForm
         // zoom lock beside the zoom box of the status bar
         toolButton9 = new ToolStripButton(aua.ben.aBd(), null, _actions.MenuAction25_Click) { DisplayStyle = ToolStripItemDisplayStyle.Text };
         statusStrip.Items.Insert(statusStrip.Items.IndexOf(_zoomOutBtn), toolButton9);
-        _statusActionBtn.Click += (_, _) => ManageSheetPhotosFromStatusBar_Click();
         UpdateTaskCalloutsButtonText();
         UpdateToolButtonsState();
     }
