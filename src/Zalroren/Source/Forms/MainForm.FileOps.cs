@@ -16,7 +16,7 @@ namespace Zalroren.Forms
 
         private void NewProject()
         {
-            _projectService.NewProject(LocalizationService.NewSheetName);
+            _projectService.NewProject();
             UpdateTitle();
 
             // 清除缩略图缓存，避免新项目显示旧项目的图片
