@@ -269,9 +269,9 @@ public class PlanPhotosManageForm : Form
             img,
             folderPath,
             $"{I18nKeys.PhotoPlanFolderPrefix}{_sheet.Id}_{DateTime.Now:yyyyMMddHHmmssfff}",
-            preferPng: true,
-            jpegQuality: 92,
-            maxDim: 0);
+            overwrite: true,
+            quality: 92,
+            maxDimension: 0);
     }
 
     private string SaveFileToDataStore(string srcPath)
@@ -283,9 +283,9 @@ public class PlanPhotosManageForm : Form
             srcPath,
             folderPath,
             $"{I18nKeys.PhotoPlanFolderPrefix}{_sheet.Id}_{baseName}",
-            preferPng: true,
-            jpegQuality: 92,
-            maxDim: 0);
+            overwrite: true,
+            quality: 92,
+            maxDimension: 0);
     }
 
     private void BtnSetThumbSetAvatar_Click(object? sender, EventArgs e)

@@ -228,7 +228,7 @@ public class ZoneTemplateManagerForm : Form
 
         var captureBtn = CreateActionButton(en ? "📸 Capture from current zone" : "📸 Mevcut alandan şablon kaydet", () => CaptureFromCurrentZone(), 135);
         captureBtn.Font = new Font(Sl.UiFont(), 8.75f, FontStyle.Bold);
-        var resetBtn = CreateActionButton(en ? "↺ Reset" : "↺ Sıfırla", () => DeleteTemplate(), 80);
+        var resetBtn = CreateActionButton(en ? "🗑 Delete" : "🗑 Sil", () => DeleteTemplate(), 80);
         templatesButtons.Controls.Add(captureBtn);
         templatesButtons.Controls.Add(resetBtn);
 
@@ -358,7 +358,7 @@ public class ZoneTemplateManagerForm : Form
         var btnClose = new Button { Text = en ? "✕ Close" : "✕ Kapat", Height = 32, Width = 80, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f), BackColor = ThemeManager.Surface, ForeColor = ThemeManager.Text, Margin = new Padding(4, 0, 0, 0) };
         btnClose.Click += (_, _) => Close();
 
-        var btnDelete = new Button { Text = en ? "🗑 Delete" : "🗑 Sil", Height = 32, Width = 80, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f, FontStyle.Bold), BackColor = Color.FromArgb(39, 174, 96), ForeColor = Color.White, Margin = new Padding(4, 0, 0, 0) };
+        var btnDelete = new Button { Text = en ? "💾 Save" : "💾 Kaydet", Height = 32, Width = 80, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f, FontStyle.Bold), BackColor = Color.FromArgb(39, 174, 96), ForeColor = Color.White, Margin = new Padding(4, 0, 0, 0) };
         btnDelete.Click += (_, _) =>
         {
             ZoneTemplateCatalog.Save();
@@ -368,7 +368,7 @@ public class ZoneTemplateManagerForm : Form
         _applyBtn = new Button { Text = en ? "✓ Apply to active zone" : "✓ Aktif alana uygula", Height = 32, AutoSize = true, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f, FontStyle.Bold), BackColor = Color.FromArgb(41, 128, 185), ForeColor = Color.White, Margin = new Padding(4, 0, 0, 0) };
         _applyBtn.Click += (_, _) => ApplyTemplate();
 
-        var btnCancel = new Button { Text = en ? "↶ Cancel" : "↶ İptal", Height = 32, AutoSize = true, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f), BackColor = Zalroren.Services.ThemeManager.Surface, ForeColor = Zalroren.Services.ThemeManager.TextMuted, Margin = new Padding(4, 0, 0, 0) };
+        var btnCancel = new Button { Text = en ? "↺ Reset" : "↺ Sıfırla", Height = 32, AutoSize = true, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f), BackColor = Zalroren.Services.ThemeManager.Surface, ForeColor = Zalroren.Services.ThemeManager.TextMuted, Margin = new Padding(4, 0, 0, 0) };
         btnCancel.Click += (_, _) => ResetTemplates();
 
         CancelButton = btnClose;
@@ -440,7 +440,7 @@ public class ZoneTemplateManagerForm : Form
             _categoryFilterCombo.Items.Clear();
             var en = LocalizationService.IsEnglish;
             _categoryFilterCombo.Items.Add(en ? "All categories" : "Tüm kategoriler");
-            string[] cats = ZoneTemplateCatalog.GetCategories();
+            string[] cats = ZoneTemplateCatalog.GetCategories().ToArray();
             foreach (string c in cats)
             {
                 _categoryFilterCombo.Items.Add(c);
@@ -463,7 +463,7 @@ public class ZoneTemplateManagerForm : Form
             _categoryFilterCombo.Items.Clear();
             var en = LocalizationService.IsEnglish;
             _categoryFilterCombo.Items.Add(en ? "All categories" : "Tüm kategoriler");
-            string[] cats = ZoneTemplateCatalog.GetCategories();
+            string[] cats = ZoneTemplateCatalog.GetCategories().ToArray();
             foreach (string c in cats)
             {
                 _categoryFilterCombo.Items.Add(c);

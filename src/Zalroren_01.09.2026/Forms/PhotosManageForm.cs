@@ -52,14 +52,14 @@ namespace Zalroren.Forms
                 var photosFolder = Path.Combine(_svc.EnsureDataFolder(), "photos");
                 Directory.CreateDirectory(photosFolder);
                 return ImageHelper.SaveCompressedImage(img, photosFolder, $"pin_{_pin.Id}_{DateTime.Now:yyyyMMddHHmmss}",
-                    forcePhantomShopConvert: true);
+                    true);
             };
             _pane.SaveFileImageHandler = file =>
             {
                 var photosFolder = Path.Combine(_svc.EnsureDataFolder(), "photos");
                 Directory.CreateDirectory(photosFolder);
                 return ImageHelper.CompressAndSaveImageFile(file, photosFolder, $"pin_{_pin.Id}_{Path.GetFileNameWithoutExtension(file)}",
-                    forcePhantomShopConvert: true);
+                    true);
             };
 
             _pane.PhotoSelected += item => { if (item != null && Guid.TryParse(item.Id, out var id)) SelectedPhotoId = id; };
