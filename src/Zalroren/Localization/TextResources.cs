@@ -8,5 +8,5 @@ public static class TextResources
     public static string DefaultReportNumber() => "01";
     public static string InspectionDateFormat() => "dd/MM/yyyy";
     public static string DefaultStandard() => "TCVN";
-    public static string DefaultAttendeeStatus() => "Có mặt";
+    public static string DefaultAttendeeStatus() => "CÓ MẶT";
 }
