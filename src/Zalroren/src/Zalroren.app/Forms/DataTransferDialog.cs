@@ -325,14 +325,14 @@ public class DataTransferDialog : Form
         var radioPanel = new Panel { Dock = DockStyle.Top, Height = 28, Padding = new Padding(0, 2, 0, 2) };
         _rbCurrentProject = new RadioButton
         {
-            Text = en ? "Use Current Project" : "Dùng dự án hiện tại", Dock = DockStyle.Left, AutoSize = true,
+            Text = en ? "Select Other Project" : "Chọn dự án khác", Dock = DockStyle.Left, AutoSize = true,
             Checked = true, Cursor = Cursors.Hand, Font = new Font(Constants.DefaultFontFamily, 9f, FontStyle.Bold),
             ForeColor = ThemeManager.Text
         };
         _rbCurrentProject.CheckedChanged += SourceModeChanged;
         _rbOtherProject = new RadioButton
         {
-            Text = en ? "Select Other Project" : "Chọn dự án khác", Dock = DockStyle.Left, AutoSize = true,
+            Text = en ? "Use Current Project" : "Dùng dự án hiện tại", Dock = DockStyle.Left, AutoSize = true,
             Margin = new Padding(12, 0, 0, 0), Cursor = Cursors.Hand,
             Font = new Font(Constants.DefaultFontFamily, 9f, FontStyle.Bold), ForeColor = ThemeManager.Text
         };
@@ -1617,7 +1617,7 @@ public class DataTransferDialog : Form
         foreach (TreeNode node in nodes)
         {
             if (node.Checked) ctx.Items.Add(node);
-            CollectCheckedNodes(node.Nodes, ref ctx);
+            else CollectCheckedNodes(node.Nodes, ref ctx);
         }
     }
 
