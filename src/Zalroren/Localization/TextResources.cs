@@ -9,4 +9,6 @@ public static class TextResources
     public static string InspectionDateFormat() => "dd/MM/yyyy";
     public static string DefaultStandard() => "TCVN";
     public static string DefaultAttendeeStatus() => "CÓ MẶT";
+    public static string AbsentAttendeeStatus() => "VẮNG MẶT";
+    public static string LateAttendeeStatus() => "ĐẾN SAU";
 }
