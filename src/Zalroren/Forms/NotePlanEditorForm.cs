@@ -61,7 +61,7 @@ namespace Zalroren.Forms
         // ── Build UI ──
         private void BuildUI()
         {
-            Text            = LocalizationService.T("메모 편집", "Edit Note") + " : " + _pin.Name;
+            Text            = (LocalizationService.IsEnglish ? "Edit Note" : "Sửa ghi chú") + " : " + _pin.Name;
             Size            = new Size(1000, 620);
             MinimumSize     = new Size(840, 500);
             StartPosition   = FormStartPosition.CenterParent;
@@ -71,7 +71,7 @@ namespace Zalroren.Forms
             ShowInTaskbar   = false;
             BackColor       = ThemeManager.Surface;
             ForeColor       = ThemeManager.Text;
-            Font            = new Font("맑은 고딕", 9.5f);
+            Font            = new Font(AppFonts.Primary, 9.5f);
             KeyPreview      = true;
 
             // 전체를 DockStyle.Fill 로 감싸 Tab 순서 상위 배치
@@ -97,19 +97,19 @@ namespace Zalroren.Forms
 
             var lTitle = new Label
             {
-                Text = LocalizationService.IsEnglish ? "Edit Floor Plan Note" : "도면 메모 편집", Dock = DockStyle.Top, Height = 28,
-                Font = new Font("맑은 고딕", 10.5f, FontStyle.Bold),
+                Text = LocalizationService.IsEnglish ? "Edit Floor Plan Note" : "Sửa ghi chú trên bản vẽ", Dock = DockStyle.Top, Height = 28,
+                Font = new Font(AppFonts.Primary, 10.5f, FontStyle.Bold),
                 ForeColor = ThemeManager.Primary
             };
-            var lName  = new Label { Text = LocalizationService.T("제목", "Title"), Dock = DockStyle.Top, Height = 22,
-                                     Font = new Font("맑은 고딕", 9f, FontStyle.Bold),
+            var lName  = new Label { Text = LocalizationService.IsEnglish ? "Title" : "Tiêu đề", Dock = DockStyle.Top, Height = 22,
+                                     Font = new Font(AppFonts.Primary, 9f, FontStyle.Bold),
                                      ForeColor = ThemeManager.Text };
             titleBox   = new TextBox { Text = _pin.Name, Dock = DockStyle.Top, Height = 26,
-                                       Font = new Font("맑은 고딕", 10f),
+                                       Font = new Font(AppFonts.Primary, 10f),
                                        BackColor = ThemeManager.Background, ForeColor = ThemeManager.Text, BorderStyle = BorderStyle.FixedSingle };
-            var lBody  = new Label { Text = LocalizationService.T("본문", "Body"), Dock = DockStyle.Top, Height = 28,
+            var lBody  = new Label { Text = LocalizationService.IsEnglish ? "Body" : "Nội dung", Dock = DockStyle.Top, Height = 28,
                                      TextAlign = System.Drawing.ContentAlignment.BottomLeft,
-                                     Font = new Font("맑은 고딕", 9f, FontStyle.Bold),
+                                     Font = new Font(AppFonts.Primary, 9f, FontStyle.Bold),
                                      ForeColor = ThemeManager.Text };
             headerPanel.Controls.Add(lBody);
             headerPanel.Controls.Add(titleBox);
@@ -130,9 +130,9 @@ namespace Zalroren.Forms
 
             var lTextClr = new Label
             {
-                Text = LocalizationService.IsEnglish ? "Text Color:" : "텍스트 색상:", AutoSize = true,
+                Text = LocalizationService.IsEnglish ? "Text Color:" : "Màu chữ:", AutoSize = true,
                 Margin = new Padding(0,6,6,0),
-                Font = new Font("맑은 고딕", 9f, FontStyle.Bold),
+                Font = new Font(AppFonts.Primary, 9f, FontStyle.Bold),
                 ForeColor = ThemeManager.Text
             };
             textColorBtn = new Button
@@ -157,7 +157,7 @@ namespace Zalroren.Forms
             {
                 Color initialColor;
                 try { initialColor = ColorTranslator.FromHtml(textColor); } catch { initialColor = Color.Black; }
-                using var dlg = new ThemedColorDialog(initialColor, LocalizationService.IsEnglish ? "Text Color" : "텍스트 색상");
+                using var dlg = new ThemedColorDialog(initialColor, LocalizationService.IsEnglish ? "Text Color" : "Màu chữ");
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
                     textColor = ColorTranslator.ToHtml(dlg.SelectedColor);
@@ -167,9 +167,9 @@ namespace Zalroren.Forms
 
             var lBgClr = new Label
             {
-                Text = LocalizationService.IsEnglish ? "BG Color:" : "배경 색상:", AutoSize = true,
+                Text = LocalizationService.IsEnglish ? "BG Color:" : "Màu nền:", AutoSize = true,
                 Margin = new Padding(0,6,6,0),
-                Font = new Font("맑은 고딕", 9f, FontStyle.Bold),
+                Font = new Font(AppFonts.Primary, 9f, FontStyle.Bold),
                 ForeColor = ThemeManager.Text
             };
             bgColorBtn = new Button
@@ -205,7 +205,7 @@ namespace Zalroren.Forms
                 {
                     initialColor = Color.White;
                 }
-                using var dlg = new ThemedColorDialog(initialColor, LocalizationService.IsEnglish ? "Background Color" : "배경 색상");
+                using var dlg = new ThemedColorDialog(initialColor, LocalizationService.IsEnglish ? "Background Color" : "Màu nền");
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
                     bgColor = ColorTranslator.ToHtml(dlg.SelectedColor);
@@ -215,9 +215,9 @@ namespace Zalroren.Forms
 
             hideCalloutCheck = new CheckBox
             {
-                Text = LocalizationService.IsEnglish ? "Hide Callout (Text Only)" : "말풍선 숨김 설정 (텍스트 마커만 표시)", AutoSize = true,
+                Text = LocalizationService.IsEnglish ? "Hide Callout (Text Only)" : "Ẩn khung chú thích (chỉ hiện chữ)", AutoSize = true,
                 Margin = new Padding(0, 5, 0, 0),
-                Font = new Font("맑은 고딕", 9f),
+                Font = new Font(AppFonts.Primary, 9f),
                 ForeColor = ThemeManager.Text, Checked = _pin.HideCallout
             };
 
@@ -232,18 +232,18 @@ namespace Zalroren.Forms
             };
             saveBtn = new Button
             {
-                Text = LocalizationService.T("저장", "Save"), Size = new Size(130, 32), Margin = new Padding(0,0,10,0),
+                Text = LocalizationService.IsEnglish ? "Save" : "Lưu", Size = new Size(130, 32), Margin = new Padding(0,0,10,0),
                 FlatStyle = FlatStyle.Flat, BackColor = ThemeManager.Primary,
-                ForeColor = Color.White, Font = new Font("맑은 고딕", 9.5f, FontStyle.Bold),
+                ForeColor = Color.White, Font = new Font(AppFonts.Primary, 9.5f, FontStyle.Bold),
                 Cursor = Cursors.Hand
             };
             saveBtn.FlatAppearance.BorderSize = 0;
             saveBtn.Click += (_, _) => Save();
             cancelBtn = new Button
             {
-                Text = LocalizationService.T("취소", "Cancel"), Size = new Size(90, 32), Margin = new Padding(0),
+                Text = LocalizationService.IsEnglish ? "Cancel" : "Hủy", Size = new Size(90, 32), Margin = new Padding(0),
                 FlatStyle = FlatStyle.Flat, BackColor = ThemeManager.SurfaceAlt,
-                ForeColor = ThemeManager.Text, Font = new Font("맑은 고딕", 9.5f),
+                ForeColor = ThemeManager.Text, Font = new Font(AppFonts.Primary, 9.5f),
                 DialogResult = DialogResult.Cancel, Cursor = Cursors.Hand
             };
             cancelBtn.FlatAppearance.BorderColor = ThemeManager.Border;
@@ -259,7 +259,7 @@ namespace Zalroren.Forms
             {
                 Text = _pin.NoteContent ?? "", Dock = DockStyle.Fill,
                 Multiline = true, ScrollBars = ScrollBars.Vertical,
-                Font = new Font("맑은 고딕", 10f),
+                Font = new Font(AppFonts.Primary, 10f),
                 BackColor = ThemeManager.Background, ForeColor = ThemeManager.Text, BorderStyle = BorderStyle.FixedSingle
             };
             contentTop.Controls.Add(contentBox);
@@ -278,7 +278,7 @@ namespace Zalroren.Forms
             photoManagementPane = new PhotoManagementPane(_projectService)
             {
                 Dock = DockStyle.Fill,
-                HeaderTitle = LocalizationService.IsEnglish ? "Photo Manage" : "사진관리",
+                HeaderTitle = LocalizationService.IsEnglish ? "Photo Manage" : "Quản lý ảnh",
                 ThemeColor = Color.FromArgb(52, 152, 219),
                 ShowAvatarOption = true,
                 SavePastedImageHandler = image =>

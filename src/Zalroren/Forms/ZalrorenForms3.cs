@@ -24,7 +24,7 @@ public class PlanPhotosManageForm : Form
         SelectedPhotoId = currentPhotoId;
         _sheet.EnsurePhotosInitialized();
 
-        Text = $"{LocalizationService.T(I18nKeys.FloorPlanPhotos, I18nKeys.FloorPlanPhotos_en)} - {_sheet.Name}";
+        Text = $"{(LocalizationService.IsEnglish ? I18nKeys.FloorPlanPhotos_en : I18nKeys.FloorPlanPhotos)} - {_sheet.Name}";
         ClientSize = new Size(728, 620);
         MinimumSize = new Size(744, 480);
         StartPosition = FormStartPosition.CenterParent;
@@ -41,7 +41,7 @@ public class PlanPhotosManageForm : Form
         _pane = new PhotoManagementPane(_svc)
         {
             Dock = DockStyle.Fill,
-            HeaderTitle = LocalizationService.T(I18nKeys.FloorPlanPhotos, I18nKeys.FloorPlanPhotos_en),
+            HeaderTitle = (LocalizationService.IsEnglish ? I18nKeys.FloorPlanPhotos_en : I18nKeys.FloorPlanPhotos),
             ThemeColor = Color.FromArgb(41, 128, 185),
             AllowPdfImport = true,
             ShowAvatarOption = true

@@ -79,7 +79,7 @@ public class ZoneTemplateManagerForm : Form
         // Header: Templates
         var templatesHeader = new Label
         {
-            Text = en ? "📂  TEMPLATE SOURCE — choose a template below to view its tasks" : "📂  KAYNAK ŞABLON — sağdaki görevlerini görmek için aşağıdan bir şablon seçin",
+            Text = en ? "📂  TEMPLATE SOURCE — choose a template below to view its tasks" : "📂  MẪU NGUỒN — chọn một mẫu bên dưới để xem các công việc của nó",
             Dock = DockStyle.Top,
             Font = new Font(Sl.UiFont(), 9.5f, FontStyle.Bold),
             ForeColor = ThemeManager.Primary,
@@ -90,7 +90,7 @@ public class ZoneTemplateManagerForm : Form
         var filterPanel = new Panel { Dock = DockStyle.Top, Height = 34, Padding = new Padding(0, 2, 0, 4) };
         var filterLabel = new Label
         {
-            Text = en ? "Filter by: " : "Filtrele: ",
+            Text = en ? "Filter by: " : "Lọc: ",
             AutoSize = true,
             Location = new Point(0, 7),
             ForeColor = ThemeManager.TextMuted,
@@ -226,9 +226,9 @@ public class ZoneTemplateManagerForm : Form
             Padding = new Padding(0, 6, 0, 0)
         };
 
-        var captureBtn = CreateActionButton(en ? "📸 Capture from current zone" : "📸 Mevcut alandan şablon kaydet", () => CaptureFromCurrentZone(), 135);
+        var captureBtn = CreateActionButton(en ? "📸 Capture from current zone" : "📸 Lưu mẫu từ khu vực hiện tại", () => CaptureFromCurrentZone(), 135);
         captureBtn.Font = new Font(Sl.UiFont(), 8.75f, FontStyle.Bold);
-        var resetBtn = CreateActionButton(en ? "🗑 Delete" : "🗑 Sil", () => DeleteTemplate(), 80);
+        var resetBtn = CreateActionButton(en ? "🗑 Delete" : "🗑 Xóa", () => DeleteTemplate(), 80);
         templatesButtons.Controls.Add(captureBtn);
         templatesButtons.Controls.Add(resetBtn);
 
@@ -258,7 +258,7 @@ public class ZoneTemplateManagerForm : Form
         // Row 1: Tasks Header
         var tasksHeader = new Label
         {
-            Text = en ? "📋  TASKS — containers in the selected template" : "📋  GÖREVLER — seçili şablondaki konteynerler",
+            Text = en ? "📋  TASKS — containers in the selected template" : "📋  CÔNG VIỆC — các công việc trong mẫu đã chọn",
             Dock = DockStyle.Top,
             Height = 24,
             Font = new Font(Sl.UiFont(), 9.5f, FontStyle.Bold),
@@ -276,11 +276,11 @@ public class ZoneTemplateManagerForm : Form
             Padding = new Padding(0)
         };
         
-        var lblName = new Label { Text = en ? "Template name:" : "Şablon adı:", AutoSize = true, Margin = new Padding(0, 6, 6, 0) };
+        var lblName = new Label { Text = en ? "Template name:" : "Tên mẫu:", AutoSize = true, Margin = new Padding(0, 6, 6, 0) };
         _templateNameBox = new TextBox { Width = 280, Margin = new Padding(0, 3, 20, 0), Font = new Font(Sl.UiFont(), 9f) };
         _templateNameBox.TextChanged += TemplateEditor_Changed;
 
-        var lblCat = new Label { Text = en ? "Category:" : "Kategori:", AutoSize = true, Margin = new Padding(0, 6, 6, 0) };
+        var lblCat = new Label { Text = en ? "Category:" : "Nhóm:", AutoSize = true, Margin = new Padding(0, 6, 6, 0) };
         _categoryBox = new ComboBox { Width = 160, Margin = new Padding(0, 3, 0, 0), DropDownStyle = ComboBoxStyle.DropDownList, Font = new Font(Sl.UiFont(), 9f) };
         _categoryBox.Items.AddRange(new[] { Sl.T("WATER_DRAINAGE"), Sl.T("FIRE"), Sl.T("HVAC"), Sl.T("ELECTRICAL"), Sl.T("GENERAL") });
         _categoryBox.SelectedIndexChanged += TemplateEditor_CategoryChanged;
@@ -329,9 +329,9 @@ public class ZoneTemplateManagerForm : Form
         _tasksGrid.RowTemplate.Height = 27;
 
         var colIndex = new DataGridViewTextBoxColumn { Name = Sl.Sid("IndexColumn"), HeaderText = Sl.T("NO"), Width = 45, DefaultCellStyle = { Alignment = DataGridViewContentAlignment.MiddleCenter } };
-        var colTitle = new DataGridViewTextBoxColumn { Name = Sl.Sid("TitleColumn"), HeaderText = en ? "Task (container) Title" : "Görev (konteyner) Başlığı", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill };
+        var colTitle = new DataGridViewTextBoxColumn { Name = Sl.Sid("TitleColumn"), HeaderText = en ? "Task (container) Title" : "Tên công việc", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill };
         var colDep = new DataGridViewTextBoxColumn { Name = Sl.Sid("DependencyColumn"), HeaderText = en ? Sl.Sid("DependencyColumn") : Sl.T("DEPENDENCY"), Width = 180 };
-        var colDuration = new DataGridViewTextBoxColumn { Name = Sl.Sid("DurationColumn"), HeaderText = en ? "Duration" : "Süre", Width = 110, DefaultCellStyle = { Alignment = DataGridViewContentAlignment.MiddleCenter } };
+        var colDuration = new DataGridViewTextBoxColumn { Name = Sl.Sid("DurationColumn"), HeaderText = en ? "Duration" : "Thời gian", Width = 110, DefaultCellStyle = { Alignment = DataGridViewContentAlignment.MiddleCenter } };
 
         _tasksGrid.Columns.AddRange(new DataGridViewColumn[] { colIndex, colTitle, colDep, colDuration });
 
@@ -355,20 +355,20 @@ public class ZoneTemplateManagerForm : Form
             Padding = new Padding(0)
         };
 
-        var btnClose = new Button { Text = en ? "✕ Close" : "✕ Kapat", Height = 32, Width = 80, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f), BackColor = ThemeManager.Surface, ForeColor = ThemeManager.Text, Margin = new Padding(4, 0, 0, 0) };
+        var btnClose = new Button { Text = en ? "✕ Close" : "✕ Đóng", Height = 32, Width = 80, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f), BackColor = ThemeManager.Surface, ForeColor = ThemeManager.Text, Margin = new Padding(4, 0, 0, 0) };
         btnClose.Click += (_, _) => Close();
 
-        var btnDelete = new Button { Text = en ? "💾 Save" : "💾 Kaydet", Height = 32, Width = 80, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f, FontStyle.Bold), BackColor = Color.FromArgb(39, 174, 96), ForeColor = Color.White, Margin = new Padding(4, 0, 0, 0) };
+        var btnDelete = new Button { Text = en ? "💾 Save" : "💾 Lưu", Height = 32, Width = 80, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f, FontStyle.Bold), BackColor = Color.FromArgb(39, 174, 96), ForeColor = Color.White, Margin = new Padding(4, 0, 0, 0) };
         btnDelete.Click += (_, _) =>
         {
             ZoneTemplateCatalog.Save();
             ThemedMessageBox.Show(en ? Sl.Tr("TEMPLATES_SAVED") : Sl.Tr("TEMPLATES_SAVED"), Sl.T("APP_NAME"), MessageBoxButtons.OK, MessageBoxIcon.Information);
         };
 
-        _applyBtn = new Button { Text = en ? "✓ Apply to active zone" : "✓ Aktif alana uygula", Height = 32, AutoSize = true, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f, FontStyle.Bold), BackColor = Color.FromArgb(41, 128, 185), ForeColor = Color.White, Margin = new Padding(4, 0, 0, 0) };
+        _applyBtn = new Button { Text = en ? "✓ Apply to active zone" : "✓ Áp dụng cho khu vực đang chọn", Height = 32, AutoSize = true, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f, FontStyle.Bold), BackColor = Color.FromArgb(41, 128, 185), ForeColor = Color.White, Margin = new Padding(4, 0, 0, 0) };
         _applyBtn.Click += (_, _) => ApplyTemplate();
 
-        var btnCancel = new Button { Text = en ? "↺ Reset" : "↺ Sıfırla", Height = 32, AutoSize = true, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f), BackColor = Zalroren.Services.ThemeManager.Surface, ForeColor = Zalroren.Services.ThemeManager.TextMuted, Margin = new Padding(4, 0, 0, 0) };
+        var btnCancel = new Button { Text = en ? "↺ Reset" : "↺ Khôi phục", Height = 32, AutoSize = true, FlatStyle = FlatStyle.Flat, Font = new Font(Sl.UiFont(), 9f), BackColor = Zalroren.Services.ThemeManager.Surface, ForeColor = Zalroren.Services.ThemeManager.TextMuted, Margin = new Padding(4, 0, 0, 0) };
         btnCancel.Click += (_, _) => ResetTemplates();
 
         CancelButton = btnClose;
@@ -380,7 +380,7 @@ public class ZoneTemplateManagerForm : Form
 
         var footerHintLabel = new Label
         {
-            Text = en ? "Select a template above, edit name / category, then click 'Apply to active zone'." : "Soldan şablon seç, sağdaki ad / kategori alanlarını düzenle ve 'Aktif alana uygula'ya tıkla.",
+            Text = en ? "Select a template above, edit name / category, then click 'Apply to active zone'." : "Chọn một mẫu bên trái, sửa tên / nhóm rồi bấm 'Áp dụng cho khu vực đang chọn'.",
             Dock = DockStyle.Fill,
             TextAlign = ContentAlignment.MiddleLeft,
             AutoEllipsis = true,
@@ -439,7 +439,7 @@ public class ZoneTemplateManagerForm : Form
         {
             _categoryFilterCombo.Items.Clear();
             var en = LocalizationService.IsEnglish;
-            _categoryFilterCombo.Items.Add(en ? "All categories" : "Tüm kategoriler");
+            _categoryFilterCombo.Items.Add(en ? "All categories" : "Tất cả nhóm");
             string[] cats = ZoneTemplateCatalog.GetCategories().ToArray();
             foreach (string c in cats)
             {
@@ -462,7 +462,7 @@ public class ZoneTemplateManagerForm : Form
         {
             _categoryFilterCombo.Items.Clear();
             var en = LocalizationService.IsEnglish;
-            _categoryFilterCombo.Items.Add(en ? "All categories" : "Tüm kategoriler");
+            _categoryFilterCombo.Items.Add(en ? "All categories" : "Tất cả nhóm");
             string[] cats = ZoneTemplateCatalog.GetCategories().ToArray();
             foreach (string c in cats)
             {
@@ -492,9 +492,9 @@ public class ZoneTemplateManagerForm : Form
             _templatesGrid.Rows.Clear();
 
             string? catFilter = _categoryFilterCombo.SelectedItem?.ToString();
-            if (catFilter == null) catFilter = LocalizationService.IsEnglish ? "All categories" : "Tüm kategoriler";
+            if (catFilter == null) catFilter = LocalizationService.IsEnglish ? "All categories" : "Tất cả nhóm";
 
-            if (catFilter == "All categories" || catFilter == "Tüm kategoriler")
+            if (catFilter == "All categories" || catFilter == "Tất cả nhóm")
                 _visibleTemplates = ZoneTemplateCatalog.Templates.ToList();
             else
                 _visibleTemplates = ZoneTemplateCatalog.GetByCategory(catFilter).ToList();
@@ -571,7 +571,7 @@ public class ZoneTemplateManagerForm : Form
                 _ => "📁"
             };
             var en = LocalizationService.IsEnglish;
-            string text = $"{iconPrefix}  {tpl.Name}   ·   {tpl.Tasks.Count} {(en ? "tasks" : "görev")}";
+            string text = $"{iconPrefix}  {tpl.Name}   ·   {tpl.Tasks.Count} {(en ? "tasks" : "công việc")}";
             var textRect = new Rectangle(e.CellBounds.X + 26, e.CellBounds.Y, e.CellBounds.Width - 28, e.CellBounds.Height);
             TextRenderer.DrawText(e.Graphics!, text, e.CellStyle!.Font ?? this.Font, textRect, ThemeManager.Text, TextFormatFlags.VerticalCenter);
             if (selected)
@@ -712,7 +712,7 @@ public class ZoneTemplateManagerForm : Form
 
     private void OnTemplateSelected()
     {
-        if (_loading) return;
+        if (_loading || Disposing) return;
         if (_templatesGrid.CurrentRow != null && _templatesGrid.CurrentRow.Index >= 0 && _templatesGrid.CurrentRow.Index < _visibleTemplates.Count)
         {
             _selectedTemplate = _visibleTemplates[_templatesGrid.CurrentRow.Index];
@@ -748,7 +748,7 @@ public class ZoneTemplateManagerForm : Form
             for (int i = 0; i < t.Tasks.Count; i++)
             {
                 var task = t.Tasks[i];
-                string depStr = LocalizationService.IsEnglish ? "independent container" : "bağımsız konteyner";
+                string depStr = LocalizationService.IsEnglish ? "independent container" : "không phụ thuộc";
                 if (task.PredecessorIndex != null && task.PredecessorIndex.Value >= 0 && task.PredecessorIndex.Value < t.Tasks.Count)
                 {
                     int prev = task.PredecessorIndex.Value;
@@ -762,7 +762,7 @@ public class ZoneTemplateManagerForm : Form
             bool en = LocalizationService.IsEnglish;
             _metaLabel.Text = en
                 ? $"{t.Tasks.Count} tasks  ·  Total duration {totalDuration} days"
-                : $"{t.Tasks.Count} görev  ·  Toplam süre {totalDuration} gün";
+                : $"{t.Tasks.Count} công việc  ·  Tổng thời gian {totalDuration} ngày";
         }
         finally
         {
@@ -804,7 +804,7 @@ public class ZoneTemplateManagerForm : Form
         };
         ThemeManager.ApplyTitleBarTheme(dialog.Handle, ThemeManager.IsDark);
 
-        var pinLabel = new Label { Text = en ? "Select the tagging point:" : "Etiketlenecek nokta seç:", Location = new Point(16, 16), AutoSize = true };
+        var pinLabel = new Label { Text = en ? "Select the tagging point:" : "Chọn khu vực:", Location = new Point(16, 16), AutoSize = true };
         var pinList = new ListBox
         {
             Location = new Point(16, 42),
@@ -813,10 +813,10 @@ public class ZoneTemplateManagerForm : Form
             BackColor = ThemeManager.IsDark ? Color.FromArgb(32, 34, 40) : Color.White,
             ForeColor = ThemeManager.Text
         };
-        foreach (var p in pinFiltered) pinList.Items.Add($"{p.Name}  ·  {p.Tasks.Count} {(en ? "tasks" : "görev")}");
+        foreach (var p in pinFiltered) pinList.Items.Add($"{p.Name}  ·  {p.Tasks.Count} {(en ? "tasks" : "công việc")}");
         if (pinList.Items.Count > 0) pinList.SelectedIndex = 0;
 
-        var nameLabel = new Label { Text = en ? "Template name:" : "Şablon adı:", Location = new Point(16, 215), AutoSize = true };
+        var nameLabel = new Label { Text = en ? "Template name:" : "Tên mẫu:", Location = new Point(16, 215), AutoSize = true };
         var nameBox = new TextBox
         {
             Location = new Point(130, 212),
@@ -835,7 +835,7 @@ public class ZoneTemplateManagerForm : Form
 
         var btnPanel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 48, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(12, 8, 12, 8) };
         var btnCancel = new Button { Text = en ? Sl.Tr("GENERIC_CANCEL") : Sl.Tr("GENERIC_CANCEL"), DialogResult = DialogResult.Cancel, Width = 80, Height = 30, FlatStyle = FlatStyle.Flat };
-        var btnCapture = new Button { Text = en ? "📸 Capture" : "📸 Kaydet", DialogResult = DialogResult.OK, Width = 80, Height = 30, FlatStyle = FlatStyle.Flat, BackColor = Color.FromArgb(41, 128, 185), ForeColor = Color.White };
+        var btnCapture = new Button { Text = en ? "📸 Capture" : "📸 Lưu", DialogResult = DialogResult.OK, Width = 80, Height = 30, FlatStyle = FlatStyle.Flat, BackColor = Color.FromArgb(41, 128, 185), ForeColor = Color.White };
         btnPanel.Controls.Add(btnCancel);
         btnPanel.Controls.Add(btnCapture);
         dialog.CancelButton = btnCancel;

@@ -23,7 +23,7 @@ namespace Zalroren.Forms
             SelectedPhotoId = currentPhotoId;
             _pin.EnsurePhotosInitialized();
 
-            Text = LocalizationService.T("مدیریت عکس‌های", "Zone Photos") + ": " + _pin.Name;
+            Text = (LocalizationService.IsEnglish ? "Zone Photos" : "Ảnh khu vực") + ": " + _pin.Name;
             ClientSize = new Size(728, 620);
             MinimumSize = new Size(744, 480);
             StartPosition = FormStartPosition.CenterParent;
@@ -40,7 +40,7 @@ namespace Zalroren.Forms
             _pane = new PhotoManagementPane(_svc)
             {
                 Dock = DockStyle.Fill,
-                HeaderTitle = LocalizationService.IsEnglish ? "Zone Photos" : "عکس‌های منطقه",
+                HeaderTitle = LocalizationService.IsEnglish ? "Zone Photos" : "Ảnh khu vực",
                 ThemeColor = Color.FromArgb(41, 128, 185),
                 AllowPdfImport = false,
                 ShowAvatarOption = true
@@ -134,7 +134,7 @@ namespace Zalroren.Forms
 
             var btnOk = new Button
             {
-                Text = LocalizationService.IsEnglish ? "OK" : "تأیید",
+                Text = LocalizationService.IsEnglish ? "OK" : "Đồng ý",
                 Dock = DockStyle.Right,
                 Width = 110,
                 FlatStyle = FlatStyle.Flat,
@@ -150,7 +150,7 @@ namespace Zalroren.Forms
 
             var btnSetAvatar = new Button
             {
-                Text = LocalizationService.IsEnglish ? "⭐ Set Selected as Avatar" : "⭐ انتخاب به عنوان آواتار",
+                Text = LocalizationService.IsEnglish ? "⭐ Set Selected as Avatar" : "⭐ Đặt làm ảnh đại diện",
                 Dock = DockStyle.Right,
                 Width = 125,
                 FlatStyle = FlatStyle.Flat,
@@ -166,8 +166,8 @@ namespace Zalroren.Forms
                 if (selected == null || !Guid.TryParse(selected.Id, out var selectedAvatarId))
                 {
                     MessageBox.Show(
-                        LocalizationService.IsEnglish ? "Please select an image first." : "لطفاً ابتدا یک عکس را انتخاب کنید.",
-                        LocalizationService.IsEnglish ? "Notice" : "توجه",
+                        LocalizationService.IsEnglish ? "Please select an image first." : "Hãy chọn một ảnh trước.",
+                        LocalizationService.IsEnglish ? "Notice" : "Thông báo",
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
