@@ -115,7 +115,6 @@ namespace Zalroren.Forms
             headerPanel.Controls.Add(titleBox);
             headerPanel.Controls.Add(lName);
             headerPanel.Controls.Add(lTitle);
-            lTitle.SendToBack(); lName.SendToBack(); titleBox.SendToBack(); lBody.SendToBack();
 
             // ── 스타일 + 버튼 + 말풍선 숨김 영역 ──
             var bottomPanel = new Panel { Dock = DockStyle.Bottom, Height = 84, BackColor = Color.Transparent };

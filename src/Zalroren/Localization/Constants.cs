@@ -8,9 +8,9 @@ public static partial class Constants
     public static string DefaultFontFamily => AppFonts.Primary;
     public static string DialogPnpFilter => LocalizationService.ProjectFilter;
 
-    public const string EmojiPlan = "📐";
-    public const string EmojiZone = "📍";
-    public const string EmojiArrowLeft = "⬅";
+    public const string EmojiPlan = "▦";
+    public const string EmojiZone = "◉";
+    public const string EmojiArrowLeft = "←";
 
     public const string StrComma = ", ";
     public const string StrSpace = " ";

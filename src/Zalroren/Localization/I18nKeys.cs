@@ -13,8 +13,8 @@ public static class I18nKeys
     public const string NoImageInPdf_en = "No image was found in this PDF file.";
     public const string MoveConfirm = "Xong";
     public const string MoveConfirm_en = "Done";
-    public const string SetActiveThumbnail = "⭐ Đặt làm ảnh chính";
-    public const string SetActiveThumbnail_en = "⭐ Set as main photo";
+    public const string SetActiveThumbnail = "★ Ảnh chính";
+    public const string SetActiveThumbnail_en = "★ Main photo";
     public const string SelectPhotoThumbAlert = "Hãy chọn một ảnh trước.";
     public const string SelectPhotoThumbAlert_en = "Please select a photo first.";
     public const string NoticeTitle = "Thông báo";

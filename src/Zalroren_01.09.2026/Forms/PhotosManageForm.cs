@@ -150,7 +150,7 @@ namespace Zalroren.Forms
 
             var btnSetAvatar = new Button
             {
-                Text = LocalizationService.IsEnglish ? "⭐ Set Selected as Avatar" : "⭐ Đặt làm ảnh đại diện",
+                Text = LocalizationService.IsEnglish ? "⭐ Set Selected as Avatar" : "★ Ảnh đại diện",
                 Dock = DockStyle.Right,
                 Width = 125,
                 FlatStyle = FlatStyle.Flat,
