@@ -1,5 +1,5 @@
-// Stand-in for TextBox.PlaceholderText (.NET Core 3.0+), which net48 lacks: the grey hint shown while the box is
-// empty. It is a label inside the text box that hides as soon as the box has text, and clicking it focuses the box.
+// Stand-in for TextBox.PlaceholderText (.NET Core 3.0+), which net48 lacks: a grey hint shown in the box while it is
+// empty and has no focus. It is drawn by a label laid over the box's client area; a click on it focuses the box.
 using System.Drawing;
 using System.Runtime.CompilerServices;
 
@@ -13,30 +13,49 @@ internal static class TextBoxPlaceholderTextExtensions
     {
         public string PlaceholderText
         {
-            get => Hints.TryGetValue(textBox, out var hint) ? hint.Text : "";
+            get => Hints.TryGetValue(textBox, out var hint) ? hint.Text : string.Empty;
             set
             {
-                if (!Hints.TryGetValue(textBox, out var hint))
-                {
-                    hint = new Label
-                    {
-                        AutoSize = false,
-                        Dock = DockStyle.Fill,
-                        BackColor = Color.Transparent,
-                        ForeColor = SystemColors.GrayText,
-                        Cursor = Cursors.IBeam,
-                        TextAlign = ContentAlignment.MiddleLeft,
-                    };
-                    hint.Click += (_, _) => textBox.Focus();
-                    textBox.TextChanged += (_, _) => hint.Visible = textBox.TextLength == 0;
-                    textBox.FontChanged += (_, _) => hint.Font = textBox.Font;
-                    hint.Font = textBox.Font;
-                    textBox.Controls.Add(hint);
-                    Hints.Add(textBox, hint);
-                }
-                hint.Text = value ?? "";
-                hint.Visible = textBox.TextLength == 0;
+                var hint = Hints.GetValue(textBox, Attach);
+                hint.Text = value ?? string.Empty;
+                Update(textBox, hint);
             }
         }
+    }
+
+    private static Label Attach(TextBox box)
+    {
+        var hint = new Label
+        {
+            AutoSize = false,
+            AutoEllipsis = true,
+            UseMnemonic = false,
+            ForeColor = SystemColors.GrayText,
+            Cursor = Cursors.IBeam
+        };
+        hint.Click += (_, _) => box.Focus();
+        box.Controls.Add(hint);
+        EventHandler update = (_, _) => Update(box, hint);
+        box.TextChanged += update;
+        box.GotFocus += update;
+        box.LostFocus += update;
+        box.Resize += update;
+        box.FontChanged += update;
+        box.BackColorChanged += update;
+        return hint;
+    }
+
+    private static void Update(TextBox box, Label hint)
+    {
+        hint.Font = box.Font;
+        hint.BackColor = box.BackColor;
+        hint.Bounds = new Rectangle(1, 1, Math.Max(0, box.ClientSize.Width - 2), Math.Max(0, box.ClientSize.Height - 2));
+        hint.TextAlign = box.TextAlign switch
+        {
+            HorizontalAlignment.Center => ContentAlignment.MiddleCenter,
+            HorizontalAlignment.Right => ContentAlignment.MiddleRight,
+            _ => ContentAlignment.MiddleLeft
+        };
+        hint.Visible = hint.Text.Length > 0 && box.TextLength == 0 && !box.Focused;
     }
 }
