@@ -1616,7 +1616,7 @@ internal partial class ben
 		(1133, "Default hidden columns: quantity and supervisor must be hidden on a new pin."), // n
 		(1209, "Title"), // O
 		(1214, "WorkType"), // o
-		(1222, "Default visible columns: title and work type must be shown on a new zone pin!!"), // P
+		(1222, "Default visible columns: title and work type must be visible on a new zone pin"), // P
 		(1300, "Hidden columns: a work type hidden by hand stays hidde"), // p
 		(1354, "Hidden columns: the quantity column must be shown once the hidden list is set by hand."), // Q
 		(1440, "JSON round trip lost a field of the test task!."), // q
@@ -1627,30 +1627,30 @@ internal partial class ben
 		(1569, "Sub-task flags are not right."), // T
 		(1598, "Parent progress from its sub-tasks must be 60, got "), // t
 		(1649, "."), // U
-		(1650, "JSON round trip lost the rectangle sub-task (!)"), // u
+		(1650, "JSON round trip lost the rectangle's own shape."), // u
 		(1697, "JSON round trip lost the cloud sub-task shape or its points"), // V
 		(1756, "ParentTask"), // v
 		(1766, "The actual-start column must be hidden."), // W
 		(1805, "Ảnh trước/sau, ghi chú A1"), // w
 		(1836, "after_1.jpg"), // X
 		(1847, "after_2.jpg"), // x
-		(1858, "JSON round trip lost a sheet's zoom or pan(!)"), // Y
+		(1858, "JSON round trip lost the zoom/pan of a sheet."), // Y
 		(1903, "JSON round trip lost the zone zoom or pan."), // y
-		(1945, "JSON round trip lost the after images or extra markups (!)"), // Z
+		(1945, "JSON round trip lost the after images or the extra markups"), // Z
 		(2003, "ZalrorenTest__"), // z
 		(2017, "N"), // aA
 		(2018, "test_plan1.png"), // aa
 		(2032, "compressed_full_"), // aB
 		(2048, ".jpg"), // ab
-		(2052, "Compression at full size wrote no JPEG file (!!)"), // aC
+		(2052, "Compression at full size gave no JPEG file back."), // aC
 		(2100, "Compression at full size changed the image size to width  "), // ac
 		(2158, "x"), // aD
 		(2159, "compressed_600_"), // ad
 		(2174, "Compression to 600 px wrote no JPEG file at all."), // aE
 		(2222, "Compression to 600 px gave a wrong image size; expected 600x400:"), // ae
 		(2286, "[OK] Image compression: the full size keeps 1200x800, 600 px scales to 600x400."), // aF
-		(2365, "[OK] Self-test passed: hidden columns, JSON round trips, sub-tasks, sheet and zone zoom, after images and image compression!!!"), // af
-		(2491, "=== Zalroren report self-test (A4) ===="), // aG
+		(2365, "[OK] Self-test passed: hidden columns, JSON round trips, sub-tasks, zoom of sheets and zones, after images, image compression."), // af
+		(2491, "=== Zalroren report self-test on A4 ==="), // aG
 		(2530, "Dự án thử báo cáo A-1"), // ag
 		(2558, "Mặt bằng tầng 1"), // aH
 		(2579, "Khu vực A1 - sảnh B"), // ah
@@ -1686,10 +1686,10 @@ internal partial class ben
 		(3315, "Too few note entries (expected 2 or more):  "), // aw
 		(3359, "DrawMeetingMinutesPage"), // aX
 		(3381, "Report method DrawMeetingMinutesPage: ??"), // ax
-		(3421, "[OK] The minutes page was drawn on an A4 bitmap without any exception!."), // aY
+		(3421, "[OK] The minutes page is drawn on an A4 bitmap without any exception..."), // aY
 		(3492, "PrintMeetingPageAatLayout"), // ay
 		(3517, "Report method PrintMeetingPageAatLayout: ??"), // aZ
-		(3560, "[OK] The minutes header page was drawn on an A4 bitmap with no exception!."), // az
+		(3560, "[OK] The minutes header page was drawn on an A4 bitmap, with no exception."), // az
 		(3634, "[OK] Report self-test passed: entries, minutes page, header page."), // BA
 		(3699, "The folder does not exist or is empty: "), // Ba
 		(3738, "=================================================================="), // BB
@@ -1716,20 +1716,20 @@ internal partial class ben
 		(4234, "  files skipped (already in v3 format):      "), // Bl
 		(4279, "  files that could not be converted:   "), // BM
 		(4318, "Each converted file keeps a copy of its old content beside it (.bak); delete the copies once all is well."), // Bm
-		(4423, "=== Zalroren file format self-test: the .pnp container ====="), // BN
+		(4423, "=== Zalroren file format self-test: .pnp v3 and v2 files ==="), // BN
 		(4483, "PK.. test payload standing in for the zipped project.."), // Bn
-		(4537, "The v3 container is too short!!"), // BO
+		(4537, "The v3 container is very short."), // BO
 		(4568, "No PLNT mark at the start"), // Bo
 		(4593, "The container is not v3 (!)"), // BP
-		(4620, "The thumbnail did not come back (!!)"), // Bp
+		(4620, "The embedded thumbnail did not match"), // Bp
 		(4656, "[OK] PLNT v3 container written with a 1 KB thumbnail in it"), // BQ
-		(4714, "The v3 container did not decrypt back (!!)"), // Bq
+		(4714, "The v3 container did not give its zip back"), // Bq
 		(4756, "[OK] PLNT v3 container decrypts to the same zip bytes"), // BR
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
 		(4855, "The v2 container did not decrypt back."), // BS
-		(4893, "[OK] PLNT v2 container (AES-GCM, no thumbnail) still decrypts OK."), // Bs
+		(4893, "[OK] PLNT v2 container (AES-GCM, no thumbnail) is still readable."), // Bs
 		(4958, "File association of .pnp registered (no error raised):  "), // BT
-		(5014, "[OK] File format self-test passed: v3 and v2 containers: OK."), // Bt
+		(5014, "[OK] File format self-test passed: both v3 and v2 containers"), // Bt
 		(5098, "en"), // Bv
 		(5105, "system"), // Bw
 		(5198, "8"), // bB
