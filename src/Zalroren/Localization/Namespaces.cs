@@ -2,3 +2,5 @@
 namespace ui { }
 
 namespace Zalroren.Helpers { }
+
+namespace Zalroren.Utilities { }

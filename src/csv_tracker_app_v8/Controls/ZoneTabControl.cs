@@ -5,7 +5,7 @@ using System.Linq;
 using Zalroren.Models;
 using Zalroren.Services;
 using Zalroren.Forms;
-using Zalroren.Strings;
+using static Zalroren.Strings;
 
 namespace Zalroren.Controls;
 

@@ -458,704 +458,812 @@ internal partial class ben
 	public static string hq() => emd[813] ?? eme(813, 20523, 31);
 	public static string hR() => emd[814] ?? eme(814, 20554, 32);
 	public static string hr() => emd[815] ?? eme(815, 20586, 46);
-	public static string it() => emd[923] ?? eme(923, 20632, 8);
-	public static string iU() => emd[924] ?? eme(924, 20640, 5);
-	public static string iu() => emd[925] ?? eme(925, 20645, 4);
-	public static string iV() => emd[926] ?? eme(926, 20649, 7);
-	public static string iv() => emd[927] ?? eme(927, 20656, 5);
-	public static string iW() => emd[928] ?? eme(928, 20661, 3);
-	public static string iw() => emd[929] ?? eme(929, 20664, 8);
-	public static string iX() => emd[930] ?? eme(930, 20672, 7);
-	public static string ix() => emd[931] ?? eme(931, 20679, 7);
-	public static string iY() => emd[932] ?? eme(932, 20686, 8);
-	public static string iy() => emd[933] ?? eme(933, 20694, 4);
-	public static string iZ() => emd[934] ?? eme(934, 20698, 4);
-	public static string iz() => emd[935] ?? eme(935, 20702, 10);
-	public static string JA() => emd[936] ?? eme(936, 20712, 14);
-	public static string Ja() => emd[937] ?? eme(937, 20726, 10);
-	public static string JB() => emd[938] ?? eme(938, 20736, 15);
-	public static string Jb() => emd[939] ?? eme(939, 20751, 17);
-	public static string JC() => emd[940] ?? eme(940, 20768, 12);
-	public static string Jc() => emd[941] ?? eme(941, 20780, 13);
-	public static string JD() => emd[942] ?? eme(942, 20793, 23);
-	public static string Jd() => emd[943] ?? eme(943, 20816, 20);
-	public static string JE() => emd[944] ?? eme(944, 20836, 15);
-	public static string Je() => emd[945] ?? eme(945, 20851, 15);
-	public static string JF() => emd[946] ?? eme(946, 20866, 18);
-	public static string Jf() => emd[947] ?? eme(947, 20884, 9);
-	public static string JG() => emd[948] ?? eme(948, 20893, 5);
-	public static string Jg() => emd[949] ?? eme(949, 20898, 8);
-	public static string JH() => emd[950] ?? eme(950, 20906, 8);
-	public static string Jh() => emd[951] ?? eme(951, 20914, 6);
-	public static string JI() => emd[952] ?? eme(952, 20920, 4);
-	public static string Ji() => emd[953] ?? eme(953, 20924, 8);
-	public static string JJ() => emd[954] ?? eme(954, 20932, 13);
-	public static string Jj() => emd[955] ?? eme(955, 20945, 4);
-	public static string JK() => emd[956] ?? eme(956, 20949, 8);
-	public static string Jk() => emd[957] ?? eme(957, 20957, 10);
-	public static string JL() => emd[958] ?? eme(958, 20967, 4);
-	public static string Jl() => emd[959] ?? eme(959, 20971, 8);
-	public static string JM() => emd[960] ?? eme(960, 20979, 10);
-	public static string Jm() => emd[961] ?? eme(961, 20989, 4);
-	public static string JN() => emd[962] ?? eme(962, 20993, 8);
-	public static string Jn() => emd[963] ?? eme(963, 21001, 3);
-	public static string JO() => emd[964] ?? eme(964, 21004, 4);
-	public static string Jo() => emd[965] ?? eme(965, 21008, 11);
-	public static string JP() => emd[966] ?? eme(966, 21019, 32);
-	public static string Jp() => emd[967] ?? eme(967, 21051, 16);
-	public static string JQ() => emd[968] ?? eme(968, 21067, 20);
-	public static string Jq() => emd[969] ?? eme(969, 21087, 29);
-	public static string JR() => emd[970] ?? eme(970, 21116, 18);
-	public static string Jr() => emd[971] ?? eme(971, 21134, 11);
-	public static string JS() => emd[972] ?? eme(972, 21145, 17);
-	public static string Js() => emd[973] ?? eme(973, 21162, 11);
-	public static string JT() => emd[974] ?? eme(974, 21173, 14);
-	public static string Jt() => emd[975] ?? eme(975, 21187, 16);
-	public static string JU() => emd[976] ?? eme(976, 21203, 11);
-	public static string Ju() => emd[977] ?? eme(977, 21214, 12);
-	public static string JV() => emd[978] ?? eme(978, 21226, 11);
-	public static string Jv() => emd[979] ?? eme(979, 21237, 8);
-	public static string JW() => emd[980] ?? eme(980, 21245, 18);
-	public static string Jw() => emd[981] ?? eme(981, 21263, 14);
-	public static string JX() => emd[982] ?? eme(982, 21277, 10);
-	public static string Jx() => emd[983] ?? eme(983, 21287, 15);
-	public static string JY() => emd[984] ?? eme(984, 21302, 11);
-	public static string Jy() => emd[985] ?? eme(985, 21313, 7);
-	public static string JZ() => emd[986] ?? eme(986, 21320, 9);
-	public static string Jz() => emd[987] ?? eme(987, 21329, 11);
-	public static string jA() => emd[988] ?? eme(988, 21340, 5);
-	public static string ja() => emd[989] ?? eme(989, 21345, 10);
-	public static string jB() => emd[990] ?? eme(990, 21355, 5);
-	public static string jb() => emd[991] ?? eme(991, 21360, 5);
-	public static string jC() => emd[992] ?? eme(992, 21365, 9);
-	public static string jc() => emd[993] ?? eme(993, 21374, 5);
-	public static string jD() => emd[994] ?? eme(994, 21379, 4);
-	public static string jd() => emd[995] ?? eme(995, 21383, 11);
-	public static string jE() => emd[996] ?? eme(996, 21394, 17);
-	public static string je() => emd[997] ?? eme(997, 21411, 13);
-	public static string jF() => emd[998] ?? eme(998, 21424, 14);
-	public static string jf() => emd[999] ?? eme(999, 21438, 24);
-	public static string jG() => emd[1000] ?? eme(1000, 21462, 19);
-	public static string jg() => emd[1001] ?? eme(1001, 21481, 18);
-	public static string jH() => emd[1002] ?? eme(1002, 21499, 16);
-	public static string jh() => emd[1003] ?? eme(1003, 21515, 9);
-	public static string jI() => emd[1004] ?? eme(1004, 21524, 21);
-	public static string ji() => emd[1005] ?? eme(1005, 21545, 18);
-	public static string jJ() => emd[1006] ?? eme(1006, 21563, 12);
-	public static string jj() => emd[1007] ?? eme(1007, 21575, 15);
-	public static string jK() => emd[1008] ?? eme(1008, 21590, 18);
-	public static string jk() => emd[1009] ?? eme(1009, 21608, 16);
-	public static string jL() => emd[1010] ?? eme(1010, 21624, 7);
-	public static string jl() => emd[1011] ?? eme(1011, 21631, 4);
-	public static string jM() => emd[1012] ?? eme(1012, 21635, 15);
-	public static string jm() => emd[1013] ?? eme(1013, 21650, 16);
-	public static string jN() => emd[1014] ?? eme(1014, 21666, 12);
-	public static string jn() => emd[1015] ?? eme(1015, 21678, 9);
-	public static string jO() => emd[1016] ?? eme(1016, 21687, 10);
-	public static string jo() => emd[1017] ?? eme(1017, 21697, 5);
-	public static string jP() => emd[1018] ?? eme(1018, 21702, 12);
-	public static string jp() => emd[1019] ?? eme(1019, 21714, 23);
-	public static string jQ() => emd[1020] ?? eme(1020, 21737, 16);
-	public static string jq() => emd[1021] ?? eme(1021, 21753, 19);
-	public static string jR() => emd[1022] ?? eme(1022, 21772, 29);
-	public static string jr() => emd[1023] ?? eme(1023, 21801, 24);
-	public static string jS() => emd[1024] ?? eme(1024, 21825, 8);
-	public static string js() => emd[1025] ?? eme(1025, 21833, 20);
-	public static string jT() => emd[1026] ?? eme(1026, 21853, 12);
-	public static string jt() => emd[1027] ?? eme(1027, 21865, 14);
-	public static string jU() => emd[1028] ?? eme(1028, 21879, 16);
-	public static string ju() => emd[1029] ?? eme(1029, 21895, 18);
-	public static string jV() => emd[1030] ?? eme(1030, 21913, 19);
-	public static string jv() => emd[1031] ?? eme(1031, 21932, 32);
-	public static string jW() => emd[1032] ?? eme(1032, 21964, 25);
-	public static string jw() => emd[1033] ?? eme(1033, 21989, 10);
-	public static string jX() => emd[1034] ?? eme(1034, 21999, 13);
-	public static string jx() => emd[1035] ?? eme(1035, 22012, 12);
-	public static string jY() => emd[1036] ?? eme(1036, 22024, 16);
-	public static string jy() => emd[1037] ?? eme(1037, 22040, 30);
-	public static string jZ() => emd[1038] ?? eme(1038, 22070, 21);
-	public static string jz() => emd[1039] ?? eme(1039, 22091, 15);
-	public static string KA() => emd[1040] ?? eme(1040, 22106, 31);
-	public static string Ka() => emd[1041] ?? eme(1041, 22137, 19);
-	public static string KB() => emd[1042] ?? eme(1042, 22156, 12);
-	public static string Kb() => emd[1043] ?? eme(1043, 22168, 14);
-	public static string KC() => emd[1044] ?? eme(1044, 22182, 11);
-	public static string Kc() => emd[1045] ?? eme(1045, 22193, 9);
-	public static string KD() => emd[1046] ?? eme(1046, 22202, 13);
-	public static string Kd() => emd[1047] ?? eme(1047, 22215, 13);
-	public static string KE() => emd[1048] ?? eme(1048, 22228, 11);
-	public static string Ke() => emd[1049] ?? eme(1049, 22239, 20);
-	public static string KF() => emd[1050] ?? eme(1050, 22259, 20);
-	public static string Kf() => emd[1051] ?? eme(1051, 22279, 17);
-	public static string KG() => emd[1052] ?? eme(1052, 22296, 29);
-	public static string Kg() => emd[1053] ?? eme(1053, 22325, 19);
-	public static string KH() => emd[1054] ?? eme(1054, 22344, 9);
-	public static string Kh() => emd[1055] ?? eme(1055, 22353, 10);
-	public static string KI() => emd[1056] ?? eme(1056, 22363, 5);
-	public static string Ki() => emd[1057] ?? eme(1057, 22368, 8);
-	public static string KJ() => emd[1058] ?? eme(1058, 22376, 19);
-	public static string Kj() => emd[1059] ?? eme(1059, 22395, 12);
-	public static string KK() => emd[1060] ?? eme(1060, 22407, 11);
-	public static string Kk() => emd[1061] ?? eme(1061, 22418, 25);
-	public static string KL() => emd[1062] ?? eme(1062, 22443, 15);
-	public static string Kl() => emd[1063] ?? eme(1063, 22458, 17);
-	public static string KM() => emd[1064] ?? eme(1064, 22475, 13);
-	public static string Km() => emd[1065] ?? eme(1065, 22488, 16);
-	public static string KN() => emd[1066] ?? eme(1066, 22504, 13);
-	public static string Kn() => emd[1067] ?? eme(1067, 22517, 19);
-	public static string KO() => emd[1068] ?? eme(1068, 22536, 14);
-	public static string Ko() => emd[1069] ?? eme(1069, 22550, 9);
-	public static string KP() => emd[1070] ?? eme(1070, 22559, 22);
-	public static string Kp() => emd[1071] ?? eme(1071, 22581, 10);
-	public static string KQ() => emd[1072] ?? eme(1072, 22591, 14);
-	public static string Kq() => emd[1073] ?? eme(1073, 22605, 9);
-	public static string KR() => emd[1074] ?? eme(1074, 22614, 9);
-	public static string Kr() => emd[1075] ?? eme(1075, 22623, 13);
-	public static string KS() => emd[1076] ?? eme(1076, 22636, 17);
-	public static string Ks() => emd[1077] ?? eme(1077, 22653, 17);
-	public static string KT() => emd[1078] ?? eme(1078, 22670, 8);
-	public static string Kt() => emd[1079] ?? eme(1079, 22678, 11);
-	public static string KU() => emd[1080] ?? eme(1080, 22689, 4);
-	public static string Ku() => emd[1081] ?? eme(1081, 22693, 9);
-	public static string KV() => emd[1082] ?? eme(1082, 22702, 26);
-	public static string Kv() => emd[1083] ?? eme(1083, 22728, 10);
-	public static string KW() => emd[1084] ?? eme(1084, 22738, 17);
-	public static string Kw() => emd[1085] ?? eme(1085, 22755, 11);
-	public static string KX() => emd[1086] ?? eme(1086, 22766, 18);
-	public static string Kx() => emd[1087] ?? eme(1087, 22784, 15);
-	public static string KY() => emd[1088] ?? eme(1088, 22799, 26);
-	public static string Ky() => emd[1089] ?? eme(1089, 22825, 20);
-	public static string KZ() => emd[1090] ?? eme(1090, 22845, 5);
-	public static string Kz() => emd[1091] ?? eme(1091, 22850, 23);
-	public static string kA() => emd[1092] ?? eme(1092, 22873, 14);
-	public static string ka() => emd[1093] ?? eme(1093, 22887, 19);
-	public static string kB() => emd[1094] ?? eme(1094, 22906, 9);
-	public static string kb() => emd[1095] ?? eme(1095, 22915, 7);
-	public static string kC() => emd[1096] ?? eme(1096, 22922, 5);
-	public static string kc() => emd[1097] ?? eme(1097, 22927, 11);
-	public static string kD() => emd[1098] ?? eme(1098, 22938, 11);
-	public static string kd() => emd[1099] ?? eme(1099, 22949, 5);
-	public static string kE() => emd[1100] ?? eme(1100, 22954, 10);
-	public static string ke() => emd[1101] ?? eme(1101, 22964, 12);
-	public static string kF() => emd[1102] ?? eme(1102, 22976, 9);
-	public static string kf() => emd[1103] ?? eme(1103, 22985, 14);
-	public static string kG() => emd[1104] ?? eme(1104, 22999, 18);
-	public static string kg() => emd[1105] ?? eme(1105, 23017, 9);
-	public static string kH() => emd[1106] ?? eme(1106, 23026, 11);
-	public static string kh() => emd[1107] ?? eme(1107, 23037, 11);
-	public static string kI() => emd[1108] ?? eme(1108, 23048, 6);
-	public static string ki() => emd[1109] ?? eme(1109, 23054, 10);
-	public static string kJ() => emd[1110] ?? eme(1110, 23064, 9);
-	public static string kj() => emd[1111] ?? eme(1111, 23073, 5);
-	public static string kK() => emd[1112] ?? eme(1112, 23078, 9);
-	public static string kk() => emd[1113] ?? eme(1113, 23087, 17);
-	public static string kL() => emd[1114] ?? eme(1114, 23104, 4);
-	public static string kl() => emd[1115] ?? eme(1115, 23108, 12);
-	public static string kM() => emd[1116] ?? eme(1116, 23120, 9);
-	public static string km() => emd[1117] ?? eme(1117, 23129, 7);
-	public static string kN() => emd[1118] ?? eme(1118, 23136, 10);
-	public static string kn() => emd[1119] ?? eme(1119, 23146, 10);
-	public static string kO() => emd[1120] ?? eme(1120, 23156, 5);
-	public static string ko() => emd[1121] ?? eme(1121, 23161, 16);
-	public static string kP() => emd[1122] ?? eme(1122, 23177, 5);
-	public static string kp() => emd[1123] ?? eme(1123, 23182, 4);
-	public static string kQ() => emd[1124] ?? eme(1124, 23186, 13);
-	public static string kq() => emd[1125] ?? eme(1125, 23199, 11);
-	public static string kR() => emd[1126] ?? eme(1126, 23210, 10);
-	public static string kr() => emd[1127] ?? eme(1127, 23220, 12);
-	public static string kS() => emd[1128] ?? eme(1128, 23232, 11);
-	public static string ks() => emd[1129] ?? eme(1129, 23243, 7);
-	public static string kT() => emd[1130] ?? eme(1130, 23250, 11);
-	public static string kt() => emd[1131] ?? eme(1131, 23261, 7);
-	public static string kU() => emd[1132] ?? eme(1132, 23268, 7);
-	public static string ku() => emd[1133] ?? eme(1133, 23275, 14);
-	public static string kV() => emd[1134] ?? eme(1134, 23289, 15);
-	public static string kv() => emd[1135] ?? eme(1135, 23304, 12);
-	public static string kW() => emd[1136] ?? eme(1136, 23316, 12);
-	public static string kw() => emd[1137] ?? eme(1137, 23328, 4);
-	public static string kX() => emd[1138] ?? eme(1138, 23332, 15);
-	public static string kx() => emd[1139] ?? eme(1139, 23347, 4);
-	public static string kY() => emd[1140] ?? eme(1140, 23351, 6);
-	public static string ky() => emd[1141] ?? eme(1141, 23357, 9);
-	public static string kZ() => emd[1142] ?? eme(1142, 23366, 7);
-	public static string kz() => emd[1143] ?? eme(1143, 23373, 7);
-	public static string LA() => emd[1144] ?? eme(1144, 23380, 9);
-	public static string La() => emd[1145] ?? eme(1145, 23389, 8);
-	public static string LB() => emd[1146] ?? eme(1146, 23397, 14);
-	public static string Lb() => emd[1147] ?? eme(1147, 23411, 21);
-	public static string LC() => emd[1148] ?? eme(1148, 23432, 11);
-	public static string Lc() => emd[1149] ?? eme(1149, 23443, 8);
-	public static string LD() => emd[1150] ?? eme(1150, 23451, 16);
-	public static string Ld() => emd[1151] ?? eme(1151, 23467, 9);
-	public static string LE() => emd[1152] ?? eme(1152, 23476, 7);
-	public static string Le() => emd[1153] ?? eme(1153, 23483, 11);
-	public static string LF() => emd[1154] ?? eme(1154, 23494, 8);
-	public static string Lf() => emd[1155] ?? eme(1155, 23502, 8);
-	public static string LG() => emd[1156] ?? eme(1156, 23510, 20);
-	public static string Lg() => emd[1157] ?? eme(1157, 23530, 9);
-	public static string LH() => emd[1158] ?? eme(1158, 23539, 10);
-	public static string Lh() => emd[1159] ?? eme(1159, 23549, 21);
-	public static string LI() => emd[1160] ?? eme(1160, 23570, 11);
-	public static string Li() => emd[1161] ?? eme(1161, 23581, 9);
-	public static string LJ() => emd[1162] ?? eme(1162, 23590, 23);
-	public static string Lj() => emd[1163] ?? eme(1163, 23613, 10);
-	public static string LK() => emd[1164] ?? eme(1164, 23623, 16);
-	public static string Lk() => emd[1165] ?? eme(1165, 23639, 31);
-	public static string LL() => emd[1166] ?? eme(1166, 23670, 18);
-	public static string Ll() => emd[1167] ?? eme(1167, 23688, 13);
-	public static string LM() => emd[1168] ?? eme(1168, 23701, 19);
-	public static string Lm() => emd[1169] ?? eme(1169, 23720, 7);
-	public static string LN() => emd[1170] ?? eme(1170, 23727, 13);
-	public static string Ln() => emd[1171] ?? eme(1171, 23740, 32);
-	public static string LO() => emd[1172] ?? eme(1172, 23772, 19);
-	public static string Lo() => emd[1173] ?? eme(1173, 23791, 14);
-	public static string LP() => emd[1174] ?? eme(1174, 23805, 17);
-	public static string Lp() => emd[1175] ?? eme(1175, 23822, 15);
-	public static string LQ() => emd[1176] ?? eme(1176, 23837, 14);
-	public static string Lq() => emd[1177] ?? eme(1177, 23851, 18);
-	public static string LR() => emd[1178] ?? eme(1178, 23869, 15);
-	public static string Lr() => emd[1179] ?? eme(1179, 23884, 15);
-	public static string LS() => emd[1180] ?? eme(1180, 23899, 11);
-	public static string Ls() => emd[1181] ?? eme(1181, 23910, 5);
-	public static string LT() => emd[1182] ?? eme(1182, 23915, 10);
-	public static string Lt() => emd[1183] ?? eme(1183, 23925, 11);
-	public static string LU() => emd[1184] ?? eme(1184, 23936, 6);
-	public static string Lu() => emd[1185] ?? eme(1185, 23942, 13);
-	public static string LV() => emd[1186] ?? eme(1186, 23955, 16);
-	public static string Lv() => emd[1187] ?? eme(1187, 23971, 13);
-	public static string LW() => emd[1188] ?? eme(1188, 23984, 11);
-	public static string Lw() => emd[1189] ?? eme(1189, 23995, 14);
-	public static string LX() => emd[1190] ?? eme(1190, 24009, 15);
-	public static string Lx() => emd[1191] ?? eme(1191, 24024, 7);
-	public static string LY() => emd[1192] ?? eme(1192, 24031, 5);
-	public static string Ly() => emd[1193] ?? eme(1193, 24036, 4);
-	public static string LZ() => emd[1194] ?? eme(1194, 24040, 9);
-	public static string Lz() => emd[1195] ?? eme(1195, 24049, 10);
-	public static string lA() => emd[1196] ?? eme(1196, 24059, 6);
-	public static string la() => emd[1197] ?? eme(1197, 24065, 12);
-	public static string lB() => emd[1198] ?? eme(1198, 24077, 16);
-	public static string lb() => emd[1199] ?? eme(1199, 24093, 14);
-	public static string lC() => emd[1200] ?? eme(1200, 24107, 10);
-	public static string lc() => emd[1201] ?? eme(1201, 24117, 21);
-	public static string lD() => emd[1202] ?? eme(1202, 24138, 12);
-	public static string ld() => emd[1203] ?? eme(1203, 24150, 9);
-	public static string lE() => emd[1204] ?? eme(1204, 24159, 12);
-	public static string le() => emd[1205] ?? eme(1205, 24171, 10);
-	public static string lF() => emd[1206] ?? eme(1206, 24181, 9);
-	public static string lf() => emd[1207] ?? eme(1207, 24190, 10);
-	public static string lG() => emd[1208] ?? eme(1208, 24200, 10);
-	public static string lg() => emd[1209] ?? eme(1209, 24210, 10);
-	public static string lH() => emd[1210] ?? eme(1210, 24220, 14);
-	public static string lh() => emd[1211] ?? eme(1211, 24234, 11);
-	public static string lI() => emd[1212] ?? eme(1212, 24245, 17);
-	public static string li() => emd[1213] ?? eme(1213, 24262, 44);
-	public static string lJ() => emd[1214] ?? eme(1214, 24306, 42);
-	public static string lj() => emd[1215] ?? eme(1215, 24348, 11);
-	public static string lK() => emd[1216] ?? eme(1216, 24359, 23);
-	public static string lk() => emd[1217] ?? eme(1217, 24382, 11);
-	public static string lL() => emd[1218] ?? eme(1218, 24393, 13);
-	public static string ll() => emd[1219] ?? eme(1219, 24406, 20);
-	public static string lM() => emd[1220] ?? eme(1220, 24426, 9);
-	public static string lm() => emd[1221] ?? eme(1221, 24435, 14);
-	public static string lN() => emd[1222] ?? eme(1222, 24449, 22);
-	public static string ln() => emd[1223] ?? eme(1223, 24471, 16);
-	public static string lO() => emd[1224] ?? eme(1224, 24487, 12);
-	public static string lo() => emd[1225] ?? eme(1225, 24499, 14);
-	public static string lP() => emd[1226] ?? eme(1226, 24513, 14);
-	public static string lp() => emd[1227] ?? eme(1227, 24527, 9);
-	public static string lQ() => emd[1228] ?? eme(1228, 24536, 14);
-	public static string lq() => emd[1229] ?? eme(1229, 24550, 11);
-	public static string lR() => emd[1230] ?? eme(1230, 24561, 16);
-	public static string lr() => emd[1231] ?? eme(1231, 24577, 12);
-	public static string lS() => emd[1232] ?? eme(1232, 24589, 15);
-	public static string ls() => emd[1233] ?? eme(1233, 24604, 11);
-	public static string lT() => emd[1234] ?? eme(1234, 24615, 5);
-	public static string lt() => emd[1235] ?? eme(1235, 24620, 15);
-	public static string lU() => emd[1236] ?? eme(1236, 24635, 13);
-	public static string lu() => emd[1237] ?? eme(1237, 24648, 9);
-	public static string lV() => emd[1238] ?? eme(1238, 24657, 14);
-	public static string lv() => emd[1239] ?? eme(1239, 24671, 13);
-	public static string lW() => emd[1240] ?? eme(1240, 24684, 8);
-	public static string lw() => emd[1241] ?? eme(1241, 24692, 15);
-	public static string lX() => emd[1242] ?? eme(1242, 24707, 24);
-	public static string lx() => emd[1243] ?? eme(1243, 24731, 16);
-	public static string lY() => emd[1244] ?? eme(1244, 24747, 15);
-	public static string ly() => emd[1245] ?? eme(1245, 24762, 5);
-	public static string lZ() => emd[1246] ?? eme(1246, 24767, 6);
-	public static string lz() => emd[1247] ?? eme(1247, 24773, 21);
-	public static string MA() => emd[1248] ?? eme(1248, 24794, 58);
-	public static string Ma() => emd[1249] ?? eme(1249, 24852, 35);
-	public static string MB() => emd[1250] ?? eme(1250, 24887, 12);
-	public static string Mb() => emd[1251] ?? eme(1251, 24899, 14);
-	public static string MC() => emd[1252] ?? eme(1252, 24913, 12);
-	public static string Mc() => emd[1253] ?? eme(1253, 24925, 13);
-	public static string MD() => emd[1254] ?? eme(1254, 24938, 22);
-	public static string Md() => emd[1255] ?? eme(1255, 24960, 15);
-	public static string ME() => emd[1256] ?? eme(1256, 24975, 10);
-	public static string Me() => emd[1257] ?? eme(1257, 24985, 15);
-	public static string MF() => emd[1258] ?? eme(1258, 25000, 11);
-	public static string Mf() => emd[1259] ?? eme(1259, 25011, 10);
-	public static string MG() => emd[1260] ?? eme(1260, 25021, 31);
-	public static string Mg() => emd[1261] ?? eme(1261, 25052, 12);
-	public static string MH() => emd[1262] ?? eme(1262, 25064, 10);
-	public static string Mh() => emd[1263] ?? eme(1263, 25074, 10);
-	public static string MI() => emd[1264] ?? eme(1264, 25084, 11);
-	public static string Mi() => emd[1265] ?? eme(1265, 25095, 13);
-	public static string MJ() => emd[1266] ?? eme(1266, 25108, 17);
-	public static string Mj() => emd[1267] ?? eme(1267, 25125, 14);
-	public static string MK() => emd[1268] ?? eme(1268, 25139, 9);
-	public static string Mk() => emd[1269] ?? eme(1269, 25148, 10);
-	public static string ML() => emd[1270] ?? eme(1270, 25158, 10);
-	public static string Ml() => emd[1271] ?? eme(1271, 25168, 10);
-	public static string MM() => emd[1272] ?? eme(1272, 25178, 4);
-	public static string Mm() => emd[1273] ?? eme(1273, 25182, 6);
-	public static string MN() => emd[1274] ?? eme(1274, 25188, 11);
-	public static string Mn() => emd[1275] ?? eme(1275, 25199, 10);
-	public static string MO() => emd[1276] ?? eme(1276, 25209, 12);
-	public static string Mo() => emd[1277] ?? eme(1277, 25221, 12);
-	public static string MP() => emd[1278] ?? eme(1278, 25233, 7);
-	public static string Mp() => emd[1279] ?? eme(1279, 25240, 15);
-	public static string MQ() => emd[1280] ?? eme(1280, 25255, 8);
-	public static string Mq() => emd[1281] ?? eme(1281, 25263, 18);
-	public static string MR() => emd[1282] ?? eme(1282, 25281, 40);
-	public static string Mr() => emd[1283] ?? eme(1283, 25321, 43);
-	public static string MS() => emd[1284] ?? eme(1284, 25364, 16);
-	public static string Ms() => emd[1285] ?? eme(1285, 25380, 12);
-	public static string MT() => emd[1286] ?? eme(1286, 25392, 12);
-	public static string Mt() => emd[1287] ?? eme(1287, 25404, 9);
-	public static string MU() => emd[1288] ?? eme(1288, 25413, 9);
-	public static string Mu() => emd[1289] ?? eme(1289, 25422, 5);
-	public static string MV() => emd[1290] ?? eme(1290, 25427, 9);
-	public static string Mv() => emd[1291] ?? eme(1291, 25436, 18);
-	public static string MW() => emd[1292] ?? eme(1292, 25454, 10);
-	public static string Mw() => emd[1293] ?? eme(1293, 25464, 12);
-	public static string MX() => emd[1294] ?? eme(1294, 25476, 6);
-	public static string Mx() => emd[1295] ?? eme(1295, 25482, 12);
-	public static string MY() => emd[1296] ?? eme(1296, 25494, 16);
-	public static string My() => emd[1297] ?? eme(1297, 25510, 13);
-	public static string MZ() => emd[1298] ?? eme(1298, 25523, 10);
-	public static string Mz() => emd[1299] ?? eme(1299, 25533, 15);
-	public static string mA() => emd[1300] ?? eme(1300, 25548, 11);
-	public static string ma() => emd[1301] ?? eme(1301, 25559, 13);
-	public static string mB() => emd[1302] ?? eme(1302, 25572, 23);
-	public static string mb() => emd[1303] ?? eme(1303, 25595, 14);
-	public static string mC() => emd[1304] ?? eme(1304, 25609, 10);
-	public static string mc() => emd[1305] ?? eme(1305, 25619, 11);
-	public static string mD() => emd[1306] ?? eme(1306, 25630, 11);
-	public static string md() => emd[1307] ?? eme(1307, 25641, 7);
-	public static string mE() => emd[1308] ?? eme(1308, 25648, 18);
-	public static string me() => emd[1309] ?? eme(1309, 25666, 8);
-	public static string mF() => emd[1310] ?? eme(1310, 25674, 10);
-	public static string mf() => emd[1311] ?? eme(1311, 25684, 17);
-	public static string mG() => emd[1312] ?? eme(1312, 25701, 11);
-	public static string mg() => emd[1313] ?? eme(1313, 25712, 8);
-	public static string mH() => emd[1314] ?? eme(1314, 25720, 22);
-	public static string mh() => emd[1315] ?? eme(1315, 25742, 9);
-	public static string mI() => emd[1316] ?? eme(1316, 25751, 13);
-	public static string mi() => emd[1317] ?? eme(1317, 25764, 11);
-	public static string mJ() => emd[1318] ?? eme(1318, 25775, 6);
-	public static string mj() => emd[1319] ?? eme(1319, 25781, 10);
-	public static string mK() => emd[1320] ?? eme(1320, 25791, 7);
-	public static string mk() => emd[1321] ?? eme(1321, 25798, 8);
-	public static string mL() => emd[1322] ?? eme(1322, 25806, 15);
-	public static string ml() => emd[1323] ?? eme(1323, 25821, 9);
-	public static string mM() => emd[1324] ?? eme(1324, 25830, 16);
-	public static string mm() => emd[1325] ?? eme(1325, 25846, 20);
-	public static string mN() => emd[1326] ?? eme(1326, 25866, 20);
-	public static string mn() => emd[1327] ?? eme(1327, 25886, 10);
-	public static string mO() => emd[1328] ?? eme(1328, 25896, 10);
-	public static string mo() => emd[1329] ?? eme(1329, 25906, 6);
-	public static string mP() => emd[1330] ?? eme(1330, 25912, 11);
-	public static string mp() => emd[1331] ?? eme(1331, 25923, 11);
-	public static string mQ() => emd[1332] ?? eme(1332, 25934, 9);
-	public static string mq() => emd[1333] ?? eme(1333, 25943, 14);
-	public static string mR() => emd[1334] ?? eme(1334, 25957, 9);
-	public static string mr() => emd[1335] ?? eme(1335, 25966, 14);
-	public static string mS() => emd[1336] ?? eme(1336, 25980, 12);
-	public static string ms() => emd[1337] ?? eme(1337, 25992, 15);
-	public static string mT() => emd[1338] ?? eme(1338, 26007, 18);
-	public static string mt() => emd[1339] ?? eme(1339, 26025, 10);
-	public static string mU() => emd[1340] ?? eme(1340, 26035, 14);
-	public static string mu() => emd[1341] ?? eme(1341, 26049, 4);
-	public static string mV() => emd[1342] ?? eme(1342, 26053, 18);
-	public static string mv() => emd[1343] ?? eme(1343, 26071, 13);
-	public static string mW() => emd[1344] ?? eme(1344, 26084, 17);
-	public static string mw() => emd[1345] ?? eme(1345, 26101, 8);
-	public static string mX() => emd[1346] ?? eme(1346, 26109, 17);
-	public static string mx() => emd[1347] ?? eme(1347, 26126, 16);
-	public static string mY() => emd[1348] ?? eme(1348, 26142, 9);
-	public static string my() => emd[1349] ?? eme(1349, 26151, 15);
-	public static string mZ() => emd[1350] ?? eme(1350, 26166, 10);
-	public static string mz() => emd[1351] ?? eme(1351, 26176, 15);
-	public static string NA() => emd[1352] ?? eme(1352, 26191, 12);
-	public static string Na() => emd[1353] ?? eme(1353, 26203, 14);
-	public static string NB() => emd[1354] ?? eme(1354, 26217, 16);
-	public static string Nb() => emd[1355] ?? eme(1355, 26233, 11);
-	public static string NC() => emd[1356] ?? eme(1356, 26244, 16);
-	public static string Nc() => emd[1357] ?? eme(1357, 26260, 12);
-	public static string ND() => emd[1358] ?? eme(1358, 26272, 5);
-	public static string Nd() => emd[1359] ?? eme(1359, 26277, 6);
-	public static string NE() => emd[1360] ?? eme(1360, 26283, 11);
-	public static string Ne() => emd[1361] ?? eme(1361, 26294, 21);
-	public static string NF() => emd[1362] ?? eme(1362, 26315, 10);
-	public static string Nf() => emd[1363] ?? eme(1363, 26325, 13);
-	public static string NG() => emd[1364] ?? eme(1364, 26338, 15);
-	public static string Ng() => emd[1365] ?? eme(1365, 26353, 8);
-	public static string NH() => emd[1366] ?? eme(1366, 26361, 8);
-	public static string Nh() => emd[1367] ?? eme(1367, 26369, 12);
-	public static string NI() => emd[1368] ?? eme(1368, 26381, 10);
-	public static string Ni() => emd[1369] ?? eme(1369, 26391, 13);
-	public static string NJ() => emd[1370] ?? eme(1370, 26404, 15);
-	public static string Nj() => emd[1371] ?? eme(1371, 26419, 13);
-	public static string NK() => emd[1372] ?? eme(1372, 26432, 9);
-	public static string Nk() => emd[1373] ?? eme(1373, 26441, 16);
-	public static string NL() => emd[1374] ?? eme(1374, 26457, 3);
-	public static string Nl() => emd[1375] ?? eme(1375, 26460, 10);
-	public static string NM() => emd[1376] ?? eme(1376, 26470, 3);
-	public static string Nm() => emd[1377] ?? eme(1377, 26473, 4);
-	public static string NN() => emd[1378] ?? eme(1378, 26477, 16);
-	public static string Nn() => emd[1379] ?? eme(1379, 26493, 18);
-	public static string NO() => emd[1380] ?? eme(1380, 26511, 11);
-	public static string No() => emd[1381] ?? eme(1381, 26522, 16);
-	public static string NP() => emd[1382] ?? eme(1382, 26538, 19);
-	public static string Np() => emd[1383] ?? eme(1383, 26557, 11);
-	public static string NQ() => emd[1384] ?? eme(1384, 26568, 15);
-	public static string Nq() => emd[1385] ?? eme(1385, 26583, 12);
-	public static string NR() => emd[1386] ?? eme(1386, 26595, 9);
-	public static string Nr() => emd[1387] ?? eme(1387, 26604, 13);
-	public static string NS() => emd[1388] ?? eme(1388, 26617, 10);
-	public static string Ns() => emd[1389] ?? eme(1389, 26627, 7);
-	public static string NT() => emd[1390] ?? eme(1390, 26634, 12);
-	public static string Nt() => emd[1391] ?? eme(1391, 26646, 12);
-	public static string NU() => emd[1392] ?? eme(1392, 26658, 7);
-	public static string Nu() => emd[1393] ?? eme(1393, 26665, 15);
-	public static string NV() => emd[1394] ?? eme(1394, 26680, 19);
-	public static string Nv() => emd[1395] ?? eme(1395, 26699, 14);
-	public static string NW() => emd[1396] ?? eme(1396, 26713, 13);
-	public static string Nw() => emd[1397] ?? eme(1397, 26726, 31);
-	public static string NX() => emd[1398] ?? eme(1398, 26757, 31);
-	public static string Nx() => emd[1399] ?? eme(1399, 26788, 20);
-	public static string NY() => emd[1400] ?? eme(1400, 26808, 31);
-	public static string Ny() => emd[1401] ?? eme(1401, 26839, 31);
-	public static string NZ() => emd[1402] ?? eme(1402, 26870, 24);
-	public static string Nz() => emd[1403] ?? eme(1403, 26894, 53);
-	public static string nA() => emd[1404] ?? eme(1404, 26947, 43);
-	public static string na() => emd[1405] ?? eme(1405, 26990, 17);
-	public static string nB() => emd[1406] ?? eme(1406, 27007, 66);
-	public static string nb() => emd[1407] ?? eme(1407, 27073, 58);
-	public static string nC() => emd[1408] ?? eme(1408, 27131, 19);
-	public static string nc() => emd[1409] ?? eme(1409, 27150, 22);
-	public static string nD() => emd[1410] ?? eme(1410, 27172, 15);
-	public static string nd() => emd[1411] ?? eme(1411, 27187, 16);
-	public static string nE() => emd[1412] ?? eme(1412, 27203, 25);
-	public static string ne() => emd[1413] ?? eme(1413, 27228, 19);
-	public static string nF() => emd[1414] ?? eme(1414, 27247, 18);
-	public static string nf() => emd[1415] ?? eme(1415, 27265, 42);
-	public static string nG() => emd[1416] ?? eme(1416, 27307, 27);
-	public static string ng() => emd[1417] ?? eme(1417, 27334, 18);
-	public static string nH() => emd[1418] ?? eme(1418, 27352, 45);
-	public static string nh() => emd[1419] ?? eme(1419, 27397, 27);
-	public static string nI() => emd[1420] ?? eme(1420, 27424, 16);
-	public static string ni() => emd[1421] ?? eme(1421, 27440, 26);
-	public static string nJ() => emd[1422] ?? eme(1422, 27466, 30);
-	public static string nj() => emd[1423] ?? eme(1423, 27496, 15);
-	public static string nK() => emd[1424] ?? eme(1424, 27511, 30);
-	public static string nk() => emd[1425] ?? eme(1425, 27541, 18);
-	public static string nL() => emd[1426] ?? eme(1426, 27559, 13);
-	public static string nl() => emd[1427] ?? eme(1427, 27572, 30);
-	public static string nM() => emd[1428] ?? eme(1428, 27602, 17);
-	public static string nm() => emd[1429] ?? eme(1429, 27619, 11);
-	public static string nN() => emd[1430] ?? eme(1430, 27630, 6);
-	public static string nn() => emd[1431] ?? eme(1431, 27636, 5);
-	public static string nO() => emd[1432] ?? eme(1432, 27641, 8);
-	public static string no() => emd[1433] ?? eme(1433, 27649, 10);
-	public static string nP() => emd[1434] ?? eme(1434, 27659, 2);
-	public static string np() => emd[1435] ?? eme(1435, 27661, 11);
-	public static string nQ() => emd[1436] ?? eme(1436, 27672, 10);
-	public static string nq() => emd[1437] ?? eme(1437, 27682, 5);
-	public static string nR() => emd[1438] ?? eme(1438, 27687, 9);
-	public static string nr() => emd[1439] ?? eme(1439, 27696, 3);
-	public static string nS() => emd[1440] ?? eme(1440, 27699, 3);
-	public static string ns() => emd[1441] ?? eme(1441, 27702, 8);
-	public static string nT() => emd[1442] ?? eme(1442, 27710, 6);
-	public static string nt() => emd[1443] ?? eme(1443, 27716, 2);
-	public static string nU() => emd[1444] ?? eme(1444, 27718, 12);
-	public static string nu() => emd[1445] ?? eme(1445, 27730, 11);
-	public static string nV() => emd[1446] ?? eme(1446, 27741, 7);
-	public static string nv() => emd[1447] ?? eme(1447, 27748, 9);
-	public static string nW() => emd[1448] ?? eme(1448, 27757, 11);
-	public static string nw() => emd[1449] ?? eme(1449, 27768, 11);
-	public static string nX() => emd[1450] ?? eme(1450, 27779, 10);
-	public static string nx() => emd[1451] ?? eme(1451, 27789, 5);
-	public static string nY() => emd[1452] ?? eme(1452, 27794, 5);
-	public static string ny() => emd[1453] ?? eme(1453, 27799, 12);
-	public static string nZ() => emd[1454] ?? eme(1454, 27811, 11);
-	public static string nz() => emd[1455] ?? eme(1455, 27822, 7);
-	public static string OA() => emd[1456] ?? eme(1456, 27829, 12);
-	public static string Oa() => emd[1457] ?? eme(1457, 27841, 16);
-	public static string OB() => emd[1458] ?? eme(1458, 27857, 9);
-	public static string Ob() => emd[1459] ?? eme(1459, 27866, 10);
-	public static string OC() => emd[1460] ?? eme(1460, 27876, 14);
-	public static string Oc() => emd[1461] ?? eme(1461, 27890, 11);
-	public static string OD() => emd[1462] ?? eme(1462, 27901, 11);
-	public static string Od() => emd[1463] ?? eme(1463, 27912, 13);
-	public static string OE() => emd[1464] ?? eme(1464, 27925, 12);
-	public static string Oe() => emd[1465] ?? eme(1465, 27937, 11);
-	public static string OF() => emd[1466] ?? eme(1466, 27948, 13);
-	public static string Of() => emd[1467] ?? eme(1467, 27961, 12);
-	public static string OG() => emd[1468] ?? eme(1468, 27973, 18);
-	public static string Og() => emd[1469] ?? eme(1469, 27991, 16);
-	public static string OH() => emd[1470] ?? eme(1470, 28007, 14);
-	public static string Oh() => emd[1471] ?? eme(1471, 28021, 11);
-	public static string OI() => emd[1472] ?? eme(1472, 28032, 36);
-	public static string Oi() => emd[1473] ?? eme(1473, 28068, 36);
-	public static string OJ() => emd[1474] ?? eme(1474, 28104, 12);
-	public static string Oj() => emd[1475] ?? eme(1475, 28116, 29);
-	public static string OK() => emd[1476] ?? eme(1476, 28145, 26);
-	public static string oP() => emd[1538] ?? eme(1538, 28171, 1);
-	public static string PV() => emd[1602] ?? eme(1602, 28172, 8);
-	public static string PW() => emd[1604] ?? eme(1604, 28180, 8);
-	public static string Pw() => emd[1605] ?? eme(1605, 28188, 26);
-	public static string pg() => emd[1625] ?? eme(1625, 28214, 7);
-	public static string ps() => emd[1649] ?? eme(1649, 28221, 1);
-	public static string Qz() => emd[1715] ?? eme(1715, 28222, 5);
-	public static string qA() => emd[1716] ?? eme(1716, 28227, 12);
-	public static string RT() => emd[1806] ?? eme(1806, 28239, 8);
-	public static string Rt() => emd[1807] ?? eme(1807, 28247, 17);
-	public static string RU() => emd[1808] ?? eme(1808, 28264, 60);
-	public static string Ru() => emd[1809] ?? eme(1809, 28324, 17);
-	public static string RV() => emd[1810] ?? eme(1810, 28341, 20);
-	public static string Rv() => emd[1811] ?? eme(1811, 28361, 4);
-	public static string RW() => emd[1812] ?? eme(1812, 28365, 5);
-	public static string Rw() => emd[1813] ?? eme(1813, 28370, 2);
-	public static string RX() => emd[1814] ?? eme(1814, 28372, 7);
-	public static string Rx() => emd[1815] ?? eme(1815, 28379, 7);
-	public static string RY() => emd[1816] ?? eme(1816, 28386, 7);
-	public static string Ry() => emd[1817] ?? eme(1817, 28393, 7);
-	public static string rd() => emd[1827] ?? eme(1827, 28400, 3);
-	public static string rH() => emd[1834] ?? eme(1834, 28403, 7);
-	public static string sx() => emd[1971] ?? eme(1971, 28410, 11);
-	public static string TK() => emd[1996] ?? eme(1996, 28421, 13);
-	public static string tl() => emd[2051] ?? eme(2051, 28434, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 28437, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 28460, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 28475, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 28489, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 28498, 5);
-	public static string to() => emd[2057] ?? eme(2057, 28503, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 28506, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 28519, 9);
-	public static string uy() => emd[2181] ?? eme(2181, 28528, 16);
-	public static string VA() => emd[2184] ?? eme(2184, 28544, 6);
-	public static string VK() => emd[2204] ?? eme(2204, 28550, 15);
-	public static string Vk() => emd[2205] ?? eme(2205, 28565, 4);
-	public static string Vm() => emd[2209] ?? eme(2209, 28569, 4);
-	public static string wt() => emd[2379] ?? eme(2379, 28573, 4);
-	public static string aaO() => emd[2784] ?? eme(2784, 28577, 3);
-	public static string abZ() => emd[2910] ?? eme(2910, 28580, 9);
-	public static string aCF() => emd[2922] ?? eme(2922, 28589, 9);
-	public static string aCy() => emd[2961] ?? eme(2961, 28598, 4);
-	public static string aDd() => emd[3023] ?? eme(3023, 28602, 4);
-	public static string adL() => emd[3090] ?? eme(3090, 28606, 3);
-	public static string adN() => emd[3094] ?? eme(3094, 28609, 3);
-	public static string aef() => emd[3183] ?? eme(3183, 28612, 3);
-	public static string akU() => emd[3836] ?? eme(3836, 28615, 8);
-	public static string akX() => emd[3842] ?? eme(3842, 28623, 4);
-	public static string alP() => emd[3930] ?? eme(3930, 28627, 3);
-	public static string alp() => emd[3931] ?? eme(3931, 28630, 16);
-	public static string alQ() => emd[3932] ?? eme(3932, 28646, 9);
-	public static string alq() => emd[3933] ?? eme(3933, 28655, 3);
-	public static string alR() => emd[3934] ?? eme(3934, 28658, 22);
-	public static string alr() => emd[3935] ?? eme(3935, 28680, 12);
-	public static string amN() => emd[4030] ?? eme(4030, 28692, 3);
-	public static string anw() => emd[4153] ?? eme(4153, 28695, 15);
-	public static string anX() => emd[4154] ?? eme(4154, 28710, 14);
-	public static string aOk() => emd[4181] ?? eme(4181, 28724, 4);
-	public static string aOL() => emd[4182] ?? eme(4182, 28728, 4);
-	public static string aOl() => emd[4183] ?? eme(4183, 28732, 4);
-	public static string aOM() => emd[4184] ?? eme(4184, 28736, 4);
-	public static string aOm() => emd[4185] ?? eme(4185, 28740, 12);
-	public static string aON() => emd[4186] ?? eme(4186, 28752, 5);
-	public static string aol() => emd[4235] ?? eme(4235, 28757, 15);
-	public static string aoN() => emd[4238] ?? eme(4238, 28772, 14);
-	public static string aon() => emd[4239] ?? eme(4239, 28786, 11);
-	public static string aPB() => emd[4266] ?? eme(4266, 28797, 4);
-	public static string aPG() => emd[4276] ?? eme(4276, 28801, 4);
-	public static string apD() => emd[4322] ?? eme(4322, 28805, 2);
-	public static string apd() => emd[4323] ?? eme(4323, 28807, 27);
-	public static string apE() => emd[4324] ?? eme(4324, 28834, 19);
-	public static string ape() => emd[4325] ?? eme(4325, 28853, 24);
-	public static string apF() => emd[4326] ?? eme(4326, 28877, 17);
-	public static string apf() => emd[4327] ?? eme(4327, 28894, 2);
-	public static string apG() => emd[4328] ?? eme(4328, 28896, 4);
-	public static string apg() => emd[4329] ?? eme(4329, 28900, 4);
-	public static string apH() => emd[4330] ?? eme(4330, 28904, 21);
-	public static string aph() => emd[4331] ?? eme(4331, 28925, 23);
-	public static string apI() => emd[4332] ?? eme(4332, 28948, 4);
-	public static string api() => emd[4333] ?? eme(4333, 28952, 25);
-	public static string apJ() => emd[4334] ?? eme(4334, 28977, 23);
-	public static string apj() => emd[4335] ?? eme(4335, 29000, 13);
-	public static string apK() => emd[4336] ?? eme(4336, 29013, 7);
-	public static string apk() => emd[4337] ?? eme(4337, 29020, 16);
-	public static string apL() => emd[4338] ?? eme(4338, 29036, 9);
-	public static string apl() => emd[4339] ?? eme(4339, 29045, 4);
-	public static string apM() => emd[4340] ?? eme(4340, 29049, 15);
-	public static string apm() => emd[4341] ?? eme(4341, 29064, 12);
-	public static string apN() => emd[4342] ?? eme(4342, 29076, 7);
-	public static string apn() => emd[4343] ?? eme(4343, 29083, 10);
-	public static string apO() => emd[4344] ?? eme(4344, 29093, 11);
-	public static string apo() => emd[4345] ?? eme(4345, 29104, 10);
-	public static string apP() => emd[4346] ?? eme(4346, 29114, 31);
-	public static string app() => emd[4347] ?? eme(4347, 29145, 28);
-	public static string apQ() => emd[4348] ?? eme(4348, 29173, 11);
-	public static string apq() => emd[4349] ?? eme(4349, 29184, 10);
-	public static string apR() => emd[4350] ?? eme(4350, 29194, 16);
-	public static string apr() => emd[4351] ?? eme(4351, 29210, 9);
-	public static string apS() => emd[4352] ?? eme(4352, 29219, 14);
-	public static string aps() => emd[4353] ?? eme(4353, 29233, 9);
-	public static string apT() => emd[4354] ?? eme(4354, 29242, 19);
-	public static string apt() => emd[4355] ?? eme(4355, 29261, 12);
-	public static string apU() => emd[4356] ?? eme(4356, 29273, 11);
-	public static string apu() => emd[4357] ?? eme(4357, 29284, 9);
-	public static string apV() => emd[4358] ?? eme(4358, 29293, 6);
-	public static string apv() => emd[4359] ?? eme(4359, 29299, 3);
-	public static string apW() => emd[4360] ?? eme(4360, 29302, 5);
-	public static string apw() => emd[4361] ?? eme(4361, 29307, 10);
-	public static string apX() => emd[4362] ?? eme(4362, 29317, 5);
-	public static string apx() => emd[4363] ?? eme(4363, 29322, 27);
-	public static string apY() => emd[4364] ?? eme(4364, 29349, 19);
-	public static string apy() => emd[4365] ?? eme(4365, 29368, 11);
-	public static string apZ() => emd[4366] ?? eme(4366, 29379, 9);
-	public static string apz() => emd[4367] ?? eme(4367, 29388, 12);
-	public static string aQA() => emd[4368] ?? eme(4368, 29400, 12);
-	public static string aQa() => emd[4369] ?? eme(4369, 29412, 19);
-	public static string aQB() => emd[4370] ?? eme(4370, 29431, 19);
-	public static string aQb() => emd[4371] ?? eme(4371, 29450, 7);
-	public static string aQC() => emd[4372] ?? eme(4372, 29457, 17);
-	public static string aQc() => emd[4373] ?? eme(4373, 29474, 22);
-	public static string aQD() => emd[4374] ?? eme(4374, 29496, 16);
-	public static string aQd() => emd[4375] ?? eme(4375, 29512, 14);
-	public static string aQE() => emd[4376] ?? eme(4376, 29526, 22);
-	public static string aQe() => emd[4377] ?? eme(4377, 29548, 12);
-	public static string aQF() => emd[4378] ?? eme(4378, 29560, 11);
-	public static string aQf() => emd[4379] ?? eme(4379, 29571, 9);
-	public static string aQG() => emd[4380] ?? eme(4380, 29580, 10);
-	public static string aQg() => emd[4381] ?? eme(4381, 29590, 9);
-	public static string aQH() => emd[4382] ?? eme(4382, 29599, 9);
-	public static string aQh() => emd[4383] ?? eme(4383, 29608, 9);
-	public static string aQI() => emd[4384] ?? eme(4384, 29617, 11);
-	public static string aQi() => emd[4385] ?? eme(4385, 29628, 10);
-	public static string aQJ() => emd[4386] ?? eme(4386, 29638, 19);
-	public static string aQj() => emd[4387] ?? eme(4387, 29657, 12);
-	public static string aQK() => emd[4388] ?? eme(4388, 29669, 22);
-	public static string aQk() => emd[4389] ?? eme(4389, 29691, 16);
-	public static string aQL() => emd[4390] ?? eme(4390, 29707, 16);
-	public static string aQl() => emd[4391] ?? eme(4391, 29723, 55);
-	public static string aQM() => emd[4392] ?? eme(4392, 29778, 11);
-	public static string aQm() => emd[4393] ?? eme(4393, 29789, 17);
-	public static string aQN() => emd[4394] ?? eme(4394, 29806, 8);
-	public static string aQn() => emd[4395] ?? eme(4395, 29814, 22);
-	public static string aRj() => emd[4491] ?? eme(4491, 29836, 11);
+	public static string IK() => emd[852] ?? eme(852, 20632, 1);
+	public static string it() => emd[923] ?? eme(923, 20633, 8);
+	public static string iU() => emd[924] ?? eme(924, 20641, 5);
+	public static string iu() => emd[925] ?? eme(925, 20646, 4);
+	public static string iV() => emd[926] ?? eme(926, 20650, 7);
+	public static string iv() => emd[927] ?? eme(927, 20657, 5);
+	public static string iW() => emd[928] ?? eme(928, 20662, 3);
+	public static string iw() => emd[929] ?? eme(929, 20665, 8);
+	public static string iX() => emd[930] ?? eme(930, 20673, 7);
+	public static string ix() => emd[931] ?? eme(931, 20680, 7);
+	public static string iY() => emd[932] ?? eme(932, 20687, 8);
+	public static string iy() => emd[933] ?? eme(933, 20695, 4);
+	public static string iZ() => emd[934] ?? eme(934, 20699, 4);
+	public static string iz() => emd[935] ?? eme(935, 20703, 10);
+	public static string JA() => emd[936] ?? eme(936, 20713, 14);
+	public static string Ja() => emd[937] ?? eme(937, 20727, 10);
+	public static string JB() => emd[938] ?? eme(938, 20737, 15);
+	public static string Jb() => emd[939] ?? eme(939, 20752, 17);
+	public static string JC() => emd[940] ?? eme(940, 20769, 12);
+	public static string Jc() => emd[941] ?? eme(941, 20781, 13);
+	public static string JD() => emd[942] ?? eme(942, 20794, 23);
+	public static string Jd() => emd[943] ?? eme(943, 20817, 20);
+	public static string JE() => emd[944] ?? eme(944, 20837, 15);
+	public static string Je() => emd[945] ?? eme(945, 20852, 15);
+	public static string JF() => emd[946] ?? eme(946, 20867, 18);
+	public static string Jf() => emd[947] ?? eme(947, 20885, 9);
+	public static string JG() => emd[948] ?? eme(948, 20894, 5);
+	public static string Jg() => emd[949] ?? eme(949, 20899, 8);
+	public static string JH() => emd[950] ?? eme(950, 20907, 8);
+	public static string Jh() => emd[951] ?? eme(951, 20915, 6);
+	public static string JI() => emd[952] ?? eme(952, 20921, 4);
+	public static string Ji() => emd[953] ?? eme(953, 20925, 8);
+	public static string JJ() => emd[954] ?? eme(954, 20933, 13);
+	public static string Jj() => emd[955] ?? eme(955, 20946, 4);
+	public static string JK() => emd[956] ?? eme(956, 20950, 8);
+	public static string Jk() => emd[957] ?? eme(957, 20958, 10);
+	public static string JL() => emd[958] ?? eme(958, 20968, 4);
+	public static string Jl() => emd[959] ?? eme(959, 20972, 8);
+	public static string JM() => emd[960] ?? eme(960, 20980, 10);
+	public static string Jm() => emd[961] ?? eme(961, 20990, 4);
+	public static string JN() => emd[962] ?? eme(962, 20994, 8);
+	public static string Jn() => emd[963] ?? eme(963, 21002, 3);
+	public static string JO() => emd[964] ?? eme(964, 21005, 4);
+	public static string Jo() => emd[965] ?? eme(965, 21009, 11);
+	public static string JP() => emd[966] ?? eme(966, 21020, 32);
+	public static string Jp() => emd[967] ?? eme(967, 21052, 16);
+	public static string JQ() => emd[968] ?? eme(968, 21068, 20);
+	public static string Jq() => emd[969] ?? eme(969, 21088, 29);
+	public static string JR() => emd[970] ?? eme(970, 21117, 18);
+	public static string Jr() => emd[971] ?? eme(971, 21135, 11);
+	public static string JS() => emd[972] ?? eme(972, 21146, 17);
+	public static string Js() => emd[973] ?? eme(973, 21163, 11);
+	public static string JT() => emd[974] ?? eme(974, 21174, 14);
+	public static string Jt() => emd[975] ?? eme(975, 21188, 16);
+	public static string JU() => emd[976] ?? eme(976, 21204, 11);
+	public static string Ju() => emd[977] ?? eme(977, 21215, 12);
+	public static string JV() => emd[978] ?? eme(978, 21227, 11);
+	public static string Jv() => emd[979] ?? eme(979, 21238, 8);
+	public static string JW() => emd[980] ?? eme(980, 21246, 18);
+	public static string Jw() => emd[981] ?? eme(981, 21264, 14);
+	public static string JX() => emd[982] ?? eme(982, 21278, 10);
+	public static string Jx() => emd[983] ?? eme(983, 21288, 15);
+	public static string JY() => emd[984] ?? eme(984, 21303, 11);
+	public static string Jy() => emd[985] ?? eme(985, 21314, 7);
+	public static string JZ() => emd[986] ?? eme(986, 21321, 9);
+	public static string Jz() => emd[987] ?? eme(987, 21330, 11);
+	public static string jA() => emd[988] ?? eme(988, 21341, 5);
+	public static string ja() => emd[989] ?? eme(989, 21346, 10);
+	public static string jB() => emd[990] ?? eme(990, 21356, 5);
+	public static string jb() => emd[991] ?? eme(991, 21361, 5);
+	public static string jC() => emd[992] ?? eme(992, 21366, 9);
+	public static string jc() => emd[993] ?? eme(993, 21375, 5);
+	public static string jD() => emd[994] ?? eme(994, 21380, 4);
+	public static string jd() => emd[995] ?? eme(995, 21384, 11);
+	public static string jE() => emd[996] ?? eme(996, 21395, 17);
+	public static string je() => emd[997] ?? eme(997, 21412, 13);
+	public static string jF() => emd[998] ?? eme(998, 21425, 14);
+	public static string jf() => emd[999] ?? eme(999, 21439, 24);
+	public static string jG() => emd[1000] ?? eme(1000, 21463, 19);
+	public static string jg() => emd[1001] ?? eme(1001, 21482, 18);
+	public static string jH() => emd[1002] ?? eme(1002, 21500, 16);
+	public static string jh() => emd[1003] ?? eme(1003, 21516, 9);
+	public static string jI() => emd[1004] ?? eme(1004, 21525, 21);
+	public static string ji() => emd[1005] ?? eme(1005, 21546, 18);
+	public static string jJ() => emd[1006] ?? eme(1006, 21564, 12);
+	public static string jj() => emd[1007] ?? eme(1007, 21576, 15);
+	public static string jK() => emd[1008] ?? eme(1008, 21591, 18);
+	public static string jk() => emd[1009] ?? eme(1009, 21609, 16);
+	public static string jL() => emd[1010] ?? eme(1010, 21625, 7);
+	public static string jl() => emd[1011] ?? eme(1011, 21632, 4);
+	public static string jM() => emd[1012] ?? eme(1012, 21636, 15);
+	public static string jm() => emd[1013] ?? eme(1013, 21651, 16);
+	public static string jN() => emd[1014] ?? eme(1014, 21667, 12);
+	public static string jn() => emd[1015] ?? eme(1015, 21679, 9);
+	public static string jO() => emd[1016] ?? eme(1016, 21688, 10);
+	public static string jo() => emd[1017] ?? eme(1017, 21698, 5);
+	public static string jP() => emd[1018] ?? eme(1018, 21703, 12);
+	public static string jp() => emd[1019] ?? eme(1019, 21715, 23);
+	public static string jQ() => emd[1020] ?? eme(1020, 21738, 16);
+	public static string jq() => emd[1021] ?? eme(1021, 21754, 19);
+	public static string jR() => emd[1022] ?? eme(1022, 21773, 29);
+	public static string jr() => emd[1023] ?? eme(1023, 21802, 24);
+	public static string jS() => emd[1024] ?? eme(1024, 21826, 8);
+	public static string js() => emd[1025] ?? eme(1025, 21834, 20);
+	public static string jT() => emd[1026] ?? eme(1026, 21854, 12);
+	public static string jt() => emd[1027] ?? eme(1027, 21866, 14);
+	public static string jU() => emd[1028] ?? eme(1028, 21880, 16);
+	public static string ju() => emd[1029] ?? eme(1029, 21896, 18);
+	public static string jV() => emd[1030] ?? eme(1030, 21914, 19);
+	public static string jv() => emd[1031] ?? eme(1031, 21933, 32);
+	public static string jW() => emd[1032] ?? eme(1032, 21965, 25);
+	public static string jw() => emd[1033] ?? eme(1033, 21990, 10);
+	public static string jX() => emd[1034] ?? eme(1034, 22000, 13);
+	public static string jx() => emd[1035] ?? eme(1035, 22013, 12);
+	public static string jY() => emd[1036] ?? eme(1036, 22025, 16);
+	public static string jy() => emd[1037] ?? eme(1037, 22041, 30);
+	public static string jZ() => emd[1038] ?? eme(1038, 22071, 21);
+	public static string jz() => emd[1039] ?? eme(1039, 22092, 15);
+	public static string KA() => emd[1040] ?? eme(1040, 22107, 31);
+	public static string Ka() => emd[1041] ?? eme(1041, 22138, 19);
+	public static string KB() => emd[1042] ?? eme(1042, 22157, 12);
+	public static string Kb() => emd[1043] ?? eme(1043, 22169, 14);
+	public static string KC() => emd[1044] ?? eme(1044, 22183, 11);
+	public static string Kc() => emd[1045] ?? eme(1045, 22194, 9);
+	public static string KD() => emd[1046] ?? eme(1046, 22203, 13);
+	public static string Kd() => emd[1047] ?? eme(1047, 22216, 13);
+	public static string KE() => emd[1048] ?? eme(1048, 22229, 11);
+	public static string Ke() => emd[1049] ?? eme(1049, 22240, 20);
+	public static string KF() => emd[1050] ?? eme(1050, 22260, 20);
+	public static string Kf() => emd[1051] ?? eme(1051, 22280, 17);
+	public static string KG() => emd[1052] ?? eme(1052, 22297, 29);
+	public static string Kg() => emd[1053] ?? eme(1053, 22326, 19);
+	public static string KH() => emd[1054] ?? eme(1054, 22345, 9);
+	public static string Kh() => emd[1055] ?? eme(1055, 22354, 10);
+	public static string KI() => emd[1056] ?? eme(1056, 22364, 5);
+	public static string Ki() => emd[1057] ?? eme(1057, 22369, 8);
+	public static string KJ() => emd[1058] ?? eme(1058, 22377, 19);
+	public static string Kj() => emd[1059] ?? eme(1059, 22396, 12);
+	public static string KK() => emd[1060] ?? eme(1060, 22408, 11);
+	public static string Kk() => emd[1061] ?? eme(1061, 22419, 25);
+	public static string KL() => emd[1062] ?? eme(1062, 22444, 15);
+	public static string Kl() => emd[1063] ?? eme(1063, 22459, 17);
+	public static string KM() => emd[1064] ?? eme(1064, 22476, 13);
+	public static string Km() => emd[1065] ?? eme(1065, 22489, 16);
+	public static string KN() => emd[1066] ?? eme(1066, 22505, 13);
+	public static string Kn() => emd[1067] ?? eme(1067, 22518, 19);
+	public static string KO() => emd[1068] ?? eme(1068, 22537, 14);
+	public static string Ko() => emd[1069] ?? eme(1069, 22551, 9);
+	public static string KP() => emd[1070] ?? eme(1070, 22560, 22);
+	public static string Kp() => emd[1071] ?? eme(1071, 22582, 10);
+	public static string KQ() => emd[1072] ?? eme(1072, 22592, 14);
+	public static string Kq() => emd[1073] ?? eme(1073, 22606, 9);
+	public static string KR() => emd[1074] ?? eme(1074, 22615, 9);
+	public static string Kr() => emd[1075] ?? eme(1075, 22624, 13);
+	public static string KS() => emd[1076] ?? eme(1076, 22637, 17);
+	public static string Ks() => emd[1077] ?? eme(1077, 22654, 17);
+	public static string KT() => emd[1078] ?? eme(1078, 22671, 8);
+	public static string Kt() => emd[1079] ?? eme(1079, 22679, 11);
+	public static string KU() => emd[1080] ?? eme(1080, 22690, 4);
+	public static string Ku() => emd[1081] ?? eme(1081, 22694, 9);
+	public static string KV() => emd[1082] ?? eme(1082, 22703, 26);
+	public static string Kv() => emd[1083] ?? eme(1083, 22729, 10);
+	public static string KW() => emd[1084] ?? eme(1084, 22739, 17);
+	public static string Kw() => emd[1085] ?? eme(1085, 22756, 11);
+	public static string KX() => emd[1086] ?? eme(1086, 22767, 18);
+	public static string Kx() => emd[1087] ?? eme(1087, 22785, 15);
+	public static string KY() => emd[1088] ?? eme(1088, 22800, 26);
+	public static string Ky() => emd[1089] ?? eme(1089, 22826, 20);
+	public static string KZ() => emd[1090] ?? eme(1090, 22846, 5);
+	public static string Kz() => emd[1091] ?? eme(1091, 22851, 23);
+	public static string kA() => emd[1092] ?? eme(1092, 22874, 14);
+	public static string ka() => emd[1093] ?? eme(1093, 22888, 19);
+	public static string kB() => emd[1094] ?? eme(1094, 22907, 9);
+	public static string kb() => emd[1095] ?? eme(1095, 22916, 7);
+	public static string kC() => emd[1096] ?? eme(1096, 22923, 5);
+	public static string kc() => emd[1097] ?? eme(1097, 22928, 11);
+	public static string kD() => emd[1098] ?? eme(1098, 22939, 11);
+	public static string kd() => emd[1099] ?? eme(1099, 22950, 5);
+	public static string kE() => emd[1100] ?? eme(1100, 22955, 10);
+	public static string ke() => emd[1101] ?? eme(1101, 22965, 12);
+	public static string kF() => emd[1102] ?? eme(1102, 22977, 9);
+	public static string kf() => emd[1103] ?? eme(1103, 22986, 14);
+	public static string kG() => emd[1104] ?? eme(1104, 23000, 18);
+	public static string kg() => emd[1105] ?? eme(1105, 23018, 9);
+	public static string kH() => emd[1106] ?? eme(1106, 23027, 11);
+	public static string kh() => emd[1107] ?? eme(1107, 23038, 11);
+	public static string kI() => emd[1108] ?? eme(1108, 23049, 6);
+	public static string ki() => emd[1109] ?? eme(1109, 23055, 10);
+	public static string kJ() => emd[1110] ?? eme(1110, 23065, 9);
+	public static string kj() => emd[1111] ?? eme(1111, 23074, 5);
+	public static string kK() => emd[1112] ?? eme(1112, 23079, 9);
+	public static string kk() => emd[1113] ?? eme(1113, 23088, 17);
+	public static string kL() => emd[1114] ?? eme(1114, 23105, 4);
+	public static string kl() => emd[1115] ?? eme(1115, 23109, 12);
+	public static string kM() => emd[1116] ?? eme(1116, 23121, 9);
+	public static string km() => emd[1117] ?? eme(1117, 23130, 7);
+	public static string kN() => emd[1118] ?? eme(1118, 23137, 10);
+	public static string kn() => emd[1119] ?? eme(1119, 23147, 10);
+	public static string kO() => emd[1120] ?? eme(1120, 23157, 5);
+	public static string ko() => emd[1121] ?? eme(1121, 23162, 16);
+	public static string kP() => emd[1122] ?? eme(1122, 23178, 5);
+	public static string kp() => emd[1123] ?? eme(1123, 23183, 4);
+	public static string kQ() => emd[1124] ?? eme(1124, 23187, 13);
+	public static string kq() => emd[1125] ?? eme(1125, 23200, 11);
+	public static string kR() => emd[1126] ?? eme(1126, 23211, 10);
+	public static string kr() => emd[1127] ?? eme(1127, 23221, 12);
+	public static string kS() => emd[1128] ?? eme(1128, 23233, 11);
+	public static string ks() => emd[1129] ?? eme(1129, 23244, 7);
+	public static string kT() => emd[1130] ?? eme(1130, 23251, 11);
+	public static string kt() => emd[1131] ?? eme(1131, 23262, 7);
+	public static string kU() => emd[1132] ?? eme(1132, 23269, 7);
+	public static string ku() => emd[1133] ?? eme(1133, 23276, 14);
+	public static string kV() => emd[1134] ?? eme(1134, 23290, 15);
+	public static string kv() => emd[1135] ?? eme(1135, 23305, 12);
+	public static string kW() => emd[1136] ?? eme(1136, 23317, 12);
+	public static string kw() => emd[1137] ?? eme(1137, 23329, 4);
+	public static string kX() => emd[1138] ?? eme(1138, 23333, 15);
+	public static string kx() => emd[1139] ?? eme(1139, 23348, 4);
+	public static string kY() => emd[1140] ?? eme(1140, 23352, 6);
+	public static string ky() => emd[1141] ?? eme(1141, 23358, 9);
+	public static string kZ() => emd[1142] ?? eme(1142, 23367, 7);
+	public static string kz() => emd[1143] ?? eme(1143, 23374, 7);
+	public static string LA() => emd[1144] ?? eme(1144, 23381, 9);
+	public static string La() => emd[1145] ?? eme(1145, 23390, 8);
+	public static string LB() => emd[1146] ?? eme(1146, 23398, 14);
+	public static string Lb() => emd[1147] ?? eme(1147, 23412, 21);
+	public static string LC() => emd[1148] ?? eme(1148, 23433, 11);
+	public static string Lc() => emd[1149] ?? eme(1149, 23444, 8);
+	public static string LD() => emd[1150] ?? eme(1150, 23452, 16);
+	public static string Ld() => emd[1151] ?? eme(1151, 23468, 9);
+	public static string LE() => emd[1152] ?? eme(1152, 23477, 7);
+	public static string Le() => emd[1153] ?? eme(1153, 23484, 11);
+	public static string LF() => emd[1154] ?? eme(1154, 23495, 8);
+	public static string Lf() => emd[1155] ?? eme(1155, 23503, 8);
+	public static string LG() => emd[1156] ?? eme(1156, 23511, 20);
+	public static string Lg() => emd[1157] ?? eme(1157, 23531, 9);
+	public static string LH() => emd[1158] ?? eme(1158, 23540, 10);
+	public static string Lh() => emd[1159] ?? eme(1159, 23550, 21);
+	public static string LI() => emd[1160] ?? eme(1160, 23571, 11);
+	public static string Li() => emd[1161] ?? eme(1161, 23582, 9);
+	public static string LJ() => emd[1162] ?? eme(1162, 23591, 23);
+	public static string Lj() => emd[1163] ?? eme(1163, 23614, 10);
+	public static string LK() => emd[1164] ?? eme(1164, 23624, 16);
+	public static string Lk() => emd[1165] ?? eme(1165, 23640, 31);
+	public static string LL() => emd[1166] ?? eme(1166, 23671, 18);
+	public static string Ll() => emd[1167] ?? eme(1167, 23689, 13);
+	public static string LM() => emd[1168] ?? eme(1168, 23702, 19);
+	public static string Lm() => emd[1169] ?? eme(1169, 23721, 7);
+	public static string LN() => emd[1170] ?? eme(1170, 23728, 13);
+	public static string Ln() => emd[1171] ?? eme(1171, 23741, 32);
+	public static string LO() => emd[1172] ?? eme(1172, 23773, 19);
+	public static string Lo() => emd[1173] ?? eme(1173, 23792, 14);
+	public static string LP() => emd[1174] ?? eme(1174, 23806, 17);
+	public static string Lp() => emd[1175] ?? eme(1175, 23823, 15);
+	public static string LQ() => emd[1176] ?? eme(1176, 23838, 14);
+	public static string Lq() => emd[1177] ?? eme(1177, 23852, 18);
+	public static string LR() => emd[1178] ?? eme(1178, 23870, 15);
+	public static string Lr() => emd[1179] ?? eme(1179, 23885, 15);
+	public static string LS() => emd[1180] ?? eme(1180, 23900, 11);
+	public static string Ls() => emd[1181] ?? eme(1181, 23911, 5);
+	public static string LT() => emd[1182] ?? eme(1182, 23916, 10);
+	public static string Lt() => emd[1183] ?? eme(1183, 23926, 11);
+	public static string LU() => emd[1184] ?? eme(1184, 23937, 6);
+	public static string Lu() => emd[1185] ?? eme(1185, 23943, 13);
+	public static string LV() => emd[1186] ?? eme(1186, 23956, 16);
+	public static string Lv() => emd[1187] ?? eme(1187, 23972, 13);
+	public static string LW() => emd[1188] ?? eme(1188, 23985, 11);
+	public static string Lw() => emd[1189] ?? eme(1189, 23996, 14);
+	public static string LX() => emd[1190] ?? eme(1190, 24010, 15);
+	public static string Lx() => emd[1191] ?? eme(1191, 24025, 7);
+	public static string LY() => emd[1192] ?? eme(1192, 24032, 5);
+	public static string Ly() => emd[1193] ?? eme(1193, 24037, 4);
+	public static string LZ() => emd[1194] ?? eme(1194, 24041, 9);
+	public static string Lz() => emd[1195] ?? eme(1195, 24050, 10);
+	public static string lA() => emd[1196] ?? eme(1196, 24060, 6);
+	public static string la() => emd[1197] ?? eme(1197, 24066, 12);
+	public static string lB() => emd[1198] ?? eme(1198, 24078, 16);
+	public static string lb() => emd[1199] ?? eme(1199, 24094, 14);
+	public static string lC() => emd[1200] ?? eme(1200, 24108, 10);
+	public static string lc() => emd[1201] ?? eme(1201, 24118, 21);
+	public static string lD() => emd[1202] ?? eme(1202, 24139, 12);
+	public static string ld() => emd[1203] ?? eme(1203, 24151, 9);
+	public static string lE() => emd[1204] ?? eme(1204, 24160, 12);
+	public static string le() => emd[1205] ?? eme(1205, 24172, 10);
+	public static string lF() => emd[1206] ?? eme(1206, 24182, 9);
+	public static string lf() => emd[1207] ?? eme(1207, 24191, 10);
+	public static string lG() => emd[1208] ?? eme(1208, 24201, 10);
+	public static string lg() => emd[1209] ?? eme(1209, 24211, 10);
+	public static string lH() => emd[1210] ?? eme(1210, 24221, 14);
+	public static string lh() => emd[1211] ?? eme(1211, 24235, 11);
+	public static string lI() => emd[1212] ?? eme(1212, 24246, 17);
+	public static string li() => emd[1213] ?? eme(1213, 24263, 44);
+	public static string lJ() => emd[1214] ?? eme(1214, 24307, 42);
+	public static string lj() => emd[1215] ?? eme(1215, 24349, 11);
+	public static string lK() => emd[1216] ?? eme(1216, 24360, 23);
+	public static string lk() => emd[1217] ?? eme(1217, 24383, 11);
+	public static string lL() => emd[1218] ?? eme(1218, 24394, 13);
+	public static string ll() => emd[1219] ?? eme(1219, 24407, 20);
+	public static string lM() => emd[1220] ?? eme(1220, 24427, 9);
+	public static string lm() => emd[1221] ?? eme(1221, 24436, 14);
+	public static string lN() => emd[1222] ?? eme(1222, 24450, 22);
+	public static string ln() => emd[1223] ?? eme(1223, 24472, 16);
+	public static string lO() => emd[1224] ?? eme(1224, 24488, 12);
+	public static string lo() => emd[1225] ?? eme(1225, 24500, 14);
+	public static string lP() => emd[1226] ?? eme(1226, 24514, 14);
+	public static string lp() => emd[1227] ?? eme(1227, 24528, 9);
+	public static string lQ() => emd[1228] ?? eme(1228, 24537, 14);
+	public static string lq() => emd[1229] ?? eme(1229, 24551, 11);
+	public static string lR() => emd[1230] ?? eme(1230, 24562, 16);
+	public static string lr() => emd[1231] ?? eme(1231, 24578, 12);
+	public static string lS() => emd[1232] ?? eme(1232, 24590, 15);
+	public static string ls() => emd[1233] ?? eme(1233, 24605, 11);
+	public static string lT() => emd[1234] ?? eme(1234, 24616, 5);
+	public static string lt() => emd[1235] ?? eme(1235, 24621, 15);
+	public static string lU() => emd[1236] ?? eme(1236, 24636, 13);
+	public static string lu() => emd[1237] ?? eme(1237, 24649, 9);
+	public static string lV() => emd[1238] ?? eme(1238, 24658, 14);
+	public static string lv() => emd[1239] ?? eme(1239, 24672, 13);
+	public static string lW() => emd[1240] ?? eme(1240, 24685, 8);
+	public static string lw() => emd[1241] ?? eme(1241, 24693, 15);
+	public static string lX() => emd[1242] ?? eme(1242, 24708, 24);
+	public static string lx() => emd[1243] ?? eme(1243, 24732, 16);
+	public static string lY() => emd[1244] ?? eme(1244, 24748, 15);
+	public static string ly() => emd[1245] ?? eme(1245, 24763, 5);
+	public static string lZ() => emd[1246] ?? eme(1246, 24768, 6);
+	public static string lz() => emd[1247] ?? eme(1247, 24774, 21);
+	public static string MA() => emd[1248] ?? eme(1248, 24795, 58);
+	public static string Ma() => emd[1249] ?? eme(1249, 24853, 35);
+	public static string MB() => emd[1250] ?? eme(1250, 24888, 12);
+	public static string Mb() => emd[1251] ?? eme(1251, 24900, 14);
+	public static string MC() => emd[1252] ?? eme(1252, 24914, 12);
+	public static string Mc() => emd[1253] ?? eme(1253, 24926, 13);
+	public static string MD() => emd[1254] ?? eme(1254, 24939, 22);
+	public static string Md() => emd[1255] ?? eme(1255, 24961, 15);
+	public static string ME() => emd[1256] ?? eme(1256, 24976, 10);
+	public static string Me() => emd[1257] ?? eme(1257, 24986, 15);
+	public static string MF() => emd[1258] ?? eme(1258, 25001, 11);
+	public static string Mf() => emd[1259] ?? eme(1259, 25012, 10);
+	public static string MG() => emd[1260] ?? eme(1260, 25022, 31);
+	public static string Mg() => emd[1261] ?? eme(1261, 25053, 12);
+	public static string MH() => emd[1262] ?? eme(1262, 25065, 10);
+	public static string Mh() => emd[1263] ?? eme(1263, 25075, 10);
+	public static string MI() => emd[1264] ?? eme(1264, 25085, 11);
+	public static string Mi() => emd[1265] ?? eme(1265, 25096, 13);
+	public static string MJ() => emd[1266] ?? eme(1266, 25109, 17);
+	public static string Mj() => emd[1267] ?? eme(1267, 25126, 14);
+	public static string MK() => emd[1268] ?? eme(1268, 25140, 9);
+	public static string Mk() => emd[1269] ?? eme(1269, 25149, 10);
+	public static string ML() => emd[1270] ?? eme(1270, 25159, 10);
+	public static string Ml() => emd[1271] ?? eme(1271, 25169, 10);
+	public static string MM() => emd[1272] ?? eme(1272, 25179, 4);
+	public static string Mm() => emd[1273] ?? eme(1273, 25183, 6);
+	public static string MN() => emd[1274] ?? eme(1274, 25189, 11);
+	public static string Mn() => emd[1275] ?? eme(1275, 25200, 10);
+	public static string MO() => emd[1276] ?? eme(1276, 25210, 12);
+	public static string Mo() => emd[1277] ?? eme(1277, 25222, 12);
+	public static string MP() => emd[1278] ?? eme(1278, 25234, 7);
+	public static string Mp() => emd[1279] ?? eme(1279, 25241, 15);
+	public static string MQ() => emd[1280] ?? eme(1280, 25256, 8);
+	public static string Mq() => emd[1281] ?? eme(1281, 25264, 18);
+	public static string MR() => emd[1282] ?? eme(1282, 25282, 40);
+	public static string Mr() => emd[1283] ?? eme(1283, 25322, 43);
+	public static string MS() => emd[1284] ?? eme(1284, 25365, 16);
+	public static string Ms() => emd[1285] ?? eme(1285, 25381, 12);
+	public static string MT() => emd[1286] ?? eme(1286, 25393, 12);
+	public static string Mt() => emd[1287] ?? eme(1287, 25405, 9);
+	public static string MU() => emd[1288] ?? eme(1288, 25414, 9);
+	public static string Mu() => emd[1289] ?? eme(1289, 25423, 5);
+	public static string MV() => emd[1290] ?? eme(1290, 25428, 9);
+	public static string Mv() => emd[1291] ?? eme(1291, 25437, 18);
+	public static string MW() => emd[1292] ?? eme(1292, 25455, 10);
+	public static string Mw() => emd[1293] ?? eme(1293, 25465, 12);
+	public static string MX() => emd[1294] ?? eme(1294, 25477, 6);
+	public static string Mx() => emd[1295] ?? eme(1295, 25483, 12);
+	public static string MY() => emd[1296] ?? eme(1296, 25495, 16);
+	public static string My() => emd[1297] ?? eme(1297, 25511, 13);
+	public static string MZ() => emd[1298] ?? eme(1298, 25524, 10);
+	public static string Mz() => emd[1299] ?? eme(1299, 25534, 15);
+	public static string mA() => emd[1300] ?? eme(1300, 25549, 11);
+	public static string ma() => emd[1301] ?? eme(1301, 25560, 13);
+	public static string mB() => emd[1302] ?? eme(1302, 25573, 23);
+	public static string mb() => emd[1303] ?? eme(1303, 25596, 14);
+	public static string mC() => emd[1304] ?? eme(1304, 25610, 10);
+	public static string mc() => emd[1305] ?? eme(1305, 25620, 11);
+	public static string mD() => emd[1306] ?? eme(1306, 25631, 11);
+	public static string md() => emd[1307] ?? eme(1307, 25642, 7);
+	public static string mE() => emd[1308] ?? eme(1308, 25649, 18);
+	public static string me() => emd[1309] ?? eme(1309, 25667, 8);
+	public static string mF() => emd[1310] ?? eme(1310, 25675, 10);
+	public static string mf() => emd[1311] ?? eme(1311, 25685, 17);
+	public static string mG() => emd[1312] ?? eme(1312, 25702, 11);
+	public static string mg() => emd[1313] ?? eme(1313, 25713, 8);
+	public static string mH() => emd[1314] ?? eme(1314, 25721, 22);
+	public static string mh() => emd[1315] ?? eme(1315, 25743, 9);
+	public static string mI() => emd[1316] ?? eme(1316, 25752, 13);
+	public static string mi() => emd[1317] ?? eme(1317, 25765, 11);
+	public static string mJ() => emd[1318] ?? eme(1318, 25776, 6);
+	public static string mj() => emd[1319] ?? eme(1319, 25782, 10);
+	public static string mK() => emd[1320] ?? eme(1320, 25792, 7);
+	public static string mk() => emd[1321] ?? eme(1321, 25799, 8);
+	public static string mL() => emd[1322] ?? eme(1322, 25807, 15);
+	public static string ml() => emd[1323] ?? eme(1323, 25822, 9);
+	public static string mM() => emd[1324] ?? eme(1324, 25831, 16);
+	public static string mm() => emd[1325] ?? eme(1325, 25847, 20);
+	public static string mN() => emd[1326] ?? eme(1326, 25867, 20);
+	public static string mn() => emd[1327] ?? eme(1327, 25887, 10);
+	public static string mO() => emd[1328] ?? eme(1328, 25897, 10);
+	public static string mo() => emd[1329] ?? eme(1329, 25907, 6);
+	public static string mP() => emd[1330] ?? eme(1330, 25913, 11);
+	public static string mp() => emd[1331] ?? eme(1331, 25924, 11);
+	public static string mQ() => emd[1332] ?? eme(1332, 25935, 9);
+	public static string mq() => emd[1333] ?? eme(1333, 25944, 14);
+	public static string mR() => emd[1334] ?? eme(1334, 25958, 9);
+	public static string mr() => emd[1335] ?? eme(1335, 25967, 14);
+	public static string mS() => emd[1336] ?? eme(1336, 25981, 12);
+	public static string ms() => emd[1337] ?? eme(1337, 25993, 15);
+	public static string mT() => emd[1338] ?? eme(1338, 26008, 18);
+	public static string mt() => emd[1339] ?? eme(1339, 26026, 10);
+	public static string mU() => emd[1340] ?? eme(1340, 26036, 14);
+	public static string mu() => emd[1341] ?? eme(1341, 26050, 4);
+	public static string mV() => emd[1342] ?? eme(1342, 26054, 18);
+	public static string mv() => emd[1343] ?? eme(1343, 26072, 13);
+	public static string mW() => emd[1344] ?? eme(1344, 26085, 17);
+	public static string mw() => emd[1345] ?? eme(1345, 26102, 8);
+	public static string mX() => emd[1346] ?? eme(1346, 26110, 17);
+	public static string mx() => emd[1347] ?? eme(1347, 26127, 16);
+	public static string mY() => emd[1348] ?? eme(1348, 26143, 9);
+	public static string my() => emd[1349] ?? eme(1349, 26152, 15);
+	public static string mZ() => emd[1350] ?? eme(1350, 26167, 10);
+	public static string mz() => emd[1351] ?? eme(1351, 26177, 15);
+	public static string NA() => emd[1352] ?? eme(1352, 26192, 12);
+	public static string Na() => emd[1353] ?? eme(1353, 26204, 14);
+	public static string NB() => emd[1354] ?? eme(1354, 26218, 16);
+	public static string Nb() => emd[1355] ?? eme(1355, 26234, 11);
+	public static string NC() => emd[1356] ?? eme(1356, 26245, 16);
+	public static string Nc() => emd[1357] ?? eme(1357, 26261, 12);
+	public static string ND() => emd[1358] ?? eme(1358, 26273, 5);
+	public static string Nd() => emd[1359] ?? eme(1359, 26278, 6);
+	public static string NE() => emd[1360] ?? eme(1360, 26284, 11);
+	public static string Ne() => emd[1361] ?? eme(1361, 26295, 21);
+	public static string NF() => emd[1362] ?? eme(1362, 26316, 10);
+	public static string Nf() => emd[1363] ?? eme(1363, 26326, 13);
+	public static string NG() => emd[1364] ?? eme(1364, 26339, 15);
+	public static string Ng() => emd[1365] ?? eme(1365, 26354, 8);
+	public static string NH() => emd[1366] ?? eme(1366, 26362, 8);
+	public static string Nh() => emd[1367] ?? eme(1367, 26370, 12);
+	public static string NI() => emd[1368] ?? eme(1368, 26382, 10);
+	public static string Ni() => emd[1369] ?? eme(1369, 26392, 13);
+	public static string NJ() => emd[1370] ?? eme(1370, 26405, 15);
+	public static string Nj() => emd[1371] ?? eme(1371, 26420, 13);
+	public static string NK() => emd[1372] ?? eme(1372, 26433, 9);
+	public static string Nk() => emd[1373] ?? eme(1373, 26442, 16);
+	public static string NL() => emd[1374] ?? eme(1374, 26458, 3);
+	public static string Nl() => emd[1375] ?? eme(1375, 26461, 10);
+	public static string NM() => emd[1376] ?? eme(1376, 26471, 3);
+	public static string Nm() => emd[1377] ?? eme(1377, 26474, 4);
+	public static string NN() => emd[1378] ?? eme(1378, 26478, 16);
+	public static string Nn() => emd[1379] ?? eme(1379, 26494, 18);
+	public static string NO() => emd[1380] ?? eme(1380, 26512, 11);
+	public static string No() => emd[1381] ?? eme(1381, 26523, 16);
+	public static string NP() => emd[1382] ?? eme(1382, 26539, 19);
+	public static string Np() => emd[1383] ?? eme(1383, 26558, 11);
+	public static string NQ() => emd[1384] ?? eme(1384, 26569, 15);
+	public static string Nq() => emd[1385] ?? eme(1385, 26584, 12);
+	public static string NR() => emd[1386] ?? eme(1386, 26596, 9);
+	public static string Nr() => emd[1387] ?? eme(1387, 26605, 13);
+	public static string NS() => emd[1388] ?? eme(1388, 26618, 10);
+	public static string Ns() => emd[1389] ?? eme(1389, 26628, 7);
+	public static string NT() => emd[1390] ?? eme(1390, 26635, 12);
+	public static string Nt() => emd[1391] ?? eme(1391, 26647, 12);
+	public static string NU() => emd[1392] ?? eme(1392, 26659, 7);
+	public static string Nu() => emd[1393] ?? eme(1393, 26666, 15);
+	public static string NV() => emd[1394] ?? eme(1394, 26681, 19);
+	public static string Nv() => emd[1395] ?? eme(1395, 26700, 14);
+	public static string NW() => emd[1396] ?? eme(1396, 26714, 13);
+	public static string Nw() => emd[1397] ?? eme(1397, 26727, 31);
+	public static string NX() => emd[1398] ?? eme(1398, 26758, 31);
+	public static string Nx() => emd[1399] ?? eme(1399, 26789, 20);
+	public static string NY() => emd[1400] ?? eme(1400, 26809, 31);
+	public static string Ny() => emd[1401] ?? eme(1401, 26840, 31);
+	public static string NZ() => emd[1402] ?? eme(1402, 26871, 24);
+	public static string Nz() => emd[1403] ?? eme(1403, 26895, 53);
+	public static string nA() => emd[1404] ?? eme(1404, 26948, 43);
+	public static string na() => emd[1405] ?? eme(1405, 26991, 17);
+	public static string nB() => emd[1406] ?? eme(1406, 27008, 66);
+	public static string nb() => emd[1407] ?? eme(1407, 27074, 58);
+	public static string nC() => emd[1408] ?? eme(1408, 27132, 19);
+	public static string nc() => emd[1409] ?? eme(1409, 27151, 22);
+	public static string nD() => emd[1410] ?? eme(1410, 27173, 15);
+	public static string nd() => emd[1411] ?? eme(1411, 27188, 16);
+	public static string nE() => emd[1412] ?? eme(1412, 27204, 25);
+	public static string ne() => emd[1413] ?? eme(1413, 27229, 19);
+	public static string nF() => emd[1414] ?? eme(1414, 27248, 18);
+	public static string nf() => emd[1415] ?? eme(1415, 27266, 42);
+	public static string nG() => emd[1416] ?? eme(1416, 27308, 27);
+	public static string ng() => emd[1417] ?? eme(1417, 27335, 18);
+	public static string nH() => emd[1418] ?? eme(1418, 27353, 45);
+	public static string nh() => emd[1419] ?? eme(1419, 27398, 27);
+	public static string nI() => emd[1420] ?? eme(1420, 27425, 16);
+	public static string ni() => emd[1421] ?? eme(1421, 27441, 26);
+	public static string nJ() => emd[1422] ?? eme(1422, 27467, 30);
+	public static string nj() => emd[1423] ?? eme(1423, 27497, 15);
+	public static string nK() => emd[1424] ?? eme(1424, 27512, 30);
+	public static string nk() => emd[1425] ?? eme(1425, 27542, 18);
+	public static string nL() => emd[1426] ?? eme(1426, 27560, 13);
+	public static string nl() => emd[1427] ?? eme(1427, 27573, 30);
+	public static string nM() => emd[1428] ?? eme(1428, 27603, 17);
+	public static string nm() => emd[1429] ?? eme(1429, 27620, 11);
+	public static string nN() => emd[1430] ?? eme(1430, 27631, 6);
+	public static string nn() => emd[1431] ?? eme(1431, 27637, 5);
+	public static string nO() => emd[1432] ?? eme(1432, 27642, 8);
+	public static string no() => emd[1433] ?? eme(1433, 27650, 10);
+	public static string nP() => emd[1434] ?? eme(1434, 27660, 2);
+	public static string np() => emd[1435] ?? eme(1435, 27662, 11);
+	public static string nQ() => emd[1436] ?? eme(1436, 27673, 10);
+	public static string nq() => emd[1437] ?? eme(1437, 27683, 5);
+	public static string nR() => emd[1438] ?? eme(1438, 27688, 9);
+	public static string nr() => emd[1439] ?? eme(1439, 27697, 3);
+	public static string nS() => emd[1440] ?? eme(1440, 27700, 3);
+	public static string ns() => emd[1441] ?? eme(1441, 27703, 8);
+	public static string nT() => emd[1442] ?? eme(1442, 27711, 6);
+	public static string nt() => emd[1443] ?? eme(1443, 27717, 2);
+	public static string nU() => emd[1444] ?? eme(1444, 27719, 12);
+	public static string nu() => emd[1445] ?? eme(1445, 27731, 11);
+	public static string nV() => emd[1446] ?? eme(1446, 27742, 7);
+	public static string nv() => emd[1447] ?? eme(1447, 27749, 9);
+	public static string nW() => emd[1448] ?? eme(1448, 27758, 11);
+	public static string nw() => emd[1449] ?? eme(1449, 27769, 11);
+	public static string nX() => emd[1450] ?? eme(1450, 27780, 10);
+	public static string nx() => emd[1451] ?? eme(1451, 27790, 5);
+	public static string nY() => emd[1452] ?? eme(1452, 27795, 5);
+	public static string ny() => emd[1453] ?? eme(1453, 27800, 12);
+	public static string nZ() => emd[1454] ?? eme(1454, 27812, 11);
+	public static string nz() => emd[1455] ?? eme(1455, 27823, 7);
+	public static string OA() => emd[1456] ?? eme(1456, 27830, 12);
+	public static string Oa() => emd[1457] ?? eme(1457, 27842, 16);
+	public static string OB() => emd[1458] ?? eme(1458, 27858, 9);
+	public static string Ob() => emd[1459] ?? eme(1459, 27867, 10);
+	public static string OC() => emd[1460] ?? eme(1460, 27877, 14);
+	public static string Oc() => emd[1461] ?? eme(1461, 27891, 11);
+	public static string OD() => emd[1462] ?? eme(1462, 27902, 11);
+	public static string Od() => emd[1463] ?? eme(1463, 27913, 13);
+	public static string OE() => emd[1464] ?? eme(1464, 27926, 12);
+	public static string Oe() => emd[1465] ?? eme(1465, 27938, 11);
+	public static string OF() => emd[1466] ?? eme(1466, 27949, 13);
+	public static string Of() => emd[1467] ?? eme(1467, 27962, 12);
+	public static string OG() => emd[1468] ?? eme(1468, 27974, 18);
+	public static string Og() => emd[1469] ?? eme(1469, 27992, 16);
+	public static string OH() => emd[1470] ?? eme(1470, 28008, 14);
+	public static string Oh() => emd[1471] ?? eme(1471, 28022, 11);
+	public static string OI() => emd[1472] ?? eme(1472, 28033, 36);
+	public static string Oi() => emd[1473] ?? eme(1473, 28069, 36);
+	public static string OJ() => emd[1474] ?? eme(1474, 28105, 12);
+	public static string Oj() => emd[1475] ?? eme(1475, 28117, 29);
+	public static string OK() => emd[1476] ?? eme(1476, 28146, 26);
+	public static string oP() => emd[1538] ?? eme(1538, 28172, 1);
+	public static string PV() => emd[1602] ?? eme(1602, 28173, 8);
+	public static string PW() => emd[1604] ?? eme(1604, 28181, 8);
+	public static string Pw() => emd[1605] ?? eme(1605, 28189, 26);
+	public static string pg() => emd[1625] ?? eme(1625, 28215, 7);
+	public static string pH() => emd[1626] ?? eme(1626, 28222, 2);
+	public static string po() => emd[1641] ?? eme(1641, 28224, 7);
+	public static string ps() => emd[1649] ?? eme(1649, 28231, 1);
+	public static string QZ() => emd[1714] ?? eme(1714, 28232, 19);
+	public static string Qz() => emd[1715] ?? eme(1715, 28251, 5);
+	public static string qA() => emd[1716] ?? eme(1716, 28256, 12);
+	public static string RT() => emd[1806] ?? eme(1806, 28268, 8);
+	public static string Rt() => emd[1807] ?? eme(1807, 28276, 17);
+	public static string RU() => emd[1808] ?? eme(1808, 28293, 60);
+	public static string Ru() => emd[1809] ?? eme(1809, 28353, 17);
+	public static string RV() => emd[1810] ?? eme(1810, 28370, 20);
+	public static string Rv() => emd[1811] ?? eme(1811, 28390, 4);
+	public static string RW() => emd[1812] ?? eme(1812, 28394, 5);
+	public static string Rw() => emd[1813] ?? eme(1813, 28399, 2);
+	public static string RX() => emd[1814] ?? eme(1814, 28401, 7);
+	public static string Rx() => emd[1815] ?? eme(1815, 28408, 7);
+	public static string RY() => emd[1816] ?? eme(1816, 28415, 7);
+	public static string Ry() => emd[1817] ?? eme(1817, 28422, 7);
+	public static string rd() => emd[1827] ?? eme(1827, 28429, 3);
+	public static string rH() => emd[1834] ?? eme(1834, 28432, 7);
+	public static string rK() => emd[1840] ?? eme(1840, 28439, 10);
+	public static string rl() => emd[1843] ?? eme(1843, 28449, 25);
+	public static string rP() => emd[1850] ?? eme(1850, 28474, 25);
+	public static string rr() => emd[1855] ?? eme(1855, 28499, 13);
+	public static string rt() => emd[1859] ?? eme(1859, 28512, 20);
+	public static string sA() => emd[1924] ?? eme(1924, 28532, 11);
+	public static string sE() => emd[1932] ?? eme(1932, 28543, 5);
+	public static string sx() => emd[1971] ?? eme(1971, 28548, 11);
+	public static string TK() => emd[1996] ?? eme(1996, 28559, 13);
+	public static string tl() => emd[2051] ?? eme(2051, 28572, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 28575, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 28598, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 28613, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 28627, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 28636, 5);
+	public static string to() => emd[2057] ?? eme(2057, 28641, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 28644, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 28657, 9);
+	public static string uy() => emd[2181] ?? eme(2181, 28666, 16);
+	public static string VA() => emd[2184] ?? eme(2184, 28682, 6);
+	public static string VK() => emd[2204] ?? eme(2204, 28688, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 28703, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 28707, 4);
+	public static string VW() => emd[2228] ?? eme(2228, 28711, 3);
+	public static string wt() => emd[2379] ?? eme(2379, 28714, 4);
+	public static string yj() => emd[2567] ?? eme(2567, 28718, 20);
+	public static string zB() => emd[2654] ?? eme(2654, 28738, 3);
+	public static string zC() => emd[2656] ?? eme(2656, 28741, 3);
+	public static string aaO() => emd[2784] ?? eme(2784, 28744, 3);
+	public static string aap() => emd[2787] ?? eme(2787, 28747, 4);
+	public static string aBz() => emd[2859] ?? eme(2859, 28751, 4);
+	public static string abc() => emd[2865] ?? eme(2865, 28755, 63);
+	public static string abE() => emd[2868] ?? eme(2868, 28818, 35);
+	public static string abl() => emd[2883] ?? eme(2883, 28853, 8);
+	public static string abZ() => emd[2910] ?? eme(2910, 28861, 9);
+	public static string aCD() => emd[2918] ?? eme(2918, 28870, 92);
+	public static string aCd() => emd[2919] ?? eme(2919, 28962, 58);
+	public static string aCE() => emd[2920] ?? eme(2920, 29020, 104);
+	public static string aCe() => emd[2921] ?? eme(2921, 29124, 78);
+	public static string aCF() => emd[2922] ?? eme(2922, 29202, 9);
+	public static string aCy() => emd[2961] ?? eme(2961, 29211, 4);
+	public static string aDd() => emd[3023] ?? eme(3023, 29215, 4);
+	public static string aDq() => emd[3049] ?? eme(3049, 29219, 3);
+	public static string adb() => emd[3071] ?? eme(3071, 29222, 3);
+	public static string adE() => emd[3076] ?? eme(3076, 29225, 3);
+	public static string adi() => emd[3085] ?? eme(3085, 29228, 3);
+	public static string adL() => emd[3090] ?? eme(3090, 29231, 3);
+	public static string adN() => emd[3094] ?? eme(3094, 29234, 3);
+	public static string aef() => emd[3183] ?? eme(3183, 29237, 3);
+	public static string afC() => emd[3280] ?? eme(3280, 29240, 16);
+	public static string aIk() => emd[3557] ?? eme(3557, 29256, 44);
+	public static string aIn() => emd[3563] ?? eme(3563, 29300, 6);
+	public static string akU() => emd[3836] ?? eme(3836, 29306, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 29314, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 29318, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 29321, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 29337, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 29346, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 29349, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 29371, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 29383, 3);
+	public static string anw() => emd[4153] ?? eme(4153, 29386, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 29401, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 29415, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 29419, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 29423, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 29427, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 29431, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 29443, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 29448, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 29463, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 29477, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 29488, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 29492, 4);
+	public static string aPK() => emd[4284] ?? eme(4284, 29496, 25);
+	public static string apD() => emd[4322] ?? eme(4322, 29521, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 29523, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 29550, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 29569, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 29593, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 29610, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 29612, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 29616, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 29620, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 29641, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 29664, 4);
+	public static string api() => emd[4333] ?? eme(4333, 29668, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 29693, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 29716, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 29729, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 29736, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 29752, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 29761, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 29765, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 29780, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 29792, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 29799, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 29809, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 29820, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 29830, 31);
+	public static string app() => emd[4347] ?? eme(4347, 29861, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 29889, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 29900, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 29910, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 29926, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 29935, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 29949, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 29958, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 29977, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 29989, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 30000, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 30009, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 30015, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 30018, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 30023, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 30033, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 30038, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 30065, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 30084, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 30095, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 30104, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 30116, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 30128, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 30147, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 30166, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 30173, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 30190, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 30212, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 30228, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 30242, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 30264, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 30276, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 30287, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 30296, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 30306, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 30315, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 30324, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 30333, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 30344, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 30354, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 30373, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 30385, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 30407, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 30423, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 30439, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 30494, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 30505, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 30522, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 30530, 22);
+	public static string aQs() => emd[4405] ?? eme(4405, 30552, 3);
+	public static string aQT() => emd[4406] ?? eme(4406, 30555, 15);
+	public static string aQt() => emd[4407] ?? eme(4407, 30570, 13);
+	public static string aQU() => emd[4408] ?? eme(4408, 30583, 26);
+	public static string aQu() => emd[4409] ?? eme(4409, 30609, 16);
+	public static string aQV() => emd[4410] ?? eme(4410, 30625, 9);
+	public static string aQv() => emd[4411] ?? eme(4411, 30634, 40);
+	public static string aQW() => emd[4412] ?? eme(4412, 30674, 20);
+	public static string aQw() => emd[4413] ?? eme(4413, 30694, 27);
+	public static string aQX() => emd[4414] ?? eme(4414, 30721, 4);
+	public static string aQx() => emd[4415] ?? eme(4415, 30725, 6);
+	public static string aQY() => emd[4416] ?? eme(4416, 30731, 6);
+	public static string aQy() => emd[4417] ?? eme(4417, 30737, 46);
+	public static string aQZ() => emd[4418] ?? eme(4418, 30783, 23);
+	public static string aQz() => emd[4419] ?? eme(4419, 30806, 10);
+	public static string aqA() => emd[4420] ?? eme(4420, 30816, 10);
+	public static string aqa() => emd[4421] ?? eme(4421, 30826, 4);
+	public static string aqB() => emd[4422] ?? eme(4422, 30830, 12);
+	public static string aqb() => emd[4423] ?? eme(4423, 30842, 12);
+	public static string aqd() => emd[4427] ?? eme(4427, 30854, 37);
+	public static string aqe() => emd[4429] ?? eme(4429, 30891, 7);
+	public static string aqF() => emd[4430] ?? eme(4430, 30898, 5);
+	public static string aqf() => emd[4431] ?? eme(4431, 30903, 15);
+	public static string aqG() => emd[4432] ?? eme(4432, 30918, 29);
+	public static string aqg() => emd[4433] ?? eme(4433, 30947, 29);
+	public static string aqm() => emd[4445] ?? eme(4445, 30976, 4);
+	public static string aqN() => emd[4446] ?? eme(4446, 30980, 6);
+	public static string aqn() => emd[4447] ?? eme(4447, 30986, 18);
+	public static string aqO() => emd[4448] ?? eme(4448, 31004, 14);
+	public static string aqo() => emd[4449] ?? eme(4449, 31018, 10);
+	public static string aqP() => emd[4450] ?? eme(4450, 31028, 20);
+	public static string aqp() => emd[4451] ?? eme(4451, 31048, 12);
+	public static string aqQ() => emd[4452] ?? eme(4452, 31060, 4);
+	public static string aqq() => emd[4453] ?? eme(4453, 31064, 18);
+	public static string aqR() => emd[4454] ?? eme(4454, 31082, 9);
+	public static string aqr() => emd[4455] ?? eme(4455, 31091, 4);
+	public static string aqS() => emd[4456] ?? eme(4456, 31095, 11);
+	public static string aqs() => emd[4457] ?? eme(4457, 31106, 6);
+	public static string aqT() => emd[4458] ?? eme(4458, 31112, 4);
+	public static string aqt() => emd[4459] ?? eme(4459, 31116, 9);
+	public static string aqU() => emd[4460] ?? eme(4460, 31125, 5);
+	public static string aqu() => emd[4461] ?? eme(4461, 31130, 4);
+	public static string aqV() => emd[4462] ?? eme(4462, 31134, 17);
+	public static string aqv() => emd[4463] ?? eme(4463, 31151, 4);
+	public static string aqW() => emd[4464] ?? eme(4464, 31155, 4);
+	public static string aqw() => emd[4465] ?? eme(4465, 31159, 10);
+	public static string aqX() => emd[4466] ?? eme(4466, 31169, 5);
+	public static string aqx() => emd[4467] ?? eme(4467, 31174, 34);
+	public static string aqY() => emd[4468] ?? eme(4468, 31208, 24);
+	public static string aqy() => emd[4469] ?? eme(4469, 31232, 32);
+	public static string aqZ() => emd[4470] ?? eme(4470, 31264, 22);
+	public static string aqz() => emd[4471] ?? eme(4471, 31286, 19);
+	public static string aRA() => emd[4472] ?? eme(4472, 31305, 32);
+	public static string aRa() => emd[4473] ?? eme(4473, 31337, 23);
+	public static string aRB() => emd[4474] ?? eme(4474, 31360, 14);
+	public static string aRb() => emd[4475] ?? eme(4475, 31374, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 31380, 11);
+	public static string aRK() => emd[4492] ?? eme(4492, 31391, 10);
+	public static string aRT() => emd[4510] ?? eme(4510, 31401, 7);
+	public static string aRV() => emd[4514] ?? eme(4514, 31408, 4);
+	public static string aRv() => emd[4515] ?? eme(4515, 31412, 4);
+	public static string aRW() => emd[4516] ?? eme(4516, 31416, 4);
+	public static string aRw() => emd[4517] ?? eme(4517, 31420, 8);
+	public static string aRX() => emd[4518] ?? eme(4518, 31428, 7);
+	public static string aRx() => emd[4519] ?? eme(4519, 31435, 5);
+	public static string aRY() => emd[4520] ?? eme(4520, 31440, 16);
+	public static string aRy() => emd[4521] ?? eme(4521, 31456, 10);
+	public static string aRZ() => emd[4522] ?? eme(4522, 31466, 15);
+	public static string aRz() => emd[4523] ?? eme(4523, 31481, 22);
+	public static string arA() => emd[4524] ?? eme(4524, 31503, 8);
+	public static string ara() => emd[4525] ?? eme(4525, 31511, 9);
+	public static string arB() => emd[4526] ?? eme(4526, 31520, 12);
+	public static string arb() => emd[4527] ?? eme(4527, 31532, 15);
+	public static string arC() => emd[4528] ?? eme(4528, 31547, 5);
+	public static string arc() => emd[4529] ?? eme(4529, 31552, 3);
+	public static string arD() => emd[4530] ?? eme(4530, 31555, 8);
+	public static string ard() => emd[4531] ?? eme(4531, 31563, 6);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -1167,10 +1275,12 @@ internal partial class ben
 		(1756, "ParentTask"), // v
 		(3203, ")"), // aU
 		(4009, ""), // BG
+		(4084, ": "), // BJ
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
 		(5098, "en"), // Bv
 		(5105, "system"), // Bw
 		(5198, "8"), // bB
+		(5257, ".."), // bd
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
 		(5609, "%"), // bp
@@ -1204,8 +1314,10 @@ internal partial class ben
 		(6040, "Review"), // Cg
 		(6093, " – "), // CI
 		(6265, " - "), // Cn
+		(6763, "_"), // ck
 		(7987, "yyyyMMdd_HHmmss"), // Dh
 		(8014, "photos"), // DJ
+		(8020, "zone_"), // Dj
 		(8368, "Quan sát"), // dB
 		(8377, " ("), // db
 		(8379, "Kết cấu"), // dC
@@ -1656,704 +1768,812 @@ internal partial class ben
 		(20523, "Thử kín nước cửa ngoài"), // hq
 		(20554, "Bề mặt không trầy xước"), // hR
 		(20586, "Bóc màng bảo vệ, vệ sinh khi bàn giao"), // hr
-		(20632, "MenuFile"), // it
-		(20640, "Tệp"), // iU
-		(20645, "File"), // iu
-		(20649, "MenuNew"), // iV
-		(20656, "Mới"), // iv
-		(20661, "New"), // iW
-		(20664, "MenuOpen"), // iw
-		(20672, "Mở..."), // iX
-		(20679, "Open..."), // ix
-		(20686, "MenuSave"), // iY
-		(20694, "Lưu"), // iy
-		(20698, "Save"), // iZ
-		(20702, "MenuSaveAs"), // iz
-		(20712, "Lưu thành..."), // JA
-		(20726, "Save As..."), // Ja
-		(20736, "MenuRecentFiles"), // JB
-		(20751, "Tệp gần đây"), // Jb
-		(20768, "Recent Files"), // JC
-		(20780, "MenuExportPdf"), // Jc
-		(20793, "Xuất báo cáo PDF..."), // JD
-		(20816, "Export PDF Report..."), // Jd
-		(20836, "MenuExportExcel"), // JE
-		(20851, "Xuất Excel..."), // Je
-		(20866, "Export to Excel..."), // JF
-		(20884, "MenuPrint"), // Jf
-		(20893, "In..."), // JG
-		(20898, "Print..."), // Jg
-		(20906, "MenuExit"), // JH
-		(20914, "Thoát"), // Jh
-		(20920, "Exit"), // JI
-		(20924, "MenuEdit"), // Ji
-		(20932, "Chỉnh sửa"), // JJ
-		(20945, "Edit"), // Jj
-		(20949, "MenuUndo"), // JK
-		(20957, "Hoàn tác"), // Jk
-		(20967, "Undo"), // JL
-		(20971, "MenuRedo"), // Jl
-		(20979, "Làm lại"), // JM
-		(20989, "Redo"), // Jm
-		(20993, "MenuView"), // JN
-		(21001, "Xem"), // Jn
-		(21004, "View"), // JO
-		(21008, "MenuHeatmap"), // Jo
-		(21019, "Bản đồ nhiệt tiến độ"), // JP
-		(21051, "Progress Heatmap"), // Jp
-		(21067, "MenuHideTaskCallouts"), // JQ
-		(21087, "Ẩn chú thích công việc"), // Jq
-		(21116, "Hide Task Callouts"), // JR
-		(21134, "MenuFitView"), // Jr
-		(21145, "Vừa khung nhìn"), // JS
-		(21162, "Fit to View"), // Js
-		(21173, "MenuFullScreen"), // JT
-		(21187, "Toàn màn hình"), // Jt
-		(21203, "Full Screen"), // JU
-		(21214, "MenuLanguage"), // Ju
-		(21226, "Ngôn ngữ"), // JV
-		(21237, "Language"), // Jv
-		(21245, "LanguageVietnamese"), // JW
-		(21263, "Tiếng Việt"), // Jw
-		(21277, "Vietnamese"), // JX
-		(21287, "LanguageEnglish"), // Jx
-		(21302, "Tiếng Anh"), // JY
-		(21313, "English"), // Jy
-		(21320, "MenuTheme"), // JZ
-		(21329, "Giao diện"), // Jz
-		(21340, "Theme"), // jA
-		(21345, "ThemeLight"), // ja
-		(21355, "Sáng"), // jB
-		(21360, "Light"), // jb
-		(21365, "ThemeDark"), // jC
-		(21374, "Tối"), // jc
-		(21379, "Dark"), // jD
-		(21383, "ThemeSystem"), // jd
-		(21394, "Theo hệ thống"), // jE
-		(21411, "Follow System"), // je
-		(21424, "MenuSimulation"), // jF
-		(21438, "Mô phỏng tiến độ"), // jf
-		(21462, "Schedule Simulation"), // jG
-		(21481, "SimulationStepBack"), // jg
-		(21499, "Lùi một ngày"), // jH
-		(21515, "Step Back"), // jh
-		(21524, "SimulationStepForward"), // jI
-		(21545, "Tiến một ngày"), // ji
-		(21563, "Step Forward"), // jJ
-		(21575, "SimulationClose"), // jj
-		(21590, "Đóng mô phỏng"), // jK
-		(21608, "Close Simulation"), // jk
-		(21624, "Zoom100"), // jL
-		(21631, "100%"), // jl
-		(21635, "MenuZoomPresets"), // jM
-		(21650, "Mức thu phóng"), // jm
-		(21666, "Zoom Presets"), // jN
-		(21678, "MenuTools"), // jn
-		(21687, "Công cụ"), // jO
-		(21697, "Tools"), // jo
-		(21702, "DataTransfer"), // jP
-		(21714, "Chuyển dữ liệu..."), // jp
-		(21737, "Data Transfer..."), // jQ
-		(21753, "ManageZoneTemplates"), // jq
-		(21772, "Quản lý mẫu khu vực..."), // jR
-		(21801, "Manage Zone Templates..."), // jr
-		(21825, "FindTask"), // jS
-		(21833, "Tìm công việc..."), // js
-		(21853, "Find Task..."), // jT
-		(21865, "CommandPalette"), // jt
-		(21879, "Bảng lệnh..."), // jU
-		(21895, "Command Palette..."), // ju
-		(21913, "QuickAccessSettings"), // jV
-		(21932, "Tùy chỉnh truy cập nhanh..."), // jv
-		(21964, "Customize Quick Access..."), // jW
-		(21989, "KanbanView"), // jw
-		(21999, "Bảng Kanban"), // jX
-		(22012, "Kanban Board"), // jx
-		(22024, "ProjectDataSheet"), // jY
-		(22040, "Bảng dữ liệu dự án..."), // jy
-		(22070, "Project Data Sheet..."), // jZ
-		(22091, "BatchConversion"), // jz
-		(22106, "Chuyển đổi hàng loạt..."), // KA
-		(22137, "Batch Conversion..."), // Ka
-		(22156, "MenuSettings"), // KB
-		(22168, "Cài đặt..."), // Kb
-		(22182, "Settings..."), // KC
-		(22193, "ExportCsv"), // Kc
-		(22202, "Xuất CSV..."), // KD
-		(22215, "Export CSV..."), // Kd
-		(22228, "ImportExcel"), // KE
-		(22239, "Nhập từ Excel..."), // Ke
-		(22259, "Import from Excel..."), // KF
-		(22279, "LicenseActivation"), // Kf
-		(22296, "Kích hoạt bản quyền..."), // KG
-		(22325, "Activate License..."), // Kg
-		(22344, "MenuSheet"), // KH
-		(22353, "Bản vẽ"), // Kh
-		(22363, "Sheet"), // KI
-		(22368, "AddSheet"), // Ki
-		(22376, "Thêm bản vẽ..."), // KJ
-		(22395, "Add Sheet..."), // Kj
-		(22407, "RenameSheet"), // KK
-		(22418, "Đổi tên bản vẽ..."), // Kk
-		(22443, "Rename Sheet..."), // KL
-		(22458, "ReplaceSheetImage"), // Kl
-		(22475, "Thay ảnh..."), // KM
-		(22488, "Replace Image..."), // Km
-		(22504, "PreviousSheet"), // KN
-		(22517, "Bản vẽ trước"), // Kn
-		(22536, "Previous Sheet"), // KO
-		(22550, "NextSheet"), // Ko
-		(22559, "Bản vẽ tiếp theo"), // KP
-		(22581, "Next Sheet"), // Kp
-		(22591, "DuplicateSheet"), // KQ
-		(22605, "Sao chép"), // Kq
-		(22614, "Duplicate"), // KR
-		(22623, "ComparePhotos"), // Kr
-		(22636, "So sánh ảnh..."), // KS
-		(22653, "Compare Photos..."), // Ks
-		(22670, "MenuHelp"), // KT
-		(22678, "Trợ giúp"), // Kt
-		(22689, "Help"), // KU
-		(22693, "UserGuide"), // Ku
-		(22702, "Hướng dẫn sử dụng"), // KV
-		(22728, "User Guide"), // Kv
-		(22738, "KeyboardShortcuts"), // KW
-		(22755, "Phím tắt"), // Kw
-		(22766, "Keyboard Shortcuts"), // KX
-		(22784, "CheckForUpdates"), // Kx
-		(22799, "Kiểm tra cập nhật..."), // KY
-		(22825, "Check for Updates..."), // Ky
-		(22845, "About"), // KZ
-		(22850, "Giới thiệu Zalroren"), // Kz
-		(22873, "About Zalroren"), // kA
-		(22887, "LanguageNameEnglish"), // ka
-		(22906, "ToolPoint"), // kB
-		(22915, "Điểm"), // kb
-		(22922, "Point"), // kC
-		(22927, "StatusReady"), // kc
-		(22938, "Sẵn sàng"), // kD
-		(22949, "Ready"), // kd
-		(22954, "ShapePoint"), // kE
-		(22964, "Điểm ghim"), // ke
-		(22976, "Pin Point"), // kF
-		(22985, "ShapeRectangle"), // kf
-		(22999, "Hình chữ nhật"), // kG
-		(23017, "Rectangle"), // kg
-		(23026, "ShapeCircle"), // kH
-		(23037, "Hình tròn"), // kh
-		(23048, "Circle"), // kI
-		(23054, "ShapeArrow"), // ki
-		(23064, "Mũi tên"), // kJ
-		(23073, "Arrow"), // kj
-		(23078, "ShapeLine"), // kK
-		(23087, "Đường thẳng"), // kk
-		(23104, "Line"), // kL
-		(23108, "ShapePolygon"), // kl
-		(23120, "Đa giác"), // kM
-		(23129, "Polygon"), // km
-		(23136, "ShapeCloud"), // kN
-		(23146, "Đám mây"), // kn
-		(23156, "Cloud"), // kO
-		(23161, "PinNameRectangle"), // ko
-		(23177, "Vùng"), // kP
-		(23182, "Area"), // kp
-		(23186, "PinNameCircle"), // kQ
-		(23199, "Vòng tròn"), // kq
-		(23210, "Round Area"), // kR
-		(23220, "PinNameArrow"), // kr
-		(23232, "Chỉ dẫn"), // kS
-		(23243, "Pointer"), // ks
-		(23250, "PinNameLine"), // kT
-		(23261, "Đoạn"), // kt
-		(23268, "Segment"), // kU
-		(23275, "PinNamePolygon"), // ku
-		(23289, "Vùng đa giác"), // kV
-		(23304, "Polygon Area"), // kv
-		(23316, "PinNameCloud"), // kW
-		(23328, "Note"), // kw
-		(23332, "ZoneDefaultName"), // kX
-		(23347, "Zone"), // kx
-		(23351, "ZoomIn"), // kY
-		(23357, "Phóng to"), // ky
-		(23366, "Zoom In"), // kZ
-		(23373, "ZoomOut"), // kz
-		(23380, "Thu nhỏ"), // LA
-		(23389, "Zoom Out"), // La
-		(23397, "ZoomActualSize"), // LB
-		(23411, "Kích thước thực"), // Lb
-		(23432, "Actual Size"), // LC
-		(23443, "LockZoom"), // Lc
-		(23451, "Khóa thu phóng"), // LD
-		(23467, "Lock Zoom"), // Ld
-		(23476, "FitPage"), // LE
-		(23483, "Vừa trang"), // Le
-		(23494, "Fit Page"), // LF
-		(23502, "FitWidth"), // Lf
-		(23510, "Vừa chiều rộng"), // LG
-		(23530, "Fit Width"), // Lg
-		(23539, "UnlockZoom"), // LH
-		(23549, "Mở khóa thu phóng"), // Lh
-		(23570, "Unlock Zoom"), // LI
-		(23581, "OrthoMode"), // Li
-		(23590, "Chế độ vuông góc"), // LJ
-		(23613, "Ortho Mode"), // Lj
-		(23623, "ShowTaskCallouts"), // LK
-		(23639, "Hiện chú thích công việc"), // Lk
-		(23670, "Show Task Callouts"), // LL
-		(23688, "ToggleHeatmap"), // Ll
-		(23701, "Bản đồ nhiệt"), // LM
-		(23720, "Heatmap"), // Lm
-		(23727, "TogglePinList"), // LN
-		(23740, "Ẩn/hiện danh sách khu vực"), // Ln
-		(23772, "Show/Hide Zone List"), // LO
-		(23791, "SimulationPlay"), // Lo
-		(23805, "Phát mô phỏng"), // LP
-		(23822, "Play Simulation"), // Lp
-		(23837, "SimulationStop"), // LQ
-		(23851, "Dừng mô phỏng"), // Lq
-		(23869, "Stop Simulation"), // LR
-		(23884, "SimulationSpeed"), // Lr
-		(23899, "Tốc độ"), // LS
-		(23910, "Speed"), // Ls
-		(23915, "RenameItem"), // LT
-		(23925, "Đổi tên"), // Lt
-		(23936, "Rename"), // LU
-		(23942, "PinProperties"), // Lu
-		(23955, "Thuộc tính..."), // LV
-		(23971, "Properties..."), // Lv
-		(23984, "ChangeColor"), // LW
-		(23995, "Đổi màu..."), // Lw
-		(24009, "Change Color..."), // LX
-		(24024, "LockPin"), // Lx
-		(24031, "Khóa"), // LY
-		(24036, "Lock"), // Ly
-		(24040, "UnlockPin"), // LZ
-		(24049, "Mở khóa"), // Lz
-		(24059, "Unlock"), // lA
-		(24065, "BringToFront"), // la
-		(24077, "Đưa lên trên"), // lB
-		(24093, "Bring to Front"), // lb
-		(24107, "SendToBack"), // lC
-		(24117, "Đưa xuống dưới"), // lc
-		(24138, "Send to Back"), // lD
-		(24150, "ShowLabel"), // ld
-		(24159, "Hiện nhãn"), // lE
-		(24171, "Show Label"), // le
-		(24181, "HideLabel"), // lF
-		(24190, "Ẩn nhãn"), // lf
-		(24200, "Hide Label"), // lG
-		(24210, "DeleteZone"), // lg
-		(24220, "Xóa khu vực"), // lH
-		(24234, "Delete Zone"), // lh
-		(24245, "DeleteZoneConfirm"), // lI
-		(24262, "Bạn có chắc muốn xóa khu vực này?"), // li
-		(24306, "Are you sure you want to delete this zone?"), // lJ
-		(24348, "SheetsTitle"), // lj
-		(24359, "Bản vẽ mặt bằng"), // lK
-		(24382, "Floor Plans"), // lk
-		(24393, "ZoneListTitle"), // lL
-		(24406, "Danh sách khu vực"), // ll
-		(24426, "Zone List"), // lM
-		(24435, "NoZoneSelected"), // lm
-		(24449, "Chưa chọn khu vực"), // lN
-		(24471, "No zone selected"), // ln
-		(24487, "ColumnNumber"), // lO
-		(24499, "ColumnZoneName"), // lo
-		(24513, "Tên khu vực"), // lP
-		(24527, "Zone Name"), // lp
-		(24536, "ColumnProgress"), // lQ
-		(24550, "HideCallout"), // lq
-		(24561, "Ẩn chú thích"), // lR
-		(24577, "Hide Callout"), // lr
-		(24589, "ColumnTaskCount"), // lS
-		(24604, "Số việc"), // ls
-		(24615, "Tasks"), // lT
-		(24620, "ZoneCountFormat"), // lt
-		(24635, "{0} khu vực"), // lU
-		(24648, "{0} zones"), // lu
-		(24657, "DateRangeLabel"), // lV
-		(24671, "Thời gian: "), // lv
-		(24684, "Period: "), // lW
-		(24692, "AverageProgress"), // lw
-		(24707, "Tiến độ trung bình"), // lX
-		(24731, "Average Progress"), // lx
-		(24747, "CancelPlacement"), // lY
-		(24762, "Hủy"), // ly
-		(24767, "Cancel"), // lZ
-		(24773, "PlacementInstructions"), // lz
-		(24794, "Nhấp vào bản vẽ để đặt vị trí công việc"), // MA
-		(24852, "Click on the plan to place the task"), // Ma
-		(24887, "AddZonePhoto"), // MB
-		(24899, "Thêm ảnh..."), // Mb
-		(24913, "Add Photo..."), // MC
-		(24925, "DropImageHere"), // Mc
-		(24938, "Thả ảnh vào đây"), // MD
-		(24960, "Drop image here"), // Md
-		(24975, "ZonePhotos"), // ME
-		(24985, "Ảnh khu vực"), // Me
-		(25000, "Zone Photos"), // MF
-		(25011, "SetAsCover"), // Mf
-		(25021, "Đặt làm ảnh đại diện"), // MG
-		(25052, "Set as Cover"), // Mg
-		(25064, "PasteImage"), // MH
-		(25074, "Dán ảnh"), // Mh
-		(25084, "Paste Image"), // MI
-		(25095, "ScreenCapture"), // Mi
-		(25108, "Chụp màn hình"), // MJ
-		(25125, "Screen Capture"), // Mj
-		(25139, "OpenImage"), // MK
-		(25148, "Mở ảnh"), // Mk
-		(25158, "Open Image"), // ML
-		(25168, "DeleteItem"), // Ml
-		(25178, "Xóa"), // MM
-		(25182, "Delete"), // Mm
-		(25188, "DeletePhoto"), // MN
-		(25199, "Xóa ảnh"), // Mn
-		(25209, "Delete Photo"), // MO
-		(25221, "ReplaceImage"), // Mo
-		(25233, "NoPhoto"), // MP
-		(25240, "Chưa có ảnh"), // Mp
-		(25255, "No photo"), // MQ
-		(25263, "DeletePhotoConfirm"), // Mq
-		(25281, "Bạn có chắc muốn xóa ảnh này?"), // MR
-		(25321, "Are you sure you want to delete this photo?"), // Mr
-		(25364, "SelectImageTitle"), // MS
-		(25380, "Chọn ảnh"), // Ms
-		(25392, "Select Image"), // MT
-		(25404, "NoteLabel"), // Mt
-		(25413, "Ghi chú:"), // MU
-		(25422, "Note:"), // Mu
-		(25427, "ZoneNotes"), // MV
-		(25436, "Ghi chú khu vực"), // Mv
-		(25454, "Zone Notes"), // MW
-		(25464, "StatusLocked"), // Mw
-		(25476, "Locked"), // MX
-		(25482, "ExportReport"), // Mx
-		(25494, "Xuất báo cáo"), // MY
-		(25510, "Export Report"), // My
-		(25523, "OpenFolder"), // MZ
-		(25533, "Mở thư mục"), // Mz
-		(25548, "Open Folder"), // mA
-		(25559, "ShowCompleted"), // ma
-		(25572, "Hiện việc đã xong"), // mB
-		(25595, "Show Completed"), // mb
-		(25609, "AssignWork"), // mC
-		(25619, "Giao việc"), // mc
-		(25630, "Assign Work"), // mD
-		(25641, "AddTask"), // md
-		(25648, "Thêm công việc"), // mE
-		(25666, "Add Task"), // me
-		(25674, "DeleteTask"), // mF
-		(25684, "Xóa công việc"), // mf
-		(25701, "Delete Task"), // mG
-		(25712, "CopyTask"), // mg
-		(25720, "Sao chép công việc"), // mH
-		(25742, "Copy Task"), // mh
-		(25751, "DuplicateItem"), // mI
-		(25764, "Nhân bản"), // mi
-		(25775, "MoveUp"), // mJ
-		(25781, "Lên trên"), // mj
-		(25791, "Move Up"), // mK
-		(25798, "MoveDown"), // mk
-		(25806, "Xuống dưới"), // mL
-		(25821, "Move Down"), // ml
-		(25830, "ColumnVisibility"), // mM
-		(25846, "Ẩn/hiện cột..."), // mm
-		(25866, "Show/Hide Columns..."), // mN
-		(25886, "ManageMenu"), // mn
-		(25896, "Quản lý"), // mO
-		(25906, "Manage"), // mo
-		(25912, "ColumnIndex"), // mP
-		(25923, "ColumnTitle"), // mp
-		(25934, "Task Name"), // mQ
-		(25943, "ColumnWorkType"), // mq
-		(25957, "Work Type"), // mR
-		(25966, "ColumnAssignee"), // mr
-		(25980, "ColumnStatus"), // mS
-		(25992, "ColumnStartDate"), // ms
-		(26007, "Ngày bắt đầu"), // mT
-		(26025, "Start Date"), // mt
-		(26035, "ColumnDuration"), // mU
-		(26049, "Days"), // mu
-		(26053, "ColumnDurationDays"), // mV
-		(26071, "ColumnEndDate"), // mv
-		(26084, "Ngày kết thúc"), // mW
-		(26101, "End Date"), // mw
-		(26109, "ColumnPredecessor"), // mX
-		(26126, "ColumnPlannedQty"), // mx
-		(26142, "Total Qty"), // mY
-		(26151, "ColumnActualQty"), // my
-		(26166, "Actual Qty"), // mZ
-		(26176, "ColumnWorkforce"), // mz
-		(26191, "ColumnMethod"), // NA
-		(26203, "ColumnMaterial"), // Na
-		(26217, "ColumnDesignSpec"), // NB
-		(26233, "Design Spec"), // Nb
-		(26244, "ColumnSupervisor"), // NC
-		(26260, "ColumnPhotos"), // Nc
-		(26272, "Ảnh"), // ND
-		(26277, "Photos"), // Nd
-		(26283, "ColumnNotes"), // NE
-		(26294, "Ghi chú công việc"), // Ne
-		(26315, "Task Notes"), // NF
-		(26325, "ColumnSignOff"), // Nf
-		(26338, "Ký xác nhận"), // NG
-		(26353, "Sign-off"), // Ng
-		(26361, "ColumnQC"), // NH
-		(26369, "Nghiệm thu"), // Nh
-		(26381, "Inspection"), // NI
-		(26391, "ColumnDocType"), // Ni
-		(26404, "Loại hồ sơ"), // NJ
-		(26419, "Document Type"), // Nj
-		(26432, "ColumnWBS"), // NK
-		(26441, "Hạng mục cha"), // Nk
-		(26457, "WBS"), // NL
-		(26460, "ColumnCode"), // Nl
-		(26470, "Mã"), // NM
-		(26473, "Code"), // Nm
-		(26477, "StatusNotStarted"), // NN
-		(26493, "Chưa bắt đầu"), // Nn
-		(26511, "Not Started"), // NO
-		(26522, "StatusInProgress"), // No
-		(26538, "Đang thực hiện"), // NP
-		(26557, "In Progress"), // Np
-		(26568, "StatusCompleted"), // NQ
-		(26583, "Hoàn thành"), // Nq
-		(26595, "Completed"), // NR
-		(26604, "StatusOverdue"), // Nr
-		(26617, "Quá hạn"), // NS
-		(26627, "Overdue"), // Ns
-		(26634, "StatusOnHold"), // NT
-		(26646, "Tạm dừng"), // Nt
-		(26658, "On Hold"), // NU
-		(26665, "MsgProjectSaved"), // Nu
-		(26680, "Đã lưu dự án."), // NV
-		(26699, "Project saved."), // Nv
-		(26713, "MsgSaveFailed"), // NW
-		(26726, "Không thể lưu dự án: {0}"), // Nw
-		(26757, "Could not save the project: {0}"), // NX
-		(26788, "MsgLoadProjectFailed"), // Nx
-		(26808, "Không thể mở dự án: {0}"), // NY
-		(26839, "Could not open the project: {0}"), // Ny
-		(26870, "MsgFileNotFoundOrDeleted"), // NZ
-		(26894, "Không tìm thấy tệp hoặc tệp đã bị xóa."), // Nz
-		(26947, "The file was not found or has been deleted."), // nA
-		(26990, "MsgUnsavedChanges"), // na
-		(27007, "Dự án có thay đổi chưa lưu. Bạn có muốn lưu không?"), // nB
-		(27073, "The project has unsaved changes. Do you want to save them?"), // nb
-		(27131, "TitleUnsavedChanges"), // nC
-		(27150, "Thay đổi chưa lưu"), // nc
-		(27172, "Unsaved Changes"), // nD
-		(27187, "MsgNoProjectOpen"), // nd
-		(27203, "Chưa mở dự án nào."), // nE
-		(27228, "No project is open."), // ne
-		(27247, "MsgSelectZoneFirst"), // nF
-		(27265, "Vui lòng chọn một khu vực trước."), // nf
-		(27307, "Please select a zone first."), // nG
-		(27334, "MsgSelectTaskFirst"), // ng
-		(27352, "Vui lòng chọn một công việc trước."), // nH
-		(27397, "Please select a task first."), // nh
-		(27424, "MsgExportSuccess"), // nI
-		(27440, "Xuất tệp thành công."), // ni
-		(27466, "Export completed successfully."), // nJ
-		(27496, "MsgExportFailed"), // nj
-		(27511, "Xuất tệp thất bại: {0}"), // nK
-		(27541, "Export failed: {0}"), // nk
-		(27559, "NoRecentFiles"), // nL
-		(27572, "(Không có tệp gần đây)"), // nl
-		(27602, "(No recent files)"), // nM
-		(27619, "ButtonClose"), // nm
-		(27630, "Đóng"), // nN
-		(27636, "Close"), // nn
-		(27641, "ButtonOK"), // nO
-		(27649, "Đồng ý"), // no
-		(27659, "OK"), // nP
-		(27661, "ButtonApply"), // np
-		(27672, "Áp dụng"), // nQ
-		(27682, "Apply"), // nq
-		(27687, "ButtonYes"), // nR
-		(27696, "Có"), // nr
-		(27699, "Yes"), // nS
-		(27702, "ButtonNo"), // ns
-		(27710, "Không"), // nT
-		(27716, "No"), // nt
-		(27718, "TitleWarning"), // nU
-		(27730, "Cảnh báo"), // nu
-		(27741, "Warning"), // nV
-		(27748, "TitleInfo"), // nv
-		(27757, "Thông báo"), // nW
-		(27768, "Information"), // nw
-		(27779, "TitleError"), // nX
-		(27789, "Lỗi"), // nx
-		(27794, "Error"), // nY
-		(27799, "TitleConfirm"), // ny
-		(27811, "Xác nhận"), // nZ
-		(27822, "Confirm"), // nz
-		(27829, "NewSheetName"), // OA
-		(27841, "Bản vẽ mới"), // Oa
-		(27857, "New Sheet"), // OB
-		(27866, "NewProject"), // Ob
-		(27876, "Dự án mới"), // OC
-		(27890, "New Project"), // Oc
-		(27901, "OpenProject"), // OD
-		(27912, "Mở dự án"), // Od
-		(27925, "Open Project"), // OE
-		(27937, "SaveProject"), // Oe
-		(27948, "Lưu dự án"), // OF
-		(27961, "Save Project"), // Of
-		(27973, "ConfirmDeleteTitle"), // OG
-		(27991, "Xác nhận xóa"), // Og
-		(28007, "Confirm Delete"), // OH
-		(28021, "ImageFilter"), // Oh
-		(28032, "Tệp ảnh|*.jpg;*.jpeg;*.png;*.bmp"), // OI
-		(28068, "Image Files|*.jpg;*.jpeg;*.png;*.bmp"), // Oi
-		(28104, "PasteSuccess"), // OJ
-		(28116, "Đã dán ảnh thành công."), // Oj
-		(28145, "Image pasted successfully."), // OK
-		(28171, " "), // oP
-		(28172, "Segoe UI"), // PV
-		(28180, "ZALROREN"), // PW
-		(28188, "Quản lý công trường"), // Pw
-		(28214, "#0078D4"), // pg
-		(28221, "%"), // ps
-		(28222, "Ảnh"), // Qz
-		(28227, "Hoàn thành"), // qA
-		(28239, "Explorer"), // RT
-		(28247, "DarkMode_Explorer"), // Rt
-		(28264, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
-		(28324, "AppsUseLightTheme"), // Ru
-		(28341, "SystemUsesLightTheme"), // RV
-		(28361, "dark"), // Rv
-		(28365, "light"), // RW
-		(28370, "Ag"), // Rw
-		(28372, "#E74C3C"), // RX
-		(28379, "#F39C12"), // Rx
-		(28386, "#FFD54F"), // RY
-		(28393, "#FF8F00"), // Ry
-		(28400, "↓"), // rd
-		(28403, "#E74C3C"), // rH
-		(28410, "Cơ điện"), // sx
-		(28421, "Hoàn thiện"), // TK
-		(28434, "PDF"), // tl
-		(28437, "Bản vẽ mặt bằng"), // tM
-		(28460, "Ảnh khu vực"), // tm
-		(28475, "Ảnh trước"), // tN
-		(28489, "Ảnh sau"), // tn
-		(28498, "Khác"), // tO
-		(28503, "—"), // to
-		(28506, "Thiếu tệp"), // tQ
-		(28519, "Sẵn có"), // tq
-		(28528, "Công việc cha"), // uy
-		(28544, "Photos"), // VA
-		(28550, "Segoe UI Symbol"), // VK
-		(28565, "Done"), // Vk
-		(28569, "◷ "), // Vm
-		(28573, "◆ "), // wt
-		(28577, "◉"), // aaO
-		(28580, "Completed"), // abZ
-		(28589, "Mũi tên"), // aCF
-		(28598, "Edit"), // aCy
-		(28602, "▤ "), // aDd
-		(28606, "↪"), // adL
-		(28609, "❐"), // adN
-		(28612, "▾"), // aef
-		(28615, "Progress"), // akU
-		(28623, "Name"), // akX
-		(28627, "▲"), // alP
-		(28630, "Thêm bản vẽ"), // alp
-		(28646, "Add sheet"), // alQ
-		(28655, "▼"), // alq
-		(28658, "Đổi tên bản vẽ"), // alR
-		(28680, "Rename sheet"), // alr
-		(28692, "✎"), // amN
-		(28695, "Mẫu khu vực"), // anw
-		(28710, "Zone templates"), // anX
-		(28724, "⌂ "), // aOk
-		(28728, "▦ "), // aOL
-		(28732, "⚡ "), // aOl
-		(28736, "✧ "), // aOM
-		(28740, "công việc"), // aOm
-		(28752, "tasks"), // aON
-		(28757, "✎ Sửa khung"), // aol
-		(28772, "Màu khu vực"), // aoN
-		(28786, "Zone colour"), // aon
-		(28797, "▲ "), // aPB
-		(28801, "▼ "), // aPG
-		(28805, "No"), // apD
-		(28807, "Chuyển bản vẽ xuống"), // apd
-		(28834, "Move the sheet down"), // apE
-		(28853, "Chuyển bản vẽ lên"), // ape
-		(28877, "Move the sheet up"), // apF
-		(28894, "+ "), // apf
-		(28896, "✏ "), // apG
-		(28900, "▣ "), // apg
-		(28904, "Thay ảnh bản vẽ"), // apH
-		(28925, "Replace the sheet image"), // aph
-		(28948, "▤ "), // apI
-		(28952, "Nạp ảnh bản vẽ..."), // api
-		(28977, "Load the sheet image..."), // apJ
-		(29000, "Chuyển lên"), // apj
-		(29013, "Move up"), // apK
-		(29020, "Chuyển xuống"), // apk
-		(29036, "Move down"), // apL
-		(29045, "✕ "), // apl
-		(29049, "Xóa bản vẽ"), // apM
-		(29064, "Delete sheet"), // apm
-		(29076, "+ Thêm"), // apN
-		(29083, "Thay ảnh"), // apn
-		(29093, "+ Khu vực"), // apO
-		(29104, "+ Add Zone"), // apo
-		(29114, "Nhấp để mở tab khu vực"), // apP
-		(29145, "Click to open the zone's tab"), // app
-		(29173, "Sửa khung"), // apQ
-		(29184, "Edit Frame"), // apq
-		(29194, "◇ Hình dạng"), // apR
-		(29210, "◇ Shape"), // apr
-		(29219, "Sao chép tên"), // apS
-		(29233, "Copy name"), // aps
-		(29242, "Phóng to khu vực"), // apT
-		(29261, "Zoom to zone"), // apt
-		(29273, "Đổi tên"), // apU
-		(29284, "Duplicate"), // apu
-		(29293, "Delete"), // apV
-		(29299, "✕"), // apv
-		(29302, "+ Add"), // apW
-		(29307, "Thay ảnh"), // apw
-		(29317, "Image"), // apX
-		(29322, "Mẫu danh mục kiểm tra"), // apx
-		(29349, "Checklist templates"), // apY
-		(29368, "Kết cấu"), // apy
-		(29379, "Structure"), // apZ
-		(29388, "Kiến trúc"), // apz
-		(29400, "Architecture"), // aQA
-		(29412, "Quản lý mẫu..."), // aQa
-		(29431, "Manage templates..."), // aQB
-		(29450, "Điểm"), // aQb
-		(29457, "Đường thẳng"), // aQC
-		(29474, "Chưa chọn khu vực"), // aQc
-		(29496, "No zone selected"), // aQD
-		(29512, "✎ Edit Frame"), // aQd
-		(29526, "Chưa có công việc"), // aQE
-		(29548, "No tasks yet"), // aQe
-		(29560, " việc · "), // aQF
-		(29571, " xong · "), // aQf
-		(29580, " tasks · "), // aQG
-		(29590, " done · "), // aQg
-		(29599, "◷ Từ "), // aQH
-		(29608, "◷ From "), // aQh
-		(29617, "◷ Đến "), // aQI
-		(29628, "◷ Until "), // aQi
-		(29638, "◷ Chưa có ngày"), // aQJ
-		(29657, "◷ No dates"), // aQj
-		(29669, "Tên bản vẽ mới:"), // aQK
-		(29691, "Bản vẽ mới"), // aQk
-		(29707, "Tên bản vẽ:"), // aQL
-		(29723, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
-		(29778, "Thông báo"), // aQM
-		(29789, "Xóa bản vẽ \""), // aQm
-		(29806, "\" cùng "), // aQN
-		(29814, " khu vực trên đó?"), // aQn
-		(29836, "LocationPin"), // aRj
+		(20632, "/"), // IK
+		(20633, "MenuFile"), // it
+		(20641, "Tệp"), // iU
+		(20646, "File"), // iu
+		(20650, "MenuNew"), // iV
+		(20657, "Mới"), // iv
+		(20662, "New"), // iW
+		(20665, "MenuOpen"), // iw
+		(20673, "Mở..."), // iX
+		(20680, "Open..."), // ix
+		(20687, "MenuSave"), // iY
+		(20695, "Lưu"), // iy
+		(20699, "Save"), // iZ
+		(20703, "MenuSaveAs"), // iz
+		(20713, "Lưu thành..."), // JA
+		(20727, "Save As..."), // Ja
+		(20737, "MenuRecentFiles"), // JB
+		(20752, "Tệp gần đây"), // Jb
+		(20769, "Recent Files"), // JC
+		(20781, "MenuExportPdf"), // Jc
+		(20794, "Xuất báo cáo PDF..."), // JD
+		(20817, "Export PDF Report..."), // Jd
+		(20837, "MenuExportExcel"), // JE
+		(20852, "Xuất Excel..."), // Je
+		(20867, "Export to Excel..."), // JF
+		(20885, "MenuPrint"), // Jf
+		(20894, "In..."), // JG
+		(20899, "Print..."), // Jg
+		(20907, "MenuExit"), // JH
+		(20915, "Thoát"), // Jh
+		(20921, "Exit"), // JI
+		(20925, "MenuEdit"), // Ji
+		(20933, "Chỉnh sửa"), // JJ
+		(20946, "Edit"), // Jj
+		(20950, "MenuUndo"), // JK
+		(20958, "Hoàn tác"), // Jk
+		(20968, "Undo"), // JL
+		(20972, "MenuRedo"), // Jl
+		(20980, "Làm lại"), // JM
+		(20990, "Redo"), // Jm
+		(20994, "MenuView"), // JN
+		(21002, "Xem"), // Jn
+		(21005, "View"), // JO
+		(21009, "MenuHeatmap"), // Jo
+		(21020, "Bản đồ nhiệt tiến độ"), // JP
+		(21052, "Progress Heatmap"), // Jp
+		(21068, "MenuHideTaskCallouts"), // JQ
+		(21088, "Ẩn chú thích công việc"), // Jq
+		(21117, "Hide Task Callouts"), // JR
+		(21135, "MenuFitView"), // Jr
+		(21146, "Vừa khung nhìn"), // JS
+		(21163, "Fit to View"), // Js
+		(21174, "MenuFullScreen"), // JT
+		(21188, "Toàn màn hình"), // Jt
+		(21204, "Full Screen"), // JU
+		(21215, "MenuLanguage"), // Ju
+		(21227, "Ngôn ngữ"), // JV
+		(21238, "Language"), // Jv
+		(21246, "LanguageVietnamese"), // JW
+		(21264, "Tiếng Việt"), // Jw
+		(21278, "Vietnamese"), // JX
+		(21288, "LanguageEnglish"), // Jx
+		(21303, "Tiếng Anh"), // JY
+		(21314, "English"), // Jy
+		(21321, "MenuTheme"), // JZ
+		(21330, "Giao diện"), // Jz
+		(21341, "Theme"), // jA
+		(21346, "ThemeLight"), // ja
+		(21356, "Sáng"), // jB
+		(21361, "Light"), // jb
+		(21366, "ThemeDark"), // jC
+		(21375, "Tối"), // jc
+		(21380, "Dark"), // jD
+		(21384, "ThemeSystem"), // jd
+		(21395, "Theo hệ thống"), // jE
+		(21412, "Follow System"), // je
+		(21425, "MenuSimulation"), // jF
+		(21439, "Mô phỏng tiến độ"), // jf
+		(21463, "Schedule Simulation"), // jG
+		(21482, "SimulationStepBack"), // jg
+		(21500, "Lùi một ngày"), // jH
+		(21516, "Step Back"), // jh
+		(21525, "SimulationStepForward"), // jI
+		(21546, "Tiến một ngày"), // ji
+		(21564, "Step Forward"), // jJ
+		(21576, "SimulationClose"), // jj
+		(21591, "Đóng mô phỏng"), // jK
+		(21609, "Close Simulation"), // jk
+		(21625, "Zoom100"), // jL
+		(21632, "100%"), // jl
+		(21636, "MenuZoomPresets"), // jM
+		(21651, "Mức thu phóng"), // jm
+		(21667, "Zoom Presets"), // jN
+		(21679, "MenuTools"), // jn
+		(21688, "Công cụ"), // jO
+		(21698, "Tools"), // jo
+		(21703, "DataTransfer"), // jP
+		(21715, "Chuyển dữ liệu..."), // jp
+		(21738, "Data Transfer..."), // jQ
+		(21754, "ManageZoneTemplates"), // jq
+		(21773, "Quản lý mẫu khu vực..."), // jR
+		(21802, "Manage Zone Templates..."), // jr
+		(21826, "FindTask"), // jS
+		(21834, "Tìm công việc..."), // js
+		(21854, "Find Task..."), // jT
+		(21866, "CommandPalette"), // jt
+		(21880, "Bảng lệnh..."), // jU
+		(21896, "Command Palette..."), // ju
+		(21914, "QuickAccessSettings"), // jV
+		(21933, "Tùy chỉnh truy cập nhanh..."), // jv
+		(21965, "Customize Quick Access..."), // jW
+		(21990, "KanbanView"), // jw
+		(22000, "Bảng Kanban"), // jX
+		(22013, "Kanban Board"), // jx
+		(22025, "ProjectDataSheet"), // jY
+		(22041, "Bảng dữ liệu dự án..."), // jy
+		(22071, "Project Data Sheet..."), // jZ
+		(22092, "BatchConversion"), // jz
+		(22107, "Chuyển đổi hàng loạt..."), // KA
+		(22138, "Batch Conversion..."), // Ka
+		(22157, "MenuSettings"), // KB
+		(22169, "Cài đặt..."), // Kb
+		(22183, "Settings..."), // KC
+		(22194, "ExportCsv"), // Kc
+		(22203, "Xuất CSV..."), // KD
+		(22216, "Export CSV..."), // Kd
+		(22229, "ImportExcel"), // KE
+		(22240, "Nhập từ Excel..."), // Ke
+		(22260, "Import from Excel..."), // KF
+		(22280, "LicenseActivation"), // Kf
+		(22297, "Kích hoạt bản quyền..."), // KG
+		(22326, "Activate License..."), // Kg
+		(22345, "MenuSheet"), // KH
+		(22354, "Bản vẽ"), // Kh
+		(22364, "Sheet"), // KI
+		(22369, "AddSheet"), // Ki
+		(22377, "Thêm bản vẽ..."), // KJ
+		(22396, "Add Sheet..."), // Kj
+		(22408, "RenameSheet"), // KK
+		(22419, "Đổi tên bản vẽ..."), // Kk
+		(22444, "Rename Sheet..."), // KL
+		(22459, "ReplaceSheetImage"), // Kl
+		(22476, "Thay ảnh..."), // KM
+		(22489, "Replace Image..."), // Km
+		(22505, "PreviousSheet"), // KN
+		(22518, "Bản vẽ trước"), // Kn
+		(22537, "Previous Sheet"), // KO
+		(22551, "NextSheet"), // Ko
+		(22560, "Bản vẽ tiếp theo"), // KP
+		(22582, "Next Sheet"), // Kp
+		(22592, "DuplicateSheet"), // KQ
+		(22606, "Sao chép"), // Kq
+		(22615, "Duplicate"), // KR
+		(22624, "ComparePhotos"), // Kr
+		(22637, "So sánh ảnh..."), // KS
+		(22654, "Compare Photos..."), // Ks
+		(22671, "MenuHelp"), // KT
+		(22679, "Trợ giúp"), // Kt
+		(22690, "Help"), // KU
+		(22694, "UserGuide"), // Ku
+		(22703, "Hướng dẫn sử dụng"), // KV
+		(22729, "User Guide"), // Kv
+		(22739, "KeyboardShortcuts"), // KW
+		(22756, "Phím tắt"), // Kw
+		(22767, "Keyboard Shortcuts"), // KX
+		(22785, "CheckForUpdates"), // Kx
+		(22800, "Kiểm tra cập nhật..."), // KY
+		(22826, "Check for Updates..."), // Ky
+		(22846, "About"), // KZ
+		(22851, "Giới thiệu Zalroren"), // Kz
+		(22874, "About Zalroren"), // kA
+		(22888, "LanguageNameEnglish"), // ka
+		(22907, "ToolPoint"), // kB
+		(22916, "Điểm"), // kb
+		(22923, "Point"), // kC
+		(22928, "StatusReady"), // kc
+		(22939, "Sẵn sàng"), // kD
+		(22950, "Ready"), // kd
+		(22955, "ShapePoint"), // kE
+		(22965, "Điểm ghim"), // ke
+		(22977, "Pin Point"), // kF
+		(22986, "ShapeRectangle"), // kf
+		(23000, "Hình chữ nhật"), // kG
+		(23018, "Rectangle"), // kg
+		(23027, "ShapeCircle"), // kH
+		(23038, "Hình tròn"), // kh
+		(23049, "Circle"), // kI
+		(23055, "ShapeArrow"), // ki
+		(23065, "Mũi tên"), // kJ
+		(23074, "Arrow"), // kj
+		(23079, "ShapeLine"), // kK
+		(23088, "Đường thẳng"), // kk
+		(23105, "Line"), // kL
+		(23109, "ShapePolygon"), // kl
+		(23121, "Đa giác"), // kM
+		(23130, "Polygon"), // km
+		(23137, "ShapeCloud"), // kN
+		(23147, "Đám mây"), // kn
+		(23157, "Cloud"), // kO
+		(23162, "PinNameRectangle"), // ko
+		(23178, "Vùng"), // kP
+		(23183, "Area"), // kp
+		(23187, "PinNameCircle"), // kQ
+		(23200, "Vòng tròn"), // kq
+		(23211, "Round Area"), // kR
+		(23221, "PinNameArrow"), // kr
+		(23233, "Chỉ dẫn"), // kS
+		(23244, "Pointer"), // ks
+		(23251, "PinNameLine"), // kT
+		(23262, "Đoạn"), // kt
+		(23269, "Segment"), // kU
+		(23276, "PinNamePolygon"), // ku
+		(23290, "Vùng đa giác"), // kV
+		(23305, "Polygon Area"), // kv
+		(23317, "PinNameCloud"), // kW
+		(23329, "Note"), // kw
+		(23333, "ZoneDefaultName"), // kX
+		(23348, "Zone"), // kx
+		(23352, "ZoomIn"), // kY
+		(23358, "Phóng to"), // ky
+		(23367, "Zoom In"), // kZ
+		(23374, "ZoomOut"), // kz
+		(23381, "Thu nhỏ"), // LA
+		(23390, "Zoom Out"), // La
+		(23398, "ZoomActualSize"), // LB
+		(23412, "Kích thước thực"), // Lb
+		(23433, "Actual Size"), // LC
+		(23444, "LockZoom"), // Lc
+		(23452, "Khóa thu phóng"), // LD
+		(23468, "Lock Zoom"), // Ld
+		(23477, "FitPage"), // LE
+		(23484, "Vừa trang"), // Le
+		(23495, "Fit Page"), // LF
+		(23503, "FitWidth"), // Lf
+		(23511, "Vừa chiều rộng"), // LG
+		(23531, "Fit Width"), // Lg
+		(23540, "UnlockZoom"), // LH
+		(23550, "Mở khóa thu phóng"), // Lh
+		(23571, "Unlock Zoom"), // LI
+		(23582, "OrthoMode"), // Li
+		(23591, "Chế độ vuông góc"), // LJ
+		(23614, "Ortho Mode"), // Lj
+		(23624, "ShowTaskCallouts"), // LK
+		(23640, "Hiện chú thích công việc"), // Lk
+		(23671, "Show Task Callouts"), // LL
+		(23689, "ToggleHeatmap"), // Ll
+		(23702, "Bản đồ nhiệt"), // LM
+		(23721, "Heatmap"), // Lm
+		(23728, "TogglePinList"), // LN
+		(23741, "Ẩn/hiện danh sách khu vực"), // Ln
+		(23773, "Show/Hide Zone List"), // LO
+		(23792, "SimulationPlay"), // Lo
+		(23806, "Phát mô phỏng"), // LP
+		(23823, "Play Simulation"), // Lp
+		(23838, "SimulationStop"), // LQ
+		(23852, "Dừng mô phỏng"), // Lq
+		(23870, "Stop Simulation"), // LR
+		(23885, "SimulationSpeed"), // Lr
+		(23900, "Tốc độ"), // LS
+		(23911, "Speed"), // Ls
+		(23916, "RenameItem"), // LT
+		(23926, "Đổi tên"), // Lt
+		(23937, "Rename"), // LU
+		(23943, "PinProperties"), // Lu
+		(23956, "Thuộc tính..."), // LV
+		(23972, "Properties..."), // Lv
+		(23985, "ChangeColor"), // LW
+		(23996, "Đổi màu..."), // Lw
+		(24010, "Change Color..."), // LX
+		(24025, "LockPin"), // Lx
+		(24032, "Khóa"), // LY
+		(24037, "Lock"), // Ly
+		(24041, "UnlockPin"), // LZ
+		(24050, "Mở khóa"), // Lz
+		(24060, "Unlock"), // lA
+		(24066, "BringToFront"), // la
+		(24078, "Đưa lên trên"), // lB
+		(24094, "Bring to Front"), // lb
+		(24108, "SendToBack"), // lC
+		(24118, "Đưa xuống dưới"), // lc
+		(24139, "Send to Back"), // lD
+		(24151, "ShowLabel"), // ld
+		(24160, "Hiện nhãn"), // lE
+		(24172, "Show Label"), // le
+		(24182, "HideLabel"), // lF
+		(24191, "Ẩn nhãn"), // lf
+		(24201, "Hide Label"), // lG
+		(24211, "DeleteZone"), // lg
+		(24221, "Xóa khu vực"), // lH
+		(24235, "Delete Zone"), // lh
+		(24246, "DeleteZoneConfirm"), // lI
+		(24263, "Bạn có chắc muốn xóa khu vực này?"), // li
+		(24307, "Are you sure you want to delete this zone?"), // lJ
+		(24349, "SheetsTitle"), // lj
+		(24360, "Bản vẽ mặt bằng"), // lK
+		(24383, "Floor Plans"), // lk
+		(24394, "ZoneListTitle"), // lL
+		(24407, "Danh sách khu vực"), // ll
+		(24427, "Zone List"), // lM
+		(24436, "NoZoneSelected"), // lm
+		(24450, "Chưa chọn khu vực"), // lN
+		(24472, "No zone selected"), // ln
+		(24488, "ColumnNumber"), // lO
+		(24500, "ColumnZoneName"), // lo
+		(24514, "Tên khu vực"), // lP
+		(24528, "Zone Name"), // lp
+		(24537, "ColumnProgress"), // lQ
+		(24551, "HideCallout"), // lq
+		(24562, "Ẩn chú thích"), // lR
+		(24578, "Hide Callout"), // lr
+		(24590, "ColumnTaskCount"), // lS
+		(24605, "Số việc"), // ls
+		(24616, "Tasks"), // lT
+		(24621, "ZoneCountFormat"), // lt
+		(24636, "{0} khu vực"), // lU
+		(24649, "{0} zones"), // lu
+		(24658, "DateRangeLabel"), // lV
+		(24672, "Thời gian: "), // lv
+		(24685, "Period: "), // lW
+		(24693, "AverageProgress"), // lw
+		(24708, "Tiến độ trung bình"), // lX
+		(24732, "Average Progress"), // lx
+		(24748, "CancelPlacement"), // lY
+		(24763, "Hủy"), // ly
+		(24768, "Cancel"), // lZ
+		(24774, "PlacementInstructions"), // lz
+		(24795, "Nhấp vào bản vẽ để đặt vị trí công việc"), // MA
+		(24853, "Click on the plan to place the task"), // Ma
+		(24888, "AddZonePhoto"), // MB
+		(24900, "Thêm ảnh..."), // Mb
+		(24914, "Add Photo..."), // MC
+		(24926, "DropImageHere"), // Mc
+		(24939, "Thả ảnh vào đây"), // MD
+		(24961, "Drop image here"), // Md
+		(24976, "ZonePhotos"), // ME
+		(24986, "Ảnh khu vực"), // Me
+		(25001, "Zone Photos"), // MF
+		(25012, "SetAsCover"), // Mf
+		(25022, "Đặt làm ảnh đại diện"), // MG
+		(25053, "Set as Cover"), // Mg
+		(25065, "PasteImage"), // MH
+		(25075, "Dán ảnh"), // Mh
+		(25085, "Paste Image"), // MI
+		(25096, "ScreenCapture"), // Mi
+		(25109, "Chụp màn hình"), // MJ
+		(25126, "Screen Capture"), // Mj
+		(25140, "OpenImage"), // MK
+		(25149, "Mở ảnh"), // Mk
+		(25159, "Open Image"), // ML
+		(25169, "DeleteItem"), // Ml
+		(25179, "Xóa"), // MM
+		(25183, "Delete"), // Mm
+		(25189, "DeletePhoto"), // MN
+		(25200, "Xóa ảnh"), // Mn
+		(25210, "Delete Photo"), // MO
+		(25222, "ReplaceImage"), // Mo
+		(25234, "NoPhoto"), // MP
+		(25241, "Chưa có ảnh"), // Mp
+		(25256, "No photo"), // MQ
+		(25264, "DeletePhotoConfirm"), // Mq
+		(25282, "Bạn có chắc muốn xóa ảnh này?"), // MR
+		(25322, "Are you sure you want to delete this photo?"), // Mr
+		(25365, "SelectImageTitle"), // MS
+		(25381, "Chọn ảnh"), // Ms
+		(25393, "Select Image"), // MT
+		(25405, "NoteLabel"), // Mt
+		(25414, "Ghi chú:"), // MU
+		(25423, "Note:"), // Mu
+		(25428, "ZoneNotes"), // MV
+		(25437, "Ghi chú khu vực"), // Mv
+		(25455, "Zone Notes"), // MW
+		(25465, "StatusLocked"), // Mw
+		(25477, "Locked"), // MX
+		(25483, "ExportReport"), // Mx
+		(25495, "Xuất báo cáo"), // MY
+		(25511, "Export Report"), // My
+		(25524, "OpenFolder"), // MZ
+		(25534, "Mở thư mục"), // Mz
+		(25549, "Open Folder"), // mA
+		(25560, "ShowCompleted"), // ma
+		(25573, "Hiện việc đã xong"), // mB
+		(25596, "Show Completed"), // mb
+		(25610, "AssignWork"), // mC
+		(25620, "Giao việc"), // mc
+		(25631, "Assign Work"), // mD
+		(25642, "AddTask"), // md
+		(25649, "Thêm công việc"), // mE
+		(25667, "Add Task"), // me
+		(25675, "DeleteTask"), // mF
+		(25685, "Xóa công việc"), // mf
+		(25702, "Delete Task"), // mG
+		(25713, "CopyTask"), // mg
+		(25721, "Sao chép công việc"), // mH
+		(25743, "Copy Task"), // mh
+		(25752, "DuplicateItem"), // mI
+		(25765, "Nhân bản"), // mi
+		(25776, "MoveUp"), // mJ
+		(25782, "Lên trên"), // mj
+		(25792, "Move Up"), // mK
+		(25799, "MoveDown"), // mk
+		(25807, "Xuống dưới"), // mL
+		(25822, "Move Down"), // ml
+		(25831, "ColumnVisibility"), // mM
+		(25847, "Ẩn/hiện cột..."), // mm
+		(25867, "Show/Hide Columns..."), // mN
+		(25887, "ManageMenu"), // mn
+		(25897, "Quản lý"), // mO
+		(25907, "Manage"), // mo
+		(25913, "ColumnIndex"), // mP
+		(25924, "ColumnTitle"), // mp
+		(25935, "Task Name"), // mQ
+		(25944, "ColumnWorkType"), // mq
+		(25958, "Work Type"), // mR
+		(25967, "ColumnAssignee"), // mr
+		(25981, "ColumnStatus"), // mS
+		(25993, "ColumnStartDate"), // ms
+		(26008, "Ngày bắt đầu"), // mT
+		(26026, "Start Date"), // mt
+		(26036, "ColumnDuration"), // mU
+		(26050, "Days"), // mu
+		(26054, "ColumnDurationDays"), // mV
+		(26072, "ColumnEndDate"), // mv
+		(26085, "Ngày kết thúc"), // mW
+		(26102, "End Date"), // mw
+		(26110, "ColumnPredecessor"), // mX
+		(26127, "ColumnPlannedQty"), // mx
+		(26143, "Total Qty"), // mY
+		(26152, "ColumnActualQty"), // my
+		(26167, "Actual Qty"), // mZ
+		(26177, "ColumnWorkforce"), // mz
+		(26192, "ColumnMethod"), // NA
+		(26204, "ColumnMaterial"), // Na
+		(26218, "ColumnDesignSpec"), // NB
+		(26234, "Design Spec"), // Nb
+		(26245, "ColumnSupervisor"), // NC
+		(26261, "ColumnPhotos"), // Nc
+		(26273, "Ảnh"), // ND
+		(26278, "Photos"), // Nd
+		(26284, "ColumnNotes"), // NE
+		(26295, "Ghi chú công việc"), // Ne
+		(26316, "Task Notes"), // NF
+		(26326, "ColumnSignOff"), // Nf
+		(26339, "Ký xác nhận"), // NG
+		(26354, "Sign-off"), // Ng
+		(26362, "ColumnQC"), // NH
+		(26370, "Nghiệm thu"), // Nh
+		(26382, "Inspection"), // NI
+		(26392, "ColumnDocType"), // Ni
+		(26405, "Loại hồ sơ"), // NJ
+		(26420, "Document Type"), // Nj
+		(26433, "ColumnWBS"), // NK
+		(26442, "Hạng mục cha"), // Nk
+		(26458, "WBS"), // NL
+		(26461, "ColumnCode"), // Nl
+		(26471, "Mã"), // NM
+		(26474, "Code"), // Nm
+		(26478, "StatusNotStarted"), // NN
+		(26494, "Chưa bắt đầu"), // Nn
+		(26512, "Not Started"), // NO
+		(26523, "StatusInProgress"), // No
+		(26539, "Đang thực hiện"), // NP
+		(26558, "In Progress"), // Np
+		(26569, "StatusCompleted"), // NQ
+		(26584, "Hoàn thành"), // Nq
+		(26596, "Completed"), // NR
+		(26605, "StatusOverdue"), // Nr
+		(26618, "Quá hạn"), // NS
+		(26628, "Overdue"), // Ns
+		(26635, "StatusOnHold"), // NT
+		(26647, "Tạm dừng"), // Nt
+		(26659, "On Hold"), // NU
+		(26666, "MsgProjectSaved"), // Nu
+		(26681, "Đã lưu dự án."), // NV
+		(26700, "Project saved."), // Nv
+		(26714, "MsgSaveFailed"), // NW
+		(26727, "Không thể lưu dự án: {0}"), // Nw
+		(26758, "Could not save the project: {0}"), // NX
+		(26789, "MsgLoadProjectFailed"), // Nx
+		(26809, "Không thể mở dự án: {0}"), // NY
+		(26840, "Could not open the project: {0}"), // Ny
+		(26871, "MsgFileNotFoundOrDeleted"), // NZ
+		(26895, "Không tìm thấy tệp hoặc tệp đã bị xóa."), // Nz
+		(26948, "The file was not found or has been deleted."), // nA
+		(26991, "MsgUnsavedChanges"), // na
+		(27008, "Dự án có thay đổi chưa lưu. Bạn có muốn lưu không?"), // nB
+		(27074, "The project has unsaved changes. Do you want to save them?"), // nb
+		(27132, "TitleUnsavedChanges"), // nC
+		(27151, "Thay đổi chưa lưu"), // nc
+		(27173, "Unsaved Changes"), // nD
+		(27188, "MsgNoProjectOpen"), // nd
+		(27204, "Chưa mở dự án nào."), // nE
+		(27229, "No project is open."), // ne
+		(27248, "MsgSelectZoneFirst"), // nF
+		(27266, "Vui lòng chọn một khu vực trước."), // nf
+		(27308, "Please select a zone first."), // nG
+		(27335, "MsgSelectTaskFirst"), // ng
+		(27353, "Vui lòng chọn một công việc trước."), // nH
+		(27398, "Please select a task first."), // nh
+		(27425, "MsgExportSuccess"), // nI
+		(27441, "Xuất tệp thành công."), // ni
+		(27467, "Export completed successfully."), // nJ
+		(27497, "MsgExportFailed"), // nj
+		(27512, "Xuất tệp thất bại: {0}"), // nK
+		(27542, "Export failed: {0}"), // nk
+		(27560, "NoRecentFiles"), // nL
+		(27573, "(Không có tệp gần đây)"), // nl
+		(27603, "(No recent files)"), // nM
+		(27620, "ButtonClose"), // nm
+		(27631, "Đóng"), // nN
+		(27637, "Close"), // nn
+		(27642, "ButtonOK"), // nO
+		(27650, "Đồng ý"), // no
+		(27660, "OK"), // nP
+		(27662, "ButtonApply"), // np
+		(27673, "Áp dụng"), // nQ
+		(27683, "Apply"), // nq
+		(27688, "ButtonYes"), // nR
+		(27697, "Có"), // nr
+		(27700, "Yes"), // nS
+		(27703, "ButtonNo"), // ns
+		(27711, "Không"), // nT
+		(27717, "No"), // nt
+		(27719, "TitleWarning"), // nU
+		(27731, "Cảnh báo"), // nu
+		(27742, "Warning"), // nV
+		(27749, "TitleInfo"), // nv
+		(27758, "Thông báo"), // nW
+		(27769, "Information"), // nw
+		(27780, "TitleError"), // nX
+		(27790, "Lỗi"), // nx
+		(27795, "Error"), // nY
+		(27800, "TitleConfirm"), // ny
+		(27812, "Xác nhận"), // nZ
+		(27823, "Confirm"), // nz
+		(27830, "NewSheetName"), // OA
+		(27842, "Bản vẽ mới"), // Oa
+		(27858, "New Sheet"), // OB
+		(27867, "NewProject"), // Ob
+		(27877, "Dự án mới"), // OC
+		(27891, "New Project"), // Oc
+		(27902, "OpenProject"), // OD
+		(27913, "Mở dự án"), // Od
+		(27926, "Open Project"), // OE
+		(27938, "SaveProject"), // Oe
+		(27949, "Lưu dự án"), // OF
+		(27962, "Save Project"), // Of
+		(27974, "ConfirmDeleteTitle"), // OG
+		(27992, "Xác nhận xóa"), // Og
+		(28008, "Confirm Delete"), // OH
+		(28022, "ImageFilter"), // Oh
+		(28033, "Tệp ảnh|*.jpg;*.jpeg;*.png;*.bmp"), // OI
+		(28069, "Image Files|*.jpg;*.jpeg;*.png;*.bmp"), // Oi
+		(28105, "PasteSuccess"), // OJ
+		(28117, "Đã dán ảnh thành công."), // Oj
+		(28146, "Image pasted successfully."), // OK
+		(28172, " "), // oP
+		(28173, "Segoe UI"), // PV
+		(28181, "ZALROREN"), // PW
+		(28189, "Quản lý công trường"), // Pw
+		(28215, "#0078D4"), // pg
+		(28222, ". "), // pH
+		(28224, "#2980B9"), // po
+		(28231, "%"), // ps
+		(28232, "Đã xảy ra lỗi"), // QZ
+		(28251, "Ảnh"), // Qz
+		(28256, "Hoàn thành"), // qA
+		(28268, "Explorer"), // RT
+		(28276, "DarkMode_Explorer"), // Rt
+		(28293, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
+		(28353, "AppsUseLightTheme"), // Ru
+		(28370, "SystemUsesLightTheme"), // RV
+		(28390, "dark"), // Rv
+		(28394, "light"), // RW
+		(28399, "Ag"), // Rw
+		(28401, "#E74C3C"), // RX
+		(28408, "#F39C12"), // Rx
+		(28415, "#FFD54F"), // RY
+		(28422, "#FF8F00"), // Ry
+		(28429, "↓"), // rd
+		(28432, "#E74C3C"), // rH
+		(28439, "Electrical"), // rK
+		(28449, "Chuẩn bị mặt bằng"), // rl
+		(28474, "Phòng cháy chữa cháy"), // rP
+		(28499, "Hoàn thiện"), // rr
+		(28512, "Cấp thoát nước"), // rt
+		(28532, "Phần thô"), // sA
+		(28543, "Móng"), // sE
+		(28548, "Cơ điện"), // sx
+		(28559, "Hoàn thiện"), // TK
+		(28572, "PDF"), // tl
+		(28575, "Bản vẽ mặt bằng"), // tM
+		(28598, "Ảnh khu vực"), // tm
+		(28613, "Ảnh trước"), // tN
+		(28627, "Ảnh sau"), // tn
+		(28636, "Khác"), // tO
+		(28641, "—"), // to
+		(28644, "Thiếu tệp"), // tQ
+		(28657, "Sẵn có"), // tq
+		(28666, "Công việc cha"), // uy
+		(28682, "Photos"), // VA
+		(28688, "Segoe UI Symbol"), // VK
+		(28703, "Done"), // Vk
+		(28707, "◷ "), // Vm
+		(28711, "◆"), // VW
+		(28714, "◆ "), // wt
+		(28718, "Xóa ảnh khu vực"), // yj
+		(28738, "▭"), // zB
+		(28741, "◯"), // zC
+		(28744, "◉"), // aaO
+		(28747, "▣ "), // aap
+		(28751, " ▾"), // aBz
+		(28755, "Tệp ảnh (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp"), // abc
+		(28818, "There is no image in the clipboard."), // abE
+		(28853, "_screen_"), // abl
+		(28861, "Completed"), // abZ
+		(28870, "Đường: nhấp để thêm điểm; nhấp chuột phải hoặc Space để kết thúc."), // aCD
+		(28962, "Line: click to add points; right-click or Space to finish."), // aCd
+		(29020, "Đa giác: nhấp để thêm đỉnh; nhấp lại điểm đầu hoặc nhấn Enter để khép kín."), // aCE
+		(29124, "Polygon: click to add vertices; click the first point or press Enter to close."), // aCe
+		(29202, "Mũi tên"), // aCF
+		(29211, "Edit"), // aCy
+		(29215, "▤ "), // aDd
+		(29219, "⬠"), // aDq
+		(29222, "➔"), // adb
+		(29225, "╱"), // adE
+		(29228, "☁"), // adi
+		(29231, "↪"), // adL
+		(29234, "❐"), // adN
+		(29237, "▾"), // aef
+		(29240, "Vùng đám mây"), // afC
+		(29256, "Nhấp vào ảnh để đặt công việc."), // aIk
+		(29300, "_clip_"), // aIn
+		(29306, "Progress"), // akU
+		(29314, "Name"), // akX
+		(29318, "▲"), // alP
+		(29321, "Thêm bản vẽ"), // alp
+		(29337, "Add sheet"), // alQ
+		(29346, "▼"), // alq
+		(29349, "Đổi tên bản vẽ"), // alR
+		(29371, "Rename sheet"), // alr
+		(29383, "✎"), // amN
+		(29386, "Mẫu khu vực"), // anw
+		(29401, "Zone templates"), // anX
+		(29415, "⌂ "), // aOk
+		(29419, "▦ "), // aOL
+		(29423, "⚡ "), // aOl
+		(29427, "✧ "), // aOM
+		(29431, "công việc"), // aOm
+		(29443, "tasks"), // aON
+		(29448, "✎ Sửa khung"), // aol
+		(29463, "Màu khu vực"), // aoN
+		(29477, "Zone colour"), // aon
+		(29488, "▲ "), // aPB
+		(29492, "▼ "), // aPG
+		(29496, "Không thể dán ảnh: "), // aPK
+		(29521, "No"), // apD
+		(29523, "Chuyển bản vẽ xuống"), // apd
+		(29550, "Move the sheet down"), // apE
+		(29569, "Chuyển bản vẽ lên"), // ape
+		(29593, "Move the sheet up"), // apF
+		(29610, "+ "), // apf
+		(29612, "✏ "), // apG
+		(29616, "▣ "), // apg
+		(29620, "Thay ảnh bản vẽ"), // apH
+		(29641, "Replace the sheet image"), // aph
+		(29664, "▤ "), // apI
+		(29668, "Nạp ảnh bản vẽ..."), // api
+		(29693, "Load the sheet image..."), // apJ
+		(29716, "Chuyển lên"), // apj
+		(29729, "Move up"), // apK
+		(29736, "Chuyển xuống"), // apk
+		(29752, "Move down"), // apL
+		(29761, "✕ "), // apl
+		(29765, "Xóa bản vẽ"), // apM
+		(29780, "Delete sheet"), // apm
+		(29792, "+ Thêm"), // apN
+		(29799, "Thay ảnh"), // apn
+		(29809, "+ Khu vực"), // apO
+		(29820, "+ Add Zone"), // apo
+		(29830, "Nhấp để mở tab khu vực"), // apP
+		(29861, "Click to open the zone's tab"), // app
+		(29889, "Sửa khung"), // apQ
+		(29900, "Edit Frame"), // apq
+		(29910, "◇ Hình dạng"), // apR
+		(29926, "◇ Shape"), // apr
+		(29935, "Sao chép tên"), // apS
+		(29949, "Copy name"), // aps
+		(29958, "Phóng to khu vực"), // apT
+		(29977, "Zoom to zone"), // apt
+		(29989, "Đổi tên"), // apU
+		(30000, "Duplicate"), // apu
+		(30009, "Delete"), // apV
+		(30015, "✕"), // apv
+		(30018, "+ Add"), // apW
+		(30023, "Thay ảnh"), // apw
+		(30033, "Image"), // apX
+		(30038, "Mẫu danh mục kiểm tra"), // apx
+		(30065, "Checklist templates"), // apY
+		(30084, "Kết cấu"), // apy
+		(30095, "Structure"), // apZ
+		(30104, "Kiến trúc"), // apz
+		(30116, "Architecture"), // aQA
+		(30128, "Quản lý mẫu..."), // aQa
+		(30147, "Manage templates..."), // aQB
+		(30166, "Điểm"), // aQb
+		(30173, "Đường thẳng"), // aQC
+		(30190, "Chưa chọn khu vực"), // aQc
+		(30212, "No zone selected"), // aQD
+		(30228, "✎ Edit Frame"), // aQd
+		(30242, "Chưa có công việc"), // aQE
+		(30264, "No tasks yet"), // aQe
+		(30276, " việc · "), // aQF
+		(30287, " xong · "), // aQf
+		(30296, " tasks · "), // aQG
+		(30306, " done · "), // aQg
+		(30315, "◷ Từ "), // aQH
+		(30324, "◷ From "), // aQh
+		(30333, "◷ Đến "), // aQI
+		(30344, "◷ Until "), // aQi
+		(30354, "◷ Chưa có ngày"), // aQJ
+		(30373, "◷ No dates"), // aQj
+		(30385, "Tên bản vẽ mới:"), // aQK
+		(30407, "Bản vẽ mới"), // aQk
+		(30423, "Tên bản vẽ:"), // aQL
+		(30439, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(30494, "Thông báo"), // aQM
+		(30505, "Xóa bản vẽ \""), // aQm
+		(30522, "\" cùng "), // aQN
+		(30530, " khu vực trên đó?"), // aQn
+		(30552, "⚡"), // aQs
+		(30555, "Công cụ vẽ"), // aQT
+		(30570, "Drawing tools"), // aQt
+		(30583, "Xuất báo cáo khu vực"), // aQU
+		(30609, "Ẩn việc xong"), // aQu
+		(30625, "Hide done"), // aQV
+		(30634, "Ẩn các công việc đã hoàn thành"), // aQv
+		(30674, "Hide completed tasks"), // aQW
+		(30694, "Mở thư mục dữ liệu"), // aQw
+		(30721, "⇩ "), // aQX
+		(30725, "Xuất"), // aQx
+		(30731, "Export"), // aQY
+		(30737, "Xuất danh sách công việc của khu vực"), // aQy
+		(30783, "Export the zone's tasks"), // aQZ
+		(30806, "Xuất CSV"), // aQz
+		(30816, "Export CSV"), // aqA
+		(30826, "▦ "), // aqa
+		(30830, "Xuất Excel"), // aqB
+		(30842, "Export Excel"), // aqb
+		(30854, "Click on the photo to place the task."), // aqd
+		(30891, "Điểm"), // aqe
+		(30898, "Point"), // aqF
+		(30903, "Giữ tỉ lệ"), // aqf
+		(30918, "Giữ nguyên tỉ lệ ảnh"), // aqG
+		(30947, "Keep the photo's aspect ratio"), // aqg
+		(30976, " ★"), // aqm
+		(30980, "Ảnh "), // aqN
+		(30986, "Vùng chữ nhật"), // aqn
+		(31004, "Rectangle Area"), // aqO
+		(31018, "Cloud Area"), // aqo
+		(31028, "Điểm đánh dấu"), // aqP
+		(31048, "Point marker"), // aqp
+		(31060, "▭ "), // aqQ
+		(31064, "Hình chữ nhật"), // aqq
+		(31082, "Rectangle"), // aqR
+		(31091, "◯ "), // aqr
+		(31095, "Hình tròn"), // aqS
+		(31106, "Circle"), // aqs
+		(31112, "➔ "), // aqT
+		(31116, "Mũi tên"), // aqt
+		(31125, "Arrow"), // aqU
+		(31130, "╱ "), // aqu
+		(31134, "Đường thẳng"), // aqV
+		(31151, "Line"), // aqv
+		(31155, "☁ "), // aqW
+		(31159, "Đám mây"), // aqw
+		(31169, "Cloud"), // aqX
+		(31174, "Bộ nhớ tạm không có ảnh."), // aqx
+		(31208, "Ảnh chụp màn hình "), // aqY
+		(31232, "Không thể chụp màn hình: "), // aqy
+		(31264, "Chọn ảnh khu vực"), // aqZ
+		(31286, "Choose a zone photo"), // aqz
+		(31305, "Xóa ảnh của khu vực này?"), // aRA
+		(31337, "Nhấp để khép kín"), // aRa
+		(31360, "Click to close"), // aRB
+		(31374, "_drop_"), // aRb
+		(31380, "LocationPin"), // aRj
+		(31391, "ReviewIcon"), // aRK
+		(31401, "OrderNo"), // aRT
+		(31408, " ◷"), // aRV
+		(31412, " ✓"), // aRv
+		(31416, " ✐"), // aRW
+		(31420, "Xây tô"), // aRw
+		(31428, "Điện"), // aRX
+		(31435, "Khác"), // aRx
+		(31440, "Site preparation"), // aRY
+		(31456, "Foundation"), // aRy
+		(31466, "Rough structure"), // aRZ
+		(31481, "Masonry and plastering"), // aRz
+		(31503, "Plumbing"), // arA
+		(31511, "Finishing"), // ara
+		(31520, "Architecture"), // arB
+		(31532, "Fire protection"), // arb
+		(31547, "Other"), // arC
+		(31552, "✍"), // arc
+		(31555, "(Không)"), // arD
+		(31563, "(None)"), // ard
 		(116425, "UpdateServiceUrl"), // asL
 		(117187, " ÂL"), // asP
 	};

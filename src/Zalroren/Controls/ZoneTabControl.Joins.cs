@@ -1,0 +1,501 @@
+using System.Diagnostics;
+using ClosedXML.Excel;
+using Zalroren.Models;
+using Zalroren.Services;
+
+namespace Zalroren.Controls;
+
+/// <summary>
+/// Joins the pieces of the zone page: each piece calls the fields of ZoneTabControl.cs and the members of the
+/// other pieces under names of its own; here every such name points at the one declaration.
+/// </summary>
+public partial class ZoneTabControl
+{
+    // ── Fields under the pieces' names ────────────────────────────────────────
+    private Pin _pin => efe;
+    private Pin _zone => efe;
+    private Pin currentZone { get => efe; set => efe = value; }
+    private Pin _apin => efe;
+    private Pin pin => efe;
+    private Pin _section => efe;
+    private ProjectService _projectService => efg;
+    private ProjectService _project => efg;
+    private ProjectService projectService => efg;
+    private ProjectService _aprojectService => efg;
+    private Image? _keyplanImage => efh;
+    private Image? _zoneImage { get => efi; set => efi = value; }
+    private Image? _image => efi;
+    private Image? _originalImage => efi;
+    private Image? _processedImage { get => efi; set => efi = value; }
+    private Image? _planImage { get => efj; set => efj = value; }
+    private Image? _keyplanDisplayImage => efj;
+    private bool _planImageShown { get => efk; set => efk = value; }
+    private PinPlanMarkup? _planditional { get => efl; set => efl = value; }
+    private Pin? _planPinOwner { get => efm; set => efm = value; }
+    private PlanPhoto? _planAttachment { get => efn; set => efn = value; }
+    private SplitContainer _splitContainer => efo;
+    private ScrollableDataGridView _taskGrid { get => efp; set => efp = value; }
+    private ScrollableDataGridView zoneGridView => efp;
+    private ScrollableDataGridView dgvTasks => efp;
+    private ScrollableDataGridView _dataGridView => efp;
+    private ScrollableDataGridView _grid => efp;
+    private ScrollableDataGridView dataGridView => efp;
+    private ScrollableDataGridView grid => efp;
+    private TextBox txtZoneName => efq;
+    private TextBox _nameLabel => efq;
+    private TextBox _txtSearch => efq;
+    private ProgressBar _progressBar => efr;
+    private Label _progressLabel => efs;
+    private CheckBox chkShowCompleted => eft;
+    private CheckBox _chkShowAllResults => eft;
+    private Button _toggleButton => efu;
+    private ToolStripButton btnExport => efv;
+    private ToolStripButton btnOpenFolder => efw;
+    private Button _filterButton => efx;
+    private Button _settingsButton => efx;
+    private ToolStripButton? _shapeBtn => efy;
+    private ToolStripButton? _btnCutPaste => efy;
+    private bool _isCutMode { get => efz; set => efz = value; }
+    private ToolStripSplitButton btnWorkAssign => ega;
+    private ToolStripButton btnManageDropdown => egb;
+    private DateTimePicker _datePicker { get => egc; set => egc = value; }
+    private DateTimePicker dateCalendar => egc;
+    private DateTimePicker _inlineCalendar => egc;
+    private DataGridViewCell? editingDateCell { get => egd; set => egd = value; }
+    private DataGridViewCell? _calendarTargetCell { get => egd; set => egd = value; }
+    private int _dragSourceIndex => egf;
+    private int _dragRowIndex { get => egf; set => egf = value; }
+    private int _dragOverIndex => egh;
+    private int _dropTargetRowIndex { get => egh; set => egh = value; }
+    private bool _dropAbove { get => ege; set => ege = value; }
+    private Point _dragStartPoint { get => egg; set => egg = value; }
+    private bool _isDraggingOver { get => egi; set => egi = value; }
+    private Button btnAddTask => egj;
+    private Button _btnClearFilter => egj;
+    private PinShapeType _selectedShape { get => egk; set => egk = value; }
+    private PinShapeType _focusedTaskShapeType => egk;
+    private PinShapeType _drawingShape => egk;
+    private PinShapeType _acurrentShapeType => egk;
+    private bool _isDrawing { get => egl; set => egl = value; }
+    private bool _isDrawingTaskShape { get => egl; set => egl = value; }
+    private bool _aisDrawingShape => egl;
+    private Point? _drawStart { get => egm; set => egm = value; }
+    private Point? _taskDrawStart { get => egm; set => egm = value; }
+    private Point? _adrawStartPos => egm;
+    private Point? _drawCurrentCursor { get => egn; set => egn = value; }
+    private Point? _taskDrawEnd { get => egn; set => egn = value; }
+    private Point? _adrawEndPos => egn;
+    private Point? _tracking { get => egp; set => egp = value; }
+    private Point? _taskDrawMousePos { get => egp; set => egp = value; }
+    private Point? _lastMouseMoveLocation { get => egp; set => egp = value; }
+    private Point? _alastFreehandPos => egp;
+    private List<PointF> _markupPoints => ego;
+    private List<PointF> _currentTaskPoints => ego;
+    private List<PointF> _currentDrawingPoints => ego;
+    private List<PointF> _adrawPoints => ego;
+    private string? _hotkeyHudTitle { get => egq; set => egq = value; }
+    private string? _hotkeyHudHotkey { get => egr; set => egr = value; }
+    private string? _hotkeyHudIcon { get => egs; set => egs = value; }
+    private System.Windows.Forms.Timer _hotkeyHudHideTimer { get => eho; set => eho = value; }
+    private System.Windows.Forms.Timer _progressAnimTimer => eho;
+    private bool _showHotkeyHud { get => ehp; set => ehp = value; }
+    private bool _progressAnimRunning { get => ehp; set => ehp = value; }
+    private PictureBox _pictureBox => egu;
+    private PictureBox _ximageBox => egu;
+    private PictureBox _avatarBox => egu;
+    private PictureBox _grpCanvas => egu;
+    private PictureBox picTaskMap => egu;
+    private Panel _leftPane => egx;
+    private Label _toggleLabel => egy;
+    private Button _removeZoneImageButton => ehe;
+    private Button _uploadZoneImageButton => ehe;
+    private Button btnFullScreen => ehe;
+    private Button? btnLegend => ehf;
+    private Button _btnPrevZone => ehg;
+    private Button btnResetView => ehg;
+    private bool _isTogglingImage { get => ehh; set => ehh = value; }
+    private bool _showPlaceholder => ehh;
+    private CheckBox? _chkShowSeqNos => ehi;
+    private CheckBox? _chkAttachToZone => ehi;
+    private bool _showSeqNos => egt;
+    private string? _filterColumn { get => ehl; set => ehl = value; }
+    private string? _filterValue { get => ehm; set => ehm = value; }
+    private string? _hiddenColumnsSnapshot { get => ehn; set => ehn = value; }
+    private string? _pendingSnapshot { get => ehn; set => ehn = value; }
+    private ZonePhoto? _currentPhoto { get => ehq; set => ehq = value; }
+    private ZonePhoto? _activePhoto => ehq;
+    private ZonePhoto? _zonePhoto { get => ehq; set => ehq = value; }
+    private ZonePhoto? _aactivePhoto => ehq;
+    private Panel _zoneNavBar => ehr;
+    private Button _zonePrevBtn => ehs;
+    private Button _zonePicBtn => eht;
+    private Button _zoneNextBtn => ehu;
+    private System.Windows.Forms.ToolTip _btnAddTaskTooltip => ehj;
+    private (TaskItem Task, TaskMarkup? Extra)? _draggedTaskMarkup { get => ehw; set => ehw = value; }
+    private Point _taskDragLastMousePos { get => ehx; set => ehx = value; }
+    private bool _taskShapeWasDragged { get => ehy; set => ehy = value; }
+    private bool _isDraggingPin => ehy;
+    private Point _taskPanStart { get => eib; set => eib = value; }
+    private bool _isPanningTask { get => eic; set => eic = value; }
+    private float _zoneZoom { get => ehz; set => ehz = value; }
+    private float _taskZoomLevel => ehz;
+    private float zoneZoom { get => ehz; set => ehz = value; }
+    private float _zoomLevel { get => ehz; set => ehz = value; }
+    private float _zoom => ehz;
+    private ref PointF _zonePan => ref eia;
+    private ref PointF _taskPanOffset => ref eia;
+    private ref PointF zonePan => ref eia;
+    private ref PointF _zoomAnchor => ref eia;
+    private ref PointF _panOffset => ref eia;
+    private static List<TaskItem> _taskClipboard { get => eid; set => eid = value; }
+    private Action<string>? _onStatusMessage => StatusPromptRequested;
+    private Action<string>? StatusChanged => StatusPromptRequested;
+    private Action<ZonePhoto>? _onPhotoChanged => CurrentPhotoChanged;
+    private Action<Pin>? _onChanged => NoteContentChanged;
+
+    // State that the pieces keep and ZoneTabControl.cs does not declare
+    private bool _isClosingCalendar;
+    private bool _isPlaying;
+    private string? _cellInitialContentOnEdit;
+    private string? _activeSortColumn;
+    private bool _activeSortDescending;
+    private Image? _scaledKeyplanCache;
+    private bool _lightweightMode;
+    // Controls of another layout that this one does not create (the code that uses them checks for null)
+    private string? staticScheduleColumn, staticCompletionColumn;
+    private bool isPlacementMode;
+    private Label? lblPlacementInstructions;
+    private Button? btnPlacementCancel;
+    private CheckBox? chkPreserveRatio;
+    private CheckBox? _chkLinkToPrevious;
+    private Control? _ganttCanvas, _dashboardControl;
+
+    // ── Grid column names under the pieces' names ─────────────────────────────
+    private static string L_Desc => LocalizationService.ColumnTitle;
+    private static string L_Date => LocalizationService.ColumnStartDate;
+    private static string L_EndDate => LocalizationService.ColumnEndDate;
+    private static string L_Count => LocalizationService.ColumnPhotos;
+    private static string L_Assignee => LocalizationService.ColumnCheckin;
+    private static string L_Section => aua.ben.aRK();
+    private static string L_Forecast => LocalizationService.ColumnDuration;
+    private static string L_ActualDays => LocalizationService.ColumnDuration;
+    private static string L_Total => LocalizationService.ColumnPlannedQty;
+    private static string L_Done => LocalizationService.ColumnActualQty;
+    private static string L_People => LocalizationService.ColumnWorkforce;
+    private static string L_Progress => LocalizationService.ColumnStatus;
+    private static string ProgressColumnName => LocalizationService.ColumnPhotos;
+    private static string StatusColumnName => ColName.NotesIcon;
+    private static string ImageColumnName => ColName.ReviewIcon;
+    private static string ExpandButtonColumnName => aua.ben.aRT();
+    private static string TripColumnName => ColName.WorkType;
+    private static string StartDateColumnName => ColName.StartDate;
+    private static string StartDateColName => ColName.StartDate;
+    private static string EndDateColumnName => ColName.EndDate;
+    private static string EndDateColName => ColName.EndDate;
+    private static string TaskImageFolderName => AssetFolderService.TaskAssetFolder;
+
+    // ── Handlers wired in ZoneTabControl.cs (B, b, ctor) ──────────────────────
+    private void A(object? s, PaintEventArgs e) => ImageBox_Paint(s, e);
+    private void a(object? s, MouseEventArgs e) => PictureBox_MouseDown(s, e);
+    private void B(object? s, MouseEventArgs e) => PictureBox_MouseMove(s, e);
+    private void b(object? s, MouseEventArgs e) => PictureBox_MouseUp(s, e);
+    private void C(object? s, MouseEventArgs e) => OnPictureBoxMouseDown(s, e);
+    private void A(object? s, MouseEventArgs e) => PictureBox_MouseWheel(s, e);
+    private void A(object? s, KeyEventArgs e) => PictureBox_KeyDown(s, e);
+    private void A(object? s, DragEventArgs e) => ImageBox_DragEnter(s, e);
+    private void a(object? s, DragEventArgs e) => ImageBox_DragOver(s, e);
+    private void A(object? s, EventArgs e) => ImageBox_DragLeave(s, e);
+    private void B(object? s, DragEventArgs e) => ImageBox_DragDrop(s, e);
+    private void J(object? s, EventArgs e) => OnZoomSettled(s, e);
+    private void j(object? s, EventArgs e) => OnAvatarBoxMouseEnter(s, e);
+    private void K(object? s, EventArgs e) => OnBtnRainbowClick(s, e);
+    private void B(object? s, PaintEventArgs e) => OnLeftPanePaint(s, e);
+    private void L(object? s, EventArgs e) => OnTogglePaneClick(s, e);
+    private void k(object? s, EventArgs e) => OnToggleLabelClick(s, e);
+    private void l(object? s, EventArgs e) => OnToggleLabelMouseEnter(s, e);
+    private void M(object? s, EventArgs e) => OnToggleLabelMouseLeave(s, e);
+    private void d(object? s, EventArgs e) => OnZoneListButtonClick(s, e);
+    private void E(object? s, EventArgs e) => c();
+    private void e(object? s, EventArgs e) => OnPrevZoneClick(s, e);
+    private void F(object? s, EventArgs e) => OnZoomFitClick(s, e);
+    private void f(object? s, EventArgs e) => OnNextZoneClick(s, e);
+    private void G(object? s, EventArgs e) => OnRemoveZoneImageMouseEnter(s, e);
+    private void g(object? s, EventArgs e) => OnRemoveZoneImageMouseLeave(s, e);
+    private void H(object? s, EventArgs e) => OnUploadZoneImageClick(s, e);
+    private void h(object? s, EventArgs e) => OnRemoveZoneImageClick(s, e);
+    private void I(object? s, EventArgs e) => d();
+    private void i(object? s, EventArgs e) => AddTask();
+    private void m(object? s, EventArgs e) => AddTask();
+    private void N(object? s, EventArgs e) => BrowseAndAttachZoneImage();
+    private void n(object? s, EventArgs e) => OnDeleteCurrentZonePhoto();
+    private void O(object? s, EventArgs e) { if (ehi != null) ehi.Checked = !ehi.Checked; }
+    private void c(object? s, EventArgs e) => OnAvatarVisibleChanged(s, e);
+    private void D(object? s, EventArgs e) => OnZoneTabResize(s, e);
+    private void q() => ExportTasksToExcel();
+    private void r() => OpenDataFolder();
+    private void v() => ManageColumns();
+    private void OpenZoneDataPanel() => OnSettingsClick(efx, EventArgs.Empty);
+    private void ExportTasksToCSV() => ExportCsv();
+    private void HotkeyHudHideTimer_Tick(object? s, EventArgs e) => OnProgressAnimTimerTick(s, e);
+
+    // ── Grid handlers wired in SetupTaskGrid ──────────────────────────────────
+    private void TaskGrid_ColumnWidthChanged(object? s, DataGridViewColumnEventArgs e) => AutoSizeAllRows();
+    private void TaskGrid_RowsAdded(object? s, DataGridViewRowsAddedEventArgs e) => OnGridRowsAdded(s, e);
+    private void TaskGrid_CellBeginEdit(object? s, DataGridViewCellCancelEventArgs e) => OnEditCell(s, e);
+    private void TaskGrid_CellBeginEditTrackInitial(object? s, DataGridViewCellCancelEventArgs e) => OnGridBeginEdit(s, e);
+    private void TaskGrid_CellEndEdit(object? s, DataGridViewCellEventArgs e) => OnCellDoubleClick(s!, e);
+    private void TaskGrid_CellClick(object? s, DataGridViewCellEventArgs e) => DataGrid_CellClick_Async(s, e);
+    private void TaskGrid_CellDoubleClick(object? s, DataGridViewCellEventArgs e) => OnGridCellDoubleClick(s, e);
+    private void TaskGrid_SelectionChanged(object? s, EventArgs e) => RefreshTaskMarkers();
+    private void TaskGrid_ColumnHeaderMouseClick(object? s, DataGridViewCellMouseEventArgs e) => ShowGridFilterMenu(s!, e);
+    private void TaskGrid_DataError(object? s, DataGridViewDataErrorEventArgs e) => OnGridDataError(s, e);
+    private void TaskGrid_KeyDown(object? s, KeyEventArgs e) => DataGrid_KeyDown_Async(s, e);
+    private void TaskGrid_RowPrePaint(object? s, DataGridViewRowPrePaintEventArgs e) => OnGridRowPrePaint(s, e);
+    private void TaskGrid_RowPostPaint(object? s, DataGridViewRowPostPaintEventArgs e) => OnGridRowPostPaint(s, e);
+    private void TaskGrid_MouseDown(object? s, MouseEventArgs e) => DataGrid_MouseDown_Async(s, e);
+    private void TaskGrid_MouseMove(object? s, MouseEventArgs e) => DataGrid_MouseMove_Async(s, e);
+    private void TaskGrid_MouseUp(object? s, MouseEventArgs e) => DataGrid_MouseUp_Async(s, e);
+    private void TaskGrid_MouseLeave(object? s, EventArgs e) => DataGrid_MouseLeave_Async(s, e);
+    private void TaskGrid_DragOver(object? s, DragEventArgs e) => ZoneGridView_DragOver(s!, e);
+    private void TaskGrid_DragLeave(object? s, EventArgs e) => ZoneGridView_DragLeave(s!, e);
+    private void TaskGrid_DragDrop(object? s, DragEventArgs e) => ZoneGridView_DragDrop(s!, e);
+    private void TaskGrid_CellParsing(object? s, DataGridViewCellParsingEventArgs e) => OnGridCellParsing(s, e);
+    private void TaskGrid_CellPainting(object? s, DataGridViewCellPaintingEventArgs e) => dataGridView_CellPainting(s, e);
+    private void TaskGrid_CellMouseMove(object? s, DataGridViewCellMouseEventArgs e) => dataGridView_CellMouseMove(s, e);
+    private void DatePicker_CloseUp(object? s, EventArgs e) => dateCalendar_BlurOrCloseUp(s, e);
+    private void DatePicker_Leave(object? s, EventArgs e) => dateCalendar_BlurOrCloseUp(s, e);
+    private void DatePicker_KeyDown(object? s, KeyEventArgs e) => dateCalendar_KeyDown(s, e);
+    private void TeamComboBox_DrawItem(object? s, DrawItemEventArgs e) => DataGrid_DrawItem(s, e);
+    private void TeamGridComboBox_TextChanged(object? s, EventArgs e) => DataGrid_EditingControl_DropDownStyleChanged(s, e);
+    private void TaskGridEditableComboBox_TextChanged(object? s, EventArgs e) => DataGrid_EditingControl_SelectionChangeCommitted(s, e);
+    private void MemoTextBox_KeyDown(object? s, KeyEventArgs e) => DataGrid_EditingControl_KeyDown(s, e);
+
+    // ── Members called under another name ─────────────────────────────────────
+    private void G() => LoadZoneImage();
+    private void h() => SetupTaskGrid();
+    private void A(bool force) => RefreshZonePlanBackground(force);
+    private void LoadKeyplan(bool force) => RefreshZonePlanBackground(force);
+    private void SetupMap() => LoadZoneImage();
+    private void UpdateAvatarDisplay() => LoadZoneImage();
+    private void ZoomImage(float factor) => A(factor);
+    private void ZoomBy(float factor) => A(factor);
+    private void NavigateZone(int step) => A(step);
+    private void SelectPhoto(ZonePhoto photo) => A(photo);
+    private void AddPhoto(string path, string name) => AddZonePhotoFromFile(path, name);
+    private void AddPhoto() => BrowseAndAttachZoneImage();
+    private void RemoveZoneImage() => OnDeleteCurrentZonePhoto();
+    private void ShowZoneListMenu(Control anchor) => ShowZonePhotoListMenu(anchor);
+    private void ShowZoneImageMenu(Control anchor) => A(anchor);
+    private void ShowSettingsMenu(Control anchor) => ShowShapeMenu(anchor);
+    private void ShowZoneActions() => d();
+    private void OpenReferenceGallery() => d();
+    private void UpdateZoneTooltipLabel() => C();
+    private void UpdateMapPanel() => C();
+    private void UpdateAddTaskTooltip() => C();
+    private void UpdateImageToggleButton() => D();
+    private void UpdateZoneImageButtonState() => D();
+    private void UpdateLegendButtonStyle() => D();
+    private void RefreshToolbarLabels() => D();
+    private void DrawPlaceholder(Graphics g, Rectangle bounds, bool isFullScreen) => DrawKeyplan(g, bounds, isFullScreen);
+    private bool IsHighlightedOnKeyplan(Pin p) => IsInMyProject(p);
+    private RectangleF GetImageRect() => GetTaskImageRect();
+    private RectangleF GetImageDrawRect() => GetTaskImageRect();
+    private TaskItem? HitTestTask(Point location) => FindTaskMarkupHitAt(location);
+    private TaskItem? GetSelectedTask() => GetFocusedTask();
+    private void PinTaskHazard(PinShapeType shape, float x, float y, float w, float h, List<PointF>? points) => AddTaskWithShape(shape, x, y, w, h, points);
+    private void ShowTaskConfigContextMenu(TaskItem task, TaskMarkup? extra, Point pt) => OpenShapeContextMenu(task, extra, pt);
+    private void OpenNotePlanEditor() => ShowNotePlanEditor();
+    private void UndoLastNoteChange() => PerformUndo();
+    private string GetColumnName(string key, string fallback) => GetColText(key, fallback);
+    private void CreateColumns() => InitializeControls();
+    private void ApplyHiddenColumns() => ApplyColumnVisibility();
+    private void RebuildColumns() { InitializeControls(); LoadData(); }
+    private void RefreshGrid() => LoadData();
+    private void RefreshGridDisplay() => LoadData();
+    private void ApplyViewPreset() => LoadData();
+    private void RefreshGridFromPin() => RefreshAllRowStyles();
+    private void ApplyRowHighlighting() => ApplyFilter();
+    private void SyncZoneFilterFromSelection() => ApplyFilter();
+    private void UpdateRowContent(DataGridViewRow row, TaskItem t) => PopulateRow(row, t);
+    private void UpdateRow(DataGridViewRow row, TaskItem t) => PopulateRow(row, t);
+    private void UpdateRowStyle(DataGridViewRow row, TaskItem t) => PopulateRow(row, t);
+    private void ApplyRowEffects(DataGridViewRow row, TaskItem t) => PopulateRow(row, t);
+    private void ApplyGridStyle(int rowIndex) => AutoSizeRow(rowIndex);
+    private void InvalidateRowLayout(int rowIndex) => AutoSizeRow(rowIndex);
+    private void AutoSizeGridColumns() => AutoSizeAllRows();
+    private void ApplyOmgLayout() => AutoSizeAllRows();
+    private void UpdateSummary() => UpdateProgress();
+    private void RefreshSummaryPanel() => UpdateProgress();
+    private void RefreshSummaryRow() => UpdateProgress();
+    private void RefreshHeaderCounts() => UpdateProgress();
+    private void UpdateQuantitySummary() => UpdateProgress();
+    private void UpdateSectionTabsDisplay() => UpdateProgress();
+    private void NotifyTaskCollectionChanged() => UpdateProgress();
+    private void RefreshPredecessorChoices() => PopulateWorkPersonComboBox();
+    private void PopulateDropdowns() => PopulateWorkPersonComboBox();
+    private void RenumberTasks() { EnsureOrderIndex(); UpdateOrderNumbers(); }
+    private void RefreshTaskMarkers() => egu?.Invalidate();
+    private void ClearFloorPlan() => RefreshTaskMarkers();
+    private void RefreshAfterTaskDeletion() => RefreshTaskMarkers();
+    private void AutoUpdateRainbow() => RefreshTaskMarkers();
+    private void UpdateShapeButtonLabel() => C();
+    private void UpdateLayoutMetrics() => EnsureSplitterPosition();
+    private void HandleCellDoubleClick(object? s, DataGridViewCellEventArgs e) => DataGrid_CellDoubleClick_Async(s, e);
+    private void ShowCellContextMenu(Point p, int rowIndex, int columnIndex) => ShowGridContextMenu(p, rowIndex, columnIndex);
+    private void ShowRemarkEditor(TaskItem task, DataGridViewRow row) => ShowNotesEditor(task, row);
+    private void ShowNarrativeEditor(TaskItem task, DataGridViewRow row) => ShowReviewEditor(task, row);
+    private void ShowRowActions(TaskItem task, DataGridViewRow row) => ShowImageGallery(task, row);
+    private void commitCalendarDate() => CloseInlineCalendar();
+    private bool CommitInlineEdits() => ExtendTaskByRightClick();
+    private void ApplyEmptyDateChange() => efp.EndEdit();
+    private void ApplyDailyReportToTask(TaskItem task, string value) => HandlePredecessorChange(task, value);
+    private void CopySelection() => CopySelectionToClipboard();
+    private void PasteFromClipboard() => HandlePasteClipboard();
+    private void PasteClipboard() => HandlePasteClipboard();
+    private List<List<string>> ParseClipboardText(string text) => ParseClipboardData(text);
+    private void ApplyClipboardToCell(DataGridViewColumn column, DataGridViewCell cell, string? value) => AddValueToComboBoxColumn(column, cell, value);
+    private void EnsureRows(int requiredRows) => ExpandRowsIfNeeded(requiredRows);
+    private void DeleteSelectedRows() => DeleteSelectedTasks();
+    private void IndentSelectedTasks() => IndentSelectedTask();
+    private void OutdentSelectedTasks() => OutdentSelectedTask();
+    private void AddNewTaskAt(int rowIndex, bool before) => AddTask();
+    private void OpenTaskMemoForWrite(TaskItem task) => ShowNotesEditor(task, RowOf(task)!);
+    private void ShowTaskDropdown(TaskItem task, DataGridViewRow row) => SelectTaskInGrid(task);
+    private void ShowTaskDropdownForTask(TaskItem task) => SelectTaskInGrid(task);
+    private string GetColumnHeader(string name) => GetColText(name, efp.Columns[name].HeaderText);
+
+    // ── Members no piece defines, written from their callers ──────────────────
+    private DataGridViewRow? RowOf(TaskItem task) => efp.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == task);
+
+    private void DeleteTask(TaskItem task)
+    {
+        SelectTaskInGrid(task);
+        DeleteSelectedTasks();
+    }
+
+    private void EditTaskShape(TaskItem task)
+    {
+        SelectTaskInGrid(task);
+        var key = ehq?.Id ?? Guid.Empty;
+        SetTool(task.GetPhotoMarkup(key, efe.Photos.Count > 0 && efe.Photos[0].Id == key).ShapeType);
+    }
+
+    private void DeleteFocusedTaskPin()
+    {
+        var task = GetFocusedTask();
+        if (task == null) return;
+        var key = ehq?.Id ?? Guid.Empty;
+        var pm = task.GetPhotoMarkup(key, efe.Photos.Count > 0 && efe.Photos[0].Id == key);
+        if (pm.PinX < 0 || pm.PinY < 0) return;
+        efg.RecordSnapshot();
+        pm.ShapeType = PinShapeType.Point;
+        pm.PinX = -1; pm.PinY = -1;
+        pm.RelWidth = -1; pm.RelHeight = -1;
+        pm.RelPoints = null;
+        if (ehq != null && ehq.IsAvatar)
+            task.SyncLegacyMarkupFromPhoto(key);
+        efg.MarkDirty();
+        egu.Invalidate();
+    }
+
+    private void ToggleAnimation()
+    {
+        _isPlaying = !_isPlaying;
+        egu.Invalidate();
+    }
+
+    private void ToggleRowExpanded(TaskItem task)
+    {
+        var rows = efp.Rows.Cast<DataGridViewRow>().Where(r => r.Tag is TaskItem t && IsDescendant(t, task)).ToList();
+        bool show = rows.Any(r => !r.Visible);
+        foreach (var row in rows)
+        {
+            try { row.Visible = show; } catch (InvalidOperationException) { }
+        }
+    }
+
+    private void ExtendStartDateByDay(TaskItem task, DataGridViewRow row)
+    {
+        var start = task.GetEffectiveStartDate(efe.Tasks);
+        if (!start.HasValue || task.IsStartDateLocked) return;
+        efg.RecordSnapshot();
+        task.StartDate = start.Value.AddDays(-1);
+        if (task.EndDate.HasValue)
+            task.DurationDays = (task.EndDate.Value.Date - task.StartDate.Value.Date).Days + 1;
+        efg.MarkDirty();
+        PopulateRow(row, task);
+    }
+
+    private void ExtendEndDateByDay(TaskItem task, DataGridViewRow row)
+    {
+        var end = task.GetEffectiveEndDate(efe.Tasks);
+        if (!end.HasValue) return;
+        efg.RecordSnapshot();
+        task.EndDate = end.Value.AddDays(1);
+        var start = task.GetEffectiveStartDate(efe.Tasks);
+        if (start.HasValue)
+            task.DurationDays = (task.EndDate.Value.Date - start.Value.Date).Days + 1;
+        efg.MarkDirty();
+        PopulateRow(row, task);
+    }
+
+    private void ClearColumnValues(string columnName, string header)
+    {
+        if (!efp.Columns.Contains(columnName)) return;
+        efp.ClearSelection();
+        foreach (DataGridViewRow row in efp.Rows)
+            if (row.Visible) row.Cells[columnName].Selected = true;
+        ClearSelectedCells();
+    }
+
+    private void OpenDataFolder()
+    {
+        try { Process.Start(new ProcessStartInfo(efg.EnsureDataFolder()) { UseShellExecute = true }); }
+        catch (Exception ex) { ThemedMessageBox.Show(ex.Message, aua.ben.QZ(), MessageBoxButtons.OK, MessageBoxIcon.Error); }
+    }
+
+    /// <summary>Writes the zone's tasks as the grid shows them (visible columns, their headers) to an .xlsx file.</summary>
+    private void ExportTasksToExcel()
+    {
+        using var dlg = new SaveFileDialog
+        {
+            Filter = AppText.FileFilterXlsx,
+            FileName = efe.Name + AppText.FileNameTasksXlsxSuffix
+        };
+        if (dlg.ShowDialog(this) != DialogResult.OK) return;
+        try
+        {
+            WriteTasksWorkbook(dlg.FileName);
+            ThemedMessageBox.Show(AppText.ExcelExportComplete, aua.ben.g(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+        catch (Exception ex)
+        {
+            ThemedMessageBox.Show(AppText.CsvImportFailedPrefix + ex.Message, AppText.DialogTitleError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+    }
+
+    private void WriteTasksWorkbook(string path)
+    {
+        var columns = efp.Columns.Cast<DataGridViewColumn>()
+            .Where(c => c.Visible && c is not DataGridViewButtonColumn)
+            .OrderBy(c => c.DisplayIndex).ToList();
+        using var workbook = new XLWorkbook();
+        var sheet = workbook.Worksheets.Add(AppText.ExcelTasksSheetName);
+        for (int c = 0; c < columns.Count; c++)
+        {
+            string header = columns[c].HeaderText, suffix = GetOrigHeader(columns[c].Name);
+            sheet.Cell(1, c + 1).Value = header.EndsWith(suffix) ? header.Substring(0, header.Length - suffix.Length) : header;
+        }
+        sheet.Row(1).Style.Font.Bold = true;
+        int r = 2;
+        foreach (DataGridViewRow row in efp.Rows)
+        {
+            if (row.Tag is not TaskItem) continue;
+            for (int c = 0; c < columns.Count; c++)
+                sheet.Cell(r, c + 1).Value = row.Cells[columns[c].Index].Value?.ToString() ?? string.Empty;
+            r++;
+        }
+        sheet.Columns().AdjustToContents();
+        workbook.SaveAs(path);
+    }
+}
