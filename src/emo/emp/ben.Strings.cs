@@ -1013,257 +1013,321 @@ internal partial class ben
 	public static string OJ() => emd[1474] ?? eme(1474, 28105, 12);
 	public static string Oj() => emd[1475] ?? eme(1475, 28117, 29);
 	public static string OK() => emd[1476] ?? eme(1476, 28146, 26);
-	public static string oP() => emd[1538] ?? eme(1538, 28172, 1);
-	public static string PV() => emd[1602] ?? eme(1602, 28173, 8);
-	public static string PW() => emd[1604] ?? eme(1604, 28181, 8);
-	public static string Pw() => emd[1605] ?? eme(1605, 28189, 26);
-	public static string pg() => emd[1625] ?? eme(1625, 28215, 7);
-	public static string pH() => emd[1626] ?? eme(1626, 28222, 2);
-	public static string po() => emd[1641] ?? eme(1641, 28224, 7);
-	public static string ps() => emd[1649] ?? eme(1649, 28231, 1);
-	public static string QZ() => emd[1714] ?? eme(1714, 28232, 19);
-	public static string Qz() => emd[1715] ?? eme(1715, 28251, 5);
-	public static string qA() => emd[1716] ?? eme(1716, 28256, 12);
-	public static string RT() => emd[1806] ?? eme(1806, 28268, 8);
-	public static string Rt() => emd[1807] ?? eme(1807, 28276, 17);
-	public static string RU() => emd[1808] ?? eme(1808, 28293, 60);
-	public static string Ru() => emd[1809] ?? eme(1809, 28353, 17);
-	public static string RV() => emd[1810] ?? eme(1810, 28370, 20);
-	public static string Rv() => emd[1811] ?? eme(1811, 28390, 4);
-	public static string RW() => emd[1812] ?? eme(1812, 28394, 5);
-	public static string Rw() => emd[1813] ?? eme(1813, 28399, 2);
-	public static string RX() => emd[1814] ?? eme(1814, 28401, 7);
-	public static string Rx() => emd[1815] ?? eme(1815, 28408, 7);
-	public static string RY() => emd[1816] ?? eme(1816, 28415, 7);
-	public static string Ry() => emd[1817] ?? eme(1817, 28422, 7);
-	public static string rd() => emd[1827] ?? eme(1827, 28429, 3);
-	public static string rH() => emd[1834] ?? eme(1834, 28432, 7);
-	public static string rK() => emd[1840] ?? eme(1840, 28439, 10);
-	public static string rl() => emd[1843] ?? eme(1843, 28449, 25);
-	public static string rP() => emd[1850] ?? eme(1850, 28474, 25);
-	public static string rr() => emd[1855] ?? eme(1855, 28499, 13);
-	public static string rt() => emd[1859] ?? eme(1859, 28512, 20);
-	public static string sA() => emd[1924] ?? eme(1924, 28532, 11);
-	public static string sE() => emd[1932] ?? eme(1932, 28543, 5);
-	public static string sx() => emd[1971] ?? eme(1971, 28548, 11);
-	public static string TK() => emd[1996] ?? eme(1996, 28559, 13);
-	public static string tl() => emd[2051] ?? eme(2051, 28572, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 28575, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 28598, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 28613, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 28627, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 28636, 5);
-	public static string to() => emd[2057] ?? eme(2057, 28641, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 28644, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 28657, 9);
-	public static string uy() => emd[2181] ?? eme(2181, 28666, 16);
-	public static string VA() => emd[2184] ?? eme(2184, 28682, 6);
-	public static string VK() => emd[2204] ?? eme(2204, 28688, 15);
-	public static string Vk() => emd[2205] ?? eme(2205, 28703, 4);
-	public static string Vm() => emd[2209] ?? eme(2209, 28707, 4);
-	public static string VW() => emd[2228] ?? eme(2228, 28711, 3);
-	public static string wt() => emd[2379] ?? eme(2379, 28714, 4);
-	public static string yj() => emd[2567] ?? eme(2567, 28718, 20);
-	public static string zB() => emd[2654] ?? eme(2654, 28738, 3);
-	public static string zC() => emd[2656] ?? eme(2656, 28741, 3);
-	public static string aaO() => emd[2784] ?? eme(2784, 28744, 3);
-	public static string aap() => emd[2787] ?? eme(2787, 28747, 4);
-	public static string aBz() => emd[2859] ?? eme(2859, 28751, 4);
-	public static string abc() => emd[2865] ?? eme(2865, 28755, 63);
-	public static string abE() => emd[2868] ?? eme(2868, 28818, 35);
-	public static string abl() => emd[2883] ?? eme(2883, 28853, 8);
-	public static string abZ() => emd[2910] ?? eme(2910, 28861, 9);
-	public static string aCD() => emd[2918] ?? eme(2918, 28870, 92);
-	public static string aCd() => emd[2919] ?? eme(2919, 28962, 58);
-	public static string aCE() => emd[2920] ?? eme(2920, 29020, 104);
-	public static string aCe() => emd[2921] ?? eme(2921, 29124, 78);
-	public static string aCF() => emd[2922] ?? eme(2922, 29202, 9);
-	public static string aCy() => emd[2961] ?? eme(2961, 29211, 4);
-	public static string aDd() => emd[3023] ?? eme(3023, 29215, 4);
-	public static string aDq() => emd[3049] ?? eme(3049, 29219, 3);
-	public static string adb() => emd[3071] ?? eme(3071, 29222, 3);
-	public static string adE() => emd[3076] ?? eme(3076, 29225, 3);
-	public static string adi() => emd[3085] ?? eme(3085, 29228, 3);
-	public static string adL() => emd[3090] ?? eme(3090, 29231, 3);
-	public static string adN() => emd[3094] ?? eme(3094, 29234, 3);
-	public static string aef() => emd[3183] ?? eme(3183, 29237, 3);
-	public static string afC() => emd[3280] ?? eme(3280, 29240, 16);
-	public static string aIk() => emd[3557] ?? eme(3557, 29256, 44);
-	public static string aIn() => emd[3563] ?? eme(3563, 29300, 6);
-	public static string akU() => emd[3836] ?? eme(3836, 29306, 8);
-	public static string akX() => emd[3842] ?? eme(3842, 29314, 4);
-	public static string alP() => emd[3930] ?? eme(3930, 29318, 3);
-	public static string alp() => emd[3931] ?? eme(3931, 29321, 16);
-	public static string alQ() => emd[3932] ?? eme(3932, 29337, 9);
-	public static string alq() => emd[3933] ?? eme(3933, 29346, 3);
-	public static string alR() => emd[3934] ?? eme(3934, 29349, 22);
-	public static string alr() => emd[3935] ?? eme(3935, 29371, 12);
-	public static string amN() => emd[4030] ?? eme(4030, 29383, 3);
-	public static string anw() => emd[4153] ?? eme(4153, 29386, 15);
-	public static string anX() => emd[4154] ?? eme(4154, 29401, 14);
-	public static string aOk() => emd[4181] ?? eme(4181, 29415, 4);
-	public static string aOL() => emd[4182] ?? eme(4182, 29419, 4);
-	public static string aOl() => emd[4183] ?? eme(4183, 29423, 4);
-	public static string aOM() => emd[4184] ?? eme(4184, 29427, 4);
-	public static string aOm() => emd[4185] ?? eme(4185, 29431, 12);
-	public static string aON() => emd[4186] ?? eme(4186, 29443, 5);
-	public static string aol() => emd[4235] ?? eme(4235, 29448, 15);
-	public static string aoN() => emd[4238] ?? eme(4238, 29463, 14);
-	public static string aon() => emd[4239] ?? eme(4239, 29477, 11);
-	public static string aPB() => emd[4266] ?? eme(4266, 29488, 4);
-	public static string aPG() => emd[4276] ?? eme(4276, 29492, 4);
-	public static string aPK() => emd[4284] ?? eme(4284, 29496, 25);
-	public static string apD() => emd[4322] ?? eme(4322, 29521, 2);
-	public static string apd() => emd[4323] ?? eme(4323, 29523, 27);
-	public static string apE() => emd[4324] ?? eme(4324, 29550, 19);
-	public static string ape() => emd[4325] ?? eme(4325, 29569, 24);
-	public static string apF() => emd[4326] ?? eme(4326, 29593, 17);
-	public static string apf() => emd[4327] ?? eme(4327, 29610, 2);
-	public static string apG() => emd[4328] ?? eme(4328, 29612, 4);
-	public static string apg() => emd[4329] ?? eme(4329, 29616, 4);
-	public static string apH() => emd[4330] ?? eme(4330, 29620, 21);
-	public static string aph() => emd[4331] ?? eme(4331, 29641, 23);
-	public static string apI() => emd[4332] ?? eme(4332, 29664, 4);
-	public static string api() => emd[4333] ?? eme(4333, 29668, 25);
-	public static string apJ() => emd[4334] ?? eme(4334, 29693, 23);
-	public static string apj() => emd[4335] ?? eme(4335, 29716, 13);
-	public static string apK() => emd[4336] ?? eme(4336, 29729, 7);
-	public static string apk() => emd[4337] ?? eme(4337, 29736, 16);
-	public static string apL() => emd[4338] ?? eme(4338, 29752, 9);
-	public static string apl() => emd[4339] ?? eme(4339, 29761, 4);
-	public static string apM() => emd[4340] ?? eme(4340, 29765, 15);
-	public static string apm() => emd[4341] ?? eme(4341, 29780, 12);
-	public static string apN() => emd[4342] ?? eme(4342, 29792, 7);
-	public static string apn() => emd[4343] ?? eme(4343, 29799, 10);
-	public static string apO() => emd[4344] ?? eme(4344, 29809, 11);
-	public static string apo() => emd[4345] ?? eme(4345, 29820, 10);
-	public static string apP() => emd[4346] ?? eme(4346, 29830, 31);
-	public static string app() => emd[4347] ?? eme(4347, 29861, 28);
-	public static string apQ() => emd[4348] ?? eme(4348, 29889, 11);
-	public static string apq() => emd[4349] ?? eme(4349, 29900, 10);
-	public static string apR() => emd[4350] ?? eme(4350, 29910, 16);
-	public static string apr() => emd[4351] ?? eme(4351, 29926, 9);
-	public static string apS() => emd[4352] ?? eme(4352, 29935, 14);
-	public static string aps() => emd[4353] ?? eme(4353, 29949, 9);
-	public static string apT() => emd[4354] ?? eme(4354, 29958, 19);
-	public static string apt() => emd[4355] ?? eme(4355, 29977, 12);
-	public static string apU() => emd[4356] ?? eme(4356, 29989, 11);
-	public static string apu() => emd[4357] ?? eme(4357, 30000, 9);
-	public static string apV() => emd[4358] ?? eme(4358, 30009, 6);
-	public static string apv() => emd[4359] ?? eme(4359, 30015, 3);
-	public static string apW() => emd[4360] ?? eme(4360, 30018, 5);
-	public static string apw() => emd[4361] ?? eme(4361, 30023, 10);
-	public static string apX() => emd[4362] ?? eme(4362, 30033, 5);
-	public static string apx() => emd[4363] ?? eme(4363, 30038, 27);
-	public static string apY() => emd[4364] ?? eme(4364, 30065, 19);
-	public static string apy() => emd[4365] ?? eme(4365, 30084, 11);
-	public static string apZ() => emd[4366] ?? eme(4366, 30095, 9);
-	public static string apz() => emd[4367] ?? eme(4367, 30104, 12);
-	public static string aQA() => emd[4368] ?? eme(4368, 30116, 12);
-	public static string aQa() => emd[4369] ?? eme(4369, 30128, 19);
-	public static string aQB() => emd[4370] ?? eme(4370, 30147, 19);
-	public static string aQb() => emd[4371] ?? eme(4371, 30166, 7);
-	public static string aQC() => emd[4372] ?? eme(4372, 30173, 17);
-	public static string aQc() => emd[4373] ?? eme(4373, 30190, 22);
-	public static string aQD() => emd[4374] ?? eme(4374, 30212, 16);
-	public static string aQd() => emd[4375] ?? eme(4375, 30228, 14);
-	public static string aQE() => emd[4376] ?? eme(4376, 30242, 22);
-	public static string aQe() => emd[4377] ?? eme(4377, 30264, 12);
-	public static string aQF() => emd[4378] ?? eme(4378, 30276, 11);
-	public static string aQf() => emd[4379] ?? eme(4379, 30287, 9);
-	public static string aQG() => emd[4380] ?? eme(4380, 30296, 10);
-	public static string aQg() => emd[4381] ?? eme(4381, 30306, 9);
-	public static string aQH() => emd[4382] ?? eme(4382, 30315, 9);
-	public static string aQh() => emd[4383] ?? eme(4383, 30324, 9);
-	public static string aQI() => emd[4384] ?? eme(4384, 30333, 11);
-	public static string aQi() => emd[4385] ?? eme(4385, 30344, 10);
-	public static string aQJ() => emd[4386] ?? eme(4386, 30354, 19);
-	public static string aQj() => emd[4387] ?? eme(4387, 30373, 12);
-	public static string aQK() => emd[4388] ?? eme(4388, 30385, 22);
-	public static string aQk() => emd[4389] ?? eme(4389, 30407, 16);
-	public static string aQL() => emd[4390] ?? eme(4390, 30423, 16);
-	public static string aQl() => emd[4391] ?? eme(4391, 30439, 55);
-	public static string aQM() => emd[4392] ?? eme(4392, 30494, 11);
-	public static string aQm() => emd[4393] ?? eme(4393, 30505, 17);
-	public static string aQN() => emd[4394] ?? eme(4394, 30522, 8);
-	public static string aQn() => emd[4395] ?? eme(4395, 30530, 22);
-	public static string aQs() => emd[4405] ?? eme(4405, 30552, 3);
-	public static string aQT() => emd[4406] ?? eme(4406, 30555, 15);
-	public static string aQt() => emd[4407] ?? eme(4407, 30570, 13);
-	public static string aQU() => emd[4408] ?? eme(4408, 30583, 26);
-	public static string aQu() => emd[4409] ?? eme(4409, 30609, 16);
-	public static string aQV() => emd[4410] ?? eme(4410, 30625, 9);
-	public static string aQv() => emd[4411] ?? eme(4411, 30634, 40);
-	public static string aQW() => emd[4412] ?? eme(4412, 30674, 20);
-	public static string aQw() => emd[4413] ?? eme(4413, 30694, 27);
-	public static string aQX() => emd[4414] ?? eme(4414, 30721, 4);
-	public static string aQx() => emd[4415] ?? eme(4415, 30725, 6);
-	public static string aQY() => emd[4416] ?? eme(4416, 30731, 6);
-	public static string aQy() => emd[4417] ?? eme(4417, 30737, 46);
-	public static string aQZ() => emd[4418] ?? eme(4418, 30783, 23);
-	public static string aQz() => emd[4419] ?? eme(4419, 30806, 10);
-	public static string aqA() => emd[4420] ?? eme(4420, 30816, 10);
-	public static string aqa() => emd[4421] ?? eme(4421, 30826, 4);
-	public static string aqB() => emd[4422] ?? eme(4422, 30830, 12);
-	public static string aqb() => emd[4423] ?? eme(4423, 30842, 12);
-	public static string aqd() => emd[4427] ?? eme(4427, 30854, 37);
-	public static string aqe() => emd[4429] ?? eme(4429, 30891, 7);
-	public static string aqF() => emd[4430] ?? eme(4430, 30898, 5);
-	public static string aqf() => emd[4431] ?? eme(4431, 30903, 15);
-	public static string aqG() => emd[4432] ?? eme(4432, 30918, 29);
-	public static string aqg() => emd[4433] ?? eme(4433, 30947, 29);
-	public static string aqm() => emd[4445] ?? eme(4445, 30976, 4);
-	public static string aqN() => emd[4446] ?? eme(4446, 30980, 6);
-	public static string aqn() => emd[4447] ?? eme(4447, 30986, 18);
-	public static string aqO() => emd[4448] ?? eme(4448, 31004, 14);
-	public static string aqo() => emd[4449] ?? eme(4449, 31018, 10);
-	public static string aqP() => emd[4450] ?? eme(4450, 31028, 20);
-	public static string aqp() => emd[4451] ?? eme(4451, 31048, 12);
-	public static string aqQ() => emd[4452] ?? eme(4452, 31060, 4);
-	public static string aqq() => emd[4453] ?? eme(4453, 31064, 18);
-	public static string aqR() => emd[4454] ?? eme(4454, 31082, 9);
-	public static string aqr() => emd[4455] ?? eme(4455, 31091, 4);
-	public static string aqS() => emd[4456] ?? eme(4456, 31095, 11);
-	public static string aqs() => emd[4457] ?? eme(4457, 31106, 6);
-	public static string aqT() => emd[4458] ?? eme(4458, 31112, 4);
-	public static string aqt() => emd[4459] ?? eme(4459, 31116, 9);
-	public static string aqU() => emd[4460] ?? eme(4460, 31125, 5);
-	public static string aqu() => emd[4461] ?? eme(4461, 31130, 4);
-	public static string aqV() => emd[4462] ?? eme(4462, 31134, 17);
-	public static string aqv() => emd[4463] ?? eme(4463, 31151, 4);
-	public static string aqW() => emd[4464] ?? eme(4464, 31155, 4);
-	public static string aqw() => emd[4465] ?? eme(4465, 31159, 10);
-	public static string aqX() => emd[4466] ?? eme(4466, 31169, 5);
-	public static string aqx() => emd[4467] ?? eme(4467, 31174, 34);
-	public static string aqY() => emd[4468] ?? eme(4468, 31208, 24);
-	public static string aqy() => emd[4469] ?? eme(4469, 31232, 32);
-	public static string aqZ() => emd[4470] ?? eme(4470, 31264, 22);
-	public static string aqz() => emd[4471] ?? eme(4471, 31286, 19);
-	public static string aRA() => emd[4472] ?? eme(4472, 31305, 32);
-	public static string aRa() => emd[4473] ?? eme(4473, 31337, 23);
-	public static string aRB() => emd[4474] ?? eme(4474, 31360, 14);
-	public static string aRb() => emd[4475] ?? eme(4475, 31374, 6);
-	public static string aRj() => emd[4491] ?? eme(4491, 31380, 11);
-	public static string aRK() => emd[4492] ?? eme(4492, 31391, 10);
-	public static string aRT() => emd[4510] ?? eme(4510, 31401, 7);
-	public static string aRV() => emd[4514] ?? eme(4514, 31408, 4);
-	public static string aRv() => emd[4515] ?? eme(4515, 31412, 4);
-	public static string aRW() => emd[4516] ?? eme(4516, 31416, 4);
-	public static string aRw() => emd[4517] ?? eme(4517, 31420, 8);
-	public static string aRX() => emd[4518] ?? eme(4518, 31428, 7);
-	public static string aRx() => emd[4519] ?? eme(4519, 31435, 5);
-	public static string aRY() => emd[4520] ?? eme(4520, 31440, 16);
-	public static string aRy() => emd[4521] ?? eme(4521, 31456, 10);
-	public static string aRZ() => emd[4522] ?? eme(4522, 31466, 15);
-	public static string aRz() => emd[4523] ?? eme(4523, 31481, 22);
-	public static string arA() => emd[4524] ?? eme(4524, 31503, 8);
-	public static string ara() => emd[4525] ?? eme(4525, 31511, 9);
-	public static string arB() => emd[4526] ?? eme(4526, 31520, 12);
-	public static string arb() => emd[4527] ?? eme(4527, 31532, 15);
-	public static string arC() => emd[4528] ?? eme(4528, 31547, 5);
-	public static string arc() => emd[4529] ?? eme(4529, 31552, 3);
-	public static string arD() => emd[4530] ?? eme(4530, 31555, 8);
-	public static string ard() => emd[4531] ?? eme(4531, 31563, 6);
+	public static string Os() => emd[1493] ?? eme(1493, 28172, 17);
+	public static string OT() => emd[1494] ?? eme(1494, 28189, 14);
+	public static string ol() => emd[1531] ?? eme(1531, 28203, 3);
+	public static string oP() => emd[1538] ?? eme(1538, 28206, 1);
+	public static string PI() => emd[1576] ?? eme(1576, 28207, 6);
+	public static string Pi() => emd[1577] ?? eme(1577, 28213, 5);
+	public static string PJ() => emd[1578] ?? eme(1578, 28218, 5);
+	public static string Pj() => emd[1579] ?? eme(1579, 28223, 22);
+	public static string PK() => emd[1580] ?? eme(1580, 28245, 15);
+	public static string Pk() => emd[1581] ?? eme(1581, 28260, 18);
+	public static string PL() => emd[1582] ?? eme(1582, 28278, 10);
+	public static string Pl() => emd[1583] ?? eme(1583, 28288, 19);
+	public static string PM() => emd[1584] ?? eme(1584, 28307, 22);
+	public static string Pm() => emd[1585] ?? eme(1585, 28329, 26);
+	public static string PN() => emd[1586] ?? eme(1586, 28355, 14);
+	public static string Po() => emd[1589] ?? eme(1589, 28369, 23);
+	public static string Pq() => emd[1593] ?? eme(1593, 28392, 101);
+	public static string PR() => emd[1594] ?? eme(1594, 28493, 1);
+	public static string Pr() => emd[1595] ?? eme(1595, 28494, 12);
+	public static string PS() => emd[1596] ?? eme(1596, 28506, 7);
+	public static string PT() => emd[1598] ?? eme(1598, 28513, 22);
+	public static string PV() => emd[1602] ?? eme(1602, 28535, 8);
+	public static string PW() => emd[1604] ?? eme(1604, 28543, 8);
+	public static string Pw() => emd[1605] ?? eme(1605, 28551, 26);
+	public static string PY() => emd[1608] ?? eme(1608, 28577, 7);
+	public static string pA() => emd[1612] ?? eme(1612, 28584, 25);
+	public static string pa() => emd[1613] ?? eme(1613, 28609, 29);
+	public static string pB() => emd[1614] ?? eme(1614, 28638, 27);
+	public static string pb() => emd[1615] ?? eme(1615, 28665, 16);
+	public static string pC() => emd[1616] ?? eme(1616, 28681, 24);
+	public static string pc() => emd[1617] ?? eme(1617, 28705, 21);
+	public static string pD() => emd[1618] ?? eme(1618, 28726, 12);
+	public static string pd() => emd[1619] ?? eme(1619, 28738, 11);
+	public static string pE() => emd[1620] ?? eme(1620, 28749, 19);
+	public static string pe() => emd[1621] ?? eme(1621, 28768, 16);
+	public static string pF() => emd[1622] ?? eme(1622, 28784, 9);
+	public static string pf() => emd[1623] ?? eme(1623, 28793, 14);
+	public static string pG() => emd[1624] ?? eme(1624, 28807, 10);
+	public static string pg() => emd[1625] ?? eme(1625, 28817, 7);
+	public static string pH() => emd[1626] ?? eme(1626, 28824, 2);
+	public static string ph() => emd[1627] ?? eme(1627, 28826, 13);
+	public static string pI() => emd[1628] ?? eme(1628, 28839, 11);
+	public static string pi() => emd[1629] ?? eme(1629, 28850, 21);
+	public static string pJ() => emd[1630] ?? eme(1630, 28871, 20);
+	public static string pj() => emd[1631] ?? eme(1631, 28891, 18);
+	public static string pK() => emd[1632] ?? eme(1632, 28909, 10);
+	public static string pk() => emd[1633] ?? eme(1633, 28919, 18);
+	public static string pL() => emd[1634] ?? eme(1634, 28937, 21);
+	public static string pl() => emd[1635] ?? eme(1635, 28958, 25);
+	public static string pM() => emd[1636] ?? eme(1636, 28983, 21);
+	public static string pm() => emd[1637] ?? eme(1637, 29004, 15);
+	public static string pN() => emd[1638] ?? eme(1638, 29019, 23);
+	public static string pn() => emd[1639] ?? eme(1639, 29042, 21);
+	public static string po() => emd[1641] ?? eme(1641, 29063, 7);
+	public static string ps() => emd[1649] ?? eme(1649, 29070, 1);
+	public static string px() => emd[1659] ?? eme(1659, 29071, 89);
+	public static string pY() => emd[1660] ?? eme(1660, 29160, 67);
+	public static string Qc() => emd[1669] ?? eme(1669, 29227, 3);
+	public static string Qm() => emd[1689] ?? eme(1689, 29230, 2);
+	public static string QN() => emd[1690] ?? eme(1690, 29232, 2);
+	public static string Qn() => emd[1691] ?? eme(1691, 29234, 3);
+	public static string QZ() => emd[1714] ?? eme(1714, 29237, 5);
+	public static string Qz() => emd[1715] ?? eme(1715, 29242, 5);
+	public static string qA() => emd[1716] ?? eme(1716, 29247, 12);
+	public static string qa() => emd[1717] ?? eme(1717, 29259, 10);
+	public static string qC() => emd[1720] ?? eme(1720, 29269, 17);
+	public static string qH() => emd[1730] ?? eme(1730, 29286, 40);
+	public static string qh() => emd[1731] ?? eme(1731, 29326, 35);
+	public static string qI() => emd[1732] ?? eme(1732, 29361, 17);
+	public static string qi() => emd[1733] ?? eme(1733, 29378, 22);
+	public static string qJ() => emd[1734] ?? eme(1734, 29400, 3);
+	public static string RT() => emd[1806] ?? eme(1806, 29403, 8);
+	public static string Rt() => emd[1807] ?? eme(1807, 29411, 17);
+	public static string RU() => emd[1808] ?? eme(1808, 29428, 60);
+	public static string Ru() => emd[1809] ?? eme(1809, 29488, 17);
+	public static string RV() => emd[1810] ?? eme(1810, 29505, 20);
+	public static string Rv() => emd[1811] ?? eme(1811, 29525, 4);
+	public static string RW() => emd[1812] ?? eme(1812, 29529, 5);
+	public static string Rw() => emd[1813] ?? eme(1813, 29534, 2);
+	public static string RX() => emd[1814] ?? eme(1814, 29536, 7);
+	public static string Rx() => emd[1815] ?? eme(1815, 29543, 7);
+	public static string RY() => emd[1816] ?? eme(1816, 29550, 7);
+	public static string Ry() => emd[1817] ?? eme(1817, 29557, 7);
+	public static string rd() => emd[1827] ?? eme(1827, 29564, 3);
+	public static string rH() => emd[1834] ?? eme(1834, 29567, 7);
+	public static string rK() => emd[1840] ?? eme(1840, 29574, 10);
+	public static string rl() => emd[1843] ?? eme(1843, 29584, 25);
+	public static string rP() => emd[1850] ?? eme(1850, 29609, 25);
+	public static string rr() => emd[1855] ?? eme(1855, 29634, 13);
+	public static string rt() => emd[1859] ?? eme(1859, 29647, 20);
+	public static string sA() => emd[1924] ?? eme(1924, 29667, 11);
+	public static string sE() => emd[1932] ?? eme(1932, 29678, 5);
+	public static string sx() => emd[1971] ?? eme(1971, 29683, 11);
+	public static string TK() => emd[1996] ?? eme(1996, 29694, 13);
+	public static string tl() => emd[2051] ?? eme(2051, 29707, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 29710, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 29733, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 29748, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 29762, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 29771, 5);
+	public static string to() => emd[2057] ?? eme(2057, 29776, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 29779, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 29792, 9);
+	public static string uy() => emd[2181] ?? eme(2181, 29801, 16);
+	public static string VA() => emd[2184] ?? eme(2184, 29817, 6);
+	public static string VK() => emd[2204] ?? eme(2204, 29823, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 29838, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 29842, 4);
+	public static string VW() => emd[2228] ?? eme(2228, 29846, 3);
+	public static string wt() => emd[2379] ?? eme(2379, 29849, 4);
+	public static string yj() => emd[2567] ?? eme(2567, 29853, 20);
+	public static string zB() => emd[2654] ?? eme(2654, 29873, 3);
+	public static string zC() => emd[2656] ?? eme(2656, 29876, 3);
+	public static string aaO() => emd[2784] ?? eme(2784, 29879, 3);
+	public static string aap() => emd[2787] ?? eme(2787, 29882, 4);
+	public static string aBz() => emd[2859] ?? eme(2859, 29886, 4);
+	public static string abc() => emd[2865] ?? eme(2865, 29890, 63);
+	public static string abD() => emd[2866] ?? eme(2866, 29953, 6);
+	public static string abE() => emd[2868] ?? eme(2868, 29959, 35);
+	public static string abl() => emd[2883] ?? eme(2883, 29994, 8);
+	public static string abZ() => emd[2910] ?? eme(2910, 30002, 9);
+	public static string aCD() => emd[2918] ?? eme(2918, 30011, 92);
+	public static string aCd() => emd[2919] ?? eme(2919, 30103, 58);
+	public static string aCE() => emd[2920] ?? eme(2920, 30161, 104);
+	public static string aCe() => emd[2921] ?? eme(2921, 30265, 78);
+	public static string aCF() => emd[2922] ?? eme(2922, 30343, 9);
+	public static string aCy() => emd[2961] ?? eme(2961, 30352, 4);
+	public static string aDd() => emd[3023] ?? eme(3023, 30356, 4);
+	public static string aDq() => emd[3049] ?? eme(3049, 30360, 3);
+	public static string adb() => emd[3071] ?? eme(3071, 30363, 3);
+	public static string adE() => emd[3076] ?? eme(3076, 30366, 3);
+	public static string adi() => emd[3085] ?? eme(3085, 30369, 3);
+	public static string adL() => emd[3090] ?? eme(3090, 30372, 3);
+	public static string adN() => emd[3094] ?? eme(3094, 30375, 3);
+	public static string aef() => emd[3183] ?? eme(3183, 30378, 3);
+	public static string afC() => emd[3280] ?? eme(3280, 30381, 16);
+	public static string aIk() => emd[3557] ?? eme(3557, 30397, 44);
+	public static string aIn() => emd[3563] ?? eme(3563, 30441, 6);
+	public static string akU() => emd[3836] ?? eme(3836, 30447, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 30455, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 30459, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 30462, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 30478, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 30487, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 30490, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 30512, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 30524, 3);
+	public static string anw() => emd[4153] ?? eme(4153, 30527, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 30542, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 30556, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 30560, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 30564, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 30568, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 30572, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 30584, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 30589, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 30604, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 30618, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 30629, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 30633, 4);
+	public static string aPK() => emd[4284] ?? eme(4284, 30637, 25);
+	public static string apD() => emd[4322] ?? eme(4322, 30662, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 30664, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 30691, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 30710, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 30734, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 30751, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 30753, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 30757, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 30761, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 30782, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 30805, 4);
+	public static string api() => emd[4333] ?? eme(4333, 30809, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 30834, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 30857, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 30870, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 30877, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 30893, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 30902, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 30906, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 30921, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 30933, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 30940, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 30950, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 30961, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 30971, 31);
+	public static string app() => emd[4347] ?? eme(4347, 31002, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 31030, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 31041, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 31051, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 31067, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 31076, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 31090, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 31099, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 31118, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 31130, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 31141, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 31150, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 31156, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 31159, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 31164, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 31174, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 31179, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 31206, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 31225, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 31236, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 31245, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 31257, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 31269, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 31288, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 31307, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 31314, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 31331, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 31353, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 31369, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 31383, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 31405, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 31417, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 31428, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 31437, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 31447, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 31456, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 31465, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 31474, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 31485, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 31495, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 31514, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 31526, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 31548, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 31564, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 31580, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 31635, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 31646, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 31663, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 31671, 22);
+	public static string aQs() => emd[4405] ?? eme(4405, 31693, 3);
+	public static string aQT() => emd[4406] ?? eme(4406, 31696, 15);
+	public static string aQt() => emd[4407] ?? eme(4407, 31711, 13);
+	public static string aQU() => emd[4408] ?? eme(4408, 31724, 26);
+	public static string aQu() => emd[4409] ?? eme(4409, 31750, 16);
+	public static string aQV() => emd[4410] ?? eme(4410, 31766, 9);
+	public static string aQv() => emd[4411] ?? eme(4411, 31775, 40);
+	public static string aQW() => emd[4412] ?? eme(4412, 31815, 20);
+	public static string aQw() => emd[4413] ?? eme(4413, 31835, 27);
+	public static string aQX() => emd[4414] ?? eme(4414, 31862, 4);
+	public static string aQx() => emd[4415] ?? eme(4415, 31866, 6);
+	public static string aQY() => emd[4416] ?? eme(4416, 31872, 6);
+	public static string aQy() => emd[4417] ?? eme(4417, 31878, 46);
+	public static string aQZ() => emd[4418] ?? eme(4418, 31924, 23);
+	public static string aQz() => emd[4419] ?? eme(4419, 31947, 10);
+	public static string aqA() => emd[4420] ?? eme(4420, 31957, 10);
+	public static string aqa() => emd[4421] ?? eme(4421, 31967, 4);
+	public static string aqB() => emd[4422] ?? eme(4422, 31971, 12);
+	public static string aqb() => emd[4423] ?? eme(4423, 31983, 12);
+	public static string aqd() => emd[4427] ?? eme(4427, 31995, 37);
+	public static string aqe() => emd[4429] ?? eme(4429, 32032, 7);
+	public static string aqF() => emd[4430] ?? eme(4430, 32039, 5);
+	public static string aqf() => emd[4431] ?? eme(4431, 32044, 15);
+	public static string aqG() => emd[4432] ?? eme(4432, 32059, 29);
+	public static string aqg() => emd[4433] ?? eme(4433, 32088, 29);
+	public static string aqm() => emd[4445] ?? eme(4445, 32117, 4);
+	public static string aqN() => emd[4446] ?? eme(4446, 32121, 6);
+	public static string aqn() => emd[4447] ?? eme(4447, 32127, 18);
+	public static string aqO() => emd[4448] ?? eme(4448, 32145, 14);
+	public static string aqo() => emd[4449] ?? eme(4449, 32159, 10);
+	public static string aqP() => emd[4450] ?? eme(4450, 32169, 20);
+	public static string aqp() => emd[4451] ?? eme(4451, 32189, 12);
+	public static string aqQ() => emd[4452] ?? eme(4452, 32201, 4);
+	public static string aqq() => emd[4453] ?? eme(4453, 32205, 18);
+	public static string aqR() => emd[4454] ?? eme(4454, 32223, 9);
+	public static string aqr() => emd[4455] ?? eme(4455, 32232, 4);
+	public static string aqS() => emd[4456] ?? eme(4456, 32236, 11);
+	public static string aqs() => emd[4457] ?? eme(4457, 32247, 6);
+	public static string aqT() => emd[4458] ?? eme(4458, 32253, 4);
+	public static string aqt() => emd[4459] ?? eme(4459, 32257, 9);
+	public static string aqU() => emd[4460] ?? eme(4460, 32266, 5);
+	public static string aqu() => emd[4461] ?? eme(4461, 32271, 4);
+	public static string aqV() => emd[4462] ?? eme(4462, 32275, 17);
+	public static string aqv() => emd[4463] ?? eme(4463, 32292, 4);
+	public static string aqW() => emd[4464] ?? eme(4464, 32296, 4);
+	public static string aqw() => emd[4465] ?? eme(4465, 32300, 10);
+	public static string aqX() => emd[4466] ?? eme(4466, 32310, 5);
+	public static string aqx() => emd[4467] ?? eme(4467, 32315, 34);
+	public static string aqY() => emd[4468] ?? eme(4468, 32349, 24);
+	public static string aqy() => emd[4469] ?? eme(4469, 32373, 32);
+	public static string aqZ() => emd[4470] ?? eme(4470, 32405, 22);
+	public static string aqz() => emd[4471] ?? eme(4471, 32427, 19);
+	public static string aRA() => emd[4472] ?? eme(4472, 32446, 32);
+	public static string aRa() => emd[4473] ?? eme(4473, 32478, 23);
+	public static string aRB() => emd[4474] ?? eme(4474, 32501, 14);
+	public static string aRb() => emd[4475] ?? eme(4475, 32515, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 32521, 11);
+	public static string aRK() => emd[4492] ?? eme(4492, 32532, 10);
+	public static string aRT() => emd[4510] ?? eme(4510, 32542, 7);
+	public static string aRV() => emd[4514] ?? eme(4514, 32549, 4);
+	public static string aRv() => emd[4515] ?? eme(4515, 32553, 4);
+	public static string aRW() => emd[4516] ?? eme(4516, 32557, 4);
+	public static string aRw() => emd[4517] ?? eme(4517, 32561, 8);
+	public static string aRX() => emd[4518] ?? eme(4518, 32569, 7);
+	public static string aRx() => emd[4519] ?? eme(4519, 32576, 5);
+	public static string aRY() => emd[4520] ?? eme(4520, 32581, 16);
+	public static string aRy() => emd[4521] ?? eme(4521, 32597, 10);
+	public static string aRZ() => emd[4522] ?? eme(4522, 32607, 15);
+	public static string aRz() => emd[4523] ?? eme(4523, 32622, 22);
+	public static string arA() => emd[4524] ?? eme(4524, 32644, 8);
+	public static string ara() => emd[4525] ?? eme(4525, 32652, 9);
+	public static string arB() => emd[4526] ?? eme(4526, 32661, 12);
+	public static string arb() => emd[4527] ?? eme(4527, 32673, 15);
+	public static string arC() => emd[4528] ?? eme(4528, 32688, 5);
+	public static string arc() => emd[4529] ?? eme(4529, 32693, 3);
+	public static string arD() => emd[4530] ?? eme(4530, 32696, 8);
+	public static string ard() => emd[4531] ?? eme(4531, 32704, 6);
+	public static string asA() => emd[4628] ?? eme(4628, 32710, 34);
+	public static string asa() => emd[4629] ?? eme(4629, 32744, 3);
+	public static string asB() => emd[4630] ?? eme(4630, 32747, 34);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -1273,7 +1337,12 @@ internal partial class ben
 		(1209, "Title"), // O
 		(1214, "WorkType"), // o
 		(1756, "ParentTask"), // v
+		(2886, "BuildMeetingMinutesRows"), // aK
+		(3088, "•  "), // aR
 		(3203, ")"), // aU
+		(3204, "     "), // au
+		(3359, "DrawMeetingMinutesPage"), // aX
+		(3492, "PrintMeetingPageAatLayout"), // ay
 		(4009, ""), // BG
 		(4084, ": "), // BJ
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
@@ -1281,6 +1350,7 @@ internal partial class ben
 		(5105, "system"), // Bw
 		(5198, "8"), // bB
 		(5257, ".."), // bd
+		(5433, "+"), // bJ
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
 		(5609, "%"), // bp
@@ -1313,7 +1383,24 @@ internal partial class ben
 		(6032, "Ghi chú"), // CG
 		(6040, "Review"), // Cg
 		(6093, " – "), // CI
+		(6103, "."), // CJ
 		(6265, " - "), // Cn
+		(6507, "A4"), // CU
+		(6540, "STT"), // Cv
+		(6676, "Nội dung"), // cD
+		(6686, "Người/Đơn vị"), // cd
+		(6705, "Hạn"), // cE
+		(6710, "MẶT BẰNG: "), // ce
+		(6724, " ↳ "), // cF
+		(6729, "\r\n"), // cf
+		(6731, "\r"), // cG
+		(6732, "\n"), // cg
+		(6733, "◦"), // cH
+		(6736, "▸"), // ch
+		(6739, "     ◦  "), // cI
+		(6749, "["), // ci
+		(6750, "] "), // cJ
+		(6752, " ↳ ["), // cj
 		(6763, "_"), // ck
 		(7987, "yyyyMMdd_HHmmss"), // Dh
 		(8014, "photos"), // DJ
@@ -2323,257 +2410,339 @@ internal partial class ben
 		(28105, "PasteSuccess"), // OJ
 		(28117, "Đã dán ảnh thành công."), // Oj
 		(28146, "Image pasted successfully."), // OK
-		(28172, " "), // oP
-		(28173, "Segoe UI"), // PV
-		(28181, "ZALROREN"), // PW
-		(28189, "Quản lý công trường"), // Pw
-		(28215, "#0078D4"), // pg
-		(28222, ". "), // pH
-		(28224, "#2980B9"), // po
-		(28231, "%"), // ps
-		(28232, "Đã xảy ra lỗi"), // QZ
-		(28251, "Ảnh"), // Qz
-		(28256, "Hoàn thành"), // qA
-		(28268, "Explorer"), // RT
-		(28276, "DarkMode_Explorer"), // Rt
-		(28293, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
-		(28353, "AppsUseLightTheme"), // Ru
-		(28370, "SystemUsesLightTheme"), // RV
-		(28390, "dark"), // Rv
-		(28394, "light"), // RW
-		(28399, "Ag"), // Rw
-		(28401, "#E74C3C"), // RX
-		(28408, "#F39C12"), // Rx
-		(28415, "#FFD54F"), // RY
-		(28422, "#FF8F00"), // Ry
-		(28429, "↓"), // rd
-		(28432, "#E74C3C"), // rH
-		(28439, "Electrical"), // rK
-		(28449, "Chuẩn bị mặt bằng"), // rl
-		(28474, "Phòng cháy chữa cháy"), // rP
-		(28499, "Hoàn thiện"), // rr
-		(28512, "Cấp thoát nước"), // rt
-		(28532, "Phần thô"), // sA
-		(28543, "Móng"), // sE
-		(28548, "Cơ điện"), // sx
-		(28559, "Hoàn thiện"), // TK
-		(28572, "PDF"), // tl
-		(28575, "Bản vẽ mặt bằng"), // tM
-		(28598, "Ảnh khu vực"), // tm
-		(28613, "Ảnh trước"), // tN
-		(28627, "Ảnh sau"), // tn
-		(28636, "Khác"), // tO
-		(28641, "—"), // to
-		(28644, "Thiếu tệp"), // tQ
-		(28657, "Sẵn có"), // tq
-		(28666, "Công việc cha"), // uy
-		(28682, "Photos"), // VA
-		(28688, "Segoe UI Symbol"), // VK
-		(28703, "Done"), // Vk
-		(28707, "◷ "), // Vm
-		(28711, "◆"), // VW
-		(28714, "◆ "), // wt
-		(28718, "Xóa ảnh khu vực"), // yj
-		(28738, "▭"), // zB
-		(28741, "◯"), // zC
-		(28744, "◉"), // aaO
-		(28747, "▣ "), // aap
-		(28751, " ▾"), // aBz
-		(28755, "Tệp ảnh (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp"), // abc
-		(28818, "There is no image in the clipboard."), // abE
-		(28853, "_screen_"), // abl
-		(28861, "Completed"), // abZ
-		(28870, "Đường: nhấp để thêm điểm; nhấp chuột phải hoặc Space để kết thúc."), // aCD
-		(28962, "Line: click to add points; right-click or Space to finish."), // aCd
-		(29020, "Đa giác: nhấp để thêm đỉnh; nhấp lại điểm đầu hoặc nhấn Enter để khép kín."), // aCE
-		(29124, "Polygon: click to add vertices; click the first point or press Enter to close."), // aCe
-		(29202, "Mũi tên"), // aCF
-		(29211, "Edit"), // aCy
-		(29215, "▤ "), // aDd
-		(29219, "⬠"), // aDq
-		(29222, "➔"), // adb
-		(29225, "╱"), // adE
-		(29228, "☁"), // adi
-		(29231, "↪"), // adL
-		(29234, "❐"), // adN
-		(29237, "▾"), // aef
-		(29240, "Vùng đám mây"), // afC
-		(29256, "Nhấp vào ảnh để đặt công việc."), // aIk
-		(29300, "_clip_"), // aIn
-		(29306, "Progress"), // akU
-		(29314, "Name"), // akX
-		(29318, "▲"), // alP
-		(29321, "Thêm bản vẽ"), // alp
-		(29337, "Add sheet"), // alQ
-		(29346, "▼"), // alq
-		(29349, "Đổi tên bản vẽ"), // alR
-		(29371, "Rename sheet"), // alr
-		(29383, "✎"), // amN
-		(29386, "Mẫu khu vực"), // anw
-		(29401, "Zone templates"), // anX
-		(29415, "⌂ "), // aOk
-		(29419, "▦ "), // aOL
-		(29423, "⚡ "), // aOl
-		(29427, "✧ "), // aOM
-		(29431, "công việc"), // aOm
-		(29443, "tasks"), // aON
-		(29448, "✎ Sửa khung"), // aol
-		(29463, "Màu khu vực"), // aoN
-		(29477, "Zone colour"), // aon
-		(29488, "▲ "), // aPB
-		(29492, "▼ "), // aPG
-		(29496, "Không thể dán ảnh: "), // aPK
-		(29521, "No"), // apD
-		(29523, "Chuyển bản vẽ xuống"), // apd
-		(29550, "Move the sheet down"), // apE
-		(29569, "Chuyển bản vẽ lên"), // ape
-		(29593, "Move the sheet up"), // apF
-		(29610, "+ "), // apf
-		(29612, "✏ "), // apG
-		(29616, "▣ "), // apg
-		(29620, "Thay ảnh bản vẽ"), // apH
-		(29641, "Replace the sheet image"), // aph
-		(29664, "▤ "), // apI
-		(29668, "Nạp ảnh bản vẽ..."), // api
-		(29693, "Load the sheet image..."), // apJ
-		(29716, "Chuyển lên"), // apj
-		(29729, "Move up"), // apK
-		(29736, "Chuyển xuống"), // apk
-		(29752, "Move down"), // apL
-		(29761, "✕ "), // apl
-		(29765, "Xóa bản vẽ"), // apM
-		(29780, "Delete sheet"), // apm
-		(29792, "+ Thêm"), // apN
-		(29799, "Thay ảnh"), // apn
-		(29809, "+ Khu vực"), // apO
-		(29820, "+ Add Zone"), // apo
-		(29830, "Nhấp để mở tab khu vực"), // apP
-		(29861, "Click to open the zone's tab"), // app
-		(29889, "Sửa khung"), // apQ
-		(29900, "Edit Frame"), // apq
-		(29910, "◇ Hình dạng"), // apR
-		(29926, "◇ Shape"), // apr
-		(29935, "Sao chép tên"), // apS
-		(29949, "Copy name"), // aps
-		(29958, "Phóng to khu vực"), // apT
-		(29977, "Zoom to zone"), // apt
-		(29989, "Đổi tên"), // apU
-		(30000, "Duplicate"), // apu
-		(30009, "Delete"), // apV
-		(30015, "✕"), // apv
-		(30018, "+ Add"), // apW
-		(30023, "Thay ảnh"), // apw
-		(30033, "Image"), // apX
-		(30038, "Mẫu danh mục kiểm tra"), // apx
-		(30065, "Checklist templates"), // apY
-		(30084, "Kết cấu"), // apy
-		(30095, "Structure"), // apZ
-		(30104, "Kiến trúc"), // apz
-		(30116, "Architecture"), // aQA
-		(30128, "Quản lý mẫu..."), // aQa
-		(30147, "Manage templates..."), // aQB
-		(30166, "Điểm"), // aQb
-		(30173, "Đường thẳng"), // aQC
-		(30190, "Chưa chọn khu vực"), // aQc
-		(30212, "No zone selected"), // aQD
-		(30228, "✎ Edit Frame"), // aQd
-		(30242, "Chưa có công việc"), // aQE
-		(30264, "No tasks yet"), // aQe
-		(30276, " việc · "), // aQF
-		(30287, " xong · "), // aQf
-		(30296, " tasks · "), // aQG
-		(30306, " done · "), // aQg
-		(30315, "◷ Từ "), // aQH
-		(30324, "◷ From "), // aQh
-		(30333, "◷ Đến "), // aQI
-		(30344, "◷ Until "), // aQi
-		(30354, "◷ Chưa có ngày"), // aQJ
-		(30373, "◷ No dates"), // aQj
-		(30385, "Tên bản vẽ mới:"), // aQK
-		(30407, "Bản vẽ mới"), // aQk
-		(30423, "Tên bản vẽ:"), // aQL
-		(30439, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
-		(30494, "Thông báo"), // aQM
-		(30505, "Xóa bản vẽ \""), // aQm
-		(30522, "\" cùng "), // aQN
-		(30530, " khu vực trên đó?"), // aQn
-		(30552, "⚡"), // aQs
-		(30555, "Công cụ vẽ"), // aQT
-		(30570, "Drawing tools"), // aQt
-		(30583, "Xuất báo cáo khu vực"), // aQU
-		(30609, "Ẩn việc xong"), // aQu
-		(30625, "Hide done"), // aQV
-		(30634, "Ẩn các công việc đã hoàn thành"), // aQv
-		(30674, "Hide completed tasks"), // aQW
-		(30694, "Mở thư mục dữ liệu"), // aQw
-		(30721, "⇩ "), // aQX
-		(30725, "Xuất"), // aQx
-		(30731, "Export"), // aQY
-		(30737, "Xuất danh sách công việc của khu vực"), // aQy
-		(30783, "Export the zone's tasks"), // aQZ
-		(30806, "Xuất CSV"), // aQz
-		(30816, "Export CSV"), // aqA
-		(30826, "▦ "), // aqa
-		(30830, "Xuất Excel"), // aqB
-		(30842, "Export Excel"), // aqb
-		(30854, "Click on the photo to place the task."), // aqd
-		(30891, "Điểm"), // aqe
-		(30898, "Point"), // aqF
-		(30903, "Giữ tỉ lệ"), // aqf
-		(30918, "Giữ nguyên tỉ lệ ảnh"), // aqG
-		(30947, "Keep the photo's aspect ratio"), // aqg
-		(30976, " ★"), // aqm
-		(30980, "Ảnh "), // aqN
-		(30986, "Vùng chữ nhật"), // aqn
-		(31004, "Rectangle Area"), // aqO
-		(31018, "Cloud Area"), // aqo
-		(31028, "Điểm đánh dấu"), // aqP
-		(31048, "Point marker"), // aqp
-		(31060, "▭ "), // aqQ
-		(31064, "Hình chữ nhật"), // aqq
-		(31082, "Rectangle"), // aqR
-		(31091, "◯ "), // aqr
-		(31095, "Hình tròn"), // aqS
-		(31106, "Circle"), // aqs
-		(31112, "➔ "), // aqT
-		(31116, "Mũi tên"), // aqt
-		(31125, "Arrow"), // aqU
-		(31130, "╱ "), // aqu
-		(31134, "Đường thẳng"), // aqV
-		(31151, "Line"), // aqv
-		(31155, "☁ "), // aqW
-		(31159, "Đám mây"), // aqw
-		(31169, "Cloud"), // aqX
-		(31174, "Bộ nhớ tạm không có ảnh."), // aqx
-		(31208, "Ảnh chụp màn hình "), // aqY
-		(31232, "Không thể chụp màn hình: "), // aqy
-		(31264, "Chọn ảnh khu vực"), // aqZ
-		(31286, "Choose a zone photo"), // aqz
-		(31305, "Xóa ảnh của khu vực này?"), // aRA
-		(31337, "Nhấp để khép kín"), // aRa
-		(31360, "Click to close"), // aRB
-		(31374, "_drop_"), // aRb
-		(31380, "LocationPin"), // aRj
-		(31391, "ReviewIcon"), // aRK
-		(31401, "OrderNo"), // aRT
-		(31408, " ◷"), // aRV
-		(31412, " ✓"), // aRv
-		(31416, " ✐"), // aRW
-		(31420, "Xây tô"), // aRw
-		(31428, "Điện"), // aRX
-		(31435, "Khác"), // aRx
-		(31440, "Site preparation"), // aRY
-		(31456, "Foundation"), // aRy
-		(31466, "Rough structure"), // aRZ
-		(31481, "Masonry and plastering"), // aRz
-		(31503, "Plumbing"), // arA
-		(31511, "Finishing"), // ara
-		(31520, "Architecture"), // arB
-		(31532, "Fire protection"), // arb
-		(31547, "Other"), // arC
-		(31552, "✍"), // arc
-		(31555, "(Không)"), // arD
-		(31563, "(None)"), // ard
+		(28172, "Tên công việc"), // Os
+		(28189, "Tiến độ: "), // OT
+		(28203, " - "), // ol
+		(28206, " "), // oP
+		(28207, "dejavu"), // PI
+		(28213, "segoe"), // Pi
+		(28218, "arial"), // PJ
+		(28223, "DejaVuSans-BoldOblique"), // Pj
+		(28245, "DejaVuSans-Bold"), // PK
+		(28260, "DejaVuSans-Oblique"), // Pk
+		(28278, "DejaVuSans"), // PL
+		(28288, "DejaVuSans-Bold.ttf"), // Pl
+		(28307, "DejaVuSans-Oblique.ttf"), // PM
+		(28329, "DejaVuSans-BoldOblique.ttf"), // Pm
+		(28355, "DejaVuSans.ttf"), // PN
+		(28369, "Tệp PDF (*.pdf)|*.pdf"), // Po
+		(28392, "^((①|②|③|④|⑤|⑥|⑦|⑧|⑨|⑩|⑪|⑫|⑬|⑭|⑮|⑯|⑰|⑱|⑲|⑳|\\d+)[.、\\s])?(.*)"), // Pq
+		(28493, ":"), // PR
+		(28494, "hạng mục"), // Pr
+		(28506, "section"), // PS
+		(28513, "Microsoft Print to PDF"), // PT
+		(28535, "Segoe UI"), // PV
+		(28543, "ZALROREN"), // PW
+		(28551, "Quản lý công trường"), // Pw
+		(28577, "Ảnh: "), // PY
+		(28584, "BÁO CÁO HÌNH ẢNH –"), // pA
+		(28609, "Không có ảnh mặt bằng"), // pa
+		(28638, "DANH SÁCH CÔNG VIỆC –"), // pB
+		(28665, "Số khu vực: "), // pb
+		(28681, "  |  Số công việc: "), // pC
+		(28705, "Người phụ trách"), // pc
+		(28726, "Bắt đầu"), // pD
+		(28738, "Kết thúc"), // pd
+		(28749, "Công tác trước"), // pE
+		(28768, "Hạng mục cha"), // pe
+		(28784, "KL tổng"), // pF
+		(28793, "KL thực tế"), // pf
+		(28807, "Giám sát"), // pG
+		(28817, "#0078D4"), // pg
+		(28824, ". "), // pH
+		(28826, "(tiếp theo)"), // ph
+		(28839, "(continued)"), // pI
+		(28850, "Chưa có thời gian"), // pi
+		(28871, "%  |  Hoàn thành: "), // pJ
+		(28891, "  |  Thời gian: "), // pj
+		(28909, "Ghi chú: "), // pK
+		(28919, "Chưa có ghi chú"), // pk
+		(28937, "Chưa có đánh giá"), // pL
+		(28958, "Ghi chú & ảnh trước"), // pl
+		(28983, "Notes & before photos"), // pM
+		(29004, "Chưa có ảnh"), // pm
+		(29019, "Đánh giá & ảnh sau"), // pN
+		(29042, "Review & after photos"), // pn
+		(29063, "#2980B9"), // po
+		(29070, "%"), // ps
+		(29071, "Không thể ghi đè tệp PDF, tệp có thể đang mở trong chương trình khác. "), // px
+		(29160, "Cannot overwrite the PDF, the file may be open in another program. "), // pY
+		(29227, "..."), // Qc
+		(29230, "- "), // Qm
+		(29232, "* "), // QN
+		(29234, "•"), // Qn
+		(29237, "Lỗi"), // QZ
+		(29242, "Ảnh"), // Qz
+		(29247, "Hoàn thành"), // qA
+		(29259, "          "), // qa
+		(29269, "Chưa phân công"), // qC
+		(29286, "Lưu phiếu kiểm tra nội bộ (PDF)"), // qH
+		(29326, "Save the internal inspection as PDF"), // qh
+		(29361, "_KiemTraNoiBo.pdf"), // qI
+		(29378, "Lỗi khi xuất PDF: "), // qi
+		(29400, "…"), // qJ
+		(29403, "Explorer"), // RT
+		(29411, "DarkMode_Explorer"), // Rt
+		(29428, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
+		(29488, "AppsUseLightTheme"), // Ru
+		(29505, "SystemUsesLightTheme"), // RV
+		(29525, "dark"), // Rv
+		(29529, "light"), // RW
+		(29534, "Ag"), // Rw
+		(29536, "#E74C3C"), // RX
+		(29543, "#F39C12"), // Rx
+		(29550, "#FFD54F"), // RY
+		(29557, "#FF8F00"), // Ry
+		(29564, "↓"), // rd
+		(29567, "#E74C3C"), // rH
+		(29574, "Electrical"), // rK
+		(29584, "Chuẩn bị mặt bằng"), // rl
+		(29609, "Phòng cháy chữa cháy"), // rP
+		(29634, "Hoàn thiện"), // rr
+		(29647, "Cấp thoát nước"), // rt
+		(29667, "Phần thô"), // sA
+		(29678, "Móng"), // sE
+		(29683, "Cơ điện"), // sx
+		(29694, "Hoàn thiện"), // TK
+		(29707, "PDF"), // tl
+		(29710, "Bản vẽ mặt bằng"), // tM
+		(29733, "Ảnh khu vực"), // tm
+		(29748, "Ảnh trước"), // tN
+		(29762, "Ảnh sau"), // tn
+		(29771, "Khác"), // tO
+		(29776, "—"), // to
+		(29779, "Thiếu tệp"), // tQ
+		(29792, "Sẵn có"), // tq
+		(29801, "Công việc cha"), // uy
+		(29817, "Photos"), // VA
+		(29823, "Segoe UI Symbol"), // VK
+		(29838, "Done"), // Vk
+		(29842, "◷ "), // Vm
+		(29846, "◆"), // VW
+		(29849, "◆ "), // wt
+		(29853, "Xóa ảnh khu vực"), // yj
+		(29873, "▭"), // zB
+		(29876, "◯"), // zC
+		(29879, "◉"), // aaO
+		(29882, "▣ "), // aap
+		(29886, " ▾"), // aBz
+		(29890, "Tệp ảnh (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp"), // abc
+		(29953, "Ảnh "), // abD
+		(29959, "There is no image in the clipboard."), // abE
+		(29994, "_screen_"), // abl
+		(30002, "Completed"), // abZ
+		(30011, "Đường: nhấp để thêm điểm; nhấp chuột phải hoặc Space để kết thúc."), // aCD
+		(30103, "Line: click to add points; right-click or Space to finish."), // aCd
+		(30161, "Đa giác: nhấp để thêm đỉnh; nhấp lại điểm đầu hoặc nhấn Enter để khép kín."), // aCE
+		(30265, "Polygon: click to add vertices; click the first point or press Enter to close."), // aCe
+		(30343, "Mũi tên"), // aCF
+		(30352, "Edit"), // aCy
+		(30356, "▤ "), // aDd
+		(30360, "⬠"), // aDq
+		(30363, "➔"), // adb
+		(30366, "╱"), // adE
+		(30369, "☁"), // adi
+		(30372, "↪"), // adL
+		(30375, "❐"), // adN
+		(30378, "▾"), // aef
+		(30381, "Vùng đám mây"), // afC
+		(30397, "Nhấp vào ảnh để đặt công việc."), // aIk
+		(30441, "_clip_"), // aIn
+		(30447, "Progress"), // akU
+		(30455, "Name"), // akX
+		(30459, "▲"), // alP
+		(30462, "Thêm bản vẽ"), // alp
+		(30478, "Add sheet"), // alQ
+		(30487, "▼"), // alq
+		(30490, "Đổi tên bản vẽ"), // alR
+		(30512, "Rename sheet"), // alr
+		(30524, "✎"), // amN
+		(30527, "Mẫu khu vực"), // anw
+		(30542, "Zone templates"), // anX
+		(30556, "⌂ "), // aOk
+		(30560, "▦ "), // aOL
+		(30564, "⚡ "), // aOl
+		(30568, "✧ "), // aOM
+		(30572, "công việc"), // aOm
+		(30584, "tasks"), // aON
+		(30589, "✎ Sửa khung"), // aol
+		(30604, "Màu khu vực"), // aoN
+		(30618, "Zone colour"), // aon
+		(30629, "▲ "), // aPB
+		(30633, "▼ "), // aPG
+		(30637, "Không thể dán ảnh: "), // aPK
+		(30662, "No"), // apD
+		(30664, "Chuyển bản vẽ xuống"), // apd
+		(30691, "Move the sheet down"), // apE
+		(30710, "Chuyển bản vẽ lên"), // ape
+		(30734, "Move the sheet up"), // apF
+		(30751, "+ "), // apf
+		(30753, "✏ "), // apG
+		(30757, "▣ "), // apg
+		(30761, "Thay ảnh bản vẽ"), // apH
+		(30782, "Replace the sheet image"), // aph
+		(30805, "▤ "), // apI
+		(30809, "Nạp ảnh bản vẽ..."), // api
+		(30834, "Load the sheet image..."), // apJ
+		(30857, "Chuyển lên"), // apj
+		(30870, "Move up"), // apK
+		(30877, "Chuyển xuống"), // apk
+		(30893, "Move down"), // apL
+		(30902, "✕ "), // apl
+		(30906, "Xóa bản vẽ"), // apM
+		(30921, "Delete sheet"), // apm
+		(30933, "+ Thêm"), // apN
+		(30940, "Thay ảnh"), // apn
+		(30950, "+ Khu vực"), // apO
+		(30961, "+ Add Zone"), // apo
+		(30971, "Nhấp để mở tab khu vực"), // apP
+		(31002, "Click to open the zone's tab"), // app
+		(31030, "Sửa khung"), // apQ
+		(31041, "Edit Frame"), // apq
+		(31051, "◇ Hình dạng"), // apR
+		(31067, "◇ Shape"), // apr
+		(31076, "Sao chép tên"), // apS
+		(31090, "Copy name"), // aps
+		(31099, "Phóng to khu vực"), // apT
+		(31118, "Zoom to zone"), // apt
+		(31130, "Đổi tên"), // apU
+		(31141, "Duplicate"), // apu
+		(31150, "Delete"), // apV
+		(31156, "✕"), // apv
+		(31159, "+ Add"), // apW
+		(31164, "Thay ảnh"), // apw
+		(31174, "Image"), // apX
+		(31179, "Mẫu danh mục kiểm tra"), // apx
+		(31206, "Checklist templates"), // apY
+		(31225, "Kết cấu"), // apy
+		(31236, "Structure"), // apZ
+		(31245, "Kiến trúc"), // apz
+		(31257, "Architecture"), // aQA
+		(31269, "Quản lý mẫu..."), // aQa
+		(31288, "Manage templates..."), // aQB
+		(31307, "Điểm"), // aQb
+		(31314, "Đường thẳng"), // aQC
+		(31331, "Chưa chọn khu vực"), // aQc
+		(31353, "No zone selected"), // aQD
+		(31369, "✎ Edit Frame"), // aQd
+		(31383, "Chưa có công việc"), // aQE
+		(31405, "No tasks yet"), // aQe
+		(31417, " việc · "), // aQF
+		(31428, " xong · "), // aQf
+		(31437, " tasks · "), // aQG
+		(31447, " done · "), // aQg
+		(31456, "◷ Từ "), // aQH
+		(31465, "◷ From "), // aQh
+		(31474, "◷ Đến "), // aQI
+		(31485, "◷ Until "), // aQi
+		(31495, "◷ Chưa có ngày"), // aQJ
+		(31514, "◷ No dates"), // aQj
+		(31526, "Tên bản vẽ mới:"), // aQK
+		(31548, "Bản vẽ mới"), // aQk
+		(31564, "Tên bản vẽ:"), // aQL
+		(31580, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(31635, "Thông báo"), // aQM
+		(31646, "Xóa bản vẽ \""), // aQm
+		(31663, "\" cùng "), // aQN
+		(31671, " khu vực trên đó?"), // aQn
+		(31693, "⚡"), // aQs
+		(31696, "Công cụ vẽ"), // aQT
+		(31711, "Drawing tools"), // aQt
+		(31724, "Xuất báo cáo khu vực"), // aQU
+		(31750, "Ẩn việc xong"), // aQu
+		(31766, "Hide done"), // aQV
+		(31775, "Ẩn các công việc đã hoàn thành"), // aQv
+		(31815, "Hide completed tasks"), // aQW
+		(31835, "Mở thư mục dữ liệu"), // aQw
+		(31862, "⇩ "), // aQX
+		(31866, "Xuất"), // aQx
+		(31872, "Export"), // aQY
+		(31878, "Xuất danh sách công việc của khu vực"), // aQy
+		(31924, "Export the zone's tasks"), // aQZ
+		(31947, "Xuất CSV"), // aQz
+		(31957, "Export CSV"), // aqA
+		(31967, "▦ "), // aqa
+		(31971, "Xuất Excel"), // aqB
+		(31983, "Export Excel"), // aqb
+		(31995, "Click on the photo to place the task."), // aqd
+		(32032, "Điểm"), // aqe
+		(32039, "Point"), // aqF
+		(32044, "Giữ tỉ lệ"), // aqf
+		(32059, "Giữ nguyên tỉ lệ ảnh"), // aqG
+		(32088, "Keep the photo's aspect ratio"), // aqg
+		(32117, " ★"), // aqm
+		(32121, "Ảnh "), // aqN
+		(32127, "Vùng chữ nhật"), // aqn
+		(32145, "Rectangle Area"), // aqO
+		(32159, "Cloud Area"), // aqo
+		(32169, "Điểm đánh dấu"), // aqP
+		(32189, "Point marker"), // aqp
+		(32201, "▭ "), // aqQ
+		(32205, "Hình chữ nhật"), // aqq
+		(32223, "Rectangle"), // aqR
+		(32232, "◯ "), // aqr
+		(32236, "Hình tròn"), // aqS
+		(32247, "Circle"), // aqs
+		(32253, "➔ "), // aqT
+		(32257, "Mũi tên"), // aqt
+		(32266, "Arrow"), // aqU
+		(32271, "╱ "), // aqu
+		(32275, "Đường thẳng"), // aqV
+		(32292, "Line"), // aqv
+		(32296, "☁ "), // aqW
+		(32300, "Đám mây"), // aqw
+		(32310, "Cloud"), // aqX
+		(32315, "Bộ nhớ tạm không có ảnh."), // aqx
+		(32349, "Ảnh chụp màn hình "), // aqY
+		(32373, "Không thể chụp màn hình: "), // aqy
+		(32405, "Chọn ảnh khu vực"), // aqZ
+		(32427, "Choose a zone photo"), // aqz
+		(32446, "Xóa ảnh của khu vực này?"), // aRA
+		(32478, "Nhấp để khép kín"), // aRa
+		(32501, "Click to close"), // aRB
+		(32515, "_drop_"), // aRb
+		(32521, "LocationPin"), // aRj
+		(32532, "ReviewIcon"), // aRK
+		(32542, "OrderNo"), // aRT
+		(32549, " ◷"), // aRV
+		(32553, " ✓"), // aRv
+		(32557, " ✐"), // aRW
+		(32561, "Xây tô"), // aRw
+		(32569, "Điện"), // aRX
+		(32576, "Khác"), // aRx
+		(32581, "Site preparation"), // aRY
+		(32597, "Foundation"), // aRy
+		(32607, "Rough structure"), // aRZ
+		(32622, "Masonry and plastering"), // aRz
+		(32644, "Plumbing"), // arA
+		(32652, "Finishing"), // ara
+		(32661, "Architecture"), // arB
+		(32673, "Fire protection"), // arb
+		(32688, "Other"), // arC
+		(32693, "✍"), // arc
+		(32696, "(Không)"), // arD
+		(32704, "(None)"), // ard
+		(32710, "Đang in biên bản họp: trang "), // asA
+		(32744, "..."), // asa
+		(32747, "Đang in trang ảnh mặt bằng "), // asB
+		(115893, ")..."), // asb
+		(115897, "Printing plan page "), // asC
+		(115916, ")  |  Số vị trí: "), // asc
+		(115938, "Đang in danh sách công việc tờ "), // asD
+		(115976, "Printing the task list: "), // asd
+		(116000, "Đang in phiếu kiểm tra nội bộ "), // asE
+		(116039, " (trang "), // ase
+		(116047, "Đang in tiến độ thi công: "), // asF
+		(116080, "Printing the schedule: "), // asf
+		(116103, "Đang in công việc theo loại – "), // asG
+		(116141, "Printing tasks by work types: "), // asg
+		(116171, "Đang in theo người phụ trách – "), // asH
+		(116211, "Printing tasks by assignees: "), // ash
+		(116240, "Đang in trang bìa danh sách lỗi "), // asI
+		(116277, "Printing the punch list cover: "), // asi
+		(116308, "Đang in danh sách tồn đọng - "), // asJ
+		(116344, "Printing the punch list for "), // asj
+		(116372, "Đang in phiếu kiểm tra nội bộ: tr. "), // asK
 		(116425, "UpdateServiceUrl"), // asL
 		(117187, " ÂL"), // asP
 	};
