@@ -108,7 +108,7 @@ namespace Zalroren.Controls
                 OrderIndex = _pin.Tasks.Count + 1,
                 HexColor = hex
             };
-            var newPm = task.EnsurePhotoMarkup(key, isPrimary: true);
+            var newPm = task.EnsurePhotoMarkup(key, isFirstPhoto: true);
             newPm.ShapeType = shape;
             newPm.PinX = centerX;
             newPm.PinY = centerY;
@@ -283,7 +283,7 @@ namespace Zalroren.Controls
                 OrderIndex = _pin.Tasks.Count + 1,
                 HexColor = hex
             };
-            var newPm = newTask.EnsurePhotoMarkup(key, isPrimary: true);
+            var newPm = newTask.EnsurePhotoMarkup(key, isFirstPhoto: true);
             newPm.PinX = relX;
             newPm.PinY = relY;
             newPm.ShapeType = PinShapeType.Point;
@@ -395,6 +395,7 @@ namespace Zalroren.Controls
             };
 
             CreateColumns();
+            _taskGrid.DefaultCellStyle.Font ??= _taskGrid.Font; // .NET's DefaultCellStyle fills an unset font from the grid; Mono's leaves it unset
             _taskGrid.ColumnWidthChanged += TaskGrid_ColumnWidthChanged;
             _taskGrid.RowsAdded += TaskGrid_RowsAdded;
 
@@ -412,7 +413,7 @@ namespace Zalroren.Controls
             _taskGrid.RowPostPaint += TaskGrid_RowPostPaint;
             _taskGrid.EnterOnLastTaskTitle += () =>
             {
-                if (_pin.Tasks.Count > 0 && _pin.Tasks.Last().Memo.Count > 0)
+                if (_pin.Tasks.Count > 0 && _pin.Tasks.Last().Notes.Length > 0)
                     OpenTaskMemoForWrite(_pin.Tasks.Last());
             };
             _taskGrid.ShiftDeletePressed += DeleteSelectedTasks;
@@ -494,7 +495,7 @@ namespace Zalroren.Controls
                     if (_project.Project != null)
                     {
                         var trips = _project.Project.Sheets.SelectMany(s => s.Pins).SelectMany(p => p.Tasks)
-                            .Select(t => t.Trip?.Trim())
+                            .Select(t => t.WorkType?.Trim())
                             .Where(x => !string.IsNullOrWhiteSpace(x))
                             .Distinct(StringComparer.OrdinalIgnoreCase)
                             .OrderBy(x => x)

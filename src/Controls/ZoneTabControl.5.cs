@@ -43,8 +43,6 @@ namespace Zalroren.Controls
             if (targetTask != null)
             {
                 cms.Items.Add(new ToolStripSeparator());
-                cms.Items.Add(new ToolStripMenuItem(LocalizationService.IsEnglish ? Translations.AddMilestone.En : Translations.AddMilestone.De, null, (s, e) => { AddMilestoneFromContext(targetTask); }));
-                cms.Items.Add(new ToolStripMenuItem(LocalizationService.IsEnglish ? Translations.LageplanChecklist.En : Translations.LageplanChecklist.De, null, (s, e) => { AddLageplanChecklist(targetTask); }));
                 cms.Items.Add(new ToolStripMenuItem(LocalizationService.IsEnglish ? Translations.OutdentTask.En : Translations.OutdentTask.De, null, (s, e) => { OutdentSelectedTask(); }) { Enabled = targetTask.IndentLevel > 0 });
             }
 

@@ -203,7 +203,6 @@ namespace Zalroren.Controls
             RefreshSummaryPanel();
             UpdateMapPanel();
             picTaskMap?.Invalidate();
-            UpdateUndoRedoButtons();
         }
 
         private void UpdateOrderNumbers()

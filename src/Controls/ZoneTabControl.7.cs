@@ -288,7 +288,6 @@ namespace Zalroren.Controls
                 newTask.PhotoMarkups.Clear();
 
                 _pin.Tasks.Add(newTask);
-                AssignDefaultStandardFieldsIfMissing(newTask);
                 newTasks.Add(newTask);
             }
 

@@ -397,7 +397,7 @@ namespace Zalroren.Controls
             }
             Guid selected = ehq?.Id ?? Guid.Empty;
             bool isAvatar = efe.Photos.Count > 0 && efe.Photos[0].Id == selected;
-            int assigned = efe.Tasks.Count(t => isAvatar ? t.ZonePhotoId == Guid.Empty || t.ZonePhotoId == selected : t.ZonePhotoId == selected);
+            int assigned = efe.Tasks.Count(t => t.GetPhotoMarkup(selected, isAvatar).PinX >= 0);
             string pName = ehq?.Name ?? AppIcon.Avatar;
             string baseText = LocalizationService.IsEnglish ? AppIcon.NoImage : AppIcon.WithoutAttachment;
             if (!string.IsNullOrEmpty(pName)) baseText += AppIcon.OpenParen + pName + AppIcon.CloseParen;

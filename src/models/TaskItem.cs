@@ -207,5 +207,8 @@ namespace Zalroren.Models
                 return start.Value.AddDays(DurationDays.Value - 1);
             return EndDate;
         }
+
+        /// <summary>Order of the status when sorting: not started, under way, done.</summary>
+        public int GetStatusRank() => Progress >= 100 ? 2 : Progress > 0 ? 1 : 0;
     }
 }

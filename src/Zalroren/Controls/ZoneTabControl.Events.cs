@@ -118,7 +118,6 @@ public partial class ZoneTabControl
         SyncZoneFilterFromSelection();
         _grpCanvas?.Invalidate();
         UpdateSummary();
-        SelectAll();
         grid.Invalidate();
     }
 

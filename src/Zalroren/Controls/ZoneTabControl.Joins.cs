@@ -365,6 +365,9 @@ public partial class ZoneTabControl
     private string GetColumnHeader(string name) => GetColText(name, efp.Columns[name].HeaderText);
 
     // ── Members no piece defines, written from their callers ──────────────────
+    internal Pin Zone => efe;
+    internal ProjectService Service => efg;
+
     private DataGridViewRow? RowOf(TaskItem task) => efp.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == task);
 
     private void DeleteTask(TaskItem task)

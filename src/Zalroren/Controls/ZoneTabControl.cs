@@ -179,7 +179,7 @@ namespace Zalroren.Controls
             efq.Leave += (s, e) =>
             {
                 efe.Name = efq.Text;
-                efg.UpdatePin(efe);
+                efg.MarkDirty();
                 PinNameChanged?.Invoke();
             };
             efr = new ProgressBar
@@ -214,7 +214,7 @@ namespace Zalroren.Controls
             efx.Click += (s, e) => OpenZoneDataPanel();
             header.Resize += (s, e) =>
             {
-                int num = Math.Max(0, (header.Height - (int)aua.ben.ke()) / 2);
+                int num = Math.Max(0, (header.Height - 28) / 2);
                 // Reserve space for the ⚡ button on the right
                 int _r = Math.Max(184, header.Width - 44);
                 efs.Location      = new Point(_r - 128, num);

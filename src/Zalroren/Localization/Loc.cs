@@ -137,4 +137,45 @@ public static class Loc
         ["MsgMissingLinkTitle"] = ("Ảnh bị thiếu tệp", "Missing Image Files"),
         ["MsgDataSaved"] = ("Đã lưu dữ liệu vào dự án.", "The data was saved to the project."),
     };
+
+    // Zone page task grid: column names (the Names that ZoneTabControl.InitializeControls gives the columns)
+    public static string Col_Title => LocalizationService.ColumnTitle;
+    public static string Col_WorkType => LocalizationService.ColumnWorkType;
+    public static string Col_Assignee => LocalizationService.ColumnAssignee;
+    public static string Col_Status => LocalizationService.ColumnStatus;
+    public static string Col_StartDate => LocalizationService.ColumnStartDate;
+    public static string Col_Duration => LocalizationService.ColumnDuration;
+    public static string Col_EndDate => LocalizationService.ColumnEndDate;
+    public static string Col_Predecessor => LocalizationService.ColumnPredecessor;
+    public static string Col_TotalQty => LocalizationService.ColumnPlannedQty;
+    public static string Col_ActualQty => LocalizationService.ColumnActualQty;
+    public static string Col_Workforce => LocalizationService.ColumnWorkforce;
+    public static string Col_Method => LocalizationService.ColumnMethod;
+    public static string Col_Material => LocalizationService.ColumnMaterial;
+    public static string Col_DesignSpec => LocalizationService.ColumnDesignSpec;
+    public static string Col_Supervisor => LocalizationService.ColumnSupervisor;
+    public static string Col_Notes => LocalizationService.ColumnDocs;
+    public static string Col_Review => LocalizationService.ColumnQC;
+    public static string Col_Images => LocalizationService.ColumnPhotos;
+    // Zone page task grid: edited cell values and the notes / review editors
+    /// <summary>An emptied cell's value.</summary>
+    public const string Dlg_NewTask = "";
+    /// <summary>The predecessor list's first item, "no predecessor".</summary>
+    public static string Msg_PredecessorDuplicate => LocalizationService.IsEnglish ? aua.ben.ard() : aua.ben.arD();
+    public static string FontFamily => AppFonts.Primary;
+    public static string Dlg_EditNoteTitle => LocalizationService.IsEnglish ? "Task notes: " : "Ghi chú công việc: ";
+    public static string Dlg_EditReviewTitle => LocalizationService.IsEnglish ? "Sign-off: " : "Ký xác nhận: ";
+    public static string Btn_Save => LocalizationService.IsEnglish ? "Save" : "Lưu";
+    /// <summary>The review editor's save button in Vietnamese.</summary>
+    public static string Dlg_TabAddZone => "Lưu";
+    public static string Btn_Cancel => LocalizationService.IsEnglish ? "Cancel" : "Hủy";
+    public static string Hint_NoteKeys => LocalizationService.IsEnglish ? "Ctrl+Enter saves, Esc cancels" : "Ctrl+Enter để lưu, Esc để hủy";
+    // Status words that set a task's progress (to 100 or 0) when typed into the status cell
+    public static string TmDone => LocalizationService.IsEnglish ? "Done" : "Xong";
+    public static string TmComplete => LocalizationService.IsEnglish ? "Completed" : "Hoàn thành";
+    public static string TmNotStarted => LocalizationService.IsEnglish ? "Not started" : "Chưa bắt đầu";
+    public static string TmPending => LocalizationService.IsEnglish ? "Pending" : "Đang chờ";
+    // The photo count of a task's cell ("📷3 →2": before photos, then after photos)
+    public const string SumWork = LocalizationService.PhotoSymbol;
+    public const string SumAfter = " " + LocalizationService.ArrowRight;
 }

@@ -37,7 +37,7 @@ public partial class ZoneTabControl : UserControl
 
                 if (_projectService.Project.DocsRegister != null && _projectService.Project.DocsRegister.Count > 0)
                 {
-                    var match = _projectService.Project.DocsRegister.FirstOrDefault(d => d.DocumentName == wt || (d.Code != null && d.Code.Equals(wt, StringComparison.OrdinalIgnoreCase)));
+                    var match = _projectService.Project.DocsRegister.FirstOrDefault(d => string.Equals(d.WorkType?.Trim(), wt.Trim(), StringComparison.OrdinalIgnoreCase));
                     if (match != null)
                     {
                         if (string.IsNullOrWhiteSpace(task.Material) && !string.IsNullOrWhiteSpace(match.Material))

@@ -163,7 +163,7 @@ public partial class ZoneTabControl : UserControl
 
         if (colName == ColName.StartDate)
         {
-            var isNextTask = _pin.Tasks.Any(other => other.ParentTaskId == task.Id && other.IsNextTask);
+            var isNextTask = _pin.Tasks.Any(other => other.ParentTaskId == task.Id && other.IsSubTask);
             if (!task.IsStartDateLocked && !isNextTask)
             {
                 ShowInlineCalendar(e.ColumnIndex, e.RowIndex, task.StartDate ?? DateTime.Today);
@@ -172,7 +172,7 @@ public partial class ZoneTabControl : UserControl
         }
         else if (colName == ColName.EndDate)
         {
-            var isNextTask = _pin.Tasks.Any(other => other.ParentTaskId == task.Id && other.IsNextTask);
+            var isNextTask = _pin.Tasks.Any(other => other.ParentTaskId == task.Id && other.IsSubTask);
             if (!task.IsEndDateLocked && !isNextTask)
             {
                 ShowInlineCalendar(e.ColumnIndex, e.RowIndex, task.EndDate ?? DateTime.Today);
@@ -349,7 +349,7 @@ public partial class ZoneTabControl : UserControl
 
                 if (rowIdx >= 0 && _dataGridView.Rows[rowIdx].Tag is TaskItem task)
                 {
-                    var isNextTask = _pin.Tasks.Any(other => other.ParentTaskId == task.Id && other.IsNextTask);
+                    var isNextTask = _pin.Tasks.Any(other => other.ParentTaskId == task.Id && other.IsSubTask);
 
                     if (colName == ColName.StartDate && !task.IsStartDateLocked && !isNextTask)
                     {
