@@ -356,7 +356,7 @@ public partial class ZoneTabControl : UserControl
                     float rx = (e.X - imgRect.Left) / imgRect.Width;
                     float ry = (e.Y - imgRect.Top) / imgRect.Height;
                     _currentTaskPoints.Add(new PointF(rx, ry));
-                    StatusChanged?.Invoke(LocalizationService.IsEnglish ? "Click next vertex, Enter closes cloud/polygon, Space saves, Esc cancels." : "Clique próximo vértice, Enter finaliza nuvem/polígono, Space salva, Esc cancela.");
+                    StatusChanged?.Invoke(LocalizationService.IsEnglish ? "Click next vertex, Enter closes cloud/polygon, Space saves, Esc cancels." : "Nhấp đỉnh tiếp theo; Enter khép kín đám mây/đa giác, Space lưu, Esc hủy.");
                     _pictureBox.Invalidate();
                 }
                 return;
@@ -619,7 +619,7 @@ public partial class ZoneTabControl : UserControl
             ForeColor = ThemeManager.Text
         };
 
-        var fitItem = new ToolStripMenuItem(LocalizationService.T("Ajustar imagem", "Fit image"), null, (_, _) => FitImage(true))
+        var fitItem = new ToolStripMenuItem((LocalizationService.IsEnglish ? "Fit image" : "Vừa khung ảnh"), null, (_, _) => FitImage(true))
         {
             ShortcutKeyDisplayString = "Ctrl + 0"
         };
@@ -637,10 +637,10 @@ public partial class ZoneTabControl : UserControl
         menu.Items.Add(zoomOutItem);
         menu.Items.Add(new ToolStripSeparator());
 
-        var playItem = new ToolStripMenuItem(_isPlaying ? LocalizationService.IsEnglish ? "Stop" : "Parar" : LocalizationService.IsEnglish ? "Play" : "Executar", null, (_, _) => ToggleAnimation());
+        var playItem = new ToolStripMenuItem(_isPlaying ? LocalizationService.IsEnglish ? "Stop" : "Dừng" : LocalizationService.IsEnglish ? "Play" : "Phát", null, (_, _) => ToggleAnimation());
         menu.Items.Add(playItem);
 
-        var galleryItem = new ToolStripMenuItem(LocalizationService.IsEnglish ? "Reference Photos" : "Fotos de Referência", null, (_, _) => OpenReferenceGallery());
+        var galleryItem = new ToolStripMenuItem(LocalizationService.IsEnglish ? "Reference Photos" : "Ảnh tham chiếu", null, (_, _) => OpenReferenceGallery());
         menu.Items.Add(galleryItem);
 
         Zalroren.Services.ThemeManager.ApplyMenuItems(menu.Items);

@@ -104,7 +104,7 @@ namespace Zalroren.Controls
 
             var task = new TaskItem
             {
-                Title = $"{LocalizationService.T("Task", "タスク")} {_pin.Tasks.Count + 1}",
+                Title = $"{(LocalizationService.IsEnglish ? "Task" : "Công việc")} {_pin.Tasks.Count + 1}",
                 OrderIndex = _pin.Tasks.Count + 1,
                 HexColor = hex
             };
@@ -142,15 +142,15 @@ namespace Zalroren.Controls
             menu.Items.Add(new ToolStripLabel($"#{idx} {task.Title}") { Font = new Font(ZalrorenTheme.UIFontFamily, 8.5f, FontStyle.Bold) });
             menu.Items.Add(new ToolStripSeparator());
 
-            menu.Items.Add(LocalizationService.T("Edit shape...", "図形を編集…"), null, (s, x) => { EditTaskShape(task); });
-            menu.Items.Add(LocalizationService.T("Open memo...", "メモを開く…"), null, (s, x) => { OpenTaskMemoForWrite(task); });
+            menu.Items.Add((LocalizationService.IsEnglish ? "Edit shape..." : "Sửa hình..."), null, (s, x) => { EditTaskShape(task); });
+            menu.Items.Add((LocalizationService.IsEnglish ? "Open notes..." : "Mở ghi chú..."), null, (s, x) => { OpenTaskMemoForWrite(task); });
 
             var key = _zonePhoto?.Id ?? Guid.Empty;
             var isPrimary = _pin.Photos.Count > 0 && _pin.Photos[0].Id == key;
             var pm = task.GetPhotoMarkup(key, isPrimary);
             if (extraMarkup != null)
             {
-                menu.Items.Add(LocalizationService.T("Delete shape", "図形を削除"), null, (s, x) =>
+                menu.Items.Add((LocalizationService.IsEnglish ? "Delete shape" : "Xóa hình"), null, (s, x) =>
                 {
                     pm.ExtraMarkups.Remove(extraMarkup);
                     if (_zonePhoto != null && _zonePhoto.IsAvatar)
@@ -162,7 +162,7 @@ namespace Zalroren.Controls
             }
             else
             {
-                menu.Items.Add(LocalizationService.T("Delete shape", "図形を削除"), null, (s, x) =>
+                menu.Items.Add((LocalizationService.IsEnglish ? "Delete shape" : "Xóa hình"), null, (s, x) =>
                 {
                     pm.ShapeType = PinShapeType.Point;
                     pm.PinX = -1; pm.PinY = -1;
@@ -177,7 +177,7 @@ namespace Zalroren.Controls
             }
             menu.Items.Add(new ToolStripSeparator());
 
-            menu.Items.Add(LocalizationService.T("Delete task", "タスクを削除"), null, (s, x) =>
+            menu.Items.Add((LocalizationService.IsEnglish ? "Delete task" : "Xóa công việc"), null, (s, x) =>
             {
                 DeleteTask(task);
             });
@@ -279,7 +279,7 @@ namespace Zalroren.Controls
             // 新規タスクを追加(枚 photo として座標をセット)
             var newTask = new TaskItem
             {
-                Title = $"{LocalizationService.T("Task", "タスク")} {_pin.Tasks.Count + 1}",
+                Title = $"{(LocalizationService.IsEnglish ? "Task" : "Công việc")} {_pin.Tasks.Count + 1}",
                 OrderIndex = _pin.Tasks.Count + 1,
                 HexColor = hex
             };
@@ -321,7 +321,7 @@ namespace Zalroren.Controls
                         {
                             if (cell.Visible) cell.Selected = true;
                         }
-                        _taskGrid.CurrentCell = row.Cells["OpenMemoColumn"];
+                        _taskGrid.CurrentCell = row.Cells[ColName.NotesIcon];
 
                         // 選択したタスク行をグリッドの上部付近にスクロール表示させる
                         if (row.Index >= 0 && row.Index < _taskGrid.RowCount)
@@ -474,7 +474,7 @@ namespace Zalroren.Controls
                 cb.BackColor = ThemeManager.IsDark ? Color.FromArgb(45, 48, 55) : Color.White;
                 cb.ForeColor = ThemeManager.Text;
 
-                if (_taskGrid.CurrentCell?.OwningColumn.Name == "Team")
+                if (_taskGrid.CurrentCell?.OwningColumn.Name == ColName.Assignee)
                 {
                     cb.DropDownStyle = ComboBoxStyle.DropDown;
                     cb.FlatStyle = FlatStyle.Standard;
@@ -526,7 +526,7 @@ namespace Zalroren.Controls
                 tb.KeyDown -= TaskGridTextBox_KeyDown;
                 tb.KeyDown += TaskGridTextBox_KeyDown;
                 
-                if (_taskGrid.CurrentCell?.OwningColumn?.Name == "OpenMemoColumn")
+                if (_taskGrid.CurrentCell?.OwningColumn?.Name == ColName.NotesIcon)
                 {
                     tb.KeyDown -= MemoTextBox_KeyDown;
                     tb.KeyDown += MemoTextBox_KeyDown;
@@ -549,7 +549,7 @@ namespace Zalroren.Controls
             {
                 if (sender is TextBox tb)
                 {
-                    if (_taskGrid.CurrentCell?.OwningColumn?.Name == "OpenMemoColumn")
+                    if (_taskGrid.CurrentCell?.OwningColumn?.Name == ColName.NotesIcon)
                     {
                         if (!tb.CanUndo || tb.Text == _cellInitialContentOnEdit)
                         {

@@ -13,7 +13,7 @@ namespace Zalroren.Controls
     {
         public void ApplyLanguage()
         {
-            if (btnAddTask != null) btnAddTask.Text = aua.ben.BG();
+            if (btnAddTask != null) btnAddTask.Text = AppIcon.AddPrefix + (LocalizationService.IsEnglish ? AppIcon.TaskShort : AppIcon.Subtask);
             UpdateAddTaskTooltip();
             if (btnExport != null) btnExport.Text = LocalizationService.T(aua.ben.Mx(), aua.ben.aQU());
             if (chkShowCompleted != null) chkShowCompleted.Text = (LocalizationService.IsEnglish ? aua.ben.aQV() : aua.ben.aQu());

@@ -87,12 +87,12 @@ namespace Zalroren.Controls
                 if (predecessor != null)
                 {
                     int predecessorIndex = _pin.Tasks.IndexOf(predecessor);
-                    row.Cells[LocalizationService.ColumnPredecessor].Value = $"{LocalizationService.NumberSign}{predecessorIndex + 1}  {predecessor.Title}";
+                    row.Cells[LocalizationService.ColumnPredecessor].Value = $"{LocalizationService.NumberSign}{predecessorIndex + 1} {predecessor.Title}";
                 }
             }
             else
             {
-                row.Cells[LocalizationService.ColumnPredecessor].Value = LocalizationService.IsEnglish ? "None" : "无";
+                row.Cells[LocalizationService.ColumnPredecessor].Value = LocalizationService.IsEnglish ? aua.ben.ard() : aua.ben.arD();
             }
 
             if (_dataGridView.Columns.Contains(LocalizationService.ColumnPlannedQty))
@@ -357,7 +357,7 @@ namespace Zalroren.Controls
 
             var newTask = new TaskItem
             {
-                Title = "New Task",
+                Title = LocalizationService.UntitledTask,
                 HexColor = defaultColor
             };
 
@@ -481,10 +481,10 @@ namespace Zalroren.Controls
             if (tasksToDelete.Count == 0) return;
 
             string messageText = tasksToDelete.Count > 1
-                ? (LocalizationService.IsEnglish ? $"Are you sure you want to delete these {tasksToDelete.Count} selected tasks?" : $"确定要删除选中的这 {tasksToDelete.Count} 条任务吗？")
-                : (LocalizationService.IsEnglish ? $"Are you sure you want to delete task '{tasksToDelete[0].Title}'?" : $"确定要删除任务“{tasksToDelete[0].Title}”吗？");
+                ? (LocalizationService.IsEnglish ? $"Are you sure you want to delete these {tasksToDelete.Count} selected tasks?" : $"Bạn có chắc muốn xóa {tasksToDelete.Count} công việc đã chọn?")
+                : (LocalizationService.IsEnglish ? $"Are you sure you want to delete task '{tasksToDelete[0].Title}'?" : $"Bạn có chắc muốn xóa công việc \"{tasksToDelete[0].Title}\"?");
 
-            string titleText = LocalizationService.IsEnglish ? "Confirm Delete" : "确认删除";
+            string titleText = LocalizationService.IsEnglish ? "Confirm Delete" : "Xác nhận xóa";
             var result = ThemedMessageBox.Show(messageText, titleText, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
             if (result != DialogResult.Yes) return;

@@ -136,31 +136,31 @@ public partial class ZoneTabControl : UserControl
         
         // Sort options
         menu.Items.Add(
-            new ToolStripLabel($"排序: {columnName}")
+            new ToolStripLabel($"{(LocalizationService.IsEnglish ? "Sort" : "Sắp xếp")}: {columnName}")
             {
                 Font = new Font("微软雅黑", 9F, FontStyle.Bold)
             });
         menu.Items.Add(new ToolStripSeparator());
-        menu.Items.Add(LocalizationService.T("↑ 升序", "↑ Ascending"), null, (_, _) => SortSectionTasks(columnType, false));
-        menu.Items.Add(LocalizationService.T("↓ 降序", "↓ Descending"), null, (_, _) => SortSectionTasks(columnType, true));
+        menu.Items.Add((LocalizationService.IsEnglish ? "↑ Ascending" : "↑ Tăng dần"), null, (_, _) => SortSectionTasks(columnType, false));
+        menu.Items.Add((LocalizationService.IsEnglish ? "↓ Descending" : "↓ Giảm dần"), null, (_, _) => SortSectionTasks(columnType, true));
         menu.Items.Add(new ToolStripSeparator());
         
         // Filter by value submenu
-        ToolStripMenuItem filterByValueMenu = new(LocalizationService.T("按值筛选", "Filter by Value"));
+        ToolStripMenuItem filterByValueMenu = new(LocalizationService.IsEnglish ? "Filter by Value" : "Lọc theo giá trị");
         filterByValueMenu.DropDown.Renderer = new ToolStripProfessionalRenderer(new ZalrorenColorTable());
         filterByValueMenu.DropDown.BackColor = ThemeManager.Surface;
         filterByValueMenu.DropDown.ForeColor = ThemeManager.Text;
         List<string> uniqueValues = GetUniqueValuesForColumn(column.Name);
         if (uniqueValues.Count == 0)
         {
-            filterByValueMenu.DropDownItems.Add(new ToolStripMenuItem(LocalizationService.T("(无可用值)", "(No values available)"))
+            filterByValueMenu.DropDownItems.Add(new ToolStripMenuItem(LocalizationService.IsEnglish ? "(No values available)" : "(Không có giá trị)")
             {
                 Enabled = false
             });
         }
         else
         {
-            filterByValueMenu.DropDownItems.Add(LocalizationService.T("(显示全部)", "(Show all)"), null, (_, _) =>
+            filterByValueMenu.DropDownItems.Add(LocalizationService.IsEnglish ? "(Show all)" : "(Hiện tất cả)", null, (_, _) =>
             {
                 _filterColumn = null;
                 _filterValue = null;
@@ -171,7 +171,7 @@ public partial class ZoneTabControl : UserControl
             
             foreach (string value in uniqueValues)
             {
-                string displayValue = string.IsNullOrWhiteSpace(value) ? LocalizationService.T("(空)", "(Empty)") : value;
+                string displayValue = string.IsNullOrWhiteSpace(value) ? (LocalizationService.IsEnglish ? "(Empty)" : "(Trống)") : value;
                 ToolStripMenuItem item = new(displayValue, null, (_, _) => ApplyGridFilter(columnType, value));
                 
                 if (_filterColumn == column.Name && _filterValue == value)
@@ -187,14 +187,14 @@ public partial class ZoneTabControl : UserControl
         
         if (!string.IsNullOrEmpty(_filterColumn))
         {
-            menu.Items.Add(LocalizationService.T("清除筛选", "Clear Filter"), null, (_, _) => ClearGridFilter());
+            menu.Items.Add(LocalizationService.IsEnglish ? "Clear Filter" : "Bỏ lọc", null, (_, _) => ClearGridFilter());
         }
         
         menu.Items.Add(new ToolStripSeparator());
         menu.Items.Add(
-            LocalizationService.T(
-                $"清空{columnName}列",
-                $"Clear {columnName} column"),
+            LocalizationService.IsEnglish
+                ? $"Clear {columnName} column"
+                : $"Xóa dữ liệu cột {columnName}",
             null,
             (_, _) => ClearColumnValues(columnType, columnName));
 
@@ -223,9 +223,9 @@ public partial class ZoneTabControl : UserControl
             "WorkType" => (a, b) => string.Compare(a.WorkType, b.WorkType, StringComparison.Ordinal),
             "Assignee" => (a, b) => string.Compare(a.Assignee, b.Assignee, StringComparison.Ordinal),
             "Status" => (a, b) => a.GetStatusRank().CompareTo(b.GetStatusRank()),
-            "PlannedStart" => (a, b) => Nullable.Compare(a.GetEffectiveStartDate(_section.Tasks), b.GetEffectiveStartDate(_section.Tasks)),
-            "Duration" => (a, b) => Nullable.Compare(a.DurationDays, b.DurationDays),
-            "PlannedEnd" => (a, b) => Nullable.Compare(a.GetEffectiveEndDate(_section.Tasks), b.GetEffectiveEndDate(_section.Tasks)),
+            "StartDate" => (a, b) => Nullable.Compare(a.GetEffectiveStartDate(_section.Tasks), b.GetEffectiveStartDate(_section.Tasks)),
+            "DurationDays" => (a, b) => Nullable.Compare(a.DurationDays, b.DurationDays),
+            "EndDate" => (a, b) => Nullable.Compare(a.GetEffectiveEndDate(_section.Tasks), b.GetEffectiveEndDate(_section.Tasks)),
             "TotalQuantity" => (a, b) => string.Compare(a.TotalQuantity, b.TotalQuantity, StringComparison.Ordinal),
             "ActualQuantity" => (a, b) => string.Compare(a.ActualQuantity, b.ActualQuantity, StringComparison.Ordinal),
             "Workforce" => (a, b) => string.Compare(a.Workforce, b.Workforce, StringComparison.Ordinal),
@@ -254,14 +254,14 @@ public partial class ZoneTabControl : UserControl
             {
                 "Title" => task.Title,
                 "ParentTask" => task.ParentTaskId.HasValue
-                    ? _section.Tasks.Find(t => t.Id == task.ParentTaskId)?.Title ?? "无"
-                    : "无",
+                    ? _section.Tasks.Find(t => t.Id == task.ParentTaskId)?.Title ?? AppText.FilterValueEmpty
+                    : AppText.FilterValueEmpty,
                 "WorkType" => task.WorkType,
                 "Assignee" => task.Assignee,
                 "Status" => task.Status,
-                "PlannedStart" => task.GetEffectiveStartDate(_section.Tasks)?.ToString("yyyy-MM-dd") ?? "无",
-                "Duration" => task.DurationDays?.ToString() ?? "无",
-                "PlannedEnd" => task.GetEffectiveEndDate(_section.Tasks)?.ToString("yyyy-MM-dd") ?? "无",
+                "StartDate" => task.GetEffectiveStartDate(_section.Tasks)?.ToString("yyyy-MM-dd") ?? AppText.FilterValueEmpty,
+                "DurationDays" => task.DurationDays?.ToString() ?? AppText.FilterValueEmpty,
+                "EndDate" => task.GetEffectiveEndDate(_section.Tasks)?.ToString("yyyy-MM-dd") ?? AppText.FilterValueEmpty,
                 "TotalQuantity" => task.TotalQuantity,
                 "ActualQuantity" => task.ActualQuantity,
                 "Workforce" => task.Workforce,
@@ -270,7 +270,7 @@ public partial class ZoneTabControl : UserControl
                 "DesignSpec" => task.DesignSpec,
                 "Supervisor" => task.Supervisor,
                 "Notes" => task.Notes,
-                _ => "无"
+                _ => AppText.FilterValueEmpty
             };
             values.Add(value.Trim());
         }

@@ -570,7 +570,7 @@ namespace Zalroren.Controls
                 || column == AppText.ColStartDate
                 || column == AppText.ColRemarks
                 || column == AppText.ColActualQty;
-            if (locked)
+            if (locked && _pin.Tasks.Any(t => t.ParentTaskId == zoneTask.Id))
             {
                 e.Cancel = true;
             }

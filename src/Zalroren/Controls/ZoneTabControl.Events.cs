@@ -38,7 +38,7 @@ public partial class ZoneTabControl
 
                 var task = grid.Rows[cell.RowIndex].Tag as TaskItem;
                 if (task == null) continue;
-                bool taskExists = _pin.Tasks.Any(t => t.Id == task.Id);
+                bool taskExists = _pin.Tasks.Any(t => t.ParentTaskId == task.Id);
 
                 bool isComputedCol = colName == DynamicObjects.ColProgress || colName == DynamicObjects.ColPlanStart
                     || colName == DynamicObjects.ColPlanEnd || colName == DynamicObjects.ColDurationDays
@@ -83,7 +83,7 @@ public partial class ZoneTabControl
                 var dataTask = grid.Rows[gridRow].Tag as TaskItem;
                 if (dataTask == null) continue;
 
-                bool taskExists = _pin.Tasks.Any(t => t.Id == dataTask.Id);
+                bool taskExists = _pin.Tasks.Any(t => t.ParentTaskId == dataTask.Id);
                 var cellValues = rows[r];
 
                 for (int c = 0; c < cellValues.Count; c++)

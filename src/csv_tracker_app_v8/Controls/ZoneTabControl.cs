@@ -513,7 +513,7 @@ public partial class ZoneTabControl : UserControl
             return;
         }
 
-        if (display.StartsWith(Loc.Col_WorkType))
+        if (display.StartsWith(LocalizationService.NumberSign))
         {
             int spaceIdx = display.IndexOf(' ');
             if (spaceIdx > 0 && int.TryParse(display.Substring(1, spaceIdx - 1), out int rowNum))

@@ -34,7 +34,7 @@ public partial class ZoneTabControl : UserControl
                         comboBox.Items.Add(newText);
                     }
 
-                    if (_dataGridView.Columns[ColName.Assignee] is DataGridViewComboBoxColumn column && !column.Items.Contains(newText))
+                    if (_dataGridView.Columns[ColName.Assignee] is DataGridViewComboBoxColumn column && comboBox.SelectedIndex >= 0 && !column.Items.Contains(newText)) // a typed name joins the column's list when the edit is parsed
                     {
                         column.Items.Add(newText);
                     }
@@ -68,7 +68,7 @@ public partial class ZoneTabControl : UserControl
                         comboBox.Items.Add(newText);
                     }
 
-                    if (_dataGridView.Columns[ColName.WorkType] is DataGridViewComboBoxColumn column && !column.Items.Contains(newText))
+                    if (_dataGridView.Columns[ColName.WorkType] is DataGridViewComboBoxColumn column && comboBox.SelectedIndex >= 0 && !column.Items.Contains(newText)) // a typed name joins the column's list when the edit is parsed
                     {
                         column.Items.Add(newText);
                     }
