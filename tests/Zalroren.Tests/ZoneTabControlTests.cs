@@ -293,4 +293,109 @@ public class ZoneTabControlTests
         ClickItem(HeaderMenu(page, "Assignee").Items, "Bỏ lọc");
         Assert.Equal(new[] { "Cột", "Dầm", "Móng" }, page.VisibleTitles);
     }
+
+    private static string Photo(TestFiles files, string name, Color color)
+    {
+        string path = files.Path(name + ".png");
+        using var bmp = new Bitmap(400, 300);
+        using (var g = Graphics.FromImage(bmp)) g.Clear(color);
+        bmp.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+        return path;
+    }
+
+    private static PictureBox Canvas(Page page) => UiTestHelper.All(page.Control).OfType<PictureBox>().Single();
+
+    private static Bitmap Render(PictureBox canvas)
+    {
+        var bmp = new Bitmap(canvas.Width, canvas.Height);
+        using var g = Graphics.FromImage(bmp);
+        Raise<Control>(canvas, "OnPaint", new PaintEventArgs(g, canvas.ClientRectangle));
+        return bmp;
+    }
+
+    private static bool Near(Color a, Color b, int tolerance = 30) =>
+        Math.Abs(a.R - b.R) <= tolerance && Math.Abs(a.G - b.G) <= tolerance && Math.Abs(a.B - b.B) <= tolerance;
+
+    private static void Drop(PictureBox canvas, params string[] files) =>
+        Raise<Control>(canvas, "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+
+    [Fact]
+    public void ZonePhotosAreAddedSwitchedAndRemoved()
+    {
+        using var page = new Page(Task("Đổ bê tông")).Open();
+        var shown = new List<ZonePhoto?>();
+        page.Control.CurrentPhotoChanged += p => shown.Add(p);
+        var canvas = Canvas(page);
+
+        Drop(canvas, Photo(page.Files, "mat-tien", Color.SteelBlue), Photo(page.Files, "san-sau", Color.Olive));
+        Assert.Equal(new[] { "mat-tien", "san-sau" }, page.Zone.Photos.Select(p => p.Name));
+        Assert.True(page.Zone.Photos[0].IsAvatar);
+        Assert.All(page.Zone.Photos, p => Assert.True(File.Exists(page.Service.ResolveDataPath(p.ImagePath))));
+        Assert.Same(page.Zone.Photos[1], page.Control.CurrentPhoto);
+        using (var bmp = Render(canvas))
+            Assert.True(Near(bmp.GetPixel(canvas.Width / 2, canvas.Height / 2), Color.Olive));
+
+        // The photo bar: previous / next cycle through the zone's photos.
+        var nav = UiTestHelper.All(page.Control).OfType<Button>().Single(b => b.Text.StartsWith(aua.ben.aap())).Parent!;
+        Assert.Contains("2/2", nav.Controls[1].Text);
+        ((Button)nav.Controls[2]).PerformClick();
+        Assert.Same(page.Zone.Photos[0], page.Control.CurrentPhoto);
+        Assert.Contains("1/2", nav.Controls[1].Text);
+        using (var bmp = Render(canvas))
+            Assert.True(Near(bmp.GetPixel(canvas.Width / 2, canvas.Height / 2), Color.SteelBlue));
+        Assert.Equal(page.Zone.Photos[0], shown.Last());
+
+        // ✕ removes the photo shown, after a confirmation; the next one becomes the cover.
+        var remove = UiTestHelper.All(page.Control).OfType<Button>().Single(b => b.Text == AppIcon.Delete);
+        UiTestHelper.WhileModal(() => { remove.PerformClick(); return 0; }, box => UiTestHelper.Click(box, "Có"));
+        Assert.Equal(new[] { "san-sau" }, page.Zone.Photos.Select(p => p.Name));
+        Assert.True(page.Zone.Photos[0].IsAvatar);
+        Assert.Same(page.Zone.Photos[0], page.Control.CurrentPhoto);
+    }
+
+    [Fact]
+    public void DrawsATasksShapeOnThePhotoAndShowsTheZoneOnTheKeyplan()
+    {
+        using var page = new Page(Task("Đổ bê tông"), Task("Xây tường"));
+        page.Zone.HexColor = "#1E90FF";
+        page.Zone.Tasks[0].HexColor = "#FF0000";
+        page.Open();
+        var canvas = Canvas(page);
+        Drop(canvas, Photo(page.Files, "mat-tien", Color.White));
+
+        // ⚡ opens the drawing tools; the rectangle tool draws the selected task's shape by dragging.
+        UiTestHelper.All(page.Control).OfType<Button>().Single(b => b.Text == "⚡").PerformClick();
+        ClickItem(ShownMenu().Items, "▭ Hình chữ nhật");
+        page.SelectRow("Đổ bê tông");
+        int cx = canvas.Width / 2, cy = canvas.Height / 2;
+        Raise<Control>(canvas, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cx - 60, cy - 40, 0));
+        Raise<Control>(canvas, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, cx + 60, cy + 40, 0));
+        Raise<Control>(canvas, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, cx + 60, cy + 40, 0));
+
+        var photo = page.Zone.Photos[0];
+        var mark = page.Zone.Tasks[0].GetPhotoMarkup(photo.Id, true);
+        Assert.Equal(PinShapeType.Rectangle, mark.ShapeType);
+        Assert.True(mark.RelWidth > 0.1f && mark.RelHeight > 0.1f);
+        Assert.True(mark.PinX < 0.5f && mark.PinY < 0.5f);
+        Assert.Equal(mark.PinX, page.Zone.Tasks[0].PinX); // the cover photo's shape is also the task's own
+        Assert.True(page.Zone.Tasks[1].GetPhotoMarkup(photo.Id, true).PinX < 0);
+        using (var bmp = Render(canvas))
+        {
+            var inside = bmp.GetPixel(cx + 20, cy + 20);
+            Assert.True(inside.R > 200 && inside.G < 235 && inside.B < 235, inside.ToString());
+            Assert.True(Near(bmp.GetPixel(cx - 100, cy + 70), Color.White, 5));
+        }
+
+        // The plan toggle shows the sheet's plan with the zone marked on it.
+        var toggle = UiTestHelper.All(page.Control).OfType<Button>().Single(b => b.Text == AppIcon.Next && b.Parent!.Width == 72);
+        toggle.PerformClick();
+        using (var bmp = Render(canvas))
+        {
+            var pixels = Enumerable.Range(0, 40).SelectMany(dx => Enumerable.Range(0, 40).Select(dy => bmp.GetPixel(cx - 20 + dx, cy - 20 + dy)));
+            Assert.Contains(pixels, p => Near(p, Color.FromArgb(0x1E, 0x90, 0xFF), 40));
+        }
+        toggle.PerformClick();
+        using (var bmp = Render(canvas))
+            Assert.True(Near(bmp.GetPixel(cx - 100, cy + 70), Color.White, 5));
+    }
 }

@@ -45,10 +45,10 @@ public partial class ZoneTabControl
 
             // Draw mini pins for all pins on this specific drawing
             var mPins = _projectService.ActiveSheet?.Pins;
-            var aPhotoId = _activePhoto?.Id ?? Guid.Empty;
-            var isAv = _activePhoto != null
-                && ((_projectService.ActiveSheet?.Photos.Count > 0 && _projectService.ActiveSheet.Photos[0].Id == _activePhoto.Id)
-                    || _activePhoto.IsAvatar);
+            var aPhotoId = _planAttachment?.Id ?? Guid.Empty;
+            var isAv = _planAttachment != null
+                && ((_projectService.ActiveSheet?.Photos.Count > 0 && _projectService.ActiveSheet.Photos[0].Id == _planAttachment.Id)
+                    || _planAttachment.IsAvatar);
             var pList = mPins != null
                 ? mPins.Where(IsHighlightedOnKeyplan).ToList()
                 : new List<Pin> { _pin };
