@@ -398,4 +398,206 @@ public class ZoneTabControlTests
         using (var bmp = Render(canvas))
             Assert.True(Near(bmp.GetPixel(cx - 100, cy + 70), Color.White, 5));
     }
+
+    [Fact]
+    public void NotesAndReviewEditorsSaveTheirText()
+    {
+        using var page = new Page(Task("Đổ bê tông"), Task("Xây tường")).Open();
+        var row = page.Row("Xây tường");
+        string Edit(Action open, string text, string save) => UiTestHelper.WhileModal(() => { open(); return ""; }, editor =>
+        {
+            var box = UiTestHelper.All(editor).OfType<TextBox>().Single(b => b.Multiline);
+            box.Text = text;
+            UiTestHelper.Click(editor, save);
+        });
+
+        Edit(() => Raise<DataGridView>(page.Grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(page.Grid.Columns["Notes"].Index, row.Index)),
+            "Kiểm tra cốt thép trước khi đổ", "Lưu");
+        Assert.Equal("Kiểm tra cốt thép trước khi đổ", page.Zone.Tasks[1].Notes);
+        Assert.Equal("Kiểm tra cốt thép trước khi đổ", row.Cells["Notes"].Value);
+
+        Edit(() => Raise<DataGridView>(page.Grid, "OnCellClick", new DataGridViewCellEventArgs(page.Grid.Columns[aua.ben.aRK()].Index, row.Index)),
+            "Đạt — KS. Minh", "Lưu");
+        Assert.Equal("Đạt — KS. Minh", page.Zone.Tasks[1].Review);
+        Assert.Equal("Đạt — KS. Minh", row.Cells["Review"].Value);
+
+        // Cancel keeps the text, and an unchanged text is no change.
+        Edit(() => Raise<DataGridView>(page.Grid, "OnCellClick", new DataGridViewCellEventArgs(page.Grid.Columns[LocalizationService.ColumnCheckin].Index, row.Index)),
+            "bỏ", "Hủy");
+        Assert.Equal("Kiểm tra cốt thép trước khi đổ", page.Zone.Tasks[1].Notes);
+    }
+
+    /// <summary>Runs <paramref name="open"/> and acts on each modal window it shows, in turn.</summary>
+    private static void Modals(Action open, params Action<Form>[] acts)
+    {
+        int next = 0;
+        Form? last = null;
+        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+        timer.Tick += (_, _) =>
+        {
+            var top = Application.OpenForms.Count > 0 ? Application.OpenForms[Application.OpenForms.Count - 1] : null;
+            if (top == null || top == last || !top.Modal || next >= acts.Length) return;
+            last = top;
+            acts[next++](top);
+        };
+        timer.Start();
+        try { open(); }
+        finally { timer.Dispose(); }
+        Assert.Equal(acts.Length, next);
+    }
+
+    /// <summary>Mono's file dialog: types the path as the file name and confirms.</summary>
+    private static Action<Form> ChooseFile(string path, string button) => dialog =>
+    {
+        UiTestHelper.All(dialog).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+        UiTestHelper.Click(dialog, button);
+    };
+
+    [Fact]
+    public void ExportsTheZonesTasksToCsvAndImportsThemAgain()
+    {
+        using var page = new Page(Task("Đổ bê tông", 40, "Bình"), Task("Xây tường, tầng \"2\"", 0, "An"));
+        page.Zone.Tasks[0].StartDate = new DateTime(2025, 3, 3);
+        page.Zone.Tasks[0].DurationDays = 2;
+        page.Open();
+        string csv = page.Files.Path("khu-a.csv");
+        var export = UiTestHelper.All(page.Control).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripSplitButton>()).Single();
+
+        Modals(() => ClickItem(export.DropDownItems, "⇩ Xuất CSV"), ChooseFile(csv, "Save"), box => UiTestHelper.Click(box, "OK"));
+        Assert.True(File.Exists(csv));
+
+        page.Zone.Tasks.Clear();
+        Modals(page.Control.ImportCsv, ChooseFile(csv, "Open"), box => UiTestHelper.Click(box, "OK"));
+        Assert.Equal(new[] { "Đổ bê tông", "Xây tường, tầng \"2\"" }, page.Titles);
+        var first = page.Zone.Tasks[0];
+        Assert.Equal((40, "Bình", new DateTime(2025, 3, 3), 2), (first.Progress, first.Assignee, first.StartDate!.Value, first.DurationDays!.Value));
+        Assert.Equal("2025-03-04", page.Row("Đổ bê tông").Cells["EndDate"].Value);
+    }
+
+    [Fact]
+    public void ExportsTheZonesTasksToAnExcelWorkbook()
+    {
+        using var page = new Page(Task("Đổ bê tông", 40, "Bình"), Task("Xây tường"));
+        page.Zone.HiddenColumns = null!;
+        page.Open();
+        string xlsx = page.Files.Path("khu-a.xlsx");
+        var export = UiTestHelper.All(page.Control).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripSplitButton>()).Single();
+
+        Modals(() => ClickItem(export.DropDownItems, "▦ Xuất Excel"), ChooseFile(xlsx, "Save"), box => UiTestHelper.Click(box, "OK"));
+
+        using var book = new ClosedXML.Excel.XLWorkbook(xlsx);
+        var sheet = book.Worksheet(1);
+        Assert.Equal(new[] { "Tên công việc", "Công tác", "Người phụ trách", "Trạng thái" }, Enumerable.Range(1, 4).Select(c => sheet.Cell(1, c).GetString()));
+        Assert.Equal(new[] { "Đổ bê tông", "", "Bình", "40%" }, Enumerable.Range(1, 4).Select(c => sheet.Cell(2, c).GetString()));
+        Assert.Equal("Xây tường", sheet.Cell(3, 1).GetString());
+        Assert.True(sheet.Cell(4, 1).IsEmpty());
+    }
+
+    [Fact]
+    public void TheMainWindowReloadsRethemesAndRefreshesThePage()
+    {
+        using var page = new Page(Task("Đổ bê tông")).Open();
+
+        page.Zone.Tasks.Add(Task("Xây tường"));
+        page.Control.LoadData();
+        Assert.Equal(new[] { "Đổ bê tông", "Xây tường" }, page.Titles);
+        page.Control.SelectTaskInGrid(page.Zone.Tasks[1]);
+        Assert.Same(page.Zone.Tasks[1], page.Grid.CurrentRow!.Tag);
+
+        // A note edited elsewhere: the page reloads the zone's name and tasks.
+        page.Zone.Name = "Khu A (sửa)";
+        page.Zone.Tasks.RemoveAt(0);
+        page.Control.ReloadNoteData();
+        Assert.Equal("Khu A (sửa)", UiTestHelper.All(page.Control).OfType<TextBox>().First().Text);
+        Assert.Equal(new[] { "Xây tường" }, page.Titles);
+
+        // A new plan image for the sheet shows on the keyplan after RefreshKeyplan.
+        var canvas = Canvas(page);
+        UiTestHelper.All(page.Control).OfType<Button>().Single(b => b.Text == AppIcon.Next && b.Parent!.Width == 72).PerformClick();
+        string green = ImageHelper.CompressAndSaveImageFile(Photo(page.Files, "plan2", Color.SeaGreen), Path.Combine(page.Service.EnsureDataFolder(), "ZalrorenImages"), "plan2", true, 92L, 0);
+        page.Service.ActiveSheet!.Photos[0].ImagePath = page.Service.MakeRelativePath(green);
+        page.Control.RefreshKeyplan();
+        using (var bmp = Render(canvas))
+            Assert.True(Near(bmp.GetPixel(canvas.Width / 2, canvas.Height / 2 + 100), Color.SeaGreen));
+
+        string theme = AppSettings.Theme;
+        try
+        {
+            ThemeManager.SetDark(true);
+            page.Control.ApplyTheme();
+            Assert.Equal(ThemeManager.Background, page.Grid.BackgroundColor);
+            Assert.Equal(ThemeManager.GridRow, page.Grid.Rows[0].DefaultCellStyle.BackColor);
+            Assert.Equal(ThemeManager.CanvasBg, canvas.BackColor);
+        }
+        finally { ThemeManager.SetTheme(theme); }
+    }
+
+    [Fact]
+    public void EventsTellTheMainWindowOfNameToolAndPhotoChanges()
+    {
+        using var page = new Page(Task("Đổ bê tông")).Open();
+        int renamed = 0;
+        var prompts = new List<string>();
+        page.Control.PinNameChanged += () => renamed++;
+        page.Control.StatusPromptRequested += prompts.Add;
+
+        var name = UiTestHelper.All(page.Control).OfType<TextBox>().First();
+        name.Text = "Khu B";
+        Raise<Control>(name, "OnLeave", EventArgs.Empty);
+        Assert.Equal(("Khu B", 1), (page.Zone.Name, renamed));
+        Assert.True(page.Service.IsDirty);
+
+        page.Control.SetTool(PinShapeType.Line);
+        page.Control.SetTool(PinShapeType.Cloud);
+        Assert.Equal(new[] { aua.ben.aCD(), aua.ben.aCE() }, prompts);
+        Assert.True(page.Control.CancelDrawingOrResetToPoint());
+        Assert.False(page.Control.CancelDrawingOrResetToPoint());
+    }
+
+    [Fact]
+    public void PolygonToolHudPaneAndFitCommands()
+    {
+        using var page = new Page(Task("Đổ bê tông")).Open();
+        var canvas = Canvas(page);
+        Drop(canvas, Photo(page.Files, "mat-tien", Color.White));
+        var photo = page.Zone.Photos[0];
+        int cx = canvas.Width / 2, cy = canvas.Height / 2;
+
+        // Polygon: a click per vertex, Enter closes it on the selected task.
+        page.SelectRow("Đổ bê tông");
+        page.Control.SetTool(PinShapeType.Polygon);
+        foreach (var (x, y) in new[] { (cx - 50, cy - 50), (cx + 50, cy - 40), (cx, cy + 50) })
+            Raise<Control>(canvas, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        Raise<Control>(canvas, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+        var mark = page.Zone.Tasks[0].GetPhotoMarkup(photo.Id, true);
+        Assert.Equal((PinShapeType.Polygon, 3), (mark.ShapeType, mark.RelPoints!.Count));
+
+        // The wheel zooms the photo; F fits it again.
+        Raise<Control>(canvas, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, cx, cy, 120));
+        Assert.True(photo.Zoom > 1.1f);
+        Raise<Control>(canvas, "OnKeyDown", new KeyEventArgs(Keys.F));
+        Assert.Equal((1f, 0f, 0f), (photo.Zoom, photo.PanX, photo.PanY));
+
+        // The hotkey HUD shows over the canvas and hides after a second.
+        var hud = new Point(cx, canvas.Height - 24 - 94 / 2);
+        Color before;
+        using (var bmp = Render(canvas)) before = bmp.GetPixel(hud.X, hud.Y);
+        page.Control.ShowHotkeyHud("Hình chữ nhật", "R");
+        using (var bmp = Render(canvas))
+            Assert.True(bmp.GetPixel(hud.X, hud.Y).GetBrightness() < 0.2f);
+        var until = DateTime.Now.AddSeconds(1.5);
+        while (DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(20); }
+        using (var bmp = Render(canvas))
+            Assert.Equal(before, bmp.GetPixel(hud.X, hud.Y));
+
+        // The photo pane folds to a thin strip and back.
+        var split = UiTestHelper.All(page.Control).OfType<SplitContainer>().Single();
+        int open = split.SplitterDistance;
+        page.Control.ToggleZonePane();
+        Assert.True(split.SplitterDistance <= split.Panel1MinSize + 1);
+        Assert.False(canvas.Parent!.Visible);
+        page.Control.ToggleZonePane();
+        Assert.Equal(Math.Max(200, open), split.SplitterDistance);
+        Assert.True(canvas.Parent!.Visible);
+    }
 }
