@@ -600,4 +600,26 @@ public class ZoneTabControlTests
         Assert.Equal(Math.Max(200, open), split.SplitterDistance);
         Assert.True(canvas.Parent!.Visible);
     }
+
+    [Fact]
+    public void NotePlanEditorAndPhotoManagerOpenFromThePage()
+    {
+        using var page = new Page(Task("Đổ bê tông")).Open();
+        Pin? changed = null;
+        page.Control.NoteContentChanged += p => changed = p;
+
+        UiTestHelper.WhileModal(() => { page.Control.ShowNotePlanEditor(); return 0; }, editor =>
+        {
+            UiTestHelper.All(editor).OfType<TextBox>().Single(b => b.Multiline).Text = "Kiểm tra thép chờ";
+            UiTestHelper.Click(editor, "Lưu");
+        });
+        Assert.Same(page.Zone, changed);
+        Assert.Equal("Kiểm tra thép chờ", page.Zone.NoteContent);
+        Assert.True(page.Service.UndoRedo.CanUndo);
+
+        var photos = UiTestHelper.All(page.Control).OfType<Button>().Single(b => b.Text == LocalizationService.T(AppIcon.LinkBreak, AppIcon.Link));
+        Form? manager = null;
+        UiTestHelper.WhileModal(() => { photos.PerformClick(); return 0; }, form => { manager = form; form.Close(); });
+        Assert.IsType<Zalroren.Forms.PhotosManageForm>(manager);
+    }
 }
