@@ -126,6 +126,15 @@ public class ZoneTabControlTests
         Assert.Equal(first.Id, added.PredecessorTaskId);
         Assert.Equal(new DateTime(2025, 3, 8), added.GetEffectiveStartDate(page.Zone.Tasks));
         Assert.Equal("2025-03-08", page.Grid.Rows[1].Cells["StartDate"].Value);
+
+        // Each cell edit is one step of undo and redo.
+        page.Key(Keys.Control | Keys.Z);
+        Assert.Equal("(Không)", page.Grid.Rows[1].Cells["Predecessor"].Value);
+        Assert.Equal("Minh", page.Grid.Rows[1].Cells["Assignee"].Value);
+        page.Key(Keys.Control | Keys.Z);
+        Assert.Null(page.Grid.Rows[1].Cells["Assignee"].Value);
+        page.Key(Keys.Control | Keys.Y);
+        Assert.Equal("Minh", ((TaskItem)page.Grid.Rows[1].Tag).Assignee);
     }
 
     [Fact]
@@ -519,6 +528,10 @@ public class ZoneTabControlTests
         page.Control.RefreshKeyplan();
         using (var bmp = Render(canvas))
             Assert.True(Near(bmp.GetPixel(canvas.Width / 2, canvas.Height / 2 + 100), Color.SeaGreen));
+
+        page.Control.ApplyLanguage();
+        Assert.Equal(new[] { "Xây tường" }, page.Titles);
+        Assert.Equal(AppIcon.AddPrefix + AppIcon.Subtask, UiTestHelper.All(page.Control).OfType<Button>().Single(b => b.Text.StartsWith(AppIcon.AddPrefix)).Text);
 
         string theme = AppSettings.Theme;
         try
