@@ -5,7 +5,7 @@ using System.Linq;
 using Zalroren.Models;
 using Zalroren.Services;
 using Zalroren.Forms;
-using Zalroren.Strings;
+using static Zalroren.Strings;
 
 namespace Zalroren.Controls;
 
@@ -37,7 +37,7 @@ public partial class ZoneTabControl : UserControl
 
                 if (_projectService.Project.DocsRegister != null && _projectService.Project.DocsRegister.Count > 0)
                 {
-                    var match = _projectService.Project.DocsRegister.FirstOrDefault(d => d.DocumentName == wt || (d.Code != null && d.Code.Equals(wt, StringComparison.OrdinalIgnoreCase)));
+                    var match = _projectService.Project.DocsRegister.FirstOrDefault(d => string.Equals(d.WorkType?.Trim(), wt.Trim(), StringComparison.OrdinalIgnoreCase));
                     if (match != null)
                     {
                         if (string.IsNullOrWhiteSpace(task.Material) && !string.IsNullOrWhiteSpace(match.Material))
@@ -513,7 +513,7 @@ public partial class ZoneTabControl : UserControl
             return;
         }
 
-        if (display.StartsWith(Loc.Col_WorkType))
+        if (display.StartsWith(LocalizationService.NumberSign))
         {
             int spaceIdx = display.IndexOf(' ');
             if (spaceIdx > 0 && int.TryParse(display.Substring(1, spaceIdx - 1), out int rowNum))

@@ -1066,163 +1066,268 @@ internal partial class ben
 	public static string pm() => emd[1637] ?? eme(1637, 29004, 15);
 	public static string pN() => emd[1638] ?? eme(1638, 29019, 23);
 	public static string pn() => emd[1639] ?? eme(1639, 29042, 21);
-	public static string ps() => emd[1649] ?? eme(1649, 29063, 1);
-	public static string px() => emd[1659] ?? eme(1659, 29064, 89);
-	public static string pY() => emd[1660] ?? eme(1660, 29153, 67);
-	public static string Qc() => emd[1669] ?? eme(1669, 29220, 3);
-	public static string Qm() => emd[1689] ?? eme(1689, 29223, 2);
-	public static string QN() => emd[1690] ?? eme(1690, 29225, 2);
-	public static string Qn() => emd[1691] ?? eme(1691, 29227, 3);
-	public static string QZ() => emd[1714] ?? eme(1714, 29230, 5);
-	public static string Qz() => emd[1715] ?? eme(1715, 29235, 5);
-	public static string qA() => emd[1716] ?? eme(1716, 29240, 12);
-	public static string qa() => emd[1717] ?? eme(1717, 29252, 10);
-	public static string qC() => emd[1720] ?? eme(1720, 29262, 17);
-	public static string qH() => emd[1730] ?? eme(1730, 29279, 40);
-	public static string qh() => emd[1731] ?? eme(1731, 29319, 35);
-	public static string qI() => emd[1732] ?? eme(1732, 29354, 17);
-	public static string qi() => emd[1733] ?? eme(1733, 29371, 22);
-	public static string qJ() => emd[1734] ?? eme(1734, 29393, 3);
-	public static string RT() => emd[1806] ?? eme(1806, 29396, 8);
-	public static string Rt() => emd[1807] ?? eme(1807, 29404, 17);
-	public static string RU() => emd[1808] ?? eme(1808, 29421, 60);
-	public static string Ru() => emd[1809] ?? eme(1809, 29481, 17);
-	public static string RV() => emd[1810] ?? eme(1810, 29498, 20);
-	public static string Rv() => emd[1811] ?? eme(1811, 29518, 4);
-	public static string RW() => emd[1812] ?? eme(1812, 29522, 5);
-	public static string Rw() => emd[1813] ?? eme(1813, 29527, 2);
-	public static string RX() => emd[1814] ?? eme(1814, 29529, 7);
-	public static string Rx() => emd[1815] ?? eme(1815, 29536, 7);
-	public static string RY() => emd[1816] ?? eme(1816, 29543, 7);
-	public static string Ry() => emd[1817] ?? eme(1817, 29550, 7);
-	public static string rd() => emd[1827] ?? eme(1827, 29557, 3);
-	public static string rH() => emd[1834] ?? eme(1834, 29560, 7);
-	public static string sx() => emd[1971] ?? eme(1971, 29567, 11);
-	public static string TK() => emd[1996] ?? eme(1996, 29578, 13);
-	public static string tl() => emd[2051] ?? eme(2051, 29591, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 29594, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 29617, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 29632, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 29646, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 29655, 5);
-	public static string to() => emd[2057] ?? eme(2057, 29660, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 29663, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 29676, 9);
-	public static string uy() => emd[2181] ?? eme(2181, 29685, 16);
-	public static string VA() => emd[2184] ?? eme(2184, 29701, 6);
-	public static string VK() => emd[2204] ?? eme(2204, 29707, 15);
-	public static string Vk() => emd[2205] ?? eme(2205, 29722, 4);
-	public static string Vm() => emd[2209] ?? eme(2209, 29726, 4);
-	public static string wt() => emd[2379] ?? eme(2379, 29730, 4);
-	public static string aaO() => emd[2784] ?? eme(2784, 29734, 3);
-	public static string abD() => emd[2866] ?? eme(2866, 29737, 6);
-	public static string abZ() => emd[2910] ?? eme(2910, 29743, 9);
-	public static string aCF() => emd[2922] ?? eme(2922, 29752, 9);
-	public static string aCy() => emd[2961] ?? eme(2961, 29761, 4);
-	public static string aDd() => emd[3023] ?? eme(3023, 29765, 4);
-	public static string adL() => emd[3090] ?? eme(3090, 29769, 3);
-	public static string adN() => emd[3094] ?? eme(3094, 29772, 3);
-	public static string aef() => emd[3183] ?? eme(3183, 29775, 3);
-	public static string akU() => emd[3836] ?? eme(3836, 29778, 8);
-	public static string akX() => emd[3842] ?? eme(3842, 29786, 4);
-	public static string alP() => emd[3930] ?? eme(3930, 29790, 3);
-	public static string alp() => emd[3931] ?? eme(3931, 29793, 16);
-	public static string alQ() => emd[3932] ?? eme(3932, 29809, 9);
-	public static string alq() => emd[3933] ?? eme(3933, 29818, 3);
-	public static string alR() => emd[3934] ?? eme(3934, 29821, 22);
-	public static string alr() => emd[3935] ?? eme(3935, 29843, 12);
-	public static string amN() => emd[4030] ?? eme(4030, 29855, 3);
-	public static string anw() => emd[4153] ?? eme(4153, 29858, 15);
-	public static string anX() => emd[4154] ?? eme(4154, 29873, 14);
-	public static string aOk() => emd[4181] ?? eme(4181, 29887, 4);
-	public static string aOL() => emd[4182] ?? eme(4182, 29891, 4);
-	public static string aOl() => emd[4183] ?? eme(4183, 29895, 4);
-	public static string aOM() => emd[4184] ?? eme(4184, 29899, 4);
-	public static string aOm() => emd[4185] ?? eme(4185, 29903, 12);
-	public static string aON() => emd[4186] ?? eme(4186, 29915, 5);
-	public static string aol() => emd[4235] ?? eme(4235, 29920, 15);
-	public static string aoN() => emd[4238] ?? eme(4238, 29935, 14);
-	public static string aon() => emd[4239] ?? eme(4239, 29949, 11);
-	public static string aPB() => emd[4266] ?? eme(4266, 29960, 4);
-	public static string aPG() => emd[4276] ?? eme(4276, 29964, 4);
-	public static string apD() => emd[4322] ?? eme(4322, 29968, 2);
-	public static string apd() => emd[4323] ?? eme(4323, 29970, 27);
-	public static string apE() => emd[4324] ?? eme(4324, 29997, 19);
-	public static string ape() => emd[4325] ?? eme(4325, 30016, 24);
-	public static string apF() => emd[4326] ?? eme(4326, 30040, 17);
-	public static string apf() => emd[4327] ?? eme(4327, 30057, 2);
-	public static string apG() => emd[4328] ?? eme(4328, 30059, 4);
-	public static string apg() => emd[4329] ?? eme(4329, 30063, 4);
-	public static string apH() => emd[4330] ?? eme(4330, 30067, 21);
-	public static string aph() => emd[4331] ?? eme(4331, 30088, 23);
-	public static string apI() => emd[4332] ?? eme(4332, 30111, 4);
-	public static string api() => emd[4333] ?? eme(4333, 30115, 25);
-	public static string apJ() => emd[4334] ?? eme(4334, 30140, 23);
-	public static string apj() => emd[4335] ?? eme(4335, 30163, 13);
-	public static string apK() => emd[4336] ?? eme(4336, 30176, 7);
-	public static string apk() => emd[4337] ?? eme(4337, 30183, 16);
-	public static string apL() => emd[4338] ?? eme(4338, 30199, 9);
-	public static string apl() => emd[4339] ?? eme(4339, 30208, 4);
-	public static string apM() => emd[4340] ?? eme(4340, 30212, 15);
-	public static string apm() => emd[4341] ?? eme(4341, 30227, 12);
-	public static string apN() => emd[4342] ?? eme(4342, 30239, 7);
-	public static string apn() => emd[4343] ?? eme(4343, 30246, 10);
-	public static string apO() => emd[4344] ?? eme(4344, 30256, 11);
-	public static string apo() => emd[4345] ?? eme(4345, 30267, 10);
-	public static string apP() => emd[4346] ?? eme(4346, 30277, 31);
-	public static string app() => emd[4347] ?? eme(4347, 30308, 28);
-	public static string apQ() => emd[4348] ?? eme(4348, 30336, 11);
-	public static string apq() => emd[4349] ?? eme(4349, 30347, 10);
-	public static string apR() => emd[4350] ?? eme(4350, 30357, 16);
-	public static string apr() => emd[4351] ?? eme(4351, 30373, 9);
-	public static string apS() => emd[4352] ?? eme(4352, 30382, 14);
-	public static string aps() => emd[4353] ?? eme(4353, 30396, 9);
-	public static string apT() => emd[4354] ?? eme(4354, 30405, 19);
-	public static string apt() => emd[4355] ?? eme(4355, 30424, 12);
-	public static string apU() => emd[4356] ?? eme(4356, 30436, 11);
-	public static string apu() => emd[4357] ?? eme(4357, 30447, 9);
-	public static string apV() => emd[4358] ?? eme(4358, 30456, 6);
-	public static string apv() => emd[4359] ?? eme(4359, 30462, 3);
-	public static string apW() => emd[4360] ?? eme(4360, 30465, 5);
-	public static string apw() => emd[4361] ?? eme(4361, 30470, 10);
-	public static string apX() => emd[4362] ?? eme(4362, 30480, 5);
-	public static string apx() => emd[4363] ?? eme(4363, 30485, 27);
-	public static string apY() => emd[4364] ?? eme(4364, 30512, 19);
-	public static string apy() => emd[4365] ?? eme(4365, 30531, 11);
-	public static string apZ() => emd[4366] ?? eme(4366, 30542, 9);
-	public static string apz() => emd[4367] ?? eme(4367, 30551, 12);
-	public static string aQA() => emd[4368] ?? eme(4368, 30563, 12);
-	public static string aQa() => emd[4369] ?? eme(4369, 30575, 19);
-	public static string aQB() => emd[4370] ?? eme(4370, 30594, 19);
-	public static string aQb() => emd[4371] ?? eme(4371, 30613, 7);
-	public static string aQC() => emd[4372] ?? eme(4372, 30620, 17);
-	public static string aQc() => emd[4373] ?? eme(4373, 30637, 22);
-	public static string aQD() => emd[4374] ?? eme(4374, 30659, 16);
-	public static string aQd() => emd[4375] ?? eme(4375, 30675, 14);
-	public static string aQE() => emd[4376] ?? eme(4376, 30689, 22);
-	public static string aQe() => emd[4377] ?? eme(4377, 30711, 12);
-	public static string aQF() => emd[4378] ?? eme(4378, 30723, 11);
-	public static string aQf() => emd[4379] ?? eme(4379, 30734, 9);
-	public static string aQG() => emd[4380] ?? eme(4380, 30743, 10);
-	public static string aQg() => emd[4381] ?? eme(4381, 30753, 9);
-	public static string aQH() => emd[4382] ?? eme(4382, 30762, 9);
-	public static string aQh() => emd[4383] ?? eme(4383, 30771, 9);
-	public static string aQI() => emd[4384] ?? eme(4384, 30780, 11);
-	public static string aQi() => emd[4385] ?? eme(4385, 30791, 10);
-	public static string aQJ() => emd[4386] ?? eme(4386, 30801, 19);
-	public static string aQj() => emd[4387] ?? eme(4387, 30820, 12);
-	public static string aQK() => emd[4388] ?? eme(4388, 30832, 22);
-	public static string aQk() => emd[4389] ?? eme(4389, 30854, 16);
-	public static string aQL() => emd[4390] ?? eme(4390, 30870, 16);
-	public static string aQl() => emd[4391] ?? eme(4391, 30886, 55);
-	public static string aQM() => emd[4392] ?? eme(4392, 30941, 11);
-	public static string aQm() => emd[4393] ?? eme(4393, 30952, 17);
-	public static string aQN() => emd[4394] ?? eme(4394, 30969, 8);
-	public static string aQn() => emd[4395] ?? eme(4395, 30977, 22);
-	public static string aRj() => emd[4491] ?? eme(4491, 30999, 11);
-	public static string asA() => emd[4628] ?? eme(4628, 31010, 34);
-	public static string asa() => emd[4629] ?? eme(4629, 31044, 3);
-	public static string asB() => emd[4630] ?? eme(4630, 31047, 34);
+	public static string po() => emd[1641] ?? eme(1641, 29063, 7);
+	public static string ps() => emd[1649] ?? eme(1649, 29070, 1);
+	public static string px() => emd[1659] ?? eme(1659, 29071, 89);
+	public static string pY() => emd[1660] ?? eme(1660, 29160, 67);
+	public static string Qc() => emd[1669] ?? eme(1669, 29227, 3);
+	public static string Qm() => emd[1689] ?? eme(1689, 29230, 2);
+	public static string QN() => emd[1690] ?? eme(1690, 29232, 2);
+	public static string Qn() => emd[1691] ?? eme(1691, 29234, 3);
+	public static string QZ() => emd[1714] ?? eme(1714, 29237, 5);
+	public static string Qz() => emd[1715] ?? eme(1715, 29242, 5);
+	public static string qA() => emd[1716] ?? eme(1716, 29247, 12);
+	public static string qa() => emd[1717] ?? eme(1717, 29259, 10);
+	public static string qC() => emd[1720] ?? eme(1720, 29269, 17);
+	public static string qH() => emd[1730] ?? eme(1730, 29286, 40);
+	public static string qh() => emd[1731] ?? eme(1731, 29326, 35);
+	public static string qI() => emd[1732] ?? eme(1732, 29361, 17);
+	public static string qi() => emd[1733] ?? eme(1733, 29378, 22);
+	public static string qJ() => emd[1734] ?? eme(1734, 29400, 3);
+	public static string RT() => emd[1806] ?? eme(1806, 29403, 8);
+	public static string Rt() => emd[1807] ?? eme(1807, 29411, 17);
+	public static string RU() => emd[1808] ?? eme(1808, 29428, 60);
+	public static string Ru() => emd[1809] ?? eme(1809, 29488, 17);
+	public static string RV() => emd[1810] ?? eme(1810, 29505, 20);
+	public static string Rv() => emd[1811] ?? eme(1811, 29525, 4);
+	public static string RW() => emd[1812] ?? eme(1812, 29529, 5);
+	public static string Rw() => emd[1813] ?? eme(1813, 29534, 2);
+	public static string RX() => emd[1814] ?? eme(1814, 29536, 7);
+	public static string Rx() => emd[1815] ?? eme(1815, 29543, 7);
+	public static string RY() => emd[1816] ?? eme(1816, 29550, 7);
+	public static string Ry() => emd[1817] ?? eme(1817, 29557, 7);
+	public static string rd() => emd[1827] ?? eme(1827, 29564, 3);
+	public static string rH() => emd[1834] ?? eme(1834, 29567, 7);
+	public static string rK() => emd[1840] ?? eme(1840, 29574, 10);
+	public static string rl() => emd[1843] ?? eme(1843, 29584, 25);
+	public static string rP() => emd[1850] ?? eme(1850, 29609, 25);
+	public static string rr() => emd[1855] ?? eme(1855, 29634, 13);
+	public static string rt() => emd[1859] ?? eme(1859, 29647, 20);
+	public static string sA() => emd[1924] ?? eme(1924, 29667, 11);
+	public static string sE() => emd[1932] ?? eme(1932, 29678, 5);
+	public static string sx() => emd[1971] ?? eme(1971, 29683, 11);
+	public static string TK() => emd[1996] ?? eme(1996, 29694, 13);
+	public static string tl() => emd[2051] ?? eme(2051, 29707, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 29710, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 29733, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 29748, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 29762, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 29771, 5);
+	public static string to() => emd[2057] ?? eme(2057, 29776, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 29779, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 29792, 9);
+	public static string uy() => emd[2181] ?? eme(2181, 29801, 16);
+	public static string VA() => emd[2184] ?? eme(2184, 29817, 6);
+	public static string VK() => emd[2204] ?? eme(2204, 29823, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 29838, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 29842, 4);
+	public static string VW() => emd[2228] ?? eme(2228, 29846, 3);
+	public static string wt() => emd[2379] ?? eme(2379, 29849, 4);
+	public static string yj() => emd[2567] ?? eme(2567, 29853, 20);
+	public static string zB() => emd[2654] ?? eme(2654, 29873, 3);
+	public static string zC() => emd[2656] ?? eme(2656, 29876, 3);
+	public static string aaO() => emd[2784] ?? eme(2784, 29879, 3);
+	public static string aap() => emd[2787] ?? eme(2787, 29882, 4);
+	public static string aBz() => emd[2859] ?? eme(2859, 29886, 4);
+	public static string abc() => emd[2865] ?? eme(2865, 29890, 63);
+	public static string abD() => emd[2866] ?? eme(2866, 29953, 6);
+	public static string abE() => emd[2868] ?? eme(2868, 29959, 35);
+	public static string abl() => emd[2883] ?? eme(2883, 29994, 8);
+	public static string abZ() => emd[2910] ?? eme(2910, 30002, 9);
+	public static string aCD() => emd[2918] ?? eme(2918, 30011, 92);
+	public static string aCd() => emd[2919] ?? eme(2919, 30103, 58);
+	public static string aCE() => emd[2920] ?? eme(2920, 30161, 104);
+	public static string aCe() => emd[2921] ?? eme(2921, 30265, 78);
+	public static string aCF() => emd[2922] ?? eme(2922, 30343, 9);
+	public static string aCy() => emd[2961] ?? eme(2961, 30352, 4);
+	public static string aDd() => emd[3023] ?? eme(3023, 30356, 4);
+	public static string aDq() => emd[3049] ?? eme(3049, 30360, 3);
+	public static string adb() => emd[3071] ?? eme(3071, 30363, 3);
+	public static string adE() => emd[3076] ?? eme(3076, 30366, 3);
+	public static string adi() => emd[3085] ?? eme(3085, 30369, 3);
+	public static string adL() => emd[3090] ?? eme(3090, 30372, 3);
+	public static string adN() => emd[3094] ?? eme(3094, 30375, 3);
+	public static string aef() => emd[3183] ?? eme(3183, 30378, 3);
+	public static string afC() => emd[3280] ?? eme(3280, 30381, 16);
+	public static string aIk() => emd[3557] ?? eme(3557, 30397, 44);
+	public static string aIn() => emd[3563] ?? eme(3563, 30441, 6);
+	public static string akU() => emd[3836] ?? eme(3836, 30447, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 30455, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 30459, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 30462, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 30478, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 30487, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 30490, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 30512, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 30524, 3);
+	public static string anw() => emd[4153] ?? eme(4153, 30527, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 30542, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 30556, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 30560, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 30564, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 30568, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 30572, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 30584, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 30589, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 30604, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 30618, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 30629, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 30633, 4);
+	public static string aPK() => emd[4284] ?? eme(4284, 30637, 25);
+	public static string apD() => emd[4322] ?? eme(4322, 30662, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 30664, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 30691, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 30710, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 30734, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 30751, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 30753, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 30757, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 30761, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 30782, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 30805, 4);
+	public static string api() => emd[4333] ?? eme(4333, 30809, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 30834, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 30857, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 30870, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 30877, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 30893, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 30902, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 30906, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 30921, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 30933, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 30940, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 30950, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 30961, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 30971, 31);
+	public static string app() => emd[4347] ?? eme(4347, 31002, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 31030, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 31041, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 31051, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 31067, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 31076, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 31090, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 31099, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 31118, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 31130, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 31141, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 31150, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 31156, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 31159, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 31164, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 31174, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 31179, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 31206, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 31225, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 31236, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 31245, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 31257, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 31269, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 31288, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 31307, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 31314, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 31331, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 31353, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 31369, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 31383, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 31405, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 31417, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 31428, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 31437, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 31447, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 31456, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 31465, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 31474, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 31485, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 31495, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 31514, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 31526, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 31548, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 31564, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 31580, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 31635, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 31646, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 31663, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 31671, 22);
+	public static string aQs() => emd[4405] ?? eme(4405, 31693, 3);
+	public static string aQT() => emd[4406] ?? eme(4406, 31696, 15);
+	public static string aQt() => emd[4407] ?? eme(4407, 31711, 13);
+	public static string aQU() => emd[4408] ?? eme(4408, 31724, 26);
+	public static string aQu() => emd[4409] ?? eme(4409, 31750, 16);
+	public static string aQV() => emd[4410] ?? eme(4410, 31766, 9);
+	public static string aQv() => emd[4411] ?? eme(4411, 31775, 40);
+	public static string aQW() => emd[4412] ?? eme(4412, 31815, 20);
+	public static string aQw() => emd[4413] ?? eme(4413, 31835, 27);
+	public static string aQX() => emd[4414] ?? eme(4414, 31862, 4);
+	public static string aQx() => emd[4415] ?? eme(4415, 31866, 6);
+	public static string aQY() => emd[4416] ?? eme(4416, 31872, 6);
+	public static string aQy() => emd[4417] ?? eme(4417, 31878, 46);
+	public static string aQZ() => emd[4418] ?? eme(4418, 31924, 23);
+	public static string aQz() => emd[4419] ?? eme(4419, 31947, 10);
+	public static string aqA() => emd[4420] ?? eme(4420, 31957, 10);
+	public static string aqa() => emd[4421] ?? eme(4421, 31967, 4);
+	public static string aqB() => emd[4422] ?? eme(4422, 31971, 12);
+	public static string aqb() => emd[4423] ?? eme(4423, 31983, 12);
+	public static string aqd() => emd[4427] ?? eme(4427, 31995, 37);
+	public static string aqe() => emd[4429] ?? eme(4429, 32032, 7);
+	public static string aqF() => emd[4430] ?? eme(4430, 32039, 5);
+	public static string aqf() => emd[4431] ?? eme(4431, 32044, 15);
+	public static string aqG() => emd[4432] ?? eme(4432, 32059, 29);
+	public static string aqg() => emd[4433] ?? eme(4433, 32088, 29);
+	public static string aqm() => emd[4445] ?? eme(4445, 32117, 4);
+	public static string aqN() => emd[4446] ?? eme(4446, 32121, 6);
+	public static string aqn() => emd[4447] ?? eme(4447, 32127, 18);
+	public static string aqO() => emd[4448] ?? eme(4448, 32145, 14);
+	public static string aqo() => emd[4449] ?? eme(4449, 32159, 10);
+	public static string aqP() => emd[4450] ?? eme(4450, 32169, 20);
+	public static string aqp() => emd[4451] ?? eme(4451, 32189, 12);
+	public static string aqQ() => emd[4452] ?? eme(4452, 32201, 4);
+	public static string aqq() => emd[4453] ?? eme(4453, 32205, 18);
+	public static string aqR() => emd[4454] ?? eme(4454, 32223, 9);
+	public static string aqr() => emd[4455] ?? eme(4455, 32232, 4);
+	public static string aqS() => emd[4456] ?? eme(4456, 32236, 11);
+	public static string aqs() => emd[4457] ?? eme(4457, 32247, 6);
+	public static string aqT() => emd[4458] ?? eme(4458, 32253, 4);
+	public static string aqt() => emd[4459] ?? eme(4459, 32257, 9);
+	public static string aqU() => emd[4460] ?? eme(4460, 32266, 5);
+	public static string aqu() => emd[4461] ?? eme(4461, 32271, 4);
+	public static string aqV() => emd[4462] ?? eme(4462, 32275, 17);
+	public static string aqv() => emd[4463] ?? eme(4463, 32292, 4);
+	public static string aqW() => emd[4464] ?? eme(4464, 32296, 4);
+	public static string aqw() => emd[4465] ?? eme(4465, 32300, 10);
+	public static string aqX() => emd[4466] ?? eme(4466, 32310, 5);
+	public static string aqx() => emd[4467] ?? eme(4467, 32315, 34);
+	public static string aqY() => emd[4468] ?? eme(4468, 32349, 24);
+	public static string aqy() => emd[4469] ?? eme(4469, 32373, 32);
+	public static string aqZ() => emd[4470] ?? eme(4470, 32405, 22);
+	public static string aqz() => emd[4471] ?? eme(4471, 32427, 19);
+	public static string aRA() => emd[4472] ?? eme(4472, 32446, 32);
+	public static string aRa() => emd[4473] ?? eme(4473, 32478, 23);
+	public static string aRB() => emd[4474] ?? eme(4474, 32501, 14);
+	public static string aRb() => emd[4475] ?? eme(4475, 32515, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 32521, 11);
+	public static string aRK() => emd[4492] ?? eme(4492, 32532, 10);
+	public static string aRT() => emd[4510] ?? eme(4510, 32542, 7);
+	public static string aRV() => emd[4514] ?? eme(4514, 32549, 4);
+	public static string aRv() => emd[4515] ?? eme(4515, 32553, 4);
+	public static string aRW() => emd[4516] ?? eme(4516, 32557, 4);
+	public static string aRw() => emd[4517] ?? eme(4517, 32561, 8);
+	public static string aRX() => emd[4518] ?? eme(4518, 32569, 7);
+	public static string aRx() => emd[4519] ?? eme(4519, 32576, 5);
+	public static string aRY() => emd[4520] ?? eme(4520, 32581, 16);
+	public static string aRy() => emd[4521] ?? eme(4521, 32597, 10);
+	public static string aRZ() => emd[4522] ?? eme(4522, 32607, 15);
+	public static string aRz() => emd[4523] ?? eme(4523, 32622, 22);
+	public static string arA() => emd[4524] ?? eme(4524, 32644, 8);
+	public static string ara() => emd[4525] ?? eme(4525, 32652, 9);
+	public static string arB() => emd[4526] ?? eme(4526, 32661, 12);
+	public static string arb() => emd[4527] ?? eme(4527, 32673, 15);
+	public static string arC() => emd[4528] ?? eme(4528, 32688, 5);
+	public static string arc() => emd[4529] ?? eme(4529, 32693, 3);
+	public static string arD() => emd[4530] ?? eme(4530, 32696, 8);
+	public static string ard() => emd[4531] ?? eme(4531, 32704, 6);
+	public static string asA() => emd[4628] ?? eme(4628, 32710, 34);
+	public static string asa() => emd[4629] ?? eme(4629, 32744, 3);
+	public static string asB() => emd[4630] ?? eme(4630, 32747, 34);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -1239,10 +1344,12 @@ internal partial class ben
 		(3359, "DrawMeetingMinutesPage"), // aX
 		(3492, "PrintMeetingPageAatLayout"), // ay
 		(4009, ""), // BG
+		(4084, ": "), // BJ
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
 		(5098, "en"), // Bv
 		(5105, "system"), // Bw
 		(5198, "8"), // bB
+		(5257, ".."), // bd
 		(5433, "+"), // bJ
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
@@ -1294,8 +1401,10 @@ internal partial class ben
 		(6749, "["), // ci
 		(6750, "] "), // cJ
 		(6752, " ↳ ["), // cj
+		(6763, "_"), // ck
 		(7987, "yyyyMMdd_HHmmss"), // Dh
 		(8014, "photos"), // DJ
+		(8020, "zone_"), // Dj
 		(8368, "Quan sát"), // dB
 		(8377, " ("), // db
 		(8379, "Kết cấu"), // dC
@@ -2354,163 +2463,268 @@ internal partial class ben
 		(29004, "Chưa có ảnh"), // pm
 		(29019, "Đánh giá & ảnh sau"), // pN
 		(29042, "Review & after photos"), // pn
-		(29063, "%"), // ps
-		(29064, "Không thể ghi đè tệp PDF, tệp có thể đang mở trong chương trình khác. "), // px
-		(29153, "Cannot overwrite the PDF, the file may be open in another program. "), // pY
-		(29220, "..."), // Qc
-		(29223, "- "), // Qm
-		(29225, "* "), // QN
-		(29227, "•"), // Qn
-		(29230, "Lỗi"), // QZ
-		(29235, "Ảnh"), // Qz
-		(29240, "Hoàn thành"), // qA
-		(29252, "          "), // qa
-		(29262, "Chưa phân công"), // qC
-		(29279, "Lưu phiếu kiểm tra nội bộ (PDF)"), // qH
-		(29319, "Save the internal inspection as PDF"), // qh
-		(29354, "_KiemTraNoiBo.pdf"), // qI
-		(29371, "Lỗi khi xuất PDF: "), // qi
-		(29393, "…"), // qJ
-		(29396, "Explorer"), // RT
-		(29404, "DarkMode_Explorer"), // Rt
-		(29421, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
-		(29481, "AppsUseLightTheme"), // Ru
-		(29498, "SystemUsesLightTheme"), // RV
-		(29518, "dark"), // Rv
-		(29522, "light"), // RW
-		(29527, "Ag"), // Rw
-		(29529, "#E74C3C"), // RX
-		(29536, "#F39C12"), // Rx
-		(29543, "#FFD54F"), // RY
-		(29550, "#FF8F00"), // Ry
-		(29557, "↓"), // rd
-		(29560, "#E74C3C"), // rH
-		(29567, "Cơ điện"), // sx
-		(29578, "Hoàn thiện"), // TK
-		(29591, "PDF"), // tl
-		(29594, "Bản vẽ mặt bằng"), // tM
-		(29617, "Ảnh khu vực"), // tm
-		(29632, "Ảnh trước"), // tN
-		(29646, "Ảnh sau"), // tn
-		(29655, "Khác"), // tO
-		(29660, "—"), // to
-		(29663, "Thiếu tệp"), // tQ
-		(29676, "Sẵn có"), // tq
-		(29685, "Công việc cha"), // uy
-		(29701, "Photos"), // VA
-		(29707, "Segoe UI Symbol"), // VK
-		(29722, "Done"), // Vk
-		(29726, "◷ "), // Vm
-		(29730, "◆ "), // wt
-		(29734, "◉"), // aaO
-		(29737, "Ảnh "), // abD
-		(29743, "Completed"), // abZ
-		(29752, "Mũi tên"), // aCF
-		(29761, "Edit"), // aCy
-		(29765, "▤ "), // aDd
-		(29769, "↪"), // adL
-		(29772, "❐"), // adN
-		(29775, "▾"), // aef
-		(29778, "Progress"), // akU
-		(29786, "Name"), // akX
-		(29790, "▲"), // alP
-		(29793, "Thêm bản vẽ"), // alp
-		(29809, "Add sheet"), // alQ
-		(29818, "▼"), // alq
-		(29821, "Đổi tên bản vẽ"), // alR
-		(29843, "Rename sheet"), // alr
-		(29855, "✎"), // amN
-		(29858, "Mẫu khu vực"), // anw
-		(29873, "Zone templates"), // anX
-		(29887, "⌂ "), // aOk
-		(29891, "▦ "), // aOL
-		(29895, "⚡ "), // aOl
-		(29899, "✧ "), // aOM
-		(29903, "công việc"), // aOm
-		(29915, "tasks"), // aON
-		(29920, "✎ Sửa khung"), // aol
-		(29935, "Màu khu vực"), // aoN
-		(29949, "Zone colour"), // aon
-		(29960, "▲ "), // aPB
-		(29964, "▼ "), // aPG
-		(29968, "No"), // apD
-		(29970, "Chuyển bản vẽ xuống"), // apd
-		(29997, "Move the sheet down"), // apE
-		(30016, "Chuyển bản vẽ lên"), // ape
-		(30040, "Move the sheet up"), // apF
-		(30057, "+ "), // apf
-		(30059, "✏ "), // apG
-		(30063, "▣ "), // apg
-		(30067, "Thay ảnh bản vẽ"), // apH
-		(30088, "Replace the sheet image"), // aph
-		(30111, "▤ "), // apI
-		(30115, "Nạp ảnh bản vẽ..."), // api
-		(30140, "Load the sheet image..."), // apJ
-		(30163, "Chuyển lên"), // apj
-		(30176, "Move up"), // apK
-		(30183, "Chuyển xuống"), // apk
-		(30199, "Move down"), // apL
-		(30208, "✕ "), // apl
-		(30212, "Xóa bản vẽ"), // apM
-		(30227, "Delete sheet"), // apm
-		(30239, "+ Thêm"), // apN
-		(30246, "Thay ảnh"), // apn
-		(30256, "+ Khu vực"), // apO
-		(30267, "+ Add Zone"), // apo
-		(30277, "Nhấp để mở tab khu vực"), // apP
-		(30308, "Click to open the zone's tab"), // app
-		(30336, "Sửa khung"), // apQ
-		(30347, "Edit Frame"), // apq
-		(30357, "◇ Hình dạng"), // apR
-		(30373, "◇ Shape"), // apr
-		(30382, "Sao chép tên"), // apS
-		(30396, "Copy name"), // aps
-		(30405, "Phóng to khu vực"), // apT
-		(30424, "Zoom to zone"), // apt
-		(30436, "Đổi tên"), // apU
-		(30447, "Duplicate"), // apu
-		(30456, "Delete"), // apV
-		(30462, "✕"), // apv
-		(30465, "+ Add"), // apW
-		(30470, "Thay ảnh"), // apw
-		(30480, "Image"), // apX
-		(30485, "Mẫu danh mục kiểm tra"), // apx
-		(30512, "Checklist templates"), // apY
-		(30531, "Kết cấu"), // apy
-		(30542, "Structure"), // apZ
-		(30551, "Kiến trúc"), // apz
-		(30563, "Architecture"), // aQA
-		(30575, "Quản lý mẫu..."), // aQa
-		(30594, "Manage templates..."), // aQB
-		(30613, "Điểm"), // aQb
-		(30620, "Đường thẳng"), // aQC
-		(30637, "Chưa chọn khu vực"), // aQc
-		(30659, "No zone selected"), // aQD
-		(30675, "✎ Edit Frame"), // aQd
-		(30689, "Chưa có công việc"), // aQE
-		(30711, "No tasks yet"), // aQe
-		(30723, " việc · "), // aQF
-		(30734, " xong · "), // aQf
-		(30743, " tasks · "), // aQG
-		(30753, " done · "), // aQg
-		(30762, "◷ Từ "), // aQH
-		(30771, "◷ From "), // aQh
-		(30780, "◷ Đến "), // aQI
-		(30791, "◷ Until "), // aQi
-		(30801, "◷ Chưa có ngày"), // aQJ
-		(30820, "◷ No dates"), // aQj
-		(30832, "Tên bản vẽ mới:"), // aQK
-		(30854, "Bản vẽ mới"), // aQk
-		(30870, "Tên bản vẽ:"), // aQL
-		(30886, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
-		(30941, "Thông báo"), // aQM
-		(30952, "Xóa bản vẽ \""), // aQm
-		(30969, "\" cùng "), // aQN
-		(30977, " khu vực trên đó?"), // aQn
-		(30999, "LocationPin"), // aRj
-		(31010, "Đang in biên bản họp: trang "), // asA
-		(31044, "..."), // asa
-		(31047, "Đang in trang ảnh mặt bằng "), // asB
+		(29063, "#2980B9"), // po
+		(29070, "%"), // ps
+		(29071, "Không thể ghi đè tệp PDF, tệp có thể đang mở trong chương trình khác. "), // px
+		(29160, "Cannot overwrite the PDF, the file may be open in another program. "), // pY
+		(29227, "..."), // Qc
+		(29230, "- "), // Qm
+		(29232, "* "), // QN
+		(29234, "•"), // Qn
+		(29237, "Lỗi"), // QZ
+		(29242, "Ảnh"), // Qz
+		(29247, "Hoàn thành"), // qA
+		(29259, "          "), // qa
+		(29269, "Chưa phân công"), // qC
+		(29286, "Lưu phiếu kiểm tra nội bộ (PDF)"), // qH
+		(29326, "Save the internal inspection as PDF"), // qh
+		(29361, "_KiemTraNoiBo.pdf"), // qI
+		(29378, "Lỗi khi xuất PDF: "), // qi
+		(29400, "…"), // qJ
+		(29403, "Explorer"), // RT
+		(29411, "DarkMode_Explorer"), // Rt
+		(29428, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
+		(29488, "AppsUseLightTheme"), // Ru
+		(29505, "SystemUsesLightTheme"), // RV
+		(29525, "dark"), // Rv
+		(29529, "light"), // RW
+		(29534, "Ag"), // Rw
+		(29536, "#E74C3C"), // RX
+		(29543, "#F39C12"), // Rx
+		(29550, "#FFD54F"), // RY
+		(29557, "#FF8F00"), // Ry
+		(29564, "↓"), // rd
+		(29567, "#E74C3C"), // rH
+		(29574, "Electrical"), // rK
+		(29584, "Chuẩn bị mặt bằng"), // rl
+		(29609, "Phòng cháy chữa cháy"), // rP
+		(29634, "Hoàn thiện"), // rr
+		(29647, "Cấp thoát nước"), // rt
+		(29667, "Phần thô"), // sA
+		(29678, "Móng"), // sE
+		(29683, "Cơ điện"), // sx
+		(29694, "Hoàn thiện"), // TK
+		(29707, "PDF"), // tl
+		(29710, "Bản vẽ mặt bằng"), // tM
+		(29733, "Ảnh khu vực"), // tm
+		(29748, "Ảnh trước"), // tN
+		(29762, "Ảnh sau"), // tn
+		(29771, "Khác"), // tO
+		(29776, "—"), // to
+		(29779, "Thiếu tệp"), // tQ
+		(29792, "Sẵn có"), // tq
+		(29801, "Công việc cha"), // uy
+		(29817, "Photos"), // VA
+		(29823, "Segoe UI Symbol"), // VK
+		(29838, "Done"), // Vk
+		(29842, "◷ "), // Vm
+		(29846, "◆"), // VW
+		(29849, "◆ "), // wt
+		(29853, "Xóa ảnh khu vực"), // yj
+		(29873, "▭"), // zB
+		(29876, "◯"), // zC
+		(29879, "◉"), // aaO
+		(29882, "▣ "), // aap
+		(29886, " ▾"), // aBz
+		(29890, "Tệp ảnh (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp"), // abc
+		(29953, "Ảnh "), // abD
+		(29959, "There is no image in the clipboard."), // abE
+		(29994, "_screen_"), // abl
+		(30002, "Completed"), // abZ
+		(30011, "Đường: nhấp để thêm điểm; nhấp chuột phải hoặc Space để kết thúc."), // aCD
+		(30103, "Line: click to add points; right-click or Space to finish."), // aCd
+		(30161, "Đa giác: nhấp để thêm đỉnh; nhấp lại điểm đầu hoặc nhấn Enter để khép kín."), // aCE
+		(30265, "Polygon: click to add vertices; click the first point or press Enter to close."), // aCe
+		(30343, "Mũi tên"), // aCF
+		(30352, "Edit"), // aCy
+		(30356, "▤ "), // aDd
+		(30360, "⬠"), // aDq
+		(30363, "➔"), // adb
+		(30366, "╱"), // adE
+		(30369, "☁"), // adi
+		(30372, "↪"), // adL
+		(30375, "❐"), // adN
+		(30378, "▾"), // aef
+		(30381, "Vùng đám mây"), // afC
+		(30397, "Nhấp vào ảnh để đặt công việc."), // aIk
+		(30441, "_clip_"), // aIn
+		(30447, "Progress"), // akU
+		(30455, "Name"), // akX
+		(30459, "▲"), // alP
+		(30462, "Thêm bản vẽ"), // alp
+		(30478, "Add sheet"), // alQ
+		(30487, "▼"), // alq
+		(30490, "Đổi tên bản vẽ"), // alR
+		(30512, "Rename sheet"), // alr
+		(30524, "✎"), // amN
+		(30527, "Mẫu khu vực"), // anw
+		(30542, "Zone templates"), // anX
+		(30556, "⌂ "), // aOk
+		(30560, "▦ "), // aOL
+		(30564, "⚡ "), // aOl
+		(30568, "✧ "), // aOM
+		(30572, "công việc"), // aOm
+		(30584, "tasks"), // aON
+		(30589, "✎ Sửa khung"), // aol
+		(30604, "Màu khu vực"), // aoN
+		(30618, "Zone colour"), // aon
+		(30629, "▲ "), // aPB
+		(30633, "▼ "), // aPG
+		(30637, "Không thể dán ảnh: "), // aPK
+		(30662, "No"), // apD
+		(30664, "Chuyển bản vẽ xuống"), // apd
+		(30691, "Move the sheet down"), // apE
+		(30710, "Chuyển bản vẽ lên"), // ape
+		(30734, "Move the sheet up"), // apF
+		(30751, "+ "), // apf
+		(30753, "✏ "), // apG
+		(30757, "▣ "), // apg
+		(30761, "Thay ảnh bản vẽ"), // apH
+		(30782, "Replace the sheet image"), // aph
+		(30805, "▤ "), // apI
+		(30809, "Nạp ảnh bản vẽ..."), // api
+		(30834, "Load the sheet image..."), // apJ
+		(30857, "Chuyển lên"), // apj
+		(30870, "Move up"), // apK
+		(30877, "Chuyển xuống"), // apk
+		(30893, "Move down"), // apL
+		(30902, "✕ "), // apl
+		(30906, "Xóa bản vẽ"), // apM
+		(30921, "Delete sheet"), // apm
+		(30933, "+ Thêm"), // apN
+		(30940, "Thay ảnh"), // apn
+		(30950, "+ Khu vực"), // apO
+		(30961, "+ Add Zone"), // apo
+		(30971, "Nhấp để mở tab khu vực"), // apP
+		(31002, "Click to open the zone's tab"), // app
+		(31030, "Sửa khung"), // apQ
+		(31041, "Edit Frame"), // apq
+		(31051, "◇ Hình dạng"), // apR
+		(31067, "◇ Shape"), // apr
+		(31076, "Sao chép tên"), // apS
+		(31090, "Copy name"), // aps
+		(31099, "Phóng to khu vực"), // apT
+		(31118, "Zoom to zone"), // apt
+		(31130, "Đổi tên"), // apU
+		(31141, "Duplicate"), // apu
+		(31150, "Delete"), // apV
+		(31156, "✕"), // apv
+		(31159, "+ Add"), // apW
+		(31164, "Thay ảnh"), // apw
+		(31174, "Image"), // apX
+		(31179, "Mẫu danh mục kiểm tra"), // apx
+		(31206, "Checklist templates"), // apY
+		(31225, "Kết cấu"), // apy
+		(31236, "Structure"), // apZ
+		(31245, "Kiến trúc"), // apz
+		(31257, "Architecture"), // aQA
+		(31269, "Quản lý mẫu..."), // aQa
+		(31288, "Manage templates..."), // aQB
+		(31307, "Điểm"), // aQb
+		(31314, "Đường thẳng"), // aQC
+		(31331, "Chưa chọn khu vực"), // aQc
+		(31353, "No zone selected"), // aQD
+		(31369, "✎ Edit Frame"), // aQd
+		(31383, "Chưa có công việc"), // aQE
+		(31405, "No tasks yet"), // aQe
+		(31417, " việc · "), // aQF
+		(31428, " xong · "), // aQf
+		(31437, " tasks · "), // aQG
+		(31447, " done · "), // aQg
+		(31456, "◷ Từ "), // aQH
+		(31465, "◷ From "), // aQh
+		(31474, "◷ Đến "), // aQI
+		(31485, "◷ Until "), // aQi
+		(31495, "◷ Chưa có ngày"), // aQJ
+		(31514, "◷ No dates"), // aQj
+		(31526, "Tên bản vẽ mới:"), // aQK
+		(31548, "Bản vẽ mới"), // aQk
+		(31564, "Tên bản vẽ:"), // aQL
+		(31580, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(31635, "Thông báo"), // aQM
+		(31646, "Xóa bản vẽ \""), // aQm
+		(31663, "\" cùng "), // aQN
+		(31671, " khu vực trên đó?"), // aQn
+		(31693, "⚡"), // aQs
+		(31696, "Công cụ vẽ"), // aQT
+		(31711, "Drawing tools"), // aQt
+		(31724, "Xuất báo cáo khu vực"), // aQU
+		(31750, "Ẩn việc xong"), // aQu
+		(31766, "Hide done"), // aQV
+		(31775, "Ẩn các công việc đã hoàn thành"), // aQv
+		(31815, "Hide completed tasks"), // aQW
+		(31835, "Mở thư mục dữ liệu"), // aQw
+		(31862, "⇩ "), // aQX
+		(31866, "Xuất"), // aQx
+		(31872, "Export"), // aQY
+		(31878, "Xuất danh sách công việc của khu vực"), // aQy
+		(31924, "Export the zone's tasks"), // aQZ
+		(31947, "Xuất CSV"), // aQz
+		(31957, "Export CSV"), // aqA
+		(31967, "▦ "), // aqa
+		(31971, "Xuất Excel"), // aqB
+		(31983, "Export Excel"), // aqb
+		(31995, "Click on the photo to place the task."), // aqd
+		(32032, "Điểm"), // aqe
+		(32039, "Point"), // aqF
+		(32044, "Giữ tỉ lệ"), // aqf
+		(32059, "Giữ nguyên tỉ lệ ảnh"), // aqG
+		(32088, "Keep the photo's aspect ratio"), // aqg
+		(32117, " ★"), // aqm
+		(32121, "Ảnh "), // aqN
+		(32127, "Vùng chữ nhật"), // aqn
+		(32145, "Rectangle Area"), // aqO
+		(32159, "Cloud Area"), // aqo
+		(32169, "Điểm đánh dấu"), // aqP
+		(32189, "Point marker"), // aqp
+		(32201, "▭ "), // aqQ
+		(32205, "Hình chữ nhật"), // aqq
+		(32223, "Rectangle"), // aqR
+		(32232, "◯ "), // aqr
+		(32236, "Hình tròn"), // aqS
+		(32247, "Circle"), // aqs
+		(32253, "➔ "), // aqT
+		(32257, "Mũi tên"), // aqt
+		(32266, "Arrow"), // aqU
+		(32271, "╱ "), // aqu
+		(32275, "Đường thẳng"), // aqV
+		(32292, "Line"), // aqv
+		(32296, "☁ "), // aqW
+		(32300, "Đám mây"), // aqw
+		(32310, "Cloud"), // aqX
+		(32315, "Bộ nhớ tạm không có ảnh."), // aqx
+		(32349, "Ảnh chụp màn hình "), // aqY
+		(32373, "Không thể chụp màn hình: "), // aqy
+		(32405, "Chọn ảnh khu vực"), // aqZ
+		(32427, "Choose a zone photo"), // aqz
+		(32446, "Xóa ảnh của khu vực này?"), // aRA
+		(32478, "Nhấp để khép kín"), // aRa
+		(32501, "Click to close"), // aRB
+		(32515, "_drop_"), // aRb
+		(32521, "LocationPin"), // aRj
+		(32532, "ReviewIcon"), // aRK
+		(32542, "OrderNo"), // aRT
+		(32549, " ◷"), // aRV
+		(32553, " ✓"), // aRv
+		(32557, " ✐"), // aRW
+		(32561, "Xây tô"), // aRw
+		(32569, "Điện"), // aRX
+		(32576, "Khác"), // aRx
+		(32581, "Site preparation"), // aRY
+		(32597, "Foundation"), // aRy
+		(32607, "Rough structure"), // aRZ
+		(32622, "Masonry and plastering"), // aRz
+		(32644, "Plumbing"), // arA
+		(32652, "Finishing"), // ara
+		(32661, "Architecture"), // arB
+		(32673, "Fire protection"), // arb
+		(32688, "Other"), // arC
+		(32693, "✍"), // arc
+		(32696, "(Không)"), // arD
+		(32704, "(None)"), // ard
+		(32710, "Đang in biên bản họp: trang "), // asA
+		(32744, "..."), // asa
+		(32747, "Đang in trang ảnh mặt bằng "), // asB
 		(115893, ")..."), // asb
 		(115897, "Printing plan page "), // asC
 		(115916, ")  |  Số vị trí: "), // asc
