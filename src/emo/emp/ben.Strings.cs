@@ -1066,527 +1066,632 @@ internal partial class ben
 	public static string pm() => emd[1637] ?? eme(1637, 29004, 15);
 	public static string pN() => emd[1638] ?? eme(1638, 29019, 23);
 	public static string pn() => emd[1639] ?? eme(1639, 29042, 21);
-	public static string ps() => emd[1649] ?? eme(1649, 29063, 1);
-	public static string px() => emd[1659] ?? eme(1659, 29064, 89);
-	public static string pY() => emd[1660] ?? eme(1660, 29153, 67);
-	public static string Qc() => emd[1669] ?? eme(1669, 29220, 3);
-	public static string Qm() => emd[1689] ?? eme(1689, 29223, 2);
-	public static string QN() => emd[1690] ?? eme(1690, 29225, 2);
-	public static string Qn() => emd[1691] ?? eme(1691, 29227, 3);
-	public static string QZ() => emd[1714] ?? eme(1714, 29230, 5);
-	public static string Qz() => emd[1715] ?? eme(1715, 29235, 5);
-	public static string qA() => emd[1716] ?? eme(1716, 29240, 12);
-	public static string qa() => emd[1717] ?? eme(1717, 29252, 10);
-	public static string qC() => emd[1720] ?? eme(1720, 29262, 17);
-	public static string qH() => emd[1730] ?? eme(1730, 29279, 40);
-	public static string qh() => emd[1731] ?? eme(1731, 29319, 35);
-	public static string qI() => emd[1732] ?? eme(1732, 29354, 17);
-	public static string qi() => emd[1733] ?? eme(1733, 29371, 22);
-	public static string qJ() => emd[1734] ?? eme(1734, 29393, 3);
-	public static string RT() => emd[1806] ?? eme(1806, 29396, 8);
-	public static string Rt() => emd[1807] ?? eme(1807, 29404, 17);
-	public static string RU() => emd[1808] ?? eme(1808, 29421, 60);
-	public static string Ru() => emd[1809] ?? eme(1809, 29481, 17);
-	public static string RV() => emd[1810] ?? eme(1810, 29498, 20);
-	public static string Rv() => emd[1811] ?? eme(1811, 29518, 4);
-	public static string RW() => emd[1812] ?? eme(1812, 29522, 5);
-	public static string Rw() => emd[1813] ?? eme(1813, 29527, 2);
-	public static string RX() => emd[1814] ?? eme(1814, 29529, 7);
-	public static string Rx() => emd[1815] ?? eme(1815, 29536, 7);
-	public static string RY() => emd[1816] ?? eme(1816, 29543, 7);
-	public static string Ry() => emd[1817] ?? eme(1817, 29550, 7);
-	public static string rd() => emd[1827] ?? eme(1827, 29557, 3);
-	public static string rH() => emd[1834] ?? eme(1834, 29560, 7);
-	public static string sx() => emd[1971] ?? eme(1971, 29567, 11);
-	public static string TK() => emd[1996] ?? eme(1996, 29578, 13);
-	public static string tl() => emd[2051] ?? eme(2051, 29591, 3);
-	public static string tM() => emd[2052] ?? eme(2052, 29594, 23);
-	public static string tm() => emd[2053] ?? eme(2053, 29617, 15);
-	public static string tN() => emd[2054] ?? eme(2054, 29632, 14);
-	public static string tn() => emd[2055] ?? eme(2055, 29646, 9);
-	public static string tO() => emd[2056] ?? eme(2056, 29655, 5);
-	public static string to() => emd[2057] ?? eme(2057, 29660, 3);
-	public static string tQ() => emd[2060] ?? eme(2060, 29663, 13);
-	public static string tq() => emd[2061] ?? eme(2061, 29676, 9);
-	public static string uy() => emd[2181] ?? eme(2181, 29685, 16);
-	public static string VA() => emd[2184] ?? eme(2184, 29701, 6);
-	public static string VF() => emd[2194] ?? eme(2194, 29707, 12);
-	public static string Vf() => emd[2195] ?? eme(2195, 29719, 6);
-	public static string VG() => emd[2196] ?? eme(2196, 29725, 3);
-	public static string VK() => emd[2204] ?? eme(2204, 29728, 15);
-	public static string Vk() => emd[2205] ?? eme(2205, 29743, 4);
-	public static string Vm() => emd[2209] ?? eme(2209, 29747, 4);
-	public static string Vq() => emd[2217] ?? eme(2217, 29751, 3);
-	public static string vK() => emd[2256] ?? eme(2256, 29754, 26);
-	public static string wt() => emd[2379] ?? eme(2379, 29780, 4);
-	public static string xh() => emd[2459] ?? eme(2459, 29784, 3);
-	public static string xI() => emd[2460] ?? eme(2460, 29787, 3);
-	public static string ze() => emd[2661] ?? eme(2661, 29790, 3);
-	public static string zi() => emd[2669] ?? eme(2669, 29793, 3);
-	public static string aaO() => emd[2784] ?? eme(2784, 29796, 3);
-	public static string aax() => emd[2803] ?? eme(2803, 29799, 5);
-	public static string aBd() => emd[2815] ?? eme(2815, 29804, 3);
-	public static string aBt() => emd[2847] ?? eme(2847, 29807, 4);
-	public static string aBU() => emd[2848] ?? eme(2848, 29811, 4);
-	public static string aBu() => emd[2849] ?? eme(2849, 29815, 6);
-	public static string aBV() => emd[2850] ?? eme(2850, 29821, 3);
-	public static string aBW() => emd[2852] ?? eme(2852, 29824, 11);
-	public static string aBX() => emd[2854] ?? eme(2854, 29835, 12);
-	public static string aBx() => emd[2855] ?? eme(2855, 29847, 3);
-	public static string abD() => emd[2866] ?? eme(2866, 29850, 6);
-	public static string abN() => emd[2886] ?? eme(2886, 29856, 5);
-	public static string abn() => emd[2887] ?? eme(2887, 29861, 21);
-	public static string abQ() => emd[2892] ?? eme(2892, 29882, 10);
-	public static string abq() => emd[2893] ?? eme(2893, 29892, 4);
-	public static string abR() => emd[2894] ?? eme(2894, 29896, 6);
-	public static string abr() => emd[2895] ?? eme(2895, 29902, 3);
-	public static string abS() => emd[2896] ?? eme(2896, 29905, 10);
-	public static string abs() => emd[2897] ?? eme(2897, 29915, 4);
-	public static string abT() => emd[2898] ?? eme(2898, 29919, 6);
-	public static string abt() => emd[2899] ?? eme(2899, 29925, 3);
-	public static string abx() => emd[2907] ?? eme(2907, 29928, 26);
-	public static string abY() => emd[2908] ?? eme(2908, 29954, 25);
-	public static string aby() => emd[2909] ?? eme(2909, 29979, 11);
-	public static string abZ() => emd[2910] ?? eme(2910, 29990, 9);
-	public static string abz() => emd[2911] ?? eme(2911, 29999, 35);
-	public static string aCA() => emd[2912] ?? eme(2912, 30034, 52);
-	public static string aCa() => emd[2913] ?? eme(2913, 30086, 38);
-	public static string aCB() => emd[2914] ?? eme(2914, 30124, 45);
-	public static string aCb() => emd[2915] ?? eme(2915, 30169, 35);
-	public static string aCC() => emd[2916] ?? eme(2916, 30204, 50);
-	public static string aCc() => emd[2917] ?? eme(2917, 30254, 37);
-	public static string aCF() => emd[2922] ?? eme(2922, 30291, 9);
-	public static string aCf() => emd[2923] ?? eme(2923, 30300, 10);
-	public static string aCG() => emd[2924] ?? eme(2924, 30310, 69);
-	public static string aCg() => emd[2925] ?? eme(2925, 30379, 49);
-	public static string aCH() => emd[2926] ?? eme(2926, 30428, 8);
-	public static string aCh() => emd[2927] ?? eme(2927, 30436, 3);
-	public static string aCI() => emd[2928] ?? eme(2928, 30439, 14);
-	public static string aCi() => emd[2929] ?? eme(2929, 30453, 5);
-	public static string aCJ() => emd[2930] ?? eme(2930, 30458, 4);
-	public static string aCj() => emd[2931] ?? eme(2931, 30462, 6);
-	public static string aCK() => emd[2932] ?? eme(2932, 30468, 9);
-	public static string aCk() => emd[2933] ?? eme(2933, 30477, 3);
-	public static string aCL() => emd[2934] ?? eme(2934, 30480, 16);
-	public static string aCl() => emd[2935] ?? eme(2935, 30496, 15);
-	public static string aCM() => emd[2936] ?? eme(2936, 30511, 6);
-	public static string aCm() => emd[2937] ?? eme(2937, 30517, 9);
-	public static string aCN() => emd[2938] ?? eme(2938, 30526, 11);
-	public static string aCn() => emd[2939] ?? eme(2939, 30537, 10);
-	public static string aCO() => emd[2940] ?? eme(2940, 30547, 8);
-	public static string aCo() => emd[2941] ?? eme(2941, 30555, 3);
-	public static string aCP() => emd[2942] ?? eme(2942, 30558, 20);
-	public static string aCp() => emd[2943] ?? eme(2943, 30578, 17);
-	public static string aCQ() => emd[2944] ?? eme(2944, 30595, 6);
-	public static string aCq() => emd[2945] ?? eme(2945, 30601, 10);
-	public static string aCR() => emd[2946] ?? eme(2946, 30611, 3);
-	public static string aCr() => emd[2947] ?? eme(2947, 30614, 12);
-	public static string aCS() => emd[2948] ?? eme(2948, 30626, 12);
-	public static string aCs() => emd[2949] ?? eme(2949, 30638, 0);
-	public static string aCT() => emd[2950] ?? eme(2950, 30638, 9);
-	public static string aCt() => emd[2951] ?? eme(2951, 30647, 3);
-	public static string aCU() => emd[2952] ?? eme(2952, 30650, 19);
-	public static string aCu() => emd[2953] ?? eme(2953, 30669, 19);
-	public static string aCV() => emd[2954] ?? eme(2954, 30688, 9);
-	public static string aCv() => emd[2955] ?? eme(2955, 30697, 3);
-	public static string aCW() => emd[2956] ?? eme(2956, 30700, 6);
-	public static string aCw() => emd[2957] ?? eme(2957, 30706, 4);
-	public static string aCX() => emd[2958] ?? eme(2958, 30710, 9);
-	public static string aCx() => emd[2959] ?? eme(2959, 30719, 10);
-	public static string aCY() => emd[2960] ?? eme(2960, 30729, 13);
-	public static string aCy() => emd[2961] ?? eme(2961, 30742, 4);
-	public static string aCZ() => emd[2962] ?? eme(2962, 30746, 9);
-	public static string aCz() => emd[2963] ?? eme(2963, 30755, 10);
-	public static string acA() => emd[2964] ?? eme(2964, 30765, 10);
-	public static string aca() => emd[2965] ?? eme(2965, 30775, 35);
-	public static string acB() => emd[2966] ?? eme(2966, 30810, 17);
-	public static string acb() => emd[2967] ?? eme(2967, 30827, 12);
-	public static string acC() => emd[2968] ?? eme(2968, 30839, 4);
-	public static string acc() => emd[2969] ?? eme(2969, 30843, 6);
-	public static string acD() => emd[2970] ?? eme(2970, 30849, 12);
-	public static string acd() => emd[2971] ?? eme(2971, 30861, 3);
-	public static string acE() => emd[2972] ?? eme(2972, 30864, 32);
-	public static string ace() => emd[2973] ?? eme(2973, 30896, 16);
-	public static string acF() => emd[2974] ?? eme(2974, 30912, 0);
-	public static string acf() => emd[2975] ?? eme(2975, 30912, 13);
-	public static string acG() => emd[2976] ?? eme(2976, 30925, 3);
-	public static string acg() => emd[2977] ?? eme(2977, 30928, 36);
-	public static string acH() => emd[2978] ?? eme(2978, 30964, 23);
-	public static string ach() => emd[2979] ?? eme(2979, 30987, 6);
-	public static string acI() => emd[2980] ?? eme(2980, 30993, 13);
-	public static string aci() => emd[2981] ?? eme(2981, 31006, 3);
-	public static string acJ() => emd[2982] ?? eme(2982, 31009, 20);
-	public static string acj() => emd[2983] ?? eme(2983, 31029, 9);
-	public static string acK() => emd[2984] ?? eme(2984, 31038, 12);
-	public static string ack() => emd[2985] ?? eme(2985, 31050, 15);
-	public static string acL() => emd[2986] ?? eme(2986, 31065, 3);
-	public static string acl() => emd[2987] ?? eme(2987, 31068, 14);
-	public static string acM() => emd[2988] ?? eme(2988, 31082, 14);
-	public static string acm() => emd[2989] ?? eme(2989, 31096, 6);
-	public static string acN() => emd[2990] ?? eme(2990, 31102, 10);
-	public static string acn() => emd[2991] ?? eme(2991, 31112, 23);
-	public static string acO() => emd[2992] ?? eme(2992, 31135, 10);
-	public static string aco() => emd[2993] ?? eme(2993, 31145, 6);
-	public static string acP() => emd[2994] ?? eme(2994, 31151, 10);
-	public static string acp() => emd[2995] ?? eme(2995, 31161, 3);
-	public static string acQ() => emd[2996] ?? eme(2996, 31164, 23);
-	public static string acq() => emd[2997] ?? eme(2997, 31187, 16);
-	public static string acR() => emd[2998] ?? eme(2998, 31203, 11);
-	public static string acr() => emd[2999] ?? eme(2999, 31214, 15);
-	public static string acS() => emd[3000] ?? eme(3000, 31229, 16);
-	public static string acs() => emd[3001] ?? eme(3001, 31245, 11);
-	public static string acT() => emd[3002] ?? eme(3002, 31256, 10);
-	public static string act() => emd[3003] ?? eme(3003, 31266, 24);
-	public static string acU() => emd[3004] ?? eme(3004, 31290, 10);
-	public static string acu() => emd[3005] ?? eme(3005, 31300, 6);
-	public static string acV() => emd[3006] ?? eme(3006, 31306, 15);
-	public static string acv() => emd[3007] ?? eme(3007, 31321, 3);
-	public static string acW() => emd[3008] ?? eme(3008, 31324, 28);
-	public static string acw() => emd[3009] ?? eme(3009, 31352, 18);
-	public static string acX() => emd[3010] ?? eme(3010, 31370, 12);
-	public static string acx() => emd[3011] ?? eme(3011, 31382, 8);
-	public static string acY() => emd[3012] ?? eme(3012, 31390, 13);
-	public static string acy() => emd[3013] ?? eme(3013, 31403, 3);
-	public static string acZ() => emd[3014] ?? eme(3014, 31406, 9);
-	public static string acz() => emd[3015] ?? eme(3015, 31415, 13);
-	public static string aDA() => emd[3016] ?? eme(3016, 31428, 27);
-	public static string aDa() => emd[3017] ?? eme(3017, 31455, 16);
-	public static string aDB() => emd[3018] ?? eme(3018, 31471, 13);
-	public static string aDb() => emd[3019] ?? eme(3019, 31484, 17);
-	public static string aDC() => emd[3020] ?? eme(3020, 31501, 11);
-	public static string aDc() => emd[3021] ?? eme(3021, 31512, 6);
-	public static string aDD() => emd[3022] ?? eme(3022, 31518, 10);
-	public static string aDd() => emd[3023] ?? eme(3023, 31528, 4);
-	public static string aDE() => emd[3024] ?? eme(3024, 31532, 18);
-	public static string aDe() => emd[3025] ?? eme(3025, 31550, 10);
-	public static string aDF() => emd[3026] ?? eme(3026, 31560, 7);
-	public static string aDf() => emd[3027] ?? eme(3027, 31567, 14);
-	public static string aDG() => emd[3028] ?? eme(3028, 31581, 29);
-	public static string aDg() => emd[3029] ?? eme(3029, 31610, 14);
-	public static string aDH() => emd[3030] ?? eme(3030, 31624, 11);
-	public static string aDh() => emd[3031] ?? eme(3031, 31635, 3);
-	public static string aDI() => emd[3032] ?? eme(3032, 31638, 22);
-	public static string aDi() => emd[3033] ?? eme(3033, 31660, 11);
-	public static string aDJ() => emd[3034] ?? eme(3034, 31671, 10);
-	public static string aDj() => emd[3035] ?? eme(3035, 31681, 3);
-	public static string aDK() => emd[3036] ?? eme(3036, 31684, 20);
-	public static string aDk() => emd[3037] ?? eme(3037, 31704, 10);
-	public static string aDL() => emd[3038] ?? eme(3038, 31714, 9);
-	public static string aDl() => emd[3039] ?? eme(3039, 31723, 3);
-	public static string aDM() => emd[3040] ?? eme(3040, 31726, 28);
-	public static string aDm() => emd[3041] ?? eme(3041, 31754, 9);
-	public static string aDN() => emd[3042] ?? eme(3042, 31763, 13);
-	public static string aDn() => emd[3043] ?? eme(3043, 31776, 25);
-	public static string aDO() => emd[3044] ?? eme(3044, 31801, 19);
-	public static string aDo() => emd[3045] ?? eme(3045, 31820, 9);
-	public static string aDP() => emd[3046] ?? eme(3046, 31829, 20);
-	public static string aDp() => emd[3047] ?? eme(3047, 31849, 15);
-	public static string aDQ() => emd[3048] ?? eme(3048, 31864, 13);
-	public static string aDR() => emd[3050] ?? eme(3050, 31877, 22);
-	public static string aDr() => emd[3051] ?? eme(3051, 31899, 14);
-	public static string aDS() => emd[3052] ?? eme(3052, 31913, 10);
-	public static string aDs() => emd[3053] ?? eme(3053, 31923, 3);
-	public static string aDT() => emd[3054] ?? eme(3054, 31926, 21);
-	public static string aDt() => emd[3055] ?? eme(3055, 31947, 16);
-	public static string aDU() => emd[3056] ?? eme(3056, 31963, 12);
-	public static string aDu() => emd[3057] ?? eme(3057, 31975, 13);
-	public static string aDV() => emd[3058] ?? eme(3058, 31988, 41);
-	public static string aDv() => emd[3059] ?? eme(3059, 32029, 30);
-	public static string aDW() => emd[3060] ?? eme(3060, 32059, 11);
-	public static string aDw() => emd[3061] ?? eme(3061, 32070, 4);
-	public static string aDX() => emd[3062] ?? eme(3062, 32074, 16);
-	public static string aDx() => emd[3063] ?? eme(3063, 32090, 33);
-	public static string aDY() => emd[3064] ?? eme(3064, 32123, 24);
-	public static string aDy() => emd[3065] ?? eme(3065, 32147, 6);
-	public static string aDZ() => emd[3066] ?? eme(3066, 32153, 11);
-	public static string aDz() => emd[3067] ?? eme(3067, 32164, 17);
-	public static string adA() => emd[3068] ?? eme(3068, 32181, 11);
-	public static string ada() => emd[3069] ?? eme(3069, 32192, 12);
-	public static string adB() => emd[3070] ?? eme(3070, 32204, 14);
-	public static string adC() => emd[3072] ?? eme(3072, 32218, 24);
-	public static string adc() => emd[3073] ?? eme(3073, 32242, 27);
-	public static string adD() => emd[3074] ?? eme(3074, 32269, 0);
-	public static string add() => emd[3075] ?? eme(3075, 32269, 14);
-	public static string ade() => emd[3077] ?? eme(3077, 32283, 25);
-	public static string adF() => emd[3078] ?? eme(3078, 32308, 25);
-	public static string adf() => emd[3079] ?? eme(3079, 32333, 0);
-	public static string adG() => emd[3080] ?? eme(3080, 32333, 13);
-	public static string adg() => emd[3081] ?? eme(3081, 32346, 29);
-	public static string adH() => emd[3082] ?? eme(3082, 32375, 15);
-	public static string adh() => emd[3083] ?? eme(3083, 32390, 0);
-	public static string adI() => emd[3084] ?? eme(3084, 32390, 14);
-	public static string adJ() => emd[3086] ?? eme(3086, 32404, 24);
-	public static string adj() => emd[3087] ?? eme(3087, 32428, 18);
-	public static string adK() => emd[3088] ?? eme(3088, 32446, 0);
-	public static string adk() => emd[3089] ?? eme(3089, 32446, 14);
-	public static string adL() => emd[3090] ?? eme(3090, 32460, 3);
-	public static string adl() => emd[3091] ?? eme(3091, 32463, 26);
-	public static string adM() => emd[3092] ?? eme(3092, 32489, 14);
-	public static string adm() => emd[3093] ?? eme(3093, 32503, 16);
-	public static string adN() => emd[3094] ?? eme(3094, 32519, 3);
-	public static string adn() => emd[3095] ?? eme(3095, 32522, 28);
-	public static string adO() => emd[3096] ?? eme(3096, 32550, 16);
-	public static string ado() => emd[3097] ?? eme(3097, 32566, 10);
-	public static string adP() => emd[3098] ?? eme(3098, 32576, 13);
-	public static string adp() => emd[3099] ?? eme(3099, 32589, 10);
-	public static string adQ() => emd[3100] ?? eme(3100, 32599, 9);
-	public static string adq() => emd[3101] ?? eme(3101, 32608, 7);
-	public static string adR() => emd[3102] ?? eme(3102, 32615, 6);
-	public static string adr() => emd[3103] ?? eme(3103, 32621, 17);
-	public static string adS() => emd[3104] ?? eme(3104, 32638, 34);
-	public static string ads() => emd[3105] ?? eme(3105, 32672, 26);
-	public static string adT() => emd[3106] ?? eme(3106, 32698, 13);
-	public static string adt() => emd[3107] ?? eme(3107, 32711, 3);
-	public static string adU() => emd[3108] ?? eme(3108, 32714, 13);
-	public static string adu() => emd[3109] ?? eme(3109, 32727, 12);
-	public static string adV() => emd[3110] ?? eme(3110, 32739, 12);
-	public static string adv() => emd[3111] ?? eme(3111, 32751, 3);
-	public static string adW() => emd[3112] ?? eme(3112, 32754, 18);
-	public static string adw() => emd[3113] ?? eme(3113, 32772, 11);
-	public static string adX() => emd[3114] ?? eme(3114, 32783, 14);
-	public static string adx() => emd[3115] ?? eme(3115, 32797, 37);
-	public static string adY() => emd[3116] ?? eme(3116, 32834, 27);
-	public static string ady() => emd[3117] ?? eme(3117, 32861, 17);
-	public static string adZ() => emd[3118] ?? eme(3118, 32878, 31);
-	public static string adz() => emd[3119] ?? eme(3119, 32909, 23);
-	public static string aEA() => emd[3120] ?? eme(3120, 32932, 12);
-	public static string aEa() => emd[3121] ?? eme(3121, 32944, 15);
-	public static string aEB() => emd[3122] ?? eme(3122, 32959, 12);
-	public static string aEb() => emd[3123] ?? eme(3123, 32971, 18);
-	public static string aEC() => emd[3124] ?? eme(3124, 32989, 3);
-	public static string aEc() => emd[3125] ?? eme(3125, 32992, 24);
-	public static string aED() => emd[3126] ?? eme(3126, 33016, 16);
-	public static string aEd() => emd[3127] ?? eme(3127, 33032, 15);
-	public static string aEE() => emd[3128] ?? eme(3128, 33047, 3);
-	public static string aEe() => emd[3129] ?? eme(3129, 33050, 11);
-	public static string aEF() => emd[3130] ?? eme(3130, 33061, 8);
-	public static string aEf() => emd[3131] ?? eme(3131, 33069, 12);
-	public static string aEG() => emd[3132] ?? eme(3132, 33081, 30);
-	public static string aEg() => emd[3133] ?? eme(3133, 33111, 11);
-	public static string aEH() => emd[3134] ?? eme(3134, 33122, 14);
-	public static string aEh() => emd[3135] ?? eme(3135, 33136, 3);
-	public static string aEI() => emd[3136] ?? eme(3136, 33139, 13);
-	public static string aEi() => emd[3137] ?? eme(3137, 33152, 7);
-	public static string aEJ() => emd[3138] ?? eme(3138, 33159, 12);
-	public static string aEj() => emd[3139] ?? eme(3139, 33171, 3);
-	public static string aEK() => emd[3140] ?? eme(3140, 33174, 36);
-	public static string aEk() => emd[3141] ?? eme(3141, 33210, 31);
-	public static string aEL() => emd[3142] ?? eme(3142, 33241, 0);
-	public static string aEl() => emd[3143] ?? eme(3143, 33241, 14);
-	public static string aEM() => emd[3144] ?? eme(3144, 33255, 3);
-	public static string aEm() => emd[3145] ?? eme(3145, 33258, 23);
-	public static string aEN() => emd[3146] ?? eme(3146, 33281, 17);
-	public static string aEn() => emd[3147] ?? eme(3147, 33298, 16);
-	public static string aEO() => emd[3148] ?? eme(3148, 33314, 3);
-	public static string aEo() => emd[3149] ?? eme(3149, 33317, 11);
-	public static string aEP() => emd[3150] ?? eme(3150, 33328, 18);
-	public static string aEp() => emd[3151] ?? eme(3151, 33346, 12);
-	public static string aEQ() => emd[3152] ?? eme(3152, 33358, 14);
-	public static string aEq() => emd[3153] ?? eme(3153, 33372, 5);
-	public static string aER() => emd[3154] ?? eme(3154, 33377, 17);
-	public static string aEr() => emd[3155] ?? eme(3155, 33394, 17);
-	public static string aES() => emd[3156] ?? eme(3156, 33411, 11);
-	public static string aEs() => emd[3157] ?? eme(3157, 33422, 10);
-	public static string aET() => emd[3158] ?? eme(3158, 33432, 3);
-	public static string aEt() => emd[3159] ?? eme(3159, 33435, 3);
-	public static string aEU() => emd[3160] ?? eme(3160, 33438, 11);
-	public static string aeD() => emd[3178] ?? eme(3178, 33449, 4);
-	public static string aed() => emd[3179] ?? eme(3179, 33453, 4);
-	public static string aeE() => emd[3180] ?? eme(3180, 33457, 4);
-	public static string aee() => emd[3181] ?? eme(3181, 33461, 8);
-	public static string aeF() => emd[3182] ?? eme(3182, 33469, 5);
-	public static string aef() => emd[3183] ?? eme(3183, 33474, 3);
-	public static string aeJ() => emd[3190] ?? eme(3190, 33477, 7);
-	public static string aeK() => emd[3192] ?? eme(3192, 33484, 8);
-	public static string aeL() => emd[3194] ?? eme(3194, 33492, 10);
-	public static string aem() => emd[3197] ?? eme(3197, 33502, 10);
-	public static string aeO() => emd[3200] ?? eme(3200, 33512, 6);
-	public static string aeo() => emd[3201] ?? eme(3201, 33518, 4);
-	public static string aeP() => emd[3202] ?? eme(3202, 33522, 4);
-	public static string aep() => emd[3203] ?? eme(3203, 33526, 3);
-	public static string aeQ() => emd[3204] ?? eme(3204, 33529, 6);
-	public static string aeq() => emd[3205] ?? eme(3205, 33535, 5);
-	public static string aeR() => emd[3206] ?? eme(3206, 33540, 3);
-	public static string aer() => emd[3207] ?? eme(3207, 33543, 9);
-	public static string aeS() => emd[3208] ?? eme(3208, 33552, 8);
-	public static string aes() => emd[3209] ?? eme(3209, 33560, 7);
-	public static string aeT() => emd[3210] ?? eme(3210, 33567, 9);
-	public static string aet() => emd[3211] ?? eme(3211, 33576, 7);
-	public static string aeU() => emd[3212] ?? eme(3212, 33583, 10);
-	public static string aeu() => emd[3213] ?? eme(3213, 33593, 7);
-	public static string aeV() => emd[3214] ?? eme(3214, 33600, 8);
-	public static string aev() => emd[3215] ?? eme(3215, 33608, 11);
-	public static string aeW() => emd[3216] ?? eme(3216, 33619, 6);
-	public static string aew() => emd[3217] ?? eme(3217, 33625, 3);
-	public static string aeX() => emd[3218] ?? eme(3218, 33628, 3);
-	public static string aex() => emd[3219] ?? eme(3219, 33631, 13);
-	public static string aeY() => emd[3220] ?? eme(3220, 33644, 12);
-	public static string aey() => emd[3221] ?? eme(3221, 33656, 3);
-	public static string aeZ() => emd[3222] ?? eme(3222, 33659, 7);
-	public static string aez() => emd[3223] ?? eme(3223, 33666, 20);
-	public static string aFA() => emd[3224] ?? eme(3224, 33686, 9);
-	public static string aFa() => emd[3225] ?? eme(3225, 33695, 32);
-	public static string aFB() => emd[3226] ?? eme(3226, 33727, 16);
-	public static string aFb() => emd[3227] ?? eme(3227, 33743, 36);
-	public static string aFC() => emd[3228] ?? eme(3228, 33779, 23);
-	public static string aFc() => emd[3229] ?? eme(3229, 33802, 16);
-	public static string aFD() => emd[3230] ?? eme(3230, 33818, 11);
-	public static string aFd() => emd[3231] ?? eme(3231, 33829, 24);
-	public static string aFE() => emd[3232] ?? eme(3232, 33853, 41);
-	public static string aFe() => emd[3233] ?? eme(3233, 33894, 32);
-	public static string aFF() => emd[3234] ?? eme(3234, 33926, 34);
-	public static string aFf() => emd[3235] ?? eme(3235, 33960, 23);
-	public static string aFG() => emd[3236] ?? eme(3236, 33983, 10);
-	public static string aFg() => emd[3237] ?? eme(3237, 33993, 3);
-	public static string aFH() => emd[3238] ?? eme(3238, 33996, 41);
-	public static string aFh() => emd[3239] ?? eme(3239, 34037, 30);
-	public static string aFI() => emd[3240] ?? eme(3240, 34067, 13);
-	public static string aFi() => emd[3241] ?? eme(3241, 34080, 12);
-	public static string aFJ() => emd[3242] ?? eme(3242, 34092, 31);
-	public static string aFj() => emd[3243] ?? eme(3243, 34123, 23);
-	public static string aFK() => emd[3244] ?? eme(3244, 34146, 37);
-	public static string aFk() => emd[3245] ?? eme(3245, 34183, 27);
-	public static string aFL() => emd[3246] ?? eme(3246, 34210, 33);
-	public static string aFl() => emd[3247] ?? eme(3247, 34243, 24);
-	public static string aFM() => emd[3248] ?? eme(3248, 34267, 19);
-	public static string aFm() => emd[3249] ?? eme(3249, 34286, 19);
-	public static string aFN() => emd[3250] ?? eme(3250, 34305, 11);
-	public static string aFn() => emd[3251] ?? eme(3251, 34316, 8);
-	public static string aFO() => emd[3252] ?? eme(3252, 34324, 23);
-	public static string aFo() => emd[3253] ?? eme(3253, 34347, 17);
-	public static string aFP() => emd[3254] ?? eme(3254, 34364, 11);
-	public static string aFp() => emd[3255] ?? eme(3255, 34375, 18);
-	public static string afx() => emd[3323] ?? eme(3323, 34393, 26);
-	public static string afY() => emd[3324] ?? eme(3324, 34419, 54);
-	public static string afy() => emd[3325] ?? eme(3325, 34473, 35);
-	public static string afZ() => emd[3326] ?? eme(3326, 34508, 48);
-	public static string afz() => emd[3327] ?? eme(3327, 34556, 8);
-	public static string aGA() => emd[3328] ?? eme(3328, 34564, 18);
-	public static string aGa() => emd[3329] ?? eme(3329, 34582, 47);
-	public static string aGB() => emd[3330] ?? eme(3330, 34629, 32);
-	public static string aGb() => emd[3331] ?? eme(3331, 34661, 12);
-	public static string aGC() => emd[3332] ?? eme(3332, 34673, 18);
-	public static string aGc() => emd[3333] ?? eme(3333, 34691, 19);
-	public static string aGD() => emd[3334] ?? eme(3334, 34710, 18);
-	public static string aGd() => emd[3335] ?? eme(3335, 34728, 108);
-	public static string aGE() => emd[3336] ?? eme(3336, 34836, 89);
-	public static string aGe() => emd[3337] ?? eme(3337, 34925, 16);
-	public static string aGF() => emd[3338] ?? eme(3338, 34941, 18);
-	public static string aGf() => emd[3339] ?? eme(3339, 34959, 22);
-	public static string aGG() => emd[3340] ?? eme(3340, 34981, 16);
-	public static string aGg() => emd[3341] ?? eme(3341, 34997, 13);
-	public static string aGH() => emd[3342] ?? eme(3342, 35010, 15);
-	public static string aGh() => emd[3343] ?? eme(3343, 35025, 33);
-	public static string ahU() => emd[3524] ?? eme(3524, 35058, 24);
-	public static string akU() => emd[3836] ?? eme(3836, 35082, 8);
-	public static string akX() => emd[3842] ?? eme(3842, 35090, 4);
-	public static string alP() => emd[3930] ?? eme(3930, 35094, 3);
-	public static string alp() => emd[3931] ?? eme(3931, 35097, 16);
-	public static string alQ() => emd[3932] ?? eme(3932, 35113, 9);
-	public static string alq() => emd[3933] ?? eme(3933, 35122, 3);
-	public static string alR() => emd[3934] ?? eme(3934, 35125, 22);
-	public static string alr() => emd[3935] ?? eme(3935, 35147, 12);
-	public static string amN() => emd[4030] ?? eme(4030, 35159, 3);
-	public static string aNx() => emd[4103] ?? eme(4103, 35162, 7);
-	public static string aNy() => emd[4105] ?? eme(4105, 35169, 7);
-	public static string aNz() => emd[4107] ?? eme(4107, 35176, 7);
-	public static string anw() => emd[4153] ?? eme(4153, 35183, 15);
-	public static string anX() => emd[4154] ?? eme(4154, 35198, 14);
-	public static string aOk() => emd[4181] ?? eme(4181, 35212, 4);
-	public static string aOL() => emd[4182] ?? eme(4182, 35216, 4);
-	public static string aOl() => emd[4183] ?? eme(4183, 35220, 4);
-	public static string aOM() => emd[4184] ?? eme(4184, 35224, 4);
-	public static string aOm() => emd[4185] ?? eme(4185, 35228, 12);
-	public static string aON() => emd[4186] ?? eme(4186, 35240, 5);
-	public static string aol() => emd[4235] ?? eme(4235, 35245, 15);
-	public static string aoN() => emd[4238] ?? eme(4238, 35260, 14);
-	public static string aon() => emd[4239] ?? eme(4239, 35274, 11);
-	public static string aPB() => emd[4266] ?? eme(4266, 35285, 4);
-	public static string aPG() => emd[4276] ?? eme(4276, 35289, 4);
-	public static string apD() => emd[4322] ?? eme(4322, 35293, 2);
-	public static string apd() => emd[4323] ?? eme(4323, 35295, 27);
-	public static string apE() => emd[4324] ?? eme(4324, 35322, 19);
-	public static string ape() => emd[4325] ?? eme(4325, 35341, 24);
-	public static string apF() => emd[4326] ?? eme(4326, 35365, 17);
-	public static string apf() => emd[4327] ?? eme(4327, 35382, 2);
-	public static string apG() => emd[4328] ?? eme(4328, 35384, 4);
-	public static string apg() => emd[4329] ?? eme(4329, 35388, 4);
-	public static string apH() => emd[4330] ?? eme(4330, 35392, 21);
-	public static string aph() => emd[4331] ?? eme(4331, 35413, 23);
-	public static string apI() => emd[4332] ?? eme(4332, 35436, 4);
-	public static string api() => emd[4333] ?? eme(4333, 35440, 25);
-	public static string apJ() => emd[4334] ?? eme(4334, 35465, 23);
-	public static string apj() => emd[4335] ?? eme(4335, 35488, 13);
-	public static string apK() => emd[4336] ?? eme(4336, 35501, 7);
-	public static string apk() => emd[4337] ?? eme(4337, 35508, 16);
-	public static string apL() => emd[4338] ?? eme(4338, 35524, 9);
-	public static string apl() => emd[4339] ?? eme(4339, 35533, 4);
-	public static string apM() => emd[4340] ?? eme(4340, 35537, 15);
-	public static string apm() => emd[4341] ?? eme(4341, 35552, 12);
-	public static string apN() => emd[4342] ?? eme(4342, 35564, 7);
-	public static string apn() => emd[4343] ?? eme(4343, 35571, 10);
-	public static string apO() => emd[4344] ?? eme(4344, 35581, 11);
-	public static string apo() => emd[4345] ?? eme(4345, 35592, 10);
-	public static string apP() => emd[4346] ?? eme(4346, 35602, 31);
-	public static string app() => emd[4347] ?? eme(4347, 35633, 28);
-	public static string apQ() => emd[4348] ?? eme(4348, 35661, 11);
-	public static string apq() => emd[4349] ?? eme(4349, 35672, 10);
-	public static string apR() => emd[4350] ?? eme(4350, 35682, 16);
-	public static string apr() => emd[4351] ?? eme(4351, 35698, 9);
-	public static string apS() => emd[4352] ?? eme(4352, 35707, 14);
-	public static string aps() => emd[4353] ?? eme(4353, 35721, 9);
-	public static string apT() => emd[4354] ?? eme(4354, 35730, 19);
-	public static string apt() => emd[4355] ?? eme(4355, 35749, 12);
-	public static string apU() => emd[4356] ?? eme(4356, 35761, 11);
-	public static string apu() => emd[4357] ?? eme(4357, 35772, 9);
-	public static string apV() => emd[4358] ?? eme(4358, 35781, 6);
-	public static string apv() => emd[4359] ?? eme(4359, 35787, 3);
-	public static string apW() => emd[4360] ?? eme(4360, 35790, 5);
-	public static string apw() => emd[4361] ?? eme(4361, 35795, 10);
-	public static string apX() => emd[4362] ?? eme(4362, 35805, 5);
-	public static string apx() => emd[4363] ?? eme(4363, 35810, 27);
-	public static string apY() => emd[4364] ?? eme(4364, 35837, 19);
-	public static string apy() => emd[4365] ?? eme(4365, 35856, 11);
-	public static string apZ() => emd[4366] ?? eme(4366, 35867, 9);
-	public static string apz() => emd[4367] ?? eme(4367, 35876, 12);
-	public static string aQA() => emd[4368] ?? eme(4368, 35888, 12);
-	public static string aQa() => emd[4369] ?? eme(4369, 35900, 19);
-	public static string aQB() => emd[4370] ?? eme(4370, 35919, 19);
-	public static string aQb() => emd[4371] ?? eme(4371, 35938, 7);
-	public static string aQC() => emd[4372] ?? eme(4372, 35945, 17);
-	public static string aQc() => emd[4373] ?? eme(4373, 35962, 22);
-	public static string aQD() => emd[4374] ?? eme(4374, 35984, 16);
-	public static string aQd() => emd[4375] ?? eme(4375, 36000, 14);
-	public static string aQE() => emd[4376] ?? eme(4376, 36014, 22);
-	public static string aQe() => emd[4377] ?? eme(4377, 36036, 12);
-	public static string aQF() => emd[4378] ?? eme(4378, 36048, 11);
-	public static string aQf() => emd[4379] ?? eme(4379, 36059, 9);
-	public static string aQG() => emd[4380] ?? eme(4380, 36068, 10);
-	public static string aQg() => emd[4381] ?? eme(4381, 36078, 9);
-	public static string aQH() => emd[4382] ?? eme(4382, 36087, 9);
-	public static string aQh() => emd[4383] ?? eme(4383, 36096, 9);
-	public static string aQI() => emd[4384] ?? eme(4384, 36105, 11);
-	public static string aQi() => emd[4385] ?? eme(4385, 36116, 10);
-	public static string aQJ() => emd[4386] ?? eme(4386, 36126, 19);
-	public static string aQj() => emd[4387] ?? eme(4387, 36145, 12);
-	public static string aQK() => emd[4388] ?? eme(4388, 36157, 22);
-	public static string aQk() => emd[4389] ?? eme(4389, 36179, 16);
-	public static string aQL() => emd[4390] ?? eme(4390, 36195, 16);
-	public static string aQl() => emd[4391] ?? eme(4391, 36211, 55);
-	public static string aQM() => emd[4392] ?? eme(4392, 36266, 11);
-	public static string aQm() => emd[4393] ?? eme(4393, 36277, 17);
-	public static string aQN() => emd[4394] ?? eme(4394, 36294, 8);
-	public static string aQn() => emd[4395] ?? eme(4395, 36302, 22);
-	public static string aRj() => emd[4491] ?? eme(4491, 36324, 11);
-	public static string aSF() => emd[4586] ?? eme(4586, 36335, 18);
-	public static string aSf() => emd[4587] ?? eme(4587, 36353, 29);
-	public static string aSG() => emd[4588] ?? eme(4588, 36382, 18);
-	public static string aSg() => emd[4589] ?? eme(4589, 36400, 17);
-	public static string aSH() => emd[4590] ?? eme(4590, 36417, 23);
-	public static string aSh() => emd[4591] ?? eme(4591, 36440, 15);
-	public static string asA() => emd[4628] ?? eme(4628, 36455, 34);
-	public static string asa() => emd[4629] ?? eme(4629, 36489, 3);
-	public static string asB() => emd[4630] ?? eme(4630, 36492, 34);
+	public static string po() => emd[1641] ?? eme(1641, 29063, 7);
+	public static string ps() => emd[1649] ?? eme(1649, 29070, 1);
+	public static string px() => emd[1659] ?? eme(1659, 29071, 89);
+	public static string pY() => emd[1660] ?? eme(1660, 29160, 67);
+	public static string Qc() => emd[1669] ?? eme(1669, 29227, 3);
+	public static string Qm() => emd[1689] ?? eme(1689, 29230, 2);
+	public static string QN() => emd[1690] ?? eme(1690, 29232, 2);
+	public static string Qn() => emd[1691] ?? eme(1691, 29234, 3);
+	public static string QZ() => emd[1714] ?? eme(1714, 29237, 5);
+	public static string Qz() => emd[1715] ?? eme(1715, 29242, 5);
+	public static string qA() => emd[1716] ?? eme(1716, 29247, 12);
+	public static string qa() => emd[1717] ?? eme(1717, 29259, 10);
+	public static string qC() => emd[1720] ?? eme(1720, 29269, 17);
+	public static string qH() => emd[1730] ?? eme(1730, 29286, 40);
+	public static string qh() => emd[1731] ?? eme(1731, 29326, 35);
+	public static string qI() => emd[1732] ?? eme(1732, 29361, 17);
+	public static string qi() => emd[1733] ?? eme(1733, 29378, 22);
+	public static string qJ() => emd[1734] ?? eme(1734, 29400, 3);
+	public static string RT() => emd[1806] ?? eme(1806, 29403, 8);
+	public static string Rt() => emd[1807] ?? eme(1807, 29411, 17);
+	public static string RU() => emd[1808] ?? eme(1808, 29428, 60);
+	public static string Ru() => emd[1809] ?? eme(1809, 29488, 17);
+	public static string RV() => emd[1810] ?? eme(1810, 29505, 20);
+	public static string Rv() => emd[1811] ?? eme(1811, 29525, 4);
+	public static string RW() => emd[1812] ?? eme(1812, 29529, 5);
+	public static string Rw() => emd[1813] ?? eme(1813, 29534, 2);
+	public static string RX() => emd[1814] ?? eme(1814, 29536, 7);
+	public static string Rx() => emd[1815] ?? eme(1815, 29543, 7);
+	public static string RY() => emd[1816] ?? eme(1816, 29550, 7);
+	public static string Ry() => emd[1817] ?? eme(1817, 29557, 7);
+	public static string rd() => emd[1827] ?? eme(1827, 29564, 3);
+	public static string rH() => emd[1834] ?? eme(1834, 29567, 7);
+	public static string rK() => emd[1840] ?? eme(1840, 29574, 10);
+	public static string rl() => emd[1843] ?? eme(1843, 29584, 25);
+	public static string rP() => emd[1850] ?? eme(1850, 29609, 25);
+	public static string rr() => emd[1855] ?? eme(1855, 29634, 13);
+	public static string rt() => emd[1859] ?? eme(1859, 29647, 20);
+	public static string sA() => emd[1924] ?? eme(1924, 29667, 11);
+	public static string sE() => emd[1932] ?? eme(1932, 29678, 5);
+	public static string sx() => emd[1971] ?? eme(1971, 29683, 11);
+	public static string TK() => emd[1996] ?? eme(1996, 29694, 13);
+	public static string tl() => emd[2051] ?? eme(2051, 29707, 3);
+	public static string tM() => emd[2052] ?? eme(2052, 29710, 23);
+	public static string tm() => emd[2053] ?? eme(2053, 29733, 15);
+	public static string tN() => emd[2054] ?? eme(2054, 29748, 14);
+	public static string tn() => emd[2055] ?? eme(2055, 29762, 9);
+	public static string tO() => emd[2056] ?? eme(2056, 29771, 5);
+	public static string to() => emd[2057] ?? eme(2057, 29776, 3);
+	public static string tQ() => emd[2060] ?? eme(2060, 29779, 13);
+	public static string tq() => emd[2061] ?? eme(2061, 29792, 9);
+	public static string uy() => emd[2181] ?? eme(2181, 29801, 16);
+	public static string VA() => emd[2184] ?? eme(2184, 29817, 6);
+	public static string VF() => emd[2194] ?? eme(2194, 29823, 12);
+	public static string Vf() => emd[2195] ?? eme(2195, 29835, 6);
+	public static string VG() => emd[2196] ?? eme(2196, 29841, 3);
+	public static string VK() => emd[2204] ?? eme(2204, 29844, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 29859, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 29863, 4);
+	public static string Vq() => emd[2217] ?? eme(2217, 29867, 3);
+	public static string VW() => emd[2228] ?? eme(2228, 29870, 3);
+	public static string vK() => emd[2256] ?? eme(2256, 29873, 26);
+	public static string wt() => emd[2379] ?? eme(2379, 29899, 4);
+	public static string xh() => emd[2459] ?? eme(2459, 29903, 3);
+	public static string xI() => emd[2460] ?? eme(2460, 29906, 3);
+	public static string yj() => emd[2567] ?? eme(2567, 29909, 20);
+	public static string zB() => emd[2654] ?? eme(2654, 29929, 3);
+	public static string zC() => emd[2656] ?? eme(2656, 29932, 3);
+	public static string ze() => emd[2661] ?? eme(2661, 29935, 3);
+	public static string zi() => emd[2669] ?? eme(2669, 29938, 3);
+	public static string aaO() => emd[2784] ?? eme(2784, 29941, 3);
+	public static string aap() => emd[2787] ?? eme(2787, 29944, 4);
+	public static string aax() => emd[2803] ?? eme(2803, 29948, 5);
+	public static string aBd() => emd[2815] ?? eme(2815, 29953, 3);
+	public static string aBt() => emd[2847] ?? eme(2847, 29956, 4);
+	public static string aBU() => emd[2848] ?? eme(2848, 29960, 4);
+	public static string aBu() => emd[2849] ?? eme(2849, 29964, 6);
+	public static string aBV() => emd[2850] ?? eme(2850, 29970, 3);
+	public static string aBW() => emd[2852] ?? eme(2852, 29973, 11);
+	public static string aBX() => emd[2854] ?? eme(2854, 29984, 12);
+	public static string aBx() => emd[2855] ?? eme(2855, 29996, 3);
+	public static string aBz() => emd[2859] ?? eme(2859, 29999, 4);
+	public static string abc() => emd[2865] ?? eme(2865, 30003, 63);
+	public static string abD() => emd[2866] ?? eme(2866, 30066, 6);
+	public static string abE() => emd[2868] ?? eme(2868, 30072, 35);
+	public static string abl() => emd[2883] ?? eme(2883, 30107, 8);
+	public static string abN() => emd[2886] ?? eme(2886, 30115, 5);
+	public static string abn() => emd[2887] ?? eme(2887, 30120, 21);
+	public static string abQ() => emd[2892] ?? eme(2892, 30141, 10);
+	public static string abq() => emd[2893] ?? eme(2893, 30151, 4);
+	public static string abR() => emd[2894] ?? eme(2894, 30155, 6);
+	public static string abr() => emd[2895] ?? eme(2895, 30161, 3);
+	public static string abS() => emd[2896] ?? eme(2896, 30164, 10);
+	public static string abs() => emd[2897] ?? eme(2897, 30174, 4);
+	public static string abT() => emd[2898] ?? eme(2898, 30178, 6);
+	public static string abt() => emd[2899] ?? eme(2899, 30184, 3);
+	public static string abx() => emd[2907] ?? eme(2907, 30187, 26);
+	public static string abY() => emd[2908] ?? eme(2908, 30213, 25);
+	public static string aby() => emd[2909] ?? eme(2909, 30238, 11);
+	public static string abZ() => emd[2910] ?? eme(2910, 30249, 9);
+	public static string abz() => emd[2911] ?? eme(2911, 30258, 35);
+	public static string aCA() => emd[2912] ?? eme(2912, 30293, 52);
+	public static string aCa() => emd[2913] ?? eme(2913, 30345, 38);
+	public static string aCB() => emd[2914] ?? eme(2914, 30383, 45);
+	public static string aCb() => emd[2915] ?? eme(2915, 30428, 35);
+	public static string aCC() => emd[2916] ?? eme(2916, 30463, 50);
+	public static string aCc() => emd[2917] ?? eme(2917, 30513, 37);
+	public static string aCD() => emd[2918] ?? eme(2918, 30550, 92);
+	public static string aCd() => emd[2919] ?? eme(2919, 30642, 58);
+	public static string aCE() => emd[2920] ?? eme(2920, 30700, 104);
+	public static string aCe() => emd[2921] ?? eme(2921, 30804, 78);
+	public static string aCF() => emd[2922] ?? eme(2922, 30882, 9);
+	public static string aCf() => emd[2923] ?? eme(2923, 30891, 10);
+	public static string aCG() => emd[2924] ?? eme(2924, 30901, 69);
+	public static string aCg() => emd[2925] ?? eme(2925, 30970, 49);
+	public static string aCH() => emd[2926] ?? eme(2926, 31019, 8);
+	public static string aCh() => emd[2927] ?? eme(2927, 31027, 3);
+	public static string aCI() => emd[2928] ?? eme(2928, 31030, 14);
+	public static string aCi() => emd[2929] ?? eme(2929, 31044, 5);
+	public static string aCJ() => emd[2930] ?? eme(2930, 31049, 4);
+	public static string aCj() => emd[2931] ?? eme(2931, 31053, 6);
+	public static string aCK() => emd[2932] ?? eme(2932, 31059, 9);
+	public static string aCk() => emd[2933] ?? eme(2933, 31068, 3);
+	public static string aCL() => emd[2934] ?? eme(2934, 31071, 16);
+	public static string aCl() => emd[2935] ?? eme(2935, 31087, 15);
+	public static string aCM() => emd[2936] ?? eme(2936, 31102, 6);
+	public static string aCm() => emd[2937] ?? eme(2937, 31108, 9);
+	public static string aCN() => emd[2938] ?? eme(2938, 31117, 11);
+	public static string aCn() => emd[2939] ?? eme(2939, 31128, 10);
+	public static string aCO() => emd[2940] ?? eme(2940, 31138, 8);
+	public static string aCo() => emd[2941] ?? eme(2941, 31146, 3);
+	public static string aCP() => emd[2942] ?? eme(2942, 31149, 20);
+	public static string aCp() => emd[2943] ?? eme(2943, 31169, 17);
+	public static string aCQ() => emd[2944] ?? eme(2944, 31186, 6);
+	public static string aCq() => emd[2945] ?? eme(2945, 31192, 10);
+	public static string aCR() => emd[2946] ?? eme(2946, 31202, 3);
+	public static string aCr() => emd[2947] ?? eme(2947, 31205, 12);
+	public static string aCS() => emd[2948] ?? eme(2948, 31217, 12);
+	public static string aCs() => emd[2949] ?? eme(2949, 31229, 0);
+	public static string aCT() => emd[2950] ?? eme(2950, 31229, 9);
+	public static string aCt() => emd[2951] ?? eme(2951, 31238, 3);
+	public static string aCU() => emd[2952] ?? eme(2952, 31241, 19);
+	public static string aCu() => emd[2953] ?? eme(2953, 31260, 19);
+	public static string aCV() => emd[2954] ?? eme(2954, 31279, 9);
+	public static string aCv() => emd[2955] ?? eme(2955, 31288, 3);
+	public static string aCW() => emd[2956] ?? eme(2956, 31291, 6);
+	public static string aCw() => emd[2957] ?? eme(2957, 31297, 4);
+	public static string aCX() => emd[2958] ?? eme(2958, 31301, 9);
+	public static string aCx() => emd[2959] ?? eme(2959, 31310, 10);
+	public static string aCY() => emd[2960] ?? eme(2960, 31320, 13);
+	public static string aCy() => emd[2961] ?? eme(2961, 31333, 4);
+	public static string aCZ() => emd[2962] ?? eme(2962, 31337, 9);
+	public static string aCz() => emd[2963] ?? eme(2963, 31346, 10);
+	public static string acA() => emd[2964] ?? eme(2964, 31356, 10);
+	public static string aca() => emd[2965] ?? eme(2965, 31366, 35);
+	public static string acB() => emd[2966] ?? eme(2966, 31401, 17);
+	public static string acb() => emd[2967] ?? eme(2967, 31418, 12);
+	public static string acC() => emd[2968] ?? eme(2968, 31430, 4);
+	public static string acc() => emd[2969] ?? eme(2969, 31434, 6);
+	public static string acD() => emd[2970] ?? eme(2970, 31440, 12);
+	public static string acd() => emd[2971] ?? eme(2971, 31452, 3);
+	public static string acE() => emd[2972] ?? eme(2972, 31455, 32);
+	public static string ace() => emd[2973] ?? eme(2973, 31487, 16);
+	public static string acF() => emd[2974] ?? eme(2974, 31503, 0);
+	public static string acf() => emd[2975] ?? eme(2975, 31503, 13);
+	public static string acG() => emd[2976] ?? eme(2976, 31516, 3);
+	public static string acg() => emd[2977] ?? eme(2977, 31519, 36);
+	public static string acH() => emd[2978] ?? eme(2978, 31555, 23);
+	public static string ach() => emd[2979] ?? eme(2979, 31578, 6);
+	public static string acI() => emd[2980] ?? eme(2980, 31584, 13);
+	public static string aci() => emd[2981] ?? eme(2981, 31597, 3);
+	public static string acJ() => emd[2982] ?? eme(2982, 31600, 20);
+	public static string acj() => emd[2983] ?? eme(2983, 31620, 9);
+	public static string acK() => emd[2984] ?? eme(2984, 31629, 12);
+	public static string ack() => emd[2985] ?? eme(2985, 31641, 15);
+	public static string acL() => emd[2986] ?? eme(2986, 31656, 3);
+	public static string acl() => emd[2987] ?? eme(2987, 31659, 14);
+	public static string acM() => emd[2988] ?? eme(2988, 31673, 14);
+	public static string acm() => emd[2989] ?? eme(2989, 31687, 6);
+	public static string acN() => emd[2990] ?? eme(2990, 31693, 10);
+	public static string acn() => emd[2991] ?? eme(2991, 31703, 23);
+	public static string acO() => emd[2992] ?? eme(2992, 31726, 10);
+	public static string aco() => emd[2993] ?? eme(2993, 31736, 6);
+	public static string acP() => emd[2994] ?? eme(2994, 31742, 10);
+	public static string acp() => emd[2995] ?? eme(2995, 31752, 3);
+	public static string acQ() => emd[2996] ?? eme(2996, 31755, 23);
+	public static string acq() => emd[2997] ?? eme(2997, 31778, 16);
+	public static string acR() => emd[2998] ?? eme(2998, 31794, 11);
+	public static string acr() => emd[2999] ?? eme(2999, 31805, 15);
+	public static string acS() => emd[3000] ?? eme(3000, 31820, 16);
+	public static string acs() => emd[3001] ?? eme(3001, 31836, 11);
+	public static string acT() => emd[3002] ?? eme(3002, 31847, 10);
+	public static string act() => emd[3003] ?? eme(3003, 31857, 24);
+	public static string acU() => emd[3004] ?? eme(3004, 31881, 10);
+	public static string acu() => emd[3005] ?? eme(3005, 31891, 6);
+	public static string acV() => emd[3006] ?? eme(3006, 31897, 15);
+	public static string acv() => emd[3007] ?? eme(3007, 31912, 3);
+	public static string acW() => emd[3008] ?? eme(3008, 31915, 28);
+	public static string acw() => emd[3009] ?? eme(3009, 31943, 18);
+	public static string acX() => emd[3010] ?? eme(3010, 31961, 12);
+	public static string acx() => emd[3011] ?? eme(3011, 31973, 8);
+	public static string acY() => emd[3012] ?? eme(3012, 31981, 13);
+	public static string acy() => emd[3013] ?? eme(3013, 31994, 3);
+	public static string acZ() => emd[3014] ?? eme(3014, 31997, 9);
+	public static string acz() => emd[3015] ?? eme(3015, 32006, 13);
+	public static string aDA() => emd[3016] ?? eme(3016, 32019, 27);
+	public static string aDa() => emd[3017] ?? eme(3017, 32046, 16);
+	public static string aDB() => emd[3018] ?? eme(3018, 32062, 13);
+	public static string aDb() => emd[3019] ?? eme(3019, 32075, 17);
+	public static string aDC() => emd[3020] ?? eme(3020, 32092, 11);
+	public static string aDc() => emd[3021] ?? eme(3021, 32103, 6);
+	public static string aDD() => emd[3022] ?? eme(3022, 32109, 10);
+	public static string aDd() => emd[3023] ?? eme(3023, 32119, 4);
+	public static string aDE() => emd[3024] ?? eme(3024, 32123, 18);
+	public static string aDe() => emd[3025] ?? eme(3025, 32141, 10);
+	public static string aDF() => emd[3026] ?? eme(3026, 32151, 7);
+	public static string aDf() => emd[3027] ?? eme(3027, 32158, 14);
+	public static string aDG() => emd[3028] ?? eme(3028, 32172, 29);
+	public static string aDg() => emd[3029] ?? eme(3029, 32201, 14);
+	public static string aDH() => emd[3030] ?? eme(3030, 32215, 11);
+	public static string aDh() => emd[3031] ?? eme(3031, 32226, 3);
+	public static string aDI() => emd[3032] ?? eme(3032, 32229, 22);
+	public static string aDi() => emd[3033] ?? eme(3033, 32251, 11);
+	public static string aDJ() => emd[3034] ?? eme(3034, 32262, 10);
+	public static string aDj() => emd[3035] ?? eme(3035, 32272, 3);
+	public static string aDK() => emd[3036] ?? eme(3036, 32275, 20);
+	public static string aDk() => emd[3037] ?? eme(3037, 32295, 10);
+	public static string aDL() => emd[3038] ?? eme(3038, 32305, 9);
+	public static string aDl() => emd[3039] ?? eme(3039, 32314, 3);
+	public static string aDM() => emd[3040] ?? eme(3040, 32317, 28);
+	public static string aDm() => emd[3041] ?? eme(3041, 32345, 9);
+	public static string aDN() => emd[3042] ?? eme(3042, 32354, 13);
+	public static string aDn() => emd[3043] ?? eme(3043, 32367, 25);
+	public static string aDO() => emd[3044] ?? eme(3044, 32392, 19);
+	public static string aDo() => emd[3045] ?? eme(3045, 32411, 9);
+	public static string aDP() => emd[3046] ?? eme(3046, 32420, 20);
+	public static string aDp() => emd[3047] ?? eme(3047, 32440, 15);
+	public static string aDQ() => emd[3048] ?? eme(3048, 32455, 13);
+	public static string aDq() => emd[3049] ?? eme(3049, 32468, 3);
+	public static string aDR() => emd[3050] ?? eme(3050, 32471, 22);
+	public static string aDr() => emd[3051] ?? eme(3051, 32493, 14);
+	public static string aDS() => emd[3052] ?? eme(3052, 32507, 10);
+	public static string aDs() => emd[3053] ?? eme(3053, 32517, 3);
+	public static string aDT() => emd[3054] ?? eme(3054, 32520, 21);
+	public static string aDt() => emd[3055] ?? eme(3055, 32541, 16);
+	public static string aDU() => emd[3056] ?? eme(3056, 32557, 12);
+	public static string aDu() => emd[3057] ?? eme(3057, 32569, 13);
+	public static string aDV() => emd[3058] ?? eme(3058, 32582, 41);
+	public static string aDv() => emd[3059] ?? eme(3059, 32623, 30);
+	public static string aDW() => emd[3060] ?? eme(3060, 32653, 11);
+	public static string aDw() => emd[3061] ?? eme(3061, 32664, 4);
+	public static string aDX() => emd[3062] ?? eme(3062, 32668, 16);
+	public static string aDx() => emd[3063] ?? eme(3063, 32684, 33);
+	public static string aDY() => emd[3064] ?? eme(3064, 32717, 24);
+	public static string aDy() => emd[3065] ?? eme(3065, 32741, 6);
+	public static string aDZ() => emd[3066] ?? eme(3066, 32747, 11);
+	public static string aDz() => emd[3067] ?? eme(3067, 32758, 17);
+	public static string adA() => emd[3068] ?? eme(3068, 32775, 11);
+	public static string ada() => emd[3069] ?? eme(3069, 32786, 12);
+	public static string adB() => emd[3070] ?? eme(3070, 32798, 14);
+	public static string adb() => emd[3071] ?? eme(3071, 32812, 3);
+	public static string adC() => emd[3072] ?? eme(3072, 32815, 24);
+	public static string adc() => emd[3073] ?? eme(3073, 32839, 27);
+	public static string adD() => emd[3074] ?? eme(3074, 32866, 0);
+	public static string add() => emd[3075] ?? eme(3075, 32866, 14);
+	public static string adE() => emd[3076] ?? eme(3076, 32880, 3);
+	public static string ade() => emd[3077] ?? eme(3077, 32883, 25);
+	public static string adF() => emd[3078] ?? eme(3078, 32908, 25);
+	public static string adf() => emd[3079] ?? eme(3079, 32933, 0);
+	public static string adG() => emd[3080] ?? eme(3080, 32933, 13);
+	public static string adg() => emd[3081] ?? eme(3081, 32946, 29);
+	public static string adH() => emd[3082] ?? eme(3082, 32975, 15);
+	public static string adh() => emd[3083] ?? eme(3083, 32990, 0);
+	public static string adI() => emd[3084] ?? eme(3084, 32990, 14);
+	public static string adi() => emd[3085] ?? eme(3085, 33004, 3);
+	public static string adJ() => emd[3086] ?? eme(3086, 33007, 24);
+	public static string adj() => emd[3087] ?? eme(3087, 33031, 18);
+	public static string adK() => emd[3088] ?? eme(3088, 33049, 0);
+	public static string adk() => emd[3089] ?? eme(3089, 33049, 14);
+	public static string adL() => emd[3090] ?? eme(3090, 33063, 3);
+	public static string adl() => emd[3091] ?? eme(3091, 33066, 26);
+	public static string adM() => emd[3092] ?? eme(3092, 33092, 14);
+	public static string adm() => emd[3093] ?? eme(3093, 33106, 16);
+	public static string adN() => emd[3094] ?? eme(3094, 33122, 3);
+	public static string adn() => emd[3095] ?? eme(3095, 33125, 28);
+	public static string adO() => emd[3096] ?? eme(3096, 33153, 16);
+	public static string ado() => emd[3097] ?? eme(3097, 33169, 10);
+	public static string adP() => emd[3098] ?? eme(3098, 33179, 13);
+	public static string adp() => emd[3099] ?? eme(3099, 33192, 10);
+	public static string adQ() => emd[3100] ?? eme(3100, 33202, 9);
+	public static string adq() => emd[3101] ?? eme(3101, 33211, 7);
+	public static string adR() => emd[3102] ?? eme(3102, 33218, 6);
+	public static string adr() => emd[3103] ?? eme(3103, 33224, 17);
+	public static string adS() => emd[3104] ?? eme(3104, 33241, 34);
+	public static string ads() => emd[3105] ?? eme(3105, 33275, 26);
+	public static string adT() => emd[3106] ?? eme(3106, 33301, 13);
+	public static string adt() => emd[3107] ?? eme(3107, 33314, 3);
+	public static string adU() => emd[3108] ?? eme(3108, 33317, 13);
+	public static string adu() => emd[3109] ?? eme(3109, 33330, 12);
+	public static string adV() => emd[3110] ?? eme(3110, 33342, 12);
+	public static string adv() => emd[3111] ?? eme(3111, 33354, 3);
+	public static string adW() => emd[3112] ?? eme(3112, 33357, 18);
+	public static string adw() => emd[3113] ?? eme(3113, 33375, 11);
+	public static string adX() => emd[3114] ?? eme(3114, 33386, 14);
+	public static string adx() => emd[3115] ?? eme(3115, 33400, 37);
+	public static string adY() => emd[3116] ?? eme(3116, 33437, 27);
+	public static string ady() => emd[3117] ?? eme(3117, 33464, 17);
+	public static string adZ() => emd[3118] ?? eme(3118, 33481, 31);
+	public static string adz() => emd[3119] ?? eme(3119, 33512, 23);
+	public static string aEA() => emd[3120] ?? eme(3120, 33535, 12);
+	public static string aEa() => emd[3121] ?? eme(3121, 33547, 15);
+	public static string aEB() => emd[3122] ?? eme(3122, 33562, 12);
+	public static string aEb() => emd[3123] ?? eme(3123, 33574, 18);
+	public static string aEC() => emd[3124] ?? eme(3124, 33592, 3);
+	public static string aEc() => emd[3125] ?? eme(3125, 33595, 24);
+	public static string aED() => emd[3126] ?? eme(3126, 33619, 16);
+	public static string aEd() => emd[3127] ?? eme(3127, 33635, 15);
+	public static string aEE() => emd[3128] ?? eme(3128, 33650, 3);
+	public static string aEe() => emd[3129] ?? eme(3129, 33653, 11);
+	public static string aEF() => emd[3130] ?? eme(3130, 33664, 8);
+	public static string aEf() => emd[3131] ?? eme(3131, 33672, 12);
+	public static string aEG() => emd[3132] ?? eme(3132, 33684, 30);
+	public static string aEg() => emd[3133] ?? eme(3133, 33714, 11);
+	public static string aEH() => emd[3134] ?? eme(3134, 33725, 14);
+	public static string aEh() => emd[3135] ?? eme(3135, 33739, 3);
+	public static string aEI() => emd[3136] ?? eme(3136, 33742, 13);
+	public static string aEi() => emd[3137] ?? eme(3137, 33755, 7);
+	public static string aEJ() => emd[3138] ?? eme(3138, 33762, 12);
+	public static string aEj() => emd[3139] ?? eme(3139, 33774, 3);
+	public static string aEK() => emd[3140] ?? eme(3140, 33777, 36);
+	public static string aEk() => emd[3141] ?? eme(3141, 33813, 31);
+	public static string aEL() => emd[3142] ?? eme(3142, 33844, 0);
+	public static string aEl() => emd[3143] ?? eme(3143, 33844, 14);
+	public static string aEM() => emd[3144] ?? eme(3144, 33858, 3);
+	public static string aEm() => emd[3145] ?? eme(3145, 33861, 23);
+	public static string aEN() => emd[3146] ?? eme(3146, 33884, 17);
+	public static string aEn() => emd[3147] ?? eme(3147, 33901, 16);
+	public static string aEO() => emd[3148] ?? eme(3148, 33917, 3);
+	public static string aEo() => emd[3149] ?? eme(3149, 33920, 11);
+	public static string aEP() => emd[3150] ?? eme(3150, 33931, 18);
+	public static string aEp() => emd[3151] ?? eme(3151, 33949, 12);
+	public static string aEQ() => emd[3152] ?? eme(3152, 33961, 14);
+	public static string aEq() => emd[3153] ?? eme(3153, 33975, 5);
+	public static string aER() => emd[3154] ?? eme(3154, 33980, 17);
+	public static string aEr() => emd[3155] ?? eme(3155, 33997, 17);
+	public static string aES() => emd[3156] ?? eme(3156, 34014, 11);
+	public static string aEs() => emd[3157] ?? eme(3157, 34025, 10);
+	public static string aET() => emd[3158] ?? eme(3158, 34035, 3);
+	public static string aEt() => emd[3159] ?? eme(3159, 34038, 3);
+	public static string aEU() => emd[3160] ?? eme(3160, 34041, 11);
+	public static string aeD() => emd[3178] ?? eme(3178, 34052, 4);
+	public static string aed() => emd[3179] ?? eme(3179, 34056, 4);
+	public static string aeE() => emd[3180] ?? eme(3180, 34060, 4);
+	public static string aee() => emd[3181] ?? eme(3181, 34064, 8);
+	public static string aeF() => emd[3182] ?? eme(3182, 34072, 5);
+	public static string aef() => emd[3183] ?? eme(3183, 34077, 3);
+	public static string aeJ() => emd[3190] ?? eme(3190, 34080, 7);
+	public static string aeK() => emd[3192] ?? eme(3192, 34087, 8);
+	public static string aeL() => emd[3194] ?? eme(3194, 34095, 10);
+	public static string aem() => emd[3197] ?? eme(3197, 34105, 10);
+	public static string aeO() => emd[3200] ?? eme(3200, 34115, 6);
+	public static string aeo() => emd[3201] ?? eme(3201, 34121, 4);
+	public static string aeP() => emd[3202] ?? eme(3202, 34125, 4);
+	public static string aep() => emd[3203] ?? eme(3203, 34129, 3);
+	public static string aeQ() => emd[3204] ?? eme(3204, 34132, 6);
+	public static string aeq() => emd[3205] ?? eme(3205, 34138, 5);
+	public static string aeR() => emd[3206] ?? eme(3206, 34143, 3);
+	public static string aer() => emd[3207] ?? eme(3207, 34146, 9);
+	public static string aeS() => emd[3208] ?? eme(3208, 34155, 8);
+	public static string aes() => emd[3209] ?? eme(3209, 34163, 7);
+	public static string aeT() => emd[3210] ?? eme(3210, 34170, 9);
+	public static string aet() => emd[3211] ?? eme(3211, 34179, 7);
+	public static string aeU() => emd[3212] ?? eme(3212, 34186, 10);
+	public static string aeu() => emd[3213] ?? eme(3213, 34196, 7);
+	public static string aeV() => emd[3214] ?? eme(3214, 34203, 8);
+	public static string aev() => emd[3215] ?? eme(3215, 34211, 11);
+	public static string aeW() => emd[3216] ?? eme(3216, 34222, 6);
+	public static string aew() => emd[3217] ?? eme(3217, 34228, 3);
+	public static string aeX() => emd[3218] ?? eme(3218, 34231, 3);
+	public static string aex() => emd[3219] ?? eme(3219, 34234, 13);
+	public static string aeY() => emd[3220] ?? eme(3220, 34247, 12);
+	public static string aey() => emd[3221] ?? eme(3221, 34259, 3);
+	public static string aeZ() => emd[3222] ?? eme(3222, 34262, 7);
+	public static string aez() => emd[3223] ?? eme(3223, 34269, 20);
+	public static string aFA() => emd[3224] ?? eme(3224, 34289, 9);
+	public static string aFa() => emd[3225] ?? eme(3225, 34298, 32);
+	public static string aFB() => emd[3226] ?? eme(3226, 34330, 16);
+	public static string aFb() => emd[3227] ?? eme(3227, 34346, 36);
+	public static string aFC() => emd[3228] ?? eme(3228, 34382, 23);
+	public static string aFc() => emd[3229] ?? eme(3229, 34405, 16);
+	public static string aFD() => emd[3230] ?? eme(3230, 34421, 11);
+	public static string aFd() => emd[3231] ?? eme(3231, 34432, 24);
+	public static string aFE() => emd[3232] ?? eme(3232, 34456, 41);
+	public static string aFe() => emd[3233] ?? eme(3233, 34497, 32);
+	public static string aFF() => emd[3234] ?? eme(3234, 34529, 34);
+	public static string aFf() => emd[3235] ?? eme(3235, 34563, 23);
+	public static string aFG() => emd[3236] ?? eme(3236, 34586, 10);
+	public static string aFg() => emd[3237] ?? eme(3237, 34596, 3);
+	public static string aFH() => emd[3238] ?? eme(3238, 34599, 41);
+	public static string aFh() => emd[3239] ?? eme(3239, 34640, 30);
+	public static string aFI() => emd[3240] ?? eme(3240, 34670, 13);
+	public static string aFi() => emd[3241] ?? eme(3241, 34683, 12);
+	public static string aFJ() => emd[3242] ?? eme(3242, 34695, 31);
+	public static string aFj() => emd[3243] ?? eme(3243, 34726, 23);
+	public static string aFK() => emd[3244] ?? eme(3244, 34749, 37);
+	public static string aFk() => emd[3245] ?? eme(3245, 34786, 27);
+	public static string aFL() => emd[3246] ?? eme(3246, 34813, 33);
+	public static string aFl() => emd[3247] ?? eme(3247, 34846, 24);
+	public static string aFM() => emd[3248] ?? eme(3248, 34870, 19);
+	public static string aFm() => emd[3249] ?? eme(3249, 34889, 19);
+	public static string aFN() => emd[3250] ?? eme(3250, 34908, 11);
+	public static string aFn() => emd[3251] ?? eme(3251, 34919, 8);
+	public static string aFO() => emd[3252] ?? eme(3252, 34927, 23);
+	public static string aFo() => emd[3253] ?? eme(3253, 34950, 17);
+	public static string aFP() => emd[3254] ?? eme(3254, 34967, 11);
+	public static string aFp() => emd[3255] ?? eme(3255, 34978, 18);
+	public static string afC() => emd[3280] ?? eme(3280, 34996, 16);
+	public static string afx() => emd[3323] ?? eme(3323, 35012, 26);
+	public static string afY() => emd[3324] ?? eme(3324, 35038, 54);
+	public static string afy() => emd[3325] ?? eme(3325, 35092, 35);
+	public static string afZ() => emd[3326] ?? eme(3326, 35127, 48);
+	public static string afz() => emd[3327] ?? eme(3327, 35175, 8);
+	public static string aGA() => emd[3328] ?? eme(3328, 35183, 18);
+	public static string aGa() => emd[3329] ?? eme(3329, 35201, 47);
+	public static string aGB() => emd[3330] ?? eme(3330, 35248, 32);
+	public static string aGb() => emd[3331] ?? eme(3331, 35280, 12);
+	public static string aGC() => emd[3332] ?? eme(3332, 35292, 18);
+	public static string aGc() => emd[3333] ?? eme(3333, 35310, 19);
+	public static string aGD() => emd[3334] ?? eme(3334, 35329, 18);
+	public static string aGd() => emd[3335] ?? eme(3335, 35347, 108);
+	public static string aGE() => emd[3336] ?? eme(3336, 35455, 89);
+	public static string aGe() => emd[3337] ?? eme(3337, 35544, 16);
+	public static string aGF() => emd[3338] ?? eme(3338, 35560, 18);
+	public static string aGf() => emd[3339] ?? eme(3339, 35578, 22);
+	public static string aGG() => emd[3340] ?? eme(3340, 35600, 16);
+	public static string aGg() => emd[3341] ?? eme(3341, 35616, 13);
+	public static string aGH() => emd[3342] ?? eme(3342, 35629, 15);
+	public static string aGh() => emd[3343] ?? eme(3343, 35644, 33);
+	public static string ahU() => emd[3524] ?? eme(3524, 35677, 24);
+	public static string aIk() => emd[3557] ?? eme(3557, 35701, 44);
+	public static string aIn() => emd[3563] ?? eme(3563, 35745, 6);
+	public static string akU() => emd[3836] ?? eme(3836, 35751, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 35759, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 35763, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 35766, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 35782, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 35791, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 35794, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 35816, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 35828, 3);
+	public static string aNx() => emd[4103] ?? eme(4103, 35831, 7);
+	public static string aNy() => emd[4105] ?? eme(4105, 35838, 7);
+	public static string aNz() => emd[4107] ?? eme(4107, 35845, 7);
+	public static string anw() => emd[4153] ?? eme(4153, 35852, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 35867, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 35881, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 35885, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 35889, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 35893, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 35897, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 35909, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 35914, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 35929, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 35943, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 35954, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 35958, 4);
+	public static string aPK() => emd[4284] ?? eme(4284, 35962, 25);
+	public static string apD() => emd[4322] ?? eme(4322, 35987, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 35989, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 36016, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 36035, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 36059, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 36076, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 36078, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 36082, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 36086, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 36107, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 36130, 4);
+	public static string api() => emd[4333] ?? eme(4333, 36134, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 36159, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 36182, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 36195, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 36202, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 36218, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 36227, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 36231, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 36246, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 36258, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 36265, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 36275, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 36286, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 36296, 31);
+	public static string app() => emd[4347] ?? eme(4347, 36327, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 36355, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 36366, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 36376, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 36392, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 36401, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 36415, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 36424, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 36443, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 36455, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 36466, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 36475, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 36481, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 36484, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 36489, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 36499, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 36504, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 36531, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 36550, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 36561, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 36570, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 36582, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 36594, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 36613, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 36632, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 36639, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 36656, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 36678, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 36694, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 36708, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 36730, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 36742, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 36753, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 36762, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 36772, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 36781, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 36790, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 36799, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 36810, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 36820, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 36839, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 36851, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 36873, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 36889, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 36905, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 36960, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 36971, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 36988, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 36996, 22);
+	public static string aQs() => emd[4405] ?? eme(4405, 37018, 3);
+	public static string aQT() => emd[4406] ?? eme(4406, 37021, 15);
+	public static string aQt() => emd[4407] ?? eme(4407, 37036, 13);
+	public static string aQU() => emd[4408] ?? eme(4408, 37049, 26);
+	public static string aQu() => emd[4409] ?? eme(4409, 37075, 16);
+	public static string aQV() => emd[4410] ?? eme(4410, 37091, 9);
+	public static string aQv() => emd[4411] ?? eme(4411, 37100, 40);
+	public static string aQW() => emd[4412] ?? eme(4412, 37140, 20);
+	public static string aQw() => emd[4413] ?? eme(4413, 37160, 27);
+	public static string aQX() => emd[4414] ?? eme(4414, 37187, 4);
+	public static string aQx() => emd[4415] ?? eme(4415, 37191, 6);
+	public static string aQY() => emd[4416] ?? eme(4416, 37197, 6);
+	public static string aQy() => emd[4417] ?? eme(4417, 37203, 46);
+	public static string aQZ() => emd[4418] ?? eme(4418, 37249, 23);
+	public static string aQz() => emd[4419] ?? eme(4419, 37272, 10);
+	public static string aqA() => emd[4420] ?? eme(4420, 37282, 10);
+	public static string aqa() => emd[4421] ?? eme(4421, 37292, 4);
+	public static string aqB() => emd[4422] ?? eme(4422, 37296, 12);
+	public static string aqb() => emd[4423] ?? eme(4423, 37308, 12);
+	public static string aqd() => emd[4427] ?? eme(4427, 37320, 37);
+	public static string aqe() => emd[4429] ?? eme(4429, 37357, 7);
+	public static string aqF() => emd[4430] ?? eme(4430, 37364, 5);
+	public static string aqf() => emd[4431] ?? eme(4431, 37369, 15);
+	public static string aqG() => emd[4432] ?? eme(4432, 37384, 29);
+	public static string aqg() => emd[4433] ?? eme(4433, 37413, 29);
+	public static string aqm() => emd[4445] ?? eme(4445, 37442, 4);
+	public static string aqN() => emd[4446] ?? eme(4446, 37446, 6);
+	public static string aqn() => emd[4447] ?? eme(4447, 37452, 18);
+	public static string aqO() => emd[4448] ?? eme(4448, 37470, 14);
+	public static string aqo() => emd[4449] ?? eme(4449, 37484, 10);
+	public static string aqP() => emd[4450] ?? eme(4450, 37494, 20);
+	public static string aqp() => emd[4451] ?? eme(4451, 37514, 12);
+	public static string aqQ() => emd[4452] ?? eme(4452, 37526, 4);
+	public static string aqq() => emd[4453] ?? eme(4453, 37530, 18);
+	public static string aqR() => emd[4454] ?? eme(4454, 37548, 9);
+	public static string aqr() => emd[4455] ?? eme(4455, 37557, 4);
+	public static string aqS() => emd[4456] ?? eme(4456, 37561, 11);
+	public static string aqs() => emd[4457] ?? eme(4457, 37572, 6);
+	public static string aqT() => emd[4458] ?? eme(4458, 37578, 4);
+	public static string aqt() => emd[4459] ?? eme(4459, 37582, 9);
+	public static string aqU() => emd[4460] ?? eme(4460, 37591, 5);
+	public static string aqu() => emd[4461] ?? eme(4461, 37596, 4);
+	public static string aqV() => emd[4462] ?? eme(4462, 37600, 17);
+	public static string aqv() => emd[4463] ?? eme(4463, 37617, 4);
+	public static string aqW() => emd[4464] ?? eme(4464, 37621, 4);
+	public static string aqw() => emd[4465] ?? eme(4465, 37625, 10);
+	public static string aqX() => emd[4466] ?? eme(4466, 37635, 5);
+	public static string aqx() => emd[4467] ?? eme(4467, 37640, 34);
+	public static string aqY() => emd[4468] ?? eme(4468, 37674, 24);
+	public static string aqy() => emd[4469] ?? eme(4469, 37698, 32);
+	public static string aqZ() => emd[4470] ?? eme(4470, 37730, 22);
+	public static string aqz() => emd[4471] ?? eme(4471, 37752, 19);
+	public static string aRA() => emd[4472] ?? eme(4472, 37771, 32);
+	public static string aRa() => emd[4473] ?? eme(4473, 37803, 23);
+	public static string aRB() => emd[4474] ?? eme(4474, 37826, 14);
+	public static string aRb() => emd[4475] ?? eme(4475, 37840, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 37846, 11);
+	public static string aRK() => emd[4492] ?? eme(4492, 37857, 10);
+	public static string aRT() => emd[4510] ?? eme(4510, 37867, 7);
+	public static string aRV() => emd[4514] ?? eme(4514, 37874, 4);
+	public static string aRv() => emd[4515] ?? eme(4515, 37878, 4);
+	public static string aRW() => emd[4516] ?? eme(4516, 37882, 4);
+	public static string aRw() => emd[4517] ?? eme(4517, 37886, 8);
+	public static string aRX() => emd[4518] ?? eme(4518, 37894, 7);
+	public static string aRx() => emd[4519] ?? eme(4519, 37901, 5);
+	public static string aRY() => emd[4520] ?? eme(4520, 37906, 16);
+	public static string aRy() => emd[4521] ?? eme(4521, 37922, 10);
+	public static string aRZ() => emd[4522] ?? eme(4522, 37932, 15);
+	public static string aRz() => emd[4523] ?? eme(4523, 37947, 22);
+	public static string arA() => emd[4524] ?? eme(4524, 37969, 8);
+	public static string ara() => emd[4525] ?? eme(4525, 37977, 9);
+	public static string arB() => emd[4526] ?? eme(4526, 37986, 12);
+	public static string arb() => emd[4527] ?? eme(4527, 37998, 15);
+	public static string arC() => emd[4528] ?? eme(4528, 38013, 5);
+	public static string arc() => emd[4529] ?? eme(4529, 38018, 3);
+	public static string arD() => emd[4530] ?? eme(4530, 38021, 8);
+	public static string ard() => emd[4531] ?? eme(4531, 38029, 6);
+	public static string aSF() => emd[4586] ?? eme(4586, 38035, 18);
+	public static string aSf() => emd[4587] ?? eme(4587, 38053, 29);
+	public static string aSG() => emd[4588] ?? eme(4588, 38082, 18);
+	public static string aSg() => emd[4589] ?? eme(4589, 38100, 17);
+	public static string aSH() => emd[4590] ?? eme(4590, 38117, 23);
+	public static string aSh() => emd[4591] ?? eme(4591, 38140, 15);
+	public static string asA() => emd[4628] ?? eme(4628, 38155, 34);
+	public static string asa() => emd[4629] ?? eme(4629, 38189, 3);
+	public static string asB() => emd[4630] ?? eme(4630, 38192, 34);
 
 	private static readonly (int, string)[] emt =
 	{
@@ -1733,6 +1838,7 @@ internal partial class ben
 		(5098, "en"), // Bv
 		(5105, "system"), // Bw
 		(5198, "8"), // bB
+		(5257, ".."), // bd
 		(5317, ","), // be
 		(5433, "+"), // bJ
 		(5501, "#"), // bm
@@ -1786,8 +1892,10 @@ internal partial class ben
 		(6749, "["), // ci
 		(6750, "] "), // cJ
 		(6752, " ↳ ["), // cj
+		(6763, "_"), // ck
 		(7987, "yyyyMMdd_HHmmss"), // Dh
 		(8014, "photos"), // DJ
+		(8020, "zone_"), // Dj
 		(8100, "F1"), // DO
 		(8102, " MB"), // Do
 		(8105, ".png"), // DP
@@ -2849,527 +2957,632 @@ internal partial class ben
 		(29004, "Chưa có ảnh"), // pm
 		(29019, "Đánh giá & ảnh sau"), // pN
 		(29042, "Review & after photos"), // pn
-		(29063, "%"), // ps
-		(29064, "Không thể ghi đè tệp PDF, tệp có thể đang mở trong chương trình khác. "), // px
-		(29153, "Cannot overwrite the PDF, the file may be open in another program. "), // pY
-		(29220, "..."), // Qc
-		(29223, "- "), // Qm
-		(29225, "* "), // QN
-		(29227, "•"), // Qn
-		(29230, "Lỗi"), // QZ
-		(29235, "Ảnh"), // Qz
-		(29240, "Hoàn thành"), // qA
-		(29252, "          "), // qa
-		(29262, "Chưa phân công"), // qC
-		(29279, "Lưu phiếu kiểm tra nội bộ (PDF)"), // qH
-		(29319, "Save the internal inspection as PDF"), // qh
-		(29354, "_KiemTraNoiBo.pdf"), // qI
-		(29371, "Lỗi khi xuất PDF: "), // qi
-		(29393, "…"), // qJ
-		(29396, "Explorer"), // RT
-		(29404, "DarkMode_Explorer"), // Rt
-		(29421, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
-		(29481, "AppsUseLightTheme"), // Ru
-		(29498, "SystemUsesLightTheme"), // RV
-		(29518, "dark"), // Rv
-		(29522, "light"), // RW
-		(29527, "Ag"), // Rw
-		(29529, "#E74C3C"), // RX
-		(29536, "#F39C12"), // Rx
-		(29543, "#FFD54F"), // RY
-		(29550, "#FF8F00"), // Ry
-		(29557, "↓"), // rd
-		(29560, "#E74C3C"), // rH
-		(29567, "Cơ điện"), // sx
-		(29578, "Hoàn thiện"), // TK
-		(29591, "PDF"), // tl
-		(29594, "Bản vẽ mặt bằng"), // tM
-		(29617, "Ảnh khu vực"), // tm
-		(29632, "Ảnh trước"), // tN
-		(29646, "Ảnh sau"), // tn
-		(29655, "Khác"), // tO
-		(29660, "—"), // to
-		(29663, "Thiếu tệp"), // tQ
-		(29676, "Sẵn có"), // tq
-		(29685, "Công việc cha"), // uy
-		(29701, "Photos"), // VA
-		(29707, "Hệ thống"), // VF
-		(29719, "System"), // Vf
-		(29725, "⟲"), // VG
-		(29728, "Segoe UI Symbol"), // VK
-		(29743, "Done"), // Vk
-		(29747, "◷ "), // Vm
-		(29751, "∟"), // Vq
-		(29754, "Task statistics and filter"), // vK
-		(29780, "◆ "), // wt
-		(29784, "◀"), // xh
-		(29787, "▶"), // xI
-		(29790, "⇱"), // ze
-		(29793, "⇲"), // zi
-		(29796, "◉"), // aaO
-		(29799, "Ready"), // aax
-		(29804, "⊡"), // aBd
-		(29807, "Lưu"), // aBt
-		(29811, "Save"), // aBU
-		(29815, "Ctrl+S"), // aBu
-		(29821, "⇩"), // aBV
-		(29824, "Lưu thành"), // aBW
-		(29835, "Ctrl+Shift+S"), // aBX
-		(29847, "⊠"), // aBx
-		(29850, "Ảnh "), // abD
-		(29856, "Ready"), // abN
-		(29861, "Tên khu vực mới:"), // abn
-		(29882, "Hoàn tác"), // abQ
-		(29892, "Undo"), // abq
-		(29896, "Ctrl+Z"), // abR
-		(29902, "↶"), // abr
-		(29905, "Làm lại"), // abS
-		(29915, "Redo"), // abs
-		(29919, "Ctrl+Y"), // abT
-		(29925, "↷"), // abt
-		(29928, "Đã chuyển dữ liệu."), // abx
-		(29954, "The data was transferred."), // abY
-		(29979, "Hoàn tất"), // aby
-		(29990, "Completed"), // abZ
-		(29999, "Chuyển dữ liệu thất bại: "), // abz
-		(30034, "Hình chữ nhật: kéo trên bản vẽ để vẽ"), // aCA
-		(30086, "Rectangle: drag on the plan to draw it"), // aCa
-		(30124, "Hình tròn: kéo trên bản vẽ để vẽ"), // aCB
-		(30169, "Circle: drag on the plan to draw it"), // aCb
-		(30204, "Mũi tên: kéo từ đuôi tới đầu mũi tên"), // aCC
-		(30254, "Arrow: drag from the tail to the head"), // aCc
-		(30291, "Mũi tên"), // aCF
-		(30300, "Đám mây"), // aCf
-		(30310, "Chế độ vuông góc: nét vẽ bám theo phương ngang và dọc"), // aCG
-		(30379, "Ortho mode: lines snap to horizontal and vertical"), // aCg
-		(30428, "file.new"), // aCH
-		(30436, "✚"), // aCh
-		(30439, "Dự án mới"), // aCI
-		(30453, "Tệp"), // aCi
-		(30458, "File"), // aCJ
-		(30462, "Ctrl+N"), // aCj
-		(30468, "file.open"), // aCK
-		(30477, "⇪"), // aCk
-		(30480, "Mở dự án..."), // aCL
-		(30496, "Open project..."), // aCl
-		(30511, "Ctrl+O"), // aCM
-		(30517, "file.save"), // aCm
-		(30526, "file.saveas"), // aCN
-		(30537, "Save as..."), // aCn
-		(30547, "file.pdf"), // aCO
-		(30555, "PDF"), // aCo
-		(30558, "Xuất báo cáo PDF"), // aCP
-		(30578, "Export PDF report"), // aCp
-		(30595, "Ctrl+P"), // aCQ
-		(30601, "file.excel"), // aCq
-		(30611, "▦"), // aCR
-		(30614, "Xuất Excel"), // aCr
-		(30626, "Export Excel"), // aCS
-		(30638, ""), // aCs
-		(30638, "file.info"), // aCT
-		(30647, "ℹ"), // aCt
-		(30650, "Thông tin dự án"), // aCU
-		(30669, "Project information"), // aCu
-		(30688, "file.exit"), // aCV
-		(30697, "✕"), // aCv
-		(30700, "Thoát"), // aCW
-		(30706, "Exit"), // aCw
-		(30710, "edit.undo"), // aCX
-		(30719, "Hoàn tác"), // aCx
-		(30729, "Chỉnh sửa"), // aCY
-		(30742, "Edit"), // aCy
-		(30746, "edit.redo"), // aCZ
-		(30755, "Làm lại"), // aCz
-		(30765, "view.gantt"), // acA
-		(30775, "Biểu đồ Gantt của bản vẽ"), // aca
-		(30810, "Sheet Gantt chart"), // acB
-		(30827, "Hiển thị"), // acb
-		(30839, "View"), // acC
-		(30843, "Ctrl+G"), // acc
-		(30849, "view.heatmap"), // acD
-		(30861, "◐"), // acd
-		(30864, "Bản đồ nhiệt tiến độ"), // acE
-		(30896, "Progress heatmap"), // ace
-		(30912, ""), // acF
-		(30912, "view.callouts"), // acf
-		(30925, "✎"), // acG
-		(30928, "Hiện/ẩn chú thích công việc"), // acg
-		(30964, "Show/hide task callouts"), // acH
-		(30987, "Ctrl+B"), // ach
-		(30993, "view.zonelist"), // acI
-		(31006, "☰"), // aci
-		(31009, "Danh sách khu vực"), // acJ
-		(31029, "Zone list"), // acj
-		(31038, "Ctrl+Shift+B"), // acK
-		(31050, "view.simulation"), // ack
-		(31065, "◷"), // acL
-		(31068, "Mô phỏng 4D"), // acl
-		(31082, "4-D simulation"), // acM
-		(31096, "Ctrl+Q"), // acm
-		(31102, "view.ortho"), // acN
-		(31112, "Chế độ vuông góc"), // acn
-		(31135, "Ortho mode"), // acO
-		(31145, "Ctrl+E"), // aco
-		(31151, "view.theme"), // acP
-		(31161, "☾"), // acp
-		(31164, "Giao diện sáng/tối"), // acQ
-		(31187, "Light/dark theme"), // acq
-		(31203, "Alt+Shift+D"), // acR
-		(31214, "view.fullscreen"), // acr
-		(31229, "Toàn màn hình"), // acS
-		(31245, "Full screen"), // acs
-		(31256, "view.reset"), // acT
-		(31266, "Đặt lại khung nhìn"), // act
-		(31290, "Reset view"), // acU
-		(31300, "Ctrl+0"), // acu
-		(31306, "view.actualsize"), // acV
-		(31321, "1:1"), // acv
-		(31324, "Kích thước thật (100%)"), // acW
-		(31352, "Actual size (100%)"), // acw
-		(31370, "view.fitpage"), // acX
-		(31382, "Fit page"), // acx
-		(31390, "view.fitwidth"), // acY
-		(31403, "↔"), // acy
-		(31406, "Fit width"), // acZ
-		(31415, "view.zoomlock"), // acz
-		(31428, "Khóa/mở khóa thu phóng"), // aDA
-		(31455, "Lock/unlock zoom"), // aDa
-		(31471, "view.findtask"), // aDB
-		(31484, "Tìm công việc"), // aDb
-		(31501, "Find a task"), // aDC
-		(31512, "Ctrl+F"), // aDc
-		(31518, "draw.point"), // aDD
-		(31528, "▤ "), // aDd
-		(31532, "Công cụ điểm"), // aDE
-		(31550, "Point tool"), // aDe
-		(31560, "Drawing"), // aDF
-		(31567, "draw.rectangle"), // aDf
-		(31581, "Công cụ hình chữ nhật"), // aDG
-		(31610, "Rectangle tool"), // aDg
-		(31624, "draw.circle"), // aDH
-		(31635, "◯"), // aDh
-		(31638, "Công cụ hình tròn"), // aDI
-		(31660, "Circle tool"), // aDi
-		(31671, "draw.arrow"), // aDJ
-		(31681, "↗"), // aDj
-		(31684, "Công cụ mũi tên"), // aDK
-		(31704, "Arrow tool"), // aDk
-		(31714, "draw.line"), // aDL
-		(31723, "╱"), // aDl
-		(31726, "Công cụ đường thẳng"), // aDM
-		(31754, "Line tool"), // aDm
-		(31763, "plan.previous"), // aDN
-		(31776, "Ảnh bản vẽ trước"), // aDn
-		(31801, "Previous plan photo"), // aDO
-		(31820, "plan.next"), // aDo
-		(31829, "Ảnh bản vẽ sau"), // aDP
-		(31849, "Next plan photo"), // aDp
-		(31864, "plan.addimage"), // aDQ
-		(31877, "Thêm ảnh bản vẽ"), // aDR
-		(31899, "Add plan image"), // aDr
-		(31913, "plan.paste"), // aDS
-		(31923, "❐"), // aDs
-		(31926, "Dán ảnh bản vẽ"), // aDT
-		(31947, "Paste plan image"), // aDt
-		(31963, "Ctrl+Shift+V"), // aDU
-		(31975, "data.transfer"), // aDu
-		(31988, "Chuyển dữ liệu giữa các dự án"), // aDV
-		(32029, "Transfer data between projects"), // aDv
-		(32059, "Dữ liệu"), // aDW
-		(32070, "Data"), // aDw
-		(32074, "data.spreadsheet"), // aDX
-		(32090, "Bảng tính dữ liệu dự án"), // aDx
-		(32123, "Project data spreadsheet"), // aDY
-		(32147, "Ctrl+R"), // aDy
-		(32153, "data.filter"), // aDZ
-		(32164, "Lọc dữ liệu"), // aDz
-		(32181, "Data filter"), // adA
-		(32192, "Ctrl+Shift+F"), // ada
-		(32204, "data.importcsv"), // adB
-		(32218, "Nhập CSV vào dự án"), // adC
-		(32242, "Import CSV into the project"), // adc
-		(32269, ""), // adD
-		(32269, "data.exportcsv"), // add
-		(32283, "Xuất CSV của dự án"), // ade
-		(32308, "Export the project as CSV"), // adF
-		(32333, ""), // adf
-		(32333, "data.optimize"), // adG
-		(32346, "Tối ưu dung lượng ảnh"), // adg
-		(32375, "Optimize images"), // adH
-		(32390, ""), // adh
-		(32390, "data.documents"), // adI
-		(32404, "Sổ đăng ký hồ sơ"), // adJ
-		(32428, "Documents register"), // adj
-		(32446, ""), // adK
-		(32446, "data.templates"), // adk
-		(32460, "↪"), // adL
-		(32463, "Quản lý mẫu khu vực"), // adl
-		(32489, "Zone templates"), // adM
-		(32503, "data.exportzones"), // adm
-		(32519, "❐"), // adN
-		(32522, "Xuất dữ liệu khu vực"), // adn
-		(32550, "Export zone data"), // adO
-		(32566, "report.pdf"), // ado
-		(32576, "Báo cáo PDF"), // adP
-		(32589, "PDF report"), // adp
-		(32599, "Báo cáo"), // adQ
-		(32608, "Reports"), // adq
-		(32615, "Ctrl+P"), // adR
-		(32621, "report.statistics"), // adr
-		(32638, "Thống kê và lọc công việc"), // adS
-		(32672, "Task statistics and filter"), // ads
-		(32698, "report.kanban"), // adT
-		(32711, "▥"), // adt
-		(32714, "Bảng Kanban"), // adU
-		(32727, "Kanban board"), // adu
-		(32739, "report.gantt"), // adV
-		(32751, "◷"), // adv
-		(32754, "Biểu đồ Gantt"), // adW
-		(32772, "Gantt chart"), // adw
-		(32783, "report.zonecsv"), // adX
-		(32797, "Xuất CSV của khu vực đang mở"), // adx
-		(32834, "Export the open zone as CSV"), // adY
-		(32861, "report.simulation"), // ady
-		(32878, "Mô phỏng 4D theo thời gian"), // adZ
-		(32909, "4-D timeline simulation"), // adz
-		(32932, "report.excel"), // aEA
-		(32944, "Báo cáo Excel"), // aEa
-		(32959, "Excel report"), // aEB
-		(32971, "report.spreadsheet"), // aEb
-		(32989, "▤"), // aEC
-		(32992, "Bảng tính dữ liệu"), // aEc
-		(33016, "Data spreadsheet"), // aED
-		(33032, "system.settings"), // aEd
-		(33047, "⚙"), // aEE
-		(33050, "Cài đặt"), // aEe
-		(33061, "Settings"), // aEF
-		(33069, "system.theme"), // aEf
-		(33081, "Đổi giao diện sáng/tối"), // aEG
-		(33111, "Alt+Shift+D"), // aEg
-		(33122, "system.licence"), // aEH
-		(33136, "★"), // aEh
-		(33139, "Bản quyền"), // aEI
-		(33152, "Licence"), // aEi
-		(33159, "view.holdpin"), // aEJ
-		(33171, "↪"), // aEj
-		(33174, "Ghim khu vực vào ảnh bản vẽ"), // aEK
-		(33210, "Hold the zone on the plan photo"), // aEk
-		(33241, ""), // aEL
-		(33241, "system.updates"), // aEl
-		(33255, "↻"), // aEM
-		(33258, "Kiểm tra cập nhật"), // aEm
-		(33281, "Check for updates"), // aEN
-		(33298, "system.shortcuts"), // aEn
-		(33314, "⌨"), // aEO
-		(33317, "Phím tắt"), // aEo
-		(33328, "Keyboard shortcuts"), // aEP
-		(33346, "system.about"), // aEp
-		(33358, "Giới thiệu"), // aEQ
-		(33372, "About"), // aEq
-		(33377, "Giao diện sáng"), // aER
-		(33394, "Giao diện tối"), // aEr
-		(33411, "Light theme"), // aES
-		(33422, "Dark theme"), // aEs
-		(33432, "☼"), // aET
-		(33435, "☾"), // aEt
-		(33438, "_toastLabel"), // aEU
-		(33449, "save"), // aeD
-		(33453, "undo"), // aed
-		(33457, "redo"), // aeE
-		(33461, "zonelist"), // aee
-		(33469, "excel"), // aeF
-		(33474, "▾"), // aef
-		(33477, "heatmap"), // aeJ
-		(33484, "callouts"), // aeK
-		(33492, "fullscreen"), // aeL
-		(33502, "statistics"), // aem
-		(33512, " (Alt+"), // aeO
-		(33518, "open"), // aeo
-		(33522, "info"), // aeP
-		(33526, "new"), // aep
-		(33529, "saveas"), // aeQ
-		(33535, "ortho"), // aeq
-		(33540, "pdf"), // aeR
-		(33543, "shortcuts"), // aer
-		(33552, "settings"), // aeS
-		(33560, "updates"), // aes
-		(33567, "resetzoom"), // aeT
-		(33576, "holdpin"), // aet
-		(33583, "simulation"), // aeU
-		(33593, "zonecsv"), // aeu
-		(33600, "transfer"), // aeV
-		(33608, "spreadsheet"), // aev
-		(33619, "kanban"), // aeW
-		(33625, "↶"), // aew
-		(33628, "↷"), // aeX
-		(33631, "Mở dự án"), // aex
-		(33644, "Open project"), // aeY
-		(33656, "⇊"), // aey
-		(33659, "Save as"), // aeZ
-		(33666, "Danh sách khu vực"), // aez
-		(33686, "Zone list"), // aFA
-		(33695, "Bản đồ nhiệt tiến độ"), // aFa
-		(33727, "Progress heatmap"), // aFB
-		(33743, "Hiện/ẩn chú thích công việc"), // aFb
-		(33779, "Show/hide task callouts"), // aFC
-		(33802, "Toàn màn hình"), // aFc
-		(33818, "Full screen"), // aFD
-		(33829, "Đặt lại khung nhìn"), // aFd
-		(33853, "Ghim khu vực vào ảnh bản vẽ này"), // aFE
-		(33894, "Hold the zone on this plan photo"), // aFe
-		(33926, "Thống kê và lọc công việc"), // aFF
-		(33960, "Chế độ vuông góc"), // aFf
-		(33983, "Ortho mode"), // aFG
-		(33993, "⇄"), // aFg
-		(33996, "Chuyển dữ liệu giữa các dự án"), // aFH
-		(34037, "Transfer data between projects"), // aFh
-		(34067, "Bảng Kanban"), // aFI
-		(34080, "Kanban board"), // aFi
-		(34092, "Mô phỏng 4D theo thời gian"), // aFJ
-		(34123, "4-D timeline simulation"), // aFj
-		(34146, "Xuất CSV của khu vực đang mở"), // aFK
-		(34183, "Export the open zone as CSV"), // aFk
-		(34210, "Bảng tính dữ liệu dự án"), // aFL
-		(34243, "Project data spreadsheet"), // aFl
-		(34267, "Thông tin dự án"), // aFM
-		(34286, "Project information"), // aFm
-		(34305, "Cài đặt"), // aFN
-		(34316, "Settings"), // aFn
-		(34324, "Kiểm tra cập nhật"), // aFO
-		(34347, "Check for updates"), // aFo
-		(34364, "Phím tắt"), // aFP
-		(34375, "Keyboard shortcuts"), // aFp
-		(34393, "Bản quyền phần mềm"), // afx
-		(34419, "Bản quyền phần mềm (chế độ phát triển)"), // afY
-		(34473, "Kích hoạt bản quyền Zalroren"), // afy
-		(34508, "1. Mã máy (gửi mã này cho nhà cung cấp)"), // afZ
-		(34556, "Consolas"), // afz
-		(34564, "Sao chép mã máy"), // aGA
-		(34582, "2. Mã kích hoạt nhận từ nhà cung cấp"), // aGa
-		(34629, "Dán mã kích hoạt vào đây"), // aGB
-		(34661, "Kích hoạt"), // aGb
-		(34673, "Kích hoạt lại"), // aGC
-		(34691, "Dùng thử 5 ngày"), // aGc
-		(34710, "Xóa bản quyền"), // aGD
-		(34728, "Tối ưu dung lượng ảnh của dự án? Ảnh lớn sẽ được nén lại và thay cho bản gốc."), // aGd
-		(34836, "Optimize the project's images? Large images are recompressed; the originals are replaced."), // aGE
-		(34925, "Đã kiểm tra "), // aGe
-		(34941, " ảnh, tối ưu "), // aGF
-		(34959, " ảnh, tiết kiệm "), // aGf
-		(34981, "Images checked: "), // aGG
-		(34997, ", optimized: "), // aGg
-		(35010, ", space saved: "), // aGH
-		(35025, "Không tối ưu được ảnh: "), // aGh
-		(35058, "https://product.example/"), // ahU
-		(35082, "Progress"), // akU
-		(35090, "Name"), // akX
-		(35094, "▲"), // alP
-		(35097, "Thêm bản vẽ"), // alp
-		(35113, "Add sheet"), // alQ
-		(35122, "▼"), // alq
-		(35125, "Đổi tên bản vẽ"), // alR
-		(35147, "Rename sheet"), // alr
-		(35159, "✎"), // amN
-		(35162, "#D35400"), // aNx
-		(35169, "#8E44AD"), // aNy
-		(35176, "#2980B9"), // aNz
-		(35183, "Mẫu khu vực"), // anw
-		(35198, "Zone templates"), // anX
-		(35212, "⌂ "), // aOk
-		(35216, "▦ "), // aOL
-		(35220, "⚡ "), // aOl
-		(35224, "✧ "), // aOM
-		(35228, "công việc"), // aOm
-		(35240, "tasks"), // aON
-		(35245, "✎ Sửa khung"), // aol
-		(35260, "Màu khu vực"), // aoN
-		(35274, "Zone colour"), // aon
-		(35285, "▲ "), // aPB
-		(35289, "▼ "), // aPG
-		(35293, "No"), // apD
-		(35295, "Chuyển bản vẽ xuống"), // apd
-		(35322, "Move the sheet down"), // apE
-		(35341, "Chuyển bản vẽ lên"), // ape
-		(35365, "Move the sheet up"), // apF
-		(35382, "+ "), // apf
-		(35384, "✏ "), // apG
-		(35388, "▣ "), // apg
-		(35392, "Thay ảnh bản vẽ"), // apH
-		(35413, "Replace the sheet image"), // aph
-		(35436, "▤ "), // apI
-		(35440, "Nạp ảnh bản vẽ..."), // api
-		(35465, "Load the sheet image..."), // apJ
-		(35488, "Chuyển lên"), // apj
-		(35501, "Move up"), // apK
-		(35508, "Chuyển xuống"), // apk
-		(35524, "Move down"), // apL
-		(35533, "✕ "), // apl
-		(35537, "Xóa bản vẽ"), // apM
-		(35552, "Delete sheet"), // apm
-		(35564, "+ Thêm"), // apN
-		(35571, "Thay ảnh"), // apn
-		(35581, "+ Khu vực"), // apO
-		(35592, "+ Add Zone"), // apo
-		(35602, "Nhấp để mở tab khu vực"), // apP
-		(35633, "Click to open the zone's tab"), // app
-		(35661, "Sửa khung"), // apQ
-		(35672, "Edit Frame"), // apq
-		(35682, "◇ Hình dạng"), // apR
-		(35698, "◇ Shape"), // apr
-		(35707, "Sao chép tên"), // apS
-		(35721, "Copy name"), // aps
-		(35730, "Phóng to khu vực"), // apT
-		(35749, "Zoom to zone"), // apt
-		(35761, "Đổi tên"), // apU
-		(35772, "Duplicate"), // apu
-		(35781, "Delete"), // apV
-		(35787, "✕"), // apv
-		(35790, "+ Add"), // apW
-		(35795, "Thay ảnh"), // apw
-		(35805, "Image"), // apX
-		(35810, "Mẫu danh mục kiểm tra"), // apx
-		(35837, "Checklist templates"), // apY
-		(35856, "Kết cấu"), // apy
-		(35867, "Structure"), // apZ
-		(35876, "Kiến trúc"), // apz
-		(35888, "Architecture"), // aQA
-		(35900, "Quản lý mẫu..."), // aQa
-		(35919, "Manage templates..."), // aQB
-		(35938, "Điểm"), // aQb
-		(35945, "Đường thẳng"), // aQC
-		(35962, "Chưa chọn khu vực"), // aQc
-		(35984, "No zone selected"), // aQD
-		(36000, "✎ Edit Frame"), // aQd
-		(36014, "Chưa có công việc"), // aQE
-		(36036, "No tasks yet"), // aQe
-		(36048, " việc · "), // aQF
-		(36059, " xong · "), // aQf
-		(36068, " tasks · "), // aQG
-		(36078, " done · "), // aQg
-		(36087, "◷ Từ "), // aQH
-		(36096, "◷ From "), // aQh
-		(36105, "◷ Đến "), // aQI
-		(36116, "◷ Until "), // aQi
-		(36126, "◷ Chưa có ngày"), // aQJ
-		(36145, "◷ No dates"), // aQj
-		(36157, "Tên bản vẽ mới:"), // aQK
-		(36179, "Bản vẽ mới"), // aQk
-		(36195, "Tên bản vẽ:"), // aQL
-		(36211, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
-		(36266, "Thông báo"), // aQM
-		(36277, "Xóa bản vẽ \""), // aQm
-		(36294, "\" cùng "), // aQN
-		(36302, " khu vực trên đó?"), // aQn
-		(36324, "LocationPin"), // aRj
-		(36335, "(không rõ lỗi)"), // aSF
-		(36353, "Lỗi chưa được xử lý"), // aSf
-		(36382, "(không rõ lỗi)"), // aSG
-		(36400, "Lỗi giao diện"), // aSg
-		(36417, "ZalrorenImages/plan.jpg"), // aSH
-		(36440, "ZalrorenImages/"), // aSh
-		(36455, "Đang in biên bản họp: trang "), // asA
-		(36489, "..."), // asa
-		(36492, "Đang in trang ảnh mặt bằng "), // asB
+		(29063, "#2980B9"), // po
+		(29070, "%"), // ps
+		(29071, "Không thể ghi đè tệp PDF, tệp có thể đang mở trong chương trình khác. "), // px
+		(29160, "Cannot overwrite the PDF, the file may be open in another program. "), // pY
+		(29227, "..."), // Qc
+		(29230, "- "), // Qm
+		(29232, "* "), // QN
+		(29234, "•"), // Qn
+		(29237, "Lỗi"), // QZ
+		(29242, "Ảnh"), // Qz
+		(29247, "Hoàn thành"), // qA
+		(29259, "          "), // qa
+		(29269, "Chưa phân công"), // qC
+		(29286, "Lưu phiếu kiểm tra nội bộ (PDF)"), // qH
+		(29326, "Save the internal inspection as PDF"), // qh
+		(29361, "_KiemTraNoiBo.pdf"), // qI
+		(29378, "Lỗi khi xuất PDF: "), // qi
+		(29400, "…"), // qJ
+		(29403, "Explorer"), // RT
+		(29411, "DarkMode_Explorer"), // Rt
+		(29428, "Software\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize"), // RU
+		(29488, "AppsUseLightTheme"), // Ru
+		(29505, "SystemUsesLightTheme"), // RV
+		(29525, "dark"), // Rv
+		(29529, "light"), // RW
+		(29534, "Ag"), // Rw
+		(29536, "#E74C3C"), // RX
+		(29543, "#F39C12"), // Rx
+		(29550, "#FFD54F"), // RY
+		(29557, "#FF8F00"), // Ry
+		(29564, "↓"), // rd
+		(29567, "#E74C3C"), // rH
+		(29574, "Electrical"), // rK
+		(29584, "Chuẩn bị mặt bằng"), // rl
+		(29609, "Phòng cháy chữa cháy"), // rP
+		(29634, "Hoàn thiện"), // rr
+		(29647, "Cấp thoát nước"), // rt
+		(29667, "Phần thô"), // sA
+		(29678, "Móng"), // sE
+		(29683, "Cơ điện"), // sx
+		(29694, "Hoàn thiện"), // TK
+		(29707, "PDF"), // tl
+		(29710, "Bản vẽ mặt bằng"), // tM
+		(29733, "Ảnh khu vực"), // tm
+		(29748, "Ảnh trước"), // tN
+		(29762, "Ảnh sau"), // tn
+		(29771, "Khác"), // tO
+		(29776, "—"), // to
+		(29779, "Thiếu tệp"), // tQ
+		(29792, "Sẵn có"), // tq
+		(29801, "Công việc cha"), // uy
+		(29817, "Photos"), // VA
+		(29823, "Hệ thống"), // VF
+		(29835, "System"), // Vf
+		(29841, "⟲"), // VG
+		(29844, "Segoe UI Symbol"), // VK
+		(29859, "Done"), // Vk
+		(29863, "◷ "), // Vm
+		(29867, "∟"), // Vq
+		(29870, "◆"), // VW
+		(29873, "Task statistics and filter"), // vK
+		(29899, "◆ "), // wt
+		(29903, "◀"), // xh
+		(29906, "▶"), // xI
+		(29909, "Xóa ảnh khu vực"), // yj
+		(29929, "▭"), // zB
+		(29932, "◯"), // zC
+		(29935, "⇱"), // ze
+		(29938, "⇲"), // zi
+		(29941, "◉"), // aaO
+		(29944, "▣ "), // aap
+		(29948, "Ready"), // aax
+		(29953, "⊡"), // aBd
+		(29956, "Lưu"), // aBt
+		(29960, "Save"), // aBU
+		(29964, "Ctrl+S"), // aBu
+		(29970, "⇩"), // aBV
+		(29973, "Lưu thành"), // aBW
+		(29984, "Ctrl+Shift+S"), // aBX
+		(29996, "⊠"), // aBx
+		(29999, " ▾"), // aBz
+		(30003, "Tệp ảnh (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp"), // abc
+		(30066, "Ảnh "), // abD
+		(30072, "There is no image in the clipboard."), // abE
+		(30107, "_screen_"), // abl
+		(30115, "Ready"), // abN
+		(30120, "Tên khu vực mới:"), // abn
+		(30141, "Hoàn tác"), // abQ
+		(30151, "Undo"), // abq
+		(30155, "Ctrl+Z"), // abR
+		(30161, "↶"), // abr
+		(30164, "Làm lại"), // abS
+		(30174, "Redo"), // abs
+		(30178, "Ctrl+Y"), // abT
+		(30184, "↷"), // abt
+		(30187, "Đã chuyển dữ liệu."), // abx
+		(30213, "The data was transferred."), // abY
+		(30238, "Hoàn tất"), // aby
+		(30249, "Completed"), // abZ
+		(30258, "Chuyển dữ liệu thất bại: "), // abz
+		(30293, "Hình chữ nhật: kéo trên bản vẽ để vẽ"), // aCA
+		(30345, "Rectangle: drag on the plan to draw it"), // aCa
+		(30383, "Hình tròn: kéo trên bản vẽ để vẽ"), // aCB
+		(30428, "Circle: drag on the plan to draw it"), // aCb
+		(30463, "Mũi tên: kéo từ đuôi tới đầu mũi tên"), // aCC
+		(30513, "Arrow: drag from the tail to the head"), // aCc
+		(30550, "Đường: nhấp để thêm điểm; nhấp chuột phải hoặc Space để kết thúc."), // aCD
+		(30642, "Line: click to add points; right-click or Space to finish."), // aCd
+		(30700, "Đa giác: nhấp để thêm đỉnh; nhấp lại điểm đầu hoặc nhấn Enter để khép kín."), // aCE
+		(30804, "Polygon: click to add vertices; click the first point or press Enter to close."), // aCe
+		(30882, "Mũi tên"), // aCF
+		(30891, "Đám mây"), // aCf
+		(30901, "Chế độ vuông góc: nét vẽ bám theo phương ngang và dọc"), // aCG
+		(30970, "Ortho mode: lines snap to horizontal and vertical"), // aCg
+		(31019, "file.new"), // aCH
+		(31027, "✚"), // aCh
+		(31030, "Dự án mới"), // aCI
+		(31044, "Tệp"), // aCi
+		(31049, "File"), // aCJ
+		(31053, "Ctrl+N"), // aCj
+		(31059, "file.open"), // aCK
+		(31068, "⇪"), // aCk
+		(31071, "Mở dự án..."), // aCL
+		(31087, "Open project..."), // aCl
+		(31102, "Ctrl+O"), // aCM
+		(31108, "file.save"), // aCm
+		(31117, "file.saveas"), // aCN
+		(31128, "Save as..."), // aCn
+		(31138, "file.pdf"), // aCO
+		(31146, "PDF"), // aCo
+		(31149, "Xuất báo cáo PDF"), // aCP
+		(31169, "Export PDF report"), // aCp
+		(31186, "Ctrl+P"), // aCQ
+		(31192, "file.excel"), // aCq
+		(31202, "▦"), // aCR
+		(31205, "Xuất Excel"), // aCr
+		(31217, "Export Excel"), // aCS
+		(31229, ""), // aCs
+		(31229, "file.info"), // aCT
+		(31238, "ℹ"), // aCt
+		(31241, "Thông tin dự án"), // aCU
+		(31260, "Project information"), // aCu
+		(31279, "file.exit"), // aCV
+		(31288, "✕"), // aCv
+		(31291, "Thoát"), // aCW
+		(31297, "Exit"), // aCw
+		(31301, "edit.undo"), // aCX
+		(31310, "Hoàn tác"), // aCx
+		(31320, "Chỉnh sửa"), // aCY
+		(31333, "Edit"), // aCy
+		(31337, "edit.redo"), // aCZ
+		(31346, "Làm lại"), // aCz
+		(31356, "view.gantt"), // acA
+		(31366, "Biểu đồ Gantt của bản vẽ"), // aca
+		(31401, "Sheet Gantt chart"), // acB
+		(31418, "Hiển thị"), // acb
+		(31430, "View"), // acC
+		(31434, "Ctrl+G"), // acc
+		(31440, "view.heatmap"), // acD
+		(31452, "◐"), // acd
+		(31455, "Bản đồ nhiệt tiến độ"), // acE
+		(31487, "Progress heatmap"), // ace
+		(31503, ""), // acF
+		(31503, "view.callouts"), // acf
+		(31516, "✎"), // acG
+		(31519, "Hiện/ẩn chú thích công việc"), // acg
+		(31555, "Show/hide task callouts"), // acH
+		(31578, "Ctrl+B"), // ach
+		(31584, "view.zonelist"), // acI
+		(31597, "☰"), // aci
+		(31600, "Danh sách khu vực"), // acJ
+		(31620, "Zone list"), // acj
+		(31629, "Ctrl+Shift+B"), // acK
+		(31641, "view.simulation"), // ack
+		(31656, "◷"), // acL
+		(31659, "Mô phỏng 4D"), // acl
+		(31673, "4-D simulation"), // acM
+		(31687, "Ctrl+Q"), // acm
+		(31693, "view.ortho"), // acN
+		(31703, "Chế độ vuông góc"), // acn
+		(31726, "Ortho mode"), // acO
+		(31736, "Ctrl+E"), // aco
+		(31742, "view.theme"), // acP
+		(31752, "☾"), // acp
+		(31755, "Giao diện sáng/tối"), // acQ
+		(31778, "Light/dark theme"), // acq
+		(31794, "Alt+Shift+D"), // acR
+		(31805, "view.fullscreen"), // acr
+		(31820, "Toàn màn hình"), // acS
+		(31836, "Full screen"), // acs
+		(31847, "view.reset"), // acT
+		(31857, "Đặt lại khung nhìn"), // act
+		(31881, "Reset view"), // acU
+		(31891, "Ctrl+0"), // acu
+		(31897, "view.actualsize"), // acV
+		(31912, "1:1"), // acv
+		(31915, "Kích thước thật (100%)"), // acW
+		(31943, "Actual size (100%)"), // acw
+		(31961, "view.fitpage"), // acX
+		(31973, "Fit page"), // acx
+		(31981, "view.fitwidth"), // acY
+		(31994, "↔"), // acy
+		(31997, "Fit width"), // acZ
+		(32006, "view.zoomlock"), // acz
+		(32019, "Khóa/mở khóa thu phóng"), // aDA
+		(32046, "Lock/unlock zoom"), // aDa
+		(32062, "view.findtask"), // aDB
+		(32075, "Tìm công việc"), // aDb
+		(32092, "Find a task"), // aDC
+		(32103, "Ctrl+F"), // aDc
+		(32109, "draw.point"), // aDD
+		(32119, "▤ "), // aDd
+		(32123, "Công cụ điểm"), // aDE
+		(32141, "Point tool"), // aDe
+		(32151, "Drawing"), // aDF
+		(32158, "draw.rectangle"), // aDf
+		(32172, "Công cụ hình chữ nhật"), // aDG
+		(32201, "Rectangle tool"), // aDg
+		(32215, "draw.circle"), // aDH
+		(32226, "◯"), // aDh
+		(32229, "Công cụ hình tròn"), // aDI
+		(32251, "Circle tool"), // aDi
+		(32262, "draw.arrow"), // aDJ
+		(32272, "↗"), // aDj
+		(32275, "Công cụ mũi tên"), // aDK
+		(32295, "Arrow tool"), // aDk
+		(32305, "draw.line"), // aDL
+		(32314, "╱"), // aDl
+		(32317, "Công cụ đường thẳng"), // aDM
+		(32345, "Line tool"), // aDm
+		(32354, "plan.previous"), // aDN
+		(32367, "Ảnh bản vẽ trước"), // aDn
+		(32392, "Previous plan photo"), // aDO
+		(32411, "plan.next"), // aDo
+		(32420, "Ảnh bản vẽ sau"), // aDP
+		(32440, "Next plan photo"), // aDp
+		(32455, "plan.addimage"), // aDQ
+		(32468, "⬠"), // aDq
+		(32471, "Thêm ảnh bản vẽ"), // aDR
+		(32493, "Add plan image"), // aDr
+		(32507, "plan.paste"), // aDS
+		(32517, "❐"), // aDs
+		(32520, "Dán ảnh bản vẽ"), // aDT
+		(32541, "Paste plan image"), // aDt
+		(32557, "Ctrl+Shift+V"), // aDU
+		(32569, "data.transfer"), // aDu
+		(32582, "Chuyển dữ liệu giữa các dự án"), // aDV
+		(32623, "Transfer data between projects"), // aDv
+		(32653, "Dữ liệu"), // aDW
+		(32664, "Data"), // aDw
+		(32668, "data.spreadsheet"), // aDX
+		(32684, "Bảng tính dữ liệu dự án"), // aDx
+		(32717, "Project data spreadsheet"), // aDY
+		(32741, "Ctrl+R"), // aDy
+		(32747, "data.filter"), // aDZ
+		(32758, "Lọc dữ liệu"), // aDz
+		(32775, "Data filter"), // adA
+		(32786, "Ctrl+Shift+F"), // ada
+		(32798, "data.importcsv"), // adB
+		(32812, "➔"), // adb
+		(32815, "Nhập CSV vào dự án"), // adC
+		(32839, "Import CSV into the project"), // adc
+		(32866, ""), // adD
+		(32866, "data.exportcsv"), // add
+		(32880, "╱"), // adE
+		(32883, "Xuất CSV của dự án"), // ade
+		(32908, "Export the project as CSV"), // adF
+		(32933, ""), // adf
+		(32933, "data.optimize"), // adG
+		(32946, "Tối ưu dung lượng ảnh"), // adg
+		(32975, "Optimize images"), // adH
+		(32990, ""), // adh
+		(32990, "data.documents"), // adI
+		(33004, "☁"), // adi
+		(33007, "Sổ đăng ký hồ sơ"), // adJ
+		(33031, "Documents register"), // adj
+		(33049, ""), // adK
+		(33049, "data.templates"), // adk
+		(33063, "↪"), // adL
+		(33066, "Quản lý mẫu khu vực"), // adl
+		(33092, "Zone templates"), // adM
+		(33106, "data.exportzones"), // adm
+		(33122, "❐"), // adN
+		(33125, "Xuất dữ liệu khu vực"), // adn
+		(33153, "Export zone data"), // adO
+		(33169, "report.pdf"), // ado
+		(33179, "Báo cáo PDF"), // adP
+		(33192, "PDF report"), // adp
+		(33202, "Báo cáo"), // adQ
+		(33211, "Reports"), // adq
+		(33218, "Ctrl+P"), // adR
+		(33224, "report.statistics"), // adr
+		(33241, "Thống kê và lọc công việc"), // adS
+		(33275, "Task statistics and filter"), // ads
+		(33301, "report.kanban"), // adT
+		(33314, "▥"), // adt
+		(33317, "Bảng Kanban"), // adU
+		(33330, "Kanban board"), // adu
+		(33342, "report.gantt"), // adV
+		(33354, "◷"), // adv
+		(33357, "Biểu đồ Gantt"), // adW
+		(33375, "Gantt chart"), // adw
+		(33386, "report.zonecsv"), // adX
+		(33400, "Xuất CSV của khu vực đang mở"), // adx
+		(33437, "Export the open zone as CSV"), // adY
+		(33464, "report.simulation"), // ady
+		(33481, "Mô phỏng 4D theo thời gian"), // adZ
+		(33512, "4-D timeline simulation"), // adz
+		(33535, "report.excel"), // aEA
+		(33547, "Báo cáo Excel"), // aEa
+		(33562, "Excel report"), // aEB
+		(33574, "report.spreadsheet"), // aEb
+		(33592, "▤"), // aEC
+		(33595, "Bảng tính dữ liệu"), // aEc
+		(33619, "Data spreadsheet"), // aED
+		(33635, "system.settings"), // aEd
+		(33650, "⚙"), // aEE
+		(33653, "Cài đặt"), // aEe
+		(33664, "Settings"), // aEF
+		(33672, "system.theme"), // aEf
+		(33684, "Đổi giao diện sáng/tối"), // aEG
+		(33714, "Alt+Shift+D"), // aEg
+		(33725, "system.licence"), // aEH
+		(33739, "★"), // aEh
+		(33742, "Bản quyền"), // aEI
+		(33755, "Licence"), // aEi
+		(33762, "view.holdpin"), // aEJ
+		(33774, "↪"), // aEj
+		(33777, "Ghim khu vực vào ảnh bản vẽ"), // aEK
+		(33813, "Hold the zone on the plan photo"), // aEk
+		(33844, ""), // aEL
+		(33844, "system.updates"), // aEl
+		(33858, "↻"), // aEM
+		(33861, "Kiểm tra cập nhật"), // aEm
+		(33884, "Check for updates"), // aEN
+		(33901, "system.shortcuts"), // aEn
+		(33917, "⌨"), // aEO
+		(33920, "Phím tắt"), // aEo
+		(33931, "Keyboard shortcuts"), // aEP
+		(33949, "system.about"), // aEp
+		(33961, "Giới thiệu"), // aEQ
+		(33975, "About"), // aEq
+		(33980, "Giao diện sáng"), // aER
+		(33997, "Giao diện tối"), // aEr
+		(34014, "Light theme"), // aES
+		(34025, "Dark theme"), // aEs
+		(34035, "☼"), // aET
+		(34038, "☾"), // aEt
+		(34041, "_toastLabel"), // aEU
+		(34052, "save"), // aeD
+		(34056, "undo"), // aed
+		(34060, "redo"), // aeE
+		(34064, "zonelist"), // aee
+		(34072, "excel"), // aeF
+		(34077, "▾"), // aef
+		(34080, "heatmap"), // aeJ
+		(34087, "callouts"), // aeK
+		(34095, "fullscreen"), // aeL
+		(34105, "statistics"), // aem
+		(34115, " (Alt+"), // aeO
+		(34121, "open"), // aeo
+		(34125, "info"), // aeP
+		(34129, "new"), // aep
+		(34132, "saveas"), // aeQ
+		(34138, "ortho"), // aeq
+		(34143, "pdf"), // aeR
+		(34146, "shortcuts"), // aer
+		(34155, "settings"), // aeS
+		(34163, "updates"), // aes
+		(34170, "resetzoom"), // aeT
+		(34179, "holdpin"), // aet
+		(34186, "simulation"), // aeU
+		(34196, "zonecsv"), // aeu
+		(34203, "transfer"), // aeV
+		(34211, "spreadsheet"), // aev
+		(34222, "kanban"), // aeW
+		(34228, "↶"), // aew
+		(34231, "↷"), // aeX
+		(34234, "Mở dự án"), // aex
+		(34247, "Open project"), // aeY
+		(34259, "⇊"), // aey
+		(34262, "Save as"), // aeZ
+		(34269, "Danh sách khu vực"), // aez
+		(34289, "Zone list"), // aFA
+		(34298, "Bản đồ nhiệt tiến độ"), // aFa
+		(34330, "Progress heatmap"), // aFB
+		(34346, "Hiện/ẩn chú thích công việc"), // aFb
+		(34382, "Show/hide task callouts"), // aFC
+		(34405, "Toàn màn hình"), // aFc
+		(34421, "Full screen"), // aFD
+		(34432, "Đặt lại khung nhìn"), // aFd
+		(34456, "Ghim khu vực vào ảnh bản vẽ này"), // aFE
+		(34497, "Hold the zone on this plan photo"), // aFe
+		(34529, "Thống kê và lọc công việc"), // aFF
+		(34563, "Chế độ vuông góc"), // aFf
+		(34586, "Ortho mode"), // aFG
+		(34596, "⇄"), // aFg
+		(34599, "Chuyển dữ liệu giữa các dự án"), // aFH
+		(34640, "Transfer data between projects"), // aFh
+		(34670, "Bảng Kanban"), // aFI
+		(34683, "Kanban board"), // aFi
+		(34695, "Mô phỏng 4D theo thời gian"), // aFJ
+		(34726, "4-D timeline simulation"), // aFj
+		(34749, "Xuất CSV của khu vực đang mở"), // aFK
+		(34786, "Export the open zone as CSV"), // aFk
+		(34813, "Bảng tính dữ liệu dự án"), // aFL
+		(34846, "Project data spreadsheet"), // aFl
+		(34870, "Thông tin dự án"), // aFM
+		(34889, "Project information"), // aFm
+		(34908, "Cài đặt"), // aFN
+		(34919, "Settings"), // aFn
+		(34927, "Kiểm tra cập nhật"), // aFO
+		(34950, "Check for updates"), // aFo
+		(34967, "Phím tắt"), // aFP
+		(34978, "Keyboard shortcuts"), // aFp
+		(34996, "Vùng đám mây"), // afC
+		(35012, "Bản quyền phần mềm"), // afx
+		(35038, "Bản quyền phần mềm (chế độ phát triển)"), // afY
+		(35092, "Kích hoạt bản quyền Zalroren"), // afy
+		(35127, "1. Mã máy (gửi mã này cho nhà cung cấp)"), // afZ
+		(35175, "Consolas"), // afz
+		(35183, "Sao chép mã máy"), // aGA
+		(35201, "2. Mã kích hoạt nhận từ nhà cung cấp"), // aGa
+		(35248, "Dán mã kích hoạt vào đây"), // aGB
+		(35280, "Kích hoạt"), // aGb
+		(35292, "Kích hoạt lại"), // aGC
+		(35310, "Dùng thử 5 ngày"), // aGc
+		(35329, "Xóa bản quyền"), // aGD
+		(35347, "Tối ưu dung lượng ảnh của dự án? Ảnh lớn sẽ được nén lại và thay cho bản gốc."), // aGd
+		(35455, "Optimize the project's images? Large images are recompressed; the originals are replaced."), // aGE
+		(35544, "Đã kiểm tra "), // aGe
+		(35560, " ảnh, tối ưu "), // aGF
+		(35578, " ảnh, tiết kiệm "), // aGf
+		(35600, "Images checked: "), // aGG
+		(35616, ", optimized: "), // aGg
+		(35629, ", space saved: "), // aGH
+		(35644, "Không tối ưu được ảnh: "), // aGh
+		(35677, "https://product.example/"), // ahU
+		(35701, "Nhấp vào ảnh để đặt công việc."), // aIk
+		(35745, "_clip_"), // aIn
+		(35751, "Progress"), // akU
+		(35759, "Name"), // akX
+		(35763, "▲"), // alP
+		(35766, "Thêm bản vẽ"), // alp
+		(35782, "Add sheet"), // alQ
+		(35791, "▼"), // alq
+		(35794, "Đổi tên bản vẽ"), // alR
+		(35816, "Rename sheet"), // alr
+		(35828, "✎"), // amN
+		(35831, "#D35400"), // aNx
+		(35838, "#8E44AD"), // aNy
+		(35845, "#2980B9"), // aNz
+		(35852, "Mẫu khu vực"), // anw
+		(35867, "Zone templates"), // anX
+		(35881, "⌂ "), // aOk
+		(35885, "▦ "), // aOL
+		(35889, "⚡ "), // aOl
+		(35893, "✧ "), // aOM
+		(35897, "công việc"), // aOm
+		(35909, "tasks"), // aON
+		(35914, "✎ Sửa khung"), // aol
+		(35929, "Màu khu vực"), // aoN
+		(35943, "Zone colour"), // aon
+		(35954, "▲ "), // aPB
+		(35958, "▼ "), // aPG
+		(35962, "Không thể dán ảnh: "), // aPK
+		(35987, "No"), // apD
+		(35989, "Chuyển bản vẽ xuống"), // apd
+		(36016, "Move the sheet down"), // apE
+		(36035, "Chuyển bản vẽ lên"), // ape
+		(36059, "Move the sheet up"), // apF
+		(36076, "+ "), // apf
+		(36078, "✏ "), // apG
+		(36082, "▣ "), // apg
+		(36086, "Thay ảnh bản vẽ"), // apH
+		(36107, "Replace the sheet image"), // aph
+		(36130, "▤ "), // apI
+		(36134, "Nạp ảnh bản vẽ..."), // api
+		(36159, "Load the sheet image..."), // apJ
+		(36182, "Chuyển lên"), // apj
+		(36195, "Move up"), // apK
+		(36202, "Chuyển xuống"), // apk
+		(36218, "Move down"), // apL
+		(36227, "✕ "), // apl
+		(36231, "Xóa bản vẽ"), // apM
+		(36246, "Delete sheet"), // apm
+		(36258, "+ Thêm"), // apN
+		(36265, "Thay ảnh"), // apn
+		(36275, "+ Khu vực"), // apO
+		(36286, "+ Add Zone"), // apo
+		(36296, "Nhấp để mở tab khu vực"), // apP
+		(36327, "Click to open the zone's tab"), // app
+		(36355, "Sửa khung"), // apQ
+		(36366, "Edit Frame"), // apq
+		(36376, "◇ Hình dạng"), // apR
+		(36392, "◇ Shape"), // apr
+		(36401, "Sao chép tên"), // apS
+		(36415, "Copy name"), // aps
+		(36424, "Phóng to khu vực"), // apT
+		(36443, "Zoom to zone"), // apt
+		(36455, "Đổi tên"), // apU
+		(36466, "Duplicate"), // apu
+		(36475, "Delete"), // apV
+		(36481, "✕"), // apv
+		(36484, "+ Add"), // apW
+		(36489, "Thay ảnh"), // apw
+		(36499, "Image"), // apX
+		(36504, "Mẫu danh mục kiểm tra"), // apx
+		(36531, "Checklist templates"), // apY
+		(36550, "Kết cấu"), // apy
+		(36561, "Structure"), // apZ
+		(36570, "Kiến trúc"), // apz
+		(36582, "Architecture"), // aQA
+		(36594, "Quản lý mẫu..."), // aQa
+		(36613, "Manage templates..."), // aQB
+		(36632, "Điểm"), // aQb
+		(36639, "Đường thẳng"), // aQC
+		(36656, "Chưa chọn khu vực"), // aQc
+		(36678, "No zone selected"), // aQD
+		(36694, "✎ Edit Frame"), // aQd
+		(36708, "Chưa có công việc"), // aQE
+		(36730, "No tasks yet"), // aQe
+		(36742, " việc · "), // aQF
+		(36753, " xong · "), // aQf
+		(36762, " tasks · "), // aQG
+		(36772, " done · "), // aQg
+		(36781, "◷ Từ "), // aQH
+		(36790, "◷ From "), // aQh
+		(36799, "◷ Đến "), // aQI
+		(36810, "◷ Until "), // aQi
+		(36820, "◷ Chưa có ngày"), // aQJ
+		(36839, "◷ No dates"), // aQj
+		(36851, "Tên bản vẽ mới:"), // aQK
+		(36873, "Bản vẽ mới"), // aQk
+		(36889, "Tên bản vẽ:"), // aQL
+		(36905, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(36960, "Thông báo"), // aQM
+		(36971, "Xóa bản vẽ \""), // aQm
+		(36988, "\" cùng "), // aQN
+		(36996, " khu vực trên đó?"), // aQn
+		(37018, "⚡"), // aQs
+		(37021, "Công cụ vẽ"), // aQT
+		(37036, "Drawing tools"), // aQt
+		(37049, "Xuất báo cáo khu vực"), // aQU
+		(37075, "Ẩn việc xong"), // aQu
+		(37091, "Hide done"), // aQV
+		(37100, "Ẩn các công việc đã hoàn thành"), // aQv
+		(37140, "Hide completed tasks"), // aQW
+		(37160, "Mở thư mục dữ liệu"), // aQw
+		(37187, "⇩ "), // aQX
+		(37191, "Xuất"), // aQx
+		(37197, "Export"), // aQY
+		(37203, "Xuất danh sách công việc của khu vực"), // aQy
+		(37249, "Export the zone's tasks"), // aQZ
+		(37272, "Xuất CSV"), // aQz
+		(37282, "Export CSV"), // aqA
+		(37292, "▦ "), // aqa
+		(37296, "Xuất Excel"), // aqB
+		(37308, "Export Excel"), // aqb
+		(37320, "Click on the photo to place the task."), // aqd
+		(37357, "Điểm"), // aqe
+		(37364, "Point"), // aqF
+		(37369, "Giữ tỉ lệ"), // aqf
+		(37384, "Giữ nguyên tỉ lệ ảnh"), // aqG
+		(37413, "Keep the photo's aspect ratio"), // aqg
+		(37442, " ★"), // aqm
+		(37446, "Ảnh "), // aqN
+		(37452, "Vùng chữ nhật"), // aqn
+		(37470, "Rectangle Area"), // aqO
+		(37484, "Cloud Area"), // aqo
+		(37494, "Điểm đánh dấu"), // aqP
+		(37514, "Point marker"), // aqp
+		(37526, "▭ "), // aqQ
+		(37530, "Hình chữ nhật"), // aqq
+		(37548, "Rectangle"), // aqR
+		(37557, "◯ "), // aqr
+		(37561, "Hình tròn"), // aqS
+		(37572, "Circle"), // aqs
+		(37578, "➔ "), // aqT
+		(37582, "Mũi tên"), // aqt
+		(37591, "Arrow"), // aqU
+		(37596, "╱ "), // aqu
+		(37600, "Đường thẳng"), // aqV
+		(37617, "Line"), // aqv
+		(37621, "☁ "), // aqW
+		(37625, "Đám mây"), // aqw
+		(37635, "Cloud"), // aqX
+		(37640, "Bộ nhớ tạm không có ảnh."), // aqx
+		(37674, "Ảnh chụp màn hình "), // aqY
+		(37698, "Không thể chụp màn hình: "), // aqy
+		(37730, "Chọn ảnh khu vực"), // aqZ
+		(37752, "Choose a zone photo"), // aqz
+		(37771, "Xóa ảnh của khu vực này?"), // aRA
+		(37803, "Nhấp để khép kín"), // aRa
+		(37826, "Click to close"), // aRB
+		(37840, "_drop_"), // aRb
+		(37846, "LocationPin"), // aRj
+		(37857, "ReviewIcon"), // aRK
+		(37867, "OrderNo"), // aRT
+		(37874, " ◷"), // aRV
+		(37878, " ✓"), // aRv
+		(37882, " ✐"), // aRW
+		(37886, "Xây tô"), // aRw
+		(37894, "Điện"), // aRX
+		(37901, "Khác"), // aRx
+		(37906, "Site preparation"), // aRY
+		(37922, "Foundation"), // aRy
+		(37932, "Rough structure"), // aRZ
+		(37947, "Masonry and plastering"), // aRz
+		(37969, "Plumbing"), // arA
+		(37977, "Finishing"), // ara
+		(37986, "Architecture"), // arB
+		(37998, "Fire protection"), // arb
+		(38013, "Other"), // arC
+		(38018, "✍"), // arc
+		(38021, "(Không)"), // arD
+		(38029, "(None)"), // ard
+		(38035, "(không rõ lỗi)"), // aSF
+		(38053, "Lỗi chưa được xử lý"), // aSf
+		(38082, "(không rõ lỗi)"), // aSG
+		(38100, "Lỗi giao diện"), // aSg
+		(38117, "ZalrorenImages/plan.jpg"), // aSH
+		(38140, "ZalrorenImages/"), // aSh
+		(38155, "Đang in biên bản họp: trang "), // asA
+		(38189, "..."), // asa
+		(38192, "Đang in trang ảnh mặt bằng "), // asB
 		(115893, ")..."), // asb
 		(115897, "Printing plan page "), // asC
 		(115916, ")  |  Số vị trí: "), // asc
