@@ -165,6 +165,20 @@ public partial class MainForm
         statusStrip.Items.Insert(statusStrip.Items.IndexOf(_zoomOutBtn), toolButton9);
         UpdateTaskCalloutsButtonText();
         UpdateToolButtonsState();
+
+        // Mono's table layout of a StatusStrip sizes the bar and its items to the items' heights added up (a bar
+        // of several rows); a horizontal stack with the zoom controls at the right edge gives the one-row bar.
+        if (Type.GetType("Mono.Runtime") != null)
+        {
+            statusStrip.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
+            var rightSide = statusStrip.Items.Cast<ToolStripItem>().SkipWhile(item => item != _statusRightLabel).Reverse().ToList();
+            foreach (var item in rightSide)
+            {
+                statusStrip.Items.Remove(item);
+                item.Alignment = ToolStripItemAlignment.Right;
+                statusStrip.Items.Add(item);
+            }
+        }
     }
 
     // Texts of the menus and buttons whose labels InitializeForm leaves empty or in another language
