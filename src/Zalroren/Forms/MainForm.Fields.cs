@@ -81,16 +81,16 @@ public partial class MainForm
     private ToolStripMenuItem _redoMenuItem { get => menuItem12; set => menuItem12 = value; }
     private ToolStripMenuItem _viewMenu { get => menuItem13; set => menuItem13 = value; }
     private ToolStripMenuItem _viewMenuItem => menuItem13;
-    private ToolStripMenuItem _viewItem1 { get => menuItem14; set => menuItem14 = value; }
+    private ToolStripMenuItem _showMarkupDialogMenuItem { get => menuItem14; set => menuItem14 = value; }
+    private ToolStripMenuItem _viewItem1 { get => menuItem15; set => menuItem15 = value; }
     private ToolStripMenuItem cxn => menuItem15;
     private ToolStripMenuItem menuHeatmap => menuItem15;
     private ToolStripMenuItem cxo => menuItem16;
     private ToolStripMenuItem _simulationMenu => menuItem16;
+    private ToolStripMenuItem _viewItem2 { get => menuItem17; set => menuItem17 = value; }
     private ToolStripMenuItem cxp => menuItem17;
     private ToolStripMenuItem _hideTaskCalloutsMenuItem => menuItem17;
     private ToolStripMenuItem menuLabels => menuItem17;
-    private ToolStripMenuItem _viewItem2 { get => menuItem18; set => menuItem18 = value; }
-    private ToolStripMenuItem _showMarkupDialogMenuItem { get => menuItem19; set => menuItem19 = value; }
     private ToolStripMenuItem _layoutPreviewItem { get => menuItem20; set => menuItem20 = value; }
     private ToolStripMenuItem _duplicateMenuItem { get => menuItem21; set => menuItem21 = value; }
     private ToolStripMenuItem cxu => menuItem22;

@@ -333,3 +333,18 @@ public partial class MainForm
         RenderScope = new InspectionRenderScope { Dialog = dialog, Owner = this },
     };
 }
+
+// The window leaves the static events it joined in its constructor and closes the project's session folder.
+public partial class MainForm
+{
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            ThemeManager.ThemeChanged -= OnThemeChanged;
+            LicenseService.LicenseChanged -= OnLicenseChanged;
+            projectService.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+}
