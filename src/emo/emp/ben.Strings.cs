@@ -1118,238 +1118,728 @@ internal partial class ben
 	public static string tq() => emd[2061] ?? eme(2061, 29792, 9);
 	public static string uy() => emd[2181] ?? eme(2181, 29801, 16);
 	public static string VA() => emd[2184] ?? eme(2184, 29817, 6);
-	public static string VK() => emd[2204] ?? eme(2204, 29823, 15);
-	public static string Vk() => emd[2205] ?? eme(2205, 29838, 4);
-	public static string Vm() => emd[2209] ?? eme(2209, 29842, 4);
-	public static string VW() => emd[2228] ?? eme(2228, 29846, 3);
-	public static string wt() => emd[2379] ?? eme(2379, 29849, 4);
-	public static string yj() => emd[2567] ?? eme(2567, 29853, 20);
-	public static string zB() => emd[2654] ?? eme(2654, 29873, 3);
-	public static string zC() => emd[2656] ?? eme(2656, 29876, 3);
-	public static string aaO() => emd[2784] ?? eme(2784, 29879, 3);
-	public static string aap() => emd[2787] ?? eme(2787, 29882, 4);
-	public static string aBz() => emd[2859] ?? eme(2859, 29886, 4);
-	public static string abc() => emd[2865] ?? eme(2865, 29890, 63);
-	public static string abD() => emd[2866] ?? eme(2866, 29953, 6);
-	public static string abE() => emd[2868] ?? eme(2868, 29959, 35);
-	public static string abl() => emd[2883] ?? eme(2883, 29994, 8);
-	public static string abZ() => emd[2910] ?? eme(2910, 30002, 9);
-	public static string aCD() => emd[2918] ?? eme(2918, 30011, 92);
-	public static string aCd() => emd[2919] ?? eme(2919, 30103, 58);
-	public static string aCE() => emd[2920] ?? eme(2920, 30161, 104);
-	public static string aCe() => emd[2921] ?? eme(2921, 30265, 78);
-	public static string aCF() => emd[2922] ?? eme(2922, 30343, 9);
-	public static string aCy() => emd[2961] ?? eme(2961, 30352, 4);
-	public static string aDd() => emd[3023] ?? eme(3023, 30356, 4);
-	public static string aDq() => emd[3049] ?? eme(3049, 30360, 3);
-	public static string adb() => emd[3071] ?? eme(3071, 30363, 3);
-	public static string adE() => emd[3076] ?? eme(3076, 30366, 3);
-	public static string adi() => emd[3085] ?? eme(3085, 30369, 3);
-	public static string adL() => emd[3090] ?? eme(3090, 30372, 3);
-	public static string adN() => emd[3094] ?? eme(3094, 30375, 3);
-	public static string aef() => emd[3183] ?? eme(3183, 30378, 3);
-	public static string afC() => emd[3280] ?? eme(3280, 30381, 16);
-	public static string aIk() => emd[3557] ?? eme(3557, 30397, 44);
-	public static string aIn() => emd[3563] ?? eme(3563, 30441, 6);
-	public static string akU() => emd[3836] ?? eme(3836, 30447, 8);
-	public static string akX() => emd[3842] ?? eme(3842, 30455, 4);
-	public static string alP() => emd[3930] ?? eme(3930, 30459, 3);
-	public static string alp() => emd[3931] ?? eme(3931, 30462, 16);
-	public static string alQ() => emd[3932] ?? eme(3932, 30478, 9);
-	public static string alq() => emd[3933] ?? eme(3933, 30487, 3);
-	public static string alR() => emd[3934] ?? eme(3934, 30490, 22);
-	public static string alr() => emd[3935] ?? eme(3935, 30512, 12);
-	public static string amN() => emd[4030] ?? eme(4030, 30524, 3);
-	public static string anw() => emd[4153] ?? eme(4153, 30527, 15);
-	public static string anX() => emd[4154] ?? eme(4154, 30542, 14);
-	public static string aOk() => emd[4181] ?? eme(4181, 30556, 4);
-	public static string aOL() => emd[4182] ?? eme(4182, 30560, 4);
-	public static string aOl() => emd[4183] ?? eme(4183, 30564, 4);
-	public static string aOM() => emd[4184] ?? eme(4184, 30568, 4);
-	public static string aOm() => emd[4185] ?? eme(4185, 30572, 12);
-	public static string aON() => emd[4186] ?? eme(4186, 30584, 5);
-	public static string aol() => emd[4235] ?? eme(4235, 30589, 15);
-	public static string aoN() => emd[4238] ?? eme(4238, 30604, 14);
-	public static string aon() => emd[4239] ?? eme(4239, 30618, 11);
-	public static string aPB() => emd[4266] ?? eme(4266, 30629, 4);
-	public static string aPG() => emd[4276] ?? eme(4276, 30633, 4);
-	public static string aPK() => emd[4284] ?? eme(4284, 30637, 25);
-	public static string apD() => emd[4322] ?? eme(4322, 30662, 2);
-	public static string apd() => emd[4323] ?? eme(4323, 30664, 27);
-	public static string apE() => emd[4324] ?? eme(4324, 30691, 19);
-	public static string ape() => emd[4325] ?? eme(4325, 30710, 24);
-	public static string apF() => emd[4326] ?? eme(4326, 30734, 17);
-	public static string apf() => emd[4327] ?? eme(4327, 30751, 2);
-	public static string apG() => emd[4328] ?? eme(4328, 30753, 4);
-	public static string apg() => emd[4329] ?? eme(4329, 30757, 4);
-	public static string apH() => emd[4330] ?? eme(4330, 30761, 21);
-	public static string aph() => emd[4331] ?? eme(4331, 30782, 23);
-	public static string apI() => emd[4332] ?? eme(4332, 30805, 4);
-	public static string api() => emd[4333] ?? eme(4333, 30809, 25);
-	public static string apJ() => emd[4334] ?? eme(4334, 30834, 23);
-	public static string apj() => emd[4335] ?? eme(4335, 30857, 13);
-	public static string apK() => emd[4336] ?? eme(4336, 30870, 7);
-	public static string apk() => emd[4337] ?? eme(4337, 30877, 16);
-	public static string apL() => emd[4338] ?? eme(4338, 30893, 9);
-	public static string apl() => emd[4339] ?? eme(4339, 30902, 4);
-	public static string apM() => emd[4340] ?? eme(4340, 30906, 15);
-	public static string apm() => emd[4341] ?? eme(4341, 30921, 12);
-	public static string apN() => emd[4342] ?? eme(4342, 30933, 7);
-	public static string apn() => emd[4343] ?? eme(4343, 30940, 10);
-	public static string apO() => emd[4344] ?? eme(4344, 30950, 11);
-	public static string apo() => emd[4345] ?? eme(4345, 30961, 10);
-	public static string apP() => emd[4346] ?? eme(4346, 30971, 31);
-	public static string app() => emd[4347] ?? eme(4347, 31002, 28);
-	public static string apQ() => emd[4348] ?? eme(4348, 31030, 11);
-	public static string apq() => emd[4349] ?? eme(4349, 31041, 10);
-	public static string apR() => emd[4350] ?? eme(4350, 31051, 16);
-	public static string apr() => emd[4351] ?? eme(4351, 31067, 9);
-	public static string apS() => emd[4352] ?? eme(4352, 31076, 14);
-	public static string aps() => emd[4353] ?? eme(4353, 31090, 9);
-	public static string apT() => emd[4354] ?? eme(4354, 31099, 19);
-	public static string apt() => emd[4355] ?? eme(4355, 31118, 12);
-	public static string apU() => emd[4356] ?? eme(4356, 31130, 11);
-	public static string apu() => emd[4357] ?? eme(4357, 31141, 9);
-	public static string apV() => emd[4358] ?? eme(4358, 31150, 6);
-	public static string apv() => emd[4359] ?? eme(4359, 31156, 3);
-	public static string apW() => emd[4360] ?? eme(4360, 31159, 5);
-	public static string apw() => emd[4361] ?? eme(4361, 31164, 10);
-	public static string apX() => emd[4362] ?? eme(4362, 31174, 5);
-	public static string apx() => emd[4363] ?? eme(4363, 31179, 27);
-	public static string apY() => emd[4364] ?? eme(4364, 31206, 19);
-	public static string apy() => emd[4365] ?? eme(4365, 31225, 11);
-	public static string apZ() => emd[4366] ?? eme(4366, 31236, 9);
-	public static string apz() => emd[4367] ?? eme(4367, 31245, 12);
-	public static string aQA() => emd[4368] ?? eme(4368, 31257, 12);
-	public static string aQa() => emd[4369] ?? eme(4369, 31269, 19);
-	public static string aQB() => emd[4370] ?? eme(4370, 31288, 19);
-	public static string aQb() => emd[4371] ?? eme(4371, 31307, 7);
-	public static string aQC() => emd[4372] ?? eme(4372, 31314, 17);
-	public static string aQc() => emd[4373] ?? eme(4373, 31331, 22);
-	public static string aQD() => emd[4374] ?? eme(4374, 31353, 16);
-	public static string aQd() => emd[4375] ?? eme(4375, 31369, 14);
-	public static string aQE() => emd[4376] ?? eme(4376, 31383, 22);
-	public static string aQe() => emd[4377] ?? eme(4377, 31405, 12);
-	public static string aQF() => emd[4378] ?? eme(4378, 31417, 11);
-	public static string aQf() => emd[4379] ?? eme(4379, 31428, 9);
-	public static string aQG() => emd[4380] ?? eme(4380, 31437, 10);
-	public static string aQg() => emd[4381] ?? eme(4381, 31447, 9);
-	public static string aQH() => emd[4382] ?? eme(4382, 31456, 9);
-	public static string aQh() => emd[4383] ?? eme(4383, 31465, 9);
-	public static string aQI() => emd[4384] ?? eme(4384, 31474, 11);
-	public static string aQi() => emd[4385] ?? eme(4385, 31485, 10);
-	public static string aQJ() => emd[4386] ?? eme(4386, 31495, 19);
-	public static string aQj() => emd[4387] ?? eme(4387, 31514, 12);
-	public static string aQK() => emd[4388] ?? eme(4388, 31526, 22);
-	public static string aQk() => emd[4389] ?? eme(4389, 31548, 16);
-	public static string aQL() => emd[4390] ?? eme(4390, 31564, 16);
-	public static string aQl() => emd[4391] ?? eme(4391, 31580, 55);
-	public static string aQM() => emd[4392] ?? eme(4392, 31635, 11);
-	public static string aQm() => emd[4393] ?? eme(4393, 31646, 17);
-	public static string aQN() => emd[4394] ?? eme(4394, 31663, 8);
-	public static string aQn() => emd[4395] ?? eme(4395, 31671, 22);
-	public static string aQs() => emd[4405] ?? eme(4405, 31693, 3);
-	public static string aQT() => emd[4406] ?? eme(4406, 31696, 15);
-	public static string aQt() => emd[4407] ?? eme(4407, 31711, 13);
-	public static string aQU() => emd[4408] ?? eme(4408, 31724, 26);
-	public static string aQu() => emd[4409] ?? eme(4409, 31750, 16);
-	public static string aQV() => emd[4410] ?? eme(4410, 31766, 9);
-	public static string aQv() => emd[4411] ?? eme(4411, 31775, 40);
-	public static string aQW() => emd[4412] ?? eme(4412, 31815, 20);
-	public static string aQw() => emd[4413] ?? eme(4413, 31835, 27);
-	public static string aQX() => emd[4414] ?? eme(4414, 31862, 4);
-	public static string aQx() => emd[4415] ?? eme(4415, 31866, 6);
-	public static string aQY() => emd[4416] ?? eme(4416, 31872, 6);
-	public static string aQy() => emd[4417] ?? eme(4417, 31878, 46);
-	public static string aQZ() => emd[4418] ?? eme(4418, 31924, 23);
-	public static string aQz() => emd[4419] ?? eme(4419, 31947, 10);
-	public static string aqA() => emd[4420] ?? eme(4420, 31957, 10);
-	public static string aqa() => emd[4421] ?? eme(4421, 31967, 4);
-	public static string aqB() => emd[4422] ?? eme(4422, 31971, 12);
-	public static string aqb() => emd[4423] ?? eme(4423, 31983, 12);
-	public static string aqd() => emd[4427] ?? eme(4427, 31995, 37);
-	public static string aqe() => emd[4429] ?? eme(4429, 32032, 7);
-	public static string aqF() => emd[4430] ?? eme(4430, 32039, 5);
-	public static string aqf() => emd[4431] ?? eme(4431, 32044, 15);
-	public static string aqG() => emd[4432] ?? eme(4432, 32059, 29);
-	public static string aqg() => emd[4433] ?? eme(4433, 32088, 29);
-	public static string aqm() => emd[4445] ?? eme(4445, 32117, 4);
-	public static string aqN() => emd[4446] ?? eme(4446, 32121, 6);
-	public static string aqn() => emd[4447] ?? eme(4447, 32127, 18);
-	public static string aqO() => emd[4448] ?? eme(4448, 32145, 14);
-	public static string aqo() => emd[4449] ?? eme(4449, 32159, 10);
-	public static string aqP() => emd[4450] ?? eme(4450, 32169, 20);
-	public static string aqp() => emd[4451] ?? eme(4451, 32189, 12);
-	public static string aqQ() => emd[4452] ?? eme(4452, 32201, 4);
-	public static string aqq() => emd[4453] ?? eme(4453, 32205, 18);
-	public static string aqR() => emd[4454] ?? eme(4454, 32223, 9);
-	public static string aqr() => emd[4455] ?? eme(4455, 32232, 4);
-	public static string aqS() => emd[4456] ?? eme(4456, 32236, 11);
-	public static string aqs() => emd[4457] ?? eme(4457, 32247, 6);
-	public static string aqT() => emd[4458] ?? eme(4458, 32253, 4);
-	public static string aqt() => emd[4459] ?? eme(4459, 32257, 9);
-	public static string aqU() => emd[4460] ?? eme(4460, 32266, 5);
-	public static string aqu() => emd[4461] ?? eme(4461, 32271, 4);
-	public static string aqV() => emd[4462] ?? eme(4462, 32275, 17);
-	public static string aqv() => emd[4463] ?? eme(4463, 32292, 4);
-	public static string aqW() => emd[4464] ?? eme(4464, 32296, 4);
-	public static string aqw() => emd[4465] ?? eme(4465, 32300, 10);
-	public static string aqX() => emd[4466] ?? eme(4466, 32310, 5);
-	public static string aqx() => emd[4467] ?? eme(4467, 32315, 34);
-	public static string aqY() => emd[4468] ?? eme(4468, 32349, 24);
-	public static string aqy() => emd[4469] ?? eme(4469, 32373, 32);
-	public static string aqZ() => emd[4470] ?? eme(4470, 32405, 22);
-	public static string aqz() => emd[4471] ?? eme(4471, 32427, 19);
-	public static string aRA() => emd[4472] ?? eme(4472, 32446, 32);
-	public static string aRa() => emd[4473] ?? eme(4473, 32478, 23);
-	public static string aRB() => emd[4474] ?? eme(4474, 32501, 14);
-	public static string aRb() => emd[4475] ?? eme(4475, 32515, 6);
-	public static string aRj() => emd[4491] ?? eme(4491, 32521, 11);
-	public static string aRK() => emd[4492] ?? eme(4492, 32532, 10);
-	public static string aRT() => emd[4510] ?? eme(4510, 32542, 7);
-	public static string aRV() => emd[4514] ?? eme(4514, 32549, 4);
-	public static string aRv() => emd[4515] ?? eme(4515, 32553, 4);
-	public static string aRW() => emd[4516] ?? eme(4516, 32557, 4);
-	public static string aRw() => emd[4517] ?? eme(4517, 32561, 8);
-	public static string aRX() => emd[4518] ?? eme(4518, 32569, 7);
-	public static string aRx() => emd[4519] ?? eme(4519, 32576, 5);
-	public static string aRY() => emd[4520] ?? eme(4520, 32581, 16);
-	public static string aRy() => emd[4521] ?? eme(4521, 32597, 10);
-	public static string aRZ() => emd[4522] ?? eme(4522, 32607, 15);
-	public static string aRz() => emd[4523] ?? eme(4523, 32622, 22);
-	public static string arA() => emd[4524] ?? eme(4524, 32644, 8);
-	public static string ara() => emd[4525] ?? eme(4525, 32652, 9);
-	public static string arB() => emd[4526] ?? eme(4526, 32661, 12);
-	public static string arb() => emd[4527] ?? eme(4527, 32673, 15);
-	public static string arC() => emd[4528] ?? eme(4528, 32688, 5);
-	public static string arc() => emd[4529] ?? eme(4529, 32693, 3);
-	public static string arD() => emd[4530] ?? eme(4530, 32696, 8);
-	public static string ard() => emd[4531] ?? eme(4531, 32704, 6);
-	public static string asA() => emd[4628] ?? eme(4628, 32710, 34);
-	public static string asa() => emd[4629] ?? eme(4629, 32744, 3);
-	public static string asB() => emd[4630] ?? eme(4630, 32747, 34);
+	public static string VF() => emd[2194] ?? eme(2194, 29823, 12);
+	public static string Vf() => emd[2195] ?? eme(2195, 29835, 6);
+	public static string VG() => emd[2196] ?? eme(2196, 29841, 3);
+	public static string VK() => emd[2204] ?? eme(2204, 29844, 15);
+	public static string Vk() => emd[2205] ?? eme(2205, 29859, 4);
+	public static string Vm() => emd[2209] ?? eme(2209, 29863, 4);
+	public static string Vq() => emd[2217] ?? eme(2217, 29867, 3);
+	public static string VW() => emd[2228] ?? eme(2228, 29870, 3);
+	public static string vK() => emd[2256] ?? eme(2256, 29873, 26);
+	public static string wt() => emd[2379] ?? eme(2379, 29899, 4);
+	public static string xh() => emd[2459] ?? eme(2459, 29903, 3);
+	public static string xI() => emd[2460] ?? eme(2460, 29906, 3);
+	public static string yj() => emd[2567] ?? eme(2567, 29909, 20);
+	public static string zB() => emd[2654] ?? eme(2654, 29929, 3);
+	public static string zC() => emd[2656] ?? eme(2656, 29932, 3);
+	public static string ze() => emd[2661] ?? eme(2661, 29935, 3);
+	public static string zi() => emd[2669] ?? eme(2669, 29938, 3);
+	public static string aaO() => emd[2784] ?? eme(2784, 29941, 3);
+	public static string aap() => emd[2787] ?? eme(2787, 29944, 4);
+	public static string aax() => emd[2803] ?? eme(2803, 29948, 5);
+	public static string aBd() => emd[2815] ?? eme(2815, 29953, 3);
+	public static string aBt() => emd[2847] ?? eme(2847, 29956, 4);
+	public static string aBU() => emd[2848] ?? eme(2848, 29960, 4);
+	public static string aBu() => emd[2849] ?? eme(2849, 29964, 6);
+	public static string aBV() => emd[2850] ?? eme(2850, 29970, 3);
+	public static string aBW() => emd[2852] ?? eme(2852, 29973, 11);
+	public static string aBX() => emd[2854] ?? eme(2854, 29984, 12);
+	public static string aBx() => emd[2855] ?? eme(2855, 29996, 3);
+	public static string aBz() => emd[2859] ?? eme(2859, 29999, 4);
+	public static string abc() => emd[2865] ?? eme(2865, 30003, 63);
+	public static string abD() => emd[2866] ?? eme(2866, 30066, 6);
+	public static string abE() => emd[2868] ?? eme(2868, 30072, 35);
+	public static string abl() => emd[2883] ?? eme(2883, 30107, 8);
+	public static string abN() => emd[2886] ?? eme(2886, 30115, 5);
+	public static string abn() => emd[2887] ?? eme(2887, 30120, 21);
+	public static string abQ() => emd[2892] ?? eme(2892, 30141, 10);
+	public static string abq() => emd[2893] ?? eme(2893, 30151, 4);
+	public static string abR() => emd[2894] ?? eme(2894, 30155, 6);
+	public static string abr() => emd[2895] ?? eme(2895, 30161, 3);
+	public static string abS() => emd[2896] ?? eme(2896, 30164, 10);
+	public static string abs() => emd[2897] ?? eme(2897, 30174, 4);
+	public static string abT() => emd[2898] ?? eme(2898, 30178, 6);
+	public static string abt() => emd[2899] ?? eme(2899, 30184, 3);
+	public static string abx() => emd[2907] ?? eme(2907, 30187, 26);
+	public static string abY() => emd[2908] ?? eme(2908, 30213, 25);
+	public static string aby() => emd[2909] ?? eme(2909, 30238, 11);
+	public static string abZ() => emd[2910] ?? eme(2910, 30249, 9);
+	public static string abz() => emd[2911] ?? eme(2911, 30258, 35);
+	public static string aCA() => emd[2912] ?? eme(2912, 30293, 52);
+	public static string aCa() => emd[2913] ?? eme(2913, 30345, 38);
+	public static string aCB() => emd[2914] ?? eme(2914, 30383, 45);
+	public static string aCb() => emd[2915] ?? eme(2915, 30428, 35);
+	public static string aCC() => emd[2916] ?? eme(2916, 30463, 50);
+	public static string aCc() => emd[2917] ?? eme(2917, 30513, 37);
+	public static string aCD() => emd[2918] ?? eme(2918, 30550, 92);
+	public static string aCd() => emd[2919] ?? eme(2919, 30642, 58);
+	public static string aCE() => emd[2920] ?? eme(2920, 30700, 104);
+	public static string aCe() => emd[2921] ?? eme(2921, 30804, 78);
+	public static string aCF() => emd[2922] ?? eme(2922, 30882, 9);
+	public static string aCf() => emd[2923] ?? eme(2923, 30891, 10);
+	public static string aCG() => emd[2924] ?? eme(2924, 30901, 69);
+	public static string aCg() => emd[2925] ?? eme(2925, 30970, 49);
+	public static string aCH() => emd[2926] ?? eme(2926, 31019, 8);
+	public static string aCh() => emd[2927] ?? eme(2927, 31027, 3);
+	public static string aCI() => emd[2928] ?? eme(2928, 31030, 14);
+	public static string aCi() => emd[2929] ?? eme(2929, 31044, 5);
+	public static string aCJ() => emd[2930] ?? eme(2930, 31049, 4);
+	public static string aCj() => emd[2931] ?? eme(2931, 31053, 6);
+	public static string aCK() => emd[2932] ?? eme(2932, 31059, 9);
+	public static string aCk() => emd[2933] ?? eme(2933, 31068, 3);
+	public static string aCL() => emd[2934] ?? eme(2934, 31071, 16);
+	public static string aCl() => emd[2935] ?? eme(2935, 31087, 15);
+	public static string aCM() => emd[2936] ?? eme(2936, 31102, 6);
+	public static string aCm() => emd[2937] ?? eme(2937, 31108, 9);
+	public static string aCN() => emd[2938] ?? eme(2938, 31117, 11);
+	public static string aCn() => emd[2939] ?? eme(2939, 31128, 10);
+	public static string aCO() => emd[2940] ?? eme(2940, 31138, 8);
+	public static string aCo() => emd[2941] ?? eme(2941, 31146, 3);
+	public static string aCP() => emd[2942] ?? eme(2942, 31149, 20);
+	public static string aCp() => emd[2943] ?? eme(2943, 31169, 17);
+	public static string aCQ() => emd[2944] ?? eme(2944, 31186, 6);
+	public static string aCq() => emd[2945] ?? eme(2945, 31192, 10);
+	public static string aCR() => emd[2946] ?? eme(2946, 31202, 3);
+	public static string aCr() => emd[2947] ?? eme(2947, 31205, 12);
+	public static string aCS() => emd[2948] ?? eme(2948, 31217, 12);
+	public static string aCs() => emd[2949] ?? eme(2949, 31229, 0);
+	public static string aCT() => emd[2950] ?? eme(2950, 31229, 9);
+	public static string aCt() => emd[2951] ?? eme(2951, 31238, 3);
+	public static string aCU() => emd[2952] ?? eme(2952, 31241, 19);
+	public static string aCu() => emd[2953] ?? eme(2953, 31260, 19);
+	public static string aCV() => emd[2954] ?? eme(2954, 31279, 9);
+	public static string aCv() => emd[2955] ?? eme(2955, 31288, 3);
+	public static string aCW() => emd[2956] ?? eme(2956, 31291, 6);
+	public static string aCw() => emd[2957] ?? eme(2957, 31297, 4);
+	public static string aCX() => emd[2958] ?? eme(2958, 31301, 9);
+	public static string aCx() => emd[2959] ?? eme(2959, 31310, 10);
+	public static string aCY() => emd[2960] ?? eme(2960, 31320, 13);
+	public static string aCy() => emd[2961] ?? eme(2961, 31333, 4);
+	public static string aCZ() => emd[2962] ?? eme(2962, 31337, 9);
+	public static string aCz() => emd[2963] ?? eme(2963, 31346, 10);
+	public static string acA() => emd[2964] ?? eme(2964, 31356, 10);
+	public static string aca() => emd[2965] ?? eme(2965, 31366, 35);
+	public static string acB() => emd[2966] ?? eme(2966, 31401, 17);
+	public static string acb() => emd[2967] ?? eme(2967, 31418, 12);
+	public static string acC() => emd[2968] ?? eme(2968, 31430, 4);
+	public static string acc() => emd[2969] ?? eme(2969, 31434, 6);
+	public static string acD() => emd[2970] ?? eme(2970, 31440, 12);
+	public static string acd() => emd[2971] ?? eme(2971, 31452, 3);
+	public static string acE() => emd[2972] ?? eme(2972, 31455, 32);
+	public static string ace() => emd[2973] ?? eme(2973, 31487, 16);
+	public static string acF() => emd[2974] ?? eme(2974, 31503, 0);
+	public static string acf() => emd[2975] ?? eme(2975, 31503, 13);
+	public static string acG() => emd[2976] ?? eme(2976, 31516, 3);
+	public static string acg() => emd[2977] ?? eme(2977, 31519, 36);
+	public static string acH() => emd[2978] ?? eme(2978, 31555, 23);
+	public static string ach() => emd[2979] ?? eme(2979, 31578, 6);
+	public static string acI() => emd[2980] ?? eme(2980, 31584, 13);
+	public static string aci() => emd[2981] ?? eme(2981, 31597, 3);
+	public static string acJ() => emd[2982] ?? eme(2982, 31600, 20);
+	public static string acj() => emd[2983] ?? eme(2983, 31620, 9);
+	public static string acK() => emd[2984] ?? eme(2984, 31629, 12);
+	public static string ack() => emd[2985] ?? eme(2985, 31641, 15);
+	public static string acL() => emd[2986] ?? eme(2986, 31656, 3);
+	public static string acl() => emd[2987] ?? eme(2987, 31659, 14);
+	public static string acM() => emd[2988] ?? eme(2988, 31673, 14);
+	public static string acm() => emd[2989] ?? eme(2989, 31687, 6);
+	public static string acN() => emd[2990] ?? eme(2990, 31693, 10);
+	public static string acn() => emd[2991] ?? eme(2991, 31703, 23);
+	public static string acO() => emd[2992] ?? eme(2992, 31726, 10);
+	public static string aco() => emd[2993] ?? eme(2993, 31736, 6);
+	public static string acP() => emd[2994] ?? eme(2994, 31742, 10);
+	public static string acp() => emd[2995] ?? eme(2995, 31752, 3);
+	public static string acQ() => emd[2996] ?? eme(2996, 31755, 23);
+	public static string acq() => emd[2997] ?? eme(2997, 31778, 16);
+	public static string acR() => emd[2998] ?? eme(2998, 31794, 11);
+	public static string acr() => emd[2999] ?? eme(2999, 31805, 15);
+	public static string acS() => emd[3000] ?? eme(3000, 31820, 16);
+	public static string acs() => emd[3001] ?? eme(3001, 31836, 11);
+	public static string acT() => emd[3002] ?? eme(3002, 31847, 10);
+	public static string act() => emd[3003] ?? eme(3003, 31857, 24);
+	public static string acU() => emd[3004] ?? eme(3004, 31881, 10);
+	public static string acu() => emd[3005] ?? eme(3005, 31891, 6);
+	public static string acV() => emd[3006] ?? eme(3006, 31897, 15);
+	public static string acv() => emd[3007] ?? eme(3007, 31912, 3);
+	public static string acW() => emd[3008] ?? eme(3008, 31915, 28);
+	public static string acw() => emd[3009] ?? eme(3009, 31943, 18);
+	public static string acX() => emd[3010] ?? eme(3010, 31961, 12);
+	public static string acx() => emd[3011] ?? eme(3011, 31973, 8);
+	public static string acY() => emd[3012] ?? eme(3012, 31981, 13);
+	public static string acy() => emd[3013] ?? eme(3013, 31994, 3);
+	public static string acZ() => emd[3014] ?? eme(3014, 31997, 9);
+	public static string acz() => emd[3015] ?? eme(3015, 32006, 13);
+	public static string aDA() => emd[3016] ?? eme(3016, 32019, 27);
+	public static string aDa() => emd[3017] ?? eme(3017, 32046, 16);
+	public static string aDB() => emd[3018] ?? eme(3018, 32062, 13);
+	public static string aDb() => emd[3019] ?? eme(3019, 32075, 17);
+	public static string aDC() => emd[3020] ?? eme(3020, 32092, 11);
+	public static string aDc() => emd[3021] ?? eme(3021, 32103, 6);
+	public static string aDD() => emd[3022] ?? eme(3022, 32109, 10);
+	public static string aDd() => emd[3023] ?? eme(3023, 32119, 4);
+	public static string aDE() => emd[3024] ?? eme(3024, 32123, 18);
+	public static string aDe() => emd[3025] ?? eme(3025, 32141, 10);
+	public static string aDF() => emd[3026] ?? eme(3026, 32151, 7);
+	public static string aDf() => emd[3027] ?? eme(3027, 32158, 14);
+	public static string aDG() => emd[3028] ?? eme(3028, 32172, 29);
+	public static string aDg() => emd[3029] ?? eme(3029, 32201, 14);
+	public static string aDH() => emd[3030] ?? eme(3030, 32215, 11);
+	public static string aDh() => emd[3031] ?? eme(3031, 32226, 3);
+	public static string aDI() => emd[3032] ?? eme(3032, 32229, 22);
+	public static string aDi() => emd[3033] ?? eme(3033, 32251, 11);
+	public static string aDJ() => emd[3034] ?? eme(3034, 32262, 10);
+	public static string aDj() => emd[3035] ?? eme(3035, 32272, 3);
+	public static string aDK() => emd[3036] ?? eme(3036, 32275, 20);
+	public static string aDk() => emd[3037] ?? eme(3037, 32295, 10);
+	public static string aDL() => emd[3038] ?? eme(3038, 32305, 9);
+	public static string aDl() => emd[3039] ?? eme(3039, 32314, 3);
+	public static string aDM() => emd[3040] ?? eme(3040, 32317, 28);
+	public static string aDm() => emd[3041] ?? eme(3041, 32345, 9);
+	public static string aDN() => emd[3042] ?? eme(3042, 32354, 13);
+	public static string aDn() => emd[3043] ?? eme(3043, 32367, 25);
+	public static string aDO() => emd[3044] ?? eme(3044, 32392, 19);
+	public static string aDo() => emd[3045] ?? eme(3045, 32411, 9);
+	public static string aDP() => emd[3046] ?? eme(3046, 32420, 20);
+	public static string aDp() => emd[3047] ?? eme(3047, 32440, 15);
+	public static string aDQ() => emd[3048] ?? eme(3048, 32455, 13);
+	public static string aDq() => emd[3049] ?? eme(3049, 32468, 3);
+	public static string aDR() => emd[3050] ?? eme(3050, 32471, 22);
+	public static string aDr() => emd[3051] ?? eme(3051, 32493, 14);
+	public static string aDS() => emd[3052] ?? eme(3052, 32507, 10);
+	public static string aDs() => emd[3053] ?? eme(3053, 32517, 3);
+	public static string aDT() => emd[3054] ?? eme(3054, 32520, 21);
+	public static string aDt() => emd[3055] ?? eme(3055, 32541, 16);
+	public static string aDU() => emd[3056] ?? eme(3056, 32557, 12);
+	public static string aDu() => emd[3057] ?? eme(3057, 32569, 13);
+	public static string aDV() => emd[3058] ?? eme(3058, 32582, 41);
+	public static string aDv() => emd[3059] ?? eme(3059, 32623, 30);
+	public static string aDW() => emd[3060] ?? eme(3060, 32653, 11);
+	public static string aDw() => emd[3061] ?? eme(3061, 32664, 4);
+	public static string aDX() => emd[3062] ?? eme(3062, 32668, 16);
+	public static string aDx() => emd[3063] ?? eme(3063, 32684, 33);
+	public static string aDY() => emd[3064] ?? eme(3064, 32717, 24);
+	public static string aDy() => emd[3065] ?? eme(3065, 32741, 6);
+	public static string aDZ() => emd[3066] ?? eme(3066, 32747, 11);
+	public static string aDz() => emd[3067] ?? eme(3067, 32758, 17);
+	public static string adA() => emd[3068] ?? eme(3068, 32775, 11);
+	public static string ada() => emd[3069] ?? eme(3069, 32786, 12);
+	public static string adB() => emd[3070] ?? eme(3070, 32798, 14);
+	public static string adb() => emd[3071] ?? eme(3071, 32812, 3);
+	public static string adC() => emd[3072] ?? eme(3072, 32815, 24);
+	public static string adc() => emd[3073] ?? eme(3073, 32839, 27);
+	public static string adD() => emd[3074] ?? eme(3074, 32866, 0);
+	public static string add() => emd[3075] ?? eme(3075, 32866, 14);
+	public static string adE() => emd[3076] ?? eme(3076, 32880, 3);
+	public static string ade() => emd[3077] ?? eme(3077, 32883, 25);
+	public static string adF() => emd[3078] ?? eme(3078, 32908, 25);
+	public static string adf() => emd[3079] ?? eme(3079, 32933, 0);
+	public static string adG() => emd[3080] ?? eme(3080, 32933, 13);
+	public static string adg() => emd[3081] ?? eme(3081, 32946, 29);
+	public static string adH() => emd[3082] ?? eme(3082, 32975, 15);
+	public static string adh() => emd[3083] ?? eme(3083, 32990, 0);
+	public static string adI() => emd[3084] ?? eme(3084, 32990, 14);
+	public static string adi() => emd[3085] ?? eme(3085, 33004, 3);
+	public static string adJ() => emd[3086] ?? eme(3086, 33007, 24);
+	public static string adj() => emd[3087] ?? eme(3087, 33031, 18);
+	public static string adK() => emd[3088] ?? eme(3088, 33049, 0);
+	public static string adk() => emd[3089] ?? eme(3089, 33049, 14);
+	public static string adL() => emd[3090] ?? eme(3090, 33063, 3);
+	public static string adl() => emd[3091] ?? eme(3091, 33066, 26);
+	public static string adM() => emd[3092] ?? eme(3092, 33092, 14);
+	public static string adm() => emd[3093] ?? eme(3093, 33106, 16);
+	public static string adN() => emd[3094] ?? eme(3094, 33122, 3);
+	public static string adn() => emd[3095] ?? eme(3095, 33125, 28);
+	public static string adO() => emd[3096] ?? eme(3096, 33153, 16);
+	public static string ado() => emd[3097] ?? eme(3097, 33169, 10);
+	public static string adP() => emd[3098] ?? eme(3098, 33179, 13);
+	public static string adp() => emd[3099] ?? eme(3099, 33192, 10);
+	public static string adQ() => emd[3100] ?? eme(3100, 33202, 9);
+	public static string adq() => emd[3101] ?? eme(3101, 33211, 7);
+	public static string adR() => emd[3102] ?? eme(3102, 33218, 6);
+	public static string adr() => emd[3103] ?? eme(3103, 33224, 17);
+	public static string adS() => emd[3104] ?? eme(3104, 33241, 34);
+	public static string ads() => emd[3105] ?? eme(3105, 33275, 26);
+	public static string adT() => emd[3106] ?? eme(3106, 33301, 13);
+	public static string adt() => emd[3107] ?? eme(3107, 33314, 3);
+	public static string adU() => emd[3108] ?? eme(3108, 33317, 13);
+	public static string adu() => emd[3109] ?? eme(3109, 33330, 12);
+	public static string adV() => emd[3110] ?? eme(3110, 33342, 12);
+	public static string adv() => emd[3111] ?? eme(3111, 33354, 3);
+	public static string adW() => emd[3112] ?? eme(3112, 33357, 18);
+	public static string adw() => emd[3113] ?? eme(3113, 33375, 11);
+	public static string adX() => emd[3114] ?? eme(3114, 33386, 14);
+	public static string adx() => emd[3115] ?? eme(3115, 33400, 37);
+	public static string adY() => emd[3116] ?? eme(3116, 33437, 27);
+	public static string ady() => emd[3117] ?? eme(3117, 33464, 17);
+	public static string adZ() => emd[3118] ?? eme(3118, 33481, 31);
+	public static string adz() => emd[3119] ?? eme(3119, 33512, 23);
+	public static string aEA() => emd[3120] ?? eme(3120, 33535, 12);
+	public static string aEa() => emd[3121] ?? eme(3121, 33547, 15);
+	public static string aEB() => emd[3122] ?? eme(3122, 33562, 12);
+	public static string aEb() => emd[3123] ?? eme(3123, 33574, 18);
+	public static string aEC() => emd[3124] ?? eme(3124, 33592, 3);
+	public static string aEc() => emd[3125] ?? eme(3125, 33595, 24);
+	public static string aED() => emd[3126] ?? eme(3126, 33619, 16);
+	public static string aEd() => emd[3127] ?? eme(3127, 33635, 15);
+	public static string aEE() => emd[3128] ?? eme(3128, 33650, 3);
+	public static string aEe() => emd[3129] ?? eme(3129, 33653, 11);
+	public static string aEF() => emd[3130] ?? eme(3130, 33664, 8);
+	public static string aEf() => emd[3131] ?? eme(3131, 33672, 12);
+	public static string aEG() => emd[3132] ?? eme(3132, 33684, 30);
+	public static string aEg() => emd[3133] ?? eme(3133, 33714, 11);
+	public static string aEH() => emd[3134] ?? eme(3134, 33725, 14);
+	public static string aEh() => emd[3135] ?? eme(3135, 33739, 3);
+	public static string aEI() => emd[3136] ?? eme(3136, 33742, 13);
+	public static string aEi() => emd[3137] ?? eme(3137, 33755, 7);
+	public static string aEJ() => emd[3138] ?? eme(3138, 33762, 12);
+	public static string aEj() => emd[3139] ?? eme(3139, 33774, 3);
+	public static string aEK() => emd[3140] ?? eme(3140, 33777, 36);
+	public static string aEk() => emd[3141] ?? eme(3141, 33813, 31);
+	public static string aEL() => emd[3142] ?? eme(3142, 33844, 0);
+	public static string aEl() => emd[3143] ?? eme(3143, 33844, 14);
+	public static string aEM() => emd[3144] ?? eme(3144, 33858, 3);
+	public static string aEm() => emd[3145] ?? eme(3145, 33861, 23);
+	public static string aEN() => emd[3146] ?? eme(3146, 33884, 17);
+	public static string aEn() => emd[3147] ?? eme(3147, 33901, 16);
+	public static string aEO() => emd[3148] ?? eme(3148, 33917, 3);
+	public static string aEo() => emd[3149] ?? eme(3149, 33920, 11);
+	public static string aEP() => emd[3150] ?? eme(3150, 33931, 18);
+	public static string aEp() => emd[3151] ?? eme(3151, 33949, 12);
+	public static string aEQ() => emd[3152] ?? eme(3152, 33961, 14);
+	public static string aEq() => emd[3153] ?? eme(3153, 33975, 5);
+	public static string aER() => emd[3154] ?? eme(3154, 33980, 17);
+	public static string aEr() => emd[3155] ?? eme(3155, 33997, 17);
+	public static string aES() => emd[3156] ?? eme(3156, 34014, 11);
+	public static string aEs() => emd[3157] ?? eme(3157, 34025, 10);
+	public static string aET() => emd[3158] ?? eme(3158, 34035, 3);
+	public static string aEt() => emd[3159] ?? eme(3159, 34038, 3);
+	public static string aEU() => emd[3160] ?? eme(3160, 34041, 11);
+	public static string aeD() => emd[3178] ?? eme(3178, 34052, 4);
+	public static string aed() => emd[3179] ?? eme(3179, 34056, 4);
+	public static string aeE() => emd[3180] ?? eme(3180, 34060, 4);
+	public static string aee() => emd[3181] ?? eme(3181, 34064, 8);
+	public static string aeF() => emd[3182] ?? eme(3182, 34072, 5);
+	public static string aef() => emd[3183] ?? eme(3183, 34077, 3);
+	public static string aeJ() => emd[3190] ?? eme(3190, 34080, 7);
+	public static string aeK() => emd[3192] ?? eme(3192, 34087, 8);
+	public static string aeL() => emd[3194] ?? eme(3194, 34095, 10);
+	public static string aem() => emd[3197] ?? eme(3197, 34105, 10);
+	public static string aeO() => emd[3200] ?? eme(3200, 34115, 6);
+	public static string aeo() => emd[3201] ?? eme(3201, 34121, 4);
+	public static string aeP() => emd[3202] ?? eme(3202, 34125, 4);
+	public static string aep() => emd[3203] ?? eme(3203, 34129, 3);
+	public static string aeQ() => emd[3204] ?? eme(3204, 34132, 6);
+	public static string aeq() => emd[3205] ?? eme(3205, 34138, 5);
+	public static string aeR() => emd[3206] ?? eme(3206, 34143, 3);
+	public static string aer() => emd[3207] ?? eme(3207, 34146, 9);
+	public static string aeS() => emd[3208] ?? eme(3208, 34155, 8);
+	public static string aes() => emd[3209] ?? eme(3209, 34163, 7);
+	public static string aeT() => emd[3210] ?? eme(3210, 34170, 9);
+	public static string aet() => emd[3211] ?? eme(3211, 34179, 7);
+	public static string aeU() => emd[3212] ?? eme(3212, 34186, 10);
+	public static string aeu() => emd[3213] ?? eme(3213, 34196, 7);
+	public static string aeV() => emd[3214] ?? eme(3214, 34203, 8);
+	public static string aev() => emd[3215] ?? eme(3215, 34211, 11);
+	public static string aeW() => emd[3216] ?? eme(3216, 34222, 6);
+	public static string aew() => emd[3217] ?? eme(3217, 34228, 3);
+	public static string aeX() => emd[3218] ?? eme(3218, 34231, 3);
+	public static string aex() => emd[3219] ?? eme(3219, 34234, 13);
+	public static string aeY() => emd[3220] ?? eme(3220, 34247, 12);
+	public static string aey() => emd[3221] ?? eme(3221, 34259, 3);
+	public static string aeZ() => emd[3222] ?? eme(3222, 34262, 7);
+	public static string aez() => emd[3223] ?? eme(3223, 34269, 20);
+	public static string aFA() => emd[3224] ?? eme(3224, 34289, 9);
+	public static string aFa() => emd[3225] ?? eme(3225, 34298, 32);
+	public static string aFB() => emd[3226] ?? eme(3226, 34330, 16);
+	public static string aFb() => emd[3227] ?? eme(3227, 34346, 36);
+	public static string aFC() => emd[3228] ?? eme(3228, 34382, 23);
+	public static string aFc() => emd[3229] ?? eme(3229, 34405, 16);
+	public static string aFD() => emd[3230] ?? eme(3230, 34421, 11);
+	public static string aFd() => emd[3231] ?? eme(3231, 34432, 24);
+	public static string aFE() => emd[3232] ?? eme(3232, 34456, 41);
+	public static string aFe() => emd[3233] ?? eme(3233, 34497, 32);
+	public static string aFF() => emd[3234] ?? eme(3234, 34529, 34);
+	public static string aFf() => emd[3235] ?? eme(3235, 34563, 23);
+	public static string aFG() => emd[3236] ?? eme(3236, 34586, 10);
+	public static string aFg() => emd[3237] ?? eme(3237, 34596, 3);
+	public static string aFH() => emd[3238] ?? eme(3238, 34599, 41);
+	public static string aFh() => emd[3239] ?? eme(3239, 34640, 30);
+	public static string aFI() => emd[3240] ?? eme(3240, 34670, 13);
+	public static string aFi() => emd[3241] ?? eme(3241, 34683, 12);
+	public static string aFJ() => emd[3242] ?? eme(3242, 34695, 31);
+	public static string aFj() => emd[3243] ?? eme(3243, 34726, 23);
+	public static string aFK() => emd[3244] ?? eme(3244, 34749, 37);
+	public static string aFk() => emd[3245] ?? eme(3245, 34786, 27);
+	public static string aFL() => emd[3246] ?? eme(3246, 34813, 33);
+	public static string aFl() => emd[3247] ?? eme(3247, 34846, 24);
+	public static string aFM() => emd[3248] ?? eme(3248, 34870, 19);
+	public static string aFm() => emd[3249] ?? eme(3249, 34889, 19);
+	public static string aFN() => emd[3250] ?? eme(3250, 34908, 11);
+	public static string aFn() => emd[3251] ?? eme(3251, 34919, 8);
+	public static string aFO() => emd[3252] ?? eme(3252, 34927, 23);
+	public static string aFo() => emd[3253] ?? eme(3253, 34950, 17);
+	public static string aFP() => emd[3254] ?? eme(3254, 34967, 11);
+	public static string aFp() => emd[3255] ?? eme(3255, 34978, 18);
+	public static string afC() => emd[3280] ?? eme(3280, 34996, 16);
+	public static string afx() => emd[3323] ?? eme(3323, 35012, 26);
+	public static string afY() => emd[3324] ?? eme(3324, 35038, 54);
+	public static string afy() => emd[3325] ?? eme(3325, 35092, 35);
+	public static string afZ() => emd[3326] ?? eme(3326, 35127, 48);
+	public static string afz() => emd[3327] ?? eme(3327, 35175, 8);
+	public static string aGA() => emd[3328] ?? eme(3328, 35183, 18);
+	public static string aGa() => emd[3329] ?? eme(3329, 35201, 47);
+	public static string aGB() => emd[3330] ?? eme(3330, 35248, 32);
+	public static string aGb() => emd[3331] ?? eme(3331, 35280, 12);
+	public static string aGC() => emd[3332] ?? eme(3332, 35292, 18);
+	public static string aGc() => emd[3333] ?? eme(3333, 35310, 19);
+	public static string aGD() => emd[3334] ?? eme(3334, 35329, 18);
+	public static string aGd() => emd[3335] ?? eme(3335, 35347, 108);
+	public static string aGE() => emd[3336] ?? eme(3336, 35455, 89);
+	public static string aGe() => emd[3337] ?? eme(3337, 35544, 16);
+	public static string aGF() => emd[3338] ?? eme(3338, 35560, 18);
+	public static string aGf() => emd[3339] ?? eme(3339, 35578, 22);
+	public static string aGG() => emd[3340] ?? eme(3340, 35600, 16);
+	public static string aGg() => emd[3341] ?? eme(3341, 35616, 13);
+	public static string aGH() => emd[3342] ?? eme(3342, 35629, 15);
+	public static string aGh() => emd[3343] ?? eme(3343, 35644, 33);
+	public static string ahU() => emd[3524] ?? eme(3524, 35677, 24);
+	public static string aIk() => emd[3557] ?? eme(3557, 35701, 44);
+	public static string aIn() => emd[3563] ?? eme(3563, 35745, 6);
+	public static string akU() => emd[3836] ?? eme(3836, 35751, 8);
+	public static string akX() => emd[3842] ?? eme(3842, 35759, 4);
+	public static string alP() => emd[3930] ?? eme(3930, 35763, 3);
+	public static string alp() => emd[3931] ?? eme(3931, 35766, 16);
+	public static string alQ() => emd[3932] ?? eme(3932, 35782, 9);
+	public static string alq() => emd[3933] ?? eme(3933, 35791, 3);
+	public static string alR() => emd[3934] ?? eme(3934, 35794, 22);
+	public static string alr() => emd[3935] ?? eme(3935, 35816, 12);
+	public static string amN() => emd[4030] ?? eme(4030, 35828, 3);
+	public static string aNx() => emd[4103] ?? eme(4103, 35831, 7);
+	public static string aNy() => emd[4105] ?? eme(4105, 35838, 7);
+	public static string aNz() => emd[4107] ?? eme(4107, 35845, 7);
+	public static string anw() => emd[4153] ?? eme(4153, 35852, 15);
+	public static string anX() => emd[4154] ?? eme(4154, 35867, 14);
+	public static string aOk() => emd[4181] ?? eme(4181, 35881, 4);
+	public static string aOL() => emd[4182] ?? eme(4182, 35885, 4);
+	public static string aOl() => emd[4183] ?? eme(4183, 35889, 4);
+	public static string aOM() => emd[4184] ?? eme(4184, 35893, 4);
+	public static string aOm() => emd[4185] ?? eme(4185, 35897, 12);
+	public static string aON() => emd[4186] ?? eme(4186, 35909, 5);
+	public static string aol() => emd[4235] ?? eme(4235, 35914, 15);
+	public static string aoN() => emd[4238] ?? eme(4238, 35929, 14);
+	public static string aon() => emd[4239] ?? eme(4239, 35943, 11);
+	public static string aPB() => emd[4266] ?? eme(4266, 35954, 4);
+	public static string aPG() => emd[4276] ?? eme(4276, 35958, 4);
+	public static string aPK() => emd[4284] ?? eme(4284, 35962, 25);
+	public static string apD() => emd[4322] ?? eme(4322, 35987, 2);
+	public static string apd() => emd[4323] ?? eme(4323, 35989, 27);
+	public static string apE() => emd[4324] ?? eme(4324, 36016, 19);
+	public static string ape() => emd[4325] ?? eme(4325, 36035, 24);
+	public static string apF() => emd[4326] ?? eme(4326, 36059, 17);
+	public static string apf() => emd[4327] ?? eme(4327, 36076, 2);
+	public static string apG() => emd[4328] ?? eme(4328, 36078, 4);
+	public static string apg() => emd[4329] ?? eme(4329, 36082, 4);
+	public static string apH() => emd[4330] ?? eme(4330, 36086, 21);
+	public static string aph() => emd[4331] ?? eme(4331, 36107, 23);
+	public static string apI() => emd[4332] ?? eme(4332, 36130, 4);
+	public static string api() => emd[4333] ?? eme(4333, 36134, 25);
+	public static string apJ() => emd[4334] ?? eme(4334, 36159, 23);
+	public static string apj() => emd[4335] ?? eme(4335, 36182, 13);
+	public static string apK() => emd[4336] ?? eme(4336, 36195, 7);
+	public static string apk() => emd[4337] ?? eme(4337, 36202, 16);
+	public static string apL() => emd[4338] ?? eme(4338, 36218, 9);
+	public static string apl() => emd[4339] ?? eme(4339, 36227, 4);
+	public static string apM() => emd[4340] ?? eme(4340, 36231, 15);
+	public static string apm() => emd[4341] ?? eme(4341, 36246, 12);
+	public static string apN() => emd[4342] ?? eme(4342, 36258, 7);
+	public static string apn() => emd[4343] ?? eme(4343, 36265, 10);
+	public static string apO() => emd[4344] ?? eme(4344, 36275, 11);
+	public static string apo() => emd[4345] ?? eme(4345, 36286, 10);
+	public static string apP() => emd[4346] ?? eme(4346, 36296, 31);
+	public static string app() => emd[4347] ?? eme(4347, 36327, 28);
+	public static string apQ() => emd[4348] ?? eme(4348, 36355, 11);
+	public static string apq() => emd[4349] ?? eme(4349, 36366, 10);
+	public static string apR() => emd[4350] ?? eme(4350, 36376, 16);
+	public static string apr() => emd[4351] ?? eme(4351, 36392, 9);
+	public static string apS() => emd[4352] ?? eme(4352, 36401, 14);
+	public static string aps() => emd[4353] ?? eme(4353, 36415, 9);
+	public static string apT() => emd[4354] ?? eme(4354, 36424, 19);
+	public static string apt() => emd[4355] ?? eme(4355, 36443, 12);
+	public static string apU() => emd[4356] ?? eme(4356, 36455, 11);
+	public static string apu() => emd[4357] ?? eme(4357, 36466, 9);
+	public static string apV() => emd[4358] ?? eme(4358, 36475, 6);
+	public static string apv() => emd[4359] ?? eme(4359, 36481, 3);
+	public static string apW() => emd[4360] ?? eme(4360, 36484, 5);
+	public static string apw() => emd[4361] ?? eme(4361, 36489, 10);
+	public static string apX() => emd[4362] ?? eme(4362, 36499, 5);
+	public static string apx() => emd[4363] ?? eme(4363, 36504, 27);
+	public static string apY() => emd[4364] ?? eme(4364, 36531, 19);
+	public static string apy() => emd[4365] ?? eme(4365, 36550, 11);
+	public static string apZ() => emd[4366] ?? eme(4366, 36561, 9);
+	public static string apz() => emd[4367] ?? eme(4367, 36570, 12);
+	public static string aQA() => emd[4368] ?? eme(4368, 36582, 12);
+	public static string aQa() => emd[4369] ?? eme(4369, 36594, 19);
+	public static string aQB() => emd[4370] ?? eme(4370, 36613, 19);
+	public static string aQb() => emd[4371] ?? eme(4371, 36632, 7);
+	public static string aQC() => emd[4372] ?? eme(4372, 36639, 17);
+	public static string aQc() => emd[4373] ?? eme(4373, 36656, 22);
+	public static string aQD() => emd[4374] ?? eme(4374, 36678, 16);
+	public static string aQd() => emd[4375] ?? eme(4375, 36694, 14);
+	public static string aQE() => emd[4376] ?? eme(4376, 36708, 22);
+	public static string aQe() => emd[4377] ?? eme(4377, 36730, 12);
+	public static string aQF() => emd[4378] ?? eme(4378, 36742, 11);
+	public static string aQf() => emd[4379] ?? eme(4379, 36753, 9);
+	public static string aQG() => emd[4380] ?? eme(4380, 36762, 10);
+	public static string aQg() => emd[4381] ?? eme(4381, 36772, 9);
+	public static string aQH() => emd[4382] ?? eme(4382, 36781, 9);
+	public static string aQh() => emd[4383] ?? eme(4383, 36790, 9);
+	public static string aQI() => emd[4384] ?? eme(4384, 36799, 11);
+	public static string aQi() => emd[4385] ?? eme(4385, 36810, 10);
+	public static string aQJ() => emd[4386] ?? eme(4386, 36820, 19);
+	public static string aQj() => emd[4387] ?? eme(4387, 36839, 12);
+	public static string aQK() => emd[4388] ?? eme(4388, 36851, 22);
+	public static string aQk() => emd[4389] ?? eme(4389, 36873, 16);
+	public static string aQL() => emd[4390] ?? eme(4390, 36889, 16);
+	public static string aQl() => emd[4391] ?? eme(4391, 36905, 55);
+	public static string aQM() => emd[4392] ?? eme(4392, 36960, 11);
+	public static string aQm() => emd[4393] ?? eme(4393, 36971, 17);
+	public static string aQN() => emd[4394] ?? eme(4394, 36988, 8);
+	public static string aQn() => emd[4395] ?? eme(4395, 36996, 22);
+	public static string aQs() => emd[4405] ?? eme(4405, 37018, 3);
+	public static string aQT() => emd[4406] ?? eme(4406, 37021, 15);
+	public static string aQt() => emd[4407] ?? eme(4407, 37036, 13);
+	public static string aQU() => emd[4408] ?? eme(4408, 37049, 26);
+	public static string aQu() => emd[4409] ?? eme(4409, 37075, 16);
+	public static string aQV() => emd[4410] ?? eme(4410, 37091, 9);
+	public static string aQv() => emd[4411] ?? eme(4411, 37100, 40);
+	public static string aQW() => emd[4412] ?? eme(4412, 37140, 20);
+	public static string aQw() => emd[4413] ?? eme(4413, 37160, 27);
+	public static string aQX() => emd[4414] ?? eme(4414, 37187, 4);
+	public static string aQx() => emd[4415] ?? eme(4415, 37191, 6);
+	public static string aQY() => emd[4416] ?? eme(4416, 37197, 6);
+	public static string aQy() => emd[4417] ?? eme(4417, 37203, 46);
+	public static string aQZ() => emd[4418] ?? eme(4418, 37249, 23);
+	public static string aQz() => emd[4419] ?? eme(4419, 37272, 10);
+	public static string aqA() => emd[4420] ?? eme(4420, 37282, 10);
+	public static string aqa() => emd[4421] ?? eme(4421, 37292, 4);
+	public static string aqB() => emd[4422] ?? eme(4422, 37296, 12);
+	public static string aqb() => emd[4423] ?? eme(4423, 37308, 12);
+	public static string aqd() => emd[4427] ?? eme(4427, 37320, 37);
+	public static string aqe() => emd[4429] ?? eme(4429, 37357, 7);
+	public static string aqF() => emd[4430] ?? eme(4430, 37364, 5);
+	public static string aqf() => emd[4431] ?? eme(4431, 37369, 15);
+	public static string aqG() => emd[4432] ?? eme(4432, 37384, 29);
+	public static string aqg() => emd[4433] ?? eme(4433, 37413, 29);
+	public static string aqm() => emd[4445] ?? eme(4445, 37442, 4);
+	public static string aqN() => emd[4446] ?? eme(4446, 37446, 6);
+	public static string aqn() => emd[4447] ?? eme(4447, 37452, 18);
+	public static string aqO() => emd[4448] ?? eme(4448, 37470, 14);
+	public static string aqo() => emd[4449] ?? eme(4449, 37484, 10);
+	public static string aqP() => emd[4450] ?? eme(4450, 37494, 20);
+	public static string aqp() => emd[4451] ?? eme(4451, 37514, 12);
+	public static string aqQ() => emd[4452] ?? eme(4452, 37526, 4);
+	public static string aqq() => emd[4453] ?? eme(4453, 37530, 18);
+	public static string aqR() => emd[4454] ?? eme(4454, 37548, 9);
+	public static string aqr() => emd[4455] ?? eme(4455, 37557, 4);
+	public static string aqS() => emd[4456] ?? eme(4456, 37561, 11);
+	public static string aqs() => emd[4457] ?? eme(4457, 37572, 6);
+	public static string aqT() => emd[4458] ?? eme(4458, 37578, 4);
+	public static string aqt() => emd[4459] ?? eme(4459, 37582, 9);
+	public static string aqU() => emd[4460] ?? eme(4460, 37591, 5);
+	public static string aqu() => emd[4461] ?? eme(4461, 37596, 4);
+	public static string aqV() => emd[4462] ?? eme(4462, 37600, 17);
+	public static string aqv() => emd[4463] ?? eme(4463, 37617, 4);
+	public static string aqW() => emd[4464] ?? eme(4464, 37621, 4);
+	public static string aqw() => emd[4465] ?? eme(4465, 37625, 10);
+	public static string aqX() => emd[4466] ?? eme(4466, 37635, 5);
+	public static string aqx() => emd[4467] ?? eme(4467, 37640, 34);
+	public static string aqY() => emd[4468] ?? eme(4468, 37674, 24);
+	public static string aqy() => emd[4469] ?? eme(4469, 37698, 32);
+	public static string aqZ() => emd[4470] ?? eme(4470, 37730, 22);
+	public static string aqz() => emd[4471] ?? eme(4471, 37752, 19);
+	public static string aRA() => emd[4472] ?? eme(4472, 37771, 32);
+	public static string aRa() => emd[4473] ?? eme(4473, 37803, 23);
+	public static string aRB() => emd[4474] ?? eme(4474, 37826, 14);
+	public static string aRb() => emd[4475] ?? eme(4475, 37840, 6);
+	public static string aRj() => emd[4491] ?? eme(4491, 37846, 11);
+	public static string aRK() => emd[4492] ?? eme(4492, 37857, 10);
+	public static string aRT() => emd[4510] ?? eme(4510, 37867, 7);
+	public static string aRV() => emd[4514] ?? eme(4514, 37874, 4);
+	public static string aRv() => emd[4515] ?? eme(4515, 37878, 4);
+	public static string aRW() => emd[4516] ?? eme(4516, 37882, 4);
+	public static string aRw() => emd[4517] ?? eme(4517, 37886, 8);
+	public static string aRX() => emd[4518] ?? eme(4518, 37894, 7);
+	public static string aRx() => emd[4519] ?? eme(4519, 37901, 5);
+	public static string aRY() => emd[4520] ?? eme(4520, 37906, 16);
+	public static string aRy() => emd[4521] ?? eme(4521, 37922, 10);
+	public static string aRZ() => emd[4522] ?? eme(4522, 37932, 15);
+	public static string aRz() => emd[4523] ?? eme(4523, 37947, 22);
+	public static string arA() => emd[4524] ?? eme(4524, 37969, 8);
+	public static string ara() => emd[4525] ?? eme(4525, 37977, 9);
+	public static string arB() => emd[4526] ?? eme(4526, 37986, 12);
+	public static string arb() => emd[4527] ?? eme(4527, 37998, 15);
+	public static string arC() => emd[4528] ?? eme(4528, 38013, 5);
+	public static string arc() => emd[4529] ?? eme(4529, 38018, 3);
+	public static string arD() => emd[4530] ?? eme(4530, 38021, 8);
+	public static string ard() => emd[4531] ?? eme(4531, 38029, 6);
+	public static string aSF() => emd[4586] ?? eme(4586, 38035, 18);
+	public static string aSf() => emd[4587] ?? eme(4587, 38053, 29);
+	public static string aSG() => emd[4588] ?? eme(4588, 38082, 18);
+	public static string aSg() => emd[4589] ?? eme(4589, 38100, 17);
+	public static string aSH() => emd[4590] ?? eme(4590, 38117, 23);
+	public static string aSh() => emd[4591] ?? eme(4591, 38140, 15);
+	public static string asA() => emd[4628] ?? eme(4628, 38155, 34);
+	public static string asa() => emd[4629] ?? eme(4629, 38189, 3);
+	public static string asB() => emd[4630] ?? eme(4630, 38192, 34);
 
 	private static readonly (int, string)[] emt =
 	{
+		(640, "--run-selftest"), // C
+		(654, "--run-report-selftest"), // c
+		(675, "--run-io-selftest"), // D
+		(692, "--bake-thumbs"), // d
+		(705, "Không thể xác minh chữ ký số của Zalroren. Tệp chương trình có thể đã bị sửa đổi hoặc bị hỏng. Hãy cài lại từ bản gốc."), // E
+		(867, "Chương trình không toàn vẹn"), // e
+		(901, "--"), // F
+		(903, "crash_log.txt"), // f
+		(916, "Lỗi nặng"), // G
 		(928, "Zalroren"), // g
+		(936, "*Session*"), // H
+		(945, "=== Zalroren self-test: models, images ==="), // h
+		(987, "Đổ bê tông sàn T2"), // I
+		(1010, "120 m3"), // i
+		(1016, "118 m3"), // J
+		(1022, "12 người"), // j
+		(1033, "Bơm cần 36m"), // K
+		(1047, "Bê tông mác 30"), // k
+		(1064, "Mác 300 R28"), // L
+		(1076, "Nguyễn Văn Anh"), // l
+		(1093, "Khu vực thử 1"), // M
 		(1110, "TotalQuantity"), // m
 		(1123, "Supervisor"), // N
+		(1133, "Default hidden columns: quantity and supervisor must be hidden on a new pin."), // n
 		(1209, "Title"), // O
 		(1214, "WorkType"), // o
+		(1222, "Default visible columns: title and work type must be visible on a new zone pin"), // P
+		(1300, "Hidden columns: a work type hidden by hand stays hidde"), // p
+		(1354, "Hidden columns: the quantity column must be shown once the hidden list is set by hand."), // Q
+		(1440, "JSON round trip lost a field of the test task!."), // q
+		(1487, "JSON round trip lost the hidden column list."), // R
+		(1531, "Phần thô tầng"), // r
+		(1549, "Cột C1-A"), // S
+		(1559, "Vách lõi"), // s
+		(1569, "Sub-task flags are not right."), // T
+		(1598, "Parent progress from its sub-tasks must be 60, got "), // t
+		(1649, "."), // U
+		(1650, "JSON round trip lost the rectangle's own shape."), // u
+		(1697, "JSON round trip lost the cloud sub-task shape or its points"), // V
 		(1756, "ParentTask"), // v
+		(1766, "The actual-start column must be hidden."), // W
+		(1805, "Ảnh trước/sau, ghi chú A1"), // w
+		(1836, "after_1.jpg"), // X
+		(1847, "after_2.jpg"), // x
+		(1858, "JSON round trip lost the zoom/pan of a sheet."), // Y
+		(1903, "JSON round trip lost the zone zoom or pan."), // y
+		(1945, "JSON round trip lost the after images or the extra markups"), // Z
+		(2003, "ZalrorenTest__"), // z
+		(2017, "N"), // aA
+		(2018, "test_plan1.png"), // aa
+		(2032, "compressed_full_"), // aB
+		(2048, ".jpg"), // ab
+		(2052, "Compression at full size gave no JPEG file back."), // aC
+		(2100, "Compression at full size changed the image size to width  "), // ac
+		(2158, "x"), // aD
+		(2159, "compressed_600_"), // ad
+		(2174, "Compression to 600 px wrote no JPEG file at all."), // aE
+		(2222, "Compression to 600 px gave a wrong image size; expected 600x400:"), // ae
+		(2286, "[OK] Image compression: the full size keeps 1200x800, 600 px scales to 600x400."), // aF
+		(2365, "[OK] Self-test passed: hidden columns, JSON round trips, sub-tasks, zoom of sheets and zones, after images, image compression."), // af
+		(2491, "=== Zalroren report self-test on A4 ==="), // aG
+		(2530, "Dự án thử báo cáo A-1"), // ag
+		(2558, "Mặt bằng tầng 1"), // aH
+		(2579, "Khu vực A1 - sảnh B"), // ah
+		(2602, "Lắp cốp pha dầm D3-4"), // aI
+		(2628, "Ý kiến giám sát: cốp pha dầm D3 cần gia cố thêm chống xiên trước khi đổ bê tông.\n2026-10-01 — Chỉ huy trưởng: đã bổ sung, đề nghị nghiệm thu lại.\n2026-10-02 — Tư vấn giám sát: đạt, đổ."), // ai
+		(2870, "01/10/2026"), // aJ
+		(2880, "BB-001"), // aj
 		(2886, "BuildMeetingMinutesRows"), // aK
+		(2909, "Report method BuildMeetingMinutesRows: ??"), // ak
+		(2950, "Meeting entries: "), // aL
+		(2967, " items"), // al
+		(2973, "Caption"), // aM
+		(2980, "HasImg"), // am
+		(2986, "PlanCrop"), // aN
+		(2994, "ZoneCovered"), // an
+		(3005, "HasZoneImg"), // aO
+		(3015, "A zone entry lacks a picture: photo =  "), // ao
+		(3054, ", plan = "), // aP
+		(3063, ", zone view ="), // ap
+		(3076, " (label: \"\""), // aQ
+		(3087, ")"), // aq
 		(3088, "•  "), // aR
+		(3093, "A zone entry starts with the note bullet (label: \"\""), // ar
+		(3144, "  [OK] zone entry, views on \""), // aS
+		(3173, "\" photo="), // as
+		(3181, ", plan = "), // aT
+		(3190, ", zone view ="), // at
 		(3203, ")"), // aU
 		(3204, "     "), // au
+		(3209, "A note entry has a photo (label: "), // aV
+		(3242, "  [OK] note entry, no photo \"\""), // av
+		(3272, "Too few zone entries (expected 5 or more): "), // aW
+		(3315, "Too few note entries (expected 2 or more):  "), // aw
 		(3359, "DrawMeetingMinutesPage"), // aX
+		(3381, "Report method DrawMeetingMinutesPage: ??"), // ax
+		(3421, "[OK] The minutes page is drawn on an A4 bitmap without any exception..."), // aY
 		(3492, "PrintMeetingPageAatLayout"), // ay
+		(3517, "Report method PrintMeetingPageAatLayout: ??"), // aZ
+		(3560, "[OK] The minutes header page was drawn on an A4 bitmap, with no exception."), // az
+		(3634, "[OK] Report self-test passed: entries, minutes page, header page."), // BA
+		(3699, "The folder does not exist or is empty: "), // Ba
+		(3738, "=================================================================="), // BB
+		(3804, "Zalroren: bakes a summary thumbnail into each .pnp file of a folder tree"), // Bb
+		(3876, "Folder and subfolders:  "), // BC
+		(3900, "*.pnp"), // Bc
+		(3905, ".pnp files: "), // BD
+		(3917, " to convert."), // Bd
+		(3929, "  skipped (v3 file): "), // BE
+		(3950, " - already holds its thumbnail, left alone."), // Be
+		(3993, ".bak"), // BF
+		(3997, "project.json"), // Bf
 		(4009, ""), // BG
+		(4009, "thumbnail of "), // Bg
+		(4022, " KB."), // BH
+		(4026, "  converted to v3 container: "), // Bh
+		(4055, " - new container,  "), // BI
+		(4074, "  FAILED: "), // Bi
 		(4084, ": "), // BJ
+		(4086, "-------------------------------------------------------------------"), // Bj
+		(4153, "Conversion of the folder is done."), // BK
+		(4186, "  files converted to the v3 container:     "), // Bk
+		(4229, " file"), // BL
+		(4234, "  files skipped (already in v3 format):      "), // Bl
+		(4279, "  files that could not be converted:   "), // BM
+		(4318, "Each converted file keeps a copy of its old content beside it (.bak); delete the copies once all is well."), // Bm
+		(4423, "=== Zalroren file format self-test: .pnp v3 and v2 files ==="), // BN
+		(4483, "PK.. test payload standing in for the zipped project.."), // Bn
+		(4537, "The v3 container is very short."), // BO
+		(4568, "No PLNT mark at the start"), // Bo
+		(4593, "The container is not v3 (!)"), // BP
+		(4620, "The embedded thumbnail did not match"), // Bp
+		(4656, "[OK] PLNT v3 container written with a 1 KB thumbnail in it"), // BQ
+		(4714, "The v3 container did not give its zip back"), // Bq
+		(4756, "[OK] PLNT v3 container decrypts to the same zip bytes"), // BR
 		(4809, "Zalroren.pnp/PLNT-container/AES-256-GCM/key#02"), // Br
+		(4855, "The v2 container did not decrypt back."), // BS
+		(4893, "[OK] PLNT v2 container (AES-GCM, no thumbnail) is still readable."), // Bs
+		(4958, "File association of .pnp registered (no error raised):  "), // BT
+		(5014, "[OK] File format self-test passed: both v3 and v2 containers"), // Bt
 		(5098, "en"), // Bv
 		(5105, "system"), // Bw
 		(5198, "8"), // bB
 		(5257, ".."), // bd
+		(5317, ","), // be
 		(5433, "+"), // bJ
 		(5501, "#"), // bm
 		(5502, "Khu vực"), // bN
@@ -1384,6 +1874,7 @@ internal partial class ben
 		(6040, "Review"), // Cg
 		(6093, " – "), // CI
 		(6103, "."), // CJ
+		(6104, "#16A085"), // Cj
 		(6265, " - "), // Cn
 		(6507, "A4"), // CU
 		(6540, "STT"), // Cv
@@ -1405,6 +1896,9 @@ internal partial class ben
 		(7987, "yyyyMMdd_HHmmss"), // Dh
 		(8014, "photos"), // DJ
 		(8020, "zone_"), // Dj
+		(8100, "F1"), // DO
+		(8102, " MB"), // Do
+		(8105, ".png"), // DP
 		(8368, "Quan sát"), // dB
 		(8377, " ("), // db
 		(8379, "Kết cấu"), // dC
@@ -2515,216 +3009,580 @@ internal partial class ben
 		(29792, "Sẵn có"), // tq
 		(29801, "Công việc cha"), // uy
 		(29817, "Photos"), // VA
-		(29823, "Segoe UI Symbol"), // VK
-		(29838, "Done"), // Vk
-		(29842, "◷ "), // Vm
-		(29846, "◆"), // VW
-		(29849, "◆ "), // wt
-		(29853, "Xóa ảnh khu vực"), // yj
-		(29873, "▭"), // zB
-		(29876, "◯"), // zC
-		(29879, "◉"), // aaO
-		(29882, "▣ "), // aap
-		(29886, " ▾"), // aBz
-		(29890, "Tệp ảnh (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp"), // abc
-		(29953, "Ảnh "), // abD
-		(29959, "There is no image in the clipboard."), // abE
-		(29994, "_screen_"), // abl
-		(30002, "Completed"), // abZ
-		(30011, "Đường: nhấp để thêm điểm; nhấp chuột phải hoặc Space để kết thúc."), // aCD
-		(30103, "Line: click to add points; right-click or Space to finish."), // aCd
-		(30161, "Đa giác: nhấp để thêm đỉnh; nhấp lại điểm đầu hoặc nhấn Enter để khép kín."), // aCE
-		(30265, "Polygon: click to add vertices; click the first point or press Enter to close."), // aCe
-		(30343, "Mũi tên"), // aCF
-		(30352, "Edit"), // aCy
-		(30356, "▤ "), // aDd
-		(30360, "⬠"), // aDq
-		(30363, "➔"), // adb
-		(30366, "╱"), // adE
-		(30369, "☁"), // adi
-		(30372, "↪"), // adL
-		(30375, "❐"), // adN
-		(30378, "▾"), // aef
-		(30381, "Vùng đám mây"), // afC
-		(30397, "Nhấp vào ảnh để đặt công việc."), // aIk
-		(30441, "_clip_"), // aIn
-		(30447, "Progress"), // akU
-		(30455, "Name"), // akX
-		(30459, "▲"), // alP
-		(30462, "Thêm bản vẽ"), // alp
-		(30478, "Add sheet"), // alQ
-		(30487, "▼"), // alq
-		(30490, "Đổi tên bản vẽ"), // alR
-		(30512, "Rename sheet"), // alr
-		(30524, "✎"), // amN
-		(30527, "Mẫu khu vực"), // anw
-		(30542, "Zone templates"), // anX
-		(30556, "⌂ "), // aOk
-		(30560, "▦ "), // aOL
-		(30564, "⚡ "), // aOl
-		(30568, "✧ "), // aOM
-		(30572, "công việc"), // aOm
-		(30584, "tasks"), // aON
-		(30589, "✎ Sửa khung"), // aol
-		(30604, "Màu khu vực"), // aoN
-		(30618, "Zone colour"), // aon
-		(30629, "▲ "), // aPB
-		(30633, "▼ "), // aPG
-		(30637, "Không thể dán ảnh: "), // aPK
-		(30662, "No"), // apD
-		(30664, "Chuyển bản vẽ xuống"), // apd
-		(30691, "Move the sheet down"), // apE
-		(30710, "Chuyển bản vẽ lên"), // ape
-		(30734, "Move the sheet up"), // apF
-		(30751, "+ "), // apf
-		(30753, "✏ "), // apG
-		(30757, "▣ "), // apg
-		(30761, "Thay ảnh bản vẽ"), // apH
-		(30782, "Replace the sheet image"), // aph
-		(30805, "▤ "), // apI
-		(30809, "Nạp ảnh bản vẽ..."), // api
-		(30834, "Load the sheet image..."), // apJ
-		(30857, "Chuyển lên"), // apj
-		(30870, "Move up"), // apK
-		(30877, "Chuyển xuống"), // apk
-		(30893, "Move down"), // apL
-		(30902, "✕ "), // apl
-		(30906, "Xóa bản vẽ"), // apM
-		(30921, "Delete sheet"), // apm
-		(30933, "+ Thêm"), // apN
-		(30940, "Thay ảnh"), // apn
-		(30950, "+ Khu vực"), // apO
-		(30961, "+ Add Zone"), // apo
-		(30971, "Nhấp để mở tab khu vực"), // apP
-		(31002, "Click to open the zone's tab"), // app
-		(31030, "Sửa khung"), // apQ
-		(31041, "Edit Frame"), // apq
-		(31051, "◇ Hình dạng"), // apR
-		(31067, "◇ Shape"), // apr
-		(31076, "Sao chép tên"), // apS
-		(31090, "Copy name"), // aps
-		(31099, "Phóng to khu vực"), // apT
-		(31118, "Zoom to zone"), // apt
-		(31130, "Đổi tên"), // apU
-		(31141, "Duplicate"), // apu
-		(31150, "Delete"), // apV
-		(31156, "✕"), // apv
-		(31159, "+ Add"), // apW
-		(31164, "Thay ảnh"), // apw
-		(31174, "Image"), // apX
-		(31179, "Mẫu danh mục kiểm tra"), // apx
-		(31206, "Checklist templates"), // apY
-		(31225, "Kết cấu"), // apy
-		(31236, "Structure"), // apZ
-		(31245, "Kiến trúc"), // apz
-		(31257, "Architecture"), // aQA
-		(31269, "Quản lý mẫu..."), // aQa
-		(31288, "Manage templates..."), // aQB
-		(31307, "Điểm"), // aQb
-		(31314, "Đường thẳng"), // aQC
-		(31331, "Chưa chọn khu vực"), // aQc
-		(31353, "No zone selected"), // aQD
-		(31369, "✎ Edit Frame"), // aQd
-		(31383, "Chưa có công việc"), // aQE
-		(31405, "No tasks yet"), // aQe
-		(31417, " việc · "), // aQF
-		(31428, " xong · "), // aQf
-		(31437, " tasks · "), // aQG
-		(31447, " done · "), // aQg
-		(31456, "◷ Từ "), // aQH
-		(31465, "◷ From "), // aQh
-		(31474, "◷ Đến "), // aQI
-		(31485, "◷ Until "), // aQi
-		(31495, "◷ Chưa có ngày"), // aQJ
-		(31514, "◷ No dates"), // aQj
-		(31526, "Tên bản vẽ mới:"), // aQK
-		(31548, "Bản vẽ mới"), // aQk
-		(31564, "Tên bản vẽ:"), // aQL
-		(31580, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
-		(31635, "Thông báo"), // aQM
-		(31646, "Xóa bản vẽ \""), // aQm
-		(31663, "\" cùng "), // aQN
-		(31671, " khu vực trên đó?"), // aQn
-		(31693, "⚡"), // aQs
-		(31696, "Công cụ vẽ"), // aQT
-		(31711, "Drawing tools"), // aQt
-		(31724, "Xuất báo cáo khu vực"), // aQU
-		(31750, "Ẩn việc xong"), // aQu
-		(31766, "Hide done"), // aQV
-		(31775, "Ẩn các công việc đã hoàn thành"), // aQv
-		(31815, "Hide completed tasks"), // aQW
-		(31835, "Mở thư mục dữ liệu"), // aQw
-		(31862, "⇩ "), // aQX
-		(31866, "Xuất"), // aQx
-		(31872, "Export"), // aQY
-		(31878, "Xuất danh sách công việc của khu vực"), // aQy
-		(31924, "Export the zone's tasks"), // aQZ
-		(31947, "Xuất CSV"), // aQz
-		(31957, "Export CSV"), // aqA
-		(31967, "▦ "), // aqa
-		(31971, "Xuất Excel"), // aqB
-		(31983, "Export Excel"), // aqb
-		(31995, "Click on the photo to place the task."), // aqd
-		(32032, "Điểm"), // aqe
-		(32039, "Point"), // aqF
-		(32044, "Giữ tỉ lệ"), // aqf
-		(32059, "Giữ nguyên tỉ lệ ảnh"), // aqG
-		(32088, "Keep the photo's aspect ratio"), // aqg
-		(32117, " ★"), // aqm
-		(32121, "Ảnh "), // aqN
-		(32127, "Vùng chữ nhật"), // aqn
-		(32145, "Rectangle Area"), // aqO
-		(32159, "Cloud Area"), // aqo
-		(32169, "Điểm đánh dấu"), // aqP
-		(32189, "Point marker"), // aqp
-		(32201, "▭ "), // aqQ
-		(32205, "Hình chữ nhật"), // aqq
-		(32223, "Rectangle"), // aqR
-		(32232, "◯ "), // aqr
-		(32236, "Hình tròn"), // aqS
-		(32247, "Circle"), // aqs
-		(32253, "➔ "), // aqT
-		(32257, "Mũi tên"), // aqt
-		(32266, "Arrow"), // aqU
-		(32271, "╱ "), // aqu
-		(32275, "Đường thẳng"), // aqV
-		(32292, "Line"), // aqv
-		(32296, "☁ "), // aqW
-		(32300, "Đám mây"), // aqw
-		(32310, "Cloud"), // aqX
-		(32315, "Bộ nhớ tạm không có ảnh."), // aqx
-		(32349, "Ảnh chụp màn hình "), // aqY
-		(32373, "Không thể chụp màn hình: "), // aqy
-		(32405, "Chọn ảnh khu vực"), // aqZ
-		(32427, "Choose a zone photo"), // aqz
-		(32446, "Xóa ảnh của khu vực này?"), // aRA
-		(32478, "Nhấp để khép kín"), // aRa
-		(32501, "Click to close"), // aRB
-		(32515, "_drop_"), // aRb
-		(32521, "LocationPin"), // aRj
-		(32532, "ReviewIcon"), // aRK
-		(32542, "OrderNo"), // aRT
-		(32549, " ◷"), // aRV
-		(32553, " ✓"), // aRv
-		(32557, " ✐"), // aRW
-		(32561, "Xây tô"), // aRw
-		(32569, "Điện"), // aRX
-		(32576, "Khác"), // aRx
-		(32581, "Site preparation"), // aRY
-		(32597, "Foundation"), // aRy
-		(32607, "Rough structure"), // aRZ
-		(32622, "Masonry and plastering"), // aRz
-		(32644, "Plumbing"), // arA
-		(32652, "Finishing"), // ara
-		(32661, "Architecture"), // arB
-		(32673, "Fire protection"), // arb
-		(32688, "Other"), // arC
-		(32693, "✍"), // arc
-		(32696, "(Không)"), // arD
-		(32704, "(None)"), // ard
-		(32710, "Đang in biên bản họp: trang "), // asA
-		(32744, "..."), // asa
-		(32747, "Đang in trang ảnh mặt bằng "), // asB
+		(29823, "Hệ thống"), // VF
+		(29835, "System"), // Vf
+		(29841, "⟲"), // VG
+		(29844, "Segoe UI Symbol"), // VK
+		(29859, "Done"), // Vk
+		(29863, "◷ "), // Vm
+		(29867, "∟"), // Vq
+		(29870, "◆"), // VW
+		(29873, "Task statistics and filter"), // vK
+		(29899, "◆ "), // wt
+		(29903, "◀"), // xh
+		(29906, "▶"), // xI
+		(29909, "Xóa ảnh khu vực"), // yj
+		(29929, "▭"), // zB
+		(29932, "◯"), // zC
+		(29935, "⇱"), // ze
+		(29938, "⇲"), // zi
+		(29941, "◉"), // aaO
+		(29944, "▣ "), // aap
+		(29948, "Ready"), // aax
+		(29953, "⊡"), // aBd
+		(29956, "Lưu"), // aBt
+		(29960, "Save"), // aBU
+		(29964, "Ctrl+S"), // aBu
+		(29970, "⇩"), // aBV
+		(29973, "Lưu thành"), // aBW
+		(29984, "Ctrl+Shift+S"), // aBX
+		(29996, "⊠"), // aBx
+		(29999, " ▾"), // aBz
+		(30003, "Tệp ảnh (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp"), // abc
+		(30066, "Ảnh "), // abD
+		(30072, "There is no image in the clipboard."), // abE
+		(30107, "_screen_"), // abl
+		(30115, "Ready"), // abN
+		(30120, "Tên khu vực mới:"), // abn
+		(30141, "Hoàn tác"), // abQ
+		(30151, "Undo"), // abq
+		(30155, "Ctrl+Z"), // abR
+		(30161, "↶"), // abr
+		(30164, "Làm lại"), // abS
+		(30174, "Redo"), // abs
+		(30178, "Ctrl+Y"), // abT
+		(30184, "↷"), // abt
+		(30187, "Đã chuyển dữ liệu."), // abx
+		(30213, "The data was transferred."), // abY
+		(30238, "Hoàn tất"), // aby
+		(30249, "Completed"), // abZ
+		(30258, "Chuyển dữ liệu thất bại: "), // abz
+		(30293, "Hình chữ nhật: kéo trên bản vẽ để vẽ"), // aCA
+		(30345, "Rectangle: drag on the plan to draw it"), // aCa
+		(30383, "Hình tròn: kéo trên bản vẽ để vẽ"), // aCB
+		(30428, "Circle: drag on the plan to draw it"), // aCb
+		(30463, "Mũi tên: kéo từ đuôi tới đầu mũi tên"), // aCC
+		(30513, "Arrow: drag from the tail to the head"), // aCc
+		(30550, "Đường: nhấp để thêm điểm; nhấp chuột phải hoặc Space để kết thúc."), // aCD
+		(30642, "Line: click to add points; right-click or Space to finish."), // aCd
+		(30700, "Đa giác: nhấp để thêm đỉnh; nhấp lại điểm đầu hoặc nhấn Enter để khép kín."), // aCE
+		(30804, "Polygon: click to add vertices; click the first point or press Enter to close."), // aCe
+		(30882, "Mũi tên"), // aCF
+		(30891, "Đám mây"), // aCf
+		(30901, "Chế độ vuông góc: nét vẽ bám theo phương ngang và dọc"), // aCG
+		(30970, "Ortho mode: lines snap to horizontal and vertical"), // aCg
+		(31019, "file.new"), // aCH
+		(31027, "✚"), // aCh
+		(31030, "Dự án mới"), // aCI
+		(31044, "Tệp"), // aCi
+		(31049, "File"), // aCJ
+		(31053, "Ctrl+N"), // aCj
+		(31059, "file.open"), // aCK
+		(31068, "⇪"), // aCk
+		(31071, "Mở dự án..."), // aCL
+		(31087, "Open project..."), // aCl
+		(31102, "Ctrl+O"), // aCM
+		(31108, "file.save"), // aCm
+		(31117, "file.saveas"), // aCN
+		(31128, "Save as..."), // aCn
+		(31138, "file.pdf"), // aCO
+		(31146, "PDF"), // aCo
+		(31149, "Xuất báo cáo PDF"), // aCP
+		(31169, "Export PDF report"), // aCp
+		(31186, "Ctrl+P"), // aCQ
+		(31192, "file.excel"), // aCq
+		(31202, "▦"), // aCR
+		(31205, "Xuất Excel"), // aCr
+		(31217, "Export Excel"), // aCS
+		(31229, ""), // aCs
+		(31229, "file.info"), // aCT
+		(31238, "ℹ"), // aCt
+		(31241, "Thông tin dự án"), // aCU
+		(31260, "Project information"), // aCu
+		(31279, "file.exit"), // aCV
+		(31288, "✕"), // aCv
+		(31291, "Thoát"), // aCW
+		(31297, "Exit"), // aCw
+		(31301, "edit.undo"), // aCX
+		(31310, "Hoàn tác"), // aCx
+		(31320, "Chỉnh sửa"), // aCY
+		(31333, "Edit"), // aCy
+		(31337, "edit.redo"), // aCZ
+		(31346, "Làm lại"), // aCz
+		(31356, "view.gantt"), // acA
+		(31366, "Biểu đồ Gantt của bản vẽ"), // aca
+		(31401, "Sheet Gantt chart"), // acB
+		(31418, "Hiển thị"), // acb
+		(31430, "View"), // acC
+		(31434, "Ctrl+G"), // acc
+		(31440, "view.heatmap"), // acD
+		(31452, "◐"), // acd
+		(31455, "Bản đồ nhiệt tiến độ"), // acE
+		(31487, "Progress heatmap"), // ace
+		(31503, ""), // acF
+		(31503, "view.callouts"), // acf
+		(31516, "✎"), // acG
+		(31519, "Hiện/ẩn chú thích công việc"), // acg
+		(31555, "Show/hide task callouts"), // acH
+		(31578, "Ctrl+B"), // ach
+		(31584, "view.zonelist"), // acI
+		(31597, "☰"), // aci
+		(31600, "Danh sách khu vực"), // acJ
+		(31620, "Zone list"), // acj
+		(31629, "Ctrl+Shift+B"), // acK
+		(31641, "view.simulation"), // ack
+		(31656, "◷"), // acL
+		(31659, "Mô phỏng 4D"), // acl
+		(31673, "4-D simulation"), // acM
+		(31687, "Ctrl+Q"), // acm
+		(31693, "view.ortho"), // acN
+		(31703, "Chế độ vuông góc"), // acn
+		(31726, "Ortho mode"), // acO
+		(31736, "Ctrl+E"), // aco
+		(31742, "view.theme"), // acP
+		(31752, "☾"), // acp
+		(31755, "Giao diện sáng/tối"), // acQ
+		(31778, "Light/dark theme"), // acq
+		(31794, "Alt+Shift+D"), // acR
+		(31805, "view.fullscreen"), // acr
+		(31820, "Toàn màn hình"), // acS
+		(31836, "Full screen"), // acs
+		(31847, "view.reset"), // acT
+		(31857, "Đặt lại khung nhìn"), // act
+		(31881, "Reset view"), // acU
+		(31891, "Ctrl+0"), // acu
+		(31897, "view.actualsize"), // acV
+		(31912, "1:1"), // acv
+		(31915, "Kích thước thật (100%)"), // acW
+		(31943, "Actual size (100%)"), // acw
+		(31961, "view.fitpage"), // acX
+		(31973, "Fit page"), // acx
+		(31981, "view.fitwidth"), // acY
+		(31994, "↔"), // acy
+		(31997, "Fit width"), // acZ
+		(32006, "view.zoomlock"), // acz
+		(32019, "Khóa/mở khóa thu phóng"), // aDA
+		(32046, "Lock/unlock zoom"), // aDa
+		(32062, "view.findtask"), // aDB
+		(32075, "Tìm công việc"), // aDb
+		(32092, "Find a task"), // aDC
+		(32103, "Ctrl+F"), // aDc
+		(32109, "draw.point"), // aDD
+		(32119, "▤ "), // aDd
+		(32123, "Công cụ điểm"), // aDE
+		(32141, "Point tool"), // aDe
+		(32151, "Drawing"), // aDF
+		(32158, "draw.rectangle"), // aDf
+		(32172, "Công cụ hình chữ nhật"), // aDG
+		(32201, "Rectangle tool"), // aDg
+		(32215, "draw.circle"), // aDH
+		(32226, "◯"), // aDh
+		(32229, "Công cụ hình tròn"), // aDI
+		(32251, "Circle tool"), // aDi
+		(32262, "draw.arrow"), // aDJ
+		(32272, "↗"), // aDj
+		(32275, "Công cụ mũi tên"), // aDK
+		(32295, "Arrow tool"), // aDk
+		(32305, "draw.line"), // aDL
+		(32314, "╱"), // aDl
+		(32317, "Công cụ đường thẳng"), // aDM
+		(32345, "Line tool"), // aDm
+		(32354, "plan.previous"), // aDN
+		(32367, "Ảnh bản vẽ trước"), // aDn
+		(32392, "Previous plan photo"), // aDO
+		(32411, "plan.next"), // aDo
+		(32420, "Ảnh bản vẽ sau"), // aDP
+		(32440, "Next plan photo"), // aDp
+		(32455, "plan.addimage"), // aDQ
+		(32468, "⬠"), // aDq
+		(32471, "Thêm ảnh bản vẽ"), // aDR
+		(32493, "Add plan image"), // aDr
+		(32507, "plan.paste"), // aDS
+		(32517, "❐"), // aDs
+		(32520, "Dán ảnh bản vẽ"), // aDT
+		(32541, "Paste plan image"), // aDt
+		(32557, "Ctrl+Shift+V"), // aDU
+		(32569, "data.transfer"), // aDu
+		(32582, "Chuyển dữ liệu giữa các dự án"), // aDV
+		(32623, "Transfer data between projects"), // aDv
+		(32653, "Dữ liệu"), // aDW
+		(32664, "Data"), // aDw
+		(32668, "data.spreadsheet"), // aDX
+		(32684, "Bảng tính dữ liệu dự án"), // aDx
+		(32717, "Project data spreadsheet"), // aDY
+		(32741, "Ctrl+R"), // aDy
+		(32747, "data.filter"), // aDZ
+		(32758, "Lọc dữ liệu"), // aDz
+		(32775, "Data filter"), // adA
+		(32786, "Ctrl+Shift+F"), // ada
+		(32798, "data.importcsv"), // adB
+		(32812, "➔"), // adb
+		(32815, "Nhập CSV vào dự án"), // adC
+		(32839, "Import CSV into the project"), // adc
+		(32866, ""), // adD
+		(32866, "data.exportcsv"), // add
+		(32880, "╱"), // adE
+		(32883, "Xuất CSV của dự án"), // ade
+		(32908, "Export the project as CSV"), // adF
+		(32933, ""), // adf
+		(32933, "data.optimize"), // adG
+		(32946, "Tối ưu dung lượng ảnh"), // adg
+		(32975, "Optimize images"), // adH
+		(32990, ""), // adh
+		(32990, "data.documents"), // adI
+		(33004, "☁"), // adi
+		(33007, "Sổ đăng ký hồ sơ"), // adJ
+		(33031, "Documents register"), // adj
+		(33049, ""), // adK
+		(33049, "data.templates"), // adk
+		(33063, "↪"), // adL
+		(33066, "Quản lý mẫu khu vực"), // adl
+		(33092, "Zone templates"), // adM
+		(33106, "data.exportzones"), // adm
+		(33122, "❐"), // adN
+		(33125, "Xuất dữ liệu khu vực"), // adn
+		(33153, "Export zone data"), // adO
+		(33169, "report.pdf"), // ado
+		(33179, "Báo cáo PDF"), // adP
+		(33192, "PDF report"), // adp
+		(33202, "Báo cáo"), // adQ
+		(33211, "Reports"), // adq
+		(33218, "Ctrl+P"), // adR
+		(33224, "report.statistics"), // adr
+		(33241, "Thống kê và lọc công việc"), // adS
+		(33275, "Task statistics and filter"), // ads
+		(33301, "report.kanban"), // adT
+		(33314, "▥"), // adt
+		(33317, "Bảng Kanban"), // adU
+		(33330, "Kanban board"), // adu
+		(33342, "report.gantt"), // adV
+		(33354, "◷"), // adv
+		(33357, "Biểu đồ Gantt"), // adW
+		(33375, "Gantt chart"), // adw
+		(33386, "report.zonecsv"), // adX
+		(33400, "Xuất CSV của khu vực đang mở"), // adx
+		(33437, "Export the open zone as CSV"), // adY
+		(33464, "report.simulation"), // ady
+		(33481, "Mô phỏng 4D theo thời gian"), // adZ
+		(33512, "4-D timeline simulation"), // adz
+		(33535, "report.excel"), // aEA
+		(33547, "Báo cáo Excel"), // aEa
+		(33562, "Excel report"), // aEB
+		(33574, "report.spreadsheet"), // aEb
+		(33592, "▤"), // aEC
+		(33595, "Bảng tính dữ liệu"), // aEc
+		(33619, "Data spreadsheet"), // aED
+		(33635, "system.settings"), // aEd
+		(33650, "⚙"), // aEE
+		(33653, "Cài đặt"), // aEe
+		(33664, "Settings"), // aEF
+		(33672, "system.theme"), // aEf
+		(33684, "Đổi giao diện sáng/tối"), // aEG
+		(33714, "Alt+Shift+D"), // aEg
+		(33725, "system.licence"), // aEH
+		(33739, "★"), // aEh
+		(33742, "Bản quyền"), // aEI
+		(33755, "Licence"), // aEi
+		(33762, "view.holdpin"), // aEJ
+		(33774, "↪"), // aEj
+		(33777, "Ghim khu vực vào ảnh bản vẽ"), // aEK
+		(33813, "Hold the zone on the plan photo"), // aEk
+		(33844, ""), // aEL
+		(33844, "system.updates"), // aEl
+		(33858, "↻"), // aEM
+		(33861, "Kiểm tra cập nhật"), // aEm
+		(33884, "Check for updates"), // aEN
+		(33901, "system.shortcuts"), // aEn
+		(33917, "⌨"), // aEO
+		(33920, "Phím tắt"), // aEo
+		(33931, "Keyboard shortcuts"), // aEP
+		(33949, "system.about"), // aEp
+		(33961, "Giới thiệu"), // aEQ
+		(33975, "About"), // aEq
+		(33980, "Giao diện sáng"), // aER
+		(33997, "Giao diện tối"), // aEr
+		(34014, "Light theme"), // aES
+		(34025, "Dark theme"), // aEs
+		(34035, "☼"), // aET
+		(34038, "☾"), // aEt
+		(34041, "_toastLabel"), // aEU
+		(34052, "save"), // aeD
+		(34056, "undo"), // aed
+		(34060, "redo"), // aeE
+		(34064, "zonelist"), // aee
+		(34072, "excel"), // aeF
+		(34077, "▾"), // aef
+		(34080, "heatmap"), // aeJ
+		(34087, "callouts"), // aeK
+		(34095, "fullscreen"), // aeL
+		(34105, "statistics"), // aem
+		(34115, " (Alt+"), // aeO
+		(34121, "open"), // aeo
+		(34125, "info"), // aeP
+		(34129, "new"), // aep
+		(34132, "saveas"), // aeQ
+		(34138, "ortho"), // aeq
+		(34143, "pdf"), // aeR
+		(34146, "shortcuts"), // aer
+		(34155, "settings"), // aeS
+		(34163, "updates"), // aes
+		(34170, "resetzoom"), // aeT
+		(34179, "holdpin"), // aet
+		(34186, "simulation"), // aeU
+		(34196, "zonecsv"), // aeu
+		(34203, "transfer"), // aeV
+		(34211, "spreadsheet"), // aev
+		(34222, "kanban"), // aeW
+		(34228, "↶"), // aew
+		(34231, "↷"), // aeX
+		(34234, "Mở dự án"), // aex
+		(34247, "Open project"), // aeY
+		(34259, "⇊"), // aey
+		(34262, "Save as"), // aeZ
+		(34269, "Danh sách khu vực"), // aez
+		(34289, "Zone list"), // aFA
+		(34298, "Bản đồ nhiệt tiến độ"), // aFa
+		(34330, "Progress heatmap"), // aFB
+		(34346, "Hiện/ẩn chú thích công việc"), // aFb
+		(34382, "Show/hide task callouts"), // aFC
+		(34405, "Toàn màn hình"), // aFc
+		(34421, "Full screen"), // aFD
+		(34432, "Đặt lại khung nhìn"), // aFd
+		(34456, "Ghim khu vực vào ảnh bản vẽ này"), // aFE
+		(34497, "Hold the zone on this plan photo"), // aFe
+		(34529, "Thống kê và lọc công việc"), // aFF
+		(34563, "Chế độ vuông góc"), // aFf
+		(34586, "Ortho mode"), // aFG
+		(34596, "⇄"), // aFg
+		(34599, "Chuyển dữ liệu giữa các dự án"), // aFH
+		(34640, "Transfer data between projects"), // aFh
+		(34670, "Bảng Kanban"), // aFI
+		(34683, "Kanban board"), // aFi
+		(34695, "Mô phỏng 4D theo thời gian"), // aFJ
+		(34726, "4-D timeline simulation"), // aFj
+		(34749, "Xuất CSV của khu vực đang mở"), // aFK
+		(34786, "Export the open zone as CSV"), // aFk
+		(34813, "Bảng tính dữ liệu dự án"), // aFL
+		(34846, "Project data spreadsheet"), // aFl
+		(34870, "Thông tin dự án"), // aFM
+		(34889, "Project information"), // aFm
+		(34908, "Cài đặt"), // aFN
+		(34919, "Settings"), // aFn
+		(34927, "Kiểm tra cập nhật"), // aFO
+		(34950, "Check for updates"), // aFo
+		(34967, "Phím tắt"), // aFP
+		(34978, "Keyboard shortcuts"), // aFp
+		(34996, "Vùng đám mây"), // afC
+		(35012, "Bản quyền phần mềm"), // afx
+		(35038, "Bản quyền phần mềm (chế độ phát triển)"), // afY
+		(35092, "Kích hoạt bản quyền Zalroren"), // afy
+		(35127, "1. Mã máy (gửi mã này cho nhà cung cấp)"), // afZ
+		(35175, "Consolas"), // afz
+		(35183, "Sao chép mã máy"), // aGA
+		(35201, "2. Mã kích hoạt nhận từ nhà cung cấp"), // aGa
+		(35248, "Dán mã kích hoạt vào đây"), // aGB
+		(35280, "Kích hoạt"), // aGb
+		(35292, "Kích hoạt lại"), // aGC
+		(35310, "Dùng thử 5 ngày"), // aGc
+		(35329, "Xóa bản quyền"), // aGD
+		(35347, "Tối ưu dung lượng ảnh của dự án? Ảnh lớn sẽ được nén lại và thay cho bản gốc."), // aGd
+		(35455, "Optimize the project's images? Large images are recompressed; the originals are replaced."), // aGE
+		(35544, "Đã kiểm tra "), // aGe
+		(35560, " ảnh, tối ưu "), // aGF
+		(35578, " ảnh, tiết kiệm "), // aGf
+		(35600, "Images checked: "), // aGG
+		(35616, ", optimized: "), // aGg
+		(35629, ", space saved: "), // aGH
+		(35644, "Không tối ưu được ảnh: "), // aGh
+		(35677, "https://product.example/"), // ahU
+		(35701, "Nhấp vào ảnh để đặt công việc."), // aIk
+		(35745, "_clip_"), // aIn
+		(35751, "Progress"), // akU
+		(35759, "Name"), // akX
+		(35763, "▲"), // alP
+		(35766, "Thêm bản vẽ"), // alp
+		(35782, "Add sheet"), // alQ
+		(35791, "▼"), // alq
+		(35794, "Đổi tên bản vẽ"), // alR
+		(35816, "Rename sheet"), // alr
+		(35828, "✎"), // amN
+		(35831, "#D35400"), // aNx
+		(35838, "#8E44AD"), // aNy
+		(35845, "#2980B9"), // aNz
+		(35852, "Mẫu khu vực"), // anw
+		(35867, "Zone templates"), // anX
+		(35881, "⌂ "), // aOk
+		(35885, "▦ "), // aOL
+		(35889, "⚡ "), // aOl
+		(35893, "✧ "), // aOM
+		(35897, "công việc"), // aOm
+		(35909, "tasks"), // aON
+		(35914, "✎ Sửa khung"), // aol
+		(35929, "Màu khu vực"), // aoN
+		(35943, "Zone colour"), // aon
+		(35954, "▲ "), // aPB
+		(35958, "▼ "), // aPG
+		(35962, "Không thể dán ảnh: "), // aPK
+		(35987, "No"), // apD
+		(35989, "Chuyển bản vẽ xuống"), // apd
+		(36016, "Move the sheet down"), // apE
+		(36035, "Chuyển bản vẽ lên"), // ape
+		(36059, "Move the sheet up"), // apF
+		(36076, "+ "), // apf
+		(36078, "✏ "), // apG
+		(36082, "▣ "), // apg
+		(36086, "Thay ảnh bản vẽ"), // apH
+		(36107, "Replace the sheet image"), // aph
+		(36130, "▤ "), // apI
+		(36134, "Nạp ảnh bản vẽ..."), // api
+		(36159, "Load the sheet image..."), // apJ
+		(36182, "Chuyển lên"), // apj
+		(36195, "Move up"), // apK
+		(36202, "Chuyển xuống"), // apk
+		(36218, "Move down"), // apL
+		(36227, "✕ "), // apl
+		(36231, "Xóa bản vẽ"), // apM
+		(36246, "Delete sheet"), // apm
+		(36258, "+ Thêm"), // apN
+		(36265, "Thay ảnh"), // apn
+		(36275, "+ Khu vực"), // apO
+		(36286, "+ Add Zone"), // apo
+		(36296, "Nhấp để mở tab khu vực"), // apP
+		(36327, "Click to open the zone's tab"), // app
+		(36355, "Sửa khung"), // apQ
+		(36366, "Edit Frame"), // apq
+		(36376, "◇ Hình dạng"), // apR
+		(36392, "◇ Shape"), // apr
+		(36401, "Sao chép tên"), // apS
+		(36415, "Copy name"), // aps
+		(36424, "Phóng to khu vực"), // apT
+		(36443, "Zoom to zone"), // apt
+		(36455, "Đổi tên"), // apU
+		(36466, "Duplicate"), // apu
+		(36475, "Delete"), // apV
+		(36481, "✕"), // apv
+		(36484, "+ Add"), // apW
+		(36489, "Thay ảnh"), // apw
+		(36499, "Image"), // apX
+		(36504, "Mẫu danh mục kiểm tra"), // apx
+		(36531, "Checklist templates"), // apY
+		(36550, "Kết cấu"), // apy
+		(36561, "Structure"), // apZ
+		(36570, "Kiến trúc"), // apz
+		(36582, "Architecture"), // aQA
+		(36594, "Quản lý mẫu..."), // aQa
+		(36613, "Manage templates..."), // aQB
+		(36632, "Điểm"), // aQb
+		(36639, "Đường thẳng"), // aQC
+		(36656, "Chưa chọn khu vực"), // aQc
+		(36678, "No zone selected"), // aQD
+		(36694, "✎ Edit Frame"), // aQd
+		(36708, "Chưa có công việc"), // aQE
+		(36730, "No tasks yet"), // aQe
+		(36742, " việc · "), // aQF
+		(36753, " xong · "), // aQf
+		(36762, " tasks · "), // aQG
+		(36772, " done · "), // aQg
+		(36781, "◷ Từ "), // aQH
+		(36790, "◷ From "), // aQh
+		(36799, "◷ Đến "), // aQI
+		(36810, "◷ Until "), // aQi
+		(36820, "◷ Chưa có ngày"), // aQJ
+		(36839, "◷ No dates"), // aQj
+		(36851, "Tên bản vẽ mới:"), // aQK
+		(36873, "Bản vẽ mới"), // aQk
+		(36889, "Tên bản vẽ:"), // aQL
+		(36905, "Không thể xóa bản vẽ duy nhất của dự án."), // aQl
+		(36960, "Thông báo"), // aQM
+		(36971, "Xóa bản vẽ \""), // aQm
+		(36988, "\" cùng "), // aQN
+		(36996, " khu vực trên đó?"), // aQn
+		(37018, "⚡"), // aQs
+		(37021, "Công cụ vẽ"), // aQT
+		(37036, "Drawing tools"), // aQt
+		(37049, "Xuất báo cáo khu vực"), // aQU
+		(37075, "Ẩn việc xong"), // aQu
+		(37091, "Hide done"), // aQV
+		(37100, "Ẩn các công việc đã hoàn thành"), // aQv
+		(37140, "Hide completed tasks"), // aQW
+		(37160, "Mở thư mục dữ liệu"), // aQw
+		(37187, "⇩ "), // aQX
+		(37191, "Xuất"), // aQx
+		(37197, "Export"), // aQY
+		(37203, "Xuất danh sách công việc của khu vực"), // aQy
+		(37249, "Export the zone's tasks"), // aQZ
+		(37272, "Xuất CSV"), // aQz
+		(37282, "Export CSV"), // aqA
+		(37292, "▦ "), // aqa
+		(37296, "Xuất Excel"), // aqB
+		(37308, "Export Excel"), // aqb
+		(37320, "Click on the photo to place the task."), // aqd
+		(37357, "Điểm"), // aqe
+		(37364, "Point"), // aqF
+		(37369, "Giữ tỉ lệ"), // aqf
+		(37384, "Giữ nguyên tỉ lệ ảnh"), // aqG
+		(37413, "Keep the photo's aspect ratio"), // aqg
+		(37442, " ★"), // aqm
+		(37446, "Ảnh "), // aqN
+		(37452, "Vùng chữ nhật"), // aqn
+		(37470, "Rectangle Area"), // aqO
+		(37484, "Cloud Area"), // aqo
+		(37494, "Điểm đánh dấu"), // aqP
+		(37514, "Point marker"), // aqp
+		(37526, "▭ "), // aqQ
+		(37530, "Hình chữ nhật"), // aqq
+		(37548, "Rectangle"), // aqR
+		(37557, "◯ "), // aqr
+		(37561, "Hình tròn"), // aqS
+		(37572, "Circle"), // aqs
+		(37578, "➔ "), // aqT
+		(37582, "Mũi tên"), // aqt
+		(37591, "Arrow"), // aqU
+		(37596, "╱ "), // aqu
+		(37600, "Đường thẳng"), // aqV
+		(37617, "Line"), // aqv
+		(37621, "☁ "), // aqW
+		(37625, "Đám mây"), // aqw
+		(37635, "Cloud"), // aqX
+		(37640, "Bộ nhớ tạm không có ảnh."), // aqx
+		(37674, "Ảnh chụp màn hình "), // aqY
+		(37698, "Không thể chụp màn hình: "), // aqy
+		(37730, "Chọn ảnh khu vực"), // aqZ
+		(37752, "Choose a zone photo"), // aqz
+		(37771, "Xóa ảnh của khu vực này?"), // aRA
+		(37803, "Nhấp để khép kín"), // aRa
+		(37826, "Click to close"), // aRB
+		(37840, "_drop_"), // aRb
+		(37846, "LocationPin"), // aRj
+		(37857, "ReviewIcon"), // aRK
+		(37867, "OrderNo"), // aRT
+		(37874, " ◷"), // aRV
+		(37878, " ✓"), // aRv
+		(37882, " ✐"), // aRW
+		(37886, "Xây tô"), // aRw
+		(37894, "Điện"), // aRX
+		(37901, "Khác"), // aRx
+		(37906, "Site preparation"), // aRY
+		(37922, "Foundation"), // aRy
+		(37932, "Rough structure"), // aRZ
+		(37947, "Masonry and plastering"), // aRz
+		(37969, "Plumbing"), // arA
+		(37977, "Finishing"), // ara
+		(37986, "Architecture"), // arB
+		(37998, "Fire protection"), // arb
+		(38013, "Other"), // arC
+		(38018, "✍"), // arc
+		(38021, "(Không)"), // arD
+		(38029, "(None)"), // ard
+		(38035, "(không rõ lỗi)"), // aSF
+		(38053, "Lỗi chưa được xử lý"), // aSf
+		(38082, "(không rõ lỗi)"), // aSG
+		(38100, "Lỗi giao diện"), // aSg
+		(38117, "ZalrorenImages/plan.jpg"), // aSH
+		(38140, "ZalrorenImages/"), // aSh
+		(38155, "Đang in biên bản họp: trang "), // asA
+		(38189, "..."), // asa
+		(38192, "Đang in trang ảnh mặt bằng "), // asB
 		(115893, ")..."), // asb
 		(115897, "Printing plan page "), // asC
 		(115916, ")  |  Số vị trí: "), // asc
@@ -2745,5 +3603,15 @@ internal partial class ben
 		(116372, "Đang in phiếu kiểm tra nội bộ: tr. "), // asK
 		(116425, "UpdateServiceUrl"), // asL
 		(117187, " ÂL"), // asP
+		(117755, "Công cụ đường thẳng"), // aTB
+		(117783, "Đường kẻ "), // aTb
+		(117798, "Dung sai cho phép: "), // aTC
+		(117818, "Tiêu đề nhóm kiểm tra"), // aTc
+		(117846, "Đã thêm "), // aTD
+		(117857, " điểm kiểm tra thuộc công tác "), // aTd
+		(117896, ").\nCác khu vực chưa có trên bản vẽ: hãy chọn khu vực rồi nhấp lên bản vẽ."), // aTE
+		(117993, "Created "), // aTe
+		(118001, " checklist zones from "), // aTF
+		(118023, ").\nThey are not on the plan yet: pick one, then click the plan to place it."), // aTf
 	};
 }
