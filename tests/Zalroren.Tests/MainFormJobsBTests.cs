@@ -1,0 +1,439 @@
+using System.Reflection;
+using Zalroren.Controls;
+using Zalroren.Forms;
+using Zalroren.Models;
+using Zalroren.Services;
+
+namespace Zalroren.Tests;
+
+/// <summary>The window's screens and plan-photo jobs, run from their menu items, hotkeys and panel events: each opens
+/// with the window's project and its result comes back to the project, the canvas and the pin list.</summary>
+public class MainFormJobsBTests
+{
+    private sealed class Window : IDisposable
+    {
+        public MainForm Form { get; }
+        private readonly LicenseSandbox _licence = new();
+
+        public Window()
+        {
+            Assert.True(LicenseService.ActivateTrial().success);
+            Form = new MainForm { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(1400, 860) };
+            Form.Show();
+            Pump();
+        }
+
+        public ProjectService Project => Get<ProjectService>("projectService");
+        public FloorPlanControl Canvas => Get<FloorPlanControl>("floorPlanControl");
+        public PinListPanel PinList => Get<PinListPanel>("pinListPanel");
+        public FloorPlanSheet Sheet => Project.ActiveSheet!;
+        public PlanPhoto? Photo => Get<PlanPhoto?>("currentPhoto");
+
+        public T Get<T>(string field) => (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Form)!;
+
+        public ToolStripMenuItem Menu(params string[] path)
+        {
+            ToolStripItemCollection items = Form.MainMenuStrip!.Items;
+            ToolStripMenuItem? item = null;
+            foreach (var text in path)
+            {
+                item = items.OfType<ToolStripMenuItem>().First(i => Plain(i.Text) == text);
+                item.ShowDropDown();
+                item.HideDropDown();
+                items = item.DropDownItems;
+            }
+            return item!;
+        }
+
+        public void Key(Keys keys)
+        {
+            typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Form, new object[] { new Message(), keys });
+            Pump();
+        }
+
+        // Runs a user action that opens a modal dialog and answers the dialog.
+        // Runs a user action that opens several dialogs one after another, answering each in turn.
+        public void Run(Action action, params Action<Form>[] answers)
+        {
+            var answered = new HashSet<Form>();
+            Exception? failure = null;
+            int next = 0;
+            using var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (_, _) =>
+            {
+                var top = Application.OpenForms[Application.OpenForms.Count - 1];
+                if (top == Form || answered.Contains(top) || next >= answers.Length || !top.Visible) return;
+                answered.Add(top);
+                try { answers[next++](top); }
+                catch (Exception ex) { failure ??= ex; top.Close(); }
+            };
+            timer.Start();
+            action();
+            Pump();
+            if (failure != null) throw new Exception("answering " + failure.Message, failure);
+            Assert.Equal(answers.Length, next);
+        }
+
+        public void Dispose()
+        {
+            Form.Hide();
+            typeof(ProjectService).GetProperty("IsDirty")!.SetValue(Project, false);
+            Form.Dispose();
+            _licence.Dispose();
+        }
+    }
+
+    private static string Plain(string text) => text.Replace("&", "");
+
+    private static void Pump()
+    {
+        for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(10); }
+    }
+
+    private static void Raise(object target, string eventName, params object?[] args) =>
+        ((Delegate)target.GetType().GetField(eventName, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(target)!).DynamicInvoke(args);
+
+    private static void ClickButton(Form dialog, DialogResult result) =>
+        UiTestHelper.All(dialog).OfType<Button>().First(b => b.DialogResult == result).PerformClick();
+
+    private static void Ok(Form box) => UiTestHelper.All(box).OfType<Button>().First().PerformClick();
+
+    private static void Type(Form dialog, string text)
+    {
+        UiTestHelper.All(dialog).OfType<TextBox>().First(t => !t.ReadOnly).Text = text;
+        ClickButton(dialog, DialogResult.OK);
+    }
+
+    private static void ChooseFile(Form dialog, string path)
+    {
+        var box = UiTestHelper.All(dialog).FirstOrDefault(c => c is ComboBox { DropDownStyle: ComboBoxStyle.DropDown } || c is TextBox { ReadOnly: false });
+        box!.Text = path;
+        UiTestHelper.All(dialog).OfType<Button>().First(b => b.DialogResult == DialogResult.OK || Plain(b.Text) is "Open" or "Save").PerformClick();
+    }
+
+    // A zone on the active sheet with one task, and a second sheet with a zone and a task.
+    private static (Pin pin, TaskItem task, FloorPlanSheet other, Pin otherPin, TaskItem otherTask) Zones(Window window)
+    {
+        var pin = window.Project.AddPin(window.Sheet, 0.4f, 0.4f, "Khu A", "#FF0000", null, true);
+        var task = new TaskItem { Title = "Xây tường", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(3) };
+        pin.Tasks.Add(task);
+        var first = window.Sheet;
+        var other = window.Project.AddSheet("Tầng 2");
+        var otherPin = window.Project.AddPin(other, 0.6f, 0.6f, "Khu B", "#00FF00", null, true);
+        var otherTask = new TaskItem { Title = "Trát tường", StartDate = DateTime.Today.AddDays(-5), EndDate = DateTime.Today.AddDays(-2) };
+        otherPin.Tasks.Add(otherTask);
+        window.Project.SetActiveSheet(window.Project.Project.Sheets.IndexOf(first));
+        window.PinList.RefreshSheetCombo();
+        window.PinList.RefreshPinGrid();
+        return (pin, task, other, otherPin, otherTask);
+    }
+
+    // ── screens ──
+
+    [Fact]
+    public void KanbanOpensWithTheProjectAndGoesToTheChosenTask()
+    {
+        using var window = new Window();
+        var (_, _, other, otherPin, otherTask) = Zones(window);
+
+        window.Run(() => window.Menu("Xem", "Bảng Kanban...").PerformClick(), dialog =>
+        {
+            var kanban = Assert.IsType<KanbanViewForm>(dialog);
+            Raise(kanban, "TaskNavigateRequested", otherPin, otherTask);
+            kanban.Close();
+        });
+
+        Assert.Same(other, window.Project.ActiveSheet);
+        Assert.Same(otherPin, window.Canvas.SelectedPin);
+    }
+
+    [Fact]
+    public void SheetGanttOpensOnTheActiveSheetAndSelectsTheChosenZone()
+    {
+        using var window = new Window();
+        var (pin, task, _, _, _) = Zones(window);
+
+        window.Run(() => window.Key(Keys.Control | Keys.G), dialog =>
+        {
+            var gantt = Assert.IsType<SheetGanttForm>(dialog);
+            Raise(gantt, "TaskNavigateRequested", pin, task);
+            gantt.Close();
+        });
+
+        Assert.Same(pin, window.Canvas.SelectedPin);
+        Assert.Equal(task.Id, window.Canvas.PendingCalloutTaskId);
+    }
+
+    [Fact]
+    public void ProjectSpreadsheetSavesItsEditsIntoTheWindowsProject()
+    {
+        using var window = new Window();
+        var (_, task, _, _, _) = Zones(window);
+
+        window.Run(() => window.Key(Keys.Control | Keys.R), dialog =>
+        {
+            var sheet = Assert.IsType<ProjectDataSpreadsheetForm>(dialog);
+            var grid = UiTestHelper.All(sheet).OfType<DataGridView>().First(g => g.Columns.Contains(Loc.T("MsgTaskTitle")));
+            var row = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[Loc.T("MsgTaskTitle")].Value, "Xây tường"));
+            row.Cells[Loc.T("MsgAssignee")].Value = "Minh";
+            UiTestHelper.WhileModal(() => { UiTestHelper.Click(sheet, Loc.T("MsgN750")); return 0; }, Ok);
+        });
+
+        Assert.Equal("Minh", task.Assignee);
+        Assert.True(window.Project.IsDirty);
+    }
+
+    [Fact]
+    public void DataFilterNavigationSelectsThePinOnItsSheet()
+    {
+        using var window = new Window();
+        var (_, _, other, otherPin, otherTask) = Zones(window);
+
+        window.Run(() => window.Key(Keys.Control | Keys.Shift | Keys.F), dialog =>
+        {
+            var filter = Assert.IsType<DataFilterForm>(dialog);
+            var grid = UiTestHelper.All(filter).OfType<DataGridView>().First(g => g.Columns.Contains("Title"));
+            UiTestHelper.All(filter).OfType<ComboBox>().Single().SelectedIndex = 1;
+            Assert.Equal(new[] { "Trát tường" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Title"].Value));
+            typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)!
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
+            if (filter.Visible) filter.Close();
+        });
+
+        Assert.Same(other, window.Project.ActiveSheet);
+        Assert.Same(otherPin, window.Canvas.SelectedPin);
+        Assert.Equal(otherPin.Id, window.Canvas.ActivePinId);
+        Assert.Equal(otherTask.Id, window.Canvas.PendingCalloutTaskId);
+    }
+
+    [Fact]
+    public void DocumentsRegisterSavesIntoTheWindowsProject()
+    {
+        using var window = new Window();
+        window.Project.IsDirty = false;
+
+        window.Run(() => window.Menu("Công cụ", "Sổ đăng ký hồ sơ...").PerformClick(), dialog =>
+        {
+            var register = Assert.IsType<DocsRegisterForm>(dialog);
+            var grid = UiTestHelper.All(register).OfType<DataGridView>().Single();
+            UiTestHelper.ClickTool(register, "+ Thêm dòng");
+            grid.EndEdit();
+            grid.Rows[grid.Rows.Count - 1].Cells[Strings.Prop_WorkType].Value = "Trát tường";
+            UiTestHelper.WhileModal(() => { UiTestHelper.Click(register, "Lưu"); return 0; }, box => UiTestHelper.Click(box, "OK"));
+            if (register.Visible) register.Close();
+        });
+
+        Assert.Contains(window.Project.Project.DocsRegister, d => d.WorkType == "Trát tường");
+        Assert.True(window.Project.IsDirty);
+    }
+
+    [Fact]
+    public void ProjectInfoRenamesTheProjectAndTheTitleFollows()
+    {
+        using var window = new Window();
+
+        window.Run(() => window.Menu("Tệp", "Thông tin dự án...").PerformClick(), dialog =>
+        {
+            UiTestHelper.All(dialog).OfType<TextBox>().First().Text = "Trường tiểu học Hòa An";
+            UiTestHelper.Click(dialog, "Lưu");
+        });
+
+        Assert.Equal("Trường tiểu học Hòa An", window.Project.Project.Name);
+        Assert.True(window.Project.IsDirty);
+        Assert.Contains("Trường tiểu học Hòa An", window.Form.Text);
+    }
+
+    [Fact]
+    public void ZoneTemplateManagerMakesAZoneWithTheTemplatesTasks()
+    {
+        using var window = new Window();
+        ZoneTemplate? applied = null;
+
+        window.Run(() => window.Menu("Công cụ", "Quản lý mẫu khu vực...").PerformClick(), dialog =>
+        {
+            var manager = Assert.IsType<ZoneTemplateManagerForm>(dialog);
+            UiTestHelper.All(manager).OfType<Button>().First(b => b.Text.StartsWith("✓")).PerformClick();
+            applied = manager.SelectedTemplateForApply;
+        }, input => Type(input, "Khu mẫu"), Ok);
+
+        Assert.NotNull(applied);
+        var zone = window.Sheet.Pins.Single(p => p.Name == "Khu mẫu");
+        Assert.Equal(applied!.Tasks.Select(t => t.Title), zone.Tasks.Select(t => t.Title));
+        Assert.Same(zone, window.Canvas.SelectedPin);
+        Assert.True(window.Project.IsDirty);
+    }
+
+    [Fact]
+    public void ChecklistTemplateFromThePinListAddsItsItemsAsZones()
+    {
+        using var window = new Window();
+        var template = InspectionChecklistCatalog.GetByCategory(aua.ben.dC()).First();
+
+        window.Run(() => Raise(window.PinList, "AddChecklistTemplateRequested", template), Ok);
+
+        Assert.Equal(template.Items.Select(i => i.Title), window.Sheet.Pins.Select(p => p.Name));
+        Assert.Same(window.Sheet.Pins[0], window.Canvas.SelectedPin);
+        Assert.True(window.Project.UndoRedo.CanUndo);
+    }
+
+    [Fact]
+    public void NotePlanEditorOpensOnTheCalloutAndKeepsTheNote()
+    {
+        using var window = new Window();
+        var pin = window.Project.AddPin(window.Sheet, 0.4f, 0.4f, "Khu A", "#FF0000", null, true);
+
+        window.Run(() => Raise(window.Canvas, "CalloutDoubleClicked", pin), dialog =>
+        {
+            var editor = Assert.IsType<NotePlanEditorForm>(dialog);
+            UiTestHelper.All(editor).OfType<TextBox>().First(t => !t.ReadOnly && t.Multiline).Text = "Kiểm tra cốt thép";
+            UiTestHelper.Click(editor, "Lưu");
+        });
+
+        Assert.Contains("Kiểm tra cốt thép", pin.NoteContent);
+        Assert.True(window.Project.IsDirty);
+        Assert.True(window.Project.UndoRedo.CanUndo);
+    }
+
+    // ── plan photos ──
+
+    // The window with two plan photos on its sheet, the first one shown.
+    private static Window WithTwoPhotos(TestFiles files)
+    {
+        var window = new Window();
+        Raise(window.Canvas, "ImageFilesDropped", (object)new[] { files.PlanImage("mot.png"), files.PlanImage("hai.png") });
+        Pump();
+        window.Form.GetType().GetMethod("LoadPlanPhoto", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(window.Form, new object[] { window.Sheet.Photos[0], false });
+        return window;
+    }
+
+    private static ToolStripItem StatusItem(Window window, string field) => window.Get<ToolStripItem>(field);
+
+    [Fact]
+    public void AddsAPlanPhotoFromTheToolbarAndFromAnImageDroppedOnTheCanvas()
+    {
+        using var files = new TestFiles();
+        using var window = new Window();
+        string image = files.PlanImage("mat-bang.png");
+
+        window.Run(() => window.Menu("Bản vẽ", "Thêm ảnh bản vẽ độc lập...").PerformClick(), dialog => ChooseFile(dialog, image));
+        var added = window.Sheet.Photos.Single();
+        Assert.Equal("mat-bang", added.Name);
+        Assert.True(File.Exists(window.Project.ResolveDataPath(added.ImagePath)));
+        Assert.Same(added, window.Photo);
+
+        using (var dropped = new Bitmap(300, 200)) Raise(window.Canvas, "ImageDropped", dropped);
+        Pump();
+        Assert.Equal(2, window.Sheet.Photos.Count);
+        Assert.Same(window.Sheet.Photos[1], window.Photo);
+        Assert.Equal(window.Sheet.Photos[1].Id, window.Canvas.CurrentPlanId);
+        Assert.True(window.Project.IsDirty);
+    }
+
+    [Fact]
+    public void PastesAPlanPhotoFromTheClipboard()
+    {
+        using var files = new TestFiles();
+        using var window = new Window();
+        Clipboard.SetFileDropList(new System.Collections.Specialized.StringCollection { files.PlanImage("dan.png") });
+
+        window.Run(() => window.Key(Keys.Control | Keys.Shift | Keys.V), Ok);
+
+        var pasted = window.Sheet.Photos.Single();
+        Assert.True(File.Exists(window.Project.ResolveDataPath(pasted.ImagePath)));
+        Assert.Same(pasted, window.Photo);
+    }
+
+    [Fact]
+    public void ReplacesTheSheetPhotoFromThePinList()
+    {
+        using var files = new TestFiles();
+        using var window = WithTwoPhotos(files);
+        string image = files.PlanImage("moi.png");
+
+        window.Run(() => Raise(window.PinList, "SheetImageReplaceRequested", window.Sheet, ""), dialog => ChooseFile(dialog, image), Ok);
+
+        Assert.Contains("moi", window.Sheet.ImagePath);
+        Assert.Equal(window.Sheet.ImagePath, window.Sheet.Photos[0].ImagePath);
+        Assert.True(File.Exists(window.Project.ResolveDataPath(window.Sheet.ImagePath)));
+        Assert.True(window.Project.IsDirty);
+    }
+
+    [Fact]
+    public void ScreenshotOfADraggedRegionBecomesAPlanPhoto()
+    {
+        using var window = new Window();
+
+        window.Run(() => StatusItem(window, "_screenshotBtn").PerformClick(), overlay =>
+        {
+            void Mouse(string handler, int x, int y) =>
+                typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)!
+                    .Invoke(overlay, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            Mouse("OnMouseDown", 100, 100);
+            Mouse("OnMouseMove", 300, 250);
+            Mouse("OnMouseUp", 300, 250);
+        }, Ok);
+
+        var photo = window.Sheet.Photos.Single();
+        using var saved = Image.FromFile(window.Project.ResolveDataPath(photo.ImagePath));
+        Assert.Equal(new Size(200, 150), saved.Size);
+        Assert.Same(photo, window.Photo);
+    }
+
+    [Fact]
+    public void ManagerFromTheStatusBarShowsThePhotoChosenThere()
+    {
+        using var files = new TestFiles();
+        using var window = WithTwoPhotos(files);
+
+        window.Run(() => StatusItem(window, "_statusActionBtn").PerformClick(), dialog =>
+        {
+            var pane = UiTestHelper.All(dialog).OfType<PhotoManagementPane>().Single();
+            Raise(pane, "PhotoSelected", pane.Items.Single(i => i.DisplayName == "hai"));
+            UiTestHelper.Click(dialog, "Xong");
+        });
+
+        Assert.Equal("hai", window.Photo!.Name);
+        Assert.Equal(window.Photo.Id, window.Canvas.CurrentPlanId);
+    }
+
+    [Fact]
+    public void SwitchesPlanPhotosWithPreviousNextAndTheSwitcher()
+    {
+        using var files = new TestFiles();
+        using var window = WithTwoPhotos(files);
+        var (first, second) = (window.Sheet.Photos[0], window.Sheet.Photos[1]);
+
+        window.Menu("Bản vẽ", "Ảnh bản vẽ sau").PerformClick();
+        Assert.Same(second, window.Photo);
+        window.Menu("Bản vẽ", "Ảnh bản vẽ trước").PerformClick();
+        Assert.Same(first, window.Photo);
+
+        var switcher = window.Get<ToolStripDropDownButton>("toolDropDown2");
+        Assert.True(switcher.Visible);
+        switcher.ShowDropDown();
+        switcher.DropDownItems.Cast<ToolStripItem>().First(i => i.Text.StartsWith("2. hai")).PerformClick();
+        switcher.HideDropDown();
+        Assert.Same(second, window.Photo);
+        Assert.Equal(second.Id, window.Canvas.CurrentPlanId);
+        Assert.StartsWith(LocalizationService.PlanLabel + "2", switcher.Text);
+    }
+
+    [Fact]
+    public void OptimizesThePlanImagesOfTheProject()
+    {
+        using var files = new TestFiles();
+        using var window = new Window();
+        string folder = Path.Combine(window.Project.EnsureDataFolder(), "photos");
+        Directory.CreateDirectory(folder);
+        string png = Path.Combine(folder, "lon.png");
+        File.Copy(files.PlanImage("lon.png", 3000, 2000), png);
+        window.Sheet.Photos.Add(new PlanPhoto { ImagePath = window.Project.MakeRelativePath(png), Name = "lon", IsAvatar = true });
+
+        window.Run(() => window.Menu("Công cụ", "Tối ưu dung lượng ảnh...").PerformClick(), box => ClickButton(box, DialogResult.Yes), Ok);
+
+        var photo = window.Sheet.Photos.Single();
+        Assert.EndsWith(".jpg", photo.ImagePath);
+        Assert.True(File.Exists(window.Project.ResolveDataPath(photo.ImagePath)));
+        Assert.True(window.Project.IsDirty);
+    }
+}
