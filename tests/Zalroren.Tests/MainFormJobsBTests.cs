@@ -329,18 +329,24 @@ public class MainFormJobsBTests
         Assert.True(window.Project.IsDirty);
     }
 
+    // Mono's X11 clipboard hands no image (nor file list) back to the program (GetDataObject has no formats), so
+    // here Ctrl+Shift+V can only reach the paste job's answer to a clipboard without an image.
     [Fact]
-    public void PastesAPlanPhotoFromTheClipboard()
+    public void PasteWithoutAnImageOnTheClipboardSaysSoAndAddsNothing()
     {
-        using var files = new TestFiles();
         using var window = new Window();
-        Clipboard.SetFileDropList(new System.Collections.Specialized.StringCollection { files.PlanImage("dan.png") });
+        Clipboard.SetText("không phải ảnh");
+        string? said = null;
 
-        window.Run(() => window.Key(Keys.Control | Keys.Shift | Keys.V), Ok);
+        window.Run(() => window.Key(Keys.Control | Keys.Shift | Keys.V), box =>
+        {
+            said = string.Join(" ", UiTestHelper.All(box).Select(c => c.Text));
+            Ok(box);
+        });
 
-        var pasted = window.Sheet.Photos.Single();
-        Assert.True(File.Exists(window.Project.ResolveDataPath(pasted.ImagePath)));
-        Assert.Same(pasted, window.Photo);
+        Assert.Contains("Bộ nhớ tạm không có dữ liệu ảnh hợp lệ.", said);
+        Assert.Empty(window.Sheet.Photos);
+        Assert.Null(window.Photo);
     }
 
     [Fact]
