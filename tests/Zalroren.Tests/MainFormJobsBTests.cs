@@ -329,6 +329,27 @@ public class MainFormJobsBTests
         Assert.True(window.Project.IsDirty);
     }
 
+    [Fact]
+    public void ImportsTheJpegEmbeddedInAFileAsAPlanPhoto()
+    {
+        using var files = new TestFiles();
+        using var window = new Window();
+        string carrier = files.Path("ho-so.bin");
+        using (var jpeg = new MemoryStream())
+        {
+            using (var image = new Bitmap(200, 120)) image.Save(jpeg, System.Drawing.Imaging.ImageFormat.Jpeg);
+            File.WriteAllBytes(carrier, new byte[] { 1, 2, 3, 4 }.Concat(jpeg.ToArray()).Concat(new byte[] { 9, 9 }).ToArray());
+        }
+
+        window.Run(() => window.Menu("Tệp", "Nhập ảnh JPEG nhúng trong tệp...").PerformClick(), dialog => ChooseFile(dialog, carrier), Ok);
+
+        var photo = window.Sheet.Photos.Single();
+        Assert.Equal("ho-so", photo.Name);
+        using var saved = Image.FromFile(window.Project.ResolveDataPath(photo.ImagePath));
+        Assert.Equal(new Size(200, 120), saved.Size);
+        Assert.Same(photo, window.Photo);
+    }
+
     // Mono's X11 clipboard hands no image (nor file list) back to the program (GetDataObject has no formats), so
     // here Ctrl+Shift+V can only reach the paste job's answer to a clipboard without an image.
     [Fact]
