@@ -449,7 +449,7 @@ public partial class MainForm : Form
 
         if (commands.Length == 0)
         {
-            commands = new[] { aua.ben.aeD(), aua.ben.aed(), aua.ben.aeE(), aua.ben.aeo(), aua.ben.aeR() };
+            commands = QuickAccessCustomizeDialog.DefaultCommands;
         }
 
         _quickAccessMenu = new ToolStripDropDownButton(L("Truy cập nhanh ▾", "Quick access ▾"))
@@ -487,7 +487,7 @@ public partial class MainForm : Form
 
             item.Click += (s, e) =>
             {
-                var current = AppSettings.QuickAccessCommands;
+                var current = string.Join(",", commands);
                 var list = current.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
 
                 if (list.Contains(tag, StringComparer.OrdinalIgnoreCase))
@@ -514,6 +514,7 @@ public partial class MainForm : Form
         }
 
         _quickAccessMenu.DropDownItems.Add(new ToolStripSeparator());
+        _quickAccessMenu.DropDownItems.Add(new ToolStripMenuItem(L("Tùy chỉnh...", "Customize..."), null, OnCustomizeQuickAccess));
         var resetItem = new ToolStripMenuItem(
             Services.LocalizationService.IsEnglish ? "Reset to the default buttons" : "Về các nút mặc định",
             null, ResetQuickAddButtons);

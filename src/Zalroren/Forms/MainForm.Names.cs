@@ -149,7 +149,7 @@ public partial class MainForm
     private void F(object? s, EventArgs e) => OnSaveAsClick(s, e);
     private void f(object? s, EventArgs e) => OnQuickExportPdf(s, e);
     private void G(object? s, EventArgs e) => OnQuickExportExcel(s, e);
-    private void g(object? s, EventArgs e) => OnQuickAddSheet(s, e);
+    private void g(object? s, EventArgs e) => TogglePinList();
     private void H(object? s, EventArgs e) => OnToggleHeatmap(s, e);
     private void h(object? s, EventArgs e) => OnToggleLabels(s, e);
     private void I(object? s, EventArgs e) => OnToggleFullScreen(s, e);
