@@ -423,13 +423,19 @@ public class MainFormJobsCTests
 
         string? result = null;
         var check = window.Menu("Trợ giúp").DropDownItems.Cast<ToolStripItem>().First(i => Plain(i.Text).Contains("cập nhật"));
-        UiTestHelper.WhileModal(() => { check.PerformClick(); return 0; }, _ =>
+        // the check waits on its own dialog and then shows the result in another one
+        using (var poll = new System.Windows.Forms.Timer { Interval = 50 })
         {
-            var deadline = DateTime.Now.AddSeconds(10);
-            while (DateTime.Now < deadline && !Top.Text.Contains("Kết quả")) { Application.DoEvents(); Thread.Sleep(20); }
-            result = string.Join("\n", UiTestHelper.All(Top).Select(c => c.Text));
-            Top.Close();
-        });
+            poll.Tick += (_, _) =>
+            {
+                if (!Top.Text.StartsWith("Kết quả")) return;
+                poll.Stop();
+                result = string.Join("\n", UiTestHelper.All(Top).Select(c => c.Text));
+                Top.Close();
+            };
+            poll.Start();
+            check.PerformClick();
+        }
         Assert.Contains("9.0", result);
         Assert.Contains("PHIÊN BẢN MỚI", result);
     }

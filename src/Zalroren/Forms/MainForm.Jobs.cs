@@ -308,7 +308,9 @@ public partial class MainForm
 
     private void CloseLicenseDialog()
     {
-        var dialog = OwnedForms.LastOrDefault(f => f.Modal) ?? Form.ActiveForm;
+        // the licence dialog is the topmost modal form once its message box has closed (Mono lists no owned
+        // forms for a dialog shown with an owner, and has no active form under a bare X server)
+        var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f != this);
         if (dialog != null && dialog != this) dialog.DialogResult = DialogResult.OK;
     }
 }
