@@ -150,4 +150,32 @@ public class ScreenTests
         Assert.Equal(("Trường tiểu học Hòa An", "Công ty Xây dựng Số 5"), (service.Project.Name, service.Project.Contractor));
         Assert.True(service.UndoRedo.CanUndo);
     }
+
+    [Fact]
+    public void QuickAccessDialogSavesTheCommandsInTheOrderTicked()
+    {
+        string path = Path.Combine(AppSettings.AppDataFolder, "settings.json");
+        string? before = File.Exists(path) ? File.ReadAllText(path) : null;
+        try
+        {
+            AppSettings.QuickAccessCommands = "";
+            var keys = QuickAccessCustomizeDialog.Commands.Select(c => c.Key).ToArray();
+            using var dialog = new QuickAccessCustomizeDialog();
+            var result = UiTestHelper.WhileModal(dialog.ShowDialog, form =>
+            {
+                var list = UiTestHelper.All(form).OfType<CheckedListBox>().Single();
+                list.SetItemChecked(1, false);
+                list.SetItemChecked(3, true);
+                UiTestHelper.Click(form, "Lưu");
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(string.Join(",", keys[0], keys[2], keys[4], keys[6], keys[3]), AppSettings.QuickAccessCommands);
+        }
+        finally
+        {
+            if (before == null) File.Delete(path); else File.WriteAllText(path, before);
+            AppSettings.Load();
+        }
+    }
 }
