@@ -27,6 +27,7 @@ public class LicenseTests
     {
         using var machine = new LicenseSandbox();
         Assert.True(LicenseService.ActivateTrial().success);
+        machine.Settle();
 
         LicenseService.ClearLicense();
         Assert.False(LicenseService.IsLicensed);
@@ -93,6 +94,7 @@ internal sealed class LicenseSandbox : IDisposable
     private readonly List<string> _newFolders = new();
     private readonly bool _registryRootExisted;
     private readonly object? _usedW, _usedKf;
+    private readonly int _busyThreads = BusyThreads();
 
     public string LicenseFile => Path.Combine(AppSettings.AppDataFolder, ZalrorenRes.lic);
     public string ClockFile => Path.Combine(AppSettings.AppDataFolder, ZalrorenRes.clk);
@@ -115,6 +117,26 @@ internal sealed class LicenseSandbox : IDisposable
         Clear();
     }
 
+    // Waits until the licence work that the program starts on its own (the sync after an activation or a clear, a window's
+    // online checks) has ended: the pool threads taken since the sandbox began stay free for a moment (10 s at most).
+    public void Settle()
+    {
+        var quiet = System.Diagnostics.Stopwatch.StartNew();
+        var limit = System.Diagnostics.Stopwatch.StartNew();
+        while (quiet.ElapsedMilliseconds < 200 && limit.ElapsedMilliseconds < 10000)
+        {
+            if (BusyThreads() > _busyThreads) quiet.Restart();
+            Thread.Sleep(10);
+        }
+    }
+
+    private static int BusyThreads()
+    {
+        ThreadPool.GetMaxThreads(out int workers, out int io);
+        ThreadPool.GetAvailableThreads(out int freeWorkers, out int freeIo);
+        return workers - freeWorkers + io - freeIo;
+    }
+
     private void Clear()
     {
         LicenseService.ResetTrialTracking();   // trial marks, revoke file, cached status
@@ -123,7 +145,7 @@ internal sealed class LicenseSandbox : IDisposable
 
     public void Dispose()
     {
-        Thread.Sleep(300);   // the fire-and-forget sync after an activation (its server is unreachable)
+        Settle();
         Clear();   // also drops the cached status, so the next check reads what is put back
         foreach (var pair in _files)
             if (pair.Value != null) File.WriteAllText(pair.Key, pair.Value);

@@ -31,7 +31,7 @@ public class ServicesTests
             result.Close();
         };
         timer.Start();
-        try { UpdateService.ShowUpdateDialog(null!); }
+        try { UiTestHelper.OnUiContext(() => UpdateService.ShowUpdateDialog(null!)); }
         finally { timer.Dispose(); }
 
         Assert.Equal("Không thể kiểm tra cập nhật.", notes);

@@ -18,6 +18,31 @@ internal static class UiTestHelper
         finally { timer.Dispose(); }
     }
 
+    /// <summary>Runs <paramref name="action"/> with a synchronization context that posts to this thread's message loop, as
+    /// the program's own loop does, so that a handler which awaits resumes here. (Tests run on changing pool threads, and
+    /// the context that Mono installs with each new control posts to the first thread that used it.)</summary>
+    public static void OnUiContext(Action action)
+    {
+        var previous = SynchronizationContext.Current;
+        using var context = new ThisThreadContext();
+        SynchronizationContext.SetSynchronizationContext(context);
+        WindowsFormsSynchronizationContext.AutoInstall = false;
+        try { action(); }
+        finally
+        {
+            WindowsFormsSynchronizationContext.AutoInstall = true;
+            SynchronizationContext.SetSynchronizationContext(previous);
+        }
+    }
+
+    private sealed class ThisThreadContext : SynchronizationContext, IDisposable
+    {
+        private readonly Control _control = new();
+        public ThisThreadContext() => _ = _control.Handle;
+        public override void Post(SendOrPostCallback callback, object? state) => _control.BeginInvoke(callback, state);
+        public void Dispose() => _control.Dispose();
+    }
+
     public static IEnumerable<Control> All(Control root) =>
         root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
