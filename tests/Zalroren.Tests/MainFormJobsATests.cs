@@ -5,64 +5,13 @@ using Zalroren.Forms;
 using Zalroren.Models;
 using Zalroren.Services;
 
+using static Zalroren.Tests.MainWindow;
+
 namespace Zalroren.Tests;
 
 /// <summary>The main window's export, CSV, pins-data and data-transfer jobs, run from their menu items.</summary>
 public class MainFormJobsATests
 {
-    private sealed class Window : IDisposable
-    {
-        public MainForm Form { get; }
-        private readonly LicenseSandbox _licence = new();
-
-        public Window()
-        {
-            Assert.True(LicenseService.ActivateTrial().success);
-            Form = new MainForm(null) { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(1400, 860) };
-            Form.Show();
-            Pump();
-        }
-
-        public ProjectService Project => Get<ProjectService>("projectService");
-        public TabControl Tabs => Get<TabControl>("tabControl");
-        public FloorPlanSheet Sheet => Project.ActiveSheet!;
-
-        public T Get<T>(string field) => (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Form)!;
-
-        public void Call(string method, params object[] args) =>
-            typeof(MainForm).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
-                .Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(Form, args);
-
-        public ToolStripMenuItem Menu(params string[] path)
-        {
-            ToolStripItemCollection items = Form.MainMenuStrip!.Items;
-            ToolStripMenuItem? item = null;
-            foreach (var text in path)
-            {
-                item = items.OfType<ToolStripMenuItem>().First(i => Plain(i.Text) == text);
-                item.ShowDropDown();
-                item.HideDropDown();
-                items = item.DropDownItems;
-            }
-            return item!;
-        }
-
-        public void Dispose()
-        {
-            Form.Hide();
-            Project.IsDirty = false;
-            Form.Dispose();
-            _licence.Dispose();
-        }
-    }
-
-    private static string Plain(string text) => text.Replace("&", "");
-
-    private static void Pump()
-    {
-        for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(10); }
-    }
-
     // Clicks the menu item, then answers each modal form that opens, in turn (the export's progress form is not one).
     private static void Run(ToolStripMenuItem item, params Action<Form>[] answers)
     {
@@ -105,7 +54,7 @@ public class MainFormJobsATests
         UiTestHelper.Click(form, "Xuất");
     };
 
-    private static Pin ZoneWithTask(Window window, string name, string task)
+    private static Pin ZoneWithTask(MainWindow window, string name, string task)
     {
         var pin = window.Project.AddPin(window.Sheet, 0.4f, 0.4f, name, "#FF0000", null, true);
         pin.Tasks.Add(new TaskItem { Title = task, Assignee = "Bình", Progress = 30 });
@@ -117,7 +66,7 @@ public class MainFormJobsATests
     public void ExportsExcelFromTheFileMenu()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         ZoneWithTask(window, "Khu A", "Đổ bê tông");
         string output = files.Path("baocao.xlsx");
 
@@ -131,7 +80,7 @@ public class MainFormJobsATests
     public void ExportsThePdfReportUpToThePrintStep()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         ZoneWithTask(window, "Khu A", "Đổ bê tông");
         string? printForm = null;
         bool progressShown = false;
@@ -156,7 +105,7 @@ public class MainFormJobsATests
     public void ExportsAndImportsTheCsvOfTheOpenZone()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         var source = ZoneWithTask(window, "Khu A", "Đổ bê tông");
         var target = window.Project.AddPin(window.Sheet, 0.6f, 0.6f, "Khu B", "#00FF00", null, true);
         string csv = files.Path("khu-a.csv");
@@ -175,7 +124,7 @@ public class MainFormJobsATests
     public void ExportsAndImportsTheCsvOfTheWholeProject()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         ZoneWithTask(window, "Khu A", "Đổ bê tông");
         string csv = files.Path("du-an.csv");
 
@@ -192,7 +141,7 @@ public class MainFormJobsATests
     public void ExportsAndImportsThePinsData()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         ZoneWithTask(window, "Khu A", "Đổ bê tông");
         string data = files.Path("khu-vuc.csv");
 
@@ -214,7 +163,7 @@ public class MainFormJobsATests
             service.AddPin(service.AddSheet("Tầng 2"), 0.5f, 0.5f, "Khu B").Tasks.Add(new TaskItem { Title = "Lát gạch" });
             service.SaveProjectAs(source);
         }
-        using var window = new Window();
+        using var window = new MainWindow();
 
         Run(window.Menu("Dữ liệu", "Nhập/xuất dữ liệu giữa các dự án..."),
             dialog =>

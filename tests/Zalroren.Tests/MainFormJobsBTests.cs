@@ -4,92 +4,14 @@ using Zalroren.Forms;
 using Zalroren.Models;
 using Zalroren.Services;
 
+using static Zalroren.Tests.MainWindow;
+
 namespace Zalroren.Tests;
 
 /// <summary>The window's screens and plan-photo jobs, run from their menu items, hotkeys and panel events: each opens
 /// with the window's project and its result comes back to the project, the canvas and the pin list.</summary>
 public class MainFormJobsBTests
 {
-    private sealed class Window : IDisposable
-    {
-        public MainForm Form { get; }
-        private readonly LicenseSandbox _licence = new();
-
-        public Window()
-        {
-            Assert.True(LicenseService.ActivateTrial().success);
-            Form = new MainForm { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(1400, 860) };
-            Form.Show();
-            Pump();
-        }
-
-        public ProjectService Project => Get<ProjectService>("projectService");
-        public FloorPlanControl Canvas => Get<FloorPlanControl>("floorPlanControl");
-        public PinListPanel PinList => Get<PinListPanel>("pinListPanel");
-        public FloorPlanSheet Sheet => Project.ActiveSheet!;
-        public PlanPhoto? Photo => Get<PlanPhoto?>("currentPhoto");
-
-        public T Get<T>(string field) => (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Form)!;
-
-        public ToolStripMenuItem Menu(params string[] path)
-        {
-            ToolStripItemCollection items = Form.MainMenuStrip!.Items;
-            ToolStripMenuItem? item = null;
-            foreach (var text in path)
-            {
-                item = items.OfType<ToolStripMenuItem>().First(i => Plain(i.Text) == text);
-                item.ShowDropDown();
-                item.HideDropDown();
-                items = item.DropDownItems;
-            }
-            return item!;
-        }
-
-        public void Key(Keys keys)
-        {
-            typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Form, new object[] { new Message(), keys });
-            Pump();
-        }
-
-        // Runs a user action that opens a modal dialog and answers the dialog.
-        // Runs a user action that opens several dialogs one after another, answering each in turn.
-        public void Run(Action action, params Action<Form>[] answers)
-        {
-            var answered = new HashSet<Form>();
-            Exception? failure = null;
-            int next = 0;
-            using var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (_, _) =>
-            {
-                var top = Application.OpenForms[Application.OpenForms.Count - 1];
-                if (top == Form || answered.Contains(top) || next >= answers.Length || !top.Visible) return;
-                answered.Add(top);
-                try { answers[next++](top); }
-                catch (Exception ex) { failure ??= ex; top.Close(); }
-            };
-            timer.Start();
-            action();
-            Pump();
-            if (failure != null) throw new Exception("answering " + failure.Message, failure);
-            Assert.Equal(answers.Length, next);
-        }
-
-        public void Dispose()
-        {
-            Form.Hide();
-            typeof(ProjectService).GetProperty("IsDirty")!.SetValue(Project, false);
-            Form.Dispose();
-            _licence.Dispose();
-        }
-    }
-
-    private static string Plain(string text) => text.Replace("&", "");
-
-    private static void Pump()
-    {
-        for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(10); }
-    }
-
     private static void Raise(object target, string eventName, params object?[] args) =>
         ((Delegate)target.GetType().GetField(eventName, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(target)!).DynamicInvoke(args);
 
@@ -98,21 +20,8 @@ public class MainFormJobsBTests
 
     private static void Ok(Form box) => UiTestHelper.All(box).OfType<Button>().First().PerformClick();
 
-    private static void Type(Form dialog, string text)
-    {
-        UiTestHelper.All(dialog).OfType<TextBox>().First(t => !t.ReadOnly).Text = text;
-        ClickButton(dialog, DialogResult.OK);
-    }
-
-    private static void ChooseFile(Form dialog, string path)
-    {
-        var box = UiTestHelper.All(dialog).FirstOrDefault(c => c is ComboBox { DropDownStyle: ComboBoxStyle.DropDown } || c is TextBox { ReadOnly: false });
-        box!.Text = path;
-        UiTestHelper.All(dialog).OfType<Button>().First(b => b.DialogResult == DialogResult.OK || Plain(b.Text) is "Open" or "Save").PerformClick();
-    }
-
     // A zone on the active sheet with one task, and a second sheet with a zone and a task.
-    private static (Pin pin, TaskItem task, FloorPlanSheet other, Pin otherPin, TaskItem otherTask) Zones(Window window)
+    private static (Pin pin, TaskItem task, FloorPlanSheet other, Pin otherPin, TaskItem otherTask) Zones(MainWindow window)
     {
         var pin = window.Project.AddPin(window.Sheet, 0.4f, 0.4f, "Khu A", "#FF0000", null, true);
         var task = new TaskItem { Title = "Xây tường", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(3) };
@@ -133,7 +42,7 @@ public class MainFormJobsBTests
     [Fact]
     public void KanbanOpensWithTheProjectAndGoesToTheChosenTask()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var (_, _, other, otherPin, otherTask) = Zones(window);
 
         window.Run(() => window.Menu("Xem", "Bảng Kanban...").PerformClick(), dialog =>
@@ -150,7 +59,7 @@ public class MainFormJobsBTests
     [Fact]
     public void SheetGanttOpensOnTheActiveSheetAndSelectsTheChosenZone()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var (pin, task, _, _, _) = Zones(window);
 
         window.Run(() => window.Key(Keys.Control | Keys.G), dialog =>
@@ -167,7 +76,7 @@ public class MainFormJobsBTests
     [Fact]
     public void ProjectSpreadsheetSavesItsEditsIntoTheWindowsProject()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var (_, task, _, _, _) = Zones(window);
 
         window.Run(() => window.Key(Keys.Control | Keys.R), dialog =>
@@ -186,7 +95,7 @@ public class MainFormJobsBTests
     [Fact]
     public void DataFilterNavigationSelectsThePinOnItsSheet()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var (_, _, other, otherPin, otherTask) = Zones(window);
 
         window.Run(() => window.Key(Keys.Control | Keys.Shift | Keys.F), dialog =>
@@ -209,7 +118,7 @@ public class MainFormJobsBTests
     [Fact]
     public void DocumentsRegisterSavesIntoTheWindowsProject()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         window.Project.IsDirty = false;
 
         window.Run(() => window.Menu("Công cụ", "Sổ đăng ký hồ sơ...").PerformClick(), dialog =>
@@ -230,7 +139,7 @@ public class MainFormJobsBTests
     [Fact]
     public void ProjectInfoRenamesTheProjectAndTheTitleFollows()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
 
         window.Run(() => window.Menu("Tệp", "Thông tin dự án...").PerformClick(), dialog =>
         {
@@ -246,7 +155,7 @@ public class MainFormJobsBTests
     [Fact]
     public void ZoneTemplateManagerMakesAZoneWithTheTemplatesTasks()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         ZoneTemplate? applied = null;
 
         window.Run(() => window.Menu("Công cụ", "Quản lý mẫu khu vực...").PerformClick(), dialog =>
@@ -266,7 +175,7 @@ public class MainFormJobsBTests
     [Fact]
     public void ChecklistTemplateFromThePinListAddsItsItemsAsZones()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var template = InspectionChecklistCatalog.GetByCategory(aua.ben.dC()).First();
 
         window.Run(() => Raise(window.PinList, "AddChecklistTemplateRequested", template), Ok);
@@ -279,7 +188,7 @@ public class MainFormJobsBTests
     [Fact]
     public void NotePlanEditorOpensOnTheCalloutAndKeepsTheNote()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var pin = window.Project.AddPin(window.Sheet, 0.4f, 0.4f, "Khu A", "#FF0000", null, true);
 
         window.Run(() => Raise(window.Canvas, "CalloutDoubleClicked", pin), dialog =>
@@ -297,22 +206,22 @@ public class MainFormJobsBTests
     // ── plan photos ──
 
     // The window with two plan photos on its sheet, the first one shown.
-    private static Window WithTwoPhotos(TestFiles files)
+    private static MainWindow WithTwoPhotos(TestFiles files)
     {
-        var window = new Window();
+        var window = new MainWindow();
         Raise(window.Canvas, "ImageFilesDropped", (object)new[] { files.PlanImage("mot.png"), files.PlanImage("hai.png") });
         Pump();
         window.Form.GetType().GetMethod("LoadPlanPhoto", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(window.Form, new object[] { window.Sheet.Photos[0], false });
         return window;
     }
 
-    private static ToolStripItem StatusItem(Window window, string field) => window.Get<ToolStripItem>(field);
+    private static ToolStripItem StatusItem(MainWindow window, string field) => window.Get<ToolStripItem>(field);
 
     [Fact]
     public void AddsAPlanPhotoFromTheToolbarAndFromAnImageDroppedOnTheCanvas()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         string image = files.PlanImage("mat-bang.png");
 
         window.Run(() => window.Menu("Bản vẽ", "Thêm ảnh bản vẽ độc lập...").PerformClick(), dialog => ChooseFile(dialog, image));
@@ -333,7 +242,7 @@ public class MainFormJobsBTests
     public void ImportsTheJpegEmbeddedInAFileAsAPlanPhoto()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         string carrier = files.Path("ho-so.bin");
         using (var jpeg = new MemoryStream())
         {
@@ -355,7 +264,7 @@ public class MainFormJobsBTests
     [Fact]
     public void PasteWithoutAnImageOnTheClipboardSaysSoAndAddsNothing()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         Clipboard.SetText("không phải ảnh");
         string? said = null;
 
@@ -388,7 +297,7 @@ public class MainFormJobsBTests
     [Fact]
     public void ScreenshotOfADraggedRegionBecomesAPlanPhoto()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
 
         window.Run(() => StatusItem(window, "_screenshotBtn").PerformClick(), overlay =>
         {
@@ -449,7 +358,7 @@ public class MainFormJobsBTests
     public void OptimizesThePlanImagesOfTheProject()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
         string folder = Path.Combine(window.Project.EnsureDataFolder(), "photos");
         Directory.CreateDirectory(folder);
         string png = Path.Combine(folder, "lon.png");

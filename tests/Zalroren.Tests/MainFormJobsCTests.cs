@@ -5,103 +5,13 @@ using Zalroren.Forms;
 using Zalroren.Models;
 using Zalroren.Services;
 
+using static Zalroren.Tests.MainWindow;
+
 namespace Zalroren.Tests;
 
 /// <summary>The main window's view, palette, quick-access, settings, licence and help jobs, run as a user runs them.</summary>
 public class MainFormJobsCTests
 {
-    private sealed class Window : IDisposable
-    {
-        public MainForm Form { get; }
-        private readonly LicenseSandbox _licence = new();
-        private readonly Dictionary<string, string> _settings;
-        private readonly string _theme = AppSettings.Theme;
-
-        public Window(bool trial = true)
-        {
-            _settings = new Dictionary<string, string>(Settings());
-            if (trial) Assert.True(LicenseService.ActivateTrial().success);
-            Form = new MainForm() { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(1400, 860) };
-            Form.Show();
-            Pump();
-        }
-
-        private static Dictionary<string, string> Settings() =>
-            (Dictionary<string, string>)typeof(AppSettings).GetField("_values", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
-
-        public ProjectService Project => Get<ProjectService>("projectService");
-        public FloorPlanControl Canvas => Get<FloorPlanControl>("floorPlanControl");
-        public TabControl Tabs => Get<TabControl>("tabControl");
-        public FloorPlanSheet Sheet => Project.ActiveSheet!;
-
-        public T Get<T>(string member)
-        {
-            var field = typeof(MainForm).GetField(member, BindingFlags.NonPublic | BindingFlags.Instance);
-            if (field != null) return (T)field.GetValue(Form)!;
-            return (T)typeof(MainForm).GetProperty(member, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Form)!;
-        }
-
-        public object? Call(string method, params object?[] args) =>
-            typeof(MainForm).GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
-                .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(Form, args);
-
-        public ToolStripMenuItem Menu(params string[] path)
-        {
-            ToolStripItemCollection items = Form.MainMenuStrip!.Items;
-            ToolStripMenuItem? item = null;
-            foreach (var text in path)
-            {
-                item = items.OfType<ToolStripMenuItem>().First(i => Plain(i.Text) == text);
-                item.ShowDropDown();
-                item.HideDropDown();
-                items = item.DropDownItems;
-            }
-            return item!;
-        }
-
-        public void Key(Keys keys)
-        {
-            var message = new Message();
-            typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Form, new object[] { message, keys });
-            Pump();
-        }
-
-        public void Dispose()
-        {
-            foreach (var owned in Form.OwnedForms) owned.Close();
-            Form.Hide();
-            typeof(ProjectService).GetProperty("IsDirty")!.SetValue(Project, false);
-            Form.Dispose();
-            ThemeManager.SetTheme(_theme);
-            var values = Settings();
-            values.Clear();
-            foreach (var pair in _settings) values[pair.Key] = pair.Value;
-            AppSettings.Save();
-            _licence.Dispose();
-        }
-    }
-
-    private static string Plain(string text) => text.Replace("&", "");
-
-    private static void Pump()
-    {
-        for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(10); }
-    }
-
-    private static Form Top => Application.OpenForms[Application.OpenForms.Count - 1];
-
-    private static void Answer(DialogResult result) =>
-        UiTestHelper.All(Top).OfType<Button>().First(b => b.DialogResult == result).PerformClick();
-
-    private static Window WithPlan(TestFiles files)
-    {
-        var window = new Window();
-        var dropped = typeof(FloorPlanControl).GetField("ImageFilesDropped", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(window.Canvas) as Action<string[]>;
-        dropped!(new[] { files.PlanImage() });
-        Pump();
-        return window;
-    }
-
     // ── view ──
 
     [Fact]
@@ -187,7 +97,7 @@ public class MainFormJobsCTests
     [Fact]
     public void TabsCycleAndClose()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var a = window.Project.AddPin(window.Sheet, 0.3f, 0.3f, "Khu A", "#FF0000", null, true);
         var b = window.Project.AddPin(window.Sheet, 0.6f, 0.6f, "Khu B", "#00FF00", null, true);
         window.Call("OnListPinDoubleClicked", a);
@@ -210,7 +120,7 @@ public class MainFormJobsCTests
     [Fact]
     public void FourDSimulationPlaysTheTimeline()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var pin = window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu A", "#FF0000", null, true);
         pin.Tasks.Add(new TaskItem { Title = "Đổ bê tông", StartDate = new DateTime(2026, 1, 1), DurationDays = 10 });
         pin.Tasks.Add(new TaskItem { Title = "Hoàn thiện", StartDate = new DateTime(2026, 2, 1), DurationDays = 10 });
@@ -263,7 +173,7 @@ public class MainFormJobsCTests
     [Fact]
     public void TaskSearchOpensTheZoneAtTheTask()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var pin = window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu A", "#FF0000", null, true);
         pin.Tasks.Add(new TaskItem { Title = "Lát gạch" });
         var task = new TaskItem { Title = "Sơn tường" };
@@ -289,7 +199,7 @@ public class MainFormJobsCTests
     [Fact]
     public void QuickAccessBarDropdownAndCustomizeDialogShareTheirCommands()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         AppSettings.QuickAccessCommands = "";
         window.Call("SetupQuickAccessButtons");
         var buttons = window.Get<List<ToolStripButton>>("toolButtons");
@@ -337,7 +247,7 @@ public class MainFormJobsCTests
     [Fact]
     public void SettingsDialogSavesWhatTakesEffect()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         UiTestHelper.WhileModal(() => { window.Menu("Tệp", "Cài đặt...").PerformClick(); return 0; }, dialog =>
         {
             var combos = UiTestHelper.All(dialog).OfType<ComboBox>().ToList();
@@ -365,7 +275,7 @@ public class MainFormJobsCTests
     [Fact]
     public void LicenceDialogShowsTheMachineCodeRefusesAWrongKeyStartsTheTrialAndClears()
     {
-        using var window = new Window(trial: false);
+        using var window = new MainWindow(trial: false);
         Assert.False(LicenseService.IsLicensed);
         var licence = window.Menu("Trợ giúp").DropDownItems.OfType<ToolStripMenuItem>().First(i => Plain(i.Text).Contains("bản quyền"));
 
@@ -398,7 +308,7 @@ public class MainFormJobsCTests
     [Fact]
     public void HelpShowsShortcutsAboutAndChecksForUpdatesAtTheConfiguredServer()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         string? shortcuts = null;
         UiTestHelper.WhileModal(() => { window.Key(Keys.F1); return 0; }, message => { shortcuts = string.Join("\n", UiTestHelper.All(message).Select(c => c.Text)); Answer(DialogResult.OK); });
         Assert.Contains("Ctrl+F", shortcuts);

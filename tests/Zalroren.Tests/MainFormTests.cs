@@ -5,121 +5,13 @@ using Zalroren.Forms;
 using Zalroren.Models;
 using Zalroren.Services;
 
+using static Zalroren.Tests.MainWindow;
+
 namespace Zalroren.Tests;
 
 /// <summary>The main window, created and driven as a user drives it: menus, canvas, pin list, dialogs.</summary>
 public class MainFormTests
 {
-    // ── the window and its helpers ──
-
-    private sealed class Window : IDisposable
-    {
-        public MainForm Form { get; }
-        private readonly LicenseSandbox _licence = new();
-        private readonly string _settings;
-
-        public Window(string? startupFile = null, bool trial = true)
-        {
-            _settings = AppSettings.QuickAccessCommands;
-            if (trial) Assert.True(LicenseService.ActivateTrial().success);
-            Form = new MainForm(startupFile) { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(1400, 860) };
-            Form.Show();
-            Pump();
-        }
-
-        public ProjectService Project => Get<ProjectService>("projectService");
-        public FloorPlanControl Canvas => Get<FloorPlanControl>("floorPlanControl");
-        public PinListPanel PinList => Get<PinListPanel>("pinListPanel");
-        public TabControl Tabs => Get<TabControl>("tabControl");
-        public FloorPlanSheet Sheet => Project.ActiveSheet!;
-
-        public T Get<T>(string field) => (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Form)!;
-
-        public object? Call(string method, params object?[] args)
-        {
-            var candidates = typeof(MainForm).GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
-                .Where(m => m.Name == method && m.GetParameters().Length == args.Length).ToList();
-            var target = candidates.Count == 1 ? candidates[0]
-                : candidates.First(m => m.GetParameters().Select(p => p.ParameterType).SequenceEqual(args.Select(a => a?.GetType() ?? typeof(object))));
-            return target.Invoke(Form, args);
-        }
-
-        public ToolStripMenuItem Menu(params string[] path)
-        {
-            ToolStripItemCollection items = Form.MainMenuStrip!.Items;
-            ToolStripMenuItem? item = null;
-            foreach (var text in path)
-            {
-                item = items.OfType<ToolStripMenuItem>().First(i => Plain(i.Text) == text);
-                item.ShowDropDown();
-                item.HideDropDown();
-                items = item.DropDownItems;
-            }
-            return item!;
-        }
-
-        public void Key(Keys keys)
-        {
-            var message = new Message();
-            typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Form, new object[] { message, keys });
-            Pump();
-        }
-
-        public void Mouse(string handler, Point at, MouseButtons button = MouseButtons.Left, int clicks = 1) =>
-            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)!
-                .Invoke(Canvas, new object[] { new MouseEventArgs(button, clicks, at.X, at.Y, 0) });
-
-        public void Click(Point at) { Mouse("OnMouseDown", at); Mouse("OnMouseUp", at); Pump(); }
-
-        public void Drag(Point from, Point to)
-        {
-            Mouse("OnMouseDown", from);
-            Mouse("OnMouseMove", new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2));
-            Mouse("OnMouseMove", to);
-            Mouse("OnMouseUp", to);
-            Pump();
-        }
-
-        // The canvas point of a relative plan position.
-        public Point At(float relX, float relY)
-        {
-            var rect = (RectangleF)typeof(FloorPlanControl).GetMethod("GetImageRectangle", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Canvas, null)!;
-            return new Point((int)(rect.X + rect.Width * relX), (int)(rect.Y + rect.Height * relY));
-        }
-
-        public void Dispose()
-        {
-            Form.Hide();
-            typeof(ProjectService).GetProperty("IsDirty")!.SetValue(Project, false);
-            Form.Dispose();
-            AppSettings.QuickAccessCommands = _settings;
-            _licence.Dispose();
-        }
-    }
-
-    private static string Plain(string text) => text.Replace("&", "");
-
-    private static void Pump()
-    {
-        for (int i = 0; i < 5; i++) { Application.DoEvents(); Thread.Sleep(10); }
-    }
-
-    private static void Answer(DialogResult result) =>
-        UiTestHelper.All(Application.OpenForms[Application.OpenForms.Count - 1]).OfType<Button>().First(b => b.DialogResult == result).PerformClick();
-
-    private static void Type(Form dialog, string text)
-    {
-        UiTestHelper.All(dialog).OfType<TextBox>().First(t => !t.ReadOnly).Text = text;
-        UiTestHelper.All(dialog).OfType<Button>().First(b => b.DialogResult == DialogResult.OK).PerformClick();
-    }
-
-    private static void ChooseFile(Form dialog, string path)
-    {
-        var box = UiTestHelper.All(dialog).FirstOrDefault(c => c is ComboBox { DropDownStyle: ComboBoxStyle.DropDown } || c is TextBox { ReadOnly: false });
-        box!.Text = path;
-        UiTestHelper.All(dialog).OfType<Button>().First(b => b.DialogResult == DialogResult.OK || Plain(b.Text) is "Open" or "Save").PerformClick();
-    }
-
     private static string SavedProject(TestFiles files, string name, params string[] pins)
     {
         using var service = new ProjectService();
@@ -135,7 +27,7 @@ public class MainFormTests
     [Fact]
     public void OpensWithMenusToolbarStatusBarPlanTabAndPinList()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
 
         var menus = window.Form.MainMenuStrip!.Items.OfType<ToolStripMenuItem>().Select(i => Plain(i.Text)).ToList();
         Assert.Equal(new[] { "Tệp", "Sửa", "Xem", "Bản vẽ", "Dữ liệu", "Công cụ", "Trợ giúp" }, menus.Take(7));
@@ -156,7 +48,7 @@ public class MainFormTests
     [Fact]
     public void NewProjectAsksBeforeDroppingUnsavedChanges()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu A", "#FF0000", null, true);
         window.Project.MarkDirty();
 
@@ -176,13 +68,13 @@ public class MainFormTests
         string first = SavedProject(files, "mot.pnp", "Khu A", "Khu B");
         string second = SavedProject(files, "hai.pnp", "Khu C");
 
-        using (var started = new Window(first))
+        using (var started = new MainWindow(first))
         {
             Assert.Equal(first, started.Project.CurrentFilePath);
             Assert.Equal(2, started.Sheet.Pins.Count);
             }
 
-        using var window = new Window();
+        using var window = new MainWindow();
         AppSettings.AddRecentProject(second);
         var recent = window.Menu("Tệp", "Dự án gần đây");
         recent.DropDownItems.Cast<ToolStripItem>().First(i => i.ToolTipText.EndsWith(second)).PerformClick();
@@ -201,7 +93,7 @@ public class MainFormTests
     {
         using var files = new TestFiles();
         string path = SavedProject(files, "du-an.pnp", "Khu A");
-        using var window = new Window(path);
+        using var window = new MainWindow(path);
         window.Sheet.Pins[0].Name = "Khu A đã sửa";
         window.Project.MarkDirty();
 
@@ -221,7 +113,7 @@ public class MainFormTests
     {
         using var files = new TestFiles();
         string path = SavedProject(files, "dong.pnp", "Khu A");
-        using var window = new Window(path);
+        using var window = new MainWindow(path);
         window.Sheet.Pins[0].Name = "Khu A mới";
         window.Project.MarkDirty();
 
@@ -240,7 +132,7 @@ public class MainFormTests
     public void AddsASheetAndItsPlanImage()
     {
         using var files = new TestFiles();
-        using var window = new Window();
+        using var window = new MainWindow();
 
         UiTestHelper.WhileModal(() => { window.Menu("Bản vẽ", "Thêm bản vẽ mới...").PerformClick(); return 0; }, dialog => Type(dialog, "Tầng 2"));
         Assert.Equal(2, window.Project.Project.Sheets.Count);
@@ -254,15 +146,6 @@ public class MainFormTests
         Assert.True(File.Exists(window.Project.ResolveDataPath(photo.ImagePath)));
         Assert.Equal(photo.Id, window.Canvas.CurrentPlanId);
         Assert.True(window.Project.IsDirty);
-    }
-
-    private static Window WithPlan(TestFiles files)
-    {
-        var window = new Window();
-        var dropped = typeof(FloorPlanControl).GetField("ImageFilesDropped", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(window.Canvas) as Action<string[]>;
-        dropped!(new[] { files.PlanImage() });
-        Pump();
-        return window;
     }
 
     [Fact]
@@ -345,7 +228,7 @@ public class MainFormTests
     [Fact]
     public void OpensAndClosesAZoneTab()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         var pin = window.Project.AddPin(window.Sheet, 0.4f, 0.4f, "Khu A", "#FF0000", null, true);
 
         window.Call("OnListPinDoubleClicked", pin);
@@ -360,7 +243,7 @@ public class MainFormTests
     [Fact]
     public void UndoesAndRedoesAnAddedZone()
     {
-        using var window = new Window();
+        using var window = new MainWindow();
         UiTestHelper.WhileModal(() => { window.Call("OnAddZoneRequested"); return 0; }, dialog => Type(dialog, "Khu mới"));
         Assert.Single(window.Sheet.Pins);
 
