@@ -92,6 +92,7 @@ public partial class MainForm : Form
             if (selTab != null)
             {
                 ShowFloatingHotkeyNotification(LocalizationService.IsEnglish ? AppStrings.GEN_EN_9728 : AppStrings.GEN_9728, AppStrings.TREE_14243, AppStrings.COLOR_11961);
+                _tabControl.Focus();   // Mono fails to remove the selected tab while a control inside it has the focus
                 _tabControl.TabPages.Remove(selTab);
                 return true;
             }
