@@ -407,6 +407,7 @@ public partial class MainForm : Form
             if (hitClose || hitMiddle)
             {
                 var tabPage = _tabControl.TabPages[i];
+                _tabControl.Focus();   // as a click on the strip does under .NET (Mono: see Ctrl+W)
                 if (tabPage.Tag is Guid sheetId) { CloseSheetTab(sheetId); return; }
                 _tabControl.TabPages.Remove(tabPage);
                 return;

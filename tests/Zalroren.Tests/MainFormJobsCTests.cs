@@ -114,6 +114,7 @@ public class MainFormJobsCTests
         Assert.True(UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First().Focus());   // the key comes from the zone's grid
         window.Key(Keys.Control | Keys.W);
         Assert.Equal(2, window.Tabs.TabCount);
+        Assert.True(UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First().Focus());
         var close = MainForm.GetTabCloseRect(window.Tabs.GetTabRect(1));
         window.Call("OnMainTabsMouseDown", window.Tabs, new MouseEventArgs(MouseButtons.Left, 1, close.X + close.Width / 2, close.Y + close.Height / 2, 0));
         Assert.Equal(1, window.Tabs.TabCount);
