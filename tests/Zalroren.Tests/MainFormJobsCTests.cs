@@ -110,7 +110,6 @@ public class MainFormJobsCTests
         window.Key(Keys.Control | Keys.Shift | Keys.Tab);
         Assert.Equal(2, window.Tabs.SelectedIndex);
 
-        window.Form.Activate();
         Assert.True(UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First().Focus());   // the key comes from the zone's grid
         window.Key(Keys.Control | Keys.W);
         Assert.Equal(2, window.Tabs.TabCount);
