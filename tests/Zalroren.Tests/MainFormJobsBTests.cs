@@ -365,11 +365,42 @@ public class MainFormJobsBTests
         File.Copy(files.PlanImage("lon.png", 3000, 2000), png);
         window.Sheet.Photos.Add(new PlanPhoto { ImagePath = window.Project.MakeRelativePath(png), Name = "lon", IsAvatar = true });
 
-        window.Run(() => window.Menu("Công cụ", "Tối ưu dung lượng ảnh...").PerformClick(), box => ClickButton(box, DialogResult.Yes), Ok);
+        window.Run(() => window.Menu("Dữ liệu", "Tối ưu dung lượng ảnh...").PerformClick(), box => ClickButton(box, DialogResult.Yes), Ok);
 
         var photo = window.Sheet.Photos.Single();
         Assert.EndsWith(".jpg", photo.ImagePath);
         Assert.True(File.Exists(window.Project.ResolveDataPath(photo.ImagePath)));
         Assert.True(window.Project.IsDirty);
+    }
+
+    [Fact]
+    public void BatchConversionFromTheToolsMenuEncryptsThePlainProjectsOfAFolder()
+    {
+        using var files = new TestFiles();
+        Directory.CreateDirectory(files.Path("cu"));
+        string json = files.Path("json.pnp"), zip = files.Path("cu/zip.pnp"), done = files.Path("done.pnp");
+        File.WriteAllText(json, "{\"Name\":\"Dự án JSON\",\"Sheets\":[{\"Name\":\"T1\"}]}");
+        File.WriteAllBytes(zip, ProjectFileTests.ZipOf("project.json", "{\"Name\":\"Dự án ZIP\",\"Sheets\":[{\"Name\":\"T1\"}]}"));
+        byte[] encrypted = FileEncryptionService.EncryptZipBytes(ProjectFileTests.ZipOf("project.json", "{\"Name\":\"Đã mã hóa\"}"));
+        File.WriteAllBytes(done, encrypted);
+        using var window = new MainWindow();
+
+        static void WaitFor(Func<bool> condition) { var end = DateTime.Now.AddSeconds(30); while (!condition() && DateTime.Now < end) Pump(); }
+        UiTestHelper.OnUiContext(() => window.Run(() => window.Menu("Công cụ", "Chuyển đổi hàng loạt...").PerformClick(), dialog =>
+        {
+            var buttons = UiTestHelper.All(dialog).OfType<Button>().ToList();
+            Button scan = buttons.Single(b => b.Text == "Quét"), convert = buttons.Single(b => b.Text == "Chuyển đổi tất cả");
+            UiTestHelper.All(dialog).OfType<TextBox>().Single().Text = files.Folder;
+            scan.PerformClick();
+            WaitFor(() => convert.Enabled);
+            Assert.Equal(3, UiTestHelper.All(dialog).OfType<ListView>().Single().Items.Count);
+            convert.PerformClick();
+        }, box => { Ok(box); Application.OpenForms.OfType<BatchMigrationForm>().Single().Close(); }));
+
+        using var service = new ProjectService();
+        Assert.Equal(new[] { "Dự án JSON", "Dự án ZIP" }, new[] { json, zip }.Select(f => FileEncryptionService.IsEncryptedPnp(f) ? service.OpenProject(f)!.Name : f));
+        Assert.StartsWith("{", File.ReadAllText(json + ".bak"));
+        Assert.Equal(encrypted, File.ReadAllBytes(done));
+        Assert.False(File.Exists(done + ".bak"));
     }
 }

@@ -164,7 +164,7 @@ public class ProjectFileTests
         }
     }
 
-    private static byte[] ZipOf(string name, string text)
+    internal static byte[] ZipOf(string name, string text)
     {
         using var ms = new MemoryStream();
         using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))

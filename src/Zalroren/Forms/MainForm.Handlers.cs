@@ -31,7 +31,7 @@ public partial class MainForm
     private void OnToolsItem3Click(object? sender, EventArgs e) => ShowFilesRegister();
     private void OnToolsItem4Click(object? sender, EventArgs e) => ManageZoneTemplates();
     private void OnToolsItem5Click(object? sender, EventArgs e) => ShowDataFilterDialog();
-    private void OnToolsItem6Click(object? sender, EventArgs e) => OptimizeProjectImages();
+    private void OnToolsItem6Click(object? sender, EventArgs e) { using var form = new BatchMigrationForm(); form.ShowDialog(this); }
     private void OnUserGuideClick(object? sender, EventArgs e) => ShowShortcuts();
     private void OnWhatsNewClick(object? sender, EventArgs e) => OpenProductWebsite();
     private void OnCheckUpdatesClick(object? sender, EventArgs e) => OnCheckUpdates(sender, e);

@@ -211,7 +211,7 @@ public partial class MainForm
         _toolsItem3.Text = L("Sổ đăng ký hồ sơ...", "Documents register...");
         _toolsItem4.Text = L("Quản lý mẫu khu vực...", "Zone templates...");
         _toolsItem5.Text = L("Lọc dữ liệu...", "Data filter...");
-        _toolsItem6.Text = L("Tối ưu dung lượng ảnh...", "Optimize images...");
+        _toolsItem6.Text = LocalizationService.T(aua.ben.jz());
         var plan = (ToolStripMenuItem)_statusSheet!;
         plan.DropDownItems[0].Text = L("Thêm bản vẽ mới...", "New sheet...");
         plan.DropDownItems[2].Text = L("Ảnh bản vẽ trước", "Previous plan photo");

@@ -178,4 +178,38 @@ public static class Loc
     // The photo count of a task's cell ("📷3 →2": before photos, then after photos)
     public const string SumWork = LocalizationService.PhotoSymbol;
     public const string SumAfter = " " + LocalizationService.ArrowRight;
+    // Batch conversion of plain .pnp projects to the encrypted format (BatchMigrationForm)
+    public static string BatchTitle => LocalizationService.IsEnglish ? "Batch Conversion" : "Chuyển đổi hàng loạt";
+    public static string BatchDesc => LocalizationService.IsEnglish ? "Finds the .pnp projects still saved as plain JSON or ZIP in a folder and its subfolders, and saves them again in the encrypted format." : "Tìm các dự án .pnp còn lưu dạng JSON hoặc ZIP thường trong thư mục (và thư mục con) rồi lưu lại ở định dạng mã hóa.";
+    public static string BatchScan => LocalizationService.IsEnglish ? "Scan" : "Quét";
+    public static string BatchScanning => LocalizationService.IsEnglish ? "Scanning..." : "Đang quét...";
+    public static string BatchSelectFolder => LocalizationService.IsEnglish ? "Choose the folder that holds the .pnp files" : "Chọn thư mục chứa các tệp .pnp";
+    public static string BatchInvalidFolder => LocalizationService.IsEnglish ? "The folder does not exist." : "Thư mục không tồn tại.";
+    public static string BatchBackup => LocalizationService.IsEnglish ? "Keep a .bak copy of each file" : "Giữ bản sao .bak của mỗi tệp";
+    public static string BatchPickStatus => LocalizationService.IsEnglish ? "Choose a folder and scan it." : "Chọn thư mục rồi bấm Quét.";
+    public static string BatchMigrateAll => LocalizationService.IsEnglish ? "Convert all" : "Chuyển đổi tất cả";
+    public static string BatchFormatEncrypted => LocalizationService.IsEnglish ? "Encrypted" : "Đã mã hóa";
+    public static string BatchFormatPlaintext => LocalizationService.IsEnglish ? "Plain (JSON/ZIP)" : "Thường (JSON/ZIP)";
+    public static string BatchStatusAlreadyDone => LocalizationService.IsEnglish ? "Already converted" : "Đã chuyển đổi";
+    public static string BatchStatusNeedsMigration => LocalizationService.IsEnglish ? "To convert" : "Cần chuyển đổi";
+    public static string BatchFound => LocalizationService.IsEnglish ? "Found" : "Tìm thấy";
+    public static string BatchFiles => LocalizationService.IsEnglish ? "files" : "tệp";
+    public static string BatchNeedImprove => LocalizationService.IsEnglish ? "to convert" : "cần chuyển đổi";
+    public static string BatchProcessing => LocalizationService.IsEnglish ? "Converting" : "Đang chuyển đổi";
+    public static string BatchDone => LocalizationService.IsEnglish ? "Converted" : "Đã chuyển đổi";
+    public static string BatchError => LocalizationService.IsEnglish ? "Error" : "Lỗi";
+    public static string BatchComplete => LocalizationService.IsEnglish ? "Finished:" : "Hoàn tất:";
+    public static string BatchSuccess => LocalizationService.IsEnglish ? "converted" : "tệp đã chuyển đổi";
+    public static string BatchCompleted => LocalizationService.IsEnglish ? "Converted" : "Đã chuyển đổi";
+    public static string BatchFilesEncrypted => LocalizationService.IsEnglish ? "files to the encrypted format." : "tệp sang định dạng mã hóa.";
+    public static string BatchCompletedTitle => BatchTitle;
+    public const string BatchBakExt = ".bak";
+    public const string BatchZipEntry = "project.json";
+    public static string ColFile => LocalizationService.IsEnglish ? "File" : "Tệp";
+    public static string ColFormat => LocalizationService.IsEnglish ? "Format" : "Định dạng";
+    public static string ColSize => LocalizationService.IsEnglish ? "Size" : "Dung lượng";
+    public static string ColStatus => LocalizationService.IsEnglish ? "Status" : "Trạng thái";
+    public static string CommonBrowse => LocalizationService.IsEnglish ? "Browse..." : "Chọn...";
+    public static string CommonError => LocalizationService.IsEnglish ? "Error" : "Lỗi";
+    public const string CommonKB = " KB";
 }
