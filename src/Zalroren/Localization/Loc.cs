@@ -197,10 +197,10 @@ public static class Loc
     public static string BatchNeedImprove => LocalizationService.IsEnglish ? "to convert" : "cần chuyển đổi";
     public static string BatchProcessing => LocalizationService.IsEnglish ? "Converting" : "Đang chuyển đổi";
     public static string BatchDone => LocalizationService.IsEnglish ? "Converted" : "Đã chuyển đổi";
-    public static string BatchError => LocalizationService.IsEnglish ? "Error" : "Lỗi";
+    public static string BatchError => AppText.DialogTitleError;
     public static string BatchComplete => LocalizationService.IsEnglish ? "Finished:" : "Hoàn tất:";
     public static string BatchSuccess => LocalizationService.IsEnglish ? "converted" : "tệp đã chuyển đổi";
-    public static string BatchCompleted => LocalizationService.IsEnglish ? "Converted" : "Đã chuyển đổi";
+    public static string BatchCompleted => BatchDone;
     public static string BatchFilesEncrypted => LocalizationService.IsEnglish ? "files to the encrypted format." : "tệp sang định dạng mã hóa.";
     public static string BatchCompletedTitle => BatchTitle;
     public const string BatchBakExt = ".bak";
@@ -208,8 +208,8 @@ public static class Loc
     public static string ColFile => LocalizationService.IsEnglish ? "File" : "Tệp";
     public static string ColFormat => LocalizationService.IsEnglish ? "Format" : "Định dạng";
     public static string ColSize => LocalizationService.IsEnglish ? "Size" : "Dung lượng";
-    public static string ColStatus => LocalizationService.IsEnglish ? "Status" : "Trạng thái";
+    public static string ColStatus => LocalizationService.ColumnStatus;
     public static string CommonBrowse => LocalizationService.IsEnglish ? "Browse..." : "Chọn...";
-    public static string CommonError => LocalizationService.IsEnglish ? "Error" : "Lỗi";
+    public static string CommonError => AppText.DialogTitleError;
     public const string CommonKB = " KB";
 }
