@@ -26,6 +26,10 @@ namespace Zalroren.Controls
                 return true;
             }
 
+            // Ctrl+W goes to the window (it closes the tab), as under .NET: Mono's containers give it to the menu's shortcut first
+            if (keyData == (Keys.Control | Keys.W) && FindForm() is { } form)
+                return form.PreProcessMessage(ref msg);
+
             // Enter → Son satırın Ek Açıklama hücresindeyse event fırlat
             if ((keyData & Keys.KeyCode) == Keys.Enter && (keyData & (Keys.Control | Keys.Alt)) == Keys.None && CurrentCell != null)
             {
@@ -42,6 +46,10 @@ namespace Zalroren.Controls
 
             return base.ProcessCmdKey(ref msg, keyData);
         }
+
+        // As .NET's grid: Tab reaches KeyDown (Mono takes it as a dialog key) and a key that KeyDown handled goes no further
+        protected override bool IsInputKey(Keys keyData) => (keyData & (Keys.KeyCode | Keys.Alt | Keys.Control)) == Keys.Tab && !StandardTab || base.IsInputKey(keyData);
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e) => e.Handled || base.ProcessDataGridViewKey(e);
 
         public ScrollableDataGridView()
         {

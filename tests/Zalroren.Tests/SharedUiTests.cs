@@ -96,6 +96,12 @@ public class SharedUiTests
 
         grid.CurrentCell = grid.Rows[1].Cells[1];
         Assert.Equal(pins[1], selected.Last());
+        using (var shot = new Bitmap(grid.Width, grid.Height))
+        {
+            grid.DrawToBitmap(shot, new Rectangle(Point.Empty, grid.Size));
+            var cell = grid.GetCellDisplayRectangle(1, 1, false);   // the selected name is drawn on the selection colour
+            Assert.Equal(grid.Rows[1].Cells[1].InheritedStyle.SelectionBackColor.ToArgb(), shot.GetPixel(cell.Right - 4, cell.Top + cell.Height / 2).ToArgb());
+        }
 
         grid.BeginEdit(true);
         grid.EditingControl.Text = "Khu B mới";

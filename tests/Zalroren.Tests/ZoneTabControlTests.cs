@@ -43,6 +43,14 @@ public class ZoneTabControlTests
 
         public void Key(Keys key) => Raise<Control>(Grid, "OnKeyDown", new KeyEventArgs(key));
 
+        /// <summary>Presses a key without modifiers as the message loop delivers it: the grid's pre-processing, then its window procedure.</summary>
+        public void Press(Keys key)
+        {
+            var message = Message.Create(Grid.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+            if (Grid.PreProcessControlMessage(ref message) != PreProcessControlState.MessageProcessed)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Grid, new object[] { message });
+        }
+
         /// <summary>Types <paramref name="text"/> into a cell and leaves it, as the user does.</summary>
         public void Type(DataGridViewRow row, string column, string text)
         {
@@ -92,6 +100,12 @@ public class ZoneTabControlTests
         Assert.Equal("Khu A", UiTestHelper.All(page.Control).OfType<TextBox>().First().Text);
         var progress = UiTestHelper.All(page.Control).OfType<ProgressBar>().Single();
         Assert.Equal(60, progress.Value);
+
+        page.SelectRow("Xây tường");
+        using var shot = new Bitmap(page.Grid.Width, page.Grid.Height);
+        page.Grid.DrawToBitmap(shot, new Rectangle(Point.Empty, page.Grid.Size));
+        var cell = page.Grid.GetCellDisplayRectangle(page.Grid.Columns[LocalizationService.ColumnTitle].Index, 1, false);   // the selected title is drawn on the selection colour
+        Assert.Equal(page.Row("Xây tường").Cells[LocalizationService.ColumnTitle].InheritedStyle.SelectionBackColor.ToArgb(), shot.GetPixel(cell.Right - 4, cell.Top + cell.Height / 2).ToArgb());
     }
 
     [Fact]
@@ -142,9 +156,9 @@ public class ZoneTabControlTests
     {
         using var page = new Page(Task("Phần thô"), Task("Móng", 40), Task("Cột", 80)).Open();
         page.SelectRow("Móng");
-        page.Key(Keys.Tab);
+        page.Press(Keys.Tab);
         page.SelectRow("Cột");
-        page.Key(Keys.Tab);
+        page.Press(Keys.Tab);
 
         var (parent, footing, column) = (page.Zone.Tasks[0], page.Zone.Tasks[1], page.Zone.Tasks[2]);
         Assert.Equal(parent.Id, footing.ParentTaskId);

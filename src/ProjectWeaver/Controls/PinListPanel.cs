@@ -1167,7 +1167,7 @@ public class PinListPanel : UserControl
             if (e.Graphics == null) return;
 
             bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
-            e.PaintBackground(e.ClipBounds, selected);
+            e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | (selected ? DataGridViewPaintParts.SelectionBackground : 0));
             int radius = 5;
             int centerX = e.CellBounds.Left + 10;
             int centerY = e.CellBounds.Top + e.CellBounds.Height / 2;

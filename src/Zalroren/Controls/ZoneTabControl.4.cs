@@ -23,7 +23,7 @@ public partial class ZoneTabControl : UserControl
             var task = dgvRow.Tag as TaskItem;
             if (task != null)
             {
-                e.PaintBackground(e.ClipBounds, (e.State & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected);
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | ((e.State & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected ? DataGridViewPaintParts.SelectionBackground : 0));
 
                 int indent = Math.Clamp(task.IndentLevel * 20, 0, 140);
                 int markerRadius = task.IsSubTask ? 4 : 5;
