@@ -8,13 +8,16 @@ public partial class PdfPrintService
 	// Mono prints through libgdiplus, whose printer graphics leave out text drawn into a layout rectangle (every
 	// table cell), place other text in points instead of 1/100 inch, and keep the document's first orientation
 	// for every page. There each page is drawn into a 200 dpi bitmap, as on any Graphics, and printed as an
-	// image, turned a quarter when the page's orientation is not the document's.
+	// image, turned a quarter when the page's orientation is not the document's. Mono hands CUPS the document's
+	// orientation only as the job ends; CUPS turns every page of a landscape job, and the PostScript's own page size
+	// undoes that on the first page only: so the job goes out unturned, its pages laid out in the first orientation.
 	private static bool PrintsThroughLibgdiplus => Type.GetType("Mono.Runtime") != null;
 
 	private static PrintPageEventHandler PrintedThroughBitmap(PrintPageEventHandler printPage, bool documentLandscape)
 	{
 		return (sender, e) =>
 		{
+			if (sender is PrintDocument document) document.DefaultPageSettings.Landscape = false;
 			const float scale = 2f;
 			int shortSide = Math.Min(e.PageBounds.Width, e.PageBounds.Height);
 			int longSide = Math.Max(e.PageBounds.Width, e.PageBounds.Height);
