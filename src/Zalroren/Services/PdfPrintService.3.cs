@@ -109,7 +109,7 @@ namespace Zalroren.Services
             {
                 using var fmt = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
                 using var font = new Font("Arial", 6.5f);
-                g.DrawString("нет плана", font, Brushes.DarkGray, rect, fmt);
+                g.DrawString("Không có mặt bằng", font, Brushes.DarkGray, rect, fmt);
             }
 
             if (!hasKeyplan || zoneKeyPlan == null) return;
@@ -282,12 +282,12 @@ namespace Zalroren.Services
         private static bool DrawPlanPage(Graphics g, Rectangle rect, ZalrorenProject project, FloorPlanSheet plan, List<MasterScheduleRow> rows, DateTime scheduleStart, int totalDays, ref int rowIdx, int pageNumber)
         {
             int y;
-            DrawPlanPageHeader(g, rect, "График работ", project, plan, pageNumber, out y, plan.Name);
+            DrawPlanPageHeader(g, rect, "TIẾN ĐỘ THI CÔNG –", project, plan, pageNumber, out y, plan.Name);
 
             DateTime scheduleEnd = scheduleStart.AddDays(totalDays - 1);
             using var subTitleFont = new Font("Arial", 8.5f);
             int taskCount = rows.Count(r => r.Type == MasterScheduleRow.RowType.Task);
-            g.DrawString($"График: {scheduleStart:dd.MM.yyyy} — {scheduleEnd:dd.MM.yyyy} ({totalDays} дн.) | СМР на плане: {taskCount} | Категория: {(string.IsNullOrWhiteSpace(project.Category) ? "—" : project.Category)}",
+            g.DrawString($"Thời gian: {scheduleStart:dd/MM/yyyy} — {scheduleEnd:dd/MM/yyyy} ({totalDays} ngày) | Số công việc: {taskCount} | Loại công trình: {(string.IsNullOrWhiteSpace(project.Category) ? "—" : project.Category)}",
                 subTitleFont, Brushes.Gray, rect.Left, y);
             y += 18;
 
@@ -316,16 +316,16 @@ namespace Zalroren.Services
 
             int currentCol = rect.Left;
             g.DrawRectangle(tableHeaderPen, currentCol, y, colWidths[0], itemH);
-            g.DrawString("Наименование СМР", tableHeaderFont, Brushes.White, currentCol + 4, y + (itemH - 14) / 2);
+            g.DrawString("Tên công việc", tableHeaderFont, Brushes.White, currentCol + 4, y + (itemH - 14) / 2);
             currentCol += colWidths[0];
             g.DrawRectangle(tableHeaderPen, currentCol, y, colWidths[1], itemH);
-            g.DrawString("Ответственный", tableHeaderFont, Brushes.White, currentCol + 4, y + (itemH - 14) / 2);
+            g.DrawString("Phụ trách", tableHeaderFont, Brushes.White, currentCol + 4, y + (itemH - 14) / 2);
             currentCol += colWidths[1];
             g.DrawRectangle(tableHeaderPen, currentCol, y, colWidths[2], itemH);
-            g.DrawString("Начало", tableHeaderFont, Brushes.White, currentCol + 2, y + (itemH - 14) / 2);
+            g.DrawString("Bắt đầu", tableHeaderFont, Brushes.White, currentCol + 2, y + (itemH - 14) / 2);
             currentCol += colWidths[2];
             g.DrawRectangle(tableHeaderPen, currentCol, y, colWidths[3], itemH);
-            g.DrawString("Окончание", tableHeaderFont, Brushes.White, currentCol + 2, y + (itemH - 14) / 2);
+            g.DrawString("Kết thúc", tableHeaderFont, Brushes.White, currentCol + 2, y + (itemH - 14) / 2);
 
             // Draw Chart Header (Month/Years + Days)
             int chartX = chartStartX;
@@ -412,8 +412,8 @@ namespace Zalroren.Services
                     g.DrawString(title, taskFont, Brushes.Black, new RectangleF(rect.Left + 8, y + 4, colWidths[0], headerH - 6));
                     g.DrawString(task.Assignee, taskFont, Brushes.DarkSlateGray, new RectangleF(rect.Left + colWidths[0], y + 4, colWidths[1] - 4, headerH - 6));
                     
-                    string start = startDate.HasValue ? startDate.Value.ToString("dd.MM.yy") : "—";
-                    string end = endDate.HasValue ? endDate.Value.ToString("dd.MM.yy") : "—";
+                    string start = startDate.HasValue ? startDate.Value.ToString("dd/MM/yy") : "—";
+                    string end = endDate.HasValue ? endDate.Value.ToString("dd/MM/yy") : "—";
                     g.DrawString(start, taskFont, Brushes.DarkSlateGray, new RectangleF(rect.Left + colWidths[0] + colWidths[1] + 2, y + 4, colWidths[2] - 4, headerH - 6));
                     g.DrawString(end, taskFont, Brushes.DarkSlateGray, new RectangleF(rect.Left + colWidths[0] + colWidths[1] + colWidths[2] + 2, y + 4, colWidths[3] - 4, headerH - 6));
 

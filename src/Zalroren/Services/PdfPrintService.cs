@@ -272,9 +272,9 @@ namespace Zalroren.Services
             {
                 using (var sfd = new SaveFileDialog())
                 {
-                    sfd.Title = LocalizationService.IsEnglish ? "Export report/plan output to PDF..." : "导出专业图纸或报告成 PDF 文档...";
-                    sfd.Filter = "PDF 文档 (*.pdf)|*.pdf";
-                    sfd.FileName = project.Name + "_专业平面图正式交付单.pdf";
+                    sfd.Title = LocalizationService.IsEnglish ? "Export report/plan output to PDF..." : "Xuất báo cáo/mặt bằng ra tệp PDF...";
+                    sfd.Filter = "Tệp PDF (*.pdf)|*.pdf";
+                    sfd.FileName = project.Name + "_BaoCaoMatBang.pdf";
 
                     var sfdResult = sfd.ShowDialog(owner);
                     Application.DoEvents();
@@ -296,7 +296,7 @@ namespace Zalroren.Services
                 {
                     try { File.Delete(path); } catch (Exception ex)
                     {
-                        MessageBox.Show((LocalizationService.IsEnglish ? "Cannot overwrite PDF, file may be open in another app. " : "无法覆盖已有 PDF 成果，目标文件可能正在被其他程序使用。") + ex.Message, "错误", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show((LocalizationService.IsEnglish ? "Cannot overwrite PDF, file may be open in another app. " : "Không thể ghi đè tệp PDF, tệp có thể đang mở trong chương trình khác. ") + ex.Message, "Lỗi", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return false;
                     }
                 }
@@ -328,7 +328,7 @@ namespace Zalroren.Services
                 try 
                 {
                     printDoc = new PrintDocument();
-                    printDoc.DocumentName = project.Name + "专业平面报告";
+                    printDoc.DocumentName = project.Name + " - Báo cáo mặt bằng";
                     bool foundPdf = false;
                     try
                     {
@@ -397,7 +397,7 @@ namespace Zalroren.Services
             }
             catch (Exception ex)
             {
-                MessageBox.Show((LocalizationService.IsEnglish ? "Failed to generate PDF: " : "导出PDF失败: ") + ex.Message, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show((LocalizationService.IsEnglish ? "Failed to generate PDF: " : "Lỗi khi xuất PDF: ") + ex.Message, "Lỗi", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
         }
@@ -457,16 +457,16 @@ namespace Zalroren.Services
             using (var brushHeaderRed = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(231, 76, 60)))
             using (var brushHeaderGray = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(85, 85, 85)))
             {
-                g.DrawString("专业施工平面图 • Zalroren Standard Delivery", fontTitle, brushTitle, x, startY + 1);
+                g.DrawString("Mặt bằng thi công • Zalroren Standard Delivery", fontTitle, brushTitle, x, startY + 1);
 
                 List<string> parts = new List<string>();
                 if (!string.IsNullOrWhiteSpace(project.Name))
                 {
-                    parts.Add("工程名称: " + project.Name);
+                    parts.Add("Dự án: " + project.Name);
                 }
                 if (!string.IsNullOrWhiteSpace(project.Category))
                 {
-                    parts.Add("工程项目: " + project.Category);
+                    parts.Add("Loại công trình: " + project.Category);
                 }
                 string subTitle = string.Join("  |  ", parts);
                 g.DrawString(subTitle, fontSub, System.Drawing.Brushes.Gray, x, startY + 16);
@@ -487,7 +487,7 @@ namespace Zalroren.Services
                 StringFormat brandSf = new StringFormat { Alignment = StringAlignment.Far };
                 int rightEdge = logoX - 6;
                 g.DrawString("PROPLANX", fontHeader, brushHeaderRed, (float)rightEdge, (float)(startY + 1), brandSf);
-                g.DrawString("施工平面图纸系统", fontHeaderSub, brushHeaderGray, (float)rightEdge, (float)(startY + 16), brandSf);
+                g.DrawString("Hệ thống bản vẽ mặt bằng thi công", fontHeaderSub, brushHeaderGray, (float)rightEdge, (float)(startY + 16), brandSf);
 
                 using (Pen pen = new Pen(Color.FromArgb(220, 225, 230), 0.8f))
                 {
@@ -533,27 +533,27 @@ namespace Zalroren.Services
                 List<string> companyParts = new List<string>();
                 if (!string.IsNullOrWhiteSpace(project.Contractor))
                 {
-                    companyParts.Add("承建方: " + project.Contractor);
+                    companyParts.Add("Nhà thầu: " + project.Contractor);
                 }
                 if (!string.IsNullOrWhiteSpace(project.Investor))
                 {
-                    companyParts.Add("发注方: " + project.Investor);
+                    companyParts.Add("Chủ đầu tư: " + project.Investor);
                 }
-                string companyInfo = companyParts.Count > 0 ? string.Join("  |  ", companyParts) : "© Zalroren 工程施工平面图系统导出";
+                string companyInfo = companyParts.Count > 0 ? string.Join("  |  ", companyParts) : "© Zalroren – xuất từ hệ thống mặt bằng thi công";
 
 
                 g.DrawString(companyInfo, fontFooter, footerBrush, bounds.Left, footerY + 3);
 
                 var pinC = sheet.Pins.Count(d.boq.c);
                 string centerStr = string.IsNullOrEmpty(customCenterText) 
-                    ? $"【{sheet.Name}】 总指挥 {pinC}"
+                    ? $"【{sheet.Name}】 Số vị trí: {pinC}"
                     : customCenterText;
 
                 StringFormat footerSf = new StringFormat { Alignment = StringAlignment.Center };
                 g.DrawString(centerStr, fontFooter, footerBrush, bounds.Left + bounds.Width / 2, footerY + 3, footerSf);
 
                 StringFormat rightSf = new StringFormat { Alignment = StringAlignment.Far };
-                g.DrawString($"导出时间: {DateTime.Now:yyyy年MM月dd日 HH:mm} | 页码 {pageNum}", fontFooter, footerBrush, bounds.Right, footerY + 3, rightSf);
+                g.DrawString($"Ngày xuất: {DateTime.Now:dd/MM/yyyy HH:mm} | Trang {pageNum}", fontFooter, footerBrush, bounds.Right, footerY + 3, rightSf);
             }
         }
     }

@@ -93,12 +93,12 @@ namespace Zalroren.Services
             using (Font infoFontSmall = new Font(FontName, 8f))
             {
                 string projName = !string.IsNullOrWhiteSpace(options.ProjectName) ? options.ProjectName : project.Name;
-                g.DrawString("Projekt: " + projName, infoFont, Brushes.Black, new RectangleF(bounds.Left + logoWidth + 6, bounds.Top + 3, infoWidth - 12, h1 - 3));
-                g.DrawString("Sastanak broj: " + options.MeetingDate + ", " + options.MeetingNumber, infoFontSmall, Brushes.Black, bounds.Left + logoWidth + 6, bounds.Top + h1 + 2);
-                string mType = "Redoslijed rada:";
+                g.DrawString("Dự án: " + projName, infoFont, Brushes.Black, new RectangleF(bounds.Left + logoWidth + 6, bounds.Top + 3, infoWidth - 12, h1 - 3));
+                g.DrawString("Cuộc họp số: " + options.MeetingDate + ", " + options.MeetingNumber, infoFontSmall, Brushes.Black, bounds.Left + logoWidth + 6, bounds.Top + h1 + 2);
+                string mType = "Trình tự làm việc:";
                 if (!string.IsNullOrWhiteSpace(options.MeetingType))
                 {
-                    mType = "Radni sastanak " + options.MeetingType;
+                    mType = "Cuộc họp " + options.MeetingType;
                 }
                 g.DrawString(mType, infoFontSmall, Brushes.Black, bounds.Left + logoWidth + 6, bounds.Top + h1 + h2 + 2);
             }
@@ -166,7 +166,7 @@ namespace Zalroren.Services
 
                     using (StringFormat dpSf = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                     {
-                        g.DrawString($"Qd: {minutes} IK: {startingNumber}", sigFont, bodyBrush, new RectangleF(bounds.Left, footerTop + 2, bounds.Width, 20), dpSf);
+                        g.DrawString($"Trang {minutes}/{startingNumber}", sigFont, bodyBrush, new RectangleF(bounds.Left, footerTop + 2, bounds.Width, 20), dpSf);
                     }
 
                     int logoBoxSize = 22;
@@ -202,24 +202,24 @@ namespace Zalroren.Services
             {
                 using (StringFormat centerSf = new StringFormat { Alignment = StringAlignment.Center })
                 {
-                    g.DrawString("ZAPISNIK SA SASTANKA", titleFont, Brushes.Black, new RectangleF(bounds.Left, bounds.Top + 72, bounds.Width, 28), centerSf);
+                    g.DrawString("BIÊN BẢN HỌP", titleFont, Brushes.Black, new RectangleF(bounds.Left, bounds.Top + 72, bounds.Width, 28), centerSf);
 
                     int infoY = bounds.Top + 104;
-                    g.DrawString("Sastanak: " + options.MeetingType, bodyFont, Brushes.Black, bounds.Left + 4, infoY);
-                    g.DrawString("Datum: " + options.MeetingDate, bodyFont, Brushes.Black, bounds.Right - 200, infoY);
+                    g.DrawString("Cuộc họp: " + options.MeetingType, bodyFont, Brushes.Black, bounds.Left + 4, infoY);
+                    g.DrawString("Ngày: " + options.MeetingDate, bodyFont, Brushes.Black, bounds.Right - 200, infoY);
                     infoY += 18;
 
                     string presList = string.Join(", ", System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(options.Attendees, a => a.FullName), s => !string.IsNullOrWhiteSpace(s))));
-                    if (string.IsNullOrWhiteSpace(presList)) presList = "Nema prisutnih";
-                    g.DrawString("Prisutni: " + presList, bodyFont, Brushes.Black, bounds.Left + 4, infoY);
-                    g.DrawString("Vrijeme: " + options.MeetingTime, bodyFont, Brushes.Black, bounds.Right - 200, infoY);
+                    if (string.IsNullOrWhiteSpace(presList)) presList = "Không có người tham dự";
+                    g.DrawString("Thành phần tham dự: " + presList, bodyFont, Brushes.Black, bounds.Left + 4, infoY);
+                    g.DrawString("Giờ: " + options.MeetingTime, bodyFont, Brushes.Black, bounds.Right - 200, infoY);
                     infoY += 18;
 
-                    g.DrawString("Tijek sastanka:", bodyFont, Brushes.Black, bounds.Left + 4, infoY);
+                    g.DrawString("Diễn biến cuộc họp:", bodyFont, Brushes.Black, bounds.Left + 4, infoY);
                     int tableTop = infoY + 22;
 
                     int[] colWidths = { 36, 130, 260, 179, 45, 45, 50 };
-                    string[] colHeaders = { "RB", "Organizacija", "Ime i prezime", "Dodatniprobe", "Prisutan", "Odsutan", "Naknadno" };
+                    string[] colHeaders = { "STT", "Đơn vị", "Họ tên", "Ghi chú", "Có mặt", "Vắng mặt", "Đến sau" };
 
                     int curX = bounds.Left;
                     int headerHeight = 26;

@@ -21,7 +21,7 @@ namespace Zalroren.Forms
         /// </summary>
         public PdfExportProgressForm()
         {
-            Text = LocalizationService.IsEnglish ? "Report Progress" : "وضعیت تهیه گزارش";
+            Text = LocalizationService.IsEnglish ? "Report Progress" : "Tiến trình xuất báo cáo";
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
@@ -39,7 +39,7 @@ namespace Zalroren.Forms
 
             _lblStatus = new Label
             {
-                Text = LocalizationService.IsEnglish ? "Generating file..." : "در حال تهیه فایل...",
+                Text = LocalizationService.IsEnglish ? "Generating file..." : "Đang tạo tệp...",
                 Font = new Font(AppFonts.Primary, 11.5f, FontStyle.Bold),
                 ForeColor = ThemeManager.Primary,
                 Location = new Point(24, 18),
@@ -49,7 +49,7 @@ namespace Zalroren.Forms
 
             _lblDetail = new Label
             {
-                Text = LocalizationService.IsEnglish ? "Starting..." : "در حال شروع...",
+                Text = LocalizationService.IsEnglish ? "Starting..." : "Đang bắt đầu...",
                 Font = new Font(AppFonts.Primary, 9f),
                 ForeColor = ThemeManager.Text,
                 Location = new Point(24, 48),
@@ -79,7 +79,7 @@ namespace Zalroren.Forms
 
             _btnCancel = new Button
             {
-                Text = LocalizationService.IsEnglish ? "Cancel" : "لغو",
+                Text = LocalizationService.IsEnglish ? "Cancel" : "Hủy",
                 Font = new Font(AppFonts.Primary, 9f),
                 Size = new Size(100, 30),
                 Location = new Point(396, 150),
@@ -91,8 +91,8 @@ namespace Zalroren.Forms
             {
                 IsCancelled = true;
                 _btnCancel.Enabled = false;
-                _btnCancel.Text = LocalizationService.IsEnglish ? "Cancelling..." : "در حال لغو...";
-                _lblDetail.Text = LocalizationService.IsEnglish ? "Cancellation has been requested..." : "درخواست لغو ثبت شد...";
+                _btnCancel.Text = LocalizationService.IsEnglish ? "Cancelling..." : "Đang hủy...";
+                _lblDetail.Text = LocalizationService.IsEnglish ? "Cancellation has been requested..." : "Đã yêu cầu hủy...";
             };
 
             content.Controls.Add(_lblStatus);
@@ -122,8 +122,8 @@ namespace Zalroren.Forms
             var pct = effectiveTotal > 0 ? Math.Clamp((int)((currentPage * 100.0) / effectiveTotal), 0, 99) : 0;
             _progressBar.Value = pct;
             var pageText = effectiveTotal > 0
-                ? (LocalizationService.IsEnglish ? $"Page {currentPage} of {effectiveTotal}" : $"صفحه {currentPage} از {effectiveTotal}")
-                : (LocalizationService.IsEnglish ? $"Page {currentPage}" : $"صفحه {currentPage}");
+                ? (LocalizationService.IsEnglish ? $"Page {currentPage} of {effectiveTotal}" : $"Trang {currentPage}/{effectiveTotal}")
+                : (LocalizationService.IsEnglish ? $"Page {currentPage}" : $"Trang {currentPage}");
             _lblPercent.Text = $"{pct}% - {pageText}";
             _lblDetail.Text = statusText;
             Application.DoEvents();
@@ -166,8 +166,8 @@ namespace Zalroren.Forms
             }
 
             _progressBar.Value = 100;
-            _lblPercent.Text = LocalizationService.IsEnglish ? "100% - done" : "100% - تکمیل";
-            _lblDetail.Text = LocalizationService.IsEnglish ? "Export completed successfully." : "عملیات تهیه فایل PDF با موفقیت پایان یافت.";
+            _lblPercent.Text = LocalizationService.IsEnglish ? "100% - done" : "100% - hoàn tất";
+            _lblDetail.Text = LocalizationService.IsEnglish ? "Export completed successfully." : "Đã xuất tệp PDF thành công.";
             _btnCancel.Enabled = false;
             Application.DoEvents();
         }
@@ -187,7 +187,7 @@ namespace Zalroren.Forms
             {
                 IsCancelled = true;
                 _btnCancel.Enabled = false;
-                _btnCancel.Text = LocalizationService.IsEnglish ? "Cancelling..." : "در حال لغو...";
+                _btnCancel.Text = LocalizationService.IsEnglish ? "Cancelling..." : "Đang hủy...";
             }
             base.OnFormClosing(e);
         }
