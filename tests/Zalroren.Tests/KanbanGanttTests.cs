@@ -75,7 +75,7 @@ public class KanbanGanttTests
             tools.OfType<ToolStripTextBox>().Single().Text = "tường";
             Assert.Equal(new[] { "Xây tường" }, Columns(board).Values.SelectMany(v => v));
             tools.OfType<ToolStripTextBox>().Single().Text = "";
-            tools.OfType<ToolStripButton>().Single(b => b.Text.Contains("Atrasadas")).PerformClick();
+            tools.OfType<ToolStripButton>().Single(b => b.Text.Contains("quá hạn")).PerformClick();
             Assert.Equal(new[] { "Đổ bê tông" }, Columns(board).Values.SelectMany(v => v));
             board.Close();
         }

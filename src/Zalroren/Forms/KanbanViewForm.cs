@@ -61,7 +61,7 @@ namespace Zalroren.Forms
             _svc = svc;
 
             bool isEng = LocalizationService.IsEnglish;
-            this.Text = isEng ? "Kanban - Progress Board: " + _project.Name : "Kanban - Tablero de Progreso: " + _project.Name;
+            this.Text = isEng ? "Kanban - Progress Board: " + _project.Name : "Kanban - Bảng tiến độ: " + _project.Name;
             try
             {
                 // Icono del directorio del EXE, o el asociado al ejecutable
@@ -131,7 +131,7 @@ namespace Zalroren.Forms
             };
 
             // 1. Agrupar por
-            var lblGroup = new ToolStripLabel(isEng ? "Group by:" : "Agrupar por:")
+            var lblGroup = new ToolStripLabel(isEng ? "Group by:" : "Nhóm theo:")
             {
                 Font = new Font("Segoe UI", 9f, FontStyle.Bold),
                 ForeColor = ThemeManager.Text
@@ -147,10 +147,10 @@ namespace Zalroren.Forms
                 ForeColor = ThemeManager.Text
             };
             _cbGroupBy.Items.AddRange(new object[] {
-                isEng ? "Status (To Do - In Progress - Done)" : "Estado (Por Hacer - En Proceso - Terminado)",
-                isEng ? "Work Type (Plumbing, Electrical...)" : "Tipo de Trabajo (Plomería, Electricidad...)",
-                isEng ? "Responsible (Supervisor, Electrician...)" : "Responsable (Supervisor, Electricista...)",
-                isEng ? "Group by Plan (Sheet)" : "Agrupar por Plano (Sheet)"
+                isEng ? "Status (To Do - In Progress - Done)" : "Trạng thái (Chưa bắt đầu - Đang thực hiện - Hoàn thành)",
+                isEng ? "Work Type (Plumbing, Electrical...)" : "Loại công việc (Cấp thoát nước, Điện...)",
+                isEng ? "Responsible (Supervisor, Electrician...)" : "Người phụ trách (Giám sát, Thợ điện...)",
+                isEng ? "Group by Plan (Sheet)" : "Nhóm theo bản vẽ"
             });
             _cbGroupBy.DrawItem += (s, i) =>
             {
@@ -181,7 +181,7 @@ namespace Zalroren.Forms
             };
 
             // 2. Plano / Sheet
-            var lblSheet = new ToolStripLabel(isEng ? "Plan:" : "Plano:")
+            var lblSheet = new ToolStripLabel(isEng ? "Plan:" : "Bản vẽ:")
             {
                 ForeColor = ThemeManager.Text
             };
@@ -234,7 +234,7 @@ namespace Zalroren.Forms
             };
 
             // 3. Búsqueda
-            var lblSearch = new ToolStripLabel("Buscar:")
+            var lblSearch = new ToolStripLabel("Tìm:")
             {
                 ForeColor = ThemeManager.TextMuted
             };
@@ -247,7 +247,7 @@ namespace Zalroren.Forms
             _txtSearch.TextBox.BackColor = ThemeManager.IsDark ? Color.FromArgb(45, 48, 55) : Color.White;
             _txtSearch.TextBox.ForeColor = ThemeManager.Text;
             _txtSearch.TextBox.BorderStyle = BorderStyle.FixedSingle;
-            _txtSearch.ToolTipText = isEng ? "Filter by task name, worker, or location..." : "Filtrar por nombre de tarea, trabajador o ubicación...";
+            _txtSearch.ToolTipText = isEng ? "Filter by task name, worker, or location..." : "Lọc theo tên công việc, người phụ trách hoặc khu vực...";
             _txtSearch.TextChanged += (s, i) =>
             {
                 _searchText = _txtSearch.Text.Trim();
@@ -255,10 +255,10 @@ namespace Zalroren.Forms
             };
 
             // 4. Filtros rápidos
-            _btnDefectsOnly = new ToolStripButton(isEng ? "Rejects Only" : "Solo Defectos")
+            _btnDefectsOnly = new ToolStripButton(isEng ? "Rejects Only" : "Chỉ việc lỗi")
             {
                 CheckOnClick = true,
-                ToolTipText = isEng ? "Show rejected (defective) cards only" : "Mostrar únicamente tarjetas de rechazos (defectuosas)"
+                ToolTipText = isEng ? "Show rejected (defective) cards only" : "Chỉ hiện các thẻ công việc bị lỗi (không đạt)"
             };
             _btnDefectsOnly.Click += (s, i) =>
             {
@@ -266,10 +266,10 @@ namespace Zalroren.Forms
                 ApplyFilters();
             };
 
-            _btnOverdueOnly = new ToolStripButton(isEng ? " Overdue Only" : " Solo Atrasadas")
+            _btnOverdueOnly = new ToolStripButton(isEng ? " Overdue Only" : " Chỉ việc quá hạn")
             {
                 CheckOnClick = true,
-                ToolTipText = isEng ? "Show overdue tasks only" : "Mostrar únicamente tareas atrasadas"
+                ToolTipText = isEng ? "Show overdue tasks only" : "Chỉ hiện các công việc quá hạn"
             };
             _btnOverdueOnly.Click += (s, i) =>
             {
@@ -278,7 +278,7 @@ namespace Zalroren.Forms
             };
 
             // 5. Botones de acción (Copiar, Guardar, Exportar)
-            _btnExport = new ToolStripSplitButton(isEng ? "Export Full Report" : "Exportar Reporte Completo")
+            _btnExport = new ToolStripSplitButton(isEng ? "Export Full Report" : "Xuất báo cáo đầy đủ")
             {
                 Font = new Font("Segoe UI", 9f, FontStyle.Bold),
                 ForeColor = Color.FromArgb(41, 128, 185)
@@ -286,19 +286,19 @@ namespace Zalroren.Forms
             _btnExport.ButtonClick += (s, i) => OpenIntegratedExport(false);
             _btnExport.DropDownItems.AddRange(new ToolStripItem[]
             {
-                new ToolStripMenuItem(isEng ? "Export with Calendar Schedules" : "Exportar con Cronogramas y Calendarios", null, (s, i) => OpenIntegratedExport(false)),
-                new ToolStripMenuItem(isEng ? "Export Pure Kanban Board Image (PNG)" : "Exportar Imagen Pura del Tablero Kanban (PNG)", null, (s, i) => OpenIntegratedExport(true))
+                new ToolStripMenuItem(isEng ? "Export with Calendar Schedules" : "Xuất kèm lịch và tiến độ", null, (s, i) => OpenIntegratedExport(false)),
+                new ToolStripMenuItem(isEng ? "Export Pure Kanban Board Image (PNG)" : "Xuất riêng ảnh bảng Kanban (PNG)", null, (s, i) => OpenIntegratedExport(true))
             });
 
-            _btnCopy = new ToolStripButton(isEng ? "Copy Image" : "Copiar Imagen")
+            _btnCopy = new ToolStripButton(isEng ? "Copy Image" : "Sao chép ảnh")
             {
-                ToolTipText = isEng ? "Copy Kanban image to clipboard" : "Copiar imagen de Kanban al portapapeles"
+                ToolTipText = isEng ? "Copy Kanban image to clipboard" : "Sao chép ảnh bảng Kanban vào bộ nhớ tạm"
             };
             _btnCopy.Click += (s, i) => CopyImageToClipboard();
 
-            _btnSave = new ToolStripButton(isEng ? " Save Image" : " Guardar Imagen")
+            _btnSave = new ToolStripButton(isEng ? " Save Image" : " Lưu ảnh")
             {
-                ToolTipText = isEng ? "Save Kanban image as PNG file" : "Guardar imagen de Kanban como archivo PNG"
+                ToolTipText = isEng ? "Save Kanban image as PNG file" : "Lưu ảnh bảng Kanban thành tệp PNG"
             };
             _btnSave.Click += (s, i) => SaveImageToFile();
 
@@ -362,7 +362,7 @@ namespace Zalroren.Forms
         {
             bool isEng = LocalizationService.IsEnglish;
             _cbSheet.Items.Clear();
-            _cbSheet.Items.Add(isEng ? "All Plans / All Sheets" : "Todos los Planos / Todos los Sheets");
+            _cbSheet.Items.Add(isEng ? "All Plans / All Sheets" : "Tất cả bản vẽ");
             foreach (var sheet in _project.Sheets)
             {
                 _cbSheet.Items.Add(sheet.Name);
@@ -487,7 +487,7 @@ namespace Zalroren.Forms
             if (isEng)
                 _lblMetrics.Text = $"Total: {total} Cards ({completed} Completed: {realPercent}%) | In Progress: {inProgress} | To Do: {todo} | Defects: {defects} | Overdue: {overdue}";
             else
-                _lblMetrics.Text = $"Total: {total} Tarjetas ({completed} Terminadas: {realPercent}%) | En Proceso: {inProgress} | Por Hacer: {todo} | Defectos: {defects} | Atrasadas: {overdue}";
+                _lblMetrics.Text = $"Tổng: {total} thẻ ({completed} hoàn thành: {realPercent}%) | Đang thực hiện: {inProgress} | Chưa bắt đầu: {todo} | Lỗi: {defects} | Quá hạn: {overdue}";
         }
 
         private void GenerateBoardPanels()
@@ -545,10 +545,10 @@ namespace Zalroren.Forms
             var doneList = _filteredCards.Where(c => c.Task.Progress >= 100 && !c.Task.IsDefect).ToList();
             var defectList = _filteredCards.Where(c => c.Task.IsDefect).ToList();
 
-            var todoColumn = CreateColumnPanel($"__status_todo__", isEng ? "[ TO DO ]" : "[ POR HACER ]", Color.FromArgb(108, 122, 137), todoList);
-            var progColumn = CreateColumnPanel($"__status_inprog__", isEng ? "[ IN PROGRESS ]" : "[ EN PROCESO ]", Color.FromArgb(41, 128, 185), inProgressList);
-            var doneColumn = CreateColumnPanel($"__status_done__", isEng ? "[ COMPLETED ]" : "[ TERMINADO ]", Color.FromArgb(39, 174, 96), doneList);
-            var defectColumn = CreateColumnPanel($"__status_defect__", isEng ? "[ REJECTS / DEFECTS ]" : "[ RECHAZOS / DEFECTUOSOS ]", Color.FromArgb(192, 57, 43), defectList);
+            var todoColumn = CreateColumnPanel($"__status_todo__", isEng ? "[ TO DO ]" : "[ CHƯA BẮT ĐẦU ]", Color.FromArgb(108, 122, 137), todoList);
+            var progColumn = CreateColumnPanel($"__status_inprog__", isEng ? "[ IN PROGRESS ]" : "[ ĐANG THỰC HIỆN ]", Color.FromArgb(41, 128, 185), inProgressList);
+            var doneColumn = CreateColumnPanel($"__status_done__", isEng ? "[ COMPLETED ]" : "[ HOÀN THÀNH ]", Color.FromArgb(39, 174, 96), doneList);
+            var defectColumn = CreateColumnPanel($"__status_defect__", isEng ? "[ REJECTS / DEFECTS ]" : "[ LỖI / KHÔNG ĐẠT ]", Color.FromArgb(192, 57, 43), defectList);
 
             _board.Controls.Add(todoColumn);
             _board.Controls.Add(progColumn);
@@ -851,7 +851,7 @@ namespace Zalroren.Forms
 
             _activePopover.EditTaskRequested += (p, t) =>
             {
-                string nv = ThemedInputBox.Show(LocalizationService.IsEnglish ? "Rename Task" : "Renombrar Tarea", t.Title, LocalizationService.IsEnglish ? "New clean task name:" : "Nuevo nombre limpio de tarea:", this);
+                string nv = ThemedInputBox.Show(LocalizationService.IsEnglish ? "Rename Task" : "Đổi tên công việc", t.Title, LocalizationService.IsEnglish ? "New clean task name:" : "Tên công việc mới:", this);
                 if (!string.IsNullOrWhiteSpace(nv))
                 {
                     t.Title = nv.Trim();
@@ -865,7 +865,7 @@ namespace Zalroren.Forms
 
             _activePopover.DeleteTaskRequested += (p, t) =>
             {
-                if (ThemedMessageBox.Show(LocalizationService.IsEnglish ? $"Delete task '{t.Title}' permanently?" : $"¿Eliminar la tarea '{t.Title}' permanentemente?", "Zalroren", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                if (ThemedMessageBox.Show(LocalizationService.IsEnglish ? $"Delete task '{t.Title}' permanently?" : $"Xóa vĩnh viễn công việc '{t.Title}'?", "Zalroren", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
                     p.Tasks.Remove(t);
                     _svc.RecordSnapshot();
@@ -955,9 +955,9 @@ namespace Zalroren.Forms
                 using (SolidBrush textPrimary = new SolidBrush(ThemeManager.Text))
                 using (SolidBrush textMuted = new SolidBrush(ThemeManager.TextMuted))
                 {
-                    string scope = _selectedSheet != null ? _selectedSheet.Name : "Todos los Planos";
-                    string mainTitle = $"[ KANBAN - PROGRESS BOARD / TABLERO DE PROGRESO ]  |  {_project.Name.ToUpper()}";
-                    string subTitle = $"Scope / Alcance: {scope}  |  Metrics / Métricas: {_lblMetrics.Text}  |  Exportado: {DateTime.Now:dd/MM/yyyy HH:mm}";
+                    string scope = _selectedSheet != null ? _selectedSheet.Name : "Tất cả bản vẽ";
+                    string mainTitle = $"[ KANBAN - PROGRESS BOARD / BẢNG TIẾN ĐỘ ]  |  {_project.Name.ToUpper()}";
+                    string subTitle = $"Scope / Phạm vi: {scope}  |  Metrics / Số liệu: {_lblMetrics.Text}  |  Xuất lúc: {DateTime.Now:dd/MM/yyyy HH:mm}";
                     g.DrawString(mainTitle, fTitle, textPrimary, 16, 8);
                     g.DrawString(subTitle, fSub, textMuted, 16, 30);
                 }
@@ -989,12 +989,12 @@ namespace Zalroren.Forms
                 using (Bitmap bmp = GenerateKanbanImage())
                 {
                     Clipboard.SetImage(bmp);
-                    ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Kanban image copied to clipboard!\nYou can paste it directly into any email or folder." : "¡Imagen del Kanban copiada al portapapeles!\nPuedes pegarla directamente en cualquier correo o carpeta del proyecto.", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Kanban image copied to clipboard!\nYou can paste it directly into any email or folder." : "Đã sao chép ảnh bảng Kanban vào bộ nhớ tạm!\nCó thể dán trực tiếp vào e-mail hoặc thư mục của dự án.", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
             catch (Exception ex)
             {
-                ThemedMessageBox.Show("Error al copiar imagen: " + ex.Message, "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                ThemedMessageBox.Show("Lỗi khi sao chép ảnh: " + ex.Message, "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1002,11 +1002,11 @@ namespace Zalroren.Forms
         {
             try
             {
-                string scope = _selectedSheet != null ? _selectedSheet.Name : "todos_los_planos";
+                string scope = _selectedSheet != null ? _selectedSheet.Name : "tat_ca_ban_ve";
                 using (var dlg = new SaveFileDialog
                 {
-                    Title = LocalizationService.IsEnglish ? "Save Kanban Image" : "Guardar Imagen del Kanban",
-                    Filter = "Imagen PNG (*.png)|*.png",
+                    Title = LocalizationService.IsEnglish ? "Save Kanban Image" : "Lưu ảnh bảng Kanban",
+                    Filter = "Ảnh PNG (*.png)|*.png",
                     FileName = $"Kanban_{_project.Name}_{scope}_{DateTime.Now:yyyyMMdd_HHmm}.png"
                 })
                 {
@@ -1015,14 +1015,14 @@ namespace Zalroren.Forms
                         using (Bitmap bmp = GenerateKanbanImage())
                         {
                             bmp.Save(dlg.FileName);
-                            ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Kanban Image saved successfully!" : "¡Imagen del Kanban guardada exitosamente!", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Kanban Image saved successfully!" : "Đã lưu ảnh bảng Kanban!", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                ThemedMessageBox.Show("Error al guardar imagen: " + ex.Message, "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                ThemedMessageBox.Show("Lỗi khi lưu ảnh: " + ex.Message, "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

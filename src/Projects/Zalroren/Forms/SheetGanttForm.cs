@@ -65,7 +65,7 @@ namespace Zalroren.Forms
         public SheetGanttForm(FloorPlanSheet sheet, ZalrorenProject project, Zalroren.Services.ProjectService svc)
         {
             _sheet = sheet; _project = project; _svc = svc;
-            this.Text = LocalizationService.IsEnglish ? "Sheet Gantt Dashboard — " + _sheet.Name + " ／ " + _project.Name : "系統圖進度大戰 — " + _sheet.Name + " ／ " + _project.Name;
+            this.Text = LocalizationService.IsEnglish ? "Sheet Gantt Dashboard — " + _sheet.Name + " ／ " + _project.Name : "Biểu đồ Gantt của bản vẽ — " + _sheet.Name + " ／ " + _project.Name;
             try { string p = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Zalroren.ico"); if (File.Exists(p)) Icon = new Icon(p); else Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath) ?? SystemIcons.Application; } catch { }
             Size = new Size(1220, 720); MinimumSize = new Size(880, 520); StartPosition = FormStartPosition.CenterParent; FormBorderStyle = FormBorderStyle.Sizable;
             MaximizeBox = true; MinimizeBox = false; ShowInTaskbar = false;
@@ -239,20 +239,20 @@ namespace Zalroren.Forms
             _headerPanel.Paint += (s, e) => { using (Pen pen = new Pen(ThemeManager.Border, 1f)) e.Graphics.DrawLine(pen, 0, _headerPanel.Height - 1, _headerPanel.Width, _headerPanel.Height - 1); };
             int cm = _ganttData.Count(x => !x.IsSeparator && x.Task?.Progress >= 100); int ip = _ganttData.Count(x => !x.IsSeparator && x.Task?.Progress > 0 && x.Task.Progress < 100); int ns = _ganttData.Count(x => !x.IsSeparator && x.Task?.Progress == 0); int tt = _ganttData.Count(x => !x.IsSeparator);
             _lblTitle = new Label { Text = (_project.Name ?? JobSheetExportLabels.DefaultProjectName) + " ╱ " + _sheet.Name, Font = new Font(JobSheetExportLabels.NotoSansFontName, 12f, FontStyle.Bold), ForeColor = ThemeManager.Primary, Location = new Point(16, 12), AutoSize = true };
-            _lblStats = new Label { Text = "任　務：" + tt + "  已完成 " + cm + " ／進行中 " + ip + " ／未開始 " + ns + "   " + _minDate.ToString("MM/dd") + " ～ " + _maxDate.ToString("MM/dd"), Font = new Font(JobSheetExportLabels.NotoSansFontName, 9f), ForeColor = ThemeManager.TextMuted, Location = new Point(16, 44), AutoSize = true };
+            _lblStats = new Label { Text = "Công việc: " + tt + "  Hoàn thành " + cm + " ／ Đang thực hiện " + ip + " ／ Chưa bắt đầu " + ns + "   " + _minDate.ToString("MM/dd") + " ～ " + _maxDate.ToString("MM/dd"), Font = new Font(JobSheetExportLabels.NotoSansFontName, 9f), ForeColor = ThemeManager.TextMuted, Location = new Point(16, 44), AutoSize = true };
             _headerPanel.Controls.Add(_lblTitle); _headerPanel.Controls.Add(_lblStats);
             LoadSheetAvatarThumbnail();
             _toolbarStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, BackColor = ThemeManager.Surface, Renderer = new DarkToolStripRenderer(), Padding = new Padding(12, 4, 12, 4), Height = 36 };
-            var btnToday = CreateToolbarButton("⏱ " + (LocalizationService.IsEnglish ? "Locate Today" : "定位今日"), () => OnToday(), ToolStripItemAlignment.Left);
-            var btnExpand = CreateToolbarButton(IconHelper.TokenStr("Expand") + (LocalizationService.IsEnglish ? " Expand All" : " 全部展開"), () => ExpandAll(), ToolStripItemAlignment.Left);
-            var btnCollapse = CreateToolbarButton(IconHelper.TokenStr("Collapse") + (LocalizationService.IsEnglish ? " Collapse All" : " 全部收合"), () => CollapseAll(), ToolStripItemAlignment.Left);
-            var btnColumns = CreateToolbarButton(IconHelper.TokenStr("Columns") + (LocalizationService.IsEnglish ? " Columns" : " 欄位顯示"), () => ShowColumnMenu(), ToolStripItemAlignment.Left);
-            var btnCopyPng = CreateToolbarButton("📷 " + (LocalizationService.IsEnglish ? "Copy PNG" : "複製 PNG"), () => ExportPng(), ToolStripItemAlignment.Left);
-            var btnSavePng = CreateToolbarButton("📄 " + (LocalizationService.IsEnglish ? "Export PNG" : "匯出 PNG"), () => ExportPngFile(), ToolStripItemAlignment.Left);
+            var btnToday = CreateToolbarButton("⏱ " + (LocalizationService.IsEnglish ? "Locate Today" : "Đến hôm nay"), () => OnToday(), ToolStripItemAlignment.Left);
+            var btnExpand = CreateToolbarButton(IconHelper.TokenStr("Expand") + (LocalizationService.IsEnglish ? " Expand All" : " Mở rộng tất cả"), () => ExpandAll(), ToolStripItemAlignment.Left);
+            var btnCollapse = CreateToolbarButton(IconHelper.TokenStr("Collapse") + (LocalizationService.IsEnglish ? " Collapse All" : " Thu gọn tất cả"), () => CollapseAll(), ToolStripItemAlignment.Left);
+            var btnColumns = CreateToolbarButton(IconHelper.TokenStr("Columns") + (LocalizationService.IsEnglish ? " Columns" : " Ẩn/hiện cột"), () => ShowColumnMenu(), ToolStripItemAlignment.Left);
+            var btnCopyPng = CreateToolbarButton("📷 " + (LocalizationService.IsEnglish ? "Copy PNG" : "Sao chép PNG"), () => ExportPng(), ToolStripItemAlignment.Left);
+            var btnSavePng = CreateToolbarButton("📄 " + (LocalizationService.IsEnglish ? "Export PNG" : "Xuất PNG"), () => ExportPngFile(), ToolStripItemAlignment.Left);
             _toolbarStrip.Items.AddRange(new ToolStripItem[] { btnToday, new ToolStripSeparator { Alignment = ToolStripItemAlignment.Left }, btnExpand, btnCollapse, new ToolStripSeparator { Alignment = ToolStripItemAlignment.Left }, btnColumns, new ToolStripSeparator { Alignment = ToolStripItemAlignment.Left }, btnCopyPng, btnSavePng });
-            _btnZoomMonth = CreateToolbarButton("📆 " + (LocalizationService.IsEnglish ? "Month" : "月"), () => UpdateZoom(ZoomLevel.Month), ToolStripItemAlignment.Right);
-            _btnZoomWeek = CreateToolbarButton("📅 " + (LocalizationService.IsEnglish ? "Week" : "週"), () => UpdateZoom(ZoomLevel.Week), ToolStripItemAlignment.Right);
-            _btnZoomDay = CreateToolbarButton("🗓️ " + (LocalizationService.IsEnglish ? "Day" : "天"), () => UpdateZoom(ZoomLevel.Day), ToolStripItemAlignment.Right);
+            _btnZoomMonth = CreateToolbarButton("📆 " + (LocalizationService.IsEnglish ? "Month" : "Tháng"), () => UpdateZoom(ZoomLevel.Month), ToolStripItemAlignment.Right);
+            _btnZoomWeek = CreateToolbarButton("📅 " + (LocalizationService.IsEnglish ? "Week" : "Tuần"), () => UpdateZoom(ZoomLevel.Week), ToolStripItemAlignment.Right);
+            _btnZoomDay = CreateToolbarButton("🗓️ " + (LocalizationService.IsEnglish ? "Day" : "Ngày"), () => UpdateZoom(ZoomLevel.Day), ToolStripItemAlignment.Right);
             _toolbarStrip.Items.Add(_btnZoomMonth); _toolbarStrip.Items.Add(_btnZoomWeek); _toolbarStrip.Items.Add(_btnZoomDay);
             var sepZoom = new ToolStripSeparator { Alignment = ToolStripItemAlignment.Right };
             _toolbarStrip.Items.Add(sepZoom);
@@ -396,7 +396,7 @@ namespace Zalroren.Forms
             _picGanttHeader = new PictureBox { Location = new Point(0, 0), Size = new Size(Math.Max(1200, _totalDays * _dayWidth + 40), GanttHeaderHeight), BackColor = ThemeManager.Background, Cursor = Cursors.Hand };
             _picGanttHeader.Paint += PictureBoxHeader_Paint;
             _picGanttHeader.MouseClick += PictureBoxHeader_MouseClick;
-            new ToolTip().SetToolTip(_picGanttHeader, LocalizationService.IsEnglish ? "Click the month row to switch to Month view, the day row to switch Week/Day view" : "點擊月份列切換月檢視，點擊日期列切換週／日檢視");
+            new ToolTip().SetToolTip(_picGanttHeader, LocalizationService.IsEnglish ? "Click the month row to switch to Month view, the day row to switch Week/Day view" : "Nhấp hàng tháng để chuyển sang xem theo tháng, nhấp hàng ngày để chuyển xem theo tuần/ngày");
             _panelGanttHeaderHost.Controls.Add(_picGanttHeader);
 
             // Floating location band over the chart
@@ -447,17 +447,17 @@ namespace Zalroren.Forms
             _activeColumns.Clear();
             
             var colId = new DataGridViewTextBoxColumn { Name = "Id", HeaderText = JobSheetExportLabels.ColId, Width = 90, Visible = false, Frozen = true };
-            var colName = new DataGridViewTextBoxColumn { Name = "TaskName", HeaderText = LocalizationService.IsEnglish ? "Location/Task" : "地點/任務", Width = 220, MinimumWidth = 140, Frozen = true };
-            var colDate = new DataGridViewTextBoxColumn { Name = "Date", HeaderText = LocalizationService.IsEnglish ? "Date" : "日期", Width = 85 };
-            var colProg = new DataGridViewTextBoxColumn { Name = "Progress", HeaderText = LocalizationService.IsEnglish ? "Prog" : "進度", Width = 45 };
-            var colAssignee = new DataGridViewTextBoxColumn { Name = "Assignee", HeaderText = LocalizationService.IsEnglish ? "Owner" : "負責", Width = 75 };
-            var colStatus = new DataGridViewTextBoxColumn { Name = "StatusText", HeaderText = LocalizationService.IsEnglish ? "Status" : "狀態", Width = 75 };
+            var colName = new DataGridViewTextBoxColumn { Name = "TaskName", HeaderText = LocalizationService.IsEnglish ? "Location/Task" : "Khu vực/Công việc", Width = 220, MinimumWidth = 140, Frozen = true };
+            var colDate = new DataGridViewTextBoxColumn { Name = "Date", HeaderText = LocalizationService.IsEnglish ? "Date" : "Ngày", Width = 85 };
+            var colProg = new DataGridViewTextBoxColumn { Name = "Progress", HeaderText = LocalizationService.IsEnglish ? "Prog" : "Tiến độ", Width = 45 };
+            var colAssignee = new DataGridViewTextBoxColumn { Name = "Assignee", HeaderText = LocalizationService.IsEnglish ? "Owner" : "Phụ trách", Width = 75 };
+            var colStatus = new DataGridViewTextBoxColumn { Name = "StatusText", HeaderText = LocalizationService.IsEnglish ? "Status" : "Trạng thái", Width = 75 };
             _dgTasks.Columns.AddRange(new DataGridViewColumn[] { colId, colName, colDate, colProg, colAssignee, colStatus });
 
             var customFields = new[]
             {
                 (Settings: "WorkType", DisplayZh: TaskFieldCatalog.WorkType, DisplayEn: "Work Type", Width: 100),
-                (Settings: "Status", DisplayZh: "狀態", DisplayEn: "Status", Width: 80),
+                (Settings: "Status", DisplayZh: "Trạng thái", DisplayEn: "Status", Width: 80),
                 (Settings: "DurationDays", DisplayZh: JobSheetExportLabels.ColDuration, DisplayEn: "Duration", Width: 55),
                 (Settings: LocalizationService.ColumnPredecessor, DisplayZh: JobSheetExportLabels.ColPredecessor, DisplayEn: "PredecessorTaskId", Width: 85),
                 (Settings: "TotalQuantity", DisplayZh: TaskFieldCatalog.TotalQuantity, DisplayEn: "Total Qty", Width: 75),
@@ -469,7 +469,7 @@ namespace Zalroren.Forms
                 (Settings: "Supervisor", DisplayZh: TaskFieldCatalog.Supervisor, DisplayEn: "Supervisor", Width: 85),
                 (Settings: "Notes", DisplayZh: TaskFieldCatalog.Notes, DisplayEn: "Notes", Width: 120),
                 (Settings: "Review", DisplayZh: JobSheetExportLabels.ColReview, DisplayEn: "Review", Width: 100),
-                (Settings: LocalizationService.ColumnWBS, DisplayZh: "子任務", DisplayEn: "Subtask", Width: 90)
+                (Settings: LocalizationService.ColumnWBS, DisplayZh: "Công việc con", DisplayEn: "Subtask", Width: 90)
             };
 
             foreach (var cf in customFields)
@@ -494,7 +494,7 @@ namespace Zalroren.Forms
                 {
                     int ord = pins.IndexOf(row.Pin) + 1;
                     string icon = row.IsCollapsed ? IconHelper.TokenStr("CollapseMenu") : IconHelper.TokenStr("ExpandMenu");
-                    string titleStr = icon + " " + ord + ". " + row.Pin.Name + (row.IsCollapsed ? "（已收合，共 " + row.Pin.Tasks.Count + " 項任務）" : "");
+                    string titleStr = icon + " " + ord + ". " + row.Pin.Name + (row.IsCollapsed ? " (đã thu gọn, " + row.Pin.Tasks.Count + " công việc)" : "");
                     
                     var list = new List<object>
                     {
@@ -729,7 +729,7 @@ namespace Zalroren.Forms
                 {
                     // Top row is a task: show its location as a band above it
                     int index = GetPins().IndexOf(topRow.Pin) + 1;
-                    string sticky = "📍 " + index + ". " + topRow.Pin.Name + "　（點擊收合）";
+                    string sticky = "📍 " + index + ". " + topRow.Pin.Name + "　(nhấp để thu gọn)";
                     _lblCollapsedInfo.Text = sticky;
                     _lblCollapsedInfo.Tag = topRow.Pin.Id;
 
@@ -841,7 +841,7 @@ namespace Zalroren.Forms
             var firstPin = GetPins().FirstOrDefault();
             if (firstPin == null)
             {
-                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "There are no locations on this sheet." : "此圖面尚無地點。", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "There are no locations on this sheet." : "Bản vẽ này chưa có khu vực nào.", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             using (var dialog = new ColumnVisibilityDialog(firstPin))
@@ -1028,8 +1028,8 @@ namespace Zalroren.Forms
                         int endXFull = (block.EndX + 1) * _dayWidth;
                         g.DrawLine(gridPen, endXFull, 0, endXFull, GanttHeaderHeight - 28);
                         
-                        string suffix = _currentZoom == ZoomLevel.Month ? "月 合計" : "月";
-                        string monthLabel = "📆 " + block.MonthStart.ToString("yyyy年MM") + suffix;
+                        string suffix = _currentZoom == ZoomLevel.Month ? " (cả tháng)" : "";
+                        string monthLabel = "📆 " + block.MonthStart.ToString("'Tháng' MM/yyyy") + suffix;
                         var sz = g.MeasureString(monthLabel, fMed);
                         int labelW = (int)sz.Width + 4; int ideal = Math.Max(startXFull + 6, Math.Min(currentChartScroll + 6, endXFull - labelW - 4));
                         g.DrawString(monthLabel, fMed, textB, ideal, 3);
@@ -1044,13 +1044,13 @@ namespace Zalroren.Forms
                             string dayNumber = dt.Day.ToString();
                             string dayOfWeek = dt.DayOfWeek switch
                             {
-                                DayOfWeek.Monday => "一",
-                                DayOfWeek.Tuesday => "二",
-                                DayOfWeek.Wednesday => "三",
-                                DayOfWeek.Thursday => "四",
-                                DayOfWeek.Friday => "五",
-                                DayOfWeek.Saturday => "六",
-                                _ => "日"
+                                DayOfWeek.Monday => "T2",
+                                DayOfWeek.Tuesday => "T3",
+                                DayOfWeek.Wednesday => "T4",
+                                DayOfWeek.Thursday => "T5",
+                                DayOfWeek.Friday => "T6",
+                                DayOfWeek.Saturday => "T7",
+                                _ => "CN"
                             };
                             g.DrawString(dayNumber, fMed, wk ? mutedB : textB, xOff + 2, GanttHeaderHeight - 26);
                             g.DrawString(dayOfWeek, fSmall, mutedB, xOff + 2, GanttHeaderHeight - 14);
@@ -1066,7 +1066,7 @@ namespace Zalroren.Forms
                         {
                             g.FillRectangle(tb, tx - 26, 2, 52, 18);
                             using (Font tf = new Font(JobSheetExportLabels.NotoSansFontName, 7.5f, FontStyle.Bold))
-                                g.DrawString("今日", tf, Brushes.White, tx - 22, 4);
+                                g.DrawString("Hôm nay", tf, Brushes.White, tx - 22, 4);
                         }
                     }
                 }
@@ -1123,7 +1123,7 @@ namespace Zalroren.Forms
                                 {
                                     int ord = GetPins().IndexOf(rd.Pin) + 1;
                                     string icon = rd.IsCollapsed ? IconHelper.TokenStr("CollapseMenu") : IconHelper.TokenStr("ExpandMenu");
-                                    string titleStr = icon + " " + ord + ". " + rd.Pin.Name + (rd.IsCollapsed ? "（已收合，共 " + rd.Pin.Tasks.Count + " 項任務）" : "");
+                                    string titleStr = icon + " " + ord + ". " + rd.Pin.Name + (rd.IsCollapsed ? " (đã thu gọn, " + rd.Pin.Tasks.Count + " công việc)" : "");
                                     int scrollX = -_picGanttChart.Left;
                                     int textX = Math.Max(12, scrollX + 12);
                                     g.DrawString(titleStr, tf, pr, textX, rY + 6);
@@ -1159,7 +1159,7 @@ namespace Zalroren.Forms
                                 }
                             }
 
-                            string barLabel = rd.HasDates ? rd.Task.Title + " (" + rd.Task.Progress + "%)" : rd.Task.Title + " ⚠未排程";
+                            string barLabel = rd.HasDates ? rd.Task.Title + " (" + rd.Task.Progress + "%)" : rd.Task.Title + " ⚠ chưa có ngày";
                             
                             int screenLeft = -_picGanttChart.Left;
                             int cw = _panelChartArea?.ClientSize.Width ?? 800;
@@ -1395,20 +1395,20 @@ namespace Zalroren.Forms
         {
             using (Bitmap bmp = RenderGanttToBitmap())
             {
-                Clipboard.SetImage(bmp); ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Copied to clipboard!" : "已複製到剪貼簿！", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                Clipboard.SetImage(bmp); ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Copied to clipboard!" : "Đã sao chép vào bộ nhớ tạm!", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
         private void ExportPngFile()
         {
-            SaveFileDialog s = new SaveFileDialog { Title = LocalizationService.IsEnglish ? "Export PNG" : "匯出 PNG", Filter = JobSheetExportLabels.FileFilterPng, FileName = "Gantt_" + _sheet.Name + "_" + DateTime.Now.ToString("yyyyMMdd") + ".png" };
+            SaveFileDialog s = new SaveFileDialog { Title = LocalizationService.IsEnglish ? "Export PNG" : "Xuất PNG", Filter = JobSheetExportLabels.FileFilterPng, FileName = "Gantt_" + _sheet.Name + "_" + DateTime.Now.ToString("yyyyMMdd") + ".png" };
             using (s)
             {
                 if (s.ShowDialog(this) == DialogResult.OK)
                 {
                     using (Bitmap b = RenderGanttToBitmap())
                     {
-                        b.Save(s.FileName); ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Exported successfully!" : "匯出成功！", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        b.Save(s.FileName); ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Exported successfully!" : "Xuất thành công!", "Zalroren", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
             }
@@ -1498,7 +1498,7 @@ namespace Zalroren.Forms
 
         private void Pin_EditTaskRequested(Pin pin, TaskItem task)
         {
-            string txt = ThemedInputBox.Show(LocalizationService.IsEnglish ? "Edit Task" : "編輯任務名稱", task.Title, LocalizationService.IsEnglish ? "Task Name:" : "任務名稱：", this);
+            string txt = ThemedInputBox.Show(LocalizationService.IsEnglish ? "Edit Task" : "Sửa tên công việc", task.Title, LocalizationService.IsEnglish ? "Task Name:" : "Tên công việc:", this);
             if (!string.IsNullOrWhiteSpace(txt))
             {
                 task.Title = txt.Trim();
@@ -1511,7 +1511,7 @@ namespace Zalroren.Forms
 
         private void Pin_DeleteTaskRequested(Pin pin, TaskItem task)
         {
-            if (ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Delete task \"" + task.Title + "\"?" : "確定刪除任務「" + task.Title + "」？", "Zalroren", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Delete task \"" + task.Title + "\"?" : "Xóa công việc \"" + task.Title + "\"?", "Zalroren", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 pin.Tasks.Remove(task);
                 _svc.RecordSnapshot();
