@@ -432,6 +432,7 @@ public partial class MainForm : Form
             if (task.Id != Guid.Empty)
                 _floorPlanControl.PendingCalloutTaskId = task.Id;
             _sidePanel.RefreshPinGrid();
+            SelectPinByReference(pin);
             RefreshLockToggleState();
             _floorPlanControl.Invalidate();
             _floorPlanControl.Focus();
@@ -486,6 +487,7 @@ public partial class MainForm : Form
             if (task.Id != Guid.Empty)
                 _floorPlanControl.PendingCalloutTaskId = task.Id;
             _sidePanel.RefreshPinGrid();
+            SelectPinByReference(pin);
             RefreshLockToggleState();
             _floorPlanControl.Invalidate();
             _floorPlanControl.Focus();

@@ -23,11 +23,13 @@ public class MainFormJobsBTests
     // A zone on the active sheet with one task, and a second sheet with a zone and a task.
     private static (Pin pin, TaskItem task, FloorPlanSheet other, Pin otherPin, TaskItem otherTask) Zones(MainWindow window)
     {
+        window.Project.AddPin(window.Sheet, 0.2f, 0.2f, "Khu đầu", "#0000FF", null, true);   // the zones gone to are not the first of their sheets
         var pin = window.Project.AddPin(window.Sheet, 0.4f, 0.4f, "Khu A", "#FF0000", null, true);
         var task = new TaskItem { Title = "Xây tường", StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(3) };
         pin.Tasks.Add(task);
         var first = window.Sheet;
         var other = window.Project.AddSheet("Tầng 2");
+        window.Project.AddPin(other, 0.2f, 0.2f, "Khu đầu", "#0000FF", null, true);
         var otherPin = window.Project.AddPin(other, 0.6f, 0.6f, "Khu B", "#00FF00", null, true);
         var otherTask = new TaskItem { Title = "Trát tường", StartDate = DateTime.Today.AddDays(-5), EndDate = DateTime.Today.AddDays(-2) };
         otherPin.Tasks.Add(otherTask);
@@ -70,6 +72,7 @@ public class MainFormJobsBTests
         });
 
         Assert.Same(pin, window.Canvas.SelectedPin);
+        Assert.Same(pin, UiTestHelper.All(window.PinList).OfType<DataGridView>().Single().CurrentRow.Tag);
         Assert.Equal(task.Id, window.Canvas.PendingCalloutTaskId);
     }
 
@@ -111,6 +114,7 @@ public class MainFormJobsBTests
 
         Assert.Same(other, window.Project.ActiveSheet);
         Assert.Same(otherPin, window.Canvas.SelectedPin);
+        Assert.Same(otherPin, UiTestHelper.All(window.PinList).OfType<DataGridView>().Single().CurrentRow.Tag);
         Assert.Equal(otherPin.Id, window.Canvas.ActivePinId);
         Assert.Equal(otherTask.Id, window.Canvas.PendingCalloutTaskId);
     }
