@@ -13,6 +13,12 @@ public class ScreenTests
         using var dialog = new ColumnVisibilityDialog(pin);
         var result = UiTestHelper.WhileModal(dialog.ShowDialog, form =>
         {
+            // Each group box holds its whole list of columns, and laying it out again changes nothing.
+            var groups = UiTestHelper.All(form).OfType<GroupBox>().ToList();
+            var heights = groups.Select(g => g.Height).ToList();
+            foreach (var group in groups) { group.PerformLayout(); group.Parent!.PerformLayout(); }
+            Assert.Equal(heights, groups.Select(g => g.Height));
+            Assert.All(groups.Select(g => g.Controls[0]), list => Assert.True(list.Bottom < list.Parent!.Height && list.Height >= list.PreferredSize.Height));
             var boxes = UiTestHelper.All(form).OfType<CheckBox>().ToList();
             boxes.Single(b => b.Text.EndsWith("(Mã: " + LocalizationService.ColumnTitle + ")")).Checked = false;
             boxes.Single(b => b.Text.EndsWith("(Mã: " + LocalizationService.ColumnSupervisor + ")")).Checked = true;
