@@ -95,11 +95,14 @@ public class EditorScreenTests
         service.IsDirty = false;
 
         using var editor = new NotePlanEditorForm(note, service);
-        var result = UiTestHelper.WhileModal(editor.ShowDialog, form =>
+        using var fonts = new FontResets();
+        var result = UiTestHelper.WhileModal(editor.ShowDialog, form => fonts.After(1000, () =>
         {
             var boxes = UiTestHelper.All(form).OfType<TextBox>().ToList();
             boxes.Single(b => b.Text == "Ghi chú").Text = "Lưu ý trục 3";
-            boxes.Single(b => b.Multiline).Text = "Kiểm tra thép chờ cột C3";
+            var content = boxes.Single(b => b.Multiline);
+            Assert.Equal(content.Parent!.DisplayRectangle.Size, content.Size);
+            content.Text = "Kiểm tra thép chờ cột C3";
             var hideCallout = UiTestHelper.All(form).OfType<CheckBox>().Single(c => c.Text.StartsWith("Ẩn khung chú thích"));
             hideCallout.Checked = true;
             var style = hideCallout.Parent!;
@@ -109,9 +112,10 @@ public class EditorScreenTests
                 UiTestHelper.Click(colours, "Áp dụng");
             });
             UiTestHelper.Click(form, "Lưu");
-        });
+        }));
 
         Assert.Equal(DialogResult.OK, result);
+        Assert.DoesNotContain(fonts.Resets.Values, n => n > 1);
         Assert.Equal(("Lưu ý trục 3", "Kiểm tra thép chờ cột C3", "#C0392B", true),
             (note.Name, note.NoteContent, note.NoteTextColor, note.HideCallout));
         Assert.Equal(("#C0392B", "White", true), (markup.NoteTextColor, markup.NoteBgColor, markup.HideCallout));

@@ -160,7 +160,7 @@ public class ScreenTests
     [Fact]
     public void QuickAccessDialogSavesTheCommandsInTheOrderTicked()
     {
-        var fonts = new FontResets();
+        using var fonts = new FontResets();
         string path = Path.Combine(AppSettings.AppDataFolder, "settings.json");
         string? before = File.Exists(path) ? File.ReadAllText(path) : null;
         try
@@ -168,7 +168,6 @@ public class ScreenTests
             AppSettings.QuickAccessCommands = "";
             var keys = QuickAccessCustomizeDialog.Commands.Select(c => c.Key).ToArray();
             using var dialog = new QuickAccessCustomizeDialog();
-            Application.AddMessageFilter(fonts);
             var result = UiTestHelper.WhileModal(dialog.ShowDialog, form => fonts.After(1500, () =>
             {
                 var list = UiTestHelper.All(form).OfType<CheckedListBox>().Single();
@@ -183,34 +182,8 @@ public class ScreenTests
         }
         finally
         {
-            Application.RemoveMessageFilter(fonts);
             if (before == null) File.Delete(path); else File.WriteAllText(path, before);
             AppSettings.Load();
-        }
-    }
-
-    // The program's font filter, installed as Program.Main does; counts per control how often it gave the control a new
-    // font. A font that resolves to the family it already has (the UI font not installed) must not be set again on each paint.
-    private sealed class FontResets : IMessageFilter
-    {
-        private readonly FontForceMessageFilter _filter = new();
-        public readonly Dictionary<Control, int> Resets = new();
-
-        public bool PreFilterMessage(ref Message m)
-        {
-            var control = Control.FromHandle(m.HWnd);
-            var font = control?.Font;
-            bool handled = _filter.PreFilterMessage(ref m);
-            if (control != null && !ReferenceEquals(font, control.Font)) Resets[control] = Resets.TryGetValue(control, out int n) ? n + 1 : 1;
-            return handled;
-        }
-
-        // Runs the action from the modal loop (which applies the message filters) once the dialog has painted for a while.
-        public void After(int milliseconds, Action action)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = milliseconds };
-            timer.Tick += (_, _) => { timer.Dispose(); action(); };
-            timer.Start();
         }
     }
 }

@@ -52,3 +52,32 @@ internal static class UiTestHelper
     public static void ClickTool(Form form, string itemText) =>
         All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(i => i.Text == itemText).PerformClick();
 }
+
+/// <summary>The program's font filter, installed as Program.Main does until disposed; counts per control how often it gave
+/// the control a new font. A font that resolves to the family the control already has (the UI font not installed) is not
+/// set again on each paint.</summary>
+internal sealed class FontResets : IMessageFilter, IDisposable
+{
+    private readonly Zalroren.Services.FontForceMessageFilter _filter = new();
+    public readonly Dictionary<Control, int> Resets = new();
+
+    public FontResets() => Application.AddMessageFilter(this);
+    public void Dispose() => Application.RemoveMessageFilter(this);
+
+    public bool PreFilterMessage(ref Message m)
+    {
+        var control = Control.FromHandle(m.HWnd);
+        var font = control?.Font;
+        bool handled = _filter.PreFilterMessage(ref m);
+        if (control != null && !ReferenceEquals(font, control.Font)) Resets[control] = Resets.TryGetValue(control, out int n) ? n + 1 : 1;
+        return handled;
+    }
+
+    /// <summary>Runs the action from the modal loop (which applies the message filters) once the dialog has painted for a while.</summary>
+    public void After(int milliseconds, Action action)
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = milliseconds };
+        timer.Tick += (_, _) => { timer.Dispose(); action(); };
+        timer.Start();
+    }
+}
