@@ -13,6 +13,12 @@ public class ScreenTests
         using var dialog = new ColumnVisibilityDialog(pin);
         var result = UiTestHelper.WhileModal(dialog.ShowDialog, form =>
         {
+            // Each group box holds its whole list of columns, and laying it out again changes nothing.
+            var groups = UiTestHelper.All(form).OfType<GroupBox>().ToList();
+            var heights = groups.Select(g => g.Height).ToList();
+            foreach (var group in groups) { group.PerformLayout(); group.Parent!.PerformLayout(); }
+            Assert.Equal(heights, groups.Select(g => g.Height));
+            Assert.All(groups.Select(g => g.Controls[0]), list => Assert.True(list.Bottom < list.Parent!.Height && list.Height >= list.PreferredSize.Height));
             var boxes = UiTestHelper.All(form).OfType<CheckBox>().ToList();
             boxes.Single(b => b.Text.EndsWith("(Mã: " + LocalizationService.ColumnTitle + ")")).Checked = false;
             boxes.Single(b => b.Text.EndsWith("(Mã: " + LocalizationService.ColumnSupervisor + ")")).Checked = true;
@@ -154,6 +160,7 @@ public class ScreenTests
     [Fact]
     public void QuickAccessDialogSavesTheCommandsInTheOrderTicked()
     {
+        using var fonts = new FontResets();
         string path = Path.Combine(AppSettings.AppDataFolder, "settings.json");
         string? before = File.Exists(path) ? File.ReadAllText(path) : null;
         try
@@ -161,16 +168,17 @@ public class ScreenTests
             AppSettings.QuickAccessCommands = "";
             var keys = QuickAccessCustomizeDialog.Commands.Select(c => c.Key).ToArray();
             using var dialog = new QuickAccessCustomizeDialog();
-            var result = UiTestHelper.WhileModal(dialog.ShowDialog, form =>
+            var result = UiTestHelper.WhileModal(dialog.ShowDialog, form => fonts.After(1500, () =>
             {
                 var list = UiTestHelper.All(form).OfType<CheckedListBox>().Single();
                 list.SetItemChecked(1, false);
                 list.SetItemChecked(3, true);
                 UiTestHelper.Click(form, "Lưu");
-            });
+            }));
 
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal(string.Join(",", keys[0], keys[2], keys[4], keys[6], keys[3]), AppSettings.QuickAccessCommands);
+            Assert.DoesNotContain(fonts.Resets.Values, n => n > 1);
         }
         finally
         {
