@@ -329,6 +329,18 @@ public partial class MainForm : Form
             }
         }
 
+        // Ctrl++ / Ctrl+- zoom the plan, as the View menu shows them (a zone page zooms its photo with + and - itself)
+        if (_tabControl?.SelectedIndex == 0 && (keyData & ~Keys.Shift) is (Keys.Control | Keys.Oemplus) or (Keys.Control | Keys.Add))
+        {
+            _actions.ZoomIn_Click(this, EventArgs.Empty);
+            return true;
+        }
+        if (_tabControl?.SelectedIndex == 0 && (keyData & ~Keys.Shift) is (Keys.Control | Keys.OemMinus) or (Keys.Control | Keys.Subtract))
+        {
+            _actions.MenuAction24_Click(this, EventArgs.Empty);
+            return true;
+        }
+
         if ((keyData & Keys.Alt) == Keys.Alt)
         {
             _isMenuAccelActive = true;

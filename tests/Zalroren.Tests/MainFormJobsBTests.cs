@@ -45,15 +45,24 @@ public class MainFormJobsBTests
     public void KanbanOpensWithTheProjectAndGoesToTheChosenTask()
     {
         using var window = new MainWindow();
-        var (_, _, other, otherPin, otherTask) = Zones(window);
+        var (pin, task, other, otherPin, otherTask) = Zones(window);
+        window.Call("OnListPinDoubleClicked", pin);
+        var page = window.Tabs.SelectedTab!.Controls.OfType<ZoneTabControl>().Single();
 
         window.Run(() => window.Menu("Xem", "Bảng Kanban...").PerformClick(), dialog =>
         {
             var kanban = Assert.IsType<KanbanViewForm>(dialog);
+            var done = UiTestHelper.All(kanban).OfType<KanbanColumnPanel>().Single(c => c.ColumnKey == "__status_done__");
+            var card = UiTestHelper.All(kanban).OfType<KanbanCardControl>().Single(c => c.Data.Task == task).Data;
+            var at = done.PointToScreen(new Point(20, 80));
+            typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance)!
+                .Invoke(done, new object[] { new DragEventArgs(new DataObject(card), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move) });
             Raise(kanban, "TaskNavigateRequested", otherPin, otherTask);
             kanban.Close();
         });
 
+        Assert.Equal(100, task.Progress);   // the card dropped on "done", and the open zone page shows it
+        Assert.Equal(100, UiTestHelper.All(page).OfType<ProgressBar>().Single().Value);
         Assert.Same(other, window.Project.ActiveSheet);
         Assert.Same(otherPin, window.Canvas.SelectedPin);
     }

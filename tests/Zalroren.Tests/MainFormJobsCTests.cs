@@ -33,6 +33,10 @@ public class MainFormJobsCTests
 
         window.Menu("Xem", "Phóng to").PerformClick();
         Assert.Equal(0.6f, canvas.Zoom, 2);
+        window.Key(Keys.Control | Keys.Oemplus);   // the keys the View menu shows
+        Assert.Equal(0.72f, canvas.Zoom, 2);
+        window.Key(Keys.Control | Keys.OemMinus);
+        Assert.Equal(0.6f, canvas.Zoom, 2);
         window.Key(Keys.Control | Keys.D0);
         float fit = canvas.Zoom;
         Assert.NotEqual(0.6f, fit, 2);
@@ -42,6 +46,7 @@ public class MainFormJobsCTests
 
         window.Menu("Xem", "Khóa thu phóng").PerformClick();
         Assert.True(canvas.ZoomLocked);
+        Assert.True(window.Menu("Xem", "Khóa thu phóng").Checked);
         Assert.True(window.Sheet.ZoomLocked);
         window.Menu("Xem", "Phóng to").PerformClick();
         Assert.Equal(fit, canvas.Zoom, 2);
@@ -266,6 +271,13 @@ public class MainFormJobsCTests
         });
         Assert.Equal("dark", AppSettings.Theme);
         Assert.True(ThemeManager.IsDark);
+        UiTestHelper.WhileModal(() => { window.Menu("Tệp", "Cài đặt...").PerformClick(); return 0; }, dialog =>
+        {
+            UiTestHelper.All(dialog).OfType<ComboBox>().First(c => c.Items.Count == 3).SelectedIndex = 1;   // warm
+            UiTestHelper.WhileModal(() => { UiTestHelper.All(dialog).OfType<Button>().First(b => b.Text == "Lưu").PerformClick(); return 0; }, _ => Answer(DialogResult.OK));
+        });
+        Assert.Equal("warm", AppSettings.Theme);
+        Assert.False(ThemeManager.IsDark);
         Assert.Equal(1.5f, AppSettings.CalloutFontScale, 2);
         Assert.Equal(200, AppSettings.CalloutOpacity);
         Assert.Equal(7, AppSettings.CalloutMaxTasks);

@@ -146,6 +146,9 @@ public class MainFormTests
         Assert.True(File.Exists(window.Project.ResolveDataPath(photo.ImagePath)));
         Assert.Equal(photo.Id, window.Canvas.CurrentPlanId);
         Assert.True(window.Project.IsDirty);
+
+        UiTestHelper.All(window.PinList).OfType<ComboBox>().Single().SelectedIndex = 0;   // the status bar follows the sheet picked
+        Assert.Equal(window.Project.Project.Sheets[0].Name + " · 0 khu vực", window.Get<ToolStripStatusLabel>("statusLabel").Text);
     }
 
     [Fact]
@@ -235,6 +238,13 @@ public class MainFormTests
         Assert.Equal(2, window.Tabs.TabCount);
         Assert.Equal("Khu A", window.Tabs.SelectedTab!.Text);
         Assert.IsType<ZoneTabControl>(window.Tabs.SelectedTab.Controls[0]);
+
+        pin.Tasks.Add(new TaskItem { Title = "Xây tường", Progress = 40 });   // the zone list's % follows the page's tasks back on the plan tab
+        window.Tabs.SelectedIndex = 0;
+        var zones = UiTestHelper.All(window.PinList).OfType<DataGridView>().Single();
+        Assert.Equal("40%", zones.Rows.Cast<DataGridViewRow>().Single(r => r.Tag == pin).Cells[2].Value);
+        Assert.Same(pin, zones.CurrentRow.Tag);
+        window.Tabs.SelectedIndex = 1;
 
         window.Key(Keys.Control | Keys.W);
         Assert.Equal(1, window.Tabs.TabCount);

@@ -75,7 +75,7 @@ public static class ThemeManager {
         string pref = global::Zalroren.Services.AppSettings.Theme;
         if (pref.Equals(global::aua.ben.Rv(), StringComparison.OrdinalIgnoreCase)) {
             IsDark = true;
-        } else if (pref.Equals(global::aua.ben.RW(), StringComparison.OrdinalIgnoreCase)) {
+        } else if (pref.Equals(global::aua.ben.RW(), StringComparison.OrdinalIgnoreCase) || pref.Equals(ThemeBlue, StringComparison.OrdinalIgnoreCase)) {
             IsDark = false;
         } else {
             // Follow device
@@ -132,7 +132,7 @@ public static class ThemeManager {
 
     public static string ThemeDark => global::aua.ben.Rv();
     public static string ThemeLight => global::aua.ben.RW();
-    public static string ThemeBlue => ThemeLight;
+    public static string ThemeBlue => "warm";
 
     // Returns the plan canvas background color override; falls back to CanvasBg.
     public static Color PlanCanvasBg {

@@ -203,14 +203,37 @@ public partial class MainForm
     private void ShowKanban()
     {
         using var form = new KanbanViewForm(projectService.Project, projectService);
+        bool changed = false;   // a card moved, renamed or deleted (each records an undo step): the zone list and open zone pages show it
+        void OnBoardChange() => changed = true;
+        void ReloadChanged()
+        {
+            if (!changed) return;
+            changed = false;
+            RefreshZoneList();
+            foreach (var page in tabControl.TabPages.Cast<TabPage>().SelectMany(t => t.Controls.OfType<ZoneTabControl>())) page.LoadData();
+            floorPlanControl.Invalidate();
+        }
+        projectService.UndoRedoChanged += OnBoardChange;
         form.TaskNavigateRequested += (pin, task) =>
         {
+            ReloadChanged();
             var sheet = projectService.Project.Sheets.FirstOrDefault(s => s.Pins.Contains(pin));
             if (sheet != null) GoToTaskOnSheet(sheet, pin, task);
         };
         form.ExportReportRequested += OnKanbanGroupingRequested;
         form.ShowDialog(this);
+        projectService.UndoRedoChanged -= OnBoardChange;
+        ReloadChanged();
         if (projectService.IsDirty) NotifyUnsaved();
+    }
+
+    // The zone list rebuilt (its % column follows the tasks) with the window's selected zone kept: the rebuild alone selects its first row.
+    private void RefreshZoneList()
+    {
+        pinListPanel.PinSelected -= OnListPinSelected;
+        pinListPanel.RefreshPinGrid();
+        pinListPanel.PinSelected += OnListPinSelected;
+        pinListPanel.SelectPin(floorPlanControl.SelectedPin);
     }
 
     private void ShowShortcuts()

@@ -58,6 +58,7 @@ public partial class MainForm
         int beforePreview = _viewMenu.DropDownItems.IndexOf(_layoutPreviewItem);
         _viewMenu.DropDownItems.Insert(beforePreview, _mViewZoomIn);
         _viewMenu.DropDownItems.Insert(beforePreview + 1, _mViewZoomOut);
+        _layoutPreviewItem.ShortcutKeyDisplayString = "Ctrl+0";   // Mono shows Ctrl+D0
         menuItem18 = new ToolStripMenuItem("", null, _actions.MenuAction25_Click);
         _viewMenu.DropDownItems.Insert(_viewMenu.DropDownItems.IndexOf(_layoutPreviewItem) + 1, menuItem18);
         _mViewTheme = new ToolStripMenuItem("");
@@ -77,6 +78,7 @@ public partial class MainForm
             menuItem16.Checked = panel1.Visible;
             _showMarkupDialogMenuItem.Checked = !czt;
             menuItem19.Checked = floorPlanControl.OrthoMode;
+            menuItem18.Checked = floorPlanControl.ZoomLocked;
             _fullScreenMenuItem.Checked = isFullScreen;
         };
 

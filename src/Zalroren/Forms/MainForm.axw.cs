@@ -190,6 +190,7 @@ public partial class MainForm : Form
             {
                 Host.cwo.ClearThumbnailCache();
                 Host.cwo.Invalidate();
+                Host.RefreshZoneList();
             }
 
             Host.h();

@@ -382,6 +382,7 @@ public partial class MainForm : Form
         _pinListPanel.SelectPin(null);
         RefreshPlanPhotoStrip();
         UpdateStatusBarImageName();
+        UpdateUI();
     }
 
     /// <summary>이미지 없이 도면의 핀만 표시</summary>
