@@ -211,13 +211,13 @@ namespace Zalroren.Controls
             {
                 _btnCutPaste.Text = LocalizationService.IsEnglish
                     ? $"Paste Tasks ({TaskClipboard.Count})"
-                    : $"粘贴任务 ({TaskClipboard.Count})";
+                    : $"Dán công việc ({TaskClipboard.Count})";
                 _btnCutPaste.ForeColor = Color.FromArgb(46, 204, 113);
                 return;
             }
 
             _isCutMode = false;
-            _btnCutPaste.Text = LocalizationService.IsEnglish ? "Cut / Paste" : "剪切 / 粘贴";
+            _btnCutPaste.Text = LocalizationService.IsEnglish ? "Cut / Paste" : "Cắt / Dán";
             _btnCutPaste.ForeColor = ThemeManager.Text;
         }
 
@@ -254,7 +254,7 @@ namespace Zalroren.Controls
 
             if (selectedTasks.Count == 0)
             {
-                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Please select tasks to copy." : "请选择要复制的任务。", LocalizationService.TitleWarning, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Please select tasks to copy." : "Vui lòng chọn công việc cần sao chép.", LocalizationService.TitleWarning, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -270,7 +270,7 @@ namespace Zalroren.Controls
             {
                 _isCutMode = false;
                 UpdateCutPasteButtonState();
-                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Clipboard is empty." : "剪贴板为空。", LocalizationService.TitleWarning, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Clipboard is empty." : "Bộ nhớ tạm đang trống.", LocalizationService.TitleWarning, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
 
@@ -421,7 +421,7 @@ namespace Zalroren.Controls
 
         private void ChangeTaskColor(TaskItem task)
         {
-            using (var dlg = new ThemedColorDialog(ColorTranslator.FromHtml(string.IsNullOrEmpty(task.HexColor) ? LocalizationService.DefaultPinHexColor : task.HexColor), LocalizationService.IsEnglish ? "Select Color" : "选择颜色"))
+            using (var dlg = new ThemedColorDialog(ColorTranslator.FromHtml(string.IsNullOrEmpty(task.HexColor) ? LocalizationService.DefaultPinHexColor : task.HexColor), LocalizationService.IsEnglish ? "Select Color" : "Chọn màu"))
             {
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {

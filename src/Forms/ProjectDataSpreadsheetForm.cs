@@ -657,7 +657,7 @@ public class ProjectDataSpreadsheetForm : Form
             string title = row.Cells[Loc.T("MsgTaskTitle")].Value?.ToString()?.Trim() ?? "";
             if (string.IsNullOrEmpty(title))
             {
-                errorMessage = $"작업종류 {r + 1}행: 작업 제목은 필수입니다.";
+                errorMessage = $"Công việc, dòng {r + 1}: cần nhập tên công việc.";
                 tab = _tabControl.TabPages[0];
                 grid = _gridTasks;
                 rowIdx = r;
@@ -668,26 +668,26 @@ public class ProjectDataSpreadsheetForm : Form
             string strProgress = row.Cells[Loc.T("MsgProgress")].Value?.ToString()?.Replace("%", "")?.Trim() ?? "";
             if (!string.IsNullOrEmpty(strProgress))
             {
-                if (!int.TryParse(strProgress, out var pv) || pv < 0 || pv > 100) { errorMessage = $"작업종류 {r + 1}행: 진도율 '{strProgress}' 은(는) 0~100 사이의 정수여야 합니다."; tab = _tabControl.TabPages[0]; grid = _gridTasks; rowIdx = r; colIdx = row.Cells[Loc.T("MsgProgress")].ColumnIndex; return false; }
+                if (!int.TryParse(strProgress, out var pv) || pv < 0 || pv > 100) { errorMessage = $"Công việc, dòng {r + 1}: tiến độ '{strProgress}' phải là số nguyên từ 0 đến 100."; tab = _tabControl.TabPages[0]; grid = _gridTasks; rowIdx = r; colIdx = row.Cells[Loc.T("MsgProgress")].ColumnIndex; return false; }
             }
             // 시작일/종료일 parse + 일자 역전
             DateTime? sParsed = null;
             string strStart = row.Cells[Loc.T("MsgStartDate")].Value?.ToString()?.Trim() ?? "";
             if (!string.IsNullOrEmpty(strStart))
             {
-                if (!TryParseDateFlex(strStart, out var d)) { errorMessage = $"작업종류 {r + 1}행: 시작일 '{strStart}' 형식이 올바르지 않습니다 (yyyy-MM-dd 권장)."; tab = _tabControl.TabPages[0]; grid = _gridTasks; rowIdx = r; colIdx = row.Cells[Loc.T("MsgStartDate")].ColumnIndex; return false; }
+                if (!TryParseDateFlex(strStart, out var d)) { errorMessage = $"Công việc, dòng {r + 1}: ngày bắt đầu '{strStart}' không đúng định dạng (nên dùng yyyy-MM-dd)."; tab = _tabControl.TabPages[0]; grid = _gridTasks; rowIdx = r; colIdx = row.Cells[Loc.T("MsgStartDate")].ColumnIndex; return false; }
                 sParsed = d;
             }
             DateTime? eParsed = null;
             string strEnd = row.Cells[Loc.T("MsgExpectedEndDate")].Value?.ToString()?.Trim() ?? "";
             if (!string.IsNullOrEmpty(strEnd))
             {
-                if (!TryParseDateFlex(strEnd, out var d)) { errorMessage = $"작업종류 {r + 1}행: 종료일 '{strEnd}' 형식이 올바르지 않습니다 (yyyy-MM-dd 권장)."; tab = _tabControl.TabPages[0]; grid = _gridTasks; rowIdx = r; colIdx = row.Cells[Loc.T("MsgExpectedEndDate")].ColumnIndex; return false; }
+                if (!TryParseDateFlex(strEnd, out var d)) { errorMessage = $"Công việc, dòng {r + 1}: ngày kết thúc '{strEnd}' không đúng định dạng (nên dùng yyyy-MM-dd)."; tab = _tabControl.TabPages[0]; grid = _gridTasks; rowIdx = r; colIdx = row.Cells[Loc.T("MsgExpectedEndDate")].ColumnIndex; return false; }
                 eParsed = d;
             }
             if (sParsed.HasValue && eParsed.HasValue && eParsed.Value < sParsed.Value)
             {
-                errorMessage = $"작업종류 {r + 1}행: 종료일 ({eParsed.Value:yyyy-MM-dd}) 이 시작일 ({sParsed.Value:yyyy-MM-dd}) 보다 빠릅니다.";
+                errorMessage = $"Công việc, dòng {r + 1}: ngày kết thúc ({eParsed.Value:yyyy-MM-dd}) sớm hơn ngày bắt đầu ({sParsed.Value:yyyy-MM-dd}).";
                 tab = _tabControl.TabPages[0]; grid = _gridTasks; rowIdx = r; colIdx = row.Cells[Loc.T("MsgExpectedEndDate")].ColumnIndex;
                 return false;
             }
@@ -700,7 +700,7 @@ public class ProjectDataSpreadsheetForm : Form
             string pinNm = row.Cells[Loc.T("MsgPinId")].Value?.ToString()?.Trim() ?? "";
             if (string.IsNullOrEmpty(pinNm))
             {
-                errorMessage = $"핀개체정보 {r + 1}행: 핀 ID는 필수입니다.";
+                errorMessage = $"Khu vực, dòng {r + 1}: cần nhập tên khu vực.";
                 tab = _tabControl.TabPages[1];
                 grid = _gridPins;
                 rowIdx = r;
@@ -716,7 +716,7 @@ public class ProjectDataSpreadsheetForm : Form
             string sNm = row.Cells[Loc.T("MsgDwgName")].Value?.ToString()?.Trim() ?? "";
             if (string.IsNullOrEmpty(sNm))
             {
-                errorMessage = $"시트 {r + 1}행: 시트 이름은 필수입니다.";
+                errorMessage = $"Bản vẽ, dòng {r + 1}: cần nhập tên bản vẽ.";
                 tab = _tabControl.TabPages[2];
                 grid = _gridSheets;
                 rowIdx = r;
@@ -739,7 +739,7 @@ public class ProjectDataSpreadsheetForm : Form
             {
                 if (!string.IsNullOrEmpty(mat) || !string.IsNullOrEmpty(mt) || !string.IsNullOrEmpty(sp))
                 {
-                    errorMessage = $"문서등록대장 {r + 1}행: 작업 종류가 비어있어 재료/방법/규격 정보가 저장되지 않습니다. 작업 종류를 입력하세요.";
+                    errorMessage = $"Sổ hồ sơ, dòng {r + 1}: chưa nhập công tác nên vật liệu / biện pháp / chỉ dẫn sẽ không được lưu. Hãy nhập công tác.";
                     tab = _tabControl.TabPages[3];
                     grid = _gridDocs;
                     rowIdx = r;
@@ -991,10 +991,10 @@ public class ProjectDataSpreadsheetForm : Form
                       "  • Converted: " + countCad + " CAD/DWG files (.dwg/.png/.jpg) → WebP\n" +
                       "  • Converted: " + countPng + " large PNG files → WebP\n\n" +
                       "• Total storage saved: " + Services.ImageHelper.FormatBytes(savedBytes)
-                    : "✅ 고화질 도면(CAD) 압축이 성공적으로 완료되었습니다!\n" +
-                      "  • CAD(.dwg/.png/.jpg) WebP 변환: " + countCad + "건\n" +
-                      "  • 대용량 PNG WebP 변환: " + countPng + "건\n\n" +
-                      "• 절약된 총 스토리지 공간: " + Services.ImageHelper.FormatBytes(savedBytes);
+                    : "✅ Đã nén xong ảnh bản vẽ (CAD) độ phân giải cao!\n" +
+                      "  • Chuyển CAD(.dwg/.png/.jpg) sang WebP: " + countCad + " tệp\n" +
+                      "  • Chuyển PNG dung lượng lớn sang WebP: " + countPng + " tệp\n\n" +
+                      "• Tổng dung lượng tiết kiệm được: " + Services.ImageHelper.FormatBytes(savedBytes);
 
                 ThemedMessageBox.Show(msg, Loc.T("MsgZ01"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }

@@ -18,7 +18,7 @@ public partial class ZoneTabControl : UserControl
     {
         if (_grid.CurrentRow?.Tag is not TaskItem task)
         {
-            ThemedMessageBox.Show(LocalizationService.T("请先选择一行任务", "Please select a task row first"), "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            ThemedMessageBox.Show((LocalizationService.IsEnglish ? "Please select a task row first" : "Vui lòng chọn một dòng công việc trước"), LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
 
@@ -27,7 +27,7 @@ public partial class ZoneTabControl : UserControl
         
         if (imagePaths.Count == 0 && imagesFromClipboard.Count == 0)
         {
-            ThemedMessageBox.Show(LocalizationService.T("剪贴板中没有可用的图片", "No images available in clipboard"), "提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            ThemedMessageBox.Show((LocalizationService.IsEnglish ? "No images available in clipboard" : "Không có ảnh nào trong bộ nhớ tạm"), LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         
@@ -68,24 +68,24 @@ public partial class ZoneTabControl : UserControl
             {
                 if (beforeCount > 0 && afterCount > 0)
                 {
-                    _grid.CurrentRow.Cells[ProgressColumnName].Value = $"附件 {beforeCount}/{afterCount}";
+                    _grid.CurrentRow.Cells[ProgressColumnName].Value = $"Ảnh {beforeCount}/{afterCount}";
                 }
                 else if (beforeCount + afterCount > 0)
                 {
-                    _grid.CurrentRow.Cells[ProgressColumnName].Value = $"附件 {beforeCount + afterCount}";
+                    _grid.CurrentRow.Cells[ProgressColumnName].Value = $"Ảnh {beforeCount + afterCount}";
                 }
                 else
                 {
-                    _grid.CurrentRow.Cells[ProgressColumnName].Value = "无附件";
+                    _grid.CurrentRow.Cells[ProgressColumnName].Value = "Không có ảnh";
                 }
             }
 
             _projectService.MarkDirty();
-            ThemedMessageBox.Show(LocalizationService.T("图片已粘贴到当前任务", "Image pasted to current task"), "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            ThemedMessageBox.Show((LocalizationService.IsEnglish ? "Image pasted to current task" : "Đã dán ảnh vào công việc đang chọn"), LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
-            ThemedMessageBox.Show("粘贴图片失败: " + ex.Message, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            ThemedMessageBox.Show("Dán ảnh thất bại: " + ex.Message, AppText.DialogTitleError, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 

@@ -14,8 +14,8 @@ namespace Zalroren.Forms
 
         public string SheetName => Sheet?.Name ?? "";
         public string PinName => Pin?.Name ?? "";
-        public string WorkType => !string.IsNullOrWhiteSpace(Task?.WorkType) ? Task.WorkType.Trim() : (Zalroren.Services.LocalizationService.IsEnglish ? "(Unspecified)" : "(미지정)");
-        public string Assignee => !string.IsNullOrWhiteSpace(Task?.Assignee) ? Task.Assignee.Trim() : (Zalroren.Services.LocalizationService.IsEnglish ? "(Unspecified)" : "(미지정)");
+        public string WorkType => !string.IsNullOrWhiteSpace(Task?.WorkType) ? Task.WorkType.Trim() : (Zalroren.Services.LocalizationService.IsEnglish ? "(Unspecified)" : "(Chưa xác định)");
+        public string Assignee => !string.IsNullOrWhiteSpace(Task?.Assignee) ? Task.Assignee.Trim() : (Zalroren.Services.LocalizationService.IsEnglish ? "(Unspecified)" : "(Chưa xác định)");
 
         // Task details
         public string Title => Task?.Title ?? "";

@@ -124,7 +124,7 @@ public static partial class AppStrings
     public static string BACKUP_EN_4035 => "\" created with ";
     public static string BACKUP_EN_4036 => " tasks starting on ";
     public static string BACKUP_4037 => ".";
-    public static string LICENSE_7689 => LocalizationService.IsEnglish ? "Zone template" : "Mẫu khu vực";
+    public static string LICENSE_7689 => LocalizationService.IsEnglish ? "Done" : "Hoàn tất";
     public static string SHEET_PHOTO_TITLE => "Chọn ảnh của bản vẽ";
     public static string SHEET_PHOTO_TITLE_EN => "Choose the image of the sheet";
     public static string SHEET_PHOTO_FILTER => LocalizationService.ImageFilter;

@@ -45,7 +45,7 @@ namespace Zalroren.Services
                     return codec;
                 }
             }
-            throw new InvalidOperationException("找不到 JPEG 編碼器");
+            throw new InvalidOperationException("Không tìm thấy bộ mã hóa JPEG");
         }
 
         // 將來源 Image 壓縮、若超過限制則縮小，並儲存為 JPEG 至 destPath
@@ -112,7 +112,7 @@ namespace Zalroren.Services
         public static string CompressAndSaveImageFile(string sourceFilePath, string targetDirectory, string baseFileNameWithoutExt, bool overwrite = true, long quality = DefaultQuality, int maxDimension = DefaultMaxDimension)
         {
             if (string.IsNullOrWhiteSpace(sourceFilePath) || !File.Exists(sourceFilePath))
-                throw new FileNotFoundException("找不到來源圖片檔案", sourceFilePath);
+                throw new FileNotFoundException("Không tìm thấy tệp ảnh nguồn", sourceFilePath);
 
             Directory.CreateDirectory(targetDirectory);
             string targetPath = ResolveTargetPath(targetDirectory, baseFileNameWithoutExt, overwrite);
@@ -422,14 +422,14 @@ namespace Zalroren.Services
         public static (string Format, int Width, int Height, long FileSize, string FileSizeText) GetImageMetadata(string filePath)
         {
             if (string.IsNullOrWhiteSpace(filePath) || !File.Exists(filePath))
-                return ("未知格式", 0, 0, 0L, "0 KB");
+                return ("Không rõ định dạng", 0, 0, 0L, "0 KB");
             try
             {
                 var fi = new FileInfo(filePath);
                 long bytes = fi.Length;
                 string sizeText = FormatBytes(bytes);
                 string ext = fi.Extension.TrimStart('.').ToUpperInvariant();
-                if (string.IsNullOrEmpty(ext)) ext = "圖片";
+                if (string.IsNullOrEmpty(ext)) ext = "Ảnh";
 
                 int w = 0, h = 0;
                 try
@@ -447,7 +447,7 @@ namespace Zalroren.Services
             }
             catch
             {
-                return ("錯誤格式", 0, 0, 0L, "0 KB");
+                return ("Lỗi định dạng", 0, 0, 0L, "0 KB");
             }
         }
 

@@ -8,7 +8,7 @@ namespace Zalroren.Forms
         /// <summary>
         /// 施工类型名称
         /// </summary>
-        public string WorkType { get; set; } = "全部";
+        public string WorkType { get; set; } = "Tất cả";
 
         /// <summary>
         /// 任务总数
@@ -44,7 +44,7 @@ namespace Zalroren.Forms
         /// <summary>
         /// 责任人名称
         /// </summary>
-        public string Assignee { get; set; } = "全部";
+        public string Assignee { get; set; } = "Tất cả";
 
         /// <summary>
         /// 任务总数

@@ -58,7 +58,7 @@ namespace Zalroren.Forms
             {
                 Text = LocalizationService.IsEnglish
                     ? "Work types and materials used in the project."
-                    : "Projede kullanılan işlerin ve malzemelerin tutulduğu registerdır.",
+                    : "Sổ ghi các công tác và vật liệu dùng trong dự án.",
                 Font = new Font(Strings.FontDefault, 8.5f),
                 ForeColor = ThemeManager.TextMuted,
                 Location = new Point(14, 32),
