@@ -434,8 +434,12 @@ public class ZoneTabControlTests
             UiTestHelper.Click(editor, save);
         });
 
+        // The double-click's first click begins the cell's edit, which ends after the editor saved.
+        page.Grid.CurrentCell = row.Cells["Notes"];
+        Assert.True(page.Grid.BeginEdit(false));
         Edit(() => Raise<DataGridView>(page.Grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(page.Grid.Columns["Notes"].Index, row.Index)),
             "Kiểm tra cốt thép trước khi đổ", "Lưu");
+        page.Grid.EndEdit();
         Assert.Equal("Kiểm tra cốt thép trước khi đổ", page.Zone.Tasks[1].Notes);
         Assert.Equal("Kiểm tra cốt thép trước khi đổ", row.Cells["Notes"].Value);
 

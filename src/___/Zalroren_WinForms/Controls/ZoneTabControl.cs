@@ -151,6 +151,7 @@ public partial class ZoneTabControl : UserControl
 
         if (colName == ColName.Notes || colName == ColName.NotesIcon)
         {
+            _dataGridView.EndEdit();
             ShowRemarkEditor(task, row);
             return;
         }
