@@ -76,6 +76,10 @@ public class ScreenTests
             Assert.Equal(new[] { "Chống thấm" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Title"].Value));
             combo.SelectedIndex = 2;
             Assert.Equal(new[] { "Lát gạch" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Title"].Value));
+            var summaries = UiTestHelper.All(form).OfType<DataGridView>().Where(g => g != grid).ToList();
+            Assert.Equal(new[] { "Công tác", "Số việc", "Tiến độ TB %", "Lỗi", "Quá hạn" }, summaries[0].Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
+            Assert.Equal(new[] { "Phụ trách", "Số việc", "Hoàn thành", "Đang thực hiện", "Quá hạn", "Lỗi" }, summaries[1].Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
+            Assert.Equal(3, summaries[1].Rows[summaries[1].Rows.Count - 1].Cells["TotalCount"].Value);
             typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
                 .Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
         });

@@ -59,6 +59,19 @@ namespace Zalroren.Forms
 
             _workTypeGrid = CreateGrid();
             _assigneeGrid = CreateGrid();
+            foreach (var (grid, name, header) in new[]
+            {
+                (_workTypeGrid, "WorkType", En ? "Work type" : "Công tác"), (_workTypeGrid, "TaskCount", En ? "Tasks" : "Số việc"),
+                (_workTypeGrid, "AvgProgress", En ? "Avg. progress %" : "Tiến độ TB %"), (_workTypeGrid, "DefectCount", En ? "Defects" : "Lỗi"),
+                (_workTypeGrid, "OverdueCount", En ? "Overdue" : "Quá hạn"),
+                (_assigneeGrid, "Assignee", En ? "Assignee" : "Phụ trách"), (_assigneeGrid, "TotalCount", En ? "Tasks" : "Số việc"),
+                (_assigneeGrid, "DoneCount", En ? "Done" : "Hoàn thành"), (_assigneeGrid, "DoingCount", En ? "In progress" : "Đang thực hiện"),
+                (_assigneeGrid, "OverdueCount", En ? "Overdue" : "Quá hạn"), (_assigneeGrid, "DefectCount", En ? "Defects" : "Lỗi")
+            })
+            {
+                grid.AutoGenerateColumns = false;
+                grid.Columns.Add(new DataGridViewTextBoxColumn { Name = name, DataPropertyName = name, HeaderText = header });
+            }
             var tabs = new TabControl { Dock = DockStyle.Fill };
             tabs.TabPages.Add(new TabPage(En ? "Tasks" : "Công việc") { Controls = { _grid } });
             tabs.TabPages.Add(new TabPage(En ? "By work type" : "Theo công tác") { Controls = { _workTypeGrid } });
