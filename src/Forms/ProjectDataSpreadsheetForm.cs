@@ -827,6 +827,7 @@ public class ProjectDataSpreadsheetForm : Form
                     task.DurationDays = dv;
                 else if (task.StartDate.HasValue && task.EndDate.HasValue && task.EndDate.Value >= task.StartDate.Value)
                     task.DurationDays = (task.EndDate.Value.Date - task.StartDate.Value.Date).Days + 1;
+                task.EndDate = task.GetEffectiveEndDate(pin.Tasks);
 
                 if (int.TryParse(r.Cells[Loc.T("MsgN230")].Value?.ToString()?.Trim(), out int ot)) task.OrderIndex = ot;
 

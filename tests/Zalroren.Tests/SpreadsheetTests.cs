@@ -44,6 +44,15 @@ public class SpreadsheetTests
                 (task.Assignee, task.Progress, task.StartDate, task.EndDate, task.DurationDays));
             Assert.True(service.IsDirty);
             Assert.True(service.UndoRedo.CanUndo);
+
+            // A later start with the same duration moves the end as the zone page computes it.
+            using var again = new ProjectDataSpreadsheetForm(service);
+            UiTestHelper.WhileModal(again.ShowDialog, form =>
+            {
+                TaskGrid(form).Rows.Cast<DataGridViewRow>().Single().Cells[Loc.T("MsgStartDate")].Value = "2026-03-03";
+                UiTestHelper.WhileModal(() => { UiTestHelper.Click(form, Loc.T("MsgN750")); return 0; }, box => UiTestHelper.Click(box, "OK"));
+            });
+            Assert.Equal((new DateTime(2026, 3, 3), new DateTime(2026, 3, 7), 5), (task.StartDate, task.EndDate, task.DurationDays));
         }
     }
 
