@@ -90,7 +90,7 @@ namespace Zalroren.Forms
                 _calloutPreview = null;
 
                 bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_TERRACOTTA + (Services.LocalizationService.IsEnglish ? " Terracotta" : " Đất nung"), CODE_PICO_TERRACOTTA));
-                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_CREAM + (Services.LocalizationService.IsEnglish ? " Cream" : " Kem"), CODE_PICO_CREAM));
+                bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_CREAM + (Services.LocalizationService.IsEnglish ? " Cream" : " Màu kem"), CODE_PICO_CREAM));
                 bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_GRAPHITE + (Services.LocalizationService.IsEnglish ? " Graphite" : " Than chì"), CODE_PICO_GRAPHITE));
                 bgFlow.Controls.Add(MakeBgSwatch(CODE_PICO_LIGHT_GRAY + (Services.LocalizationService.IsEnglish ? " Gray" : " Xám nhạt"), CODE_PICO_LIGHT_GRAY));
                 UpdateBgSwatchSelection(_pendingPlanCanvasBg);

@@ -122,8 +122,8 @@ namespace Zalroren.Forms
             var pct = effectiveTotal > 0 ? Math.Clamp((int)((currentPage * 100.0) / effectiveTotal), 0, 99) : 0;
             _progressBar.Value = pct;
             var pageText = effectiveTotal > 0
-                ? (LocalizationService.IsEnglish ? $"Page {currentPage} of {effectiveTotal}" : $"Trang {currentPage}/{effectiveTotal}")
-                : (LocalizationService.IsEnglish ? $"Page {currentPage}" : $"Trang {currentPage}");
+                ? (LocalizationService.IsEnglish ? $"Page {currentPage} of {effectiveTotal}" : $"Trang số {currentPage}/{effectiveTotal}")
+                : (LocalizationService.IsEnglish ? $"Page {currentPage}" : $"Trang số {currentPage}");
             _lblPercent.Text = $"{pct}% - {pageText}";
             _lblDetail.Text = statusText;
             Application.DoEvents();
