@@ -454,7 +454,7 @@ public partial class MainForm : Form
         {
             MarkDirty();
             _sidePanel.RefreshSheetCombo();
-            _sidePanel.RefreshPinGrid();
+            RefreshZoneList();
             if (_projectService.ActiveSheet != null)
                 _floorPlanControl.SetPins(_projectService.ActiveSheet.Pins);
             foreach (TabPage tp in _tabControl!.TabPages)
@@ -472,7 +472,7 @@ public partial class MainForm : Form
         {
             MarkDirty();
             _sidePanel.RefreshSheetCombo();
-            _sidePanel.RefreshPinGrid();
+            RefreshZoneList();
             if (_projectService.ActiveSheet != null)
                 _floorPlanControl.SetPins(_projectService.ActiveSheet.Pins);
             foreach (TabPage tp in _tabControl!.TabPages)
@@ -511,7 +511,7 @@ public partial class MainForm : Form
     {
         if (!RequireLicense()) return;
         using var dlg = new DocsRegisterForm(_projectService);
-        dlg.ShowDialog(this);
+        if (dlg.ShowDialog(this) == DialogResult.OK) NotifyUnsaved();
     }
 
     private void ManageZoneTemplates()

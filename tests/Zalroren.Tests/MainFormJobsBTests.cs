@@ -89,7 +89,8 @@ public class MainFormJobsBTests
     public void ProjectSpreadsheetSavesItsEditsIntoTheWindowsProject()
     {
         using var window = new MainWindow();
-        var (_, task, _, _, _) = Zones(window);
+        var (pin, task, _, _, _) = Zones(window);
+        window.Call("SelectPinByReference", pin);
 
         window.Run(() => window.Key(Keys.Control | Keys.R), dialog =>
         {
@@ -102,6 +103,7 @@ public class MainFormJobsBTests
 
         Assert.Equal("Minh", task.Assignee);
         Assert.True(window.Project.IsDirty);
+        Assert.Same(pin, UiTestHelper.All(window.PinList).OfType<DataGridView>().Single().CurrentRow.Tag);
     }
 
     [Fact]
@@ -116,6 +118,9 @@ public class MainFormJobsBTests
             var grid = UiTestHelper.All(filter).OfType<DataGridView>().First(g => g.Columns.Contains("Title"));
             UiTestHelper.All(filter).OfType<ComboBox>().Single().SelectedIndex = 1;
             Assert.Equal(new[] { "Trát tường" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Title"].Value));
+            grid.Rows[0].Cells["Progress"].Value = "50";
+            typeof(DataGridView).GetMethod("OnCellEndEdit", BindingFlags.Instance | BindingFlags.NonPublic)!
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["Progress"].Index, 0) });
             typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)!
                 .Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
             if (filter.Visible) filter.Close();
@@ -126,6 +131,7 @@ public class MainFormJobsBTests
         Assert.Same(otherPin, UiTestHelper.All(window.PinList).OfType<DataGridView>().Single().CurrentRow.Tag);
         Assert.Equal(otherPin.Id, window.Canvas.ActivePinId);
         Assert.Equal(otherTask.Id, window.Canvas.PendingCalloutTaskId);
+        Assert.Equal(50, otherTask.Progress);
     }
 
     [Fact]
@@ -147,6 +153,7 @@ public class MainFormJobsBTests
 
         Assert.Contains(window.Project.Project.DocsRegister, d => d.WorkType == "Trát tường");
         Assert.True(window.Project.IsDirty);
+        Assert.EndsWith("● chưa lưu", window.Form.Text);
     }
 
     [Fact]

@@ -443,8 +443,11 @@ public class ZoneTabControlTests
         Assert.Equal("Kiểm tra cốt thép trước khi đổ", page.Zone.Tasks[1].Notes);
         Assert.Equal("Kiểm tra cốt thép trước khi đổ", row.Cells["Notes"].Value);
 
-        Edit(() => Raise<DataGridView>(page.Grid, "OnCellClick", new DataGridViewCellEventArgs(page.Grid.Columns[aua.ben.aRK()].Index, row.Index)),
+        page.Grid.CurrentCell = row.Cells["Review"];
+        Assert.True(page.Grid.BeginEdit(false));
+        Edit(() => Raise<DataGridView>(page.Grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(page.Grid.Columns["Review"].Index, row.Index)),
             "Đạt — KS. Minh", "Lưu");
+        page.Grid.EndEdit();
         Assert.Equal("Đạt — KS. Minh", page.Zone.Tasks[1].Review);
         Assert.Equal("Đạt — KS. Minh", row.Cells["Review"].Value);
 

@@ -158,6 +158,7 @@ public partial class ZoneTabControl : UserControl
 
         if (colName == ColName.Review || colName == ColName.ReviewIcon)
         {
+            _dataGridView.EndEdit();
             ShowNarrativeEditor(task, row);
             return;
         }
