@@ -507,6 +507,7 @@ public partial class MainForm : Form
                 }
 
                 AppSettings.QuickAccessCommands = string.Join(",", list);
+                AppSettings.Save();
                 SetupQuickAccessButtons();
             };
 

@@ -79,6 +79,9 @@ public class MainFormJobsCTests
         bool dark = ThemeManager.IsDark;
         window.Key(Keys.Alt | Keys.Shift | Keys.D);
         Assert.Equal(!dark, ThemeManager.IsDark);
+        string theme = AppSettings.Theme;
+        AppSettings.Load();                            // kept as the program ends
+        Assert.Equal(theme, AppSettings.Theme);
 
         window.Key(Keys.F11);
         Assert.Equal(FormBorderStyle.None, window.Form.FormBorderStyle);
@@ -225,6 +228,8 @@ public class MainFormJobsCTests
 
         var menu = window.Get<ToolStripDropDownButton>("toolDropDown1");
         menu.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "Danh sách khu vực").PerformClick();
+        Assert.EndsWith(",zonelist", AppSettings.QuickAccessCommands);
+        AppSettings.Load();
         Assert.EndsWith(",zonelist", AppSettings.QuickAccessCommands);
         buttons = window.Get<List<ToolStripButton>>("toolButtons");
         Assert.Equal(6, buttons.Count);

@@ -96,6 +96,7 @@ public static class ThemeManager {
     /// <summary>Set theme by name, store it in the settings and notify listeners.</summary>
     public static void SetTheme(string theme) {
         global::Zalroren.Services.AppSettings.Theme = theme;
+        global::Zalroren.Services.AppSettings.Save();
         Detect();
         ThemeChanged?.Invoke(null, EventArgs.Empty);
     }
