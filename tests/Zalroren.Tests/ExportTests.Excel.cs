@@ -25,7 +25,7 @@ public partial class ExportTests
         using var files = new TestFiles();
         string xlsx = files.Path("report.xlsx");
         var minutes = new MeetingMinutesOptions { Enabled = true, MeetingNumber = "3",
-            Attendees = { new AttendeeItem { FullName = "Bình", Status = "CÓ MẶT" }, new AttendeeItem { FullName = "Cường", Status = "VẮNG MẶT" } } };
+            Attendees = { new AttendeeItem { FullName = "Bình", Role = "Giám sát", Status = "CÓ MẶT" }, new AttendeeItem { FullName = "Cường", Status = "VẮNG MẶT" } } };
 
         var project = ReportProject();
         new ExcelService().ExportToExcel(project, xlsx, new ExcelExportOptions { ExportAllSheets = true, MeetingMinutesOptions = minutes });
@@ -52,7 +52,7 @@ public partial class ExportTests
         Assert.StartsWith("LOẠI CÔNG VIỆC: BÊ TÔNG (1", byType.Cell(4, 1).GetString());
 
         var attendance = book.Worksheet("ATTENDANCE");
-        Assert.Equal(("Bình", "X", "Cường", "X"), (attendance.Cell(7, 3).GetString(), attendance.Cell(7, 5).GetString(),
+        Assert.Equal(("Bình", "Giám sát", "X", "Cường", "X"), (attendance.Cell(7, 3).GetString(), attendance.Cell(7, 4).GetString(), attendance.Cell(7, 5).GetString(),
                                                   attendance.Cell(8, 3).GetString(), attendance.Cell(8, 6).GetString()));
         var minutesRows = book.Worksheet("MINUTES").RowsUsed().Select(r => r.Cell(2).GetString()).ToList();
         Assert.Contains("Khu A", minutesRows);

@@ -472,6 +472,7 @@ public class ExcelService
                 var att = mo.Attendees[i];
                 ws1.Cell(r, 2).Value = att.Organization;
                 ws1.Cell(r, 3).Value = att.FullName;
+                ws1.Cell(r, 4).Value = att.Role;
                 if (att.Status == "CÓ MẶT") ws1.Cell(r, 5).Value = "X";
                 else if (att.Status == "VẮNG MẶT") ws1.Cell(r, 6).Value = "X";
                 else ws1.Cell(r, 7).Value = "X";
