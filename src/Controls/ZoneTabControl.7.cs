@@ -439,7 +439,7 @@ namespace Zalroren.Controls
             var task = GetSelectedTask();
             if (task == null)
             {
-                ThemedMessageBox.Show("Please select a task or project first.", LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Please select a task or project first." : "Vui lòng chọn một công việc hoặc dự án trước.", LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
             ChangeTaskColor(task);

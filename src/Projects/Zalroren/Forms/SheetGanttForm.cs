@@ -239,7 +239,7 @@ namespace Zalroren.Forms
             _headerPanel.Paint += (s, e) => { using (Pen pen = new Pen(ThemeManager.Border, 1f)) e.Graphics.DrawLine(pen, 0, _headerPanel.Height - 1, _headerPanel.Width, _headerPanel.Height - 1); };
             int cm = _ganttData.Count(x => !x.IsSeparator && x.Task?.Progress >= 100); int ip = _ganttData.Count(x => !x.IsSeparator && x.Task?.Progress > 0 && x.Task.Progress < 100); int ns = _ganttData.Count(x => !x.IsSeparator && x.Task?.Progress == 0); int tt = _ganttData.Count(x => !x.IsSeparator);
             _lblTitle = new Label { Text = (_project.Name ?? JobSheetExportLabels.DefaultProjectName) + " ╱ " + _sheet.Name, Font = new Font(JobSheetExportLabels.NotoSansFontName, 12f, FontStyle.Bold), ForeColor = ThemeManager.Primary, Location = new Point(16, 12), AutoSize = true };
-            _lblStats = new Label { Text = "Công việc: " + tt + "  Hoàn thành " + cm + " ／ Đang thực hiện " + ip + " ／ Chưa bắt đầu " + ns + "   " + _minDate.ToString("MM/dd") + " ～ " + _maxDate.ToString("MM/dd"), Font = new Font(JobSheetExportLabels.NotoSansFontName, 9f), ForeColor = ThemeManager.TextMuted, Location = new Point(16, 44), AutoSize = true };
+            _lblStats = new Label { Text = (LocalizationService.IsEnglish ? "Tasks: " + tt + "  Done " + cm + " ／ In progress " + ip + " ／ Not started " + ns : "Công việc: " + tt + "  Hoàn thành " + cm + " ／ Đang thực hiện " + ip + " ／ Chưa bắt đầu " + ns) + "   " + _minDate.ToString("MM/dd") + " ～ " + _maxDate.ToString("MM/dd"), Font = new Font(JobSheetExportLabels.NotoSansFontName, 9f), ForeColor = ThemeManager.TextMuted, Location = new Point(16, 44), AutoSize = true };
             _headerPanel.Controls.Add(_lblTitle); _headerPanel.Controls.Add(_lblStats);
             LoadSheetAvatarThumbnail();
             _toolbarStrip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, BackColor = ThemeManager.Surface, Renderer = new DarkToolStripRenderer(), Padding = new Padding(12, 4, 12, 4), Height = 36 };
@@ -1028,8 +1028,8 @@ namespace Zalroren.Forms
                         int endXFull = (block.EndX + 1) * _dayWidth;
                         g.DrawLine(gridPen, endXFull, 0, endXFull, GanttHeaderHeight - 28);
                         
-                        string suffix = _currentZoom == ZoomLevel.Month ? " (cả tháng)" : "";
-                        string monthLabel = "📆 " + block.MonthStart.ToString("'Tháng' MM/yyyy") + suffix;
+                        string suffix = _currentZoom == ZoomLevel.Month ? (LocalizationService.IsEnglish ? " (whole month)" : " (cả tháng)") : "";
+                        string monthLabel = "📆 " + block.MonthStart.ToString(LocalizationService.IsEnglish ? "MMMM yyyy" : "'Tháng' MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + suffix;
                         var sz = g.MeasureString(monthLabel, fMed);
                         int labelW = (int)sz.Width + 4; int ideal = Math.Max(startXFull + 6, Math.Min(currentChartScroll + 6, endXFull - labelW - 4));
                         g.DrawString(monthLabel, fMed, textB, ideal, 3);
@@ -1042,7 +1042,7 @@ namespace Zalroren.Forms
                         if (_dayWidth >= 20)
                         {
                             string dayNumber = dt.Day.ToString();
-                            string dayOfWeek = dt.DayOfWeek switch
+                            string dayOfWeek = LocalizationService.IsEnglish ? dt.DayOfWeek.ToString().Substring(0, 2) : dt.DayOfWeek switch
                             {
                                 DayOfWeek.Monday => "T2",
                                 DayOfWeek.Tuesday => "T3",
@@ -1066,7 +1066,7 @@ namespace Zalroren.Forms
                         {
                             g.FillRectangle(tb, tx - 26, 2, 52, 18);
                             using (Font tf = new Font(JobSheetExportLabels.NotoSansFontName, 7.5f, FontStyle.Bold))
-                                g.DrawString("Hôm nay", tf, Brushes.White, tx - 22, 4);
+                                g.DrawString(LocalizationService.IsEnglish ? "Today" : "Hôm nay", tf, Brushes.White, tx - 22, 4);
                         }
                     }
                 }
