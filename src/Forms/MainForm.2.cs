@@ -647,6 +647,8 @@ public partial class MainForm : Form
             _activePhoto.ImagePath = relativePath;
         else if (_projectService.ActiveSheet.Photos.Count > 0)
             _projectService.ActiveSheet.Photos[0].ImagePath = relativePath;
+        else
+            LoadPlanPhoto(_projectService.ActiveSheet.GetAvatarPhoto());
 
         _projectService.MarkDirty();
         LoadSheetImage(_projectService.ActiveSheet, relativePath);

@@ -305,6 +305,11 @@ public class MainFormJobsBTests
         Assert.Equal(window.Sheet.ImagePath, window.Sheet.Photos[0].ImagePath);
         Assert.True(File.Exists(window.Project.ResolveDataPath(window.Sheet.ImagePath)));
         Assert.True(window.Project.IsDirty);
+
+        using var bare = new MainWindow();   // a sheet with no plan photo yet gets one, shown on the canvas to place zones on
+        bare.Run(() => Raise(bare.PinList, "SheetImageReplaceRequested", bare.Sheet, ""), dialog => ChooseFile(dialog, image), Ok);
+        Assert.Same(bare.Sheet.Photos.Single(p => p.ImagePath == bare.Sheet.ImagePath), bare.Photo);
+        Assert.Equal(bare.Photo!.Id, bare.Canvas.CurrentPlanId);
     }
 
     [Fact]
@@ -376,13 +381,15 @@ public class MainFormJobsBTests
         Directory.CreateDirectory(folder);
         string png = Path.Combine(folder, "lon.png");
         File.Copy(files.PlanImage("lon.png", 3000, 2000), png);
-        window.Sheet.Photos.Add(new PlanPhoto { ImagePath = window.Project.MakeRelativePath(png), Name = "lon", IsAvatar = true });
+        window.Sheet.ImagePath = window.Project.MakeRelativePath(png);   // the sheet holds its plan photo's path, as a loaded project does
+        window.Sheet.Photos.Add(new PlanPhoto { ImagePath = window.Sheet.ImagePath, Name = "lon", IsAvatar = true });
 
         window.Run(() => window.Menu("Dữ liệu", "Tối ưu dung lượng ảnh...").PerformClick(), box => ClickButton(box, DialogResult.Yes), Ok);
 
         var photo = window.Sheet.Photos.Single();
         Assert.EndsWith(".jpg", photo.ImagePath);
         Assert.True(File.Exists(window.Project.ResolveDataPath(photo.ImagePath)));
+        Assert.Equal(photo.ImagePath, window.Sheet.ImagePath);
         Assert.True(window.Project.IsDirty);
     }
 

@@ -116,6 +116,11 @@ public class PdfTests
         Assert.Equal(progress.Count - 1, last);
         Assert.True(progress.Count(p => p.StartsWith(sections[0])) >= 2);
         Assert.All(pages, page => Assert.True(HasInk(page)));
+        // the minutes table's first small plan (its grey frame 96 px, the 3:2 plan 92x61 in it) marks Khu A at (0.3, 0.4)
+        var table = pages[1];
+        var frame = Enumerable.Range(0, table.Width * table.Height).Select(i => new Point(i % table.Width, i / table.Width))
+            .First(p => table.GetPixel(p.X, p.Y).ToArgb() == Color.FromArgb(200, 205, 210).ToArgb());
+        Assert.Equal(Color.FromArgb(231, 76, 60).ToArgb(), table.GetPixel(frame.X + 2 + (int)(0.3f * 92), frame.Y + 17 + (int)(0.4f * 61)).ToArgb());
         pages.ForEach(p => p.Dispose());
     }
 

@@ -115,7 +115,7 @@ namespace Zalroren.Services
             if (!hasKeyplan || zoneKeyPlan == null) return;
 
             bool isAvatarForZonePlan = sheet.Photos.Count > 0 && sheet.Photos[0].Id == zoneKeyPlan.Id || zoneKeyPlan.IsAvatar;
-            var keyPins = sheet.Pins.Where(p => p != zonePin && p.HasPinOnPlan(zoneKeyPlan.Id, isAvatarForZonePlan)).ToList();
+            var keyPins = sheet.Pins.Where(p => p == zonePin && p.HasPinOnPlan(zoneKeyPlan.Id, isAvatarForZonePlan)).ToList();
             foreach (var kp in keyPins)
             {
                 var m = kp.GetPlanMarkup(zoneKeyPlan.Id, isAvatarForZonePlan);
