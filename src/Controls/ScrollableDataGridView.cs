@@ -26,10 +26,6 @@ namespace Zalroren.Controls
                 return true;
             }
 
-            // Ctrl+W goes to the window (it closes the tab), as under .NET: Mono's containers give it to the menu's shortcut first
-            if (keyData == (Keys.Control | Keys.W) && FindForm() is { } form)
-                return form.PreProcessMessage(ref msg);
-
             // Enter → Son satırın Ek Açıklama hücresindeyse event fırlat
             if ((keyData & Keys.KeyCode) == Keys.Enter && (keyData & (Keys.Control | Keys.Alt)) == Keys.None && CurrentCell != null)
             {

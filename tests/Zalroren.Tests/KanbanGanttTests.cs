@@ -72,6 +72,7 @@ public class KanbanGanttTests
             Assert.Equal(new[] { "Xây tường", "Chống thấm" }, bySheet[tang2.Id.ToString()]);
 
             var tools = UiTestHelper.All(board).OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().ToList();
+            Assert.Equal(160, tools.OfType<ToolStripTextBox>().Single().TextBox.Width); // the search box is drawn at its width
             tools.OfType<ToolStripTextBox>().Single().Text = "tường";
             Assert.Equal(new[] { "Xây tường" }, Columns(board).Values.SelectMany(v => v));
             tools.OfType<ToolStripTextBox>().Single().Text = "";
@@ -104,9 +105,9 @@ public class KanbanGanttTests
             }
 
             Drop("__status_done__");
-            Assert.Equal(100, task.Progress);
+            Assert.Equal((100, "100%"), (task.Progress, task.Status));
             Drop("__status_inprog__");
-            Assert.Equal(50, task.Progress);
+            Assert.Equal((50, "50%"), (task.Progress, task.Status));
 
             groupBy.SelectedIndex = 1;
             Drop("Sơn");

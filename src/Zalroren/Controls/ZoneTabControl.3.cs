@@ -171,6 +171,7 @@ namespace Zalroren.Controls
         {
             if (disposing)
             {
+                Application.RemoveMessageFilter(this);
                 _processedImage?.Dispose();
                 _processedImage = null;
             }

@@ -234,7 +234,7 @@ namespace Zalroren.Forms
             };
 
             // 3. Búsqueda
-            var lblSearch = new ToolStripLabel("Tìm:")
+            var lblSearch = new ToolStripLabel(isEng ? "Search:" : "Tìm:")
             {
                 ForeColor = ThemeManager.TextMuted
             };
@@ -247,6 +247,7 @@ namespace Zalroren.Forms
             _txtSearch.TextBox.BackColor = ThemeManager.IsDark ? Color.FromArgb(45, 48, 55) : Color.White;
             _txtSearch.TextBox.ForeColor = ThemeManager.Text;
             _txtSearch.TextBox.BorderStyle = BorderStyle.FixedSingle;
+            _txtSearch.TextBox.MinimumSize = new Size(160, 0);   // Mono lays a tool strip's text box out at its text's width, not at its Width
             _txtSearch.ToolTipText = isEng ? "Filter by task name, worker, or location..." : "Lọc theo tên công việc, người phụ trách hoặc khu vực...";
             _txtSearch.TextChanged += (s, i) =>
             {
@@ -670,6 +671,7 @@ namespace Zalroren.Forms
                     {
                         card.Task.IsDefect = true;
                     }
+                    card.Task.Status = $"{card.Task.Progress}{Translations.PctWord}";
                     break;
 
                 case KanbanGroupBy.WorkType:
