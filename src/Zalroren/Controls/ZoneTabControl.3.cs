@@ -171,7 +171,6 @@ namespace Zalroren.Controls
         {
             if (disposing)
             {
-                Application.RemoveMessageFilter(this);
                 _processedImage?.Dispose();
                 _processedImage = null;
             }

@@ -1,17 +1,26 @@
 namespace Zalroren.Controls;
 
-public partial class ZoneTabControl : IMessageFilter
+public partial class ZoneTabControl
 {
     private const int WM_KEYDOWN = 0x0100;
 
-    // Ctrl+W anywhere in the zone page goes to the window first (it closes the tab), as under .NET: Mono's containers
+    static ZoneTabControl() => Application.AddMessageFilter(new CloseKeyFilter());
+
+    // Ctrl+W anywhere in a zone page goes to the window first (it closes the tab), as under .NET: Mono's containers
     // (the page, its split panes) give it to the File menu's shortcut before their parents
-    public bool PreFilterMessage(ref Message m)
+    private sealed class CloseKeyFilter : IMessageFilter
     {
-        if (m.Msg != WM_KEYDOWN || ((Keys)m.WParam.ToInt32() | ModifierKeys) != (Keys.Control | Keys.W)
-            || !Contains(Control.FromChildHandle(m.HWnd)) || FindForm() is not { } form)
+        public bool PreFilterMessage(ref Message m)
+        {
+            if (m.Msg != WM_KEYDOWN || ((Keys)m.WParam.ToInt32() | ModifierKeys) != (Keys.Control | Keys.W))
+                return false;
+            for (var control = Control.FromChildHandle(m.HWnd); control != null; control = control.Parent)
+                if (control is ZoneTabControl page && page.FindForm() is { } form)
+                {
+                    page._taskGrid.EndEdit();   // Mono's grid takes the focus back from the tab strip while its cell is being edited
+                    return form.PreProcessMessage(ref m);
+                }
             return false;
-        _taskGrid.EndEdit();   // Mono's grid takes the focus back from the tab strip while its cell is being edited
-        return form.PreProcessMessage(ref m);
+        }
     }
 }

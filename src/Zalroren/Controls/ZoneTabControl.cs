@@ -319,7 +319,6 @@ namespace Zalroren.Controls
             efo.Panel2.Controls.Add(toolbarPanel);
             Controls.Add(efo);
             HookHandleCreated();
-            Application.AddMessageFilter(this);
         }
         private void HookHandleCreated()
         {
