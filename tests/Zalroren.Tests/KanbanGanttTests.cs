@@ -108,6 +108,9 @@ public class KanbanGanttTests
             Assert.Equal((100, "100%"), (task.Progress, task.Status));
             Drop("__status_inprog__");
             Assert.Equal((50, "50%"), (task.Progress, task.Status));
+            var cardControl = UiTestHelper.All(board).OfType<KanbanCardControl>().Single(c => c.Data.Task == task);   // its progress bar clicked
+            ((Delegate)typeof(KanbanCardControl).GetField("ProgressChanged", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(cardControl)!).DynamicInvoke(cardControl.Data, 70);
+            Assert.Equal((70, "70%"), (task.Progress, task.Status));
 
             groupBy.SelectedIndex = 1;
             Drop("Sơn");

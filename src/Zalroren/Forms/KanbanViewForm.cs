@@ -756,6 +756,7 @@ namespace Zalroren.Forms
             string oldKey = GetColumnKeyForCard(card);
             
             card.Task.Progress = Math.Clamp(targetPercent, 0, 100);
+            card.Task.Status = $"{card.Task.Progress}{Translations.PctWord}";
 
             DateTime today = DateTime.Today;
             card.IsOverdue = (card.Task.Progress < 100 && card.Task.EndDate.HasValue && card.Task.EndDate.Value.Date < today);
