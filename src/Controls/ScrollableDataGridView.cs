@@ -49,11 +49,37 @@ namespace Zalroren.Controls
 
         // As .NET's grid: Tab reaches KeyDown (Mono takes it as a dialog key) and a key that KeyDown handled goes no further
         protected override bool IsInputKey(Keys keyData) => (keyData & (Keys.KeyCode | Keys.Alt | Keys.Control)) == Keys.Tab && !StandardTab || base.IsInputKey(keyData);
-        protected override bool ProcessDataGridViewKey(KeyEventArgs e) => e.Handled || base.ProcessDataGridViewKey(e);
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e) => e.Handled || MonoLeftKey(e) || base.ProcessDataGridViewKey(e);
+
+        // Mono's grid scrolls by whole columns and counts the hidden ones as shown: its scroll bar stops short of the last columns, a current cell
+        // at the right end leaves only the last ones in view, Left stops at a hidden column and FirstDisplayedScrollingColumnIndex does not scroll.
+        // Under Mono the grid paints from the first shown column that its scroll bar reaches, Left skips hidden columns, Shift+wheel moves the bar.
+        private static readonly System.Reflection.FieldInfo? MonoFirstColumn = typeof(DataGridView).GetField("first_col_index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        private DataGridViewColumn[] ShownColumns => Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToArray();
+        private int MonoScrollMax => Math.Max(0, HorizontalScrollBar.Maximum - HorizontalScrollBar.LargeChange + 1);
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (MonoFirstColumn != null && ShownColumns is { Length: > 0 } shown)
+            {
+                int offset = HorizontalScrollBar.Visible ? Math.Min(HorizontalScrollBar.Value, MonoScrollMax) : 0, first = 0;
+                for (int left = 0; left < offset && first < shown.Length - 1; first++) left += shown[first].Width;
+                MonoFirstColumn.SetValue(this, shown[first].DisplayIndex);
+            }
+            base.OnPaint(e);
+        }
+
+        private bool MonoLeftKey(KeyEventArgs e)
+        {
+            var previous = MonoFirstColumn != null && e.KeyData == Keys.Left && CurrentCell != null ? ShownColumns.LastOrDefault(c => c.DisplayIndex < CurrentCell.OwningColumn.DisplayIndex) : null;
+            if (previous != null) CurrentCell = CurrentRow!.Cells[previous.Index];
+            return previous != null;
+        }
 
         public ScrollableDataGridView()
         {
             DoubleBuffered = true;
+            if (MonoFirstColumn != null) HorizontalScrollBar.ValueChanged += (_, _) => { HorizontalScrollBar.Value = Math.Min(HorizontalScrollBar.Value, MonoScrollMax); Invalidate(); };
             Application.AddMessageFilter(this);
         }
 
@@ -114,6 +140,11 @@ namespace Zalroren.Controls
         {
             try
             {
+                if (MonoFirstColumn != null)
+                {
+                    HorizontalScrollBar.Value = Math.Max(0, Math.Min(MonoScrollMax, HorizontalScrollBar.Value + direction * HorizontalScrollBar.SmallChange));
+                    return;
+                }
                 int currentIndex = FirstDisplayedScrollingColumnIndex;
                 if (currentIndex < 0) return;
 

@@ -106,6 +106,14 @@ public class ZoneTabControlTests
         page.Grid.DrawToBitmap(shot, new Rectangle(Point.Empty, page.Grid.Size));
         var cell = page.Grid.GetCellDisplayRectangle(page.Grid.Columns[LocalizationService.ColumnTitle].Index, 1, false);   // the selected title is drawn on the selection colour
         Assert.Equal(page.Row("Xây tường").Cells[LocalizationService.ColumnTitle].InheritedStyle.SelectionBackColor.ToArgb(), shot.GetPixel(cell.Right - 4, cell.Top + cell.Height / 2).ToArgb());
+        foreach (var other in new[] { "StartDate", "DurationDays", "Status" }.Select(name => page.Grid.GetCellDisplayRectangle(page.Grid.Columns[name].Index, 1, false)))   // so are its date, days and status
+            Assert.Equal(page.Row("Xây tường").Cells["Status"].InheritedStyle.SelectionBackColor.ToArgb(), shot.GetPixel(other.X + 2, other.Y + 2).ToArgb());
+
+        page.Grid.CurrentCell = page.Row("Đổ bê tông").Cells["LocationPin"];   // the ✍ "A" of the selected row stays dark on its light pill
+        page.Row("Xây tường").Selected = true;
+        page.Grid.DrawToBitmap(shot, new Rectangle(Point.Empty, page.Grid.Size));
+        var pill = page.Grid.GetCellDisplayRectangle(page.Grid.Columns["LocationPin"].Index, 1, false);
+        Assert.Contains(Enumerable.Range(0, pill.Width * pill.Height), i => shot.GetPixel(pill.X + i % pill.Width, pill.Y + i / pill.Width).GetBrightness() < 0.35f);
     }
 
     [Fact]
@@ -154,9 +162,19 @@ public class ZoneTabControlTests
     [Fact]
     public void IndentsUnderAParentWhoseProgressFollowsAndOutdents()
     {
-        using var page = new Page(Task("Phần thô"), Task("Móng", 40), Task("Cột", 80)).Open();
-        page.SelectRow("Móng");
+        using var page = new Page(Task("Phần thô"), Task("Móng", 40), Task("Cột", 80));
+        page.Zone.HiddenColumns = null;   // the columns hidden by default, which Mono's grid counts in its scrolling
+        page.Open().SelectRow("Móng");
         page.Press(Keys.Tab);
+        var bar = page.Grid.Controls.OfType<HScrollBar>().Single();   // the scroll bar reaches the last column, and Left brings the title back
+        bar.Value = bar.Maximum - bar.LargeChange + 1;
+        Raise<ScrollBar>(bar, "OnScroll", new ScrollEventArgs(ScrollEventType.ThumbPosition, bar.Value));
+        page.Grid.Refresh();
+        Assert.InRange(page.Grid.GetColumnDisplayRectangle(page.Grid.Columns["LocationPin"].Index, false).Right, 1, page.Grid.ClientSize.Width);
+        for (int i = 0; i < 10; i++) page.Press(Keys.Left);
+        page.Grid.Refresh();
+        Assert.Equal(LocalizationService.ColumnTitle, page.Grid.CurrentCell.OwningColumn.Name);
+        Assert.NotEqual(0, page.Grid.GetColumnDisplayRectangle(page.Grid.CurrentCell.ColumnIndex, false).Width);
         page.SelectRow("Cột");
         page.Press(Keys.Tab);
 

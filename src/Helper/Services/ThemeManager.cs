@@ -174,7 +174,8 @@ public static class ThemeManager {
                 f.Shown += (s, e) => ApplyTitleBarTheme(f.Handle, IsDark);
                 break;
             case global::System.Windows.Forms.ScrollBar sb:
-                SetDarkControlTheme(sb.Handle);
+                if (sb.IsHandleCreated) SetDarkControlTheme(sb.Handle);
+                else sb.HandleCreated += (s, e) => SetDarkControlTheme(sb.Handle); // a handle made before its grid's stays on Mono's parking window: the bar never shows
                 break;
             case global::System.Windows.Forms.MenuStrip ms:
                 ms.BackColor = Surface;

@@ -96,7 +96,7 @@ public partial class ZoneTabControl : UserControl
 
             if (colName == L_Count)
             {
-                e.PaintBackground(e.ClipBounds, isSelected);
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | (isSelected ? DataGridViewPaintParts.SelectionBackground : 0));
                 var pillRect = new Rectangle(e.CellBounds.X + 4, e.CellBounds.Y + 3, Math.Max(20, e.CellBounds.Width - 8), Math.Max(18, e.CellBounds.Height - 6));
                 var bgColor = ThemeManager.IsDark ? Color.FromArgb(45, 50, 60) : Color.FromArgb(235, 240, 245);
                 var outlineColor = ThemeManager.IsDark ? Color.FromArgb(70, 75, 88) : ThemeManager.Border;
@@ -107,7 +107,7 @@ public partial class ZoneTabControl : UserControl
                     e.Graphics!.DrawRectangle(pillBorder, pillRect);
 
                 var label = e.Value?.ToString() ?? "0";
-                var textColor = isSelected ? Color.White : (ThemeManager.IsDark ? Color.FromArgb(220, 230, 240) : Color.FromArgb(40, 45, 55));
+                var textColor = ThemeManager.IsDark ? Color.FromArgb(220, 230, 240) : Color.FromArgb(40, 45, 55); // on a selected row too: the pill keeps its colour
                 TextRenderer.DrawText(
                     e.Graphics!,
                     label,
@@ -122,7 +122,7 @@ public partial class ZoneTabControl : UserControl
 
             if (colName == L_Assignee || colName == L_Section)
             {
-                e.PaintBackground(e.ClipBounds, isSelected);
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | (isSelected ? DataGridViewPaintParts.SelectionBackground : 0));
                 var pillSize = Math.Min(24, Math.Min(e.CellBounds.Width - 6, e.CellBounds.Height - 4));
                 var pillRect = new Rectangle(e.CellBounds.X + (e.CellBounds.Width - pillSize) / 2, e.CellBounds.Y + (e.CellBounds.Height - pillSize) / 2, pillSize, pillSize);
                 var bgColor = ThemeManager.IsDark ? Color.FromArgb(45, 50, 60) : Color.FromArgb(235, 240, 245);
@@ -134,7 +134,7 @@ public partial class ZoneTabControl : UserControl
                     e.Graphics!.DrawRectangle(pillBorder, pillRect);
 
                 var letter = "A";
-                var textColor = isSelected ? Color.White : (ThemeManager.IsDark ? Color.FromArgb(200, 215, 230) : Color.FromArgb(40, 50, 60));
+                var textColor = ThemeManager.IsDark ? Color.FromArgb(200, 215, 230) : Color.FromArgb(40, 50, 60); // on a selected row too: the pill keeps its colour
                 using var avatarFont = new Font(AppFonts.SymbolFontFamily, 9, FontStyle.Bold);
                 TextRenderer.DrawText(
                     e.Graphics!,
@@ -150,7 +150,7 @@ public partial class ZoneTabControl : UserControl
 
             if (colName == L_Date || colName == L_EndDate)
             {
-                e.PaintBackground(e.ClipBounds, isSelected);
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | (isSelected ? DataGridViewPaintParts.SelectionBackground : 0));
                 var dateText = e.Value?.ToString() ?? "";
                 var textRect = new Rectangle(e.CellBounds.X + 6, e.CellBounds.Y, Math.Max(0, e.CellBounds.Width - 24), e.CellBounds.Height);
                 TextRenderer.DrawText(
@@ -176,7 +176,7 @@ public partial class ZoneTabControl : UserControl
                 || colName == L_Total || colName == L_Done
                 || colName == L_People || colName == L_Progress)
             {
-                e.PaintBackground(e.ClipBounds, isSelected);
+                e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | (isSelected ? DataGridViewPaintParts.SelectionBackground : 0));
                 var valueText = e.Value?.ToString() ?? "";
                 var textRect = new Rectangle(e.CellBounds.X + 6, e.CellBounds.Y + 3, Math.Max(0, e.CellBounds.Width - 10), Math.Max(0, e.CellBounds.Height - 6));
                 var txColor = isSelected ? e.CellStyle?.SelectionForeColor ?? Color.White : e.CellStyle?.ForeColor ?? ThemeManager.Text;
