@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -50,7 +51,7 @@ namespace Zalroren.Controls
         // Mono's grid scrolls by whole columns and counts the hidden ones as shown: its scroll bar stops short of the last columns, a current cell
         // at the right end leaves only the last ones in view, Left stops at a hidden column and FirstDisplayedScrollingColumnIndex does not scroll.
         // Under Mono the grid paints from the first shown column that its scroll bar reaches, Left skips hidden columns, Shift+wheel moves the bar.
-        private static readonly System.Reflection.FieldInfo? MonoFirstColumn = typeof(DataGridView).GetField("first_col_index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        private static readonly FieldInfo? MonoFirstColumn = typeof(DataGridView).GetField("first_col_index", BindingFlags.NonPublic | BindingFlags.Instance);
         private DataGridViewColumn[] ShownColumns => Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToArray();
         private int MonoScrollMax => Math.Max(0, HorizontalScrollBar.Maximum - HorizontalScrollBar.LargeChange + 1);
 

@@ -18,7 +18,7 @@ public partial class ZoneTabControl : UserControl
     {
         if (_grid.CurrentRow?.Tag is not TaskItem task)
         {
-            ThemedMessageBox.Show((LocalizationService.IsEnglish ? "Please select a task row first" : "Vui lòng chọn một dòng công việc trước"), LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Please select a task row first" : "Vui lòng chọn một dòng công việc trước", LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
             return;
         }
 
@@ -27,7 +27,7 @@ public partial class ZoneTabControl : UserControl
         
         if (imagePaths.Count == 0 && imagesFromClipboard.Count == 0)
         {
-            ThemedMessageBox.Show((LocalizationService.IsEnglish ? "No images available in clipboard" : "Không có ảnh nào trong bộ nhớ tạm"), LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            ThemedMessageBox.Show(LocalizationService.IsEnglish ? "No images available in clipboard" : "Không có ảnh nào trong bộ nhớ tạm", LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return;
         }
         
@@ -81,7 +81,7 @@ public partial class ZoneTabControl : UserControl
             }
 
             _projectService.MarkDirty();
-            ThemedMessageBox.Show((LocalizationService.IsEnglish ? "Image pasted to current task" : "Đã dán ảnh vào công việc đang chọn"), LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            ThemedMessageBox.Show(LocalizationService.IsEnglish ? "Image pasted to current task" : "Đã dán ảnh vào công việc đang chọn", LocalizationService.TitleInfo, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (Exception ex)
         {
