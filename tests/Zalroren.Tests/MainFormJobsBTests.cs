@@ -421,7 +421,7 @@ public class MainFormJobsBTests
             scan.PerformClick();
             WaitFor(() => convert.Enabled);
             Assert.Equal(3, UiTestHelper.All(dialog).OfType<ListView>().Single().Items.Count);
-            convert.PerformClick();
+            dialog.BeginInvoke(new Action(convert.PerformClick)); // clicked after this answer returns: the conversion may end at once in its message box
         }, box => { Ok(box); Application.OpenForms.OfType<BatchMigrationForm>().Single().Close(); }));
 
         using var service = new ProjectService();
