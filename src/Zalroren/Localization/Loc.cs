@@ -208,7 +208,7 @@ public static class Loc
     public static string ColFile => LocalizationService.IsEnglish ? "File" : "Tệp";
     public static string ColFormat => LocalizationService.IsEnglish ? "Format" : "Định dạng";
     public static string ColSize => LocalizationService.IsEnglish ? "Size" : "Dung lượng";
-    public static string ColStatus => LocalizationService.ColumnStatus;
+    public static string ColStatus => LocalizationService.T(aua.ben.mS());
     public static string CommonBrowse => LocalizationService.IsEnglish ? "Browse..." : "Chọn...";
     public static string CommonError => AppText.DialogTitleError;
     public const string CommonKB = " KB";
