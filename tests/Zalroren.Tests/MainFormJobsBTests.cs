@@ -132,6 +132,7 @@ public class MainFormJobsBTests
         Assert.Equal(otherPin.Id, window.Canvas.ActivePinId);
         Assert.Equal(otherTask.Id, window.Canvas.PendingCalloutTaskId);
         Assert.Equal(50, otherTask.Progress);
+        Assert.Equal("50%", otherTask.Status);
     }
 
     [Fact]

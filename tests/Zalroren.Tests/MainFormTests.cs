@@ -49,14 +49,17 @@ public class MainFormTests
     public void NewProjectAsksBeforeDroppingUnsavedChanges()
     {
         using var window = new MainWindow();
-        window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu A", "#FF0000", null, true);
+        var pin = window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu A", "#FF0000", null, true);
         window.Project.MarkDirty();
 
         UiTestHelper.WhileModal(() => { window.Menu("Tệp", "Dự án mới").PerformClick(); return 0; }, _ => Answer(DialogResult.No));
         Assert.Single(window.Sheet.Pins);
+        window.Call("OnListPinDoubleClicked", pin);
+        Assert.True(UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First().Focus());   // the zone page closes from its grid
 
         UiTestHelper.WhileModal(() => { window.Menu("Tệp", "Dự án mới").PerformClick(); return 0; }, _ => Answer(DialogResult.Yes));
         Assert.Empty(window.Sheet.Pins);
+        Assert.Equal(1, window.Tabs.TabCount);
         Assert.False(window.Project.IsDirty);
         Assert.Null(window.Project.CurrentFilePath);
     }

@@ -162,6 +162,7 @@ namespace Zalroren.Forms
             if (progress == task.Progress) return;
             _svc.RecordSnapshot();
             task.Progress = progress;
+            task.Status = $"{progress}{Translations.PctWord}";
             _svc.MarkDirty();
             DataModified = true;
         }

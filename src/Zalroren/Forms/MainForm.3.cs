@@ -594,7 +594,7 @@ public partial class MainForm : Form
         {
             if (tab.Tag is Guid tabId && tabId == zoneId)
             {
-                _zoneTabs.TabPages.Remove(tab);
+                RemoveZoneTab(tab);
                 break;
             }
         }
@@ -604,8 +604,15 @@ public partial class MainForm : Form
     {
         for (int i = _zoneTabs.TabPages.Count - 1; i >= 1; i--)
         {
-            _zoneTabs.TabPages.RemoveAt(i);
+            RemoveZoneTab(_zoneTabs.TabPages[i]);
         }
+    }
+
+    // Mono cannot remove the selected tab while a control inside it has the focus: the tab strip takes it first (as Ctrl+W)
+    private void RemoveZoneTab(TabPage tab)
+    {
+        if (tab == _zoneTabs.SelectedTab) _zoneTabs.Focus();
+        _zoneTabs.TabPages.Remove(tab);
     }
 
     private void ApplyColorToLinkedPins(Pin sourcePin)
@@ -721,7 +728,7 @@ public partial class MainForm : Form
             }
         }
         foreach (var tab in tabsToRemove)
-            _zoneTabs.TabPages.Remove(tab);
+            RemoveZoneTab(tab);
 
         NotifyUnsaved();
         UpdateUndoRedoState();
