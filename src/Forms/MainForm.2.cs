@@ -92,8 +92,7 @@ public partial class MainForm : Form
             if (selTab != null)
             {
                 ShowFloatingHotkeyNotification(LocalizationService.IsEnglish ? AppStrings.GEN_EN_9728 : AppStrings.GEN_9728, AppStrings.TREE_14243, AppStrings.COLOR_11961);
-                _tabControl.Focus();   // Mono fails to remove the selected tab while a control inside it has the focus
-                _tabControl.TabPages.Remove(selTab);
+                RemoveZoneTab(selTab);
                 return true;
             }
         }
@@ -419,9 +418,8 @@ public partial class MainForm : Form
             if (hitClose || hitMiddle)
             {
                 var tabPage = _tabControl.TabPages[i];
-                _tabControl.Focus();   // as a click on the strip does under .NET (Mono: see Ctrl+W)
                 if (tabPage.Tag is Guid sheetId) { CloseSheetTab(sheetId); return; }
-                _tabControl.TabPages.Remove(tabPage);
+                RemoveZoneTab(tabPage);
                 return;
             }
         }

@@ -608,7 +608,7 @@ public partial class MainForm : Form
         }
     }
 
-    // Mono cannot remove the selected tab while a control inside it has the focus: the tab strip takes it first (as Ctrl+W)
+    // Mono cannot remove the selected tab while a control inside it has the focus: the tab strip takes it first
     private void RemoveZoneTab(TabPage tab)
     {
         if (tab == _zoneTabs.SelectedTab) _zoneTabs.Focus();
