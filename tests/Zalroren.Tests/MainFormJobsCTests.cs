@@ -108,6 +108,7 @@ public class MainFormJobsCTests
         using var window = new MainWindow();
         var a = window.Project.AddPin(window.Sheet, 0.3f, 0.3f, "Khu A", "#FF0000", null, true);
         var b = window.Project.AddPin(window.Sheet, 0.6f, 0.6f, "Khu B", "#00FF00", null, true);
+        b.Tasks.Add(new TaskItem { Title = "Lát gạch" });
         window.Call("OnListPinDoubleClicked", a);
         window.Call("OnListPinDoubleClicked", b);
         Assert.Equal(3, window.Tabs.TabCount);
@@ -118,12 +119,13 @@ public class MainFormJobsCTests
         window.Key(Keys.Control | Keys.Shift | Keys.Tab);
         Assert.Equal(2, window.Tabs.SelectedIndex);
 
-        Assert.True(UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First().Focus());   // the key comes from the zone's grid
-        window.Key(Keys.Control | Keys.W);
+        var close = MainForm.GetTabCloseRect(window.Tabs.GetTabRect(1));   // Khu A's close button, pressed while Khu B is shown
+        typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(window.Tabs, new object[] { new MouseEventArgs(MouseButtons.Left, 1, close.X + close.Width / 2, close.Y + close.Height / 2, 0) });
         Assert.Equal(2, window.Tabs.TabCount);
-        Assert.True(UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First().Focus());
-        var close = MainForm.GetTabCloseRect(window.Tabs.GetTabRect(1));
-        window.Call("OnMainTabsMouseDown", window.Tabs, new MouseEventArgs(MouseButtons.Left, 1, close.X + close.Width / 2, close.Y + close.Height / 2, 0));
+        var grid = UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First();
+        Assert.True(grid.Focus() && grid.BeginEdit(true));   // Khu B's page stays shown; the key comes from its grid's cell editor
+        window.Key(Keys.Control | Keys.W);
         Assert.Equal(1, window.Tabs.TabCount);
     }
 

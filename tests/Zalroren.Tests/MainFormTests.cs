@@ -50,16 +50,19 @@ public class MainFormTests
     {
         using var window = new MainWindow();
         var pin = window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu A", "#FF0000", null, true);
+        pin.Tasks.Add(new TaskItem { Title = "Xây tường" });
         window.Project.MarkDirty();
 
         UiTestHelper.WhileModal(() => { window.Menu("Tệp", "Dự án mới").PerformClick(); return 0; }, _ => Answer(DialogResult.No));
         Assert.Single(window.Sheet.Pins);
         window.Call("OnListPinDoubleClicked", pin);
-        Assert.True(UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First().Focus());   // the zone page closes from its grid
+        var grid = UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First();
+        Assert.True(grid.Focus() && grid.BeginEdit(true));   // the zone page closes while its grid edits a cell
 
         UiTestHelper.WhileModal(() => { window.Menu("Tệp", "Dự án mới").PerformClick(); return 0; }, _ => Answer(DialogResult.Yes));
         Assert.Empty(window.Sheet.Pins);
         Assert.Equal(1, window.Tabs.TabCount);
+        Assert.Contains(UiTestHelper.All(window.PinList).OfType<Label>(), l => l.Text == "Chưa chọn khu vực");   // the old zone's card is gone
         Assert.False(window.Project.IsDirty);
         Assert.Null(window.Project.CurrentFilePath);
     }

@@ -904,7 +904,10 @@ public class PinListPanel : UserControl
 
     public void RefreshPinGrid()
     {
+        bool oldSuppress = _suppressEvents;
+        _suppressEvents = true;   // Mono's grid reports a row being cleared as selected
         _dgvPins.Rows.Clear();
+        _suppressEvents = oldSuppress;
         var active = Project.ActiveSheet!.Pins
             .Where(p => !p.IsLinked)
             .ToList();

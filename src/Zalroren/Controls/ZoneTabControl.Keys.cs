@@ -16,11 +16,10 @@ public partial class ZoneTabControl
                 return false;
             for (var control = Control.FromChildHandle(m.HWnd); control != null; control = control.Parent)
                 if (control is ZoneTabControl page && page.FindForm() is { } form)
-                {
-                    page._taskGrid.EndEdit();   // Mono's grid takes the focus back from the tab strip while its cell is being edited
                     return form.PreProcessMessage(ref m);
-                }
             return false;
         }
     }
+
+    internal void EndTaskEdit() => _taskGrid.EndEdit();
 }

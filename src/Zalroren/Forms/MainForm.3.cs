@@ -608,11 +608,18 @@ public partial class MainForm : Form
         }
     }
 
-    // Mono cannot remove the selected tab while a control inside it has the focus: the tab strip takes it first
+    // Mono cannot remove the selected tab while a control inside it has the focus: the tab strip takes it first, once the
+    // page's grid has ended its cell edit (Mono's grid takes the focus back while editing). Mono also keeps the selected
+    // index when a page before the last one is removed, and leaves the page that comes to that index hidden.
     private void RemoveZoneTab(TabPage tab)
     {
-        if (tab == _zoneTabs.SelectedTab) _zoneTabs.Focus();
+        if (tab == _zoneTabs.SelectedTab)
+        {
+            foreach (var page in tab.Controls.OfType<ZoneTabControl>()) page.EndTaskEdit();
+            _zoneTabs.Focus();
+        }
         _zoneTabs.TabPages.Remove(tab);
+        _zoneTabs.SelectedTab?.Show();
     }
 
     private void ApplyColorToLinkedPins(Pin sourcePin)

@@ -39,6 +39,7 @@ namespace Zalroren.Forms
             // 绑定数据
             _floorPlanControl.SetPins(_projectService.ActiveSheet.Pins);
             _pinListPanel.Initialize(_projectService.Project, _projectService);
+            _pinListPanel.ShowPinThumbnail(_floorPlanControl.SelectedPin);
 
             // 更新底部平面图切换工具栏
             UpdatePlanPhotoToolbar();
