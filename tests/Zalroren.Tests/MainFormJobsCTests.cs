@@ -119,10 +119,12 @@ public class MainFormJobsCTests
         window.Key(Keys.Control | Keys.Shift | Keys.Tab);
         Assert.Equal(2, window.Tabs.SelectedIndex);
 
+        var pageA = window.Tabs.TabPages[1];
         var close = MainForm.GetTabCloseRect(window.Tabs.GetTabRect(1));   // Khu A's close button, pressed while Khu B is shown
         typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)!
             .Invoke(window.Tabs, new object[] { new MouseEventArgs(MouseButtons.Left, 1, close.X + close.Width / 2, close.Y + close.Height / 2, 0) });
         Assert.Equal(2, window.Tabs.TabCount);
+        Assert.True(pageA.IsDisposed);   // not left to Mono's finalizer thread
         var grid = UiTestHelper.All(window.Tabs.SelectedTab!).OfType<DataGridView>().First();
         Assert.True(grid.Focus() && grid.BeginEdit(true));   // Khu B's page stays shown; the key comes from its grid's cell editor
         window.Key(Keys.Control | Keys.W);

@@ -83,10 +83,16 @@ public class MainFormTests
         using var window = new MainWindow();
         AppSettings.AddRecentProject(second);
         var recent = window.Menu("Tệp", "Dự án gần đây");
-        recent.DropDownItems.Cast<ToolStripItem>().First(i => i.ToolTipText.EndsWith(second)).PerformClick();
+        var entry = recent.DropDownItems.Cast<ToolStripItem>().First(i => i.ToolTipText.EndsWith(second));
+        window.Call("OnListPinDoubleClicked", window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu mới", "#FF0000", null, true));
+        window.Project.MarkDirty();
+        UiTestHelper.WhileModal(() => { entry.PerformClick(); return 0; }, _ => Answer(DialogResult.No));
+        Assert.Null(window.Project.CurrentFilePath);   // the unsaved project stays
+        UiTestHelper.WhileModal(() => { entry.PerformClick(); return 0; }, _ => Answer(DialogResult.Yes));
         Pump();
         Assert.Equal(second, window.Project.CurrentFilePath);
         Assert.Equal("Khu C", window.Sheet.Pins.Single().Name);
+        Assert.Equal(1, window.Tabs.TabCount);   // the old project's zone page is closed
 
         UiTestHelper.WhileModal(() => { window.Menu("Tệp", "Mở...").PerformClick(); return 0; }, dialog => ChooseFile(dialog, first));
         Pump();
@@ -265,6 +271,7 @@ public class MainFormTests
 
         window.Key(Keys.Control | Keys.Z);
         Assert.Empty(window.Sheet.Pins);
+        Assert.Contains(UiTestHelper.All(window.PinList).OfType<Label>(), l => l.Text == "Chưa chọn khu vực");   // not the removed zone's card
         window.Key(Keys.Control | Keys.Y);
         Assert.Equal("Khu mới", window.Sheet.Pins.Single().Name);
     }

@@ -610,7 +610,8 @@ public partial class MainForm : Form
 
     // Mono cannot remove the selected tab while a control inside it has the focus: the tab strip takes it first, once the
     // page's grid has ended its cell edit (Mono's grid takes the focus back while editing). Mono also keeps the selected
-    // index when a page before the last one is removed, and leaves the page that comes to that index hidden.
+    // index when a page before the last one is removed, and leaves the page that comes to that index hidden. A removed
+    // page is disposed at once: Mono would dispose its controls from the finalizer thread, which ends the process.
     private void RemoveZoneTab(TabPage tab)
     {
         if (tab == _zoneTabs.SelectedTab)
@@ -619,6 +620,7 @@ public partial class MainForm : Form
             _zoneTabs.Focus();
         }
         _zoneTabs.TabPages.Remove(tab);
+        tab.Dispose();
         _zoneTabs.SelectedTab?.Show();
     }
 
@@ -707,6 +709,7 @@ public partial class MainForm : Form
         _planControl.ActivePinId = null;
         _planControl.Refresh();
         _pinPanel.Initialize(_projectService.Project, _projectService);
+        _pinPanel.ShowPinThumbnail(null);
 
         // Update zone tabs: close tabs for pins that no longer exist, update names for rest
         var tabsToRemove = new List<TabPage>();

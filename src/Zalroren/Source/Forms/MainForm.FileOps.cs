@@ -178,7 +178,7 @@ namespace Zalroren.Forms
                     menuText = Path.GetFileNameWithoutExtension(path);
                 }
 
-                var item = new ToolStripMenuItem(menuText, null, (s, args) => OpenProject(path))
+                var item = new ToolStripMenuItem(menuText, null, (s, args) => { if (ConfirmDiscard()) { CloseAllZoneTabs(); OpenProject(path); } })
                 {
                     ToolTipText = $"{Path.GetFileName(path)}\n{path}"
                 };
