@@ -175,7 +175,6 @@ public partial class MainForm
         Directory.CreateDirectory(BackupFolder);
         using var dialog = new OpenFileDialog { InitialDirectory = BackupFolder, Filter = LocalizationService.ProjectFilter };
         if (dialog.ShowDialog(this) != DialogResult.OK || !ConfirmDiscard()) return;
-        CloseAllZoneTabs();
         OpenProject(dialog.FileName);
     }
 }

@@ -112,6 +112,7 @@ namespace Zalroren.Forms
             }
 
             if (!CheckAllDialogsClosed()) return;
+            CloseAllZoneTabs();
 
             // 清除缩略图缓存
             _floorPlanControl.ClearThumbnailCache();
@@ -178,7 +179,7 @@ namespace Zalroren.Forms
                     menuText = Path.GetFileNameWithoutExtension(path);
                 }
 
-                var item = new ToolStripMenuItem(menuText, null, (s, args) => { if (ConfirmDiscard()) { CloseAllZoneTabs(); OpenProject(path); } })
+                var item = new ToolStripMenuItem(menuText, null, (s, args) => { if (ConfirmDiscard()) OpenProject(path); })
                 {
                     ToolTipText = $"{Path.GetFileName(path)}\n{path}"
                 };
