@@ -32,11 +32,14 @@ namespace Zalroren.Controls
                     pts.Add(RelToAbsolute(markup.RelX, markup.RelY + markup.RelHeight));
                     break;
                 case PinShapeType.Circle:
-                    pts.Add(RelToAbsolute(markup.RelX, markup.RelY)); // Center
-                    pts.Add(RelToAbsolute(markup.RelX + markup.RelWidth, markup.RelY)); // Right
-                    pts.Add(RelToAbsolute(markup.RelX, markup.RelY - markup.RelWidth)); // Top
+                    var circleCenter = RelToAbsolute(markup.RelX, markup.RelY);
+                    var circleRight = RelToAbsolute(markup.RelX + markup.RelWidth, markup.RelY);
+                    int circleRadius = circleRight.X - circleCenter.X;
+                    pts.Add(circleCenter); // Center
+                    pts.Add(circleRight); // Right
+                    pts.Add(new Point(circleCenter.X, circleCenter.Y - circleRadius)); // Top
                     pts.Add(RelToAbsolute(markup.RelX - markup.RelWidth, markup.RelY)); // Left
-                    pts.Add(RelToAbsolute(markup.RelX, markup.RelY + markup.RelWidth)); // Bottom
+                    pts.Add(new Point(circleCenter.X, circleCenter.Y + circleRadius)); // Bottom
                     break;
                 case PinShapeType.Line:
                     if (markup.RelPoints != null && markup.RelPoints.Count >= 2)
@@ -184,8 +187,10 @@ namespace Zalroren.Controls
                     {
                         float cx = planMarkup?.RelX ?? pin.RelX;
                         float cy = planMarkup?.RelY ?? pin.RelY;
-                        float dx = newRelX - cx;
-                        float dy = newRelY - cy;
+                        var circleCenter = RelToAbsolute(cx, cy);
+                        float circleUnit = RelToAbsolute(cx + 1f, cy).X - circleCenter.X;
+                        float dx = (clickAbs.X - circleCenter.X) / circleUnit;
+                        float dy = (clickAbs.Y - circleCenter.Y) / circleUnit;
                         float radius = Math.Max(minWidth, (float)Math.Sqrt(dx * dx + dy * dy));
 
                         if (planMarkup != null) { planMarkup.RelWidth = radius; }
@@ -195,7 +200,7 @@ namespace Zalroren.Controls
                 case PinShapeType.Line:
                 case PinShapeType.Arrow:
                 {
-                    var pts = planMarkup?.RelPoints;
+                    var pts = planMarkup != null ? planMarkup.RelPoints : pin.RelPoints;
                     if (shapeTypeShape == PinShapeType.Line && pts != null && pts.Count >= 2)
                         goto case PinShapeType.Polygon;
 
