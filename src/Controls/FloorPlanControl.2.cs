@@ -166,6 +166,7 @@ public partial class FloorPlanControl : UserControl
             LocalizationService.IsEnglish ? "Change pin color" : "Đổi màu khu vực");
         if (dlg.ShowDialog(this) != DialogResult.OK) return;
         pin.HexColor = ColorTranslator.ToHtml(dlg.SelectedColor);
+        duc?.Invoke(pin);
         Invalidate();
     }
 
