@@ -40,7 +40,7 @@ public partial class ZoneTabControl : UserControl
         menu.Items.Add(new ToolStripSeparator());
         var add = new ToolStripMenuItem(LocalizationService.T(aua.ben.MB(), aua.ben.Mb()), null, (_, _) => AddPhoto())
         {
-            Enabled = ordered.Count >= 2
+            Enabled = true
         };
         menu.Items.Add(add);
         ThemeManager.ApplyMenuItems(menu.Items);
@@ -391,7 +391,7 @@ public partial class ZoneTabControl : UserControl
                 try
                 {
                     using var fs = new FileStream(resolved, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    _zoneImage = Image.FromStream(fs);
+                    using (var img = Image.FromStream(fs)) _zoneImage = new Bitmap(img);
                 }
                 catch { }
             }
@@ -455,7 +455,7 @@ public partial class ZoneTabControl : UserControl
                 try
                 {
                     using var fs = new FileStream(resolved, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    _planImage = Image.FromStream(fs);
+                    using (var img = Image.FromStream(fs)) _planImage = new Bitmap(img);
                 }
                 catch { }
             }
