@@ -689,7 +689,8 @@ namespace Zalroren.Controls
                         Localization.aPm + DateTime.Now.ToString(Localization.Dh), true, 82L, 4096);
                 }
                 bitmap.Dispose();
-                AddImageItem(savedPath, replace, Localization.aPN + DateTime.Now.ToString(Localization.aPn));
+                if (!string.IsNullOrEmpty(savedPath))
+                    AddImageItem(savedPath, replace, Localization.aPN + DateTime.Now.ToString(Localization.aPn));
             }
             catch (Exception ex)
             {
