@@ -621,7 +621,7 @@ public class ProjectDataSpreadsheetForm : Form
             var originalData = JsonSerializer.Deserialize<ZalrorenProject>(_originalDataJson, ProjectService.JsonOpts);
             if (originalData != null)
             {
-                LoadData(originalData);
+                LoadData(_projectSvc.Project);
                 ThemedMessageBox.Show(LocalizationService.IsEnglish ? Loc.T("MsgDataTableSuccess") : Loc.T("MsgDataTableSuccess"), Loc.T("MsgInfo"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }

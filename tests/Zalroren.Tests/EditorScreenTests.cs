@@ -6,25 +6,6 @@ namespace Zalroren.Tests;
 
 public class EditorScreenTests
 {
-    /// <summary>Runs <paramref name="acts"/> on the modal forms that open after this call, one each, in order.</summary>
-    private static IDisposable NextModals(params Action<Form>[] acts)
-    {
-        var queue = new Queue<Action<Form>>(acts);
-        var seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-        var timer = new System.Windows.Forms.Timer { Interval = 50 };
-        timer.Tick += (_, _) =>
-        {
-            var shown = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !seen.Contains(f));
-            if (shown == null) return;
-            seen.Add(shown);
-            var act = queue.Dequeue();
-            if (queue.Count == 0) timer.Stop();
-            act(shown);
-        };
-        timer.Start();
-        return timer;
-    }
-
     [Fact]
     public void TemplateManagerAddsEditsDeletesAndPicksATemplateToApply()
     {
@@ -48,7 +29,7 @@ public class EditorScreenTests
                     grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Cells[0];
 
                 // Add: capture the zone as a template (its own dialog, then a message).
-                using (NextModals(capture => UiTestHelper.Click(capture, "📸 Lưu"), message => UiTestHelper.Click(message, "OK")))
+                using (UiTestHelper.NextModals(capture => UiTestHelper.Click(capture, "📸 Lưu"), message => UiTestHelper.Click(message, "OK")))
                     UiTestHelper.Click(form, "📸 Lưu mẫu từ khu vực hiện tại");
 
                 // Edit the selected (new) template's name and category.

@@ -30,7 +30,11 @@ public class SpreadsheetTests
         {
             var result = UiTestHelper.WhileModal(editor.ShowDialog, form =>
             {
+                TaskGrid(form).Rows[0].Cells[Loc.T("MsgAssignee")].Value = "Hoa";
+                using (UiTestHelper.NextModals(ask => UiTestHelper.Click(ask, "Có"), done => UiTestHelper.Click(done, "OK")))
+                    UiTestHelper.Click(form, Loc.T("MsgResetChangedJson"));
                 var row = TaskGrid(form).Rows.Cast<DataGridViewRow>().Single();
+                Assert.Equal("Lan", row.Cells[Loc.T("MsgAssignee")].Value);
                 row.Cells[Loc.T("MsgAssignee")].Value = "Minh";
                 row.Cells[Loc.T("MsgProgress")].Value = "60";
                 row.Cells[Loc.T("MsgStartDate")].Value = "2026-03-02";

@@ -18,6 +18,25 @@ internal static class UiTestHelper
         finally { timer.Dispose(); }
     }
 
+    /// <summary>Runs <paramref name="acts"/> on the modal forms that open after this call, one each, in order.</summary>
+    public static IDisposable NextModals(params Action<Form>[] acts)
+    {
+        var queue = new Queue<Action<Form>>(acts);
+        var seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+        timer.Tick += (_, _) =>
+        {
+            var shown = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !seen.Contains(f));
+            if (shown == null) return;
+            seen.Add(shown);
+            var act = queue.Dequeue();
+            if (queue.Count == 0) timer.Stop();
+            act(shown);
+        };
+        timer.Start();
+        return timer;
+    }
+
     /// <summary>Runs <paramref name="action"/> with a synchronization context that posts to this thread's message loop, as
     /// the program's own loop does, so that a handler which awaits resumes here. (Tests run on changing pool threads, and
     /// the context that Mono installs with each new control posts to the first thread that used it.)</summary>
