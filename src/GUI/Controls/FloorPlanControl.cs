@@ -9,6 +9,15 @@ namespace Zalroren.Controls;
 
 public partial class FloorPlanControl : UserControl
     {
+        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetKeyState")]
+        private static extern short NativeGetKeyState(int nVirtKey);
+
+        // Mono has no user32 GetKeyState: there the space bar is never seen held.
+        private static bool IsSpaceHeld()
+        {
+            try { return (NativeGetKeyState((int)Keys.Space) & 0x8000) != 0; } catch (TypeLoadException) { return false; }
+        }
+
         private void FloorPlanControl_MouseDown(object? sender, MouseEventArgs e)
         {
             this.Focus();
@@ -49,7 +58,7 @@ public partial class FloorPlanControl : UserControl
                 return;
             }
 
-            if (e.Button == MouseButtons.Middle || (e.Button == MouseButtons.Left && ModifierKeys == Keys.Space))
+            if (e.Button == MouseButtons.Middle || (e.Button == MouseButtons.Left && IsSpaceHeld()))
             {
                 I = true;
                 dwb = e.Location;
