@@ -1323,8 +1323,11 @@ public class PinListPanel : UserControl
 
         var pins = Project.ActiveSheet!.Pins;
         var order = new List<Pin>(pins);
+        _projectService.RecordSnapshot();
         pins.Sort((a, b) => PinCompare(col, a, b, order));
+        _projectService.MarkDirty();
         RefreshPinGrid();
+        PinsReordered?.Invoke();
     }
 
     int PinCompare(string column, Pin a, Pin b, List<Pin> pins)
