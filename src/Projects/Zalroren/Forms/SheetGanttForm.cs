@@ -693,7 +693,8 @@ namespace Zalroren.Forms
             int todayOffset = (DateTime.Today - _minDate).Days;
             if (todayOffset >= 0)
             {
-                int targetX = Math.Max(0, todayOffset * _dayWidth - _panelChartArea.Width / 2);
+                int maxH = Math.Max(0, _picGanttChart.Width - _panelChartArea.Width);
+                int targetX = Math.Max(0, Math.Min(todayOffset * _dayWidth - _panelChartArea.Width / 2, maxH));
                 _dsbChartHorizontal.Value = targetX;
                 SetHScroll(targetX);
             }
@@ -957,15 +958,16 @@ namespace Zalroren.Forms
             int current = _dgTasks.CurrentRow?.Index ?? 0;
             int newIdx = Math.Max(0, Math.Min(current + offset, _dgTasks.RowCount - 1));
 
+            int firstIdx = _dgTasks.FirstDisplayedScrollingRowIndex;
             _dgTasks.CurrentCell = _dgTasks.Rows[newIdx].Cells[1];
-            if (newIdx < _dgTasks.FirstDisplayedScrollingRowIndex)
+            if (newIdx < firstIdx)
             {
                 SetVScroll(newIdx);
             }
             else
             {
                 int visibleRows = (_dgTasks.Height - _dgTasks.ColumnHeadersHeight) / 28;
-                if (newIdx >= _dgTasks.FirstDisplayedScrollingRowIndex + visibleRows)
+                if (newIdx >= firstIdx + visibleRows)
                 {
                     int target = Math.Max(0, newIdx - visibleRows + 1);
                     SetVScroll(target);
@@ -1161,8 +1163,8 @@ namespace Zalroren.Forms
 
                             string barLabel = rd.HasDates ? rd.Task.Title + " (" + rd.Task.Progress + "%)" : rd.Task.Title + " ⚠ chưa có ngày";
                             
-                            int screenLeft = -_picGanttChart.Left;
-                            int cw = _panelChartArea?.ClientSize.Width ?? 800;
+                            int screenLeft = sender == _picGanttChart ? -_picGanttChart.Left : 0;
+                            int cw = sender == _picGanttChart ? (_panelChartArea?.ClientSize.Width ?? 800) : w;
                             int screenRight = screenLeft + cw;
 
                             bool isCutOffLeft = (barX + barW < screenLeft);
