@@ -286,9 +286,10 @@ public partial class PdfPrintService
                     else
                         PrintGeneric(gs, e.PageBounds, $"{m.Title}{workscope}", m.BeforePhotos[regularIndices[beforeIdx]], ref i, ref j, "", 0, 0, 0, 0, isAfter: false, afterPage: afterPage);
                 }
+                printing = false;
             }
 
-            userHelper.Instance!.printCompleted = true;
+            userHelper.Instance!.printCompleted = planIdx >= sheetsToPrint.Count || sec == DocSection.Done;
             if (sheetsToPrint.Count > 1 && !opts.SingleFilePerSheet && ((project.PlanDateMode == PlanDateMode.AutoChrono && project.bookPrintType == "CB") || (project.PlanDateMode == PlanDateMode.AutoReverse && project.bookPrintType == "RB")))
                 userHelper.Instance!.printCompleted = DoneItemsPrinted(strokeW, reportPage > 0);
             e.HasMorePages = !userHelper.Instance!.printCompleted;
@@ -433,7 +434,7 @@ public partial class PdfPrintService
                 if (ci < 0 || ci >= cols.Count) { rPad += (int)w; continue; }
                 var (_, _, _, align, cell) = cols[ci];
                 string text = cell(t, allPT);
-                DrawCentered(g, text, f8, "#222222", new Rectangle(rPad, ry + rh / 2, (int)w - 8, rh), align);
+                DrawCentered(g, text, f8, "#222222", new Rectangle(rPad, ry, (int)w - 8, rh), align);
                 rPad += (int)w;
             }
             rowBounds.Add((cx, ry, (int)widths.Sum(), rh));
@@ -683,7 +684,7 @@ public partial class PdfPrintService
                 string cellTxt = cellVals[di];
                 g.FillRectangle(new SolidBrush(ColorTranslator.FromHtml(di == 4 ? "#E8F5E9" : "#f8f9fa")), new Rectangle(px, cellY, (int)cw - 1, rowH));
                 using var pen = new Pen(Color.FromArgb(0, 0, 0, 128), 1f);
-                if (di == 6)
+                if (di == 5)
                 {
                     int boxSz = 20;
                     int bx = px + (int)cw / 2 - boxSz / 2;
