@@ -174,8 +174,8 @@ public class ProjectService : IDisposable
     public ZalrorenProject? OpenProject(string filePath)
     {
         CurrentInstance = this;
-        CleanupSessionTempFolder();
-        CurrentFilePath = filePath;
+        var previousSessionFolder = _sessionTempFolder;
+        _sessionTempFolder = null;
         ZalrorenProject? loaded = null;
         
         ZipArchive? archive = null;
@@ -230,7 +230,9 @@ public class ProjectService : IDisposable
                             else if (entryPath.StartsWith("Raw/", StringComparison.OrdinalIgnoreCase)) 
                                 entryPath = entryPath.Substring(4);
                                 
-                            string targetPath = System.IO.Path.Combine(DataFolder, entryPath);
+                            string targetPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(DataFolder, entryPath));
+                            if (!targetPath.StartsWith(System.IO.Path.GetFullPath(DataFolder) + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                                continue;
                             string? targetDir = System.IO.Path.GetDirectoryName(targetPath);
                             if (!string.IsNullOrEmpty(targetDir))
                             {
@@ -294,7 +296,18 @@ public class ProjectService : IDisposable
             }
         }
 
-        if (loaded == null) return null;
+        if (loaded == null)
+        {
+            CleanupSessionTempFolder();
+            _sessionTempFolder = previousSessionFolder;
+            return null;
+        }
+
+        var newSessionFolder = _sessionTempFolder;
+        _sessionTempFolder = previousSessionFolder;
+        CleanupSessionTempFolder();
+        _sessionTempFolder = newSessionFolder;
+        CurrentFilePath = filePath;
 
         if (loaded.Sheets == null || loaded.Sheets.Count == 0)
             loaded.Sheets = new List<FloorPlanSheet> { new FloorPlanSheet() };

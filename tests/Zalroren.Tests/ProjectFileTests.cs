@@ -54,6 +54,12 @@ public class ProjectFileTests
         string imagePath = reopened.ResolveDataPath(sheet.ImagePath);
         Assert.True(File.Exists(imagePath));
         Assert.Equal(imageBytes, Convert.ToBase64String(File.ReadAllBytes(imagePath)));
+
+        // A file that fails to open leaves the open project, its path and its images as they were.
+        File.WriteAllText(files.Path("broken.pnp"), "not a project");
+        Assert.Null(reopened.OpenProject(files.Path("broken.pnp")));
+        Assert.Equal(pnp, reopened.CurrentFilePath);
+        Assert.True(File.Exists(imagePath));
     }
 
     [Fact]
