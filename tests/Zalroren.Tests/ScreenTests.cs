@@ -86,6 +86,8 @@ public class ScreenTests
             Assert.Equal(new[] { "Công tác", "Số việc", "Tiến độ TB %", "Lỗi", "Quá hạn" }, summaries[0].Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
             Assert.Equal(new[] { "Phụ trách", "Số việc", "Hoàn thành", "Đang thực hiện", "Quá hạn", "Lỗi" }, summaries[1].Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
             Assert.Equal(3, summaries[1].Rows[summaries[1].Rows.Count - 1].Cells["TotalCount"].Value);
+            combo.SelectedIndex = 0;
+            grid.Sort(grid.Columns["Progress"], System.ComponentModel.ListSortDirection.Ascending);
             typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
                 .Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
         });

@@ -120,6 +120,7 @@ namespace Zalroren.Forms
             {
                 int row = _grid.Rows.Add(i.SheetName, i.PinName, i.Title, i.WorkType, i.Assignee, i.Progress,
                     i.StartDate?.ToString("dd/MM/yyyy"), i.EndDate?.ToString("dd/MM/yyyy"));
+                _grid.Rows[row].Tag = i;
                 if (i.IsOverdue) _grid.Rows[row].DefaultCellStyle.ForeColor = ThemeManager.DangerText;
             }
             FillSummaries(all);
@@ -156,7 +157,7 @@ namespace Zalroren.Forms
 
         private void CommitProgress(int row)
         {
-            if (row < 0 || row >= _shown.Count || _shown[row].Task is not TaskItem task) return;
+            if (row < 0 || row >= _grid.Rows.Count || (_grid.Rows[row].Tag as TaskFilterItem)?.Task is not TaskItem task) return;
             if (!int.TryParse(Convert.ToString(_grid.Rows[row].Cells["Progress"].Value), out int progress)) return;
             progress = Math.Clamp(progress, 0, 100);
             if (progress == task.Progress) return;
@@ -169,7 +170,7 @@ namespace Zalroren.Forms
 
         private void Navigate(int row)
         {
-            var item = _shown[row];
+            if (_grid.Rows[row].Tag is not TaskFilterItem item) return;
             if (item.Task == null) return;
             TaskNavigateRequested?.Invoke(item.Sheet, item.Pin, item.Task);
             Close();
