@@ -93,6 +93,10 @@ public partial class ZoneTabControl
 
                     var col = visibleCols[gridCol];
                     string colName = col.Name;
+                    if (col.ReadOnly) continue;
+                    if (colName == DynamicObjects.ColZone || colName == DynamicObjects.ColFloor
+                        || colName == DynamicObjects.ColPlanVersion || colName == DynamicObjects.ColPrimaryKeySeq)
+                        continue;
 
                     bool isComputedCol = colName == DynamicObjects.ColProgress || colName == DynamicObjects.ColPlanStart
                         || colName == DynamicObjects.ColPlanEnd || colName == DynamicObjects.ColDurationDays
