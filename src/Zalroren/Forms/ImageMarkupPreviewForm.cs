@@ -48,6 +48,7 @@ public class ImageMarkupPreviewForm : Form
             var b = new Button { Text = text, AutoSize = true, Height = 28, FlatStyle = FlatStyle.Flat, BackColor = ThemeManager.Surface, ForeColor = ThemeManager.Text, Margin = new Padding(0, 0, 6, 0) };
             b.FlatAppearance.BorderColor = ThemeManager.Border;
             b.Click += (_, _) => onClick();
+            b.PreviewKeyDown += (_, e) => { if (e.KeyCode == Keys.Left || e.KeyCode == Keys.Right) e.IsInputKey = true; };
             bar.Controls.Add(b);
             return b;
         }
