@@ -494,7 +494,11 @@ namespace Zalroren.Forms
         private void GenerateBoardPanels()
         {
             _board.SuspendLayout();
+            var oldPanels = _board.Controls.Cast<Control>().ToList();
             _board.Controls.Clear();
+            _activeBoardfor = null;
+            foreach (var oldPanel in oldPanels)
+                oldPanel.Dispose();
 
             switch (_currentGroupBy)
             {
