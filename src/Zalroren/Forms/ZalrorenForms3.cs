@@ -100,7 +100,7 @@ public class PlanPhotosManageForm : Form
 
                 var folderPath = System.IO.Path.Combine(_svc.EnsureDataFolder(), I18nKeys.PFolder);
                 System.IO.Directory.CreateDirectory(folderPath);
-                var fileName = $"{I18nKeys.PhotoPlanFolderPrefix}{_sheet.Id}_{System.IO.Path.GetFileNameWithoutExtension(dlg.FileName)}{I18nKeys.ExportJpgExt}";
+                var fileName = $"{I18nKeys.PhotoPlanFolderPrefix}{_sheet.Id}_{System.IO.Path.GetFileNameWithoutExtension(dlg.FileName)}_{Guid.NewGuid():N}{I18nKeys.ExportJpgExt}";
                 var fullImgPath = System.IO.Path.Combine(folderPath, fileName);
                 System.IO.File.WriteAllBytes(fullImgPath, largestImage);
 
@@ -282,7 +282,7 @@ public class PlanPhotosManageForm : Form
         return ImageHelper.CompressAndSaveImageFile(
             srcPath,
             folderPath,
-            $"{I18nKeys.PhotoPlanFolderPrefix}{_sheet.Id}_{baseName}",
+            $"{I18nKeys.PhotoPlanFolderPrefix}{_sheet.Id}_{baseName}_{Guid.NewGuid():N}",
             overwrite: true,
             quality: 92,
             maxDimension: 0);
