@@ -28,6 +28,7 @@ public partial class ExportTests
             Attendees = { new AttendeeItem { FullName = "Bình", Role = "Giám sát", Status = "CÓ MẶT" }, new AttendeeItem { FullName = "Cường", Status = "VẮNG MẶT" } } };
 
         var project = ReportProject();
+        project.Sheets[0].Pins[0].Tasks[1].Notes += "\n🔹 Dùng cốp pha thép";
         new ExcelService().ExportToExcel(project, xlsx, new ExcelExportOptions { ExportAllSheets = true, MeetingMinutesOptions = minutes });
 
         using var book = new XLWorkbook(xlsx);
@@ -58,6 +59,7 @@ public partial class ExportTests
         Assert.Contains("Khu A", minutesRows);
         Assert.Contains("Cốp pha", minutesRows.Select(s => s.Trim().TrimStart('↳').Trim()));
         Assert.Contains(minutesRows, s => s.EndsWith("Kiểm tra cốp pha"));
+        Assert.Contains("💡 Dùng cốp pha thép", minutesRows);
     }
 
     [Fact]

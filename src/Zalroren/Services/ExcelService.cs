@@ -587,7 +587,7 @@ public class ExcelService
                                 if (isConcl)
                                 {
                                     while (cleanContent.StartsWith("🔹") || cleanContent.StartsWith("🔸") || cleanContent.StartsWith("💡"))
-                                        cleanContent = cleanContent.Substring(1).TrimStart();
+                                        cleanContent = cleanContent.Substring(2).TrimStart();
                                 }
                                 ws2.Cell(sr, 1).Value = "";
                                 ws2.Cell(sr, 2).Value = isConcl ? "💡 " + cleanContent : "✨ " + cleanText;
@@ -699,7 +699,7 @@ public class ExcelService
                                 if (isConcl)
                                 {
                                     while (cleanContent.StartsWith("🔹") || cleanContent.StartsWith("🔸") || cleanContent.StartsWith("💡"))
-                                        cleanContent = cleanContent.Substring(1).TrimStart();
+                                        cleanContent = cleanContent.Substring(2).TrimStart();
                                 }
                                 ws2.Cell(sr, 1).Value = "";
                                 ws2.Cell(sr, 2).Value = isConcl ? "💡 " + cleanContent : "✨ " + cleanText;
