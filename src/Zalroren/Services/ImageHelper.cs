@@ -315,7 +315,7 @@ namespace Zalroren.Services
                 string targetDir = Path.Combine(projDataDir, subFolder);
 
                 // 3. 壓縮後儲存為 JPG 格式
-                string fileBase = Path.GetFileNameWithoutExtension(fullPath);
+                string fileBase = baseName;
                 string targetFullPath = Path.Combine(targetDir, fileBase + ".jpg");
                 bool isInPlace = string.Equals(fullPath, targetFullPath, StringComparison.OrdinalIgnoreCase);
 
@@ -567,7 +567,8 @@ namespace Zalroren.Services
                 {
                     try
                     {
-                        var bmp = ImageFromDib(ms);
+                        using var png = Image.FromStream(ms);
+                        var bmp = new Bitmap(png);
                         if (bmp != null) memoryImages.Add(bmp);
                     }
                     catch { }
