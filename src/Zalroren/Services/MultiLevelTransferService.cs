@@ -104,7 +104,10 @@ namespace Zalroren.Services
                             else if (relPath.StartsWith("data/", StringComparison.OrdinalIgnoreCase))
                                 relPath = relPath.Substring(5);
                             
-                            string destPath = Path.Combine(_stagingDataFolder, relPath);
+                            string destPath = Path.GetFullPath(Path.Combine(_stagingDataFolder, relPath));
+                            string stagingRoot = Path.GetFullPath(_stagingDataFolder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                            if (!destPath.StartsWith(stagingRoot, StringComparison.OrdinalIgnoreCase))
+                                continue;
                             string destDir = Path.GetDirectoryName(destPath);
                             if (!string.IsNullOrEmpty(destDir))
                             {
