@@ -417,7 +417,7 @@ namespace Zalroren.Services
                     document.Save(pdfFilePath);
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         private static bool _fontResolverInitialized;
