@@ -63,7 +63,8 @@ namespace Zalroren.Services
                 try
                 {
                     using var fs = new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    var loaded = Image.FromStream(fs);
+                    using var fromStream = Image.FromStream(fs);
+                    Image loaded = new Bitmap(fromStream);
                     bnl[fullPath] = loaded;
                     return loaded;
                 }
