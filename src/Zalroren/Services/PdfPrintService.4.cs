@@ -234,13 +234,13 @@ namespace Zalroren.Services
                                 }
                                 if (!string.IsNullOrWhiteSpace(noteText))
                                 {
-                                    g.DrawString(noteText, cellFont, Brushes.DarkGray, new RectangleF(xFill + 6, tableTop + 38, colW[1] - 12, 83));
+                                    g.DrawString(noteText, cellFont, Brushes.DarkGray, new RectangleF(xFill + colW[1] + colW[2] + 6, tableTop + 38, colW[3] - 12, 83));
                                 }
 
                                 // Deadline assigned date
                                 if (task.EndDate.HasValue)
                                 {
-                                    g.DrawString($"{LocalizationService.T("PdfPrint_DueDatePrefix")}{task.EndDate.Value.ToString(LocalizationService.T("PdfPrint_DateFormat"))}", boldCellFont, Brushes.Black, xFill + 6, tableTop + rowH - 20);
+                                    g.DrawString($"{LocalizationService.T("PdfPrint_DueDatePrefix")}{task.EndDate.Value.ToString(LocalizationService.T("PdfPrint_DateFormat"))}", boldCellFont, Brushes.Black, xFill + colW[1] + colW[2] + 6, tableTop + rowH - 20);
                                 }
                                 xFill += colW[1];
 
@@ -254,7 +254,7 @@ namespace Zalroren.Services
 
                                 // Before Photo
                                 Rectangle imgCell = new Rectangle(
-                                    xFill + ((colW[3] - imgCellSize) / 2), 
+                                    xFill + colW[3] + ((colW[4] - imgCellSize) / 2), 
                                     tableTop + ((rowH - imgCellH) / 2), 
                                     imgCellSize, imgCellH
                                 );
@@ -270,7 +270,7 @@ namespace Zalroren.Services
 
                                 // After Photo
                                 Rectangle afterCell = new Rectangle(
-                                    xFill + ((colW[4] - imgCellSize) / 2), 
+                                    xFill + colW[4] + ((colW[5] - imgCellSize) / 2), 
                                     tableTop + ((rowH - imgCellH) / 2), 
                                     imgCellSize, imgCellH
                                 );
@@ -574,6 +574,7 @@ namespace Zalroren.Services
                         if (last.IsSpacer)
                         {
                             currentBatch.RemoveAt(currentBatch.Count - 1);
+                            i--;
                             continue;
                         }
 
