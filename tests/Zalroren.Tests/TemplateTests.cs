@@ -61,7 +61,7 @@ public class TemplateTests
     }
 
     [Fact]
-    public void UnreadableTemplateFileGivesTheBuiltInTemplatesAndIsRewritten()
+    public void UnreadableTemplateFileGivesTheBuiltInTemplatesAndIsKept()
     {
         WithTemplateFile(path =>
         {
@@ -72,7 +72,7 @@ public class TemplateTests
 
             Assert.Equal(10, ZoneTemplateCatalog.Templates.Count);
             Assert.All(ZoneTemplateCatalog.Templates, t => Assert.Matches("^#[0-9A-F]{6}$", t.HexColor));
-            Assert.Contains("\"Tasks\"", File.ReadAllText(path));
+            Assert.Equal("{ not json", File.ReadAllText(path));
         });
     }
 

@@ -58,6 +58,9 @@ public static class ZoneTemplateCatalog
                 }
                 catch
                 {
+                    LoadDefaults();
+                    _loaded = true;
+                    return;
                 }
             }
 
@@ -124,6 +127,7 @@ public static class ZoneTemplateCatalog
     {
         lock (_lock)
         {
+            EnsureLoaded();
             _templates.Add(template);
             Save();
         }
