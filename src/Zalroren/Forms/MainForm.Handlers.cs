@@ -9,7 +9,7 @@ public partial class MainForm
 {
     // ── menu bar ──
     private void OnNewClick(object? sender, EventArgs e) { if (ConfirmDiscard()) { CloseAllZoneTabs(); New_Click(); } }
-    private void OnOpenClick(object? sender, EventArgs e) { if (ConfirmDiscard()) { CloseAllZoneTabs(); OpenFileDialogAndLoad(); } }
+    private void OnOpenClick(object? sender, EventArgs e) { if (ConfirmDiscard()) OpenFileDialogAndLoad(); }
     private void OnCloseClick(object? sender, EventArgs e) => _actions.Exit_Click(sender!, e);
     private void OnSaveClick(object? sender, EventArgs e) => SaveFile();
     private void OnSaveAsClick(object? sender, EventArgs e) => SaveFileAs();

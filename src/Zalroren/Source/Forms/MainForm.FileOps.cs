@@ -70,6 +70,7 @@ namespace Zalroren.Forms
             DialogResult dr = dialog.ShowDialog(this);
             Application.DoEvents();
             if (dr != DialogResult.OK) return;
+            CloseAllZoneTabs();
 
             // 清除缩略图缓存
             _floorPlanControl.ClearThumbnailCache();
