@@ -47,6 +47,7 @@ public partial class MainForm : Form
             else
             { masterPin = dba._projectManager.ActiveSheet.Pins.FirstOrDefault(scope.IsLinkTarget) ?? scope.EditedPin; }
             scope.MasterPin = masterPin;
+            scope.MasterPin.Name = scope.EditedPin.Name;
             foreach (var linkedPin in dba._projectManager.ActiveSheet.Pins.Where(scope.LinkedFilter ?? (scope.LinkedFilter = new Func<Pin, bool>(scope.IsLinkedChild))))
             { linkedPin.Name = scope.EditedPin.Name; }
             dba._projectManager.MarkDirty();
