@@ -138,7 +138,7 @@ namespace Zalroren.Services
                     {
                         string cleanName = projName;
                         if (cleanName.StartsWith("Projekt: ", StringComparison.OrdinalIgnoreCase))
-                            cleanName = cleanName.Substring(7).Trim();
+                            cleanName = cleanName.Substring(9).Trim();
                         else if (cleanName.StartsWith("Proj:", StringComparison.OrdinalIgnoreCase))
                             cleanName = cleanName.Substring(6).Trim();
 
