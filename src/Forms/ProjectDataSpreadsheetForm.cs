@@ -869,6 +869,7 @@ public class ProjectDataSpreadsheetForm : Form
             {
                 newDocs.Add(new DocsRegisterItem
                 {
+                    Id         = r.Tag is DocsRegisterItem sourceItem ? sourceItem.Id : Guid.NewGuid(),
                     WorkType   = wType,
                     Material   = r.Cells[Loc.T("MsgMaterial")].Value?.ToString()?.Trim() ?? "",
                     Method     = r.Cells[Loc.T("MsgMethodSpec")].Value?.ToString()?.Trim() ?? "",

@@ -536,14 +536,17 @@ namespace Zalroren.Forms
                 string design = row.Cells[Strings.Prop_DesignSpec].Value?.ToString()?.Trim() ?? string.Empty;
                 string notes = row.Cells[Strings.Prop_Notes].Value?.ToString()?.Trim() ?? string.Empty;
 
-                updatedList.Add(new DocsRegisterItem
+                var savedItem = new DocsRegisterItem
                 {
                     WorkType = workType,
                     Material = material,
                     Method = method,
                     DesignSpec = design,
                     Notes = notes
-                });
+                };
+                if (row.Tag is DocsRegisterItem sourceItem)
+                    savedItem.Id = sourceItem.Id;
+                updatedList.Add(savedItem);
             }
 
             _svc.RecordSnapshot();
