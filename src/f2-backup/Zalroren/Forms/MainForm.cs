@@ -85,7 +85,7 @@ public partial class MainForm : Form
                     if (jpegBytes[i] == 0xFF && jpegBytes[i + 1] == 0xD8 && jpegBytes[i + 2] == 0xFF)
                     {
                         int start = i;
-                        for (int j = i + 2; j < jpegBytes.Length - 1; j++)
+                        for (int j = jpegBytes.Length - 2; j >= i + 2; j--)
                         {
                             if (jpegBytes[j] == 0xFF && jpegBytes[j + 1] == 0xD9)
                             {
@@ -103,7 +103,19 @@ public partial class MainForm : Form
                     }
                 }
 
+                string? convertedPath = null;
                 if (bestBytes == null || bestBytes.Length == 0)
+                {
+                    try
+                    {
+                        var cDir = Path.Combine(_projectService.EnsureDataFolder(), "photos");
+                        Directory.CreateDirectory(cDir);
+                        convertedPath = ImageHelper.CompressAndSaveImageFile(ofd.FileName, cDir, $"photos_{_projectService.ActiveSheet!.Id}_{Path.GetFileNameWithoutExtension(ofd.FileName)}");
+                    }
+                    catch { }
+                }
+
+                if ((bestBytes == null || bestBytes.Length == 0) && convertedPath == null)
                 {
                     ThemedMessageBox.Show(Zalroren.Services.LocalizationService.IsEnglish
                         ? "Failed to extract JPEG image."
@@ -117,7 +129,8 @@ public partial class MainForm : Form
                 Directory.CreateDirectory(bDir);
                 var bFileName = $"photos_{_projectService.ActiveSheet!.Id}_{Path.GetFileNameWithoutExtension(ofd.FileName)}.jpg";
                 var bPath = Path.Combine(bDir, bFileName);
-                File.WriteAllBytes(bPath, bestBytes);
+                if (convertedPath != null) bPath = convertedPath;
+                else File.WriteAllBytes(bPath, bestBytes!);
 
                 string bTitle = Path.GetFileNameWithoutExtension(ofd.FileName);
                 if (string.IsNullOrEmpty(bTitle))
