@@ -18,22 +18,22 @@ public partial class MainForm : Form
             return;
         try
         {
-            using DataTransferDialog dialog = new DataTransferDialog(cwi, initialSection);
+            using DataTransferDialog dialog = new DataTransferDialog(projectService, initialSection);
             if (dialog.ShowDialog(this) == DialogResult.OK)
             {
-                cwp.Initialize(cwi.Project, cwi);
-                if (cwi.ActiveSheet != null)
+                pinListPanel.Initialize(projectService.Project, projectService);
+                if (projectService.ActiveSheet != null)
                 {
-                    A(cwi.ActiveSheet);
+                    A(projectService.ActiveSheet);
                 }
                 else
                 {
-                    cwp.RefreshSheetCombo();
-                    cwp.RefreshPinGrid();
+                    pinListPanel.RefreshSheetCombo();
+                    pinListPanel.RefreshPinGrid();
                 }
 
-                cwo.SetPins(cwi.ActiveSheet?.Pins ?? new List<Pin>());
-                cwo.Refresh();
+                floorPlanControl.SetPins(projectService.ActiveSheet?.Pins ?? new List<Pin>());
+                floorPlanControl.Refresh();
                 F();
                 UpdateStatusBarImageName();
                 W();
@@ -47,24 +47,24 @@ public partial class MainForm : Form
     }
     private void ApplyDrawingTool(PinShapeType tool, string label)
     {
-        cwo.CurrentTool = tool;
-        czc.Text = label;
+        floorPlanControl.CurrentTool = tool;
+        _addPinSplitBtn.Text = label;
         if (tool == PinShapeType.Rectangle)
-            czi.Text = (LocalizationService.IsEnglish ? aua.ben.aCa() : aua.ben.aCA());
+            _statusLabel.Text = (LocalizationService.IsEnglish ? aua.ben.aCa() : aua.ben.aCA());
         else if (tool == PinShapeType.Circle)
-            czi.Text = (LocalizationService.IsEnglish ? aua.ben.aCb() : aua.ben.aCB());
+            _statusLabel.Text = (LocalizationService.IsEnglish ? aua.ben.aCb() : aua.ben.aCB());
         else if (tool == PinShapeType.Arrow)
-            czi.Text = (LocalizationService.IsEnglish ? aua.ben.aCc() : aua.ben.aCC());
+            _statusLabel.Text = (LocalizationService.IsEnglish ? aua.ben.aCc() : aua.ben.aCC());
         else if (tool == PinShapeType.Line)
-            czi.Text = (LocalizationService.IsEnglish ? aua.ben.aCd() : aua.ben.aCD());
+            _statusLabel.Text = (LocalizationService.IsEnglish ? aua.ben.aCd() : aua.ben.aCD());
         else if (tool == PinShapeType.Polygon || tool == PinShapeType.Cloud)
-            czi.Text = (LocalizationService.IsEnglish ? aua.ben.aCe() : aua.ben.aCE());
+            _statusLabel.Text = (LocalizationService.IsEnglish ? aua.ben.aCe() : aua.ben.aCE());
         else
-            czi.Text = LocalizationService.T(aua.ben.kc(), aua.ben.aax());
+            _statusLabel.Text = LocalizationService.T(aua.ben.kc(), aua.ben.aax());
     }
     private void SelectDrawingTool(PinShapeType tool)
     {
-        if (cwl != null && cwl.SelectedIndex == 0)
+        if (tabControl != null && tabControl.SelectedIndex == 0)
         {
             string label;
             switch (tool)
@@ -105,30 +105,30 @@ public partial class MainForm : Form
 
     private void ToggleZoomLock()
     {
-        if (cwo == null) return;
-        czs = !czs;
-        if (czk != null)
+        if (floorPlanControl == null) return;
+        _zoomLocked = !_zoomLocked;
+        if (_zoomLockButton != null)
         {
-            czk.Text = czs ? aua.ben.aBx() : aua.ben.aBd();
+            _zoomLockButton.Text = _zoomLocked ? aua.ben.aBx() : aua.ben.aBd();
         }
 
-        cwo.ZoomLocked = czs;
-        if (cyx != null)
+        floorPlanControl.ZoomLocked = _zoomLocked;
+        if (currentPhoto != null)
         {
-            cyx.ZoomLocked = czs;
+            currentPhoto.ZoomLocked = _zoomLocked;
         }
 
-        if (cwi.ActiveSheet != null)
+        if (projectService.ActiveSheet != null)
         {
-            if (cyx == null || cyx.IsAvatar)
+            if (currentPhoto == null || currentPhoto.IsAvatar)
             {
-                cwi.ActiveSheet.ZoomLocked = czs;
+                projectService.ActiveSheet.ZoomLocked = _zoomLocked;
             }
         }
     }
     private void ShowTaskSearchPalette()
     {
-        using TaskSearchPaletteForm palette = new TaskSearchPaletteForm(cwi.Project, new Action<FloorPlanSheet, Pin, TaskItem>(A))
+        using TaskSearchPaletteForm palette = new TaskSearchPaletteForm(projectService.Project, new Action<FloorPlanSheet, Pin, TaskItem>(A))
         {
             StartPosition = FormStartPosition.Manual,
             Owner = this
@@ -137,52 +137,52 @@ public partial class MainForm : Form
     }
     private void UpdateZoomTextBox()
     {
-        if (cwo == null)
+        if (floorPlanControl == null)
             return;
-        if (czl != null && !czl.Focused)
+        if (_zoomTextBox != null && !_zoomTextBox.Focused)
         {
-            ToolStripTextBox toolStripTextBox = czl;
-            toolStripTextBox.Text = $"{(int)Math.Round(cwo.Zoom * 100f)}{aua.ben.bp()}";
+            ToolStripTextBox toolStripTextBox = _zoomTextBox;
+            toolStripTextBox.Text = $"{(int)Math.Round(floorPlanControl.Zoom * 100f)}{aua.ben.bp()}";
         }
     }
     private void ToggleOrthoMode()
     {
-        if (cwo == null)
+        if (floorPlanControl == null)
             return;
-        cwo.OrthoMode = !cwo.OrthoMode;
-        bool orthoOn = cwo.OrthoMode;
-        if (czd != null)
+        floorPlanControl.OrthoMode = !floorPlanControl.OrthoMode;
+        bool orthoOn = floorPlanControl.OrthoMode;
+        if (orthoButton != null)
         {
-            czd.Checked = false;
-            czd.ForeColor = orthoOn ? Color.FromArgb(46, 204, 113) : ThemeManager.Text;
-            czd.BackColor = orthoOn ? (ThemeManager.IsDark ? Color.FromArgb(40, 70, 50) : Color.FromArgb(215, 245, 225)) : Color.Transparent;
+            orthoButton.Checked = false;
+            orthoButton.ForeColor = orthoOn ? Color.FromArgb(46, 204, 113) : ThemeManager.Text;
+            orthoButton.BackColor = orthoOn ? (ThemeManager.IsDark ? Color.FromArgb(40, 70, 50) : Color.FromArgb(215, 245, 225)) : Color.Transparent;
         }
 
-        if (czi != null)
+        if (_statusLabel != null)
         {
-            czi.Text = orthoOn
+            _statusLabel.Text = orthoOn
                 ? (LocalizationService.IsEnglish ? aua.ben.aCg() : aua.ben.aCG())
                 : LocalizationService.T(aua.ben.kc(), aua.ben.abN());
         }
 
-        cwo.Invalidate();
+        floorPlanControl.Invalidate();
     }
     private void FocusPin(Pin pin)
     {
-        Pin target = ((!pin.IsLinked || !pin.LinkedPinId.HasValue) ? pin : ((cwi.ActiveSheet?.Pins.FirstOrDefault((Pin candidate) => candidate.Id == pin.LinkedPinId.Value)) ?? pin));
-        cwp.SelectPin(target);
+        Pin target = ((!pin.IsLinked || !pin.LinkedPinId.HasValue) ? pin : ((projectService.ActiveSheet?.Pins.FirstOrDefault((Pin candidate) => candidate.Id == pin.LinkedPinId.Value)) ?? pin));
+        pinListPanel.SelectPin(target);
         List<Pin> visiblePins = new List<Pin>();
-        if (cyx != null)
+        if (currentPhoto != null)
         {
-            PinPlanMarkup targetMarkup = cwo.GetActiveMarkup(target);
+            PinPlanMarkup targetMarkup = floorPlanControl.GetActiveMarkup(target);
             if (targetMarkup.RelX >= 0f && targetMarkup.RelY >= 0f)
             {
                 visiblePins.Add(target);
             }
 
-            foreach (Pin linkedPin in cwi.ActiveSheet.Pins.Where((Pin candidate) => candidate.IsLinked && candidate.LinkedPinId == target.Id).ToList())
+            foreach (Pin linkedPin in projectService.ActiveSheet.Pins.Where((Pin candidate) => candidate.IsLinked && candidate.LinkedPinId == target.Id).ToList())
             {
-                PinPlanMarkup linkedMarkup = cwo.GetActiveMarkup(linkedPin);
+                PinPlanMarkup linkedMarkup = floorPlanControl.GetActiveMarkup(linkedPin);
                 if (linkedMarkup.RelX >= 0f && linkedMarkup.RelY >= 0f)
                 {
                     visiblePins.Add(linkedPin);
@@ -192,14 +192,14 @@ public partial class MainForm : Form
 
         if (visiblePins.Count > 0)
         {
-            cwo.SelectPins(visiblePins);
+            floorPlanControl.SelectPins(visiblePins);
         }
         else
         {
-            cwo.SelectedPins.Clear();
-            cwo.SelectedPin = target;
-            cwo.ActivePinId = target.Id;
-            cwo.Refresh();
+            floorPlanControl.SelectedPins.Clear();
+            floorPlanControl.SelectedPin = target;
+            floorPlanControl.ActivePinId = target.Id;
+            floorPlanControl.Refresh();
         }
     }
     private void ShowCommandPalette()
@@ -812,23 +812,23 @@ public partial class MainForm : Form
     {
         if (!czt)
         {
-            czu = Math.Max(180, cwn.Width - cwn.SplitterDistance);
+            panelWidth = Math.Max(180, splitContainer.Width - splitContainer.SplitterDistance);
             czt = true;
-            cwn.Panel2Collapsed = true;
-            if (czv != null)
-                czv.Text = aua.ben.xh();
+            splitContainer.Panel2Collapsed = true;
+            if (_collapseLabel != null)
+                _collapseLabel.Text = aua.ben.xh();
         }
         else
         {
             czt = false;
-            cwn.Panel2Collapsed = false;
+            splitContainer.Panel2Collapsed = false;
             try
             {
-                cwn.SplitterDistance = Math.Max(100, cwn.Width - czu);
+                splitContainer.SplitterDistance = Math.Max(100, splitContainer.Width - panelWidth);
             }
             catch { }
-            if (czv != null)
-                czv.Text = aua.ben.xI();
+            if (_collapseLabel != null)
+                _collapseLabel.Text = aua.ben.xI();
         }
     }
 
@@ -845,7 +845,7 @@ public partial class MainForm : Form
 
     public void ToggleFullScreen()
     {
-        if (!cxw)
+        if (!isFullScreen)
         {
             EnterFullScreen();
         }
@@ -857,9 +857,9 @@ public partial class MainForm : Form
 
     private void EnterFullScreen()
     {
-        cxx = base.WindowState;
-        cxy = base.FormBorderStyle;
-        cxz = base.Bounds;
+        savedWindowState = base.WindowState;
+        savedBorderStyle = base.FormBorderStyle;
+        savedBounds = base.Bounds;
         if (base.WindowState == FormWindowState.Maximized)
         {
             base.WindowState = FormWindowState.Normal;
@@ -867,22 +867,22 @@ public partial class MainForm : Form
 
         base.FormBorderStyle = FormBorderStyle.None;
         base.Bounds = Screen.FromControl(this).Bounds;
-        cwr.Visible = false;
+        menuStrip.Visible = false;
 
         foreach (ToolStrip item in base.Controls.OfType<ToolStrip>())
         {
-            if (item != czh && item != cwr)
+            if (item != statusStrip && item != menuStrip)
             {
                 item.Visible = false;
             }
         }
 
-        czh.Visible = true;
+        statusStrip.Visible = true;
 
-        cxw = true;
-        if (cxu != null)
+        isFullScreen = true;
+        if (_fullScreenMenuItem != null)
         {
-            cxu.Checked = true;
+            _fullScreenMenuItem.Checked = true;
         }
 
         A(false);
@@ -890,43 +890,43 @@ public partial class MainForm : Form
 
     private void ExitFullScreen()
     {
-        cyc = false;
-        cyb?.Stop();
-        cwr.Visible = true;
+        _autosaveInProgress = false;
+        _autosaveTimer?.Stop();
+        menuStrip.Visible = true;
 
         foreach (ToolStrip item in base.Controls.OfType<ToolStrip>())
         {
             item.Visible = true;
         }
 
-        czh.Visible = true;
+        statusStrip.Visible = true;
 
-        base.FormBorderStyle = cxy;
-        if (cxx == FormWindowState.Maximized)
+        base.FormBorderStyle = savedBorderStyle;
+        if (savedWindowState == FormWindowState.Maximized)
         {
             base.WindowState = FormWindowState.Maximized;
         }
         else
         {
-            base.Bounds = cxz;
+            base.Bounds = savedBounds;
         }
 
-        cxw = false;
-        if (cxu != null)
+        isFullScreen = false;
+        if (_fullScreenMenuItem != null)
         {
-            cxu.Checked = false;
+            _fullScreenMenuItem.Checked = false;
         }
 
-        cya?.Stop();
+        _toastTimer?.Stop();
         Control[] array = base.Controls.Find(aua.ben.aEU(), false);
         foreach (Control value in array)
         {
             base.Controls.Remove(value);
         }
 
-        if (czi != null)
+        if (_statusLabel != null)
         {
-            czi.Text = LocalizationService.T(aua.ben.kc(), aua.ben.kD());
+            _statusLabel.Text = LocalizationService.T(aua.ben.kc(), aua.ben.kD());
         }
     }
 }

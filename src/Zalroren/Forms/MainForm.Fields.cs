@@ -5,23 +5,20 @@ using Zalroren.Services;
 namespace Zalroren.Forms;
 
 // One field, many names: the pieces of the main window call the fields that MainForm.cs declares under
-// other names (the obfuscated ones in declaration order cwi, cwj, ... dag, and the readable spellings of
-// each piece). Each other name is a one-line alias of the declared field; fields that only one piece names
+// other names (the readable spellings of each piece). Each other name is a one-line alias of the declared field; fields that only one piece names
 // are declared here.
 public partial class MainForm
 {
-    // projectService (cwi)
-    private ProjectService cwi => projectService;
+    // projectService
     private ProjectService _projectService => projectService;
     private ProjectService _projectManager => projectService;
     private ProjectService _planService => projectService;
 
-    // csvService (cwj), excelService (cwk)
+    // csvService, excelService
     private CsvService _csv => csvService;
     private ExcelService _excelService => excelService;
 
-    // tabControl (cwl): the main tabs, the plan tab first and one tab per open zone
-    private TabControl cwl => tabControl;
+    // tabControl: the main tabs, the plan tab first and one tab per open zone
     private TabControl _tabControl => tabControl;
     private TabControl _mainTabControl => tabControl;
     private TabControl _zoneTabs => tabControl;
@@ -29,36 +26,32 @@ public partial class MainForm
     private TabControl _pinTabs => tabControl;
     private DarkTabControl _mainTabs { get => (DarkTabControl)tabControl; set => tabControl = value; }
 
-    // planTabPage (cwm), splitContainer (cwn)
+    // planTabPage, splitContainer
     private TabPage _pageListTab => planTabPage;
     private TabPage _introTab => planTabPage;
     private TabPage _layoutTab { get => planTabPage; set => planTabPage = value; }
-    private SplitContainer cwn => splitContainer;
     private SplitContainer _rightSplit { get => splitContainer; set => splitContainer = value; }
 
-    // floorPlanControl (cwo)
-    private FloorPlanControl cwo => floorPlanControl;
+    // floorPlanControl
     private FloorPlanControl _floorPlanControl { get => floorPlanControl; set => floorPlanControl = value; }
     private FloorPlanControl _planControl => floorPlanControl;
     private FloorPlanControl _planCanvas => floorPlanControl;
     private FloorPlanControl floorPlan => floorPlanControl;
     private FloorPlanControl m_canvas => floorPlanControl;
 
-    // pinListPanel (cwp)
-    private PinListPanel cwp => pinListPanel;
+    // pinListPanel
     private PinListPanel _pinList { get => pinListPanel; set => pinListPanel = value; }
     private PinListPanel _pinListPanel => pinListPanel;
     private PinListPanel _sidePanel => pinListPanel;
     private PinListPanel _pinPanel => pinListPanel;
 
-    // planImage (cwq): the full image of the plan on the canvas
+    // planImage: the full image of the plan on the canvas
     private Image? _originalImage { get => planImage; set => planImage = value; }
     private Image? _currentFloorPlanImage { get => planImage; set => planImage = value; }
     private Image? _backgroundImage => planImage;
     private Image? _keyplanImage => planImage;
 
-    // menuStrip (cwr) and its menus
-    private MenuStrip cwr => menuStrip;
+    // menuStrip and its menus
     private MenuStrip _menuStrip => menuStrip;
     private MenuStrip _menu { get => menuStrip; set => menuStrip = value; }
     private ToolStripMenuItem _fileMenu { get => menuItem1; set => menuItem1 = value; }
@@ -83,17 +76,13 @@ public partial class MainForm
     private ToolStripMenuItem _viewMenuItem => menuItem13;
     private ToolStripMenuItem _showMarkupDialogMenuItem { get => menuItem14; set => menuItem14 = value; }
     private ToolStripMenuItem _viewItem1 { get => menuItem15; set => menuItem15 = value; }
-    private ToolStripMenuItem cxn => menuItem15;
     private ToolStripMenuItem menuHeatmap => menuItem15;
-    private ToolStripMenuItem cxo => menuItem16;
     private ToolStripMenuItem _simulationMenu => menuItem16;
     private ToolStripMenuItem _viewItem2 { get => menuItem17; set => menuItem17 = value; }
-    private ToolStripMenuItem cxp => menuItem17;
     private ToolStripMenuItem _hideTaskCalloutsMenuItem => menuItem17;
     private ToolStripMenuItem menuLabels => menuItem17;
     private ToolStripMenuItem _layoutPreviewItem { get => menuItem20; set => menuItem20 = value; }
     private ToolStripMenuItem _duplicateMenuItem { get => menuItem21; set => menuItem21 = value; }
-    private ToolStripMenuItem cxu => menuItem22;
     private ToolStripMenuItem _fullScreenMenuItem { get => menuItem22; set => menuItem22 = value; }
     private ToolStripMenuItem _viewItem3 { get => menuItem23; set => menuItem23 = value; }
     private ToolStripMenuItem _viewItem4 { get => menuItem24; set => menuItem24 = value; }
@@ -115,79 +104,55 @@ public partial class MainForm
     private ToolStripMenuItem _recentProjectsMenu => menuItem39;
     private ToolStripMenuItem cyw => menuItem40;
 
-    // quick-access bar: toolButton1..3 (cxf..cxh) are its save, undo and redo buttons
+    // quick-access bar: toolButton1..3 are its save, undo and redo buttons
     private ToolStripButton cxf { get => toolButton1; set => toolButton1 = value; }
-    private ToolStripButton cxg { get => toolButton2; set => toolButton2 = value; }
-    private ToolStripButton _undoButton => toolButton2;
-    private ToolStripButton cxh { get => toolButton3; set => toolButton3 = value; }
-    private ToolStripButton _redoButton => toolButton3;
+    private ToolStripButton _undoButton { get => toolButton2; set => toolButton2 = value; }
+    private ToolStripButton _redoButton { get => toolButton3; set => toolButton3 = value; }
     private List<ToolStripButton> _quickAccessButtons => toolButtons;
     private ToolStripDropDownButton? _quickAccessMenu { get => toolDropDown1; set => toolDropDown1 = value!; }
-    private bool cxk { get => stateFlag1; set => stateFlag1 = value; }
     private bool _dashModeActive => stateFlag1;
     private bool _gMenuOpen { get => stateFlag1; set => stateFlag1 = value; }
-    private bool cxl { get => stateFlag2; set => stateFlag2 = value; }
     private bool _isMenuAccelActive { get => stateFlag2; set => stateFlag2 = value; }
 
-    // full screen (cxw..cxz), toast and autosave timers (cya, cyb, cyc)
-    private bool cxw { get => isFullScreen; set => isFullScreen = value; }
-    private FormWindowState cxx { get => savedWindowState; set => savedWindowState = value; }
-    private FormBorderStyle cxy { get => savedBorderStyle; set => savedBorderStyle = value; }
-    private Rectangle cxz { get => savedBounds; set => savedBounds = value; }
-    private System.Windows.Forms.Timer? cya => timer1;
+    // full screen, toast and autosave timers
     private System.Windows.Forms.Timer? _toastTimer { get => timer1; set => timer1 = value!; }
-    private System.Windows.Forms.Timer? cyb => timer2;
     private System.Windows.Forms.Timer? _autosaveTimer => timer2;
-    private bool cyc { get => stateFlag3; set => stateFlag3 = value; }
     private bool _autosaveInProgress { get => stateFlag3; set => stateFlag3 = value; }
 
-    // the plan photo shown on the canvas (cyx)
-    private PlanPhoto? cyx => currentPhoto;
+    // the plan photo shown on the canvas
     private PlanPhoto? _currentPlanPhoto { get => currentPhoto; set => currentPhoto = value; }
     private PlanPhoto? _activePhoto => currentPhoto;
     private PlanPhoto? _currentPhoto => currentPhoto;
     private PlanPhoto? _activePlanPhoto => currentPhoto;
     private PlanPhoto? _maximizedPhoto => currentPhoto;
 
-    // plan switcher in the status bar: previous (cyy), plan i/n drop-down (cyz), next (cza)
-    private ToolStripButton cyy => toolButton4;
+    // plan switcher in the status bar: previous, plan i/n drop-down, next
     private ToolStripButton _planSlideShowBtn => toolButton4;
     private ToolStripButton _exitFullScreenBtn { get => toolButton4; set => toolButton4 = value; }
-    private ToolStripDropDownButton cyz => toolDropDown2;
     private ToolStripDropDownButton _planPhotoDropdown => toolDropDown2;
     private ToolStripDropDownButton _tabMonitorSwapBtn { get => toolDropDown2; set => toolDropDown2 = value; }
-    private ToolStripButton cza => toolButton5;
     private ToolStripButton _planPrevBtn => toolButton5;
     private ToolStripButton _minimizeBtn { get => toolButton5; set => toolButton5 = value; }
 
     // drawing toolbar
     private ToolStripButton _btnManageViewport => viewportEditButton;
-    private ToolStripSplitButton czc => splitButton2;
     private ToolStripSplitButton _addPinSplitBtn => splitButton2;
-    private ToolStripButton czd => orthoButton;
     private ToolStripButton _btnHoldPinMode => toolButton6;
     private ToolStripButton _btnDuplicateMode => toolButton7;
-    private ToolStripButton czg => toolButton8;
     private ToolStripButton _taskCalloutsButton => toolButton8;
     private ToolStripButton toolbarLabels => toolButton8;
     private ToolStripButton _tsbEvidenceDoc => toolButton8;
     private ToolStripSplitButton _importSplitBtn { get => splitButton1; set => splitButton1 = value; }
 
     // status bar
-    private StatusStrip czh => statusStrip;
     private StatusStrip _statusStrip { get => statusStrip; set => statusStrip = value; }
-    private ToolStripStatusLabel czi => statusLabel;
     private ToolStripStatusLabel _statusLabel => statusLabel;
     private ToolStripStatusLabel _statusBarFloorPlanName => statusLabel;
     private ToolStripStatusLabel _statusCountLabel { get => statusLabel; set => statusLabel = value; }
-    private ToolStripStatusLabel czj => statusLabel2;
     private ToolStripStatusLabel _peripheralStatusLabel { get => statusLabel2; set => statusLabel2 = value; }
-    private ToolStripButton czk => toolButton9;
     private ToolStripButton _zoomLockButton => toolButton9;
     private ToolStripButton _btnFixedZoom => toolButton9;
-    private ToolStripTextBox czl => statusTextBox;
     private ToolStripTextBox _zoomTextBox { get => statusTextBox; set => statusTextBox = value; }
-    private ToolStripDropDownButton czm => statusDropDown;
     private ToolStripDropDownButton _zoomPresetBtn { get => statusDropDown; set => statusDropDown = value; }
     private ToolStripMenuItem _zoomMenuItem1 { get => menuItem41; set => menuItem41 = value; }
     private ToolStripMenuItem _zoomMenuItem2 { get => menuItem42; set => menuItem42 = value; }
@@ -197,27 +162,20 @@ public partial class MainForm
     private ToolStripStatusLabel _statusRightLabel { get => statusLabel3; set => statusLabel3 = value; }
     private ToolStripStatusLabel _autosaveStatusLabel => statusLabel3;
 
-    // zoom lock (czs), pin list collapsed (czt) and its width (czu), collapse label (czv)
-    private bool czs { get => stateFlag5; set => stateFlag5 = value; }
+    // zoom lock, pin list collapsed (czt) and its width, collapse label
     private bool _zoomLocked { get => stateFlag5; set => stateFlag5 = value; }
     private bool _isManualLocked { get => stateFlag5; set => stateFlag5 = value; }
     private bool czt { get => stateFlag6; set => stateFlag6 = value; }
-    private int czu { get => panelWidth; set => panelWidth = value; }
-    private Label czv => label1;
     private Label _collapseLabel { get => label1; set => label1 = value; }
 
-    // 4-D simulation bar: panel (czw), play (czx), timeline (czy), date (czz), range (daa), speed (dab),
-    // close (dac), timer (dad), first and last day (dae, daf), playing (dag)
-    private Panel czw => panel1;
+    // 4-D simulation bar: panel, play, timeline, date, range, speed (dab), close, timer, first and last day,
+    // playing
     private Panel _simPanel => panel1;
     private Panel _designerBottomBar { get => panel1; set => panel1 = value; }
-    private Button czx => button1;
     private Button _simPlayButton => button1;
     private Button _openHelpBtn { get => button1; set => button1 = value; }
-    private TrackBar czy => trackBar1;
     private TrackBar _simTrackBar => trackBar1;
     private TrackBar _testCmboBxTrackBar { get => trackBar1; set => trackBar1 = value; }
-    private Label czz => label2;
     private Label _simCurrentDateLabel => label2;
     private Label _zoneTitleLabel { get => label2; set => label2 = value; }
     private Label _simDateStrip => label3;
@@ -225,14 +183,10 @@ public partial class MainForm
     private ComboBox dab => comboBox1;
     private ComboBox _levelCombo { get => comboBox1; set => comboBox1 = value; }
     private Button _copyZoneBtn { get => button2; set => button2 = value; }
-    private System.Windows.Forms.Timer dad => timer3;
     private System.Windows.Forms.Timer _simTimer => timer3;
     private System.Windows.Forms.Timer _testTimer { get => timer3; set => timer3 = value; }
-    private DateTime dae => firstDate;
     private DateTime _simStart { get => firstDate; set => firstDate = value; }
-    private DateTime daf => secondDate;
     private DateTime _simEnd { get => secondDate; set => secondDate = value; }
-    private bool dag { get => stateFlag7; set => stateFlag7 = value; }
     private bool _simPlaying { get => stateFlag7; set => stateFlag7 = value; }
 
     // fields that only one piece names

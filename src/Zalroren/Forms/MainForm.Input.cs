@@ -31,18 +31,18 @@ public partial class MainForm : Form
                     {
                         ToolTipText = (LocalizationService.IsEnglish ? ben.abq() : ben.abQ()) + shortcutHint,
                         Tag = new Action(BL),
-                        Enabled = cwi?.UndoRedo.CanUndo ?? false
+                        Enabled = projectService?.UndoRedo.CanUndo ?? false
                     };
-                    cxg = button;
+                    _undoButton = button;
                     break;
                 case var _ when commandKey == ben.aeE():
                     button = new ToolStripButton(ben.aeX(), null, d)
                     {
                         ToolTipText = (LocalizationService.IsEnglish ? ben.abs() : ben.abS()) + shortcutHint,
                         Tag = new Action(Bl),
-                        Enabled = cwi?.UndoRedo.CanRedo ?? false
+                        Enabled = projectService?.UndoRedo.CanRedo ?? false
                     };
-                    cxh = button;
+                    _redoButton = button;
                     break;
                 case var _ when commandKey == ben.aep():
                     button = new ToolStripButton(ben.aCh(), null, E) { ToolTipText = (LocalizationService.IsEnglish ? ben.Oc() : ben.OC()) + shortcutHint, Tag = new Action(BM) };
@@ -192,7 +192,7 @@ public partial class MainForm : Form
             base.OnKeyDown(e);
             if (e.KeyCode == Keys.Menu)
             {
-                cxl = false;
+                _isMenuAccelActive = false;
             }
         }
 
@@ -202,22 +202,22 @@ public partial class MainForm : Form
             if (e.KeyCode == Keys.Menu)
             {
                 // Alt key released — toggle unless another key was pressed meanwhile
-                if (!cxl)
+                if (!_isMenuAccelActive)
                 {
-                    cxk = !cxk;
-                    cwr?.Invalidate();
+                    _gMenuOpen = !_gMenuOpen;
+                    menuStrip?.Invalidate();
                 }
-                cxl = false;
+                _isMenuAccelActive = false;
             }
         }
 
     protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (cxk)
+            if (_gMenuOpen)
             {
-                cxk = false;
-                cwr?.Invalidate();
+                _gMenuOpen = false;
+                menuStrip?.Invalidate();
             }
         }
 }

@@ -160,14 +160,14 @@ public partial class MainForm
 
     private void RefreshLockToggleState()
     {
-        czs = floorPlanControl.ZoomLocked;
-        if (czk != null) czk.Text = czs ? aua.ben.aBx() : aua.ben.aBd();
+        _zoomLocked = floorPlanControl.ZoomLocked;
+        if (_zoomLockButton != null) _zoomLockButton.Text = _zoomLocked ? aua.ben.aBx() : aua.ben.aBd();
     }
 
     // Full screen: the status bar says how to leave it (ExitFullScreen puts the ready text back).
     private void A(bool keepHint)
     {
-        if (czi != null && !keepHint) czi.Text = L("Toàn màn hình - nhấn F11 để thoát", "Full screen - press F11 to leave");
+        if (_statusLabel != null && !keepHint) _statusLabel.Text = L("Toàn màn hình - nhấn F11 để thoát", "Full screen - press F11 to leave");
     }
 
     private void ApplyHandMoveVisuals(bool on)

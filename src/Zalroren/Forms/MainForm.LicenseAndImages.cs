@@ -140,7 +140,7 @@ public partial class MainForm : Form
         Cursor = Cursors.WaitCursor;
         try
         {
-            var (processed, optimized, bytesSaved) = ImageHelper.OptimizeProjectImages(cwi);
+            var (processed, optimized, bytesSaved) = ImageHelper.OptimizeProjectImages(projectService);
             Cursor = Cursors.Default;
             double mbSaved = bytesSaved / 1048576.0;
             Zalroren.Controls.ThemedMessageBox.Show(
@@ -148,7 +148,7 @@ public partial class MainForm : Form
                     ? aua.ben.aGG() + processed + aua.ben.aGg() + optimized + aua.ben.aGH() + mbSaved.ToString(aua.ben.DO()) + aua.ben.Do()
                     : aua.ben.aGe() + processed + aua.ben.aGF() + optimized + aua.ben.aGf() + mbSaved.ToString(aua.ben.DO()) + aua.ben.Do(),
                 aua.ben.g(), MessageBoxButtons.OK, MessageBoxIcon.Information);
-            if (optimized > 0) { A(cwi.ActiveSheet, cyx?.ImagePath); W(); }
+            if (optimized > 0) { A(projectService.ActiveSheet, currentPhoto?.ImagePath); W(); }
         }
         catch (Exception ex) { Cursor = Cursors.Default; b(aua.ben.aGh() + ex.Message); }
     }

@@ -68,9 +68,9 @@ public partial class MainForm : Form
 
         internal void ToggleHeatmap_Click(object sender, EventArgs e)
         {
-            Host.cwo.HeatmapMode = !Host.cwo.HeatmapMode;
-            Host.cxn.Checked = Host.cwo.HeatmapMode;
-            Host.cwo.Refresh();
+            Host.floorPlanControl.HeatmapMode = !Host.floorPlanControl.HeatmapMode;
+            Host.menuHeatmap.Checked = Host.floorPlanControl.HeatmapMode;
+            Host.floorPlanControl.Refresh();
         }
 
         internal void MenuAction7_Click(object sender, EventArgs e)
@@ -80,15 +80,15 @@ public partial class MainForm : Form
 
         internal void ToggleTaskCallouts_Click(object sender, EventArgs e)
         {
-            Host.cwo.ShowTaskCallouts = !Host.cwo.ShowTaskCallouts;
-            Host.cxp.Checked = !Host.cwo.ShowTaskCallouts;
-            if (Host.czg != null)
+            Host.floorPlanControl.ShowTaskCallouts = !Host.floorPlanControl.ShowTaskCallouts;
+            Host._hideTaskCalloutsMenuItem.Checked = !Host.floorPlanControl.ShowTaskCallouts;
+            if (Host._taskCalloutsButton != null)
             {
-                Host.czg.Checked = Host.cwo.ShowTaskCallouts;
+                Host._taskCalloutsButton.Checked = Host.floorPlanControl.ShowTaskCallouts;
             }
 
             Host.k();
-            Host.cwo.Refresh();
+            Host.floorPlanControl.Refresh();
         }
 
         internal void FitView_Click(object sender, EventArgs e)
@@ -100,7 +100,7 @@ public partial class MainForm : Form
             }
             else
             {
-                Host.cwo.ResetView();
+                Host.floorPlanControl.ResetView();
             }
         }
 
@@ -186,10 +186,10 @@ public partial class MainForm : Form
 
         internal void Tabs_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (Host.cwl.SelectedIndex == 0 && Host.cwo != null)
+            if (Host.tabControl.SelectedIndex == 0 && Host.floorPlanControl != null)
             {
-                Host.cwo.ClearThumbnailCache();
-                Host.cwo.Invalidate();
+                Host.floorPlanControl.ClearThumbnailCache();
+                Host.floorPlanControl.Invalidate();
                 Host.RefreshZoneList();
             }
 
@@ -221,21 +221,21 @@ public partial class MainForm : Form
 
         internal void ApplyZoomText()
         {
-            if (Host.cwo == null)
+            if (Host.floorPlanControl == null)
             {
                 return;
             }
 
-            string text = Host.czl.Text.Trim().Replace(aua.ben.bp(), aua.ben.BG());
+            string text = Host._zoomTextBox.Text.Trim().Replace(aua.ben.bp(), aua.ben.BG());
             if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) || float.TryParse(text, out result))
             {
                 result = Math.Clamp(result, 5f, 1000f);
-                Host.cwo.SetZoom(result / 100f);
-                Host.czl.Text = $"{(int)Math.Round(result)}{aua.ben.bp()}";
+                Host.floorPlanControl.SetZoom(result / 100f);
+                Host._zoomTextBox.Text = $"{(int)Math.Round(result)}{aua.ben.bp()}";
             }
             else
             {
-                Host.czl.Text = $"{(int)Math.Round(Host.cwo.Zoom * 100f)}{aua.ben.bp()}";
+                Host._zoomTextBox.Text = $"{(int)Math.Round(Host.floorPlanControl.Zoom * 100f)}{aua.ben.bp()}";
             }
         }
 
@@ -245,17 +245,17 @@ public partial class MainForm : Form
             {
                 e.SuppressKeyPress = true;
                 ApplyZoomText();
-                Host.cwo?.Focus();
+                Host.floorPlanControl?.Focus();
             }
             else if (e.KeyCode == Keys.Escape)
             {
                 e.SuppressKeyPress = true;
-                if (Host.cwo != null)
+                if (Host.floorPlanControl != null)
                 {
-                    Host.czl.Text = $"{(int)Math.Round(Host.cwo.Zoom * 100f)}{aua.ben.bp()}";
+                    Host._zoomTextBox.Text = $"{(int)Math.Round(Host.floorPlanControl.Zoom * 100f)}{aua.ben.bp()}";
                 }
 
-                Host.cwo?.Focus();
+                Host.floorPlanControl?.Focus();
             }
         }
 
@@ -266,7 +266,7 @@ public partial class MainForm : Form
 
         internal void ZoomBox_Enter(object s, EventArgs e)
         {
-            Host.czl.SelectAll();
+            Host._zoomTextBox.SelectAll();
         }
 
         internal void AddZoomPreset(string text, float zoom)
@@ -275,22 +275,22 @@ public partial class MainForm : Form
             preset.dbd = this;
             preset.dbc = zoom;
             ToolStripMenuItem value = new ToolStripMenuItem(text, null, preset.A);
-            Host.czm.DropDownItems.Add(value);
+            Host._zoomPresetBtn.DropDownItems.Add(value);
         }
 
         internal void ActualSize_Click(object sender, EventArgs e)
         {
-            Host.cwo.SetZoomActualSize();
+            Host.floorPlanControl.SetZoomActualSize();
         }
 
         internal void FitPage_Click(object sender, EventArgs e)
         {
-            Host.cwo.FitPage();
+            Host.floorPlanControl.FitPage();
         }
 
         internal void FitWidth_Click(object sender, EventArgs e)
         {
-            Host.cwo.FitWidth();
+            Host.floorPlanControl.FitWidth();
         }
 
         internal void MenuAction24_Click(object sender, EventArgs e)
@@ -300,9 +300,9 @@ public partial class MainForm : Form
 
         internal void ZoomIn_Click(object sender, EventArgs e)
         {
-            if (!Host.czs)
+            if (!Host._zoomLocked)
             {
-                Host.cwo.Zoom *= 1.2f;
+                Host.floorPlanControl.Zoom *= 1.2f;
             }
         }
 
@@ -313,29 +313,29 @@ public partial class MainForm : Form
 
         internal void StatusStrip_Layout(object sender, LayoutEventArgs e)
         {
-            int width = Host.czh.ClientSize.Width;
-            if (!Host.cyz.Visible)
+            int width = Host.statusStrip.ClientSize.Width;
+            if (!Host._planPhotoDropdown.Visible)
             {
-                Host.czi.AutoSize = true;
-                Host.czj.Spring = true;
+                Host._statusLabel.AutoSize = true;
+                Host._peripheralStatusLabel.Spring = true;
                 return;
             }
 
-            int centerWidth = ((Host.cyy.Visible ? Host.cyy.Width : 0) + (Host.cyz.Visible ? Host.cyz.Width : 0) + (Host.cza.Visible ? Host.cza.Width : 0));
+            int centerWidth = ((Host._planSlideShowBtn.Visible ? Host._planSlideShowBtn.Width : 0) + (Host._planPhotoDropdown.Visible ? Host._planPhotoDropdown.Width : 0) + (Host._planPrevBtn.Visible ? Host._planPrevBtn.Width : 0));
             int sideWidth = Math.Max(0, (width - centerWidth) / 2);
-            Host.czi.AutoSize = false;
-            Host.czi.Width = Math.Max(20, sideWidth - 6);
-            Host.czj.Spring = false;
-            Host.czj.Width = 0;
+            Host._statusLabel.AutoSize = false;
+            Host._statusLabel.Width = Math.Max(20, sideWidth - 6);
+            Host._peripheralStatusLabel.Spring = false;
+            Host._peripheralStatusLabel.Width = 0;
         }
 
         internal void AdjustSplitter(object sender, EventArgs e)
         {
             try
             {
-                if (Host.cwn.Width > 400)
+                if (Host.splitContainer.Width > 400)
                 {
-                    Host.cwn.SplitterDistance = Math.Max(100, Host.cwn.Width - 320);
+                    Host.splitContainer.SplitterDistance = Math.Max(100, Host.splitContainer.Width - 320);
                 }
             }
             catch
@@ -375,7 +375,7 @@ public partial class MainForm : Form
 
         internal void SheetMenu_DropDownOpening(object sender, EventArgs e)
         {
-            Host.cyw.Enabled = Host.cwi.ActiveSheet != null && Host.cwi.ActiveSheet.Photos.Count >= 2;
+            Host.cyw.Enabled = Host.projectService.ActiveSheet != null && Host.projectService.ActiveSheet.Photos.Count >= 2;
         }
 
         internal void AddPoint_Click(object sender, EventArgs e)
@@ -427,8 +427,8 @@ public partial class MainForm : Form
         {
             if (shapeType == PinShapeType.Point)
             {
-                Host.czc.Text = LocalizationService.T(aua.ben.kB(), aua.ben.kb());
-                Host.czi.Text = LocalizationService.T(aua.ben.kc(), aua.ben.kD());
+                Host._addPinSplitBtn.Text = LocalizationService.T(aua.ben.kB(), aua.ben.kb());
+                Host._statusLabel.Text = LocalizationService.T(aua.ben.kc(), aua.ben.kD());
             }
         }
 
@@ -457,47 +457,47 @@ public partial class MainForm : Form
         {
             if (pin != null)
             {
-                Host.cwp.ShowPinThumbnail(pin);
+                Host.pinListPanel.ShowPinThumbnail(pin);
             }
         }
 
         internal void OnBeforePinEdit()
         {
-            Host.cwi.RecordSnapshot();
+            Host.projectService.RecordSnapshot();
         }
 
         internal void OnBeforePinMove()
         {
-            Host.cwi.RecordSnapshot();
+            Host.projectService.RecordSnapshot();
         }
 
         internal void OnPinEdited(Pin pin)
         {
-            if (Host.cyx != null && Host.cyx.IsAvatar)
+            if (Host.currentPhoto != null && Host.currentPhoto.IsAvatar)
             {
-                pin.SyncLegacyMarkupFromPlan(Host.cyx.Id);
+                pin.SyncLegacyMarkupFromPlan(Host.currentPhoto.Id);
             }
 
-            Host.cwi.MarkDirty();
+            Host.projectService.MarkDirty();
             Host.W();
         }
 
         internal void OnPinChanged(Pin pin)
         {
-            Host.cwi.RecordSnapshot();
-            if (Host.cyx != null && Host.cyx.IsAvatar)
+            Host.projectService.RecordSnapshot();
+            if (Host.currentPhoto != null && Host.currentPhoto.IsAvatar)
             {
-                pin.SyncLegacyMarkupFromPlan(Host.cyx.Id);
+                pin.SyncLegacyMarkupFromPlan(Host.currentPhoto.Id);
             }
 
-            Host.cwi.MarkDirty();
+            Host.projectService.MarkDirty();
             Host.W();
-            Host.cwp.ShowPinThumbnail(pin);
+            Host.pinListPanel.ShowPinThumbnail(pin);
         }
 
         internal void ShowPinThumbnail(Pin pin)
         {
-            Host.cwp.ShowPinThumbnail(pin);
+            Host.pinListPanel.ShowPinThumbnail(pin);
         }
 
         internal void OnShapeDrawn(PinShapeType shapeType, float relX, float relY, float relWidth, float relHeight, List<PointF> relPoints)
@@ -508,16 +508,16 @@ public partial class MainForm : Form
                 return;
             }
 
-            selection.dbe = Host.cwo.SelectedPin ?? Host.cwp.SelectedPin;
-            selection.dbe = Host.cwo.SelectedPin ?? Host.cwp.SelectedPin;
-            if (!Host.cwo.DuplicateMode && selection.dbe != null && Host.cyx != null)
+            selection.dbe = Host.floorPlanControl.SelectedPin ?? Host.pinListPanel.SelectedPin;
+            selection.dbe = Host.floorPlanControl.SelectedPin ?? Host.pinListPanel.SelectedPin;
+            if (!Host.floorPlanControl.DuplicateMode && selection.dbe != null && Host.currentPhoto != null)
             {
-                Guid id = Host.cyx.Id;
-                bool isPrimaryPlan = Host.cyx.IsAvatar || (Host.cwi.ActiveSheet?.Photos?.Count > 0 && Host.cwi.ActiveSheet.Photos[0].Id == id);
+                Guid id = Host.currentPhoto.Id;
+                bool isPrimaryPlan = Host.currentPhoto.IsAvatar || (Host.projectService.ActiveSheet?.Photos?.Count > 0 && Host.projectService.ActiveSheet.Photos[0].Id == id);
                 PinPlanMarkup planMarkup = selection.dbe.GetPlanMarkup(id, isPrimaryPlan);
                 if (planMarkup.RelX < 0f || planMarkup.RelY < 0f)
                 {
-                    Host.cwi.RecordSnapshot();
+                    Host.projectService.RecordSnapshot();
                     PinPlanMarkup pinPlanMarkup = selection.dbe.EnsurePlanMarkup(id, isPrimaryPlan);
                     pinPlanMarkup.RelX = relX;
                     pinPlanMarkup.RelY = relY;
@@ -530,19 +530,19 @@ public partial class MainForm : Form
                         selection.dbe.SyncLegacyMarkupFromPlan(id);
                     }
 
-                    Host.cwi.MarkDirty();
-                    Host.cwo.SelectedPins.Clear();
-                    Host.cwo.SelectedPins.Add(selection.dbe);
-                    Host.cwo.SelectedPin = selection.dbe;
-                    Host.cwo.ActivePinId = selection.dbe.Id;
-                    Host.cwo.Refresh();
-                    Host.cwp.RefreshPinGrid();
-                    Host.cwp.SelectPin(selection.dbe);
+                    Host.projectService.MarkDirty();
+                    Host.floorPlanControl.SelectedPins.Clear();
+                    Host.floorPlanControl.SelectedPins.Add(selection.dbe);
+                    Host.floorPlanControl.SelectedPin = selection.dbe;
+                    Host.floorPlanControl.ActivePinId = selection.dbe.Id;
+                    Host.floorPlanControl.Refresh();
+                    Host.pinListPanel.RefreshPinGrid();
+                    Host.pinListPanel.SelectPin(selection.dbe);
                     Host.W();
                     return;
                 }
 
-                if (Host.cwo.HoldPinMode)
+                if (Host.floorPlanControl.HoldPinMode)
                 {
                     Pin targetPin;
                     if (!selection.dbe.IsLinked)
@@ -551,7 +551,7 @@ public partial class MainForm : Form
                     }
                     else
                     {
-                        FloorPlanSheet activeSheet = Host.cwi.ActiveSheet;
+                        FloorPlanSheet activeSheet = Host.projectService.ActiveSheet;
                         targetPin = activeSheet?.Pins.FirstOrDefault(selection.A);
                         if (targetPin == null)
                         {
@@ -565,8 +565,8 @@ public partial class MainForm : Form
                 }
             }
 
-            Host.cwi.RecordSnapshot();
-            int existingCount = Host.cwi.ActiveSheet?.Pins.Count((Pin p) => !p.IsLinked) ?? 0;
+            Host.projectService.RecordSnapshot();
+            int existingCount = Host.projectService.ActiveSheet?.Pins.Count((Pin p) => !p.IsLinked) ?? 0;
             int pinNumber = existingCount + 1;
             string name = shapeType switch
             {
@@ -587,7 +587,7 @@ public partial class MainForm : Form
                 PinShapeType.Cloud => aua.ben.rH(), 
                 _ => aua.ben.aNz(), 
             };
-            bool usesLegacyMarkup = Host.cyx?.IsAvatar ?? true;
+            bool usesLegacyMarkup = Host.currentPhoto?.IsAvatar ?? true;
             Pin newPin = new Pin
             {
                 Name = name,
@@ -599,9 +599,9 @@ public partial class MainForm : Form
                 RelPoints = ((relPoints != null) ? new List<PointF>(relPoints) : new List<PointF>()),
                 HexColor = hexColor
             };
-            if (Host.cyx != null)
+            if (Host.currentPhoto != null)
             {
-                PinPlanMarkup newMarkup = newPin.EnsurePlanMarkup(Host.cyx.Id, false);
+                PinPlanMarkup newMarkup = newPin.EnsurePlanMarkup(Host.currentPhoto.Id, false);
                 newMarkup.RelX = relX;
                 newMarkup.RelY = relY;
                 newMarkup.ShapeType = shapeType;
@@ -610,32 +610,32 @@ public partial class MainForm : Form
                 newMarkup.RelPoints = ((relPoints != null) ? new List<PointF>(relPoints) : new List<PointF>());
                 if (usesLegacyMarkup)
                 {
-                    newPin.SyncLegacyMarkupFromPlan(Host.cyx.Id);
+                    newPin.SyncLegacyMarkupFromPlan(Host.currentPhoto.Id);
                 }
             }
 
             if (selection.dbe != null)
             {
-                int selectedIndex = Host.cwi.ActiveSheet.Pins.FindIndex(selection.a);
+                int selectedIndex = Host.projectService.ActiveSheet.Pins.FindIndex(selection.a);
                 if (selectedIndex >= 0)
                 {
-                    Host.cwi.ActiveSheet.Pins.Insert(selectedIndex + 1, newPin);
+                    Host.projectService.ActiveSheet.Pins.Insert(selectedIndex + 1, newPin);
                 }
                 else
                 {
-                    Host.cwi.ActiveSheet.Pins.Add(newPin);
+                    Host.projectService.ActiveSheet.Pins.Add(newPin);
                 }
             }
             else
             {
-                Host.cwi.ActiveSheet.Pins.Add(newPin);
+                Host.projectService.ActiveSheet.Pins.Add(newPin);
             }
 
-            Host.cwi.MarkDirty();
-            Host.cwo.SetPins(Host.cwi.ActiveSheet.Pins);
-            Host.cwo.SelectedPin = newPin;
-            Host.cwo.ActivePinId = newPin.Id;
-            Host.cwp.RefreshPinGrid();
+            Host.projectService.MarkDirty();
+            Host.floorPlanControl.SetPins(Host.projectService.ActiveSheet.Pins);
+            Host.floorPlanControl.SelectedPin = newPin;
+            Host.floorPlanControl.ActivePinId = newPin.Id;
+            Host.pinListPanel.RefreshPinGrid();
             Host.W();
         }
 
@@ -657,13 +657,13 @@ public partial class MainForm : Form
 
         internal void ToggleButton_MouseEnter(object sender, EventArgs e)
         {
-            Host.czv.ForeColor = ThemeManager.Primary;
+            Host._collapseLabel.ForeColor = ThemeManager.Primary;
             ToggleButtonPanel.BackColor = ThemeManager.Surface;
         }
 
         internal void ToggleButton_MouseLeave(object sender, EventArgs e)
         {
-            Host.czv.ForeColor = ThemeManager.TextMuted;
+            Host._collapseLabel.ForeColor = ThemeManager.TextMuted;
             ToggleButtonPanel.BackColor = ThemeManager.SurfaceAlt;
         }
 
@@ -674,24 +674,24 @@ public partial class MainForm : Form
 
         internal void CloseSimulation_Click(object sender, EventArgs e)
         {
-            Host.dag = false;
-            Host.dad.Stop();
-            Host.cwo.SimulationDate = null;
-            Host.czw.Visible = false;
-            if (Host.cxo != null)
+            Host._simPlaying = false;
+            Host._simTimer.Stop();
+            Host.floorPlanControl.SimulationDate = null;
+            Host._simPanel.Visible = false;
+            if (Host._simulationMenu != null)
             {
-                Host.cxo.Checked = false;
+                Host._simulationMenu.Checked = false;
             }
 
-            Host.czx.Text = aua.ben.xI();
-            Host.cwo.Refresh();
+            Host._simPlayButton.Text = aua.ben.xI();
+            Host.floorPlanControl.Refresh();
         }
 
         internal void SimulationSpeed_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (Host.dad != null)
+            if (Host._simTimer != null)
             {
-                Host.dad.Interval = Host.dab.SelectedIndex switch
+                Host._simTimer.Interval = Host.dab.SelectedIndex switch
                 {
                     1 => 200, 
                     2 => 80, 
@@ -702,31 +702,31 @@ public partial class MainForm : Form
 
         internal void SimulationTrack_ValueChanged(object sender, EventArgs e)
         {
-            if (!(Host.dae > Host.daf) && Host.czy.Value >= 0)
+            if (!(Host.firstDate > Host.secondDate) && Host._simTrackBar.Value >= 0)
             {
-                DateTime dateTime = Host.dae.AddDays(Host.czy.Value);
-                Host.cwo.SimulationDate = dateTime;
-                Host.czz.Text = $"{aua.ben.Vm()}{dateTime.ToString(aua.ben.bQ())}";
-                Host.cwo.Refresh();
+                DateTime dateTime = Host.firstDate.AddDays(Host._simTrackBar.Value);
+                Host.floorPlanControl.SimulationDate = dateTime;
+                Host._simCurrentDateLabel.Text = $"{aua.ben.Vm()}{dateTime.ToString(aua.ben.bQ())}";
+                Host.floorPlanControl.Refresh();
             }
         }
 
         internal void SimulationTimer_Tick(object sender, EventArgs e)
         {
-            if (Host.czy.Value < Host.czy.Maximum)
+            if (Host._simTrackBar.Value < Host._simTrackBar.Maximum)
             {
-                Host.czy.Value++;
+                Host._simTrackBar.Value++;
                 return;
             }
 
-            Host.dag = false;
-            Host.dad.Stop();
-            Host.czx.Text = aua.ben.xI();
+            Host._simPlaying = false;
+            Host._simTimer.Stop();
+            Host._simPlayButton.Text = aua.ben.xI();
         }
 
         internal PinPlanMarkup GetActiveMarkup(Pin pin)
         {
-            return Host.cwo.GetActiveMarkup(pin);
+            return Host.floorPlanControl.GetActiveMarkup(pin);
         }
 
         internal void OnSheetSelected(FloorPlanSheet sheet)
@@ -763,17 +763,17 @@ public partial class MainForm : Form
             LinkedChildFilter closure = new LinkedChildFilter();
             closure.dbf = pin;
             List<Pin> list = new List<Pin>();
-            if (Host.cyx != null)
+            if (Host.currentPhoto != null)
             {
-                PinPlanMarkup planMarkup = Host.cwo.GetActiveMarkup(closure.dbf);
+                PinPlanMarkup planMarkup = Host.floorPlanControl.GetActiveMarkup(closure.dbf);
                 if (planMarkup.RelX >= 0f && planMarkup.RelY >= 0f)
                 {
                     list.Add(closure.dbf);
                 }
 
-                foreach (Pin item in Host.cwi.ActiveSheet.Pins.Where(closure.A).ToList())
+                foreach (Pin item in Host.projectService.ActiveSheet.Pins.Where(closure.A).ToList())
                 {
-                    PinPlanMarkup itemMarkup = Host.cwo.GetActiveMarkup(item);
+                    PinPlanMarkup itemMarkup = Host.floorPlanControl.GetActiveMarkup(item);
                     if (itemMarkup.RelX >= 0f && itemMarkup.RelY >= 0f)
                     {
                         list.Add(item);
@@ -783,17 +783,17 @@ public partial class MainForm : Form
 
             if (list.Count > 0)
             {
-                Host.cwo.SelectPins(list);
+                Host.floorPlanControl.SelectPins(list);
             }
             else
             {
-                Host.cwo.SelectedPins.Clear();
-                Host.cwo.SelectedPin = closure.dbf;
-                Host.cwo.ActivePinId = closure.dbf.Id;
-                Host.cwo.Refresh();
+                Host.floorPlanControl.SelectedPins.Clear();
+                Host.floorPlanControl.SelectedPin = closure.dbf;
+                Host.floorPlanControl.ActivePinId = closure.dbf.Id;
+                Host.floorPlanControl.Refresh();
             }
 
-            Host.cwp.ShowPinThumbnail(closure.dbf);
+            Host.pinListPanel.ShowPinThumbnail(closure.dbf);
         }
 
         internal void OnPinListActivated(Pin pin)
@@ -811,22 +811,22 @@ public partial class MainForm : Form
 
         internal void OnPinListEdited(Pin pin)
         {
-            Host.cwo.Refresh();
-            Host.cwi.MarkDirty();
+            Host.floorPlanControl.Refresh();
+            Host.projectService.MarkDirty();
             Host.W();
             Host.L();
         }
 
         internal void OnPinPropertiesChanged(Pin pin)
         {
-            Host.cwi.RecordSnapshot();
-            if (Host.cyx != null && Host.cyx.IsAvatar)
+            Host.projectService.RecordSnapshot();
+            if (Host.currentPhoto != null && Host.currentPhoto.IsAvatar)
             {
-                pin.SyncLegacyMarkupFromPlan(Host.cyx.Id);
+                pin.SyncLegacyMarkupFromPlan(Host.currentPhoto.Id);
             }
 
-            Host.cwi.MarkDirty();
-            Host.cwo.Refresh();
+            Host.projectService.MarkDirty();
+            Host.floorPlanControl.Refresh();
             Host.W();
         }
     }

@@ -130,7 +130,7 @@ public partial class MainForm
     private void aE() => OptimizeProjectImages();
     private void e() { InitPlanPhotoSwitcherMenu(); if (toolDropDown2.Visible) toolDropDown2.ShowDropDown(); }
     private void f() => ToggleCustomFloorPlanViewport();
-    private void R() { if (!czs) floorPlanControl.Zoom /= 1.2f; }
+    private void R() { if (!_zoomLocked) floorPlanControl.Zoom /= 1.2f; }
     private void s() => ToggleZoomLock();
     private void J() => ToggleHoldPinMode();
     private void j() => ToggleDuplicateMode();
