@@ -36,7 +36,7 @@ public partial class MainForm : Form
                 floorPlanControl.Refresh();
                 F();
                 UpdateStatusBarImageName();
-                W();
+                NotifyUnsaved();
                 ThemedMessageBox.Show(LocalizationService.IsEnglish ? aua.ben.abY() : aua.ben.abx(), LocalizationService.IsEnglish ? aua.ben.abZ() : aua.ben.aby(), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
@@ -237,7 +237,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aCi(),
                 CategoryEn = aua.ben.aCJ(),
                 Shortcut = aua.ben.aBu(),
-                Action = new Action(aJ)
+                Action = new Action(SaveFile)
             },
             new CommandItem
             {
@@ -248,7 +248,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aCi(),
                 CategoryEn = aua.ben.aCJ(),
                 Shortcut = aua.ben.aBX(),
-                Action = new Action(aj)
+                Action = new Action(SaveFileAs)
             },
             new CommandItem
             {
@@ -280,7 +280,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aCu(),
                 CategoryVi = aua.ben.aCi(),
                 CategoryEn = aua.ben.aCJ(),
-                Action = new Action(aL)
+                Action = new Action(ShowProjectInfo)
             },
             new CommandItem
             {
@@ -290,7 +290,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aCw(),
                 CategoryVi = aua.ben.aCi(),
                 CategoryEn = aua.ben.aCJ(),
-                Action = new Action(al)
+                Action = new Action(Close)
             },
             new CommandItem
             {
@@ -301,7 +301,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aCY(),
                 CategoryEn = aua.ben.aCy(),
                 Shortcut = aua.ben.abR(),
-                Action = new Action(aM)
+                Action = new Action(Undo)
             },
             new CommandItem
             {
@@ -312,7 +312,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aCY(),
                 CategoryEn = aua.ben.aCy(),
                 Shortcut = aua.ben.abT(),
-                Action = new Action(am)
+                Action = new Action(Redo)
             },
             new CommandItem
             {
@@ -323,7 +323,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
                 Shortcut = aua.ben.acc(),
-                Action = new Action(aN)
+                Action = new Action(ShowSheetGantt)
             },
             new CommandItem
             {
@@ -356,7 +356,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
                 Shortcut = aua.ben.acK(),
-                Action = new Action(ao)
+                Action = new Action(TogglePinList)
             },
             new CommandItem
             {
@@ -367,7 +367,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
                 Shortcut = aua.ben.acm(),
-                Action = new Action(aP)
+                Action = new Action(ToggleSimulation)
             },
             new CommandItem
             {
@@ -378,7 +378,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
                 Shortcut = aua.ben.aco(),
-                Action = new Action(ap)
+                Action = new Action(ToggleOrthoMode)
             },
             new CommandItem
             {
@@ -389,7 +389,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
                 Shortcut = aua.ben.acR(),
-                Action = new Action(aQ)
+                Action = new Action(ToggleTheme)
             },
             new CommandItem
             {
@@ -399,7 +399,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.acs(),
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
-                Action = new Action(aq)
+                Action = new Action(ToggleFullScreen)
             },
             new CommandItem
             {
@@ -450,7 +450,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aDa(),
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
-                Action = new Action(aT)
+                Action = new Action(ToggleZoomLock)
             },
             new CommandItem
             {
@@ -461,7 +461,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
                 Shortcut = aua.ben.aDc(),
-                Action = new Action(at)
+                Action = new Action(ShowTaskSearchPalette)
             },
             new CommandItem
             {
@@ -541,7 +541,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aDr(),
                 CategoryVi = aua.ben.Kh(),
                 CategoryEn = aua.ben.aDF(),
-                Action = new Action(ax)
+                Action = new Action(AddPlan)
             },
             new CommandItem
             {
@@ -552,7 +552,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.Kh(),
                 CategoryEn = aua.ben.aDF(),
                 Shortcut = aua.ben.aDU(),
-                Action = new Action(aY)
+                Action = new Action(PastePlan)
             },
             new CommandItem
             {
@@ -573,7 +573,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
                 Shortcut = aua.ben.aDy(),
-                Action = new Action(aZ)
+                Action = new Action(ShowProjectSpreadsheet)
             },
             new CommandItem
             {
@@ -584,7 +584,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
                 Shortcut = aua.ben.ada(),
-                Action = new Action(az)
+                Action = new Action(ShowDataFilterDialog)
             },
             new CommandItem
             {
@@ -595,7 +595,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
                 Shortcut = aua.ben.adD(),
-                Action = new Action(BA)
+                Action = new Action(ImportCsvToRoot)
             },
             new CommandItem
             {
@@ -606,7 +606,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
                 Shortcut = aua.ben.adf(),
-                Action = new Action(Ba)
+                Action = new Action(ExportCsvFromRoot)
             },
             new CommandItem
             {
@@ -617,7 +617,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
                 Shortcut = aua.ben.adh(),
-                Action = new Action(BB)
+                Action = new Action(OptimizeProjectImages)
             },
             new CommandItem
             {
@@ -628,7 +628,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
                 Shortcut = aua.ben.adK(),
-                Action = new Action(Bb)
+                Action = new Action(ShowFilesRegister)
             },
             new CommandItem
             {
@@ -638,7 +638,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.adM(),
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
-                Action = new Action(BC)
+                Action = new Action(ManageZoneTemplates)
             },
             new CommandItem
             {
@@ -648,7 +648,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.adO(),
                 CategoryVi = aua.ben.aDW(),
                 CategoryEn = aua.ben.aDw(),
-                Action = new Action(Bc)
+                Action = new Action(ExportData)
             },
             new CommandItem
             {
@@ -669,7 +669,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.ads(),
                 CategoryVi = aua.ben.adQ(),
                 CategoryEn = aua.ben.adq(),
-                Action = new Action(Bd)
+                Action = new Action(ShowDataFilterDialog)
             },
             new CommandItem
             {
@@ -679,7 +679,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.adu(),
                 CategoryVi = aua.ben.adQ(),
                 CategoryEn = aua.ben.adq(),
-                Action = new Action(BE)
+                Action = new Action(ShowKanban)
             },
             new CommandItem
             {
@@ -689,7 +689,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.adw(),
                 CategoryVi = aua.ben.adQ(),
                 CategoryEn = aua.ben.adq(),
-                Action = new Action(Be)
+                Action = new Action(ShowSheetGantt)
             },
             new CommandItem
             {
@@ -699,7 +699,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.adY(),
                 CategoryVi = aua.ben.adQ(),
                 CategoryEn = aua.ben.adq(),
-                Action = new Action(BF)
+                Action = new Action(ExportCsvForActiveZone)
             },
             new CommandItem
             {
@@ -709,7 +709,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.adz(),
                 CategoryVi = aua.ben.adQ(),
                 CategoryEn = aua.ben.adq(),
-                Action = new Action(Bf)
+                Action = new Action(ToggleSimulation)
             },
             new CommandItem
             {
@@ -729,7 +729,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aED(),
                 CategoryVi = aua.ben.adQ(),
                 CategoryEn = aua.ben.adq(),
-                Action = new Action(Bg)
+                Action = new Action(ShowProjectSpreadsheet)
             },
             new CommandItem
             {
@@ -739,7 +739,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aEF(),
                 CategoryVi = aua.ben.VF(),
                 CategoryEn = aua.ben.Vf(),
-                Action = new Action(BH)
+                Action = new Action(ShowSettingsDialog)
             },
             new CommandItem
             {
@@ -750,7 +750,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.VF(),
                 CategoryEn = aua.ben.Vf(),
                 Shortcut = aua.ben.aEg(),
-                Action = new Action(Bh)
+                Action = new Action(ToggleTheme)
             },
             new CommandItem
             {
@@ -771,7 +771,7 @@ public partial class MainForm : Form
                 CategoryVi = aua.ben.acb(),
                 CategoryEn = aua.ben.acC(),
                 Shortcut = aua.ben.aEL(),
-                Action = new Action(Bi)
+                Action = new Action(ToggleHoldPinMode)
             },
             new CommandItem
             {
@@ -791,7 +791,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aEP(),
                 CategoryVi = aua.ben.VF(),
                 CategoryEn = aua.ben.Vf(),
-                Action = new Action(Bj)
+                Action = new Action(ShowShortcuts)
             },
             new CommandItem
             {
@@ -801,7 +801,7 @@ public partial class MainForm : Form
                 TitleEn = aua.ben.aEq(),
                 CategoryVi = aua.ben.VF(),
                 CategoryEn = aua.ben.Vf(),
-                Action = new Action(BK)
+                Action = new Action(ShowAbout)
             }
         };
         using CommandPaletteForm palette = new CommandPaletteForm(commands);

@@ -3,10 +3,10 @@ using Zalroren.Models;
 
 namespace Zalroren.Forms;
 
-// The closure classes under their obfuscated member names: MainForm.axw.cs fills ZoomPresetHandler (dbc, dbd, A),
-// LinkedPinSelection (dbe, A, a) and LinkedChildFilter (dbf, A); FormActions' code (ZalrorenApp/Forms/MainForm.cs)
-// calls the handler class's host dba; the settings dialog's closure azb (BelroRio-Designer/Forms/MainForm.cs)
-// reads the dialog's controls, which MainForm.6.cs keeps in the window's fields.
+// The closure classes under their obfuscated member names: MainForm.MenuHandlers.cs fills ZoomPresetHandler (dbc, dbd, A),
+// LinkedPinSelection (dbe, A, a) and LinkedChildFilter (dbf, A); FormActions' code (MainForm.PinHandlers.cs)
+// calls the handler class's host dba; the settings dialog's closure azb (MainForm.DialogHandlers.cs)
+// reads the dialog's controls, which MainForm.SettingsDialog.cs keeps in the window's fields.
 public partial class MainForm
 {
     private sealed partial class UiHandlers

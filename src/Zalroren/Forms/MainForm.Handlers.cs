@@ -4,7 +4,7 @@ using Zalroren.Services;
 
 namespace Zalroren.Forms;
 
-// The handler names that InitializeForm (MainForm.2.cs) wires, each joined to the body that does the job.
+// The handler names that InitializeForm (MainForm.Initialize.cs) wires, each joined to the body that does the job.
 public partial class MainForm
 {
     // ── menu bar ──
@@ -154,7 +154,7 @@ public partial class MainForm
     {
         foreach (var pin in sheet.Pins) CloseZoneTab(pin.Id);
         if (projectService.ActiveSheet != null) OnSheetSelected(projectService.ActiveSheet);
-        W();
+        NotifyUnsaved();
     }
 
     // ── form ──

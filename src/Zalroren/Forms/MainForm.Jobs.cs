@@ -255,7 +255,7 @@ public partial class MainForm
     }
 
     // About: name, version and licence state, with a link that checks for updates (the dialog closure
-    // AboutDialogHandler of BelroRio-Designer/Forms/MainForm.cs).
+    // AboutDialogHandler of MainForm.DialogHandlers.cs).
     private void ShowAbout()
     {
         using var dialog = new Form
@@ -338,7 +338,7 @@ public partial class MainForm
     }
 }
 
-// The PDF export's page renderers (PrintToPdf), joined to the export closures of ZalrorenApp/Forms/MainForm.cs.
+// The PDF export's page renderers (PrintToPdf), joined to the export closures of MainForm.PinHandlers.cs.
 public partial class MainForm
 {
     private Bitmap? CaptureViewSurface(FloorPlanControl canvas, FloorPlanSheet sheet, PlanPhoto? photo, PrintReportDialog dialog) =>

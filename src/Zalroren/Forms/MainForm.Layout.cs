@@ -4,10 +4,10 @@ using Zalroren.Services;
 
 namespace Zalroren.Forms;
 
-// The constructor's three layout steps. InitializeForm (MainForm.2.cs) builds the window: menu bar, tabs with
+// The constructor's three layout steps. InitializeForm (MainForm.Initialize.cs) builds the window: menu bar, tabs with
 // the plan tab (drawing toolbar, canvas, collapse strip, 4-D simulation bar, pin list) and status bar.
 // BuildMenu adds the menus and items the other pieces use that InitializeForm lacks, BuildToolbar the drawing
-// tools and the zoom lock. The handler classes' events (UiHandlers, MainForm.axw.cs / FormActions) are the
+// tools and the zoom lock. The handler classes' events (UiHandlers, MainForm.MenuHandlers.cs / FormActions) are the
 // bodies of most items.
 public partial class MainForm
 {

@@ -111,7 +111,7 @@ public partial class MainForm : Form
             {
                 int removedEntries = TemplateService.EnforceRetentionPolicy();
                 if (removedEntries > 0)
-                    W();
+                    NotifyUnsaved();
                 if (closeOnActivate) { DialogResult = DialogResult.OK; dialog.Close(); }
                 else dialog.DialogResult = DialogResult.OK;
             }
@@ -148,7 +148,7 @@ public partial class MainForm : Form
                     ? aua.ben.aGG() + processed + aua.ben.aGg() + optimized + aua.ben.aGH() + mbSaved.ToString(aua.ben.DO()) + aua.ben.Do()
                     : aua.ben.aGe() + processed + aua.ben.aGF() + optimized + aua.ben.aGf() + mbSaved.ToString(aua.ben.DO()) + aua.ben.Do(),
                 aua.ben.g(), MessageBoxButtons.OK, MessageBoxIcon.Information);
-            if (optimized > 0) { A(projectService.ActiveSheet, currentPhoto?.ImagePath); W(); }
+            if (optimized > 0) { A(projectService.ActiveSheet, currentPhoto?.ImagePath); NotifyUnsaved(); }
         }
         catch (Exception ex) { Cursor = Cursors.Default; b(aua.ben.aGh() + ex.Message); }
     }

@@ -48,7 +48,7 @@ public partial class MainForm : Form
 
         internal void MenuAction6_Click(object sender, EventArgs e)
         {
-            Host.q();
+            Host.ShowProjectInfo();
         }
 
         internal void Exit_Click(object sender, EventArgs e)
@@ -75,7 +75,7 @@ public partial class MainForm : Form
 
         internal void MenuAction7_Click(object sender, EventArgs e)
         {
-            Host.V();
+            Host.ToggleSimulation();
         }
 
         internal void ToggleTaskCallouts_Click(object sender, EventArgs e)
@@ -106,22 +106,22 @@ public partial class MainForm : Form
 
         internal void MenuAction8_Click(object sender, EventArgs e)
         {
-            Host.ae();
+            Host.TogglePinList();
         }
 
         internal void MenuAction9_Click(object sender, EventArgs e)
         {
-            Host.z();
+            Host.ToggleTheme();
         }
 
         internal void MenuAction10_Click(object sender, EventArgs e)
         {
-            Host.aF();
+            Host.ToggleOrthoMode();
         }
 
         internal void MenuAction11_Click(object sender, EventArgs e)
         {
-            Host.af();
+            Host.ShowTaskSearchPalette();
         }
 
         internal void ToggleFullScreen_Click(object sender, EventArgs e)
@@ -136,32 +136,32 @@ public partial class MainForm : Form
 
         internal void MenuAction13_Click(object sender, EventArgs e)
         {
-            Host.Z();
+            Host.ImportCsvToRoot();
         }
 
         internal void MenuAction14_Click(object sender, EventArgs e)
         {
-            Host.aA();
+            Host.ExportCsvFromRoot();
         }
 
         internal void MenuAction15_Click(object sender, EventArgs e)
         {
-            Host.aa();
+            Host.ImportCsvForActiveZone();
         }
 
         internal void MenuAction16_Click(object sender, EventArgs e)
         {
-            Host.y();
+            Host.ExportCsvForActiveZone();
         }
 
         internal void MenuAction17_Click(object sender, EventArgs e)
         {
-            Host.ab();
+            Host.ExportData();
         }
 
         internal void MenuAction18_Click(object sender, EventArgs e)
         {
-            Host.aD();
+            Host.ImportData();
         }
 
         internal void MenuAction19_Click(object sender, EventArgs e)
@@ -171,12 +171,12 @@ public partial class MainForm : Form
 
         internal void MenuAction20_Click(object sender, EventArgs e)
         {
-            Host.ad();
+            Host.ShowKanban();
         }
 
         internal void MenuAction21_Click(object sender, EventArgs e)
         {
-            Host.aE();
+            Host.OptimizeProjectImages();
         }
 
         internal void Panel_Paint(object sender, PaintEventArgs e)
@@ -308,7 +308,7 @@ public partial class MainForm : Form
 
         internal void MenuAction25_Click(object sender, EventArgs e)
         {
-            Host.s();
+            Host.ToggleZoomLock();
         }
 
         internal void StatusStrip_Layout(object sender, LayoutEventArgs e)
@@ -434,7 +434,7 @@ public partial class MainForm : Form
 
         internal void OnCanvasChanged()
         {
-            Host.S();
+            Host.UpdateStatusIndicators();
             Host.h();
         }
 
@@ -445,7 +445,7 @@ public partial class MainForm : Form
 
         internal void OnPinSelected(Pin pin)
         {
-            Host.B(pin);
+            Host.OnPinSelected(pin);
         }
 
         internal void OnPinActivated(Pin pin)
@@ -479,7 +479,7 @@ public partial class MainForm : Form
             }
 
             Host.projectService.MarkDirty();
-            Host.W();
+            Host.NotifyUnsaved();
         }
 
         internal void OnPinChanged(Pin pin)
@@ -491,7 +491,7 @@ public partial class MainForm : Form
             }
 
             Host.projectService.MarkDirty();
-            Host.W();
+            Host.NotifyUnsaved();
             Host.pinListPanel.ShowPinThumbnail(pin);
         }
 
@@ -538,7 +538,7 @@ public partial class MainForm : Form
                     Host.floorPlanControl.Refresh();
                     Host.pinListPanel.RefreshPinGrid();
                     Host.pinListPanel.SelectPin(selection.dbe);
-                    Host.W();
+                    Host.NotifyUnsaved();
                     return;
                 }
 
@@ -636,7 +636,7 @@ public partial class MainForm : Form
             Host.floorPlanControl.SelectedPin = newPin;
             Host.floorPlanControl.ActivePinId = newPin.Id;
             Host.pinListPanel.RefreshPinGrid();
-            Host.W();
+            Host.NotifyUnsaved();
         }
 
         internal void ToggleButtonPanel_Paint(object s, PaintEventArgs e)
@@ -669,7 +669,7 @@ public partial class MainForm : Form
 
         internal void MenuAction34_Click(object sender, EventArgs e)
         {
-            Host.v();
+            Host.ShowShortcuts();
         }
 
         internal void CloseSimulation_Click(object sender, EventArgs e)
@@ -739,7 +739,7 @@ public partial class MainForm : Form
 
         internal void OnSheetChanged(FloorPlanSheet sheet)
         {
-            Host.W();
+            Host.NotifyUnsaved();
         }
 
         internal void OnSheetRenamed(FloorPlanSheet sheet, string name)
@@ -749,12 +749,12 @@ public partial class MainForm : Form
 
         internal void OnSheetImageChanged(FloorPlanSheet sheet, string path)
         {
-            Host.aB();
+            Host.AddPlan();
         }
 
         internal void OnSheetAdded(FloorPlanSheet sheet)
         {
-            Host.W();
+            Host.NotifyUnsaved();
             Host.A(sheet);
         }
 
@@ -798,7 +798,7 @@ public partial class MainForm : Form
 
         internal void OnPinListActivated(Pin pin)
         {
-            Host.B(pin);
+            Host.OnPinSelected(pin);
         }
 
         internal void OnPinDeleteRequested(Pin pin)
@@ -813,7 +813,7 @@ public partial class MainForm : Form
         {
             Host.floorPlanControl.Refresh();
             Host.projectService.MarkDirty();
-            Host.W();
+            Host.NotifyUnsaved();
             Host.L();
         }
 
@@ -827,7 +827,7 @@ public partial class MainForm : Form
 
             Host.projectService.MarkDirty();
             Host.floorPlanControl.Refresh();
-            Host.W();
+            Host.NotifyUnsaved();
         }
     }
 }

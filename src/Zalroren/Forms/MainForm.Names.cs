@@ -5,8 +5,8 @@ using Zalroren.Services;
 namespace Zalroren.Forms;
 
 // One method, many names: the pieces call the window's methods under other names (the obfuscated one-letter
-// names of MainForm.axw.cs, MainForm.4.cs, Forms/MainForm.cs and MainForm.5.cs, and the readable spellings
-// of the other pieces). Each is a one-line alias of the method that does the job.
+// names of MainForm.MenuHandlers.cs, MainForm.Input.cs, Forms/MainForm.cs and MainForm.LicenseAndImages.cs,
+// and the readable spellings of the other pieces). Each is a one-line alias of the method that does the job.
 public partial class MainForm
 {
     // refresh after a change: title with the dirty mark, menu states, status bar
@@ -58,7 +58,6 @@ public partial class MainForm
     private void PasteActiveSheetPhotoFromClipboard() => PastePlan();
     private void MenuPlanManage_Click(object? sender, EventArgs e) => ManageSheetPhotosFromStatusBar_Click();
     private void A(int offset) => SwitchPlanPhoto(offset);
-    private void aB() => AddPlan();
     private void ImportImage() => AddPlan();
 
     // save and open
@@ -106,28 +105,18 @@ public partial class MainForm
     private void RefreshQuickAccessToolbar() => SetupQuickAccessButtons();
     private void UpdateQuickAccessCustomization() => SetupQuickAccessButtons();
 
-    // the menu items of the handler class (MainForm.axw.cs, MenuAction1..34)
+    // the menu items of the handler class (MainForm.MenuHandlers.cs, MenuAction1..34)
     private void b() => AddPlan();
     private void C() => PastePlan();
     private void c() => BrowsePhotoAndImport();
     private void d() => BrowseScreenshotAndImport();
     private void E() => PrintToPdf("xlsx");
-    private void q() => ShowProjectInfo();
     private void V() => ToggleSimulation();
-    private void ae() => TogglePinList();
     private void z() => ToggleTheme();
-    private void aF() => ToggleOrthoMode();
-    private void af() => ShowTaskSearchPalette();
     private void a(string? initialSection) => ShowDataTransferDialog(initialSection);
     private void Z() => ImportCsvToRoot();
-    private void aA() => ExportCsvFromRoot();
-    private void aa() => ImportCsvForActiveZone();
     private void y() => ExportCsvForActiveZone();
-    private void ab() => ExportData();
-    private void aD() => ImportData();
     private void a(bool close_after) => ShowLicenseDialog(close_after);
-    private void ad() => ShowKanban();
-    private void aE() => OptimizeProjectImages();
     private void e() { InitPlanPhotoSwitcherMenu(); if (toolDropDown2.Visible) toolDropDown2.ShowDropDown(); }
     private void f() => ToggleCustomFloorPlanViewport();
     private void R() { if (!_zoomLocked) floorPlanControl.Zoom /= 1.2f; }
@@ -138,9 +127,8 @@ public partial class MainForm
     private void I() => ShowTaskSearchPalette();
     private void G() => AddSheet();
     private void g() => AddPlan();
-    private void v() => ShowShortcuts();
 
-    // the buttons of the quick-access bar (MainForm.4.cs): handler and Alt+n action of each command
+    // the buttons of the quick-access bar (MainForm.Input.cs): handler and Alt+n action of each command
     private void c(object? s, EventArgs e) => OnQuickSave(s, e);
     private void D(object? s, EventArgs e) => OnQuickUndo(s, e);
     private void d(object? s, EventArgs e) => OnQuickRedo(s, e);
@@ -195,28 +183,14 @@ public partial class MainForm
     // the commands of the command palette (Forms/MainForm.cs, in its order)
     private void aI() => E(null, EventArgs.Empty);
     private void ai() => e(null, EventArgs.Empty);
-    private void aJ() => SaveFile();
-    private void aj() => SaveFileAs();
     private void aK() => PrintToPdf("pdf");
     private void ak() => PrintToPdf("xlsx");
-    private void aL() => ShowProjectInfo();
-    private void al() => Close();
-    private void aM() => Undo();
-    private void am() => Redo();
-    private void aN() => ShowSheetGantt();
     private void an() => _actions.ToggleHeatmap_Click(this, EventArgs.Empty);
     private void aO() => _actions.ToggleTaskCallouts_Click(this, EventArgs.Empty);
-    private void ao() => TogglePinList();
-    private void aP() => ToggleSimulation();
-    private void ap() => ToggleOrthoMode();
-    private void aQ() => ToggleTheme();
-    private void aq() => ToggleFullScreen();
     private void aR() => floorPlanControl.ResetView();
     private void ar() => floorPlanControl.SetZoomActualSize();
     private void aS() => floorPlanControl.FitPage();
     private void @as() => floorPlanControl.FitWidth();
-    private void aT() => ToggleZoomLock();
-    private void at() => ShowTaskSearchPalette();
     private void aU() => SelectDrawingTool(PinShapeType.Point);
     private void au() => SelectDrawingTool(PinShapeType.Rectangle);
     private void aV() => SelectDrawingTool(PinShapeType.Circle);
@@ -224,30 +198,9 @@ public partial class MainForm
     private void aW() => SelectDrawingTool(PinShapeType.Line);
     private void aw() => SwitchPlanPhoto(-1);
     private void aX() => SwitchPlanPhoto(1);
-    private void ax() => AddPlan();
-    private void aY() => PastePlan();
     private void ay() => ShowDataTransferDialog(null);
-    private void aZ() => ShowProjectSpreadsheet();
-    private void az() => ShowDataFilterDialog();
-    private void BA() => ImportCsvToRoot();
-    private void Ba() => ExportCsvFromRoot();
-    private void BB() => OptimizeProjectImages();
-    private void Bb() => ShowFilesRegister();
-    private void BC() => ManageZoneTemplates();
-    private void Bc() => ExportData();
     private void BD() => PrintToPdf("pdf");
-    private void Bd() => ShowDataFilterDialog();
-    private void BE() => ShowKanban();
-    private void Be() => ShowSheetGantt();
-    private void BF() => ExportCsvForActiveZone();
-    private void Bf() => ToggleSimulation();
     private void BG() => PrintToPdf("xlsx");
-    private void Bg() => ShowProjectSpreadsheet();
-    private void BH() => ShowSettingsDialog();
-    private void Bh() => ToggleTheme();
     private void BI() => ShowLicenseDialog(false);
-    private void Bi() => ToggleHoldPinMode();
     private void BJ() => CheckForUpdates(false);
-    private void Bj() => ShowShortcuts();
-    private void BK() => ShowAbout();
 }

@@ -6,8 +6,8 @@ using Zalroren.Services;
 
 namespace Zalroren.Forms;
 
-// Helpers of the settings dialog (MainForm.6.cs). Saving is the dialog closure's OnSaveClick
-// (BelroRio-Designer/Forms/MainForm.cs), a swatch click its CanvasColorOptionHandler.
+// Helpers of the settings dialog (MainForm.SettingsDialog.cs). Saving is the dialog closure's OnSaveClick
+// (MainForm.DialogHandlers.cs), a swatch click its CanvasColorOptionHandler.
 public partial class MainForm
 {
     // plan canvas background swatches (hex colours, as AppSettings.PlanCanvasBgColor keeps them)

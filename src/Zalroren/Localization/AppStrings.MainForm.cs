@@ -1,7 +1,7 @@
 namespace Zalroren.Services;
 
-// Texts of the main window: the hotkey notices and zone-template messages (Forms/MainForm.2.cs), and the menu
-// and toolbar texts of ApplyLanguage (f2-backup/Zalroren/Forms/MainForm.cs), where X is the English text and X_Ko
+// Texts of the main window: the hotkey notices and zone-template messages (Forms/MainForm.KeysAndDialogs.cs), and the menu
+// and toolbar texts of ApplyLanguage (MainForm.SheetPhotos.cs), where X is the English text and X_Ko
 // the one of the program's own language (in English mode X_Ko gives the English text too, because ApplyLanguage
 // passes it as LocalizationService.T's fallback).
 public static partial class AppStrings

@@ -8,7 +8,7 @@ namespace Zalroren.Services;
 public partial class PdfPrintService
 {
 	/// <summary>
-	/// The page state of one combined report (OnQueryPageSettings / OnPrintPage are in PdfPrintService.6.cs):
+	/// The page state of one combined report (OnQueryPageSettings / OnPrintPage are in PdfPrintService.Closures.cs):
 	/// the meeting minutes first, then for each sheet the sections in the order of PrintSection, each
 	/// section entered only when its option is on and it has rows.
 	/// </summary>
