@@ -364,7 +364,7 @@ namespace Zalroren.Forms
                     BackColor = ThemeManager.IsDark ? System.Drawing.Color.FromArgb(32, 64, 96) : System.Drawing.Color.FromArgb(41, 128, 185),
                     ForeColor = System.Drawing.Color.White, Font = new Font(JobSheetExportLabels.NotoSansFontName, 8.5f, FontStyle.Bold)
                 },
-                EnableHeadersVisualStyles = false, RowTemplate = { Height = 28 },
+                EnableHeadersVisualStyles = false, RowTemplate = { Height = RowHeight },
                 AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.None,
                 ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing,
                 ColumnHeadersHeight = 50
@@ -508,7 +508,7 @@ namespace Zalroren.Forms
                     rObj.DefaultCellStyle.BackColor = ThemeManager.IsDark ? System.Drawing.Color.FromArgb(32, 38, 50) : System.Drawing.Color.FromArgb(230, 236, 245);
                     rObj.DefaultCellStyle.ForeColor = ThemeManager.Primary;
                     rObj.DefaultCellStyle.Font = new Font(_dgTasks.Font, FontStyle.Bold);
-                    rObj.Height = 28;
+                    rObj.Height = RowHeight;
                 }
                 else
                 {
@@ -521,7 +521,7 @@ namespace Zalroren.Forms
                     var rObj = _dgTasks.Rows[rIdx];
                     rObj.DefaultCellStyle.BackColor = ThemeManager.GridRow;
                     rObj.DefaultCellStyle.ForeColor = ThemeManager.Text;
-                    rObj.Height = 28;
+                    rObj.Height = RowHeight;
                 }
             }
             UpdateVerticalScrollBars(); UpdateCollapsedBand();
@@ -578,7 +578,7 @@ namespace Zalroren.Forms
         {
             if (_dgTasks == null || _picGanttChart == null || _panelChartArea == null) return;
 
-            int visibleRows = Math.Max(1, (_dgTasks.Height - _dgTasks.ColumnHeadersHeight) / 28);
+            int visibleRows = Math.Max(1, (_dgTasks.Height - _dgTasks.ColumnHeadersHeight) / RowHeight);
             int maxV = Math.Max(0, _visibleGanttData.Count - visibleRows);
             
             if (_dsbVertical != null)
@@ -966,7 +966,7 @@ namespace Zalroren.Forms
             }
             else
             {
-                int visibleRows = (_dgTasks.Height - _dgTasks.ColumnHeadersHeight) / 28;
+                int visibleRows = (_dgTasks.Height - _dgTasks.ColumnHeadersHeight) / RowHeight;
                 if (newIdx >= firstIdx + visibleRows)
                 {
                     int target = Math.Max(0, newIdx - visibleRows + 1);
@@ -1106,20 +1106,20 @@ namespace Zalroren.Forms
                     int sid = _dgTasks?.CurrentRow?.Index ?? -1;
                     if (sid >= 0 && sid < _visibleGanttData.Count)
                     {
-                        int rY = sid * 28;
+                        int rY = sid * RowHeight;
                         using (SolidBrush rH = new SolidBrush(isDark ? Color.FromArgb(45, 55, 75) : Color.FromArgb(225, 238, 255)))
-                            g.FillRectangle(rH, 0, rY, w, 28);
+                            g.FillRectangle(rH, 0, rY, w, RowHeight);
                     }
 
                     for (int rIdx = 0; rIdx < _visibleGanttData.Count; rIdx++)
                     {
-                        GanttDataModel rd = _visibleGanttData[rIdx]; int rY = rIdx * 28;
+                        GanttDataModel rd = _visibleGanttData[rIdx]; int rY = rIdx * RowHeight;
                         if (rd.IsSeparator)
                         {
                             using (SolidBrush sbB = new SolidBrush(isDark ? Color.FromArgb(32, 38, 50) : Color.FromArgb(230, 236, 245)))
                             {
-                                g.FillRectangle(sbB, 0, rY, w, 28);
-                                g.DrawLine(gridPen, 0, rY + 28 - 1, w, rY + 28 - 1);
+                                g.FillRectangle(sbB, 0, rY, w, RowHeight);
+                                g.DrawLine(gridPen, 0, rY + RowHeight - 1, w, rY + RowHeight - 1);
                                 using (Font tf = new Font(JobSheetExportLabels.NotoSansFontName, 8.5f, FontStyle.Bold))
                                 using (SolidBrush pr = new SolidBrush(ThemeManager.Primary))
                                 {
@@ -1133,7 +1133,7 @@ namespace Zalroren.Forms
                             }
                             continue;
                         }
-                        g.DrawLine(gridPen, 0, rY + 28, w, rY + 28);
+                        g.DrawLine(gridPen, 0, rY + RowHeight, w, rY + RowHeight);
                         int sx = (rd.StartDate - _minDate).Days;
                         int hW = Math.Max(1, (rd.EndDate - rd.StartDate).Days + 1);
                         int barX = sx * _dayWidth;
@@ -1288,7 +1288,7 @@ namespace Zalroren.Forms
                 return;
             }
 
-            int ry = e.Y / 28;
+            int ry = e.Y / RowHeight;
             if (ry >= 0 && ry < _visibleGanttData.Count && _visibleGanttData[ry].IsSeparator)
             {
                 _picGanttChart.Cursor = Cursors.Hand;
@@ -1312,7 +1312,7 @@ namespace Zalroren.Forms
             }
             else
             {
-                int ry = e.Y / 28;
+                int ry = e.Y / RowHeight;
                 if (ry >= 0 && ry < _visibleGanttData.Count)
                 {
                     var rd = _visibleGanttData[ry];
