@@ -149,10 +149,10 @@ public class MainFormJobsCTests
         Pump();
         Assert.True(window.Canvas.SimulationDate!.Value.Date >= new DateTime(2026, 2, 10));
 
-        window.Call("OnOpenHelpClick", null, EventArgs.Empty);
+        window.Call("OnSimPlayClick", null, EventArgs.Empty);
         Assert.True(window.Get<System.Windows.Forms.Timer>("_simTimer").Enabled);
         Assert.Equal(0, track.Value);
-        window.Call("OnTestTimerTick", null, EventArgs.Empty);
+        window.Call("OnSimTimerTick", null, EventArgs.Empty);
         Assert.True(track.Value > 0);
 
         window.Call("OnCopyZoneClick", null, EventArgs.Empty);

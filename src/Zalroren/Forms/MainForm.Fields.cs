@@ -110,7 +110,6 @@ public partial class MainForm
     private ToolStripButton _redoButton { get => toolButton3; set => toolButton3 = value; }
     private List<ToolStripButton> _quickAccessButtons => toolButtons;
     private ToolStripDropDownButton? _quickAccessMenu { get => toolDropDown1; set => toolDropDown1 = value!; }
-    private bool _dashModeActive => stateFlag1;
     private bool _gMenuOpen { get => stateFlag1; set => stateFlag1 = value; }
     private bool _isMenuAccelActive { get => stateFlag2; set => stateFlag2 = value; }
 
@@ -127,12 +126,9 @@ public partial class MainForm
     private PlanPhoto? _maximizedPhoto => currentPhoto;
 
     // plan switcher in the status bar: previous, plan i/n drop-down, next
-    private ToolStripButton _planSlideShowBtn => toolButton4;
-    private ToolStripButton _exitFullScreenBtn { get => toolButton4; set => toolButton4 = value; }
-    private ToolStripDropDownButton _planPhotoDropdown => toolDropDown2;
-    private ToolStripDropDownButton _tabMonitorSwapBtn { get => toolDropDown2; set => toolDropDown2 = value; }
-    private ToolStripButton _planPrevBtn => toolButton5;
-    private ToolStripButton _minimizeBtn { get => toolButton5; set => toolButton5 = value; }
+    private ToolStripButton _planPrevBtn { get => toolButton4; set => toolButton4 = value; }
+    private ToolStripDropDownButton _planPhotoDropdown { get => toolDropDown2; set => toolDropDown2 = value; }
+    private ToolStripButton _planNextBtn { get => toolButton5; set => toolButton5 = value; }
 
     // drawing toolbar
     private ToolStripButton _btnManageViewport => viewportEditButton;
@@ -141,7 +137,6 @@ public partial class MainForm
     private ToolStripButton _btnDuplicateMode => toolButton7;
     private ToolStripButton _taskCalloutsButton => toolButton8;
     private ToolStripButton toolbarLabels => toolButton8;
-    private ToolStripButton _tsbEvidenceDoc => toolButton8;
     private ToolStripSplitButton _importSplitBtn { get => splitButton1; set => splitButton1 = value; }
 
     // status bar
@@ -168,23 +163,16 @@ public partial class MainForm
     private bool czt { get => stateFlag6; set => stateFlag6 = value; }
     private Label _collapseLabel { get => label1; set => label1 = value; }
 
-    // 4-D simulation bar: panel, play, timeline, date, range, speed (dab), close, timer, first and last day,
-    // playing
-    private Panel _simPanel => panel1;
-    private Panel _designerBottomBar { get => panel1; set => panel1 = value; }
-    private Button _simPlayButton => button1;
-    private Button _openHelpBtn { get => button1; set => button1 = value; }
-    private TrackBar _simTrackBar => trackBar1;
-    private TrackBar _testCmboBxTrackBar { get => trackBar1; set => trackBar1 = value; }
-    private Label _simCurrentDateLabel => label2;
-    private Label _zoneTitleLabel { get => label2; set => label2 = value; }
+    // 4-D simulation bar: panel, play, timeline, date, range, speed, close, timer, first and last day, playing
+    private Panel _simPanel { get => panel1; set => panel1 = value; }
+    private Button _simPlayButton { get => button1; set => button1 = value; }
+    private TrackBar _simTrackBar { get => trackBar1; set => trackBar1 = value; }
+    private Label _simCurrentDateLabel { get => label2; set => label2 = value; }
     private Label _simDateStrip => label3;
     private Label _pinCountLabel { get => label3; set => label3 = value; }
-    private ComboBox dab => comboBox1;
-    private ComboBox _levelCombo { get => comboBox1; set => comboBox1 = value; }
+    private ComboBox _simSpeedCombo { get => comboBox1; set => comboBox1 = value; }
     private Button _copyZoneBtn { get => button2; set => button2 = value; }
-    private System.Windows.Forms.Timer _simTimer => timer3;
-    private System.Windows.Forms.Timer _testTimer { get => timer3; set => timer3 = value; }
+    private System.Windows.Forms.Timer _simTimer { get => timer3; set => timer3 = value; }
     private DateTime _simStart { get => firstDate; set => firstDate = value; }
     private DateTime _simEnd { get => secondDate; set => secondDate = value; }
     private bool _simPlaying { get => stateFlag7; set => stateFlag7 = value; }

@@ -379,9 +379,9 @@ namespace Zalroren.Forms
         {
             if (_sheetTabControl == null || _sheetTabControl.SelectedIndex != 0 || _projectService.ActiveSheet == null)
             {
-                if (_planSlideShowBtn != null) _planSlideShowBtn.Visible = false;
-                if (_planPhotoDropdown != null) _planPhotoDropdown.Visible = false;
                 if (_planPrevBtn != null) _planPrevBtn.Visible = false;
+                if (_planPhotoDropdown != null) _planPhotoDropdown.Visible = false;
+                if (_planNextBtn != null) _planNextBtn.Visible = false;
                 // 入口2：参考底图工具栏
                 if (_btnManageViewport != null) _btnManageViewport.Visible = false;
                 return;
@@ -394,9 +394,9 @@ namespace Zalroren.Forms
 
             if (planCount == 0)
             {
-                if (_planSlideShowBtn != null) _planSlideShowBtn.Visible = false;
-                if (_planPhotoDropdown != null) _planPhotoDropdown.Visible = false;
                 if (_planPrevBtn != null) _planPrevBtn.Visible = false;
+                if (_planPhotoDropdown != null) _planPhotoDropdown.Visible = false;
+                if (_planNextBtn != null) _planNextBtn.Visible = false;
                 // 入口2：参考底图工具栏
                 if (_btnManageViewport != null) _btnManageViewport.Visible = false;
                 return;
@@ -407,15 +407,15 @@ namespace Zalroren.Forms
 
             bool showSwitcher = planCount >= 2;
 
-            if (_planSlideShowBtn != null)
-            {
-                _planSlideShowBtn.Visible = showSwitcher;
-                _planSlideShowBtn.Enabled = currentIndex > 0;
-            }
             if (_planPrevBtn != null)
             {
                 _planPrevBtn.Visible = showSwitcher;
-                _planPrevBtn.Enabled = currentIndex < planCount - 1;
+                _planPrevBtn.Enabled = currentIndex > 0;
+            }
+            if (_planNextBtn != null)
+            {
+                _planNextBtn.Visible = showSwitcher;
+                _planNextBtn.Enabled = currentIndex < planCount - 1;
             }
 
             string currentName = _currentPlanPhoto?.Name ?? (planCount > 0 ? sortedPlans[0].Name : _projectService.ActiveSheet.Name ?? LocalizationService.New);

@@ -44,9 +44,9 @@ public partial class MainForm
     private void OnMainTabsSelectedIndexChanged(object? sender, EventArgs e) => _actions.Tabs_SelectedIndexChanged(sender!, e);
 
     // ── status bar: plan switcher, zoom ──
-    private void OnExitFullScreenClick(object? sender, EventArgs e) => _actions.StepBack_Click(sender!, e);
-    private void OnMinimizeClick(object? sender, EventArgs e) => _actions.StepForward_Click(sender!, e);
-    private void OnTabMonitorSwapDropDownOpening(object? sender, EventArgs e) => InitPlanPhotoSwitcherMenu();
+    private void OnPlanPrevClick(object? sender, EventArgs e) => _actions.StepBack_Click(sender!, e);
+    private void OnPlanNextClick(object? sender, EventArgs e) => _actions.StepForward_Click(sender!, e);
+    private void OnPlanPhotoDropDownOpening(object? sender, EventArgs e) => InitPlanPhotoSwitcherMenu();
     private void OnStatusActionClick(object? sender, EventArgs e) => ManageSheetPhotosFromStatusBar_Click();
     private void OnFillPlanFromToolsClick(object? sender, EventArgs e) => _actions.MenuAction23_Click(sender!, e);
     private void OnStatusStripLayout(object? sender, LayoutEventArgs e) => _actions.StatusStrip_Layout(sender!, e);
@@ -118,11 +118,11 @@ public partial class MainForm
     private void OnCollapseLabelClick(object? sender, EventArgs e) => _actions.ToggleButtonLabel_Click(sender!, e);
     private void OnCollapseLabelMouseEnter(object? sender, EventArgs e) => _actions.ToggleButton_MouseEnter(sender!, e);
     private void OnCollapseLabelMouseLeave(object? sender, EventArgs e) => _actions.ToggleButton_MouseLeave(sender!, e);
-    private void OnOpenHelpClick(object? sender, EventArgs e) => ToggleSimPlay();
+    private void OnSimPlayClick(object? sender, EventArgs e) => ToggleSimPlay();
     private void OnCopyZoneClick(object? sender, EventArgs e) => _actions.CloseSimulation_Click(sender!, e);
     private void OnLevelComboChanged(object? sender, EventArgs e) => _actions.SimulationSpeed_SelectedIndexChanged(sender!, e);
     private void OnTrackBarValueChanged(object? sender, EventArgs e) => _actions.SimulationTrack_ValueChanged(sender!, e);
-    private void OnTestTimerTick(object? sender, EventArgs e) => _actions.SimulationTimer_Tick(sender!, e);
+    private void OnSimTimerTick(object? sender, EventArgs e) => _actions.SimulationTimer_Tick(sender!, e);
 
     // ── pin list ──
     private PinPlanMarkup GetPinMarkup(Pin pin) => _actions.GetActiveMarkup(pin);

@@ -159,7 +159,7 @@ public partial class MainForm : Form
         // ── Spring (pushes the following items to the right) ──
         _peripheralStatusLabel = new ToolStripStatusLabel { Spring = true };
 
-        _exitFullScreenBtn = new ToolStripButton("", null, OnExitFullScreenClick)
+        _planPrevBtn = new ToolStripButton("", null, OnPlanPrevClick)
         {
             DisplayStyle = ToolStripItemDisplayStyle.Text,
             ToolTipText  = LocalizationService.IsEnglish ? "" : "",
@@ -168,7 +168,7 @@ public partial class MainForm : Form
             Visible      = false
         };
 
-        _tabMonitorSwapBtn = new ToolStripDropDownButton("")
+        _planPhotoDropdown = new ToolStripDropDownButton("")
         {
             DisplayStyle        = ToolStripItemDisplayStyle.Text,
             ToolTipText         = LocalizationService.IsEnglish ? "" : "",
@@ -177,9 +177,9 @@ public partial class MainForm : Form
             ShowDropDownArrow   = false,
             Visible             = false
         };
-        _tabMonitorSwapBtn.DropDownOpening += OnTabMonitorSwapDropDownOpening;
+        _planPhotoDropdown.DropDownOpening += OnPlanPhotoDropDownOpening;
 
-        _minimizeBtn = new ToolStripButton("i", null, OnMinimizeClick)
+        _planNextBtn = new ToolStripButton("i", null, OnPlanNextClick)
         {
             DisplayStyle = ToolStripItemDisplayStyle.Text,
             ToolTipText  = LocalizationService.IsEnglish ? "" : "",
@@ -272,9 +272,9 @@ public partial class MainForm : Form
 
         _statusStrip.Items.Add(_statusCountLabel);
         _statusStrip.Items.Add(_peripheralStatusLabel);
-        _statusStrip.Items.Add(_exitFullScreenBtn);
-        _statusStrip.Items.Add(_tabMonitorSwapBtn);
-        _statusStrip.Items.Add(_minimizeBtn);
+        _statusStrip.Items.Add(_planPrevBtn);
+        _statusStrip.Items.Add(_planPhotoDropdown);
+        _statusStrip.Items.Add(_planNextBtn);
         _statusStrip.Items.Add(_statusRightLabel);
         _statusStrip.Items.Add(_statusActionBtn);
         _statusStrip.Items.Add(_fillPlanFromToolsBtn);
@@ -413,38 +413,38 @@ public partial class MainForm : Form
         collapseStrip.Controls.Add(_collapseLabel);
 
         // ── Bottom bar of the designer area ───────────────────────────────────
-        _designerBottomBar = new Panel { Dock = DockStyle.Bottom, Height = 44, BackColor = ThemeManager.SurfaceAlt, Visible = false, Padding = new Padding(8, 6, 8, 6) };
-        _openHelpBtn = new Button { Text = "i", Width = 40, Dock = DockStyle.Left, FlatStyle = FlatStyle.Flat, Font = new Font("Segoe UI", 9.5f, FontStyle.Bold), BackColor = ThemeManager.Primary, ForeColor = System.Drawing.Color.White };
-        _openHelpBtn.Click += OnOpenHelpClick;
+        _simPanel = new Panel { Dock = DockStyle.Bottom, Height = 44, BackColor = ThemeManager.SurfaceAlt, Visible = false, Padding = new Padding(8, 6, 8, 6) };
+        _simPlayButton = new Button { Text = "i", Width = 40, Dock = DockStyle.Left, FlatStyle = FlatStyle.Flat, Font = new Font("Segoe UI", 9.5f, FontStyle.Bold), BackColor = ThemeManager.Primary, ForeColor = System.Drawing.Color.White };
+        _simPlayButton.Click += OnSimPlayClick;
         _copyZoneBtn = new Button { Text = "⎘", Width = 32, Dock = DockStyle.Right, FlatStyle = FlatStyle.Flat, Font = new Font("Segoe UI", 8.5f, FontStyle.Bold), ForeColor = ThemeManager.TextMuted };
         _copyZoneBtn.Click += OnCopyZoneClick;
-        _levelCombo = new Zalroren.Services.DarkComboBox { Width = 60, Dock = DockStyle.Right, DropDownStyle = ComboBoxStyle.DropDownList, Font = new Font("Segoe UI", 8.5f) };
-        _levelCombo.Items.AddRange(new object[] { "", "", "" });
-        _levelCombo.SelectedIndex = 0;
-        _levelCombo.SelectedIndexChanged += OnLevelComboChanged;
+        _simSpeedCombo = new Zalroren.Services.DarkComboBox { Width = 60, Dock = DockStyle.Right, DropDownStyle = ComboBoxStyle.DropDownList, Font = new Font("Segoe UI", 8.5f) };
+        _simSpeedCombo.Items.AddRange(new object[] { "", "", "" });
+        _simSpeedCombo.SelectedIndex = 0;
+        _simSpeedCombo.SelectedIndexChanged += OnLevelComboChanged;
         _pinCountLabel = new Label { Dock = DockStyle.Right, Width = 140, TextAlign = ContentAlignment.MiddleRight, Font = new Font("Segoe UI", 8f), ForeColor = ThemeManager.TextMuted };
-        _zoneTitleLabel = new Label { Dock = DockStyle.Left, Width = 130, TextAlign = ContentAlignment.MiddleLeft, Font = new Font("Segoe UI", 9f, FontStyle.Bold), ForeColor = ThemeManager.Text };
-        _testCmboBxTrackBar = new TrackBar
+        _simCurrentDateLabel = new Label { Dock = DockStyle.Left, Width = 130, TextAlign = ContentAlignment.MiddleLeft, Font = new Font("Segoe UI", 9f, FontStyle.Bold), ForeColor = ThemeManager.Text };
+        _simTrackBar = new TrackBar
         {
             Dock       = DockStyle.Fill,
             Minimum    = 0,
             Maximum    = 100,
             TickStyle  = TickStyle.None
         };
-        _testCmboBxTrackBar.ValueChanged += OnTrackBarValueChanged;
+        _simTrackBar.ValueChanged += OnTrackBarValueChanged;
 
-        _testTimer = new System.Windows.Forms.Timer { Interval = 400 };
-        _testTimer.Tick += OnTestTimerTick;
+        _simTimer = new System.Windows.Forms.Timer { Interval = 400 };
+        _simTimer.Tick += OnSimTimerTick;
 
-        _designerBottomBar.Controls.Add(_testCmboBxTrackBar);
-        _designerBottomBar.Controls.Add(_zoneTitleLabel);
-        _designerBottomBar.Controls.Add(_openHelpBtn);
-        _designerBottomBar.Controls.Add(_pinCountLabel);
-        _designerBottomBar.Controls.Add(_levelCombo);
-        _designerBottomBar.Controls.Add(_copyZoneBtn);
+        _simPanel.Controls.Add(_simTrackBar);
+        _simPanel.Controls.Add(_simCurrentDateLabel);
+        _simPanel.Controls.Add(_simPlayButton);
+        _simPanel.Controls.Add(_pinCountLabel);
+        _simPanel.Controls.Add(_simSpeedCombo);
+        _simPanel.Controls.Add(_copyZoneBtn);
 
         designerPanel.Controls.Add(_floorPlanControl);
-        designerPanel.Controls.Add(_designerBottomBar);
+        designerPanel.Controls.Add(_simPanel);
         designerPanel.Controls.Add(collapseStrip);
         designerPanel.Controls.Add(designerToolbar);
 

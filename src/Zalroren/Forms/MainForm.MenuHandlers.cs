@@ -321,7 +321,7 @@ public partial class MainForm : Form
                 return;
             }
 
-            int centerWidth = ((Host._planSlideShowBtn.Visible ? Host._planSlideShowBtn.Width : 0) + (Host._planPhotoDropdown.Visible ? Host._planPhotoDropdown.Width : 0) + (Host._planPrevBtn.Visible ? Host._planPrevBtn.Width : 0));
+            int centerWidth = ((Host._planPrevBtn.Visible ? Host._planPrevBtn.Width : 0) + (Host._planPhotoDropdown.Visible ? Host._planPhotoDropdown.Width : 0) + (Host._planNextBtn.Visible ? Host._planNextBtn.Width : 0));
             int sideWidth = Math.Max(0, (width - centerWidth) / 2);
             Host._statusLabel.AutoSize = false;
             Host._statusLabel.Width = Math.Max(20, sideWidth - 6);
@@ -691,7 +691,7 @@ public partial class MainForm : Form
         {
             if (Host._simTimer != null)
             {
-                Host._simTimer.Interval = Host.dab.SelectedIndex switch
+                Host._simTimer.Interval = Host._simSpeedCombo.SelectedIndex switch
                 {
                     1 => 200, 
                     2 => 80, 

@@ -173,13 +173,13 @@ public partial class MainForm : Form
     /// <summary>작업 말풍선 표시 상태에 맞춰 툴바 버튼 텍스트 갱신</summary>
     private void UpdateTaskCalloutsButtonText()
     {
-        if (_tsbEvidenceDoc == null) return;
+        if (_taskCalloutsButton == null) return;
         if (_floorPlanControl != null && _floorPlanControl.ShowTaskCallouts)
         {
-            _tsbEvidenceDoc.Text = Zalroren.Services.LocalizationService.T(Zalroren.Services.AppStrings.Toolbar_HideCallouts, Zalroren.Services.AppStrings.Toolbar_HideCallouts_Ko);
+            _taskCalloutsButton.Text = Zalroren.Services.LocalizationService.T(Zalroren.Services.AppStrings.Toolbar_HideCallouts, Zalroren.Services.AppStrings.Toolbar_HideCallouts_Ko);
             return;
         }
-        _tsbEvidenceDoc.Text = Zalroren.Services.LocalizationService.T(Zalroren.Services.AppStrings.Toolbar_ShowCallouts, Zalroren.Services.AppStrings.Toolbar_ShowCallouts_Ko);
+        _taskCalloutsButton.Text = Zalroren.Services.LocalizationService.T(Zalroren.Services.AppStrings.Toolbar_ShowCallouts, Zalroren.Services.AppStrings.Toolbar_ShowCallouts_Ko);
     }
 
     public void ApplyLanguage()

@@ -375,7 +375,7 @@ public partial class MainForm : Form
 
     private void PhotoView_DrawDashOverlay(Graphics g)
     {
-        if (!_dashModeActive || _menuStrip == null) return;
+        if (!_gMenuOpen || _menuStrip == null) return;
 
         using var mapleBrush = new SolidBrush(Color.FromArgb(255, 235, 59));
         using var brownPen = new Pen(Color.FromArgb(120, 95, 0), 1f);
