@@ -810,17 +810,17 @@ public partial class MainForm : Form
 
     public void TogglePinList()
     {
-        if (!czt)
+        if (!_pinListCollapsed)
         {
             panelWidth = Math.Max(180, splitContainer.Width - splitContainer.SplitterDistance);
-            czt = true;
+            _pinListCollapsed = true;
             splitContainer.Panel2Collapsed = true;
             if (_collapseLabel != null)
                 _collapseLabel.Text = aua.ben.xh();
         }
         else
         {
-            czt = false;
+            _pinListCollapsed = false;
             splitContainer.Panel2Collapsed = false;
             try
             {

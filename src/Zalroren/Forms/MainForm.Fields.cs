@@ -102,10 +102,10 @@ public partial class MainForm
     private ToolStripMenuItem _aboutMenuItem { get => menuItem37; set => menuItem37 = value; }
     private ToolStripMenuItem _dataMenuItem => menuItem38;
     private ToolStripMenuItem _recentProjectsMenu => menuItem39;
-    private ToolStripMenuItem cyw => menuItem40;
+    private ToolStripMenuItem _managePlanPhotosMenuItem => menuItem40;
 
     // quick-access bar: toolButton1..3 are its save, undo and redo buttons
-    private ToolStripButton cxf { get => toolButton1; set => toolButton1 = value; }
+    private ToolStripButton _saveButton { get => toolButton1; set => toolButton1 = value; }
     private ToolStripButton _undoButton { get => toolButton2; set => toolButton2 = value; }
     private ToolStripButton _redoButton { get => toolButton3; set => toolButton3 = value; }
     private List<ToolStripButton> _quickAccessButtons => toolButtons;
@@ -157,10 +157,10 @@ public partial class MainForm
     private ToolStripStatusLabel _statusRightLabel { get => statusLabel3; set => statusLabel3 = value; }
     private ToolStripStatusLabel _autosaveStatusLabel => statusLabel3;
 
-    // zoom lock, pin list collapsed (czt) and its width, collapse label
+    // zoom lock, pin list collapsed (_pinListCollapsed) and its width, collapse label
     private bool _zoomLocked { get => stateFlag5; set => stateFlag5 = value; }
     private bool _isManualLocked { get => stateFlag5; set => stateFlag5 = value; }
-    private bool czt { get => stateFlag6; set => stateFlag6 = value; }
+    private bool _pinListCollapsed { get => stateFlag6; set => stateFlag6 = value; }
     private Label _collapseLabel { get => label1; set => label1 = value; }
 
     // 4-D simulation bar: panel, play, timeline, date, range, speed, close, timer, first and last day, playing

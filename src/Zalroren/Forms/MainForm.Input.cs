@@ -24,7 +24,7 @@ public partial class MainForm : Form
                         ToolTipText = (LocalizationService.IsEnglish ? ben.aBU() : ben.aBt()) + shortcutHint,
                         Tag = new Action(Bk)
                     };
-                    cxf = button;
+                    _saveButton = button;
                     break;
                 case var _ when commandKey == ben.aed():
                     button = new ToolStripButton(ben.aew(), null, D)

@@ -76,7 +76,7 @@ public partial class MainForm
             _viewItem1.Checked = floorPlanControl.HeatmapMode;
             _viewItem2.Checked = !floorPlanControl.ShowTaskCallouts;
             menuItem16.Checked = panel1.Visible;
-            _showMarkupDialogMenuItem.Checked = !czt;
+            _showMarkupDialogMenuItem.Checked = !_pinListCollapsed;
             menuItem19.Checked = floorPlanControl.OrthoMode;
             menuItem18.Checked = floorPlanControl.ZoomLocked;
             _fullScreenMenuItem.Checked = isFullScreen;
@@ -260,7 +260,7 @@ public partial class MainForm
         _zoomMenuItem1.Text = L("Kích thước thật (100%)", "Actual size (100%)");
         _zoomMenuItem2.Text = L(aua.ben.Le(), "Fit page");
         _zoomMenuItem3.Text = L(aua.ben.LG(), "Fit width");
-        _collapseLabel.Text = czt ? aua.ben.xh() : aua.ben.xI();
+        _collapseLabel.Text = _pinListCollapsed ? aua.ben.xh() : aua.ben.xI();
         if (!_simPlaying) _simPlayButton.Text = aua.ben.xI();
         _copyZoneBtn.Text = "✕";
         _simSpeedCombo.Items[0] = "1×";

@@ -375,7 +375,7 @@ public partial class MainForm : Form
 
         internal void SheetMenu_DropDownOpening(object sender, EventArgs e)
         {
-            Host.cyw.Enabled = Host.projectService.ActiveSheet != null && Host.projectService.ActiveSheet.Photos.Count >= 2;
+            Host._managePlanPhotosMenuItem.Enabled = Host.projectService.ActiveSheet != null && Host.projectService.ActiveSheet.Photos.Count >= 2;
         }
 
         internal void AddPoint_Click(object sender, EventArgs e)
