@@ -355,7 +355,7 @@ public partial class ZoneTabControl : UserControl
         internal string GetHeader(string key, string fallback)
         {
             string value;
-            if (!Owner.efe.ColumnHeaders.TryGetValue(key, out value))
+            if (!Owner._pin.ColumnHeaders.TryGetValue(key, out value))
             {
                 return Zalroren.Services.LocalizationService.T(aua.ben.VE() + key, fallback);
             }
@@ -387,8 +387,8 @@ public partial class ZoneTabControl : UserControl
             string text2 = ZoneTabControl.B((Zalroren.Services.LocalizationService.IsEnglish ? aua.ben.aUb() : aua.ben.aUB()) + HeaderText + aua.ben.wf(), HeaderText);
             if (text2 != null)
             {
-                Owner.efe.ColumnHeaders[Column.Name] = text2;
-                Owner.efg.MarkDirty();
+                Owner._pin.ColumnHeaders[Column.Name] = text2;
+                Owner._projectService.MarkDirty();
                 Owner.l();
             }
         }
@@ -423,8 +423,8 @@ public partial class ZoneTabControl : UserControl
             ParentLookupPair lookup = new ParentLookupPair();
             lookup.First = first;
             lookup.Second = second;
-            string text = !lookup.First.ParentTaskId.HasValue ? aua.ben.BG() : (Owner.efe.Tasks.Find(lookup.IsFirstParent)?.Title ?? aua.ben.BG());
-            string text2 = !lookup.Second.ParentTaskId.HasValue ? aua.ben.BG() : (Owner.efe.Tasks.Find(lookup.IsSecondParent)?.Title ?? aua.ben.BG());
+            string text = !lookup.First.ParentTaskId.HasValue ? aua.ben.BG() : (Owner._pin.Tasks.Find(lookup.IsFirstParent)?.Title ?? aua.ben.BG());
+            string text2 = !lookup.Second.ParentTaskId.HasValue ? aua.ben.BG() : (Owner._pin.Tasks.Find(lookup.IsSecondParent)?.Title ?? aua.ben.BG());
             if (!Ascending)
             {
                 return string.Compare(text2, text, StringComparison.CurrentCultureIgnoreCase);
@@ -461,8 +461,8 @@ public partial class ZoneTabControl : UserControl
 
         internal int CompareStart(TaskItem first, TaskItem second)
         {
-            DateTime? effectiveStartDate = first.GetEffectiveStartDate(Owner.efe.Tasks);
-            DateTime? effectiveStartDate2 = second.GetEffectiveStartDate(Owner.efe.Tasks);
+            DateTime? effectiveStartDate = first.GetEffectiveStartDate(Owner._pin.Tasks);
+            DateTime? effectiveStartDate2 = second.GetEffectiveStartDate(Owner._pin.Tasks);
             if (!effectiveStartDate.HasValue && !effectiveStartDate2.HasValue)
             {
                 return 0;
@@ -503,8 +503,8 @@ public partial class ZoneTabControl : UserControl
 
         internal int CompareEnd(TaskItem first, TaskItem second)
         {
-            DateTime? effectiveEndDate = first.GetEffectiveEndDate(Owner.efe.Tasks);
-            DateTime? effectiveEndDate2 = second.GetEffectiveEndDate(Owner.efe.Tasks);
+            DateTime? effectiveEndDate = first.GetEffectiveEndDate(Owner._pin.Tasks);
+            DateTime? effectiveEndDate2 = second.GetEffectiveEndDate(Owner._pin.Tasks);
             if (!effectiveEndDate.HasValue && !effectiveEndDate2.HasValue)
             {
                 return 0;
@@ -649,7 +649,7 @@ public partial class ZoneTabControl : UserControl
         {
             try
             {
-                using SolidBrush brush = new SolidBrush(ColorTranslator.FromHtml(Owner.efe.HexColor));
+                using SolidBrush brush = new SolidBrush(ColorTranslator.FromHtml(Owner._pin.HexColor));
                 e.Graphics.FillRectangle(brush, 2, 2, 19, 19);
                 using Pen pen = new Pen(ThemeManager.IsDark ? Color.FromArgb(200, 255, 255, 255) : Color.FromArgb(120, 0, 0, 0));
                 e.Graphics.DrawRectangle(pen, 2, 2, 19, 19);
@@ -661,21 +661,21 @@ public partial class ZoneTabControl : UserControl
 
         internal void OnColorClick(object sender, EventArgs e)
         {
-            using ThemedColorDialog themedColorDialog = new ThemedColorDialog(ColorTranslator.FromHtml(Owner.efe.HexColor), LocalizationService.IsEnglish ? aua.ben.aUc() : aua.ben.aUC());
+            using ThemedColorDialog themedColorDialog = new ThemedColorDialog(ColorTranslator.FromHtml(Owner._pin.HexColor), LocalizationService.IsEnglish ? aua.ben.aUc() : aua.ben.aUC());
             if (themedColorDialog.ShowDialog(Owner) == DialogResult.OK)
             {
-                Owner.efe.HexColor = ColorTranslator.ToHtml(themedColorDialog.SelectedColor);
-                Owner.efg.MarkDirty();
-                Owner.efu.Invalidate();
-                Owner.efa?.Invoke(Owner.efe);
-                Owner.egu?.Invalidate();
+                Owner._pin.HexColor = ColorTranslator.ToHtml(themedColorDialog.SelectedColor);
+                Owner._projectService.MarkDirty();
+                Owner._toggleButton.Invalidate();
+                Owner.efa?.Invoke(Owner._pin);
+                Owner._pictureBox?.Invalidate();
             }
         }
 
         internal void OnNameChanged(object sender, EventArgs e)
         {
-            Owner.efe.Name = Owner.efq.Text.Trim();
-            Owner.efg.MarkDirty();
+            Owner._pin.Name = Owner.txtZoneName.Text.Trim();
+            Owner._projectService.MarkDirty();
             Owner.efb?.Invoke();
         }
 
@@ -686,9 +686,9 @@ public partial class ZoneTabControl : UserControl
 
         internal void OnHeaderResize(object sender, EventArgs e)
         {
-            if (Owner.efx != null)
+            if (Owner._filterButton != null)
             {
-                Owner.efx.Location = new Point(Math.Max(180, HeaderPanel.Width - Owner.efx.Width - 6), 36);
+                Owner._filterButton.Location = new Point(Math.Max(180, HeaderPanel.Width - Owner._filterButton.Width - 6), 36);
             }
         }
 
@@ -728,12 +728,12 @@ public partial class ZoneTabControl : UserControl
 
         internal void OnSplitterMoved(object sender, SplitterEventArgs e)
         {
-            if (Owner.ehz <= 1.02f)
+            if (Owner._zoneZoom <= 1.02f)
             {
-                Owner.ehz = 1f;
+                Owner._zoneZoom = 1f;
                 Owner.eia = PointF.Empty;
             }
-            Owner.egu?.Invalidate();
+            Owner._pictureBox?.Invalidate();
         }
     }
 

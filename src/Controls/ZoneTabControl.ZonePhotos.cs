@@ -427,7 +427,7 @@ public partial class ZoneTabControl : UserControl
         _planImage?.Dispose();
         _planImage = null;
         _planImageShown = false;
-        _planditional = null;
+        _planMarkup = null;
         _planPinOwner = _pin;
         _planAttachment = null;
 
@@ -441,7 +441,7 @@ public partial class ZoneTabControl : UserControl
 
         var isAvatar = (_projectService.ActiveSheet.Photos.Count > 0
             && _projectService.ActiveSheet.Photos[0].Id == photo.Id) || photo.IsAvatar;
-        if (attached) _planditional = owner.GetPlanMarkup(photo.Id, isAvatar);
+        if (attached) _planMarkup = owner.GetPlanMarkup(photo.Id, isAvatar);
         var path = photo.ImagePath;
         if (string.IsNullOrEmpty(path))
             path = _projectService.ActiveSheet.ImagePath;

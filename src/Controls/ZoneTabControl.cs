@@ -47,7 +47,7 @@ namespace Zalroren.Controls
                 BackColor = Color.Transparent
             };
 
-            ehg = new Button
+            _btnPrevZone = new Button
             {
                 Text = AppIcon.Previous,
                 Location = new Point(2, 2),
@@ -58,12 +58,12 @@ namespace Zalroren.Controls
                 Font = new Font(AppIcon.FontFamilyName, 9f, FontStyle.Bold),
                 Cursor = Cursors.Hand
             };
-            ehg.FlatAppearance.BorderColor = ThemeManager.Border;
-            ehg.FlatAppearance.BorderSize = 1;
-            ehj.SetToolTip(ehg, LocalizationService.IsEnglish ? AppIcon.ArrowLeft : AppIcon.PreviousPin);
-            ehg.Click += d;
+            _btnPrevZone.FlatAppearance.BorderColor = ThemeManager.Border;
+            _btnPrevZone.FlatAppearance.BorderSize = 1;
+            _btnAddTaskTooltip.SetToolTip(_btnPrevZone, LocalizationService.IsEnglish ? AppIcon.ArrowLeft : AppIcon.PreviousPin);
+            _btnPrevZone.Click += d;
 
-            ehf = new Button
+            btnLegend = new Button
             {
                 Text = AppIcon.Next,
                 Location = new Point(38, 2),
@@ -74,11 +74,11 @@ namespace Zalroren.Controls
                 Font = new Font(AppIcon.FontFamilyName, 9f, FontStyle.Regular),
                 Cursor = Cursors.Hand
             };
-            ehf.FlatAppearance.BorderColor = ThemeManager.Border;
-            ehf.FlatAppearance.BorderSize = 1;
-            ehf.Click += E;
+            btnLegend.FlatAppearance.BorderColor = ThemeManager.Border;
+            btnLegend.FlatAppearance.BorderSize = 1;
+            btnLegend.Click += E;
 
-            switchArrows.Controls.AddRange(new Control[] { ehg, ehf });
+            switchArrows.Controls.AddRange(new Control[] { _btnPrevZone, btnLegend });
 
             ehb = new Label
             {
@@ -91,7 +91,7 @@ namespace Zalroren.Controls
                 Padding = new Padding(6, 0, 0, 0)
             };
 
-            ehr = new Panel
+            _zoneNavBar = new Panel
             {
                 Dock = DockStyle.Right,
                 Width = 174,
@@ -100,7 +100,7 @@ namespace Zalroren.Controls
                 Visible = false
             };
 
-            ehs = new Button
+            _zonePrevBtn = new Button
             {
                 Text = AppIcon.ExpandHorizontal,
                 Location = new Point(0, 2),
@@ -111,10 +111,10 @@ namespace Zalroren.Controls
                 Font = new Font(AppIcon.FontFamilyName, 7.5f, FontStyle.Bold),
                 Cursor = Cursors.Hand
             };
-            ehs.FlatAppearance.BorderColor = ThemeManager.Border;
-            ehs.Click += e;
+            _zonePrevBtn.FlatAppearance.BorderColor = ThemeManager.Border;
+            _zonePrevBtn.Click += e;
 
-            eht = new Button
+            _zonePicBtn = new Button
             {
                 Text = AppIcon.Fit,
                 Location = new Point(26, 2),
@@ -125,10 +125,10 @@ namespace Zalroren.Controls
                 Font = new Font(AppIcon.FontFamilyName, 8f, FontStyle.Bold),
                 Cursor = Cursors.Hand
             };
-            eht.FlatAppearance.BorderColor = ThemeManager.Border;
-            eht.Click += F;
+            _zonePicBtn.FlatAppearance.BorderColor = ThemeManager.Border;
+            _zonePicBtn.Click += F;
 
-            ehu = new Button
+            _zoneNextBtn = new Button
             {
                 Text = AppIcon.Collapse,
                 Location = new Point(150, 2),
@@ -139,14 +139,14 @@ namespace Zalroren.Controls
                 Font = new Font(AppIcon.FontFamilyName, 7.5f, FontStyle.Bold),
                 Cursor = Cursors.Hand
             };
-            ehu.FlatAppearance.BorderColor = ThemeManager.Border;
-            ehu.Click += f;
+            _zoneNextBtn.FlatAppearance.BorderColor = ThemeManager.Border;
+            _zoneNextBtn.Click += f;
 
-            ehr.Controls.AddRange(new Control[] { ehs, eht, ehu });
+            _zoneNavBar.Controls.AddRange(new Control[] { _zonePrevBtn, _zonePicBtn, _zoneNextBtn });
 
             name.Controls.Add(ehb);
             name.Controls.Add(switchArrows);
-            name.Controls.Add(ehr);
+            name.Controls.Add(_zoneNavBar);
             ehb.BringToFront();
 
             // Info bar
@@ -158,7 +158,7 @@ namespace Zalroren.Controls
                 Padding = new Padding(4, 3, 4, 3)
             };
 
-            ehe = new Button
+            _removeZoneImageButton = new Button
             {
                 Text = AppIcon.Add,
                 Dock = DockStyle.Right,
@@ -169,11 +169,11 @@ namespace Zalroren.Controls
                 ForeColor = ThemeManager.TextMuted,
                 Cursor = Cursors.Hand
             };
-            ehe.FlatAppearance.BorderColor = ThemeManager.Border;
-            ehe.FlatAppearance.BorderSize = 1;
-            ehe.MouseEnter += G;
-            ehe.MouseLeave += g;
-            ehe.Click += H;
+            _removeZoneImageButton.FlatAppearance.BorderColor = ThemeManager.Border;
+            _removeZoneImageButton.FlatAppearance.BorderSize = 1;
+            _removeZoneImageButton.MouseEnter += G;
+            _removeZoneImageButton.MouseLeave += g;
+            _removeZoneImageButton.Click += H;
 
             Panel detailBar = new Panel
             {
@@ -213,7 +213,7 @@ namespace Zalroren.Controls
             detailBar.Controls.Add(ehc);
             detailBar.Controls.Add(ehd);
 
-            egj = new Button
+            btnAddTask = new Button
             {
                 Text = AppIcon.AddPrefix + (LocalizationService.IsEnglish ? AppIcon.TaskShort : AppIcon.Subtask),
                 Dock = DockStyle.Left,
@@ -224,9 +224,9 @@ namespace Zalroren.Controls
                 ForeColor = ThemeManager.Text,
                 Cursor = Cursors.Hand
             };
-            egj.FlatAppearance.BorderColor = ThemeManager.Border;
-            egj.FlatAppearance.BorderSize = 1;
-            egj.Click += i;
+            btnAddTask.FlatAppearance.BorderColor = ThemeManager.Border;
+            btnAddTask.FlatAppearance.BorderSize = 1;
+            btnAddTask.Click += i;
 
             Panel leftSpacer = new Panel
             {
@@ -234,7 +234,7 @@ namespace Zalroren.Controls
                 Width = 4
             };
 
-            ehi = new CheckBox
+            _chkShowSeqNos = new CheckBox
             {
                 Text = AppIcon.Show,
                 Dock = DockStyle.Left,
@@ -246,12 +246,12 @@ namespace Zalroren.Controls
                 Padding = new Padding(6, 4, 0, 0),
                 Cursor = Cursors.Hand
             };
-            ehi.FlatAppearance.BorderColor = ThemeManager.Border;
-            ehj.SetToolTip(ehi, LocalizationService.IsEnglish ? AppIcon.ShowTasksToggle : AppIcon.ShowAssignedTasksTooltip);
+            _chkShowSeqNos.FlatAppearance.BorderColor = ThemeManager.Border;
+            _btnAddTaskTooltip.SetToolTip(_chkShowSeqNos, LocalizationService.IsEnglish ? AppIcon.ShowTasksToggle : AppIcon.ShowAssignedTasksTooltip);
 
-            bar.Controls.Add(ehi);
+            bar.Controls.Add(_chkShowSeqNos);
             bar.Controls.Add(leftSpacer);
-            bar.Controls.Add(egj);
+            bar.Controls.Add(btnAddTask);
             bar.Controls.Add(detailBar);
             Panel rightSpacer = new Panel
             {
@@ -259,30 +259,30 @@ namespace Zalroren.Controls
                 Width = 4
             };
             bar.Controls.Add(rightSpacer);
-            bar.Controls.Add(ehe);
+            bar.Controls.Add(_removeZoneImageButton);
 
-            egu = new ZoneCanvasBox
+            _pictureBox = new ZoneCanvasBox
             {
                 Dock = DockStyle.Fill,
                 BackColor = ThemeManager.CanvasBg,
                 TabStop = true,
                 AllowDrop = true
             };
-            egu.Resize += J;
-            egu.MouseEnter += j;
-            egu.Paint += A;
-            egu.MouseDown += a;
-            egu.MouseMove += B;
-            egu.MouseUp += b;
-            egu.MouseDoubleClick += C;
-            egu.MouseWheel += A;
-            egu.KeyDown += A;
+            _pictureBox.Resize += J;
+            _pictureBox.MouseEnter += j;
+            _pictureBox.Paint += A;
+            _pictureBox.MouseDown += a;
+            _pictureBox.MouseMove += B;
+            _pictureBox.MouseUp += b;
+            _pictureBox.MouseDoubleClick += C;
+            _pictureBox.MouseWheel += A;
+            _pictureBox.KeyDown += A;
 
             // Drag & Drop on the image area
-            egu.DragEnter += A;
-            egu.DragOver += a;
-            egu.DragLeave += A;
-            egu.DragDrop += B;
+            _pictureBox.DragEnter += A;
+            _pictureBox.DragOver += a;
+            _pictureBox.DragLeave += A;
+            _pictureBox.DragDrop += B;
 
             // Also accept drops on the content panel (header area too)
             egw.AllowDrop = true;
@@ -292,25 +292,25 @@ namespace Zalroren.Controls
             egw.DragLeave += A;
             egw.DragDrop += B;
 
-            egw.Controls.Add(egu);
+            egw.Controls.Add(_pictureBox);
             egw.Controls.Add(name);
             egw.Controls.Add(bar);
             egv.Controls.Add(egw);
-            egv.Controls.Add(egx);
+            egv.Controls.Add(_leftPane);
         }
 
         private void b()
         {
-            egx = new Panel
+            _leftPane = new Panel
             {
                 Dock = DockStyle.Right,
                 Width = 16,
                 BackColor = ThemeManager.SurfaceAlt,
                 Cursor = Cursors.Hand
             };
-            egx.Paint += B;
+            _leftPane.Paint += B;
 
-            egy = new Label
+            _toggleLabel = new Label
             {
                 Text = AppIcon.ExpandHorizontal,
                 AutoSize = false,
@@ -320,13 +320,13 @@ namespace Zalroren.Controls
                 ForeColor = ThemeManager.TextMuted,
                 Cursor = Cursors.Hand
             };
-            egy.Click += k;
+            _toggleLabel.Click += k;
 
-            egx.Click += L;
-            egy.MouseEnter += l;
-            egy.MouseLeave += M;
+            _leftPane.Click += L;
+            _toggleLabel.MouseEnter += l;
+            _toggleLabel.MouseLeave += M;
 
-            egx.Controls.Add(egy);
+            _leftPane.Controls.Add(_toggleLabel);
 
         }
 
@@ -338,107 +338,107 @@ namespace Zalroren.Controls
             if (!egz)
             {
                 // Collapse content
-                eha = Math.Max(150, efo.SplitterDistance);
+                eha = Math.Max(150, _splitContainer.SplitterDistance);
                 egz = true;
                 egw.Visible = false;
-                efo.SplitterDistance = 18;
-                if (egy != null) egy.Text = AppIcon.Collapse;
+                _splitContainer.SplitterDistance = 18;
+                if (_toggleLabel != null) _toggleLabel.Text = AppIcon.Collapse;
             }
             else
             {
                 // Expand
                 egz = false;
                 egw.Visible = true;
-                efo.SplitterDistance = Math.Max(200, eha);
-                if (egy != null) egy.Text = AppIcon.ExpandHorizontal;
+                _splitContainer.SplitterDistance = Math.Max(200, eha);
+                if (_toggleLabel != null) _toggleLabel.Text = AppIcon.ExpandHorizontal;
             }
         }
 
         public void FitImage(bool persist = true)
         {
-            ehz = 1f;
+            _zoneZoom = 1f;
             eia = PointF.Empty;
-            if (ehq != null)
+            if (_currentPhoto != null)
             {
-                ehq.Zoom = 1f;
-                ehq.PanX = 0f;
-                ehq.PanY = 0f;
+                _currentPhoto.Zoom = 1f;
+                _currentPhoto.PanX = 0f;
+                _currentPhoto.PanY = 0f;
             }
-            if (efe != null)
+            if (_pin != null)
             {
-                efe.ZoneZoom = 1f;
-                efe.ZonePanX = 0f;
-                efe.ZonePanY = 0f;
+                _pin.ZoneZoom = 1f;
+                _pin.ZonePanX = 0f;
+                _pin.ZonePanY = 0f;
             }
             if (persist)
-                efg?.MarkDirty();
-            egu?.Invalidate();
+                _projectService?.MarkDirty();
+            _pictureBox?.Invalidate();
         }
 
         public void ResetView() => FitImage();
 
         private void A(float y)
         {
-            if (efi == null || egu.Width <= 0 || egu.Height <= 0)
+            if (_zoneImage == null || _pictureBox.Width <= 0 || _pictureBox.Height <= 0)
                 return;
 
-            Point zoomPoint = new Point(egu.Width / 2, egu.Height / 2);
+            Point zoomPoint = new Point(_pictureBox.Width / 2, _pictureBox.Height / 2);
             MouseEventArgs argMouse = new MouseEventArgs(MouseButtons.None, 0, zoomPoint.X, zoomPoint.Y, y > 1f ? 120 : -120);
-            this.A(egu, argMouse);
+            this.A(_pictureBox, argMouse);
         }
 
         private void C()
         {
             if (ehb == null) return;
-            if (ehh || efi == null)
+            if (_isTogglingImage || _zoneImage == null)
             {
                 ehb.Text = LocalizationService.IsEnglish ? AppIcon.NoImageHeader : AppIcon.WithoutAttachmentHeader;
                 return;
             }
-            Guid selected = ehq?.Id ?? Guid.Empty;
-            bool isAvatar = efe.Photos.Count > 0 && efe.Photos[0].Id == selected;
-            int assigned = efe.Tasks.Count(t => t.GetPhotoMarkup(selected, isAvatar).PinX >= 0);
-            string pName = ehq?.Name ?? AppIcon.Avatar;
+            Guid selected = _currentPhoto?.Id ?? Guid.Empty;
+            bool isAvatar = _pin.Photos.Count > 0 && _pin.Photos[0].Id == selected;
+            int assigned = _pin.Tasks.Count(t => t.GetPhotoMarkup(selected, isAvatar).PinX >= 0);
+            string pName = _currentPhoto?.Name ?? AppIcon.Avatar;
             string baseText = LocalizationService.IsEnglish ? AppIcon.NoImage : AppIcon.WithoutAttachment;
             if (!string.IsNullOrEmpty(pName)) baseText += AppIcon.OpenParen + pName + AppIcon.CloseParen;
             string taskText = LocalizationService.IsEnglish
-                ? $"{AppIcon.TaskCountPrefix}{assigned}{AppIcon.Slash}{efe.Tasks.Count}{AppIcon.TasksSuffix}"
-                : $"{AppIcon.TaskCountPrefix}{assigned}{AppIcon.Slash}{efe.Tasks.Count}{AppIcon.SubtasksSuffix}";
+                ? $"{AppIcon.TaskCountPrefix}{assigned}{AppIcon.Slash}{_pin.Tasks.Count}{AppIcon.TasksSuffix}"
+                : $"{AppIcon.TaskCountPrefix}{assigned}{AppIcon.Slash}{_pin.Tasks.Count}{AppIcon.SubtasksSuffix}";
             ehb.Text = baseText + AppIcon.Separator + taskText;
         }
 
         private void c()
         {
-            ehh = !ehh;
+            _isTogglingImage = !_isTogglingImage;
 
-            if (ehh)
+            if (_isTogglingImage)
             {
                 A(false);
             }
 
             D();
             C();
-            egu.Invalidate();
+            _pictureBox.Invalidate();
         }
 
         private void D()
         {
-            if (ehf == null) return;
-            ehf.Text = AppIcon.Next;
-            if (ehh)
+            if (btnLegend == null) return;
+            btnLegend.Text = AppIcon.Next;
+            if (_isTogglingImage)
             {
-                ehf.ForeColor = Color.FromArgb(46, 204, 113);
-                ehf.BackColor = ThemeManager.IsDark ? Color.FromArgb(40, 70, 50) : Color.FromArgb(215, 245, 225);
-                ehf.FlatAppearance.BorderColor = Color.FromArgb(46, 204, 113);
+                btnLegend.ForeColor = Color.FromArgb(46, 204, 113);
+                btnLegend.BackColor = ThemeManager.IsDark ? Color.FromArgb(40, 70, 50) : Color.FromArgb(215, 245, 225);
+                btnLegend.FlatAppearance.BorderColor = Color.FromArgb(46, 204, 113);
             }
             else
             {
-                ehf.ForeColor = ThemeManager.Text;
-                ehf.BackColor = ThemeManager.SurfaceAlt;
-                ehf.FlatAppearance.BorderColor = ThemeManager.Border;
+                btnLegend.ForeColor = ThemeManager.Text;
+                btnLegend.BackColor = ThemeManager.SurfaceAlt;
+                btnLegend.FlatAppearance.BorderColor = ThemeManager.Border;
             }
 
-            ehj.SetToolTip(ehf, ehh
+            _btnAddTaskTooltip.SetToolTip(btnLegend, _isTogglingImage
                 ? (LocalizationService.IsEnglish ? AppIcon.OriginalImageSize : AppIcon.RestoreOriginalImageSize)
                 : (LocalizationService.IsEnglish ? AppIcon.CompleteImage : AppIcon.FitWholeImage));
         }
@@ -446,7 +446,7 @@ namespace Zalroren.Controls
 
         private void A(Control y)
         {
-            efe.EnsurePhotosInitialized();
+            _pin.EnsurePhotosInitialized();
 
             ContextMenuStrip z = new ContextMenuStrip
             {
@@ -460,7 +460,7 @@ namespace Zalroren.Controls
             z.Items.Add(LocalizationService.IsEnglish ? AppIcon.RemoveImage : AppIcon.RemoveAttachment, null, n);
             z.Items.Add(new ToolStripSeparator());
             ToolStripMenuItem toggleItem = new ToolStripMenuItem(LocalizationService.T(AppIcon.VisibleTasks, AppIcon.VisibleTasksInverted), null, O);
-            toggleItem.Enabled = efe.Photos != null && efe.Photos.Count >= 2;
+            toggleItem.Enabled = _pin.Photos != null && _pin.Photos.Count >= 2;
             z.Items.Add(toggleItem);
 
             ThemeManager.ApplyMenuItems(z.Items);
@@ -471,29 +471,29 @@ namespace Zalroren.Controls
 
         private void d()
         {
-            efe.EnsurePhotosInitialized();
+            _pin.EnsurePhotosInitialized();
 
             // Save current zoom of active photo before opening manager
-            if (ehq != null)
+            if (_currentPhoto != null)
             {
-                ehq.Zoom = ehz;
-                ehq.PanX = eia.X;
-                ehq.PanY = eia.Y;
+                _currentPhoto.Zoom = _zoneZoom;
+                _currentPhoto.PanX = eia.X;
+                _currentPhoto.PanY = eia.Y;
             }
 
-            using var mgr = new PhotosManageForm(efe, efg, ehq?.Id);
+            using var mgr = new PhotosManageForm(_pin, _projectService, _currentPhoto?.Id);
             mgr.ShowDialog(this);
 
-            if (mgr.HasChanges || mgr.SelectedPhotoId != ehq?.Id)
+            if (mgr.HasChanges || mgr.SelectedPhotoId != _currentPhoto?.Id)
             {
                 if (mgr.SelectedPhotoId.HasValue)
-                    ehq = efe.Photos.FirstOrDefault(p => p.Id == mgr.SelectedPhotoId.Value);
+                    _currentPhoto = _pin.Photos.FirstOrDefault(p => p.Id == mgr.SelectedPhotoId.Value);
 
-                if (ehq == null)
-                    ehq = efe.GetAvatarPhoto();
+                if (_currentPhoto == null)
+                    _currentPhoto = _pin.GetAvatarPhoto();
 
-                efg.MarkDirty();
-                efg.RecordSnapshot();
+                _projectService.MarkDirty();
+                _projectService.RecordSnapshot();
                 G();
             }
 
@@ -502,17 +502,17 @@ namespace Zalroren.Controls
 
         private void A(ZonePhoto? y)
         {
-            if (ehq == y) return;
+            if (_currentPhoto == y) return;
 
             // Save current zoom state of active photo
-            if (ehq != null)
+            if (_currentPhoto != null)
             {
-                ehq.Zoom = ehz;
-                ehq.PanX = eia.X;
-                ehq.PanY = eia.Y;
+                _currentPhoto.Zoom = _zoneZoom;
+                _currentPhoto.PanX = eia.X;
+                _currentPhoto.PanY = eia.Y;
             }
 
-            ehq = y;
+            _currentPhoto = y;
             G();
         }
 
@@ -520,12 +520,12 @@ namespace Zalroren.Controls
 
         private void A(int y)
         {
-            efe.EnsurePhotosInitialized();
-            if (efe.Photos.Count <= 1) return;
+            _pin.EnsurePhotosInitialized();
+            if (_pin.Photos.Count <= 1) return;
 
             // Use ordered list for cycle
-            var ordered = efe.Photos.OrderBy(p => p.SortOrder).ToList();
-            int currentIdx = ehq != null ? ordered.IndexOf(ehq) : 0;
+            var ordered = _pin.Photos.OrderBy(p => p.SortOrder).ToList();
+            int currentIdx = _currentPhoto != null ? ordered.IndexOf(_currentPhoto) : 0;
             if (currentIdx < 0) currentIdx = 0;
 
             int step = y;

@@ -12,142 +12,75 @@ namespace Zalroren.Controls;
 public partial class ZoneTabControl
 {
     // ── Fields under the pieces' names ────────────────────────────────────────
-    private Pin _pin => efe;
-    private Pin _zone => efe;
-    private Pin currentZone { get => efe; set => efe = value; }
-    private Pin _apin => efe;
-    private Pin pin => efe;
-    private Pin _section => efe;
-    private ProjectService _projectService => efg;
-    private ProjectService _project => efg;
-    private ProjectService projectService => efg;
-    private ProjectService _aprojectService => efg;
-    private Image? _keyplanImage => efh;
-    private Image? _zoneImage { get => efi; set => efi = value; }
-    private Image? _image => efi;
-    private Image? _originalImage => efi;
-    private Image? _processedImage { get => efi; set => efi = value; }
-    private Image? _planImage { get => efj; set => efj = value; }
-    private Image? _keyplanDisplayImage => efj;
-    private bool _planImageShown { get => efk; set => efk = value; }
-    private PinPlanMarkup? _planditional { get => efl; set => efl = value; }
-    private Pin? _planPinOwner { get => efm; set => efm = value; }
-    private PlanPhoto? _planAttachment { get => efn; set => efn = value; }
-    private SplitContainer _splitContainer => efo;
-    private ScrollableDataGridView _taskGrid { get => efp; set => efp = value; }
-    private ScrollableDataGridView zoneGridView => efp;
-    private ScrollableDataGridView dgvTasks => efp;
-    private ScrollableDataGridView _dataGridView => efp;
-    private ScrollableDataGridView _grid => efp;
-    private ScrollableDataGridView dataGridView => efp;
-    private ScrollableDataGridView grid => efp;
-    private TextBox txtZoneName => efq;
-    private TextBox _nameLabel => efq;
-    private TextBox _txtSearch => efq;
-    private ProgressBar _progressBar => efr;
-    private Label _progressLabel => efs;
-    private CheckBox chkShowCompleted => eft;
-    private CheckBox _chkShowAllResults => eft;
-    private Button _toggleButton => efu;
-    private ToolStripButton btnExport => efv;
-    private ToolStripButton btnOpenFolder => efw;
-    private Button _filterButton => efx;
-    private Button _settingsButton => efx;
-    private ToolStripButton? _shapeBtn => efy;
-    private ToolStripButton? _btnCutPaste => efy;
-    private bool _isCutMode { get => efz; set => efz = value; }
-    private ToolStripSplitButton btnWorkAssign => ega;
-    private ToolStripButton btnManageDropdown => egb;
-    private DateTimePicker _datePicker { get => egc; set => egc = value; }
-    private DateTimePicker dateCalendar => egc;
-    private DateTimePicker _inlineCalendar => egc;
-    private DataGridViewCell? editingDateCell { get => egd; set => egd = value; }
-    private DataGridViewCell? _calendarTargetCell { get => egd; set => egd = value; }
-    private int _dragSourceIndex => egf;
-    private int _dragRowIndex { get => egf; set => egf = value; }
-    private int _dragOverIndex => egh;
-    private int _dropTargetRowIndex { get => egh; set => egh = value; }
-    private bool _dropAbove { get => ege; set => ege = value; }
-    private Point _dragStartPoint { get => egg; set => egg = value; }
-    private bool _isDraggingOver { get => egi; set => egi = value; }
-    private Button btnAddTask => egj;
-    private Button _btnClearFilter => egj;
-    private PinShapeType _selectedShape { get => egk; set => egk = value; }
-    private PinShapeType _focusedTaskShapeType => egk;
-    private PinShapeType _drawingShape => egk;
-    private PinShapeType _acurrentShapeType => egk;
-    private bool _isDrawing { get => egl; set => egl = value; }
-    private bool _isDrawingTaskShape { get => egl; set => egl = value; }
-    private bool _aisDrawingShape => egl;
-    private Point? _drawStart { get => egm; set => egm = value; }
-    private Point? _taskDrawStart { get => egm; set => egm = value; }
-    private Point? _adrawStartPos => egm;
-    private Point? _drawCurrentCursor { get => egn; set => egn = value; }
-    private Point? _taskDrawEnd { get => egn; set => egn = value; }
-    private Point? _adrawEndPos => egn;
-    private Point? _tracking { get => egp; set => egp = value; }
-    private Point? _taskDrawMousePos { get => egp; set => egp = value; }
-    private Point? _lastMouseMoveLocation { get => egp; set => egp = value; }
-    private Point? _alastFreehandPos => egp;
-    private List<PointF> _markupPoints => ego;
-    private List<PointF> _currentTaskPoints => ego;
-    private List<PointF> _currentDrawingPoints => ego;
-    private List<PointF> _adrawPoints => ego;
-    private string? _hotkeyHudTitle { get => egq; set => egq = value; }
-    private string? _hotkeyHudHotkey { get => egr; set => egr = value; }
-    private string? _hotkeyHudIcon { get => egs; set => egs = value; }
-    private System.Windows.Forms.Timer _hotkeyHudHideTimer { get => eho; set => eho = value; }
-    private System.Windows.Forms.Timer _progressAnimTimer => eho;
-    private bool _showHotkeyHud { get => ehp; set => ehp = value; }
-    private bool _progressAnimRunning { get => ehp; set => ehp = value; }
-    private PictureBox _pictureBox => egu;
-    private PictureBox _ximageBox => egu;
-    private PictureBox _avatarBox => egu;
-    private PictureBox _grpCanvas => egu;
-    private PictureBox picTaskMap => egu;
-    private Panel _leftPane => egx;
-    private Label _toggleLabel => egy;
-    private Button _removeZoneImageButton => ehe;
-    private Button _uploadZoneImageButton => ehe;
-    private Button btnFullScreen => ehe;
-    private Button? btnLegend => ehf;
-    private Button _btnPrevZone => ehg;
-    private Button btnResetView => ehg;
-    private bool _isTogglingImage { get => ehh; set => ehh = value; }
-    private bool _showPlaceholder => ehh;
-    private CheckBox? _chkShowSeqNos => ehi;
-    private CheckBox? _chkAttachToZone => ehi;
-    private bool _showSeqNos => egt;
-    private string? _filterColumn { get => ehl; set => ehl = value; }
-    private string? _filterValue { get => ehm; set => ehm = value; }
-    private string? _hiddenColumnsSnapshot { get => ehn; set => ehn = value; }
-    private string? _pendingSnapshot { get => ehn; set => ehn = value; }
-    private ZonePhoto? _currentPhoto { get => ehq; set => ehq = value; }
-    private ZonePhoto? _activePhoto => ehq;
-    private ZonePhoto? _zonePhoto { get => ehq; set => ehq = value; }
-    private ZonePhoto? _aactivePhoto => ehq;
-    private Panel _zoneNavBar => ehr;
-    private Button _zonePrevBtn => ehs;
-    private Button _zonePicBtn => eht;
-    private Button _zoneNextBtn => ehu;
-    private System.Windows.Forms.ToolTip _btnAddTaskTooltip => ehj;
-    private (TaskItem Task, TaskMarkup? Extra)? _draggedTaskMarkup { get => ehw; set => ehw = value; }
-    private Point _taskDragLastMousePos { get => ehx; set => ehx = value; }
-    private bool _taskShapeWasDragged { get => ehy; set => ehy = value; }
-    private bool _isDraggingPin => ehy;
-    private Point _taskPanStart { get => eib; set => eib = value; }
-    private bool _isPanningTask { get => eic; set => eic = value; }
-    private float _zoneZoom { get => ehz; set => ehz = value; }
-    private float _taskZoomLevel => ehz;
-    private float zoneZoom { get => ehz; set => ehz = value; }
-    private float _zoomLevel { get => ehz; set => ehz = value; }
-    private float _zoom => ehz;
+    private Pin _zone => _pin;
+    private Pin currentZone { get => _pin; set => _pin = value; }
+    private Pin _apin => _pin;
+    private Pin pin => _pin;
+    private Pin _section => _pin;
+    private ProjectService _project => _projectService;
+    private ProjectService projectService => _projectService;
+    private ProjectService _aprojectService => _projectService;
+    private Image? _image => _zoneImage;
+    private Image? _originalImage => _zoneImage;
+    private Image? _processedImage { get => _zoneImage; set => _zoneImage = value; }
+    private Image? _keyplanDisplayImage => _planImage;
+    private ScrollableDataGridView zoneGridView => _taskGrid;
+    private ScrollableDataGridView dgvTasks => _taskGrid;
+    private ScrollableDataGridView _dataGridView => _taskGrid;
+    private ScrollableDataGridView _grid => _taskGrid;
+    private ScrollableDataGridView dataGridView => _taskGrid;
+    private ScrollableDataGridView grid => _taskGrid;
+    private TextBox _nameLabel => txtZoneName;
+    private TextBox _txtSearch => txtZoneName;
+    private CheckBox _chkShowAllResults => chkShowCompleted;
+    private Button _settingsButton => _filterButton;
+    private ToolStripButton? _btnCutPaste => _shapeBtn;
+    private DateTimePicker dateCalendar => _datePicker;
+    private DateTimePicker _inlineCalendar => _datePicker;
+    private DataGridViewCell? _calendarTargetCell { get => editingDateCell; set => editingDateCell = value; }
+    private int _dragRowIndex { get => _dragSourceIndex; set => _dragSourceIndex = value; }
+    private int _dropTargetRowIndex { get => _dragOverIndex; set => _dragOverIndex = value; }
+    private Button _btnClearFilter => btnAddTask;
+    private PinShapeType _focusedTaskShapeType => _selectedShape;
+    private PinShapeType _drawingShape => _selectedShape;
+    private PinShapeType _acurrentShapeType => _selectedShape;
+    private bool _isDrawingTaskShape { get => _isDrawing; set => _isDrawing = value; }
+    private bool _aisDrawingShape => _isDrawing;
+    private Point? _taskDrawStart { get => _drawStart; set => _drawStart = value; }
+    private Point? _adrawStartPos => _drawStart;
+    private Point? _taskDrawEnd { get => _drawCurrentCursor; set => _drawCurrentCursor = value; }
+    private Point? _adrawEndPos => _drawCurrentCursor;
+    private Point? _taskDrawMousePos { get => _tracking; set => _tracking = value; }
+    private Point? _lastMouseMoveLocation { get => _tracking; set => _tracking = value; }
+    private Point? _alastFreehandPos => _tracking;
+    private List<PointF> _currentTaskPoints => _markupPoints;
+    private List<PointF> _currentDrawingPoints => _markupPoints;
+    private List<PointF> _adrawPoints => _markupPoints;
+    private System.Windows.Forms.Timer _progressAnimTimer => _hotkeyHudHideTimer;
+    private bool _progressAnimRunning { get => _showHotkeyHud; set => _showHotkeyHud = value; }
+    private PictureBox _ximageBox => _pictureBox;
+    private PictureBox _avatarBox => _pictureBox;
+    private PictureBox _grpCanvas => _pictureBox;
+    private PictureBox picTaskMap => _pictureBox;
+    private Button _uploadZoneImageButton => _removeZoneImageButton;
+    private Button btnFullScreen => _removeZoneImageButton;
+    private Button btnResetView => _btnPrevZone;
+    private bool _showPlaceholder => _isTogglingImage;
+    private CheckBox? _chkAttachToZone => _chkShowSeqNos;
+    private string? _pendingSnapshot { get => _hiddenColumnsSnapshot; set => _hiddenColumnsSnapshot = value; }
+    private ZonePhoto? _activePhoto => _currentPhoto;
+    private ZonePhoto? _zonePhoto { get => _currentPhoto; set => _currentPhoto = value; }
+    private ZonePhoto? _aactivePhoto => _currentPhoto;
+    private bool _isDraggingPin => _taskShapeWasDragged;
+    private float _taskZoomLevel => _zoneZoom;
+    private float zoneZoom { get => _zoneZoom; set => _zoneZoom = value; }
+    private float _zoomLevel { get => _zoneZoom; set => _zoneZoom = value; }
+    private float _zoom => _zoneZoom;
     private ref PointF _zonePan => ref eia;
     private ref PointF _taskPanOffset => ref eia;
     private ref PointF zonePan => ref eia;
     private ref PointF _zoomAnchor => ref eia;
     private ref PointF _panOffset => ref eia;
-    private static List<TaskItem> _taskClipboard { get => eid; set => eid = value; }
     private Action<string>? _onStatusMessage => StatusPromptRequested;
     private Action<string>? StatusChanged => StatusPromptRequested;
     private Action<ZonePhoto>? _onPhotoChanged => CurrentPhotoChanged;
@@ -228,13 +161,13 @@ public partial class ZoneTabControl
     private void m(object? s, EventArgs e) => AddTask();
     private void N(object? s, EventArgs e) => BrowseAndAttachZoneImage();
     private void n(object? s, EventArgs e) => OnDeleteCurrentZonePhoto();
-    private void O(object? s, EventArgs e) { if (ehi != null) ehi.Checked = !ehi.Checked; }
+    private void O(object? s, EventArgs e) { if (_chkShowSeqNos != null) _chkShowSeqNos.Checked = !_chkShowSeqNos.Checked; }
     private void c(object? s, EventArgs e) => OnAvatarVisibleChanged(s, e);
     private void D(object? s, EventArgs e) => OnZoneTabResize(s, e);
     private void q() => ExportTasksToExcel();
     private void r() => OpenDataFolder();
     private void v() => ManageColumns();
-    private void OpenZoneDataPanel() => OnSettingsClick(efx, EventArgs.Empty);
+    private void OpenZoneDataPanel() => OnSettingsClick(_filterButton, EventArgs.Empty);
     private void ExportTasksToCSV() => ExportCsv();
     private void HotkeyHudHideTimer_Tick(object? s, EventArgs e) => OnProgressAnimTimerTick(s, e);
 
@@ -334,7 +267,7 @@ public partial class ZoneTabControl
     private void RefreshPredecessorChoices() => PopulateWorkPersonComboBox();
     private void PopulateDropdowns() => PopulateWorkPersonComboBox();
     private void RenumberTasks() { EnsureOrderIndex(); UpdateOrderNumbers(); }
-    private void RefreshTaskMarkers() => egu?.Invalidate();
+    private void RefreshTaskMarkers() => _pictureBox?.Invalidate();
     private void ClearFloorPlan() => RefreshTaskMarkers();
     private void RefreshAfterTaskDeletion() => RefreshTaskMarkers();
     private void AutoUpdateRainbow() => RefreshTaskMarkers();
@@ -347,7 +280,7 @@ public partial class ZoneTabControl
     private void ShowRowActions(TaskItem task, DataGridViewRow row) => ShowImageGallery(task, row);
     private void commitCalendarDate() => CloseInlineCalendar();
     private bool CommitInlineEdits() => ExtendTaskByRightClick();
-    private void ApplyEmptyDateChange() => efp.EndEdit();
+    private void ApplyEmptyDateChange() => _taskGrid.EndEdit();
     private void ApplyDailyReportToTask(TaskItem task, string value) => HandlePredecessorChange(task, value);
     private void CopySelection() => CopySelectionToClipboard();
     private void PasteFromClipboard() => HandlePasteClipboard();
@@ -362,13 +295,13 @@ public partial class ZoneTabControl
     private void OpenTaskMemoForWrite(TaskItem task) => ShowNotesEditor(task, RowOf(task)!);
     private void ShowTaskDropdown(TaskItem task, DataGridViewRow row) => SelectTaskInGrid(task);
     private void ShowTaskDropdownForTask(TaskItem task) => SelectTaskInGrid(task);
-    private string GetColumnHeader(string name) => GetColText(name, efp.Columns[name].HeaderText);
+    private string GetColumnHeader(string name) => GetColText(name, _taskGrid.Columns[name].HeaderText);
 
     // ── Members no piece defines, written from their callers ──────────────────
-    internal Pin Zone => efe;
-    internal ProjectService Service => efg;
+    internal Pin Zone => _pin;
+    internal ProjectService Service => _projectService;
 
-    private DataGridViewRow? RowOf(TaskItem task) => efp.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == task);
+    private DataGridViewRow? RowOf(TaskItem task) => _taskGrid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == task);
 
     private void DeleteTask(TaskItem task)
     {
@@ -379,37 +312,37 @@ public partial class ZoneTabControl
     private void EditTaskShape(TaskItem task)
     {
         SelectTaskInGrid(task);
-        var key = ehq?.Id ?? Guid.Empty;
-        SetTool(task.GetPhotoMarkup(key, efe.Photos.Count > 0 && efe.Photos[0].Id == key).ShapeType);
+        var key = _currentPhoto?.Id ?? Guid.Empty;
+        SetTool(task.GetPhotoMarkup(key, _pin.Photos.Count > 0 && _pin.Photos[0].Id == key).ShapeType);
     }
 
     private void DeleteFocusedTaskPin()
     {
         var task = GetFocusedTask();
         if (task == null) return;
-        var key = ehq?.Id ?? Guid.Empty;
-        var pm = task.GetPhotoMarkup(key, efe.Photos.Count > 0 && efe.Photos[0].Id == key);
+        var key = _currentPhoto?.Id ?? Guid.Empty;
+        var pm = task.GetPhotoMarkup(key, _pin.Photos.Count > 0 && _pin.Photos[0].Id == key);
         if (pm.PinX < 0 || pm.PinY < 0) return;
-        efg.RecordSnapshot();
+        _projectService.RecordSnapshot();
         pm.ShapeType = PinShapeType.Point;
         pm.PinX = -1; pm.PinY = -1;
         pm.RelWidth = -1; pm.RelHeight = -1;
         pm.RelPoints = null;
-        if (ehq != null && ehq.IsAvatar)
+        if (_currentPhoto != null && _currentPhoto.IsAvatar)
             task.SyncLegacyMarkupFromPhoto(key);
-        efg.MarkDirty();
-        egu.Invalidate();
+        _projectService.MarkDirty();
+        _pictureBox.Invalidate();
     }
 
     private void ToggleAnimation()
     {
         _isPlaying = !_isPlaying;
-        egu.Invalidate();
+        _pictureBox.Invalidate();
     }
 
     private void ToggleRowExpanded(TaskItem task)
     {
-        var rows = efp.Rows.Cast<DataGridViewRow>().Where(r => r.Tag is TaskItem t && IsDescendant(t, task)).ToList();
+        var rows = _taskGrid.Rows.Cast<DataGridViewRow>().Where(r => r.Tag is TaskItem t && IsDescendant(t, task)).ToList();
         bool show = rows.Any(r => !r.Visible);
         foreach (var row in rows)
         {
@@ -419,41 +352,41 @@ public partial class ZoneTabControl
 
     private void ExtendStartDateByDay(TaskItem task, DataGridViewRow row)
     {
-        var start = task.GetEffectiveStartDate(efe.Tasks);
+        var start = task.GetEffectiveStartDate(_pin.Tasks);
         if (!start.HasValue || task.IsStartDateLocked) return;
-        efg.RecordSnapshot();
+        _projectService.RecordSnapshot();
         task.StartDate = start.Value.AddDays(-1);
         if (task.EndDate.HasValue)
             task.DurationDays = (task.EndDate.Value.Date - task.StartDate.Value.Date).Days + 1;
-        efg.MarkDirty();
+        _projectService.MarkDirty();
         PopulateRow(row, task);
     }
 
     private void ExtendEndDateByDay(TaskItem task, DataGridViewRow row)
     {
-        var end = task.GetEffectiveEndDate(efe.Tasks);
+        var end = task.GetEffectiveEndDate(_pin.Tasks);
         if (!end.HasValue) return;
-        efg.RecordSnapshot();
+        _projectService.RecordSnapshot();
         task.EndDate = end.Value.AddDays(1);
-        var start = task.GetEffectiveStartDate(efe.Tasks);
+        var start = task.GetEffectiveStartDate(_pin.Tasks);
         if (start.HasValue)
             task.DurationDays = (task.EndDate.Value.Date - start.Value.Date).Days + 1;
-        efg.MarkDirty();
+        _projectService.MarkDirty();
         PopulateRow(row, task);
     }
 
     private void ClearColumnValues(string columnName, string header)
     {
-        if (!efp.Columns.Contains(columnName)) return;
-        efp.ClearSelection();
-        foreach (DataGridViewRow row in efp.Rows)
+        if (!_taskGrid.Columns.Contains(columnName)) return;
+        _taskGrid.ClearSelection();
+        foreach (DataGridViewRow row in _taskGrid.Rows)
             if (row.Visible) row.Cells[columnName].Selected = true;
         ClearSelectedCells();
     }
 
     private void OpenDataFolder()
     {
-        try { Process.Start(new ProcessStartInfo(efg.EnsureDataFolder()) { UseShellExecute = true }); }
+        try { Process.Start(new ProcessStartInfo(_projectService.EnsureDataFolder()) { UseShellExecute = true }); }
         catch (Exception ex) { ThemedMessageBox.Show(ex.Message, aua.ben.QZ(), MessageBoxButtons.OK, MessageBoxIcon.Error); }
     }
 
@@ -463,7 +396,7 @@ public partial class ZoneTabControl
         using var dlg = new SaveFileDialog
         {
             Filter = AppText.FileFilterXlsx,
-            FileName = efe.Name + AppText.FileNameTasksXlsxSuffix
+            FileName = _pin.Name + AppText.FileNameTasksXlsxSuffix
         };
         if (dlg.ShowDialog(this) != DialogResult.OK) return;
         try
@@ -479,7 +412,7 @@ public partial class ZoneTabControl
 
     private void WriteTasksWorkbook(string path)
     {
-        var columns = efp.Columns.Cast<DataGridViewColumn>()
+        var columns = _taskGrid.Columns.Cast<DataGridViewColumn>()
             .Where(c => c.Visible && c is not DataGridViewButtonColumn)
             .OrderBy(c => c.DisplayIndex).ToList();
         using var workbook = new XLWorkbook();
@@ -491,7 +424,7 @@ public partial class ZoneTabControl
         }
         sheet.Row(1).Style.Font.Bold = true;
         int r = 2;
-        foreach (DataGridViewRow row in efp.Rows)
+        foreach (DataGridViewRow row in _taskGrid.Rows)
         {
             if (row.Tag is not TaskItem) continue;
             for (int c = 0; c < columns.Count; c++)

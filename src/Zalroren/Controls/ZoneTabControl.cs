@@ -19,108 +19,108 @@ namespace Zalroren.Controls
         public event Action<Pin>? NoteContentChanged;
         public event Action<string>? StatusPromptRequested;
 
-        private Pin efe;
+        private Pin _pin;
         private string? eff;
-        private readonly ProjectService efg;
-        private Image? efh;
-        private Image? efi;
-        private Image? efj;
-        private bool efk;
-        private PinPlanMarkup? efl;
-        private Pin? efm;
-        private PlanPhoto? efn;
-        private SplitContainer efo;
-        private ScrollableDataGridView efp;
-        private TextBox efq;
-        private ProgressBar efr;
-        private Label efs;
-        private CheckBox eft;
-        private Button efu;
-        private ToolStripButton efv;
-        private ToolStripButton efw;
-        private Button efx;
-        private ToolStripButton efy;
-        private bool efz;
-        private ToolStripSplitButton ega;
-        private ToolStripButton egb;
-        private DateTimePicker egc;
-        private DataGridViewCell? egd;
-        private int egf = -1;
-        private int egh = -1;
-        private bool ege;
-        private Point egg;
-        private bool egi;
-        private Button egj;
-        private PinShapeType egk;
-        private bool egl;
-        private Point? egm;
-        private Point? egn;
-        private Point? egp;
-        private string? egq;
-        private string? egr;
-        private string? egs;
-        private List<PointF> ego = new List<PointF>();
-        private PictureBox egu;
+        private readonly ProjectService _projectService;
+        private Image? _keyplanImage;
+        private Image? _zoneImage;
+        private Image? _planImage;
+        private bool _planImageShown;
+        private PinPlanMarkup? _planMarkup;
+        private Pin? _planPinOwner;
+        private PlanPhoto? _planAttachment;
+        private SplitContainer _splitContainer;
+        private ScrollableDataGridView _taskGrid;
+        private TextBox txtZoneName;
+        private ProgressBar _progressBar;
+        private Label _progressLabel;
+        private CheckBox chkShowCompleted;
+        private Button _toggleButton;
+        private ToolStripButton btnExport;
+        private ToolStripButton btnOpenFolder;
+        private Button _filterButton;
+        private ToolStripButton _shapeBtn;
+        private bool _isCutMode;
+        private ToolStripSplitButton btnWorkAssign;
+        private ToolStripButton btnManageDropdown;
+        private DateTimePicker _datePicker;
+        private DataGridViewCell? editingDateCell;
+        private int _dragSourceIndex = -1;
+        private int _dragOverIndex = -1;
+        private bool _dropAbove;
+        private Point _dragStartPoint;
+        private bool _isDraggingOver;
+        private Button btnAddTask;
+        private PinShapeType _selectedShape;
+        private bool _isDrawing;
+        private Point? _drawStart;
+        private Point? _drawCurrentCursor;
+        private Point? _tracking;
+        private string? _hotkeyHudTitle;
+        private string? _hotkeyHudHotkey;
+        private string? _hotkeyHudIcon;
+        private List<PointF> _markupPoints = new List<PointF>();
+        private PictureBox _pictureBox;
         private Panel egv;
         private Panel egw;
-        private Panel egx;
-        private Label egy;
+        private Panel _leftPane;
+        private Label _toggleLabel;
         private bool egz;
         private Label? ehb;
         private Button ehc;
         private Button ehd;
-        private Button ehe;
-        private Button ? ehf;
-        private Button ehg;
-        private bool ehh;
-        private CheckBox? ehi;
+        private Button _removeZoneImageButton;
+        private Button ? btnLegend;
+        private Button _btnPrevZone;
+        private bool _isTogglingImage;
+        private CheckBox? _chkShowSeqNos;
         // Set true the first time the user toggles the "Hide Pending"
         // checkbox in this tab. Once true, we stop auto-hiding when a
         // new PENDING row is added — otherwise a user who toggles the
         // filter off would see future PENDING tasks disappear again
         // the moment they touch them, which is hostile.
         private bool ehk;
-        private bool egt = true;
-        private string? ehl, ehm, ehn;
+        private bool _showSeqNos = true;
+        private string? _filterColumn, _filterValue, _hiddenColumnsSnapshot;
         private int eha = 350;
-        private System.Windows.Forms.Timer eho;
-        private bool ehp;
-        private ZonePhoto? ehq;
-        private Panel ehr;
-        private Button ehs;
-        private Button eht;
-        private Button ehu;
-        private readonly System.Windows.Forms.ToolTip ehj = new System.Windows.Forms.ToolTip();
+        private System.Windows.Forms.Timer _hotkeyHudHideTimer;
+        private bool _showHotkeyHud;
+        private ZonePhoto? _currentPhoto;
+        private Panel _zoneNavBar;
+        private Button _zonePrevBtn;
+        private Button _zonePicBtn;
+        private Button _zoneNextBtn;
+        private readonly System.Windows.Forms.ToolTip _btnAddTaskTooltip = new System.Windows.Forms.ToolTip();
         // Double-click-to-markup state for the photo panel.
-        private (TaskItem task, TaskMarkup markup)? ehw = null;
-        private Point ehx;
-        private bool ehy;
-        private Point eib;
-        private bool eic;
-        private float ehz = 1f; // persistent zoom level for this tab instance
+        private (TaskItem Task, TaskMarkup? Extra)? _draggedTaskMarkup = null;
+        private Point _taskDragLastMousePos;
+        private bool _taskShapeWasDragged;
+        private Point _taskPanStart;
+        private bool _isPanningTask;
+        private float _zoneZoom = 1f; // persistent zoom level for this tab instance
         private PointF eia = PointF.Empty; // persistent pan offset for this tab instance
-        private static List<TaskItem> eid = new List<TaskItem>();
-        public ZonePhoto? CurrentPhoto => ehq;
+        private static List<TaskItem> _taskClipboard = new List<TaskItem>();
+        public ZonePhoto? CurrentPhoto => _currentPhoto;
         public event Action<ZonePhoto>? CurrentPhotoChanged;
         public ZoneTabControl(Pin pin, ProjectService svc, Image? floorImage)
         {
-            efe = pin; efg = svc; efh = floorImage;
+            _pin = pin; _projectService = svc; _keyplanImage = floorImage;
             // Ensure photo list is populated — Zone tab shows photos, and
             // photos preferences (selected/zoom) must apply to this
             // zone's avatar.
-            efe.EnsurePhotosInitialized();
-            ehq = efe.GetAvatarPhoto();
+            _pin.EnsurePhotosInitialized();
+            _currentPhoto = _pin.GetAvatarPhoto();
             // Restore zoom and pan from the persisted photo (per-photo state wins).
             // Fall back to legacy zone-level fields if photo zoom was never set.
-            if (ehq != null && ehq.Zoom > 0.05f)
+            if (_currentPhoto != null && _currentPhoto.Zoom > 0.05f)
             {
-                ehz = ehq.Zoom;
-                eia = new PointF(ehq.PanX, ehq.PanY);
+                _zoneZoom = _currentPhoto.Zoom;
+                eia = new PointF(_currentPhoto.PanX, _currentPhoto.PanY);
             }
-            else if (efe.ZoneZoom > 0.05f)
+            else if (_pin.ZoneZoom > 0.05f)
             {
-                ehz = efe.ZoneZoom;
-                eia = new PointF(efe.ZonePanX, efe.ZonePanY);
+                _zoneZoom = _pin.ZoneZoom;
+                eia = new PointF(_pin.ZonePanX, _pin.ZonePanY);
             }
             A();
             G();
@@ -143,7 +143,7 @@ namespace Zalroren.Controls
             {
                 e.Graphics.DrawLine(new Pen(Zalroren.Services.ThemeManager.Border), 0, header.Height - 1, header.Width, header.Height - 1);
             };
-            efu = new Button
+            _toggleButton = new Button
             {
                 Text   = aua.ben.BG(),
                 Location = new Point(6, 6),
@@ -152,19 +152,19 @@ namespace Zalroren.Controls
                 BackColor = Zalroren.Services.ThemeManager.SurfaceAlt,
                 Cursor = Cursors.Hand
             };
-            efu.FlatAppearance.BorderColor = Zalroren.Services.ThemeManager.Border;
-            efu.FlatAppearance.BorderSize = 1;
-            efu.Paint += (s, e) =>
+            _toggleButton.FlatAppearance.BorderColor = Zalroren.Services.ThemeManager.Border;
+            _toggleButton.FlatAppearance.BorderSize = 1;
+            _toggleButton.Paint += (s, e) =>
             {
-                int num = (efu.ClientSize.Width - (int)e.Graphics.MeasureString(efu.Text, efu.Font).Width) / 2;
-                int num2 = (efu.ClientSize.Height - (int)e.Graphics.MeasureString(efu.Text, efu.Font).Height) / 2;
-                TextRenderer.DrawText(e.Graphics, efu.Text, efu.Font, new Point(num, num2),
+                int num = (_toggleButton.ClientSize.Width - (int)e.Graphics.MeasureString(_toggleButton.Text, _toggleButton.Font).Width) / 2;
+                int num2 = (_toggleButton.ClientSize.Height - (int)e.Graphics.MeasureString(_toggleButton.Text, _toggleButton.Font).Height) / 2;
+                TextRenderer.DrawText(e.Graphics, _toggleButton.Text, _toggleButton.Font, new Point(num, num2),
                     ThemeManager.AccentDark, TextFormatFlags.NoClipping);
             };
-            efu.Click += (s, e) => Visible = false;
-            efq = new TextBox
+            _toggleButton.Click += (s, e) => Visible = false;
+            txtZoneName = new TextBox
             {
-                Text = efe.Name,
+                Text = _pin.Name,
                 Location = new Point(36, 6),
                 Width = Math.Max(120, header.Width - 44),
                 Height = 25,
@@ -176,27 +176,27 @@ namespace Zalroren.Controls
                 BorderStyle = BorderStyle.FixedSingle,
                 Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right
             };
-            efq.Leave += (s, e) =>
+            txtZoneName.Leave += (s, e) =>
             {
-                efe.Name = efq.Text;
-                efg.MarkDirty();
+                _pin.Name = txtZoneName.Text;
+                _projectService.MarkDirty();
                 PinNameChanged?.Invoke();
             };
-            efr = new ProgressBar
+            _progressBar = new ProgressBar
             {
                 Location = new Point(6, 42),
                 Size = new Size(120, 16),
                 Minimum = 0,
                 Maximum = 100
             };
-            efs = new Label
+            _progressLabel = new Label
             {
                 Location = new Point(132, 40),
                 AutoSize = true,
                 ForeColor = ThemeManager.IsDark ? Color.FromArgb(235, 240, 245) : Color.FromArgb(20, 25, 30),
                 Font = new Font(aua.ben.PV(), 9f, FontStyle.Bold)
             };
-            efx = new Button
+            _filterButton = new Button
             {
                 Text      = aua.ben.aQs(),
                 Size      = new Size(32, 28),
@@ -208,26 +208,26 @@ namespace Zalroren.Controls
                 Font      = new Font(aua.ben.PV(), (float)10, FontStyle.Regular),
                 Cursor    = Cursors.Hand
             };
-            efx.FlatAppearance.BorderColor = Color.FromArgb(41, 128, 185);
-            ehj.SetToolTip(efx, LocalizationService.IsEnglish
+            _filterButton.FlatAppearance.BorderColor = Color.FromArgb(41, 128, 185);
+            _btnAddTaskTooltip.SetToolTip(_filterButton, LocalizationService.IsEnglish
                 ? aua.ben.aQt() : aua.ben.aQT());
-            efx.Click += (s, e) => OpenZoneDataPanel();
+            _filterButton.Click += (s, e) => OpenZoneDataPanel();
             header.Resize += (s, e) =>
             {
                 int num = Math.Max(0, (header.Height - 28) / 2);
                 // Reserve space for the ⚡ button on the right
                 int _r = Math.Max(184, header.Width - 44);
-                efs.Location      = new Point(_r - 128, num);
-                efx.Location      = new Point(_r, num);
+                _progressLabel.Location      = new Point(_r - 128, num);
+                _filterButton.Location      = new Point(_r, num);
                 // Keep name box right edge aligned with the ⚡ button's
                 // right edge. MSDN: TextBox.Height cannot be set
                 // independently of font size on modern WinForms.
-                int _nameRight = _r + efx.Width;
-                efq.Width = Math.Max(40, _nameRight - efq.Left);
+                int _nameRight = _r + _filterButton.Width;
+                txtZoneName.Width = Math.Max(40, _nameRight - txtZoneName.Left);
             };
             header.Controls.AddRange(new Control[]
             {
-                efu, efq, efr, efs, efx
+                _toggleButton, txtZoneName, _progressBar, _progressLabel, _filterButton
             });
             var toolbarPanel = new Panel
             {
@@ -257,8 +257,8 @@ namespace Zalroren.Controls
                 return button;
             }
 
-            efv = AddToolButton(Zalroren.Services.LocalizationService.T(aua.ben.Mx(), aua.ben.aQU()), q);
-            eft = new CheckBox
+            btnExport = AddToolButton(Zalroren.Services.LocalizationService.T(aua.ben.Mx(), aua.ben.aQU()), q);
+            chkShowCompleted = new CheckBox
             {
                 Text = Zalroren.Services.LocalizationService.IsEnglish ? aua.ben.aQV() : aua.ben.aQu(),
                 AutoSize = true,
@@ -270,23 +270,23 @@ namespace Zalroren.Controls
             };
             // Unified ToolStrip looks for ToolTipText on the host item, not
             // the inner control, so set it here.
-            ToolStripControlHost val = new ToolStripControlHost(eft);
+            ToolStripControlHost val = new ToolStripControlHost(chkShowCompleted);
             val.ToolTipText = LocalizationService.IsEnglish
                 ? aua.ben.aQW() : aua.ben.aQv();
             ToolStripControlHost val2 = val;
             toolStrip.Items.Add(val2);
             toolStrip.Items.Add(new ToolStripSeparator());
-            efw = AddToolButton(Zalroren.Services.LocalizationService.T(aua.ben.MZ(), aua.ben.aQw()), r);
+            btnOpenFolder = AddToolButton(Zalroren.Services.LocalizationService.T(aua.ben.MZ(), aua.ben.aQw()), r);
             toolStrip.Items.Add(new ToolStripSeparator());
-            ega = new ToolStripSplitButton
+            btnWorkAssign = new ToolStripSplitButton
             {
                 Text = aua.ben.aQX() + (LocalizationService.IsEnglish ? aua.ben.aQY() : aua.ben.aQx()),
                 ToolTipText = LocalizationService.IsEnglish ? aua.ben.aQZ() : aua.ben.aQy(),
                 DisplayStyle = ToolStripItemDisplayStyle.Text
             };
-            ega.ButtonClick += (s, e) =>
+            btnWorkAssign.ButtonClick += (s, e) =>
             {
-                ega.ShowDropDown();
+                btnWorkAssign.ShowDropDown();
             };
             ToolStripMenuItem val3 = new ToolStripMenuItem(
                 (aua.ben.aQX() + (Zalroren.Services.LocalizationService.IsEnglish ? aua.ben.aqA() : aua.ben.aQz())), null,
@@ -294,15 +294,15 @@ namespace Zalroren.Controls
             ToolStripMenuItem val4 = new ToolStripMenuItem(
                 (aua.ben.aqa() + (Zalroren.Services.LocalizationService.IsEnglish ? aua.ben.aqb() : aua.ben.aqB())), null,
                 (EventHandler)delegate { ExportTasksToExcel(); });
-            ega.DropDownItems.Add(val3);
-            ega.DropDownItems.Add(val4);
-            toolStrip.Items.Add(ega);
-            egb = AddToolButton(
+            btnWorkAssign.DropDownItems.Add(val3);
+            btnWorkAssign.DropDownItems.Add(val4);
+            toolStrip.Items.Add(btnWorkAssign);
+            btnManageDropdown = AddToolButton(
                 Zalroren.Services.LocalizationService.T(aua.ben.mn(), aua.ben.mO()),
                 v);
-            egb.Alignment = ToolStripItemAlignment.Right;
+            btnManageDropdown.Alignment = ToolStripItemAlignment.Right;
             toolbarPanel.Controls.Add(toolStrip);
-            efo = new SplitContainer
+            _splitContainer = new SplitContainer
             {
                 Dock = DockStyle.Fill,
                 Orientation = Orientation.Vertical,
@@ -311,13 +311,13 @@ namespace Zalroren.Controls
             };
             B();
             h();
-            efo.Panel1.Controls.Add(egv);
-            efo.Panel1.Controls.Add(header);
+            _splitContainer.Panel1.Controls.Add(egv);
+            _splitContainer.Panel1.Controls.Add(header);
             var _epGrid = new Panel { Dock = DockStyle.Fill };
-            _epGrid.Controls.Add(efp);
-            efo.Panel2.Controls.Add(_epGrid);
-            efo.Panel2.Controls.Add(toolbarPanel);
-            Controls.Add(efo);
+            _epGrid.Controls.Add(_taskGrid);
+            _splitContainer.Panel2.Controls.Add(_epGrid);
+            _splitContainer.Panel2.Controls.Add(toolbarPanel);
+            Controls.Add(_splitContainer);
             HookHandleCreated();
         }
         private void HookHandleCreated()
