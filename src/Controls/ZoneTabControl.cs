@@ -357,7 +357,7 @@ namespace Zalroren.Controls
         public void FitImage(bool persist = true)
         {
             _zoneZoom = 1f;
-            eia = PointF.Empty;
+            _zonePan = PointF.Empty;
             if (_currentPhoto != null)
             {
                 _currentPhoto.Zoom = 1f;
@@ -477,8 +477,8 @@ namespace Zalroren.Controls
             if (_currentPhoto != null)
             {
                 _currentPhoto.Zoom = _zoneZoom;
-                _currentPhoto.PanX = eia.X;
-                _currentPhoto.PanY = eia.Y;
+                _currentPhoto.PanX = _zonePan.X;
+                _currentPhoto.PanY = _zonePan.Y;
             }
 
             using var mgr = new PhotosManageForm(_pin, _projectService, _currentPhoto?.Id);
@@ -508,8 +508,8 @@ namespace Zalroren.Controls
             if (_currentPhoto != null)
             {
                 _currentPhoto.Zoom = _zoneZoom;
-                _currentPhoto.PanX = eia.X;
-                _currentPhoto.PanY = eia.Y;
+                _currentPhoto.PanX = _zonePan.X;
+                _currentPhoto.PanY = _zonePan.Y;
             }
 
             _currentPhoto = y;

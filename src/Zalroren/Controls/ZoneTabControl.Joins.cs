@@ -76,11 +76,10 @@ public partial class ZoneTabControl
     private float zoneZoom { get => _zoneZoom; set => _zoneZoom = value; }
     private float _zoomLevel { get => _zoneZoom; set => _zoneZoom = value; }
     private float _zoom => _zoneZoom;
-    private ref PointF _zonePan => ref eia;
-    private ref PointF _taskPanOffset => ref eia;
-    private ref PointF zonePan => ref eia;
-    private ref PointF _zoomAnchor => ref eia;
-    private ref PointF _panOffset => ref eia;
+    private ref PointF _taskPanOffset => ref _zonePan;
+    private ref PointF zonePan => ref _zonePan;
+    private ref PointF _zoomAnchor => ref _zonePan;
+    private ref PointF _panOffset => ref _zonePan;
     private Action<string>? _onStatusMessage => StatusPromptRequested;
     private Action<string>? StatusChanged => StatusPromptRequested;
     private Action<ZonePhoto>? _onPhotoChanged => CurrentPhotoChanged;

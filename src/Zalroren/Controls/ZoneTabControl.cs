@@ -98,7 +98,7 @@ namespace Zalroren.Controls
         private Point _taskPanStart;
         private bool _isPanningTask;
         private float _zoneZoom = 1f; // persistent zoom level for this tab instance
-        private PointF eia = PointF.Empty; // persistent pan offset for this tab instance
+        private PointF _zonePan = PointF.Empty; // persistent pan offset for this tab instance
         private static List<TaskItem> _taskClipboard = new List<TaskItem>();
         public ZonePhoto? CurrentPhoto => _currentPhoto;
         public event Action<ZonePhoto>? CurrentPhotoChanged;
@@ -115,12 +115,12 @@ namespace Zalroren.Controls
             if (_currentPhoto != null && _currentPhoto.Zoom > 0.05f)
             {
                 _zoneZoom = _currentPhoto.Zoom;
-                eia = new PointF(_currentPhoto.PanX, _currentPhoto.PanY);
+                _zonePan = new PointF(_currentPhoto.PanX, _currentPhoto.PanY);
             }
             else if (_pin.ZoneZoom > 0.05f)
             {
                 _zoneZoom = _pin.ZoneZoom;
-                eia = new PointF(_pin.ZonePanX, _pin.ZonePanY);
+                _zonePan = new PointF(_pin.ZonePanX, _pin.ZonePanY);
             }
             A();
             G();
