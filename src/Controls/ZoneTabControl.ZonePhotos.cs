@@ -38,10 +38,7 @@ public partial class ZoneTabControl : UserControl
         }
 
         menu.Items.Add(new ToolStripSeparator());
-        var add = new ToolStripMenuItem(LocalizationService.T(aua.ben.MB(), aua.ben.Mb()), null, (_, _) => AddPhoto())
-        {
-            Enabled = true
-        };
+        var add = new ToolStripMenuItem(LocalizationService.T(aua.ben.MB(), aua.ben.Mb()), null, (_, _) => AddPhoto());
         menu.Items.Add(add);
         ThemeManager.ApplyMenuItems(menu.Items);
         menu.Show(anchor, new Point(0, anchor.Height));
