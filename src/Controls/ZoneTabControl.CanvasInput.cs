@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Text.Json;
-using System.Runtime.InteropServices;
 using Zalroren.Models;
 using Zalroren.Services;
 
@@ -309,22 +308,13 @@ public partial class ZoneTabControl : UserControl
 
     // ------ Task Shape drawing panel and event handlers ------
 
-    [DllImport("user32.dll")]
-    private static extern short GetKeyState(int nVirtKey);
-
-    private static bool IsSpaceHeld()
-    {
-        // Mono has no user32 GetKeyState: there the space bar is never seen held.
-        try { return (GetKeyState((int)Keys.Space) & 0x8000) != 0; } catch (TypeLoadException) { return false; }
-    }
-
     private void PictureBox_MouseDown(object? sender, MouseEventArgs e)
     {
 
         _pictureBox.Focus();
 
         // Pan drag: middle button, or left button while Space is held.
-        if (e.Button == MouseButtons.Middle || (e.Button == MouseButtons.Left && IsSpaceHeld()))
+        if (e.Button == MouseButtons.Middle || (e.Button == MouseButtons.Left && FloorPlanControl.IsSpaceHeld()))
         {
             _isPanningTask = true;
             _taskPanStart = e.Location;

@@ -13,7 +13,7 @@ public partial class FloorPlanControl : UserControl
         private static extern short NativeGetKeyState(int nVirtKey);
 
         // Mono has no user32 GetKeyState: there the space bar is never seen held.
-        private static bool IsSpaceHeld()
+        internal static bool IsSpaceHeld()
         {
             try { return (NativeGetKeyState((int)Keys.Space) & 0x8000) != 0; } catch (TypeLoadException) { return false; }
         }
