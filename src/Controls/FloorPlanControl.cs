@@ -187,11 +187,11 @@ namespace Zalroren.Controls
                 }
                 else if (maxEnd.HasValue && SimulationDate.Value > maxEnd.Value)
                 {
-                    isFuture = true;
+                    isOverdue = true;
                 }
                 else if (minStart.HasValue)
                 {
-                    isOverdue = true;
+                    isFuture = true;
                 }
             }
 

@@ -347,9 +347,17 @@ public class FloorPlanControlTests
         canvas.SimulationDate = new DateTime(2029, 1, 1);
         using (var before = canvas.Render())
             Assert.False(Near(before.GetPixel(body.X, body.Y), Color.Red, 60));
+        // While its work runs it has the green outline (19 px out), once past its end the gold halo (22 px out).
         canvas.SimulationDate = new DateTime(2030, 3, 5);
         using (var during = canvas.Render())
+        {
             Assert.True(Near(during.GetPixel(body.X, body.Y), Color.Red, 30));
+            Assert.True(Near(during.GetPixel(400, 300 - 19), Color.FromArgb(46, 204, 113), 30));
+            Assert.False(Near(during.GetPixel(400, 300 - 22), Color.FromArgb(255, 215, 0), 30));
+        }
+        canvas.SimulationDate = new DateTime(2030, 4, 1);
+        using (var after = canvas.Render())
+            Assert.True(Near(after.GetPixel(400, 300 - 22), Color.FromArgb(255, 215, 0), 30));
     }
 
     [Fact]

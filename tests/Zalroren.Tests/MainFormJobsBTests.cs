@@ -391,8 +391,20 @@ public class MainFormJobsBTests
         File.Copy(files.PlanImage("lon.png", 3000, 2000), png);
         window.Sheet.ImagePath = window.Project.MakeRelativePath(png);   // the sheet holds its plan photo's path, as a loaded project does
         window.Sheet.Photos.Add(new PlanPhoto { ImagePath = window.Sheet.ImagePath, Name = "lon", IsAvatar = true });
+        // A zone photo of the data folder, shared with the zone's duplicate, and a task photo kept outside it.
+        string zonePng = Path.Combine(folder, "khu.png"), outside = files.PlanImage("ngoai.png", 300, 200);
+        File.Copy(files.PlanImage("khu.png", 300, 200), zonePng);
+        var zone = window.Project.AddPin(window.Sheet, 0.5f, 0.5f, "Khu A");
+        zone.Photos.Add(new ZonePhoto { ImagePath = window.Project.MakeRelativePath(zonePng), IsAvatar = true });
+        zone.Tasks.Add(new TaskItem { Title = "Cột", ImagePaths = { outside } });
+        var copy = window.Project.DuplicatePin(window.Sheet, zone.Id)!;
 
         window.Run(() => window.Menu("Dữ liệu", "Tối ưu dung lượng ảnh...").PerformClick(), box => ClickButton(box, DialogResult.Yes), Ok);
+
+        Assert.True(File.Exists(outside));
+        Assert.Equal(zone.Photos[0].ImagePath, copy.Photos[0].ImagePath);
+        Assert.All(new[] { copy.Photos[0].ImagePath, zone.Tasks[0].ImagePaths[0], copy.Tasks[0].ImagePaths[0] },
+            path => Assert.True(File.Exists(window.Project.ResolveDataPath(path))));
 
         var photo = window.Sheet.Photos.Single();
         Assert.EndsWith(".jpg", photo.ImagePath);

@@ -31,6 +31,9 @@ namespace Zalroren.Services
         private static Image _logoImage;
         private static readonly object _logoLock = new object();
 
+        // Paths converted in the current optimisation run: entries sharing one file take its one new path.
+        private static readonly Dictionary<string, string> _optimizedPaths = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         private static readonly System.Net.Http.HttpClient _httpClient = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(6) };
 
         // 取得 JPEG 的 ImageCodecInfo (編碼器)
@@ -200,6 +203,7 @@ namespace Zalroren.Services
         public static (int processed, int optimized, long savedBytes) OptimizeProjectImages(ProjectService svc)
         {
             if (svc?.Project == null) return (0, 0, 0);
+            _optimizedPaths.Clear();
             int processed = 0;
             int optimized = 0;
             long savedBytes = 0;
@@ -284,6 +288,7 @@ namespace Zalroren.Services
         private static string OptimizePath(string relativePath, string subFolder, string baseName, bool isSheet, ref int processed, ref int optimized, ref long savedBytes, ProjectService svc)
         {
             if (string.IsNullOrWhiteSpace(relativePath)) return relativePath;
+            if (_optimizedPaths.TryGetValue(relativePath, out var optimizedPath)) return optimizedPath;
 
             processed++;
             string fullPath = svc.ResolveDataPath(relativePath);
@@ -339,8 +344,9 @@ namespace Zalroren.Services
                 }
                 else
                 {
-                    // 不同副檔名, 刪除舊檔, 使用 .jpg 新名
-                    try { File.Delete(fullPath); } catch { }
+                    // 不同副檔名, 刪除舊檔, 使用 .jpg 新名 (only a file of the project's data folder)
+                    if (Path.GetFullPath(fullPath).StartsWith(Path.GetFullPath(projDataDir) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                        try { File.Delete(fullPath); } catch { }
                 }
 
                 long currentSaved = originalSize - optimizedSize;
@@ -350,7 +356,7 @@ namespace Zalroren.Services
                 optimized++;
 
                 // 更新資料路徑
-                return svc.MakeRelativePath(targetFullPath);
+                return _optimizedPaths[relativePath] = svc.MakeRelativePath(targetFullPath);
             }
             catch
             {
