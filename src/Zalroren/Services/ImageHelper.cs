@@ -211,7 +211,6 @@ namespace Zalroren.Services
             // 1. 平面圖 (Sheets) 與附圖 (Photos)
             foreach (var sheet in svc.Project.Sheets)
             {
-                string oldSheetPath = sheet.ImagePath; // 附圖與平面圖同一檔時沿用轉換後路徑
                 if (!string.IsNullOrEmpty(sheet.ImagePath))
                 {
                     sheet.ImagePath = OptimizePath(sheet.ImagePath, "平面圖", $"Sheet_{sheet.Id}", true, ref processed, ref optimized, ref savedBytes, svc);
@@ -223,7 +222,7 @@ namespace Zalroren.Services
                     {
                         if (!string.IsNullOrEmpty(photo.ImagePath))
                         {
-                            photo.ImagePath = photo.ImagePath == oldSheetPath ? sheet.ImagePath : OptimizePath(photo.ImagePath, "平面圖", $"Sheet_{sheet.Id}_{photo.Id}", true, ref processed, ref optimized, ref savedBytes, svc);
+                            photo.ImagePath = OptimizePath(photo.ImagePath, "平面圖", $"Sheet_{sheet.Id}_{photo.Id}", true, ref processed, ref optimized, ref savedBytes, svc);
                         }
                     }
                     sheet.SyncSheetImagePath();
@@ -234,7 +233,6 @@ namespace Zalroren.Services
                 {
                     foreach (var pin in sheet.Pins)
                     {
-                        string oldZonePath = pin.ZoneImagePath;
                         if (!string.IsNullOrEmpty(pin.ZoneImagePath))
                         {
                             pin.ZoneImagePath = OptimizePath(pin.ZoneImagePath, "標註範圍", $"Zone_{pin.Id}", false, ref processed, ref optimized, ref savedBytes, svc);
@@ -246,7 +244,7 @@ namespace Zalroren.Services
                             {
                                 if (!string.IsNullOrEmpty(photo.ImagePath))
                                 {
-                                    photo.ImagePath = photo.ImagePath == oldZonePath ? pin.ZoneImagePath : OptimizePath(photo.ImagePath, "標註範圍", $"Zone_{pin.Id}_{photo.Id}", false, ref processed, ref optimized, ref savedBytes, svc);
+                                    photo.ImagePath = OptimizePath(photo.ImagePath, "標註範圍", $"Zone_{pin.Id}_{photo.Id}", false, ref processed, ref optimized, ref savedBytes, svc);
                                 }
                             }
                             pin.SyncZoneImagePath();
